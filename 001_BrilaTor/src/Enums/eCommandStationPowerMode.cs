@@ -1,0 +1,16 @@
+namespace BrilaTor.Enums
+{
+    /// <summary>
+    /// Each non-zero mode is one distinct bit; 8 and 16 have no name.
+    /// </summary>
+    public enum eCommandStationPowerMode : ushort
+    {
+        PowerOff = 0b0000,
+        TrackAnalog = 0b0001,
+        TrackDigitalMain = 0b0010,
+        TrackDigitalProg = 0b0100,
+        SusiMain = 0b100000,
+        SusiSecondary = 0b1000000,
+        AutomaticMode = 0b10000000
+    }
+}

@@ -1,0 +1,20 @@
+namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
+{
+    /// <summary>
+    /// LEDs and buttons share one numbering: LEDs are 1 to 5 and buttons are 6 to 8.
+    /// </summary>
+    public enum eDrateViaProgrammerLed:byte
+    {
+        // Leds
+        LedPower        = 0x01,  // 0x01
+        LedData         = 0x02,  // 0x02
+        LedRun          = 0x03,  // 0x03
+        LedError        = 0x04,  // 0x04
+        LedWiFi         = 0x05,  // 0x05
+
+        // Buttons
+        ButtonUp          = 0x06,  // 0x06
+        ButtonDown        = 0x07,  // 0x07
+        ButtonStatus      = 0x08,  // 0x08
+    }
+}

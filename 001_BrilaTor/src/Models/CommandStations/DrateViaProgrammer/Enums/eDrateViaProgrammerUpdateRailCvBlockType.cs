@@ -1,0 +1,14 @@
+namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
+{
+    /// <summary>
+    /// This selects the CV block layout by decoder size and voltage variant.
+    /// </summary>
+    public enum eDrateViaProgrammerUpdateRailCvBlockType:byte
+    {
+        ZendalixIntelliDrive64HighVoltage     = 0x00,         // 0x00
+        ZendalixIntelliDrive32HighVoltage     = 0x01,         // 0x01
+
+        ZendalixIntelliDrive64LowVoltage      = 0x02,         // 0x02
+        ZendalixIntelliDrive32LowVoltage      = 0x03,         // 0x03
+    }
+}

@@ -1,0 +1,787 @@
+using BrilaTor.Enums;
+using BrilaTor.Enums.Mfx;
+using BrilaTor.Models.Decoders;
+using PriteDor.Interfaces.CommandStation;
+using PriteDor.Interfaces.Project;
+using PriteDor.Interfaces.Project.Protocol;
+using System;
+using System.ComponentModel;
+
+namespace PriteDor.Models.Implementions
+{
+  public abstract partial class BaseDecoder : INotifyPropertyChanged, IProject, IDecoder, IProjectInformation, IDecoderDetail, IDirectCurrent, IDcc, ISelectrix, IMfx, IMM, IEngineBase, IFunctionKeys, IFunctionMappings, IConnectors, IPrint, IFirmware, IConfigurationVariables
+  {
+    #region Mfx
+
+    /// <summary>
+    /// Resolved on first use and cached in the backing field, so every later read returns the same
+    /// instance. MFX and Motorola both sit on CV 12, and the bit type selects which bit of that CV
+    /// this entry controls.
+    /// </summary>
+    private BrilaTor.Models.Decoders.ConfigurationVariable IsMfxEnabledConfigurationVariable => this.isMfxEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
+      ( 0,
+        0,
+        12,
+        eConfigurationVariableType.BitMfx,
+        "Active Protocols",
+        "MFX" );
+
+    public virtual bool IsMfxEnabled
+    {
+      get
+      {
+        // An unwritten CV falls back to its default. Only the value 1 counts as enabled, so any
+        // other stored number reads as false.
+        return ( this.IsMfxEnabledConfigurationVariable.Value ?? this.IsMfxEnabledConfigurationVariable.DefaultValue ) == 1;
+      }
+      set
+      {
+        // Writes 1 or 0, matching the == 1 test in the getter.
+        this.IsMfxEnabledConfigurationVariable.Value = (byte)( value ? 1 : 0 );
+      }
+    }
+
+    /// <summary>
+    /// Builds a new array on every read, so callers should not rely on getting the same instance
+    /// back.
+    /// </summary>
+    public virtual ConfigurationVariable[] IsMfxEnabledCv => new ConfigurationVariable[] { new ConfigurationVariable( this.IsMfxEnabledConfigurationVariable, canShowDialog: true ), };
+
+    /// <summary>
+    /// Inert default for decoders without an MFX name. The getter always returns an empty string,
+    /// and the setter keeps nothing it is given.
+    /// </summary>
+    public virtual string MfxLocomotiveName
+    {
+      get => string.Empty;
+      set => value = string.Empty;
+    }
+
+    /// <summary>
+    /// Null marks that no CV backs this setting on this decoder.
+    /// </summary>
+    public virtual ConfigurationVariable[] MfxLocomotiveNameCv => null;
+
+    /// <summary>
+    /// Inert default: the getter always returns Unknown, and assignments are not stored.
+    /// </summary>
+    public virtual eLocoIcon MfxLocomotiveIcon
+    {
+      get => eLocoIcon.Unknown;
+      set => value = eLocoIcon.Unknown;
+    }
+
+    public virtual ConfigurationVariable[] MfxLocomotiveIconCv => null;
+
+    /// <summary>
+    /// Restores the bit to the default of its CV entry, not to a fixed true or false.
+    /// </summary>
+    public virtual void IsMfxEnabledFactoryReset()
+    {
+      this.IsMfxEnabledConfigurationVariable.Value = this.IsMfxEnabledConfigurationVariable.DefaultValue;
+    }
+
+    /// <summary>
+    /// Goes through the virtual property. In this base class the assignment is dropped and the name
+    /// still reads empty. It only takes effect where an override stores the name.
+    /// </summary>
+    public virtual void MfxLocomotiveNameFactoryReset()
+    {
+      this.MfxLocomotiveName = "New Loco";
+    }
+
+    /// <summary>
+    /// Goes through the virtual property, so an override that stores the icon receives Unknown.
+    /// </summary>
+    public virtual void MfxLocomotiveIconFactoryReset()
+    {
+      this.MfxLocomotiveIcon = eLocoIcon.Unknown;
+    }
+
+    #endregion Mfx
+
+    #region Motorola
+
+    /// <summary>
+    /// Motorola is on by default. A decoder type without it overrides this to false.
+    /// </summary>
+    public virtual bool HasMotorola => true;
+
+    public virtual bool HasMultipleMotorolaAddresses => false;
+
+    /// <summary>
+    /// Shares CV 12 with the MFX flag. BitMotorola selects this protocol's bit within that CV.
+    /// </summary>
+    public BrilaTor.Models.Decoders.ConfigurationVariable IsMotorolaEnabledConfigurationVariable => this.isMotorolaEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
+      ( 0,
+        0,
+        12,
+        eConfigurationVariableType.BitMotorola,
+        "Active Protocols",
+        "Motorola" );
+
+    public virtual bool IsMotorolaEnabled
+    {
+      get
+      {
+        // Same rule as the MFX flag: a missing value falls back to the default, and only 1 reads
+        // as enabled.
+        return ( this.IsMotorolaEnabledConfigurationVariable.Value ?? this.IsMotorolaEnabledConfigurationVariable.DefaultValue ) == 1;
+      }
+      set
+      {
+        this.IsMotorolaEnabledConfigurationVariable.Value = (byte)( value ? 1 : 0 );
+      }
+    }
+
+    public virtual ConfigurationVariable[] IsMotorolaEnabledCv => new ConfigurationVariable[] { new ConfigurationVariable( this.IsMotorolaEnabledConfigurationVariable, canShowDialog: true ), };
+
+    public virtual void IsMotorolaEnabledFactoryReset()
+    {
+      this.IsMotorolaEnabledConfigurationVariable.Value = this.IsMotorolaEnabledConfigurationVariable.DefaultValue;
+    }
+
+    public virtual bool HasMotorolaAddress2 => false;
+
+    /// <summary>
+    /// Inert default for decoders without extra Motorola addresses. Reads always return 0, and
+    /// assignments are discarded.
+    /// </summary>
+    public virtual byte MotorolaAddress2
+    {
+      get => 0;
+      set => value = 0;
+    }
+
+    public virtual ConfigurationVariable[] MotorolaAddress2Cv => null;
+
+    /// <summary>
+    /// Left empty because no CV backs the extra address in this base class.
+    /// </summary>
+    public virtual void MotorolaAddress2FactoryReset()
+    {
+    }
+
+    public virtual bool HasMotorolaAddress3 => false;
+
+    public virtual byte MotorolaAddress3
+    {
+      get => 0;
+      set => value = 0;
+    }
+
+    public virtual ConfigurationVariable[] MotorolaAddress3Cv => null;
+
+    public virtual void MotorolaAddress3FactoryReset()
+    {
+    }
+
+    public virtual bool HasMotorolaAddress4 => false;
+
+    public virtual byte MotorolaAddress4
+    {
+      get => 0;
+      set => value = 0;
+    }
+
+    public virtual ConfigurationVariable[] MotorolaAddress4Cv => null;
+
+    public virtual void MotorolaAddress4FactoryReset()
+    {
+    }
+
+    public virtual bool CanMotorolaAddress2Enabled => false;
+
+    /// <summary>
+    /// The getter always returns false, and assignments are not stored.
+    /// </summary>
+    public virtual bool IsMotorolaAddress2Enabled
+    {
+      get => false;
+      set => value = false;
+    }
+
+    public virtual ConfigurationVariable[] IsMotorolaAddress2EnabledCv => null;
+
+    public virtual void IsMotorolaAddress2EnabledFactoryReset()
+    {
+    }
+
+    public virtual bool CanMotorolaAddress3Enabled => false;
+
+    public virtual bool IsMotorolaAddress3Enabled
+    {
+      get => false;
+      set => value = false;
+    }
+
+    public virtual ConfigurationVariable[] IsMotorolaAddress3EnabledCv => null;
+
+    public virtual void IsMotorolaAddress3EnabledFactoryReset()
+    {
+    }
+
+    public virtual bool CanMotorolaAddress4Enabled => false;
+
+    public virtual bool IsMotorolaAddress4Enabled
+    {
+      get => false;
+      set => value = false;
+    }
+
+    public virtual ConfigurationVariable[] IsMotorolaAddress4EnabledCv => null;
+
+    public virtual void IsMotorolaAddress4EnabledFactoryReset()
+    {
+    }
+
+    #endregion Motorola
+
+    #region DirectCurrent
+
+    /// <summary>
+    /// CV 29 carries several flags. BitTogglingDirection picks the direction bit, while the 28-step
+    /// and speed-table flags below use other bit types on the same CV.
+    /// </summary>
+    public BrilaTor.Models.Decoders.ConfigurationVariable IsEngineDirectionToggledConfigurationVariable => this.isEngineDirectionToggledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
+      ( 0,
+        0,
+        29,
+        eConfigurationVariableType.BitTogglingDirection,
+        "Engine Direction Toggled",
+        "" );
+
+    public virtual bool IsEngineDirectionToggled
+    {
+      get
+      {
+        return ( this.IsEngineDirectionToggledConfigurationVariable.Value ?? this.IsEngineDirectionToggledConfigurationVariable.DefaultValue ) == 1;
+      }
+      set
+      {
+        this.IsEngineDirectionToggledConfigurationVariable.Value = (byte)( value ? 1 : 0 );
+      }
+    }
+
+    public virtual ConfigurationVariable[] IsEngineDirectionToggledCv => new ConfigurationVariable[] { new ConfigurationVariable( this.IsEngineDirectionToggledConfigurationVariable, canShowDialog: true ), };
+
+    public virtual void IsEngineDirectionToggledFactoryReset()
+    {
+      this.IsEngineDirectionToggledConfigurationVariable.Value = this.IsEngineDirectionToggledConfigurationVariable.DefaultValue;
+    }
+
+    /// <summary>
+    /// CV 2 with default 1. Unlike the bit flags, the whole byte is the value.
+    /// </summary>
+    public BrilaTor.Models.Decoders.ConfigurationVariable EngineVoltageMinimumConfigurationVariable => this.engineVoltageMinimumConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
+      ( 0,
+        0,
+        2,
+        eConfigurationVariableType.Byte,
+        "Engine Voltage Minimum",
+        ""
+        , defaultValue: 1 );
+
+    public virtual byte EngineVoltageMinimum
+    {
+      // A CV with no value yet reads as its default, here 1.
+      get => this.EngineVoltageMinimumConfigurationVariable.Value ?? this.EngineVoltageMinimumConfigurationVariable.DefaultValue;
+      set => this.EngineVoltageMinimumConfigurationVariable.Value = value;
+    }
+
+    /// <summary>
+    /// byte.MaxValue &gt;&gt; 2 gives 63, so the usable range is 0 to 63.
+    /// </summary>
+    public virtual uint EngineVoltageMinimumMaximum => byte.MaxValue >> 2;
+
+    /// <summary>
+    /// 63 × 1.5873 ≈ 100, so the top step maps to about 100 when shown as a percentage.
+    /// </summary>
+    public virtual double EngineVoltageMinimumMultiplier => 1.5873;
+
+    public virtual ConfigurationVariable[] EngineVoltageMinimumCv => new ConfigurationVariable[] { new ConfigurationVariable( this.EngineVoltageMinimumConfigurationVariable, canShowDialog: true ) };
+
+    public virtual void EngineVoltageMinimumFactoryReset()
+    {
+      this.EngineVoltageMinimumConfigurationVariable.Value = this.EngineVoltageMinimumConfigurationVariable.DefaultValue;
+    }
+
+    /// <summary>
+    /// CV 6, with a default of 24, between the minimum default of 1 and the maximum default of 48.
+    /// </summary>
+    public BrilaTor.Models.Decoders.ConfigurationVariable EngineVoltageMediumConfigurationVariable => this.engineVoltageMediumConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
+      ( 0,
+        0,
+        6,
+        eConfigurationVariableType.Byte,
+        "Engine Voltage Medium",
+        "",
+        defaultValue: 24 );
+
+    public virtual byte EngineVoltageMedium
+    {
+      get => this.EngineVoltageMediumConfigurationVariable.Value ?? this.EngineVoltageMediumConfigurationVariable.DefaultValue;
+      set => this.EngineVoltageMediumConfigurationVariable.Value = value;
+    }
+
+    /// <summary>
+    /// Also capped at 63; see the minimum voltage.
+    /// </summary>
+    public virtual uint EngineVoltageMediumMaximum => byte.MaxValue >> 2;
+
+    public virtual double EngineVoltageMediumMultiplier => 1.5873;
+
+    public virtual ConfigurationVariable[] EngineVoltageMediumCv => new ConfigurationVariable[] { new ConfigurationVariable( this.EngineVoltageMediumConfigurationVariable, canShowDialog: true ) };
+
+    public virtual void EngineVoltageMediumFactoryReset()
+    {
+      this.EngineVoltageMediumConfigurationVariable.Value = this.EngineVoltageMediumConfigurationVariable.DefaultValue;
+    }
+
+    /// <summary>
+    /// CV 5, default 48, out of the 63 allowed.
+    /// </summary>
+    public BrilaTor.Models.Decoders.ConfigurationVariable EngineVoltageMaximumConfigurationVariable => this.engineVoltageMaximumConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
+      ( 0,
+        0,
+        5,
+        eConfigurationVariableType.Byte,
+        "Engine Voltage Maximum",
+        "",
+        defaultValue: 48 );
+
+    public virtual byte EngineVoltageMaximum
+    {
+      get => this.EngineVoltageMaximumConfigurationVariable.Value ?? this.EngineVoltageMaximumConfigurationVariable.DefaultValue;
+      set => this.EngineVoltageMaximumConfigurationVariable.Value = value;
+    }
+
+    public virtual uint EngineVoltageMaximumMaximum => byte.MaxValue >> 2;
+
+    public virtual double EngineVoltageMaximumMultiplier => 1.5873;
+
+    public virtual ConfigurationVariable[] EngineVoltageMaximumCv => new ConfigurationVariable[] { new ConfigurationVariable( this.EngineVoltageMaximumConfigurationVariable, canShowDialog: true ) };
+
+    public virtual void EngineVoltageMaximumFactoryReset()
+    {
+      this.EngineVoltageMaximumConfigurationVariable.Value = this.EngineVoltageMaximumConfigurationVariable.DefaultValue;
+    }
+
+    public virtual bool HasEngineVoltageMaximumAlternativ => false;
+
+    /// <summary>
+    /// Inert default: reads always return 0. The setter raises a change notification but stores
+    /// nothing.
+    /// </summary>
+    public virtual byte EngineVoltageMaximumAlternativeForward
+    {
+      get => 0;
+      set => this.OnPropertyChanged();
+    }
+
+    public virtual ConfigurationVariable[] EngineVoltageMaximumAlternativeForwardCv => null;
+
+    public virtual byte EngineVoltageMaximumAlternativeBackward
+    {
+      get => 0;
+      set => this.OnPropertyChanged();
+    }
+
+    public virtual ConfigurationVariable[] EngineVoltageMaximumAlternativeBackwardCv => null;
+
+    public virtual bool HasSpeedRateAcceleration => true;
+
+    /// <summary>
+    /// CV 3. No default value is passed, so the default comes from GetConfigurationVariable.
+    /// </summary>
+    public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateAccelerationConfigurationVariable => this.speedRateAccelerationConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
+      ( 0,
+        0,
+        3,
+        eConfigurationVariableType.Byte,
+        "Speed Rate Acceleration",
+        "" );
+
+    public virtual byte SpeedRateAcceleration
+    {
+      get => this.SpeedRateAccelerationConfigurationVariable.Value ?? this.SpeedRateAccelerationConfigurationVariable.DefaultValue;
+      set => this.SpeedRateAccelerationConfigurationVariable.Value = value;
+    }
+
+    /// <summary>
+    /// Uses the full byte range, 0 to 255.
+    /// </summary>
+    public virtual uint SpeedRateAccelerationMaximum => byte.MaxValue;
+
+    /// <summary>
+    /// 255 × (1 / 200) = 1.275, so the largest setting scales to 1.275 in display units.
+    /// </summary>
+    public virtual double SpeedRateAccelerationMultiplier => 1.0 / 200;
+
+    public virtual ConfigurationVariable[] SpeedRateAccelerationCv => new ConfigurationVariable[] { new ConfigurationVariable( this.SpeedRateAccelerationConfigurationVariable, canShowDialog: true ) };
+
+    public virtual void SpeedRateAccelerationFactoryReset()
+    {
+      // Unlike most resets here, this one goes through the virtual property. An override of
+      // SpeedRateAcceleration therefore sees the reset.
+      this.SpeedRateAcceleration = this.SpeedRateAccelerationConfigurationVariable.DefaultValue;
+    }
+
+    public virtual bool HasSpeedRateDeceleration => true;
+
+    /// <summary>
+    /// CV 4, the braking counterpart of CV 3.
+    /// </summary>
+    public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateDecelerationConfigurationVariable => this.speedRateDecelerationConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
+      ( 0,
+        0,
+        4,
+        eConfigurationVariableType.Byte,
+        "Speed Rate Deceleration",
+        "" );
+
+    public virtual byte SpeedRateDeceleration
+    {
+      get => this.SpeedRateDecelerationConfigurationVariable.Value ?? this.SpeedRateDecelerationConfigurationVariable.DefaultValue;
+      set => this.SpeedRateDecelerationConfigurationVariable.Value = value;
+    }
+
+    public virtual uint SpeedRateDecelerationMaximum => byte.MaxValue;
+
+    public virtual double SpeedRateDecelerationMultiplier => 1.0 / 200;
+
+    public virtual ConfigurationVariable[] SpeedRateDecelerationCv => new ConfigurationVariable[] { new ConfigurationVariable( this.SpeedRateDecelerationConfigurationVariable, canShowDialog: true ) };
+
+    public virtual void SpeedRateDecelerationFactoryReset()
+    {
+      // Also routed through the virtual property, like the acceleration reset.
+      this.SpeedRateDeceleration = this.SpeedRateDecelerationConfigurationVariable.DefaultValue;
+    }
+
+    /// <summary>
+    /// An auto-property with no initializer, so it is false unless overridden. The Maximum and Cv
+    /// below likewise default to 0 and null.
+    /// </summary>
+    public virtual bool HasSpeedRateSmoothAcceleration { get; }
+
+    public virtual byte SpeedRateSmoothAcceleration
+    {
+      get => 0;
+      // Raises a change notification only; the value always reads back as 0.
+      set => this.OnPropertyChanged();
+    }
+
+    public virtual uint SpeedRateSmoothAccelerationMaximum { get; }
+
+    public virtual ConfigurationVariable[] SpeedRateSmoothAccelerationCv { get; }
+
+    public virtual void SpeedRateSmoothAccelerationFactoryReset()
+    {
+    }
+
+    public virtual bool HasSpeedTrimForward => true;
+
+    /// <summary>
+    /// CV 66 trims forward speed, and CV 95 below trims reverse speed.
+    /// </summary>
+    public BrilaTor.Models.Decoders.ConfigurationVariable SpeedTrimForwardConfigurationVariable => this.speedTrimForwardConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
+      ( 0,
+        0,
+        66,
+        eConfigurationVariableType.Byte,
+        "Speed Trim Forward",
+        "" );
+
+    public virtual byte SpeedTrimForward
+    {
+      get => this.SpeedTrimForwardConfigurationVariable.Value ?? this.SpeedTrimForwardConfigurationVariable.DefaultValue;
+      set => this.SpeedTrimForwardConfigurationVariable.Value = value;
+    }
+
+    public virtual uint SpeedTrimForwardMaximum => byte.MaxValue;
+
+    /// <summary>
+    /// 255 × 0.3922 ≈ 100, so the full byte shows as about 100 percent.
+    /// </summary>
+    public virtual double SpeedTrimForwardMultiplier => 0.3922;
+
+    public virtual ConfigurationVariable[] SpeedTrimForwardCv => new ConfigurationVariable[] { new ConfigurationVariable( this.SpeedTrimForwardConfigurationVariable, canShowDialog: true ) };
+
+    public virtual void SpeedTrimForwardFactoryReset()
+    {
+      this.SpeedTrimForwardConfigurationVariable.Value = this.SpeedTrimForwardConfigurationVariable.DefaultValue;
+    }
+
+    public virtual bool HasSpeedTrimReverse => true;
+
+    public BrilaTor.Models.Decoders.ConfigurationVariable SpeedTrimReverseConfigurationVariable => this.speedTrimReverseConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
+      ( 0,
+        0,
+        95,
+        eConfigurationVariableType.Byte,
+        "Speed Trim Reverse",
+        "" );
+
+    public virtual byte SpeedTrimReverse
+    {
+      get => this.SpeedTrimReverseConfigurationVariable.Value ?? this.SpeedTrimReverseConfigurationVariable.DefaultValue;
+      set => this.SpeedTrimReverseConfigurationVariable.Value = value;
+    }
+
+    public virtual uint SpeedTrimReverseMaximum => byte.MaxValue;
+
+    public virtual double SpeedTrimReverseMultiplier => 0.3922;
+
+    public virtual ConfigurationVariable[] SpeedTrimReverseCv => new ConfigurationVariable[] { new ConfigurationVariable( this.SpeedTrimReverseConfigurationVariable, canShowDialog: true ) };
+
+    public virtual void SpeedTrimReverseFactoryReset()
+    {
+      this.SpeedTrimReverseConfigurationVariable.Value = this.SpeedTrimReverseConfigurationVariable.DefaultValue;
+    }
+
+    public virtual bool HasWaitTimeOnDirectionChange => false;
+
+    /// <summary>
+    /// A plain stored value with no CV behind it. The Cv property below returns null, so it is
+    /// never written to the decoder from this class.
+    /// </summary>
+    public virtual uint WaitTimeOnDirectionChange { get; set; }
+
+    public virtual ConfigurationVariable[] WaitTimeOnDirectionChangeCv => null;
+
+    /// <summary>
+    /// Paired with HasWaitTimeOnDirectionChange being false; this is a placeholder range of 0 to 1.
+    /// </summary>
+    public virtual uint WaitTimeOnDirectionChangeMaximum => 1;
+
+    public virtual double WaitTimeOnDirectionChangeMultiplier => 1;
+
+    public virtual void WaitTimeOnDirectionChangeFactoryReset()
+    {
+    }
+
+    public virtual bool HasKickPulse => false;
+
+    public virtual uint KickPulse { get; set; }
+
+    public virtual ConfigurationVariable[] KickPulseCv => null;
+
+    public virtual uint KickPulseMaximum => 1;
+
+    public virtual double KickPulseMultiplier => 1;
+
+    public virtual void KickPulseFactoryReset()
+    {
+    }
+
+    #endregion DirectCurrent
+
+    #region Dcc
+
+    public virtual bool CanSwitchSpeedSteps14_28 => true;
+
+    /// <summary>
+    /// Another bit of CV 29. The plain Bit type is what separates it from the direction and
+    /// speed-table bits.
+    /// </summary>
+    public BrilaTor.Models.Decoders.ConfigurationVariable IsSpeedSteps28EnabledConfigurationVariable => this.isSpeedSteps28EnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
+      ( 0,
+        0,
+        29,
+        eConfigurationVariableType.Bit,
+        "Use 14/28 Speed Steps",
+        "" );
+
+    /// <summary>
+    /// Not virtual, unlike the neighbouring flags, so derived decoders cannot override how it is
+    /// read or stored.
+    /// </summary>
+    public bool IsSpeedSteps28Enabled
+    {
+      get
+      {
+        // A missing value falls back to the default; only 1 selects the 28-step mode.
+        return ( this.IsSpeedSteps28EnabledConfigurationVariable.Value ?? this.IsSpeedSteps28EnabledConfigurationVariable.DefaultValue ) == 1;
+      }
+      set
+      {
+        this.IsSpeedSteps28EnabledConfigurationVariable.Value = (byte)( value ? 1 : 0 );
+      }
+    }
+
+    public virtual ConfigurationVariable[] IsSpeedSteps28EnabledCv => new ConfigurationVariable[] { new ConfigurationVariable( this.IsSpeedSteps28EnabledConfigurationVariable, canShowDialog: true ) };
+
+    public virtual void IsSpeedSteps28EnabledFactoryReset()
+    {
+      this.IsSpeedSteps28EnabledConfigurationVariable.Value = this.IsSpeedSteps28EnabledConfigurationVariable.DefaultValue;
+    }
+
+    /// <summary>
+    /// False unless overridden. The value, maximum 0 and null Cv mark the setting as absent.
+    /// </summary>
+    public virtual bool HasDccAckPulseLength { get; }
+
+    public virtual byte DccAckPulseLength
+    {
+      get => 0;
+      set => this.OnPropertyChanged();
+    }
+
+    /// <summary>
+    /// 0 gives an empty range, which matches a setting that is absent.
+    /// </summary>
+    public virtual uint DccAckPulseLengthMaximum => 0;
+
+    public virtual double DccAckPulseLengthMultiplier => 1;
+
+    public virtual ConfigurationVariable[] DccAckPulseLengthCv => null;
+
+    public virtual void DccAckPulseLengthFactoryReset()
+    {
+    }
+
+    /// <summary>
+    /// False unless overridden. The value always reads false, and the setter only notifies.
+    /// </summary>
+    public virtual bool HasUseDccProgAddress3 { get; }
+
+    public virtual bool UseDccProgAddress3
+    {
+      get => false;
+      set => this.OnPropertyChanged();
+    }
+
+    public virtual ConfigurationVariable[] UseDccProgAddress3Cv => null;
+
+    public virtual void UseDccProgAddress3FactoryReset()
+    {
+    }
+
+    public virtual bool HasDccAcceptProgramingCommandWithoutRepeat { get; }
+
+    public virtual bool DccAcceptProgramingCommandWithoutRepeat
+    {
+      get => false;
+      set => this.OnPropertyChanged();
+    }
+
+    public virtual ConfigurationVariable[] DccAcceptProgramingCommandWithoutRepeatCv => null;
+
+    public virtual void DccAcceptProgramingCommandWithoutRepeatFactoryReset()
+    {
+    }
+
+    #endregion Dcc
+
+    #region Selectrix
+
+    /// <summary>
+    /// Selectrix settings default to absent: Has is false, the value reads 0, and the Cv is null.
+    /// </summary>
+    public virtual bool HasSpeedAdjustAcceleration { get; }
+
+    public virtual int SpeedAdjustAcceleration
+    {
+      get => 0;
+      set => this.OnPropertyChanged();
+    }
+
+    /// <summary>
+    /// An auto-property with no initializer, so it is 0 unless overridden.
+    /// </summary>
+    public virtual int SpeedAdjustAccelerationMinimum { get; }
+
+    public virtual ConfigurationVariable[] SpeedAdjustAccelerationCv { get; }
+
+    public virtual void SpeedAdjustAccelerationFactoryReset()
+    {
+    }
+
+    public virtual bool HasSpeedAdjustDeceleration { get; }
+
+    public virtual int SpeedAdjustDeceleration
+    {
+      get => 0;
+      set => this.OnPropertyChanged();
+    }
+
+    public virtual int SpeedAdjustDecelerationMinimum { get; }
+
+    public virtual ConfigurationVariable[] SpeedAdjustDecelerationCv { get; }
+
+    public virtual void SpeedAdjustDecelerationFactoryReset()
+    {
+    }
+
+    /// <summary>
+    /// False unless overridden. The value always reads 0, and writes only raise a notification.
+    /// </summary>
+    public virtual bool HasUsedInternalSpeedCharacteristics { get; }
+
+    public virtual byte UsedInternalSpeedCharacteristics
+    {
+      get => 0;
+      set => this.OnPropertyChanged();
+    }
+
+    public virtual ConfigurationVariable[] UsedInternalSpeedCharacteristicsCv { get; }
+
+    public virtual void UsedInternalSpeedCharacteristicsFactoryReset()
+    {
+    }
+
+    #endregion Selectrix
+
+    #region IngeneBasen
+
+    /// <summary>
+    /// On by default, and not tied to the engine voltage settings (see below).
+    /// </summary>
+    public virtual bool HasUseExtendedSpeedCharacteristics => true;
+
+    public virtual bool ExtendedSpeedDependsOnEngineVoltageSettings => false;
+
+    /// <summary>
+    /// A third bit of CV 29, selected by BitSpeedTable.
+    /// </summary>
+    public BrilaTor.Models.Decoders.ConfigurationVariable UseExtendedSpeedCharacteristicsConfigurationVariable => this.useExtendedSpeedCharacteristicsConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
+      ( 0,
+        0,
+        29,
+        eConfigurationVariableType.BitSpeedTable,
+        "Use Extended Speed Characteristics",
+        "" );
+
+    public virtual bool UseExtendedSpeedCharacteristics
+    {
+      get
+      {
+        // Only 1 counts as using the extended table. An unwritten CV falls back to its default.
+        return ( this.UseExtendedSpeedCharacteristicsConfigurationVariable.Value ?? this.UseExtendedSpeedCharacteristicsConfigurationVariable.DefaultValue ) == 1;
+      }
+      set
+      {
+        this.UseExtendedSpeedCharacteristicsConfigurationVariable.Value = (byte)( value ? 1 : 0 );
+      }
+    }
+
+    public virtual ConfigurationVariable[] UseExtendedSpeedCharacteristicsCv => new ConfigurationVariable[] { new ConfigurationVariable( this.UseExtendedSpeedCharacteristicsConfigurationVariable, canShowDialog: true ) };
+
+    public virtual void UseExtendedSpeedCharacteristicsFactoryReset()
+    {
+      this.UseExtendedSpeedCharacteristicsConfigurationVariable.Value = this.UseExtendedSpeedCharacteristicsConfigurationVariable.DefaultValue;
+    }
+
+    /// <summary>
+    /// Speed-table entries use the full byte, 0 to 255.
+    /// </summary>
+    public virtual uint SpeedStepsMaximum => byte.MaxValue;
+
+    /// <summary>
+    /// 255 × 0.3922 ≈ 100, the same percentage scaling as the speed trim.
+    /// </summary>
+    public virtual double SpeedStepsMultiplier => 0.3922;
+
+    #endregion IngeneBasen
+  }
+}

@@ -1,0 +1,617 @@
+using BrilaTor.Extentions;
+using BrilaTor.Helpers;
+using BrilaTor.Models;
+using BrilaTor.Models.Communication;
+using BrilaTor.Models.Communication.MessageType;
+using BrilaTor.Models.DataStore;
+using BrilaTor.Translation;
+using BrilaTor.Xml;
+using PriteDor.Enums;
+using PriteDor.Extentions;
+using PriteDor.Interfaces;
+using PriteDor.Interfaces.Project;
+using PriteDor.Interfaces.Project.BrakeControl;
+using PriteDor.Interfaces.Project.Effects;
+using PriteDor.Interfaces.Project.MotorControlTheory;
+using PriteDor.Interfaces.Project.Sound;
+using PriteDor.Models.Implementions.Decoders;
+using PriteDor.Models.Implementions.Effects;
+using PriteDor.Models.Implementions.MotorControlTheory;
+using System.Collections.Generic;
+using System.ComponentModel;
+using FDII = PriteDor.Interfaces.Project.IDecoder;
+using FI = PriteDor.Interfaces.Project.IProject;
+using FIF7 = PriteDor.Interfaces.Project.IFunctionKeyEventTrigger1;
+using FIF8 = PriteDor.Interfaces.Project.IFunctionKeyEventTrigger2;
+using FII = PriteDor.Interfaces.Project.IProjectInformation;
+using FIP = PriteDor.Interfaces.Project.IProjectInformation;
+using FIPDCC = PriteDor.Interfaces.Project.Protocol.IDcc;
+using FIPICV5 = PriteDor.Interfaces.Project.MotorControlTheory.IControlTheoryXP5_1;
+using FIPID = PriteDor.Interfaces.Project.Protocol.IDirectCurrent;
+using FIPIR = PriteDor.Interfaces.Project.Protocol.IRailcom;
+using FIPIS = PriteDor.Interfaces.Project.Protocol.ISelectrix;
+using FIPIMM = PriteDor.Interfaces.Project.Protocol.IMM;
+using FIPMFX = PriteDor.Interfaces.Project.Protocol.IMfx;
+using FIPIX = PriteDor.Interfaces.Project.Protocol.IDccCommandStationImprovments;
+using FIPRD = PriteDor.Interfaces.Project.Protocol.IRadio;
+using FT = PriteDor.Interfaces.Project.Effects.IBlinkGenerator2;
+using FW = PriteDor.Interfaces.Project.Effects.INeonLight;
+
+namespace PriteDor.Models.Implementions
+{
+    public partial class ProjectFile : INotifyPropertyChanged,
+        FI, FII, FDII, FIPDCC, FIPIX, FIPIR,
+        FIPIMM, FIPIS, FIPMFX, FIPRD, FIPID,
+        PriteDor.Interfaces.Project.IEngineBase,
+        PriteDor.Interfaces.Project.MotorControlTheory.IAnalog,
+        PriteDor.Interfaces.Project.IEngineDirectCurrent,
+        PriteDor.Interfaces.Project.IFunctionKeys,
+        PriteDor.Interfaces.Project.IFunctionKeyManipulation,
+        PriteDor.Interfaces.Project.IFunctionMappings,
+        PriteDor.Interfaces.Project.BrakeControl.IABC,
+        PriteDor.Interfaces.Project.BrakeControl.IDC,
+        PriteDor.Interfaces.Project.BrakeControl.IConstantBrakingDistance,
+        PriteDor.Interfaces.Project.BrakeControl.IHLU,
+        PriteDor.Interfaces.Project.BrakeControl.IShuntingTango,
+        PriteDor.Interfaces.Project.IIntellimatic,
+        PriteDor.Interfaces.Project.IConnectors,
+        PriteDor.Interfaces.Project.IExtendedBlinkGenerators,
+        PriteDor.Interfaces.Project.Effects.IBlinkGenerator1,
+        FT,
+        PriteDor.Interfaces.Project.Effects.IBlinkGenerator3,
+        PriteDor.Interfaces.Project.Effects.IBlinkGenerator4,
+        PriteDor.Interfaces.Project.Effects.ICoupling,
+        PriteDor.Interfaces.Project.Effects.IEnergySavingLamp,
+        PriteDor.Interfaces.Project.Effects.IFade,
+        PriteDor.Interfaces.Project.Effects.IAutoOff,
+        PriteDor.Interfaces.Project.Effects.IFireboxesFlicker,
+        FW,
+        PriteDor.Interfaces.Project.Effects.IServo1,
+        PriteDor.Interfaces.Project.Effects.IServo2,
+        PriteDor.Interfaces.Project.Effects.IServo3,
+        PriteDor.Interfaces.Project.Effects.IServo4,
+        PriteDor.Interfaces.Project.Effects.IServo5,
+        PriteDor.Interfaces.Project.Effects.IServo6,
+        PriteDor.Interfaces.Project.Effects.ISmokeUnit,
+        PriteDor.Interfaces.Project.IWatchdog,
+        PriteDor.Interfaces.Project.ISounds,
+        PriteDor.Interfaces.Project.MotorControlTheory.IBaseControlTheory,
+        PriteDor.Interfaces.Project.MotorControlTheory.IDynamicPeriode,
+        PriteDor.Interfaces.Project.MotorControlTheory.ISX,
+        PriteDor.Interfaces.Project.MotorControlTheory.IPID,
+        PriteDor.Interfaces.Project.ILissy,
+        PriteDor.Interfaces.Project.Sound.ILoadControl,
+        PriteDor.Interfaces.Project.Sound.ISoundFader,
+        PriteDor.Interfaces.Project.Sound.ISoundPitch,
+        PriteDor.Interfaces.Project.Sound.ISoundTrigger,
+        PriteDor.Interfaces.Project.Sound.ISoundVolume,
+        PriteDor.Interfaces.Project.Sound.ISoundRandomizer,
+        PriteDor.Interfaces.Project.Sound.ISoundVolumeControl,
+        PriteDor.Interfaces.Project.Sound.ISoundDucking,
+        PriteDor.Interfaces.Project.Sound.ISoundNoiseGate,
+        PriteDor.Interfaces.Project.Sound.ISoundStageAlternativeProcessing,
+        PriteDor.Interfaces.Project.IPrint,
+        PriteDor.Interfaces.Project.IConfigurationVariables,
+        PriteDor.Interfaces.Project.IPowerManagement,
+        PriteDor.Interfaces.Project.ISimulation,
+        PriteDor.Interfaces.Project.IEngineSpeedRate2,
+        PriteDor.Interfaces.Project.IEngineSpeedRate3,
+        PriteDor.Interfaces.Project.Effects.IConsumption1,
+        PriteDor.Interfaces.Project.Sound.ISoundSpeedStep,
+        FIF7, FIF8, FIPICV5,
+        PriteDor.Interfaces.Project.IEquipments,
+        PriteDor.Interfaces.Project.ITrainBusMapping
+    {
+        #region Standard Project
+
+        // Copies one sound slot part and its whole sub-part tree onto destination, so the
+        // destination mirrors the source's loop, lock and redirect rules.
+        private void CopySoundslotPart(ISoundslotPart source, ISoundslotPart destination)
+        {
+            // Scalar settings are copied first; the loops below rebuild the collections that can't
+            // be assigned directly.
+            destination.IsLoop = source.IsLoop;
+            destination.MaximumLoops = source.MaximumLoops;
+            destination.IsDriveLocked = source.IsDriveLocked;
+
+            // Existing redirect conditions on the destination are cleared first, so calling this
+            // twice doesn't leave the old conditions alongside the copied ones.
+            foreach (var sourceCondition in destination.GetRedirectConditions())
+            {
+                destination.RemoveRedirectCondition(sourceCondition);
+            }
+
+            // Each condition is recreated through AddRedirectCondition rather than shared, so
+            // destination conditions are separate objects from the source's, with their lines and
+            // actions rebuilt one by one.
+            foreach (var sourceCondition in source.GetRedirectConditions())
+            {
+                var destinationCondition = destination.AddRedirectCondition();
+                destinationCondition.Name = sourceCondition.Name;
+                destinationCondition.Priority = sourceCondition.Priority;
+                destinationCondition.IsImmediate = sourceCondition.IsImmediate;
+                destinationCondition.Destination = sourceCondition.Destination;
+
+                foreach (var sourceConditionLine in sourceCondition.GetRedirectConditionLines())
+                {
+                    var destinationConditionLine = destinationCondition.AddRedirectConditionLine();
+                    destinationConditionLine.Key = sourceConditionLine.Key;
+                    destinationConditionLine.Comparator = sourceConditionLine.Comparator;
+                    destinationConditionLine.Result = sourceConditionLine.Result;
+                }
+
+                foreach (var sourceConditionAction in sourceCondition.GetRedirectConditionActions())
+                {
+                    var destinationConditionAction = destinationCondition.AddRedirectConditionAction();
+                    destinationConditionAction.Key = sourceConditionAction.Key;
+                    destinationConditionAction.Operator = sourceConditionAction.Operator;
+                    destinationConditionAction.Value = sourceConditionAction.Value;
+                }
+            }
+
+            // Sub-parts are added with the source Id and filled by recursion, so nesting of any
+            // depth is copied; only redirect conditions are cleared beforehand, not sub-parts.
+            foreach (var sourcePart in source.GetSubParts())
+            {
+                var destinationPart = destination.AddSubPart(sourcePart.Id);
+                CopySoundslotPart(sourcePart, destinationPart);
+            }
+        }
+
+        /// <inheritdoc/>
+        public string ProjectName
+        {
+            // The name is kept as a language dictionary; this returns only the entry
+            // TranslationDictionary selects as the current translation.
+            get => TranslationDictionary.FromDictionary(File.Information.Name).Translation;
+            set
+            {
+                // The existing dictionary is read back first so entries for other languages
+                // survive when only the current one changes.
+                var name = TranslationDictionary.FromDictionary(File.Information.Name);
+                name.Translation = value;
+
+                // The whole dictionary is written back, because changing the TranslationDictionary
+                // object alone would not update File.Information.Name.
+                File.Information.Name = (Dictionary<string, string>)name;
+            }
+        }
+
+        /// <inheritdoc/>
+        public string SolderaArticleNumber
+        {
+            get => File.Information.Project;
+            set
+            {
+                File.Information.Project = value;
+
+                // Every setter below follows this pattern: the project file is always updated, and
+                // the connected decoder only when it implements the matching interface. Without a
+                // decoder the change lives only in the file.
+                if (DecoderInternal is FII file) { file.SolderaArticleNumber = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public int SolderaArticleVersion
+        {
+            get => File.Information.Version;
+            set
+            {
+                File.Information.Version = value;
+
+                if (DecoderInternal is FII file) { file.SolderaArticleVersion = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public SolderaProductInformation SolderaArticleInformation
+        {
+            get
+            {
+                // A successful lookup is cached for the object's lifetime; a later change to
+                // SolderaArticleNumber does not clear it.
+                if (solderaArticleInformation is not null)
+                {
+                    return solderaArticleInformation;
+                }
+
+                // With no article number there is nothing to look up, and null is returned without
+                // a request.
+                if (!string.IsNullOrEmpty(SolderaArticleNumber))
+                {
+                    // The asynchronous product lookup is run synchronously here, so this getter
+                    // blocks the calling thread until the lookup finishes.
+                    solderaArticleInformation = AsyncHelpers.RunSync(async () =>
+                    {
+                        return await SolderaProductInformation.GetProductInformation(SolderaArticleNumber);
+                    });
+                    // A null result is stored but not served from the cache, so the next read
+                    // tries the lookup again.
+                    if (solderaArticleInformation is not null) { return solderaArticleInformation; }
+                }
+
+                return null;
+            }
+        }
+        #endregion
+
+        /// <inheritdoc/>
+        public uint? DecoderSerial
+        {
+            // Null means no serial number is stored for this project.
+            get => File.Information.DecoderSerial;
+            set => File.Information.DecoderSerial = value;
+        }
+
+        /// <inheritdoc/>
+        public bool HasDcc => DecoderInternal is FIPDCC file && file.HasDcc;
+
+        /// <inheritdoc/>
+        public bool IsDccEnabled
+        {
+            // A file without this setting is treated as having DCC enabled.
+            get => File.Behavior.IsDccEnabled ?? true;
+            set
+            {
+                File.Behavior.IsDccEnabled = value;
+
+                if (DecoderInternal is FIPDCC file) { file.IsDccEnabled = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public ConfigurationVariable[] IsDccEnabledCv => DecoderInternal is FIPDCC file ? file.IsDccEnabledCv : null;
+
+        /// <inheritdoc/>
+        public virtual void IsDccEnabledFactoryReset()
+        {
+            // If the product defaults can't be read, for example because SolderaProduct is null,
+            // any exception falls back to DCC enabled.
+            try { IsDccEnabled = File.SolderaProduct.CVs.IsDccEnabled ?? true; }
+            catch (System.Exception) { IsDccEnabled = true; }
+        }
+
+        /// <inheritdoc/>
+        public bool HasLongDccAddress
+        {
+            // Derived from the stored address rather than kept separately; the setter changes only
+            // the decoder, never the file.
+            get => File.Behavior.Address >= 100;
+            set
+            {
+                if (DecoderInternal is FIPDCC file) { file.HasLongDccAddress = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public ConfigurationVariable[] HasLongDccAddressCv => DecoderInternal is FIPDCC file ? file.HasLongDccAddressCv : null;
+
+
+        /// <inheritdoc/>
+
+        public byte ShortDccAddress
+        {
+            // Short and long addresses share File.Behavior.Address. The byte cast keeps only the
+            // low eight bits in an unchecked context, so a stored 2000 reads here as 208. An unset
+            // address reads as 3.
+            get => (byte)(File.Behavior.Address ?? 3);
+            set
+            {
+                // Writing the short address replaces whatever long address was stored, since both
+                // use the same field.
+                File.Behavior.Address = value;
+                if (DecoderInternal is FIPDCC file) { file.ShortDccAddress = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public ConfigurationVariable[] ShortDccAddressCv => DecoderInternal is FIPDCC file ? file.ShortDccAddressCv : null;
+
+        /// <inheritdoc/>
+        public ushort LongDccAddress
+        {
+            // An unset address reads as 2000 here but as 3 through ShortDccAddress, so the default
+            // depends on which property is asked.
+            get => File.Behavior.Address ?? 2000;
+            set
+            {
+                File.Behavior.Address = value;
+                if (DecoderInternal is FIPDCC file) { file.LongDccAddress = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public ConfigurationVariable[] LongDccAddressCv => DecoderInternal is FIPDCC file ? file.LongDccAddressCv : null;
+
+        /// <inheritdoc/>
+        public virtual void DccAddressFactoryReset()
+        {
+            try
+            {
+                // Product defaults below 128 go through the short address setter and the rest
+                // through the long one; a default of 3 becomes short address 3, one of 1000
+                // becomes long address 1000.
+                if ((File.SolderaProduct.CVs.Address ?? 3) < 128)
+                {
+                    ShortDccAddress = (byte)(File.SolderaProduct.CVs.Address ?? 3);
+                }
+                else
+                {
+                    // This branch is reached only when the product address is 128 or more, so it
+                    // is non-null here and the ?? 3 never applies.
+                    LongDccAddress = File.SolderaProduct.CVs.Address ?? 3;
+                }
+            }
+            catch (System.Exception) { ShortDccAddress = 3; }
+        }
+
+        /// <inheritdoc/>
+        public byte ConsistAddress
+        {
+            // An unset consist address reads as 0.
+            get => File.Behavior.ConsistAddress ?? 0;
+            set
+            {
+                File.Behavior.ConsistAddress = value;
+
+                if (DecoderInternal is FIPDCC file) { file.ConsistAddress = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public ConfigurationVariable[] ConsistAddressCv => DecoderInternal is FIPDCC file ? file.ConsistAddressCv : null;
+
+        /// <inheritdoc/>
+        public virtual void ConsistAddressFactoryReset()
+        {
+            // Falls back to consist address 0 both when the product has no default and when
+            // reading it throws.
+            try { this.ConsistAddress = File.SolderaProduct.CVs.ConsistAddress ?? 0; }
+            catch (System.Exception) { this.ConsistAddress = 0; }
+        }
+
+        /// <inheritdoc/>
+        public bool IsConsistDirectionToggled
+        {
+            // Unlike the other getters this has no default: reading it while the stored value is
+            // null throws InvalidOperationException.
+            get => File.Behavior.IsConsistDirectionToggled.Value;
+            set
+            {
+                File.Behavior.IsConsistDirectionToggled = value;
+                if (DecoderInternal is FIPDCC file) { file.IsConsistDirectionToggled = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public ConfigurationVariable[] IsConsistDirectionToggledCv => DecoderInternal is FIPDCC file ? file.IsConsistDirectionToggledCv : null;
+
+        /// <inheritdoc/>
+        public virtual void IsConsistDirectionToggledFactoryReset()
+        {
+            // Without a product default, the direction is reset to not toggled.
+            try { IsConsistDirectionToggled = File.SolderaProduct.CVs.IsConsistDirectionToggled ?? false; }
+            catch (System.Exception) { IsConsistDirectionToggled = false; }
+        }
+
+        /// <inheritdoc/>
+        public byte ProgramingLock
+        {
+            // An unset programming lock reads as 0.
+            get => File.Behavior.ProgramingLock ?? 0;
+            set
+            {
+                File.Behavior.ProgramingLock = value;
+                if (DecoderInternal is FIPDCC file) { file.ProgramingLock = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public ConfigurationVariable[] ProgramingLockCv => DecoderInternal is FIPDCC file ? file.ProgramingLockCv : null;
+
+        /// <inheritdoc/>
+        public void SetProgramingLockKey(byte key)
+        {
+        }
+
+        /// <inheritdoc/>
+        public bool HasRailcom => DecoderInternal is FIPIR file && file.HasRailcom;
+
+        /// <inheritdoc/>
+        public bool IsRailcomEnabled
+        {
+            // RailCom and its channel and RailCom Plus settings all read as enabled when the file
+            // doesn't store them.
+            get => File.Behavior.IsRailcomEnabled ?? true;
+            set
+            {
+                File.Behavior.IsRailcomEnabled = value;
+
+                if (DecoderInternal is FIPIR file) { file.IsRailcomEnabled = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public ConfigurationVariable[] IsRailcomEnabledCv => DecoderInternal is FIPIR file ? file.IsRailcomEnabledCv : null;
+
+        /// <inheritdoc/>
+        public virtual void IsRailcomEnabledFactoryReset()
+        {
+            // The setter already forwards to the decoder, so the following line writes the same
+            // value to it a second time.
+            IsRailcomEnabled = true;
+            if (DecoderInternal is FIPIR file) { file.IsRailcomEnabled = true; }
+        }
+
+        /// <inheritdoc/>
+        public bool HasRailcomChannel1 => DecoderInternal is FIPIR file && file.HasRailcomChannel1;
+
+        /// <inheritdoc/>
+        public bool IsRailcomChannel1Enabled
+        {
+            get => File.Behavior.IsRailcomChannel1Enabled ?? true;
+            set
+            {
+                File.Behavior.IsRailcomChannel1Enabled = value;
+
+                if (DecoderInternal is FIPIR file) { file.IsRailcomChannel1Enabled = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public ConfigurationVariable[] IsRailcomChannel1EnabledCv => DecoderInternal is FIPIR file ? file.IsRailcomChannel1EnabledCv : null;
+
+        /// <inheritdoc/>
+        public virtual void IsRailcomChannel1EnabledFactoryReset()
+        {
+            IsRailcomChannel1Enabled = true;
+            if (DecoderInternal is FIPIR file) { file.IsRailcomChannel1Enabled = true; }
+        }
+
+        /// <inheritdoc/>
+        public bool HasRailcomChannel1AutoOff => DecoderInternal is FIPIR file && file.HasRailcomChannel1AutoOff;
+
+        /// <inheritdoc/>
+        public bool IsRailcomChannel1AutoOffEnabled
+        {
+            // Auto-off is the one RailCom switch here that reads as disabled when unset.
+            get => File.Behavior.IsRailcomChannel1AutoOffEnabled ?? false;
+            set
+            {
+                File.Behavior.IsRailcomChannel1AutoOffEnabled = value;
+
+                if (DecoderInternal is FIPIR file) { file.IsRailcomChannel1AutoOffEnabled = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public ConfigurationVariable[] IsRailcomChannel1AutoOffEnabledCv => DecoderInternal is FIPIR file ? file.IsRailcomChannel1AutoOffEnabledCv : null;
+
+        /// <inheritdoc/>
+        public virtual void IsRailcomChannel1AutoOffEnabledFactoryReset()
+        {
+            IsRailcomChannel1Enabled = false;
+            if (DecoderInternal is FIPIR file) { file.IsRailcomChannel1AutoOffEnabled = true; }
+        }
+
+        /// <inheritdoc/>
+        public bool HasRailcomChannel2 => DecoderInternal is FIPIR file && file.HasRailcomChannel2;
+
+        /// <inheritdoc/>
+        public bool IsRailcomChannel2Enabled
+        {
+            get => File.Behavior.IsRailcomChannel2Enabled ?? true;
+            set
+            {
+                File.Behavior.IsRailcomChannel2Enabled = value;
+
+                if (DecoderInternal is FIPIR file) { file.IsRailcomChannel2Enabled = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public ConfigurationVariable[] IsRailcomChannel2EnabledCv => DecoderInternal is FIPIR file ? file.IsRailcomChannel2EnabledCv : null;
+
+        /// <inheritdoc/>
+        public virtual void IsRailcomChannel2EnabledFactoryReset()
+        {
+            IsRailcomChannel2Enabled = true;
+            if (DecoderInternal is FIPIR file) { file.IsRailcomChannel2Enabled = true; }
+        }
+
+        /// <inheritdoc/>
+        public bool HasRailcomPlus => DecoderInternal is FIPIR file && file.HasRailcomPlus;
+
+        /// <inheritdoc/>
+        public bool IsRailcomPlusEnabled
+        {
+            get => File.Behavior.IsRailcomPlusEnabled ?? true;
+            set
+            {
+                File.Behavior.IsRailcomPlusEnabled = value;
+
+                if (DecoderInternal is FIPIR file) { file.IsRailcomPlusEnabled = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public ConfigurationVariable[] IsRailcomPlusEnabledCv => DecoderInternal is FIPIR file ? file.IsRailcomPlusEnabledCv : null;
+
+        /// <inheritdoc/>
+        public virtual void IsRailcomPlusEnabledFactoryReset()
+        {
+            IsRailcomPlusEnabled = true;
+            if (DecoderInternal is FIPIR file) { file.IsRailcomPlusEnabled = true; }
+        }
+
+        /// <inheritdoc/>
+        public bool HasRailcomRealSpeedFactor => DecoderInternal is FIPIR file && file.HasRailcomRealSpeedFactor;
+
+        /// <inheritdoc/>
+        public byte RailcomRealSpeedFactor
+        {
+            // An unset real speed factor reads as 0.
+            get => File.Behavior.RailcomRealSpeedFactor ?? 0;
+            set
+            {
+                File.Behavior.RailcomRealSpeedFactor = value;
+
+                if (DecoderInternal is FIPIR file) { file.RailcomRealSpeedFactor = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public ConfigurationVariable[] RailcomRealSpeedFactorCv => DecoderInternal is FIPIR file ? file.RailcomRealSpeedFactorCv : null;
+
+        /// <inheritdoc/>
+        public void RailcomRealSpeedFactorFactoryReset()
+        {
+            IsRailcomPlusEnabled = true;
+            // The decoder applies its own default for the real speed factor; the value stored in
+            // the file is not changed here.
+            if (DecoderInternal is FIPIR file) { file.RailcomRealSpeedFactorFactoryReset(); }
+        }
+
+        /// <inheritdoc/>
+        public string RailComLocomotiveName
+        {
+            // An unset name reads as an empty string, never null.
+            get => File.Behavior.LocomotiveName ?? string.Empty;
+            set
+            {
+                File.Behavior.LocomotiveName = value;
+
+                if (DecoderInternal is FIPIR file) { file.RailComLocomotiveName = value; }
+            }
+        }
+
+        /// <inheritdoc/>
+        public ConfigurationVariable[] RailComLocomotiveNameCv => DecoderInternal is FIPIR file ? file.RailComLocomotiveNameCv : null;
+
+        /// <inheritdoc/>
+        public virtual void RailComLocomotiveNameFactoryReset()
+        {
+            // Uses the product's RailCom name, and "SOLDERA" when the product has none or reading
+            // it throws.
+            try { RailComLocomotiveName = File.SolderaProduct.NameRailcom ?? "SOLDERA"; }
+            catch (System.Exception) { RailComLocomotiveName = "SOLDERA"; }
+        }
+
+        /// <inheritdoc/>
+        public BrilaTor.Enums.RailCom.eEsuLocoType RailComLocomotiveType
+        {
+            // The stored number is cast straight to the enum without a range check, and an unset
+            // value becomes the enum member with value 0.
+            get => (BrilaTor.Enums.RailCom.eEsuLocoType)(File.Behavior.RailComLocomotiveType ?? 0);
+            set
+            {
+                // Stored as its numeric value, so the file keeps the number rather than the enum
+                // name.
+                File.Behavior.RailComLocomotiveType = (uint)value;
+
+                if (DecoderInternal is FIPIR file) { file.RailComLocomotiveType = value; }
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using BrilaTor.Communication_Interface;
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PriteDor.Views.CV
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ConfigurationVariablePage : ContentPage
+    {
+        /// <summary>
+        /// Handler for the read button; it takes no parameter and delegates to the view model's
+        /// read command.
+        /// </summary>
+        private void bwn(object sender1, EventArgs e1)
+        {
+            ViewModel.ReadCvCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// Handler for the write button, delegating to the write command.
+        /// </summary>
+        private void bwo(object sender1, EventArgs e1)
+        {
+            ViewModel.WriteCvCommand.Execute(null);
+        }
+    }
+}

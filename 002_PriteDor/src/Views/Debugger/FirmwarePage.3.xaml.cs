@@ -1,0 +1,63 @@
+using PriteDor.ViewModels;
+using PriteDor.Xamarin.Control;
+using System;
+using System.ComponentModel;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PriteDor.Views.Debugger
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class FirmwarePage : ContentPage
+    {
+        public FirmwarePage()
+        {
+            InitializeComponent();
+            // The page subscribes to a shared singleton and never unsubscribes, so the handler
+            // keeps running for the page's lifetime; the visibility check limits it to when this
+            // page is shown.
+            var toolbarItemsViewModel = ToolbarItemsViewModel.Instance;
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) =>
+            {
+                if (IsVisible)
+                {
+                    // Clearing first keeps this page's toolbar an exact copy of the shared list,
+                    // with no duplicates left from an earlier sync.
+                    ToolbarItems.Clear();
+                    foreach (var toolbarItem in toolbarItemsViewModel.ToolbarItems)
+                    {
+                        ToolbarItems.Add(toolbarItem);
+                    }
+                }
+            };
+            btnCheckUpdate.Tapped += BtnCheckUpdate_Tapped;
+            btnInstallUpdate.Tapped += BtnInstallUpdate_Tapped;
+
+            ViewModel.PropertyChanged += ViewModel_PropertyChanged;
+        }
+
+        private void BtnCheckUpdate_Tapped(object sender1, EventArgs e1)
+        {
+            ViewModel.CheckForUpdateCommand.Execute(true);
+        }
+
+        private void BtnInstallUpdate_Tapped(object sender1, EventArgs e1)
+        {
+            ViewModel.InstallUpdateCommand.Execute(true);
+        }
+
+        private void ViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName.Equals(nameof(ViewModel.Firmware1CurrentVersion)))
+            {
+                // PropertyChanged may fire off the UI thread, so the button refresh is marshalled
+                // to the main thread.
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    CheckUpdateButton();
+                });
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace PriteDor.Views.Engine
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MotorControlTheoryPage : ContentPage
+    {
+
+        /// <summary>
+        /// Event-handler signature so XAML can wire it; restores defaults through the view model.
+        /// </summary>
+        void bua(object sender1, System.EventArgs e1)
+        {
+            // The page itself is passed as the command parameter.
+            ViewModel.ResetCommand.Execute(this);
+        }
+    }
+}
