@@ -1,6 +1,5 @@
 using BrilaTor.Enums;
 using BrilaTor.Models.Decoders;
-using PriteDor.Models.Utils;
 using Xamarin.Forms;
 
 namespace PriteDor.Models.Implementions
@@ -10,11 +9,6 @@ namespace PriteDor.Models.Implementions
         #region XP5.1
 
         #region DirectCurrentMaximumVoltage
-
-        /// <summary>
-        /// Gets UI data for direct current maximum voltage configuration variable.
-        /// </summary>
-        public ConfigurationVariable DirectCurrentMaximumVoltageConfigurationVariable { get; }
 
         /// <summary>
         /// Gets or sets direct current maximum voltage.

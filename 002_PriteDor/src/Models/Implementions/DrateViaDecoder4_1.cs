@@ -1,8 +1,6 @@
 using BrilaTor.EventArgs;
-using BrilaTor.Helper;
 using BrilaTor.Interfaces;
 using BrilaTor.Models.Decoders.DecoderModels;
-using PriteDor.Models.Simulations;
 using System;
 
 namespace PriteDor.Models.Implementions

@@ -15,7 +15,6 @@ using BrilaTor.Translation;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using ZendalixIntelliDrive;
 using Xamarin.Forms;
 
 namespace PriteDor.Models.Implementions

@@ -5,20 +5,15 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using BrilaTor.Enums;
-using BrilaTor.Interfaces.Abstracts;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.ObjectCalculations;
-using PriteDor.Implementions;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Interfaces.Project.Test;
-using PriteDor.Models.ObjectCalculations;
 
 namespace PriteDor.Models.Implementions
 {

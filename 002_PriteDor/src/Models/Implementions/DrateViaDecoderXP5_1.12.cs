@@ -6,17 +6,14 @@ using System.Threading.Tasks;
 using BrilaTor.Enums;
 using BrilaTor.Helpers;
 using BrilaTor.Interfaces;
-using BrilaTor.Models.AnalogFunctionDecoder;
 using BrilaTor.Models.DataStore;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.LocomotiveCatalog;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Models.Helpers;
 
 namespace PriteDor.Models.Implementions
 {

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using BrilaTor.Enums;
-using BrilaTor.Helper;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.Decoders;
 using PriteDor.Interfaces.Project;
@@ -12,8 +11,6 @@ using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
 
 using PriteDor.ViewModels;
-using PriteDor.ViewModels.Pages;
-using PriteDor.Views.Pages.Base;
 
 using Xamarin.Forms;
 

@@ -8,11 +8,6 @@ using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Models.Abstracts;
-using PriteDor.Models.Abstracts.Base;
-using PriteDor.Models.Extensions.BrilaTorExtensions;
-using PriteDor.Models.Point;
-using PriteDor.Resources;
 using Xamarin.Forms;
 
 namespace PriteDor.Models.Implementions

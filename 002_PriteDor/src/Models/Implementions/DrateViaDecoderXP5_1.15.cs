@@ -1,7 +1,6 @@
 using BrilaTor.Enums;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.Resources;
 using PriteDor.Interfaces.Project;
 using System;
 

@@ -9,7 +9,6 @@ using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Models.Abstracts;
 
 namespace PriteDor.Models.Implementions
 {

@@ -8,14 +8,13 @@ using PriteDor.Interfaces.Project.Sound;
 using PriteDor.Interfaces.Project.Effects;
 using BrilaTor.Models.Decoders;
 using BrilaTor.Enums;
-using PriteDor.Models.Implementions.Protocoll.Map;
 
 namespace PriteDor.Models.Implementions
 {
     /// <summary>
     /// Implementierung des Decoders XP5.1
     /// </summary>
-    public partial class DrateViaDecoderXP5_1 : Models.BaseDecoder, IBaseControlTheory, PriteDor.Interfaces.Project.MotorControlTheory.IControlTheoryXP5_1,
+    public partial class DrateViaDecoderXP5_1 : BaseDecoder, IBaseControlTheory, PriteDor.Interfaces.Project.MotorControlTheory.IControlTheoryXP5_1,
         IWatchdog,
         IRailcom, IDccCommandStationImprovments, IMfx, ISelectrix, IMM, IRadio, ISusi,
         ISoundDucking, ISoundNoiseGate, ISoundVolumeControl, ISoundSpeedStep, ISoundStageAlternativeProcessing,

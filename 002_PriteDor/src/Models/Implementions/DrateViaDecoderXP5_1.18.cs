@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using BrilaTor.DCC;
 using BrilaTor.Enums;
 using BrilaTor.Models;
 using BrilaTor.Models.Abstracts;

@@ -9,8 +9,6 @@ using BrilaTor.Enums;
 using BrilaTor.Helpers;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer;
 using BrilaTor.Models.Decoders.DecoderModels;
-using BrilaTor.Models.SettingCollections;
-using BrilaTor.Packets;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
@@ -18,7 +16,6 @@ using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Resources;
 
 namespace PriteDor.Models.Implementions
 {

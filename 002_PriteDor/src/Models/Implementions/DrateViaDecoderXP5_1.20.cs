@@ -1,14 +1,11 @@
 using BrilaTor.Models;
 using BrilaTor.Models.Decoders;
 using BrilaTor.Models.Abstracts;
-using BrilaTor.Enums.CV;
 using BrilaTor.Models.CommandStations;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer;
 using BrilaTor.Interfaces;
 using BrilaTor.Exceptions;
-using PriteDor.Exceptions;
 using PriteDor.Interfaces.Project;
-using PriteDor.Models.Implementions.CV;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,12 +18,8 @@ using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Sound;
 using BrilaTor.Enums.RailCom;
-using BrilaTor.Models.Translation;
 using PriteDor.Views;
 using PriteDor.ViewModels;
-using PriteDor.Services;
-using PriteDor.Helper;
-using PriteDor.Models.Implementions.CV.XpFrame;
 using BrilaTor.Enums;
 
 namespace PriteDor.Models.Implementions
@@ -53,11 +46,11 @@ namespace PriteDor.Models.Implementions
         /// A new wrapper array is built on every read, so callers should not rely on getting the
         /// same instance twice.
         /// </summary>
-        public virtual PriteDor.Models.Implementions.CV.ConfigurationVariable[] LoadControlZeroHysteresisCv
+        public virtual ConfigurationVariable[] LoadControlZeroHysteresisCv
         {
             get
             {
-                return new PriteDor.Models.Implementions.CV.ConfigurationVariable[] {
+                return new ConfigurationVariable[] {
                     new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlZeroHysteresisConfigurationVariable, true),
                 };
             }
@@ -104,11 +97,11 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public virtual PriteDor.Models.Implementions.CV.ConfigurationVariable[] LoadControlSensitivityGradientCv
+        public virtual ConfigurationVariable[] LoadControlSensitivityGradientCv
         {
             get
             {
-                return new PriteDor.Models.Implementions.CV.ConfigurationVariable[] {
+                return new ConfigurationVariable[] {
                     new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlSensitivityGradientConfigurationVariable, true),
                 };
             }
@@ -149,11 +142,11 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public virtual PriteDor.Models.Implementions.CV.ConfigurationVariable[] LoadControlPeakLoadThresholdCv
+        public virtual ConfigurationVariable[] LoadControlPeakLoadThresholdCv
         {
             get
             {
-                return new PriteDor.Models.Implementions.CV.ConfigurationVariable[] {
+                return new ConfigurationVariable[] {
                     new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlPeakLoadThresholdConfigurationVariable, true),
                 };
             }
@@ -188,11 +181,11 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public virtual PriteDor.Models.Implementions.CV.ConfigurationVariable[] LoadControlPeakLoadTimeCv
+        public virtual ConfigurationVariable[] LoadControlPeakLoadTimeCv
         {
             get
             {
-                return new PriteDor.Models.Implementions.CV.ConfigurationVariable[] {
+                return new ConfigurationVariable[] {
                     new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlPeakLoadTimeConfigurationVariable, true),
                 };
             }
@@ -574,13 +567,13 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public PriteDor.Models.Implementions.CV.ConfigurationVariable[] LoadControlConfigurationCv
+        public ConfigurationVariable[] LoadControlConfigurationCv
         {
             get
             {
                 // The wrappers follow the same index order as the cached variables, so element i
                 // matches byte i of LoadControlConfiguration.
-                return new PriteDor.Models.Implementions.CV.ConfigurationVariable[] {
+                return new ConfigurationVariable[] {
                     new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[0], true),
                     new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[1], true),
                     new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[2], true),

@@ -1,10 +1,6 @@
-using BrilaTor.Contexts;
 using BrilaTor.Enums;
 using BrilaTor.Models.Decoders;
-using PriteDor.Models.Collections.Equipments;
 using PriteDor.Models;
-using PriteDor.Models.Abstracts;
-using PriteDor.Models.Base;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,9 +12,6 @@ using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
-using PriteDor.Resources;
-using PriteDor.Resources.Languages;
-using BrilaTor.Interfaces.Project.WagonLights;
 
 namespace PriteDor.Models.Implementions
 {

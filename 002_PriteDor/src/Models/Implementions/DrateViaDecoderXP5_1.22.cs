@@ -7,23 +7,17 @@ using System.Threading;
 using System.Threading.Tasks;
 using BrilaTor.Enums;
 using BrilaTor.EventArgs;
-using BrilaTor.Exceptions.HardwareInterface;
 using BrilaTor.Helpers;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.Util;
 using BrilaTor.Translation;
-using SolderaLocoProcessor;
-using PriteDor.Enums.Enums;
-using PriteDor.Events;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Plugin;
 using Xamarin.Forms;
 
 namespace PriteDor.Models.Implementions

@@ -1,19 +1,12 @@
 namespace PriteDor.Models.Implementions;
 
-using BrilaTor.Crypt;
-using BrilaTor.Data;
-using BrilaTor.Decoders;
 using BrilaTor.Enums;
 using BrilaTor.Files;
 using BrilaTor.Helpers;
-using BrilaTor.Interfaces.Decoders.Sound;
 using BrilaTor.Models;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.Exceptions;
-using BrilaTor.Tools;
 using BrilaTor.Translation;
-using PriteDor.Extensions;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;

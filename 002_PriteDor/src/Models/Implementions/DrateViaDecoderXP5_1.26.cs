@@ -2,7 +2,6 @@ using System;
 using BrilaTor.Enums;
 using BrilaTor.Extensions;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Properties;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;

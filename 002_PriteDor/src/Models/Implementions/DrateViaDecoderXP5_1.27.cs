@@ -4,8 +4,6 @@ using System.Text;
 using BrilaTor.Enums;
 using BrilaTor.Interfaces;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.Decoders.Functions;
-using PriteDor.Extensions;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.Protocol;

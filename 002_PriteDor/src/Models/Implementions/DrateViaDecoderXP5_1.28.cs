@@ -1,30 +1,15 @@
 using BrilaTor.Enums;
-using BrilaTor.Enums.Lok;
 using BrilaTor.Enums.Mfx;
 using BrilaTor.Interfaces;
 using BrilaTor.Interfaces.Decoder;
-using BrilaTor.Interfaces.SolderaTrainController;
-using BrilaTor.JSON;
-using BrilaTor.JSON.Lok;
 using BrilaTor.Models;
 using BrilaTor.Models.Decoders;
-using SolderaLocoProcessor;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
-using PriteDor.Interfaces.Project.Equipments;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Sound;
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Models.Decoders;
-using PriteDor.Views.Project.Decoders;
-using PriteDor.Views.Project.Decoders.Base;
-using PriteDor.Views.Project.Decoders.BrakeControl;
-using PriteDor.Views.Project.Decoders.Effects;
-using PriteDor.Views.Project.Decoders.MotorControlTheory;
-using PriteDor.Views.Project.Decoders.Protocol;
-using PriteDor.Views.Project.Equipments;
-using SolderaTrainBus;
 using SQLite;
 using System;
 using System.Collections.Generic;
@@ -36,12 +21,8 @@ using System.Threading;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Newtonsoft.Json;
-using PriteDor.Exceptions.Models.ConfigurationVariableExceptions;
-using Exceptions.Models.DeviceExceptions;
-using PriteDor.Models.Decoders.Sound;
-using PriteDor.Interfaces.Project.IDs;
-using PriteDor.Views.Project.Decoders.Ids;
 
+using ISusi = PriteDor.Interfaces.Project.Protocol.ISusi;
 namespace PriteDor.Models.Implementions
 {
     public partial class DrateViaDecoderXP5_1 : BaseDecoder, IBaseControlTheory, IControlTheoryXP5_1, IRailcom, IDccCommandStationImprovments, IMfx,

@@ -6,17 +6,12 @@ using System.ComponentModel;
 using System.Threading;
 using BrilaTor.Enums;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.Decoders.Bank0200.CVs;
-using BrilaTor.Models.Decoders.Bank112.CVs;
-using BrilaTor.Models.MarketDecoders.LaisDcc.XP5_1.Bank0200.CVs;
-using SolderaLocoProcessor;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using SolderaTrainBus;
 
 namespace PriteDor.Models.Implementions
 {

@@ -11,8 +11,6 @@ using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Interfaces.Project.Stay;
-using PriteDor.Models.Configurations;
 
 namespace PriteDor.Models.Implementions
 {

@@ -1,17 +1,12 @@
-using BrilaTor.Blocks;
-using BrilaTor.Decoder;
 using BrilaTor.Enums;
 using BrilaTor.Translation;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
-using PriteDor.Interfaces.Project.Cv;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Interfaces.Project.SoundInput;
-using PriteDor.Models.Base;
 using System;
 using System.Collections.Generic;
 using System.Linq;

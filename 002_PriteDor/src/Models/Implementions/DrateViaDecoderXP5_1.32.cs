@@ -1,23 +1,15 @@
 using Newtonsoft.Json;
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Models.Abstracts;
 using PriteDor.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using PriteDor.Interfaces.Project;
 using BrilaTor.Enums;
-using PriteDor.Models.Implementions.ThirdGeneration;
-using Plugin.SimpleAudioPlayer;
-using PriteDor.Resources;
-using PriteDor.Views.Home;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using BrilaTor.Models.Decoders;
-using PriteDor.Data;
 using ff = Xamarin.Forms.FileImageSource;
 using System.ComponentModel;
-using PriteDor.Misc;
 
 #pragma warning disable CS0612
 

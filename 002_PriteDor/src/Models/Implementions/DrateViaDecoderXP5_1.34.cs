@@ -1,26 +1,19 @@
-using Java.IO;
 using Newtonsoft.Json;
 using BrilaTor.Enums;
 using BrilaTor.Extensions;
 using BrilaTor.Interfaces.Decoder;
-using BrilaTor.Interfaces.Values;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.CommandStations;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer;
-using BrilaTor.Models.CommandStations.DrateViaProgrammer.RailcomCommunication;
 using BrilaTor.Models.Decoders;
 using BrilaTor.Models.Decoders.DecoderModels;
-using BrilaTor.Models.Values;
-using BrilaTor.Models.Values.StringWithLanguage;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
-using PriteDor.Interfaces.Project.IBURiT;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Properties;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -32,6 +25,7 @@ using System.Threading.Tasks;
 using Soundfile = PriteDor.Models.Implementions.DrateViaDecoderXP5_1.Soundfile;
 
 
+using ISusi = PriteDor.Interfaces.Project.Protocol.ISusi;
 namespace PriteDor.Models.Implementions
 {
     public partial class DrateViaDecoderXP5_1 : BaseDecoder, IControlTheoryXP5_1, IRailcom, IDccCommandStationImprovments, IMfx, ISelectrix, IRadio, IExtendedBlinkGenerators, ISoundDucking, ISoundNoiseGate, IMM, IFirmware, IReset, IDC, IABC, IHLU, ISusi, IConstantBrakingDistance, IEngineSpeedRate2, IEngineSpeedRate3, ICoupling, IEnergySavingLamp, INeonLight, IFade, IServo1, IServo2, IServo3, IServo4, IServo5, IServo6, IBlinkGenerator1, IBlinkGenerator2, IBlinkGenerator3, IBlinkGenerator4, IAutoOff, IShuntingTango, IWatchdog, IPowerManagement, ISounds, ISoundVolumeControl, ILoadControl, IEngineDirectCurrent, ISoundSpeedStep, ISoundStageAlternativeProcessing, IErrorLog, IFunctionKeyEventTrigger1, IEquipments

@@ -8,7 +8,6 @@ using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Models.Abstracts;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,31 +1,18 @@
 using PriteDor.Interfaces.Project.Sound;
 using System;
 using System.Text;
-using PriteDor.Resources.Localization;
 using BrilaTor.Models;
 using BrilaTor.Enums;
 using PriteDor.Interfaces.Project.Protocol;
 using BrilaTor.Models.Abstracts;
 using PriteDor.Interfaces;
-using PriteDor.Resources;
-using PriteDor.Models.Implementions.ContainerV2.FirmwareImage.Tools;
-using Java.Interop;
-using PriteDor.Models.Implementions.ContainerV2.FirmwareImage;
-using PriteDor.Models.Implementions.ContainerV2;
-using PriteDor.Models.GUIDataView;
-using PriteDor.Helpers;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using Newtonsoft.Json;
-using PriteDor.Models.Implementions.ContainerV2.FirmwareImage.DistributionFiles;
 using static Xamarin.Essentials.Permissions;
-using Rg.Plugins.Popup.Extensions;
-using PriteDor.Views.Project.SmartProgrammer.Popups;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
-using android = Xamarin.Forms.Platform.Android;
 
 namespace PriteDor.Models.Implementions
 {

@@ -2,8 +2,6 @@ using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.Decoders;
 using PriteDor.Enums;
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Models.Abstracts;
-using PriteDor.Models.EventHandlers;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,12 +1,7 @@
 using BrilaTor.Enums;
 using BrilaTor.Exceptions;
 using BrilaTor.Models.Abstracts;
-using BrilaTor.Models.DccCommandStations;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.Helpers;
-using BrilaTor.Properties;
-using BrilaTor.Services.Decoder;
-using BrilaTor.Services.Helpers;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;

@@ -10,8 +10,6 @@ using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Models.DataTypes;
-using PriteDor.UI.ViewModels.ConfigurationTool;
 
 namespace PriteDor.Models.Implementions
 {

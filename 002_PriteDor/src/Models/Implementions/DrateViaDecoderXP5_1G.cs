@@ -9,7 +9,6 @@ using BrilaTor.Models.CommandStations;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer;
 using BrilaTor.Models.Decoders;
 using BrilaTor.Models.Decoders.DecoderModels;
-using PriteDor.Console;
 using PriteDor.Interfaces.Project;
 
 namespace PriteDor.Models.Implementions

@@ -1,6 +1,4 @@
 using BrilaTor.Enums;
-using SolderaLocoProcessor;
-using PriteDor.Extensions;
 using PriteDor.Interfaces.Project;
 using System;
 using System.Collections.Generic;

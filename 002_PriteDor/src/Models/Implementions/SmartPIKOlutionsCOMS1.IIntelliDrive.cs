@@ -12,14 +12,9 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
-using Plugin.SimpleAudioPlayer;
 using BrilaTor;
 using BrilaTor.Enums;
-using BrilaTor.Models.Implementions;
 using BrilaTor.Services;
-using SolderaLocoProcessor;
-using PriteDor.Models.Implementions.SoundSlot;
-using PriteDor.Services;
 
 namespace PriteDor.Models.Implementions
 {
@@ -147,7 +142,7 @@ namespace PriteDor.Models.Implementions
             /// rather than an empty array when the rule fails or no slot is free, so callers must
             /// check for null.
             /// </summary>
-            public Sound.ISoundslot[] PossibleOutsSound
+            public Interfaces.Project.Sound.ISoundslot[] PossibleOutsSound
             {
                 get
                 {

@@ -7,24 +7,18 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using BrilaTor.Connections.Converters;
 using BrilaTor.Enums;
 using BrilaTor.Enums.RailCom;
 using BrilaTor.Files;
-using BrilaTor.Files.Changes;
 using BrilaTor.Interfaces;
 using BrilaTor.Models;
 using BrilaTor.Models.Abstracts;
-using BrilaTor.Models.Bases;
-using BrilaTor.Models.Bases.Internals;
 using BrilaTor.Models.Decoders;
 using BrilaTor.Models.Decoders.DecoderModels;
 using BrilaTor.Translation;
-using BrilaTor.Translations.Internals;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Language;
 using Xamarin.Forms;
 
 namespace PriteDor.Models.Implementions
@@ -52,7 +46,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public class Connector : IConnector, INotifyPropertyChanged
         {
-            public SolderaFunctionDecoder56124 Decoder { get; private set; }
+            public BrilaTor.Models.Decoders.DecoderModels.SolderaFunctionDecoder56124 Decoder { get; private set; }
 
             public BrilaTor.Models.Decoders.Connector DecoderConnector { get; private set; }
 
@@ -90,7 +84,7 @@ namespace PriteDor.Models.Implementions
 
             public virtual double SteamSpeedThreshold2Multiplier { get; } = 1;
 
-            public Connector(SolderaFunctionDecoder56124 decoder, BrilaTor.Models.Decoders.Connector connector)
+            public Connector(BrilaTor.Models.Decoders.DecoderModels.SolderaFunctionDecoder56124 decoder, BrilaTor.Models.Decoders.Connector connector)
             {
                 Decoder = decoder;
                 DecoderConnector = connector;
@@ -1243,13 +1237,13 @@ namespace PriteDor.Models.Implementions
 
         private BrilaTor.Models.Decoders.ConfigurationVariable areFrontRearLightsInterchangedConfigurationVariable;
 
-        public SolderaFunctionDecoder56124 Decoder { get; private set; }
+        public BrilaTor.Models.Decoders.DecoderModels.SolderaFunctionDecoder56124 Decoder { get; private set; }
 
         public virtual uint AutoOffEffectSpeedMaximum { get; } = 1;
 
         public virtual double AutoOffEffectSpeedMultiplier { get; } = 1;
 
-        public SolderaFunctionDecoder46212(SolderaFunctionDecoder56124 decoder) : base(decoder)
+        public SolderaFunctionDecoder46212(BrilaTor.Models.Decoders.DecoderModels.SolderaFunctionDecoder56124 decoder) : base(decoder)
         {
             Decoder = decoder;
         }

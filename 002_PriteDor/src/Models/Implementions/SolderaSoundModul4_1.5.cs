@@ -168,11 +168,11 @@ namespace PriteDor.Models.Implementions
                     DecoderSoundSlot.PitchMax = (byte)value;
                 }
             }
-            public Interfaces.Project.ConfigurationVariable[] VolumeDefaultCv
+            public ConfigurationVariable[] VolumeDefaultCv
             {
                 get
                 {
-                    return new Interfaces.Project.ConfigurationVariable[] { new Interfaces.Project.ConfigurationVariable(DecoderSoundSlot.VolumeDefaultConfigurationVariable, true) };
+                    return new ConfigurationVariable[] { new Interfaces.Project.ConfigurationVariable(DecoderSoundSlot.VolumeDefaultConfigurationVariable, true) };
                 }
             }
             public ushort VolumeDefault
@@ -572,7 +572,7 @@ namespace PriteDor.Models.Implementions
                 set => OnPropertyChanged(nameof(OutSoundFlag));
             }
 
-            public virtual Interfaces.Project.ConfigurationVariable[] OutSoundFlagCv
+            public virtual ConfigurationVariable[] OutSoundFlagCv
             {
                 get => null;
             }

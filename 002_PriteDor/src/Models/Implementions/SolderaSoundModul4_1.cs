@@ -2,7 +2,6 @@ using BrilaTor.Enums;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.Decoders;
 using BrilaTor.Models.Decoders.DecoderModels;
-using BrilaTor.Models.Sound;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.Protocol;

@@ -12,16 +12,11 @@ using BrilaTor;
 using BrilaTor.Enums;
 using BrilaTor.Helpers;
 using BrilaTor.Interfaces;
-using BrilaTor.Interfaces.CommandStation;
-using BrilaTor.Interfaces.CommandStation.ProgrammingMode;
 using BrilaTor.Interfaces.Decoder;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer;
 using BrilaTor.Models.DataStore;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.Decoders.SolderaLocs;
-using BrilaTor.Models.Exceptions;
 using BrilaTor.Translation;
-using PriteDor.Helpers;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.Sound;
 

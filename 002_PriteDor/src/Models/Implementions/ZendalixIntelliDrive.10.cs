@@ -1,4 +1,3 @@
-using BrilaTor.Interfaces.DigitalDecoderStandard.NMRA;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.Decoders;
 using PriteDor.Interfaces.Project;

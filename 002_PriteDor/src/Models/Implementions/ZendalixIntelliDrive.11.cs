@@ -5,17 +5,13 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using BrilaTor.Enums;
-using BrilaTor.Enums.Function;
 using BrilaTor.Enums.RailCom;
-using BrilaTor.Enums.Sound;
 using BrilaTor.Files;
-using BrilaTor.Files.Protocols;
 using BrilaTor.Helpers;
 using BrilaTor.Interfaces;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.DataStore;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.HelperPackets;
 using BrilaTor.Translation;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.CommandStation;
@@ -25,8 +21,6 @@ using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Models.CommandStation;
-using PriteDor.Models.Projects;
 using Xamarin.Essentials;
 
 namespace PriteDor.Models.Implementions

@@ -3,7 +3,6 @@ using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
-using PriteDor.Interfaces.Project.Programming;
 using PriteDor.Interfaces.Project.Protocol;
 
 using BrilaTor;

@@ -3,8 +3,6 @@ using BrilaTor.Helpers;
 using BrilaTor.Models;
 using BrilaTor.Models.Decoders;
 using BrilaTor.Models.Decoders.DecoderModels;
-using BrilaTor.Models.Decoders.FunctionKeys;
-using BrilaTor.Models.Decoders.Outs;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;

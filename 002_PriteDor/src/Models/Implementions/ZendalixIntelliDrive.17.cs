@@ -7,18 +7,9 @@ using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Localisation;
-using PriteDor.Services;
 using Xamarin.Essentials;
-using static PriteDor.Models.Implementions.Zendalix;
 using BrilaTor.Enums;
-using BrilaTor.Communication;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Models.Implementions.Sound;
-using PriteDor.Interfaces.Project.Simulation;
-using PriteDor.Models.Implementions.Simulation;
-using PriteDor.Persistence.Zendalix_intelliDrive;
-using static PriteDor.Helper.NotificationHelper;
 
 namespace PriteDor.Models.Implementions
 {

@@ -1,14 +1,11 @@
 using BrilaTor;
 using BrilaTor.Enums;
-using PriteDor.Event;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Models.HelperComponents;
-using PriteDor.Models.Implementions.Decoder;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

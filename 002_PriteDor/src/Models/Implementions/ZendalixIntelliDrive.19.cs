@@ -9,9 +9,7 @@ using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Models.Implementions;
-using PriteDor.Models.Implementions.CommandStation;
 
-using static PriteDor.ProjectDefinitions;
 
 namespace PriteDor.Models.Implementions
 {

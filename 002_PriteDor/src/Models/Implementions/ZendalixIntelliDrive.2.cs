@@ -7,7 +7,6 @@ using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Models.Abstracts;
 using System.Collections.Generic;
 using System.ComponentModel;
 

@@ -1,10 +1,5 @@
-using BrilaTor.Interfaces.Models.Decoders;
-using BrilaTor.Interfaces.Models.Decoders.Effects;
-using BrilaTor.Interfaces.Models.Decoders.MotorControlTheory;
 using BrilaTor.Models;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.Decoders.Effects;
-using BrilaTor.Models.Decoders.MotorControlTheory;
 using PriteDor.Enums;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project;

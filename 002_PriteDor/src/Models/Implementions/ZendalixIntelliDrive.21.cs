@@ -1,20 +1,12 @@
 using System.ComponentModel;
 using Newtonsoft.Json;
-using BrilaTor.Converter;
-using BrilaTor.Models.CustomException;
-using BrilaTor.Models.Variable.ConfigurationVariable;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
-using PriteDor.Interfaces.Project.IAccelerateDecelerate;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Languages;
-using PriteDor.Services;
 using PriteDor.Views;
-using PriteDor.Views.Effects;
-using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace PriteDor.Models.Implementions

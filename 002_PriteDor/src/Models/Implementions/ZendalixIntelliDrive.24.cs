@@ -7,7 +7,6 @@ using BrilaTor;
 using PriteDor.Interfaces.Project;
 using Newtonsoft.Json;
 using BrilaTor.Enums;
-using PriteDor.Models.Options;
 using BrilaTor.Exceptions;
 using System.Linq;
 

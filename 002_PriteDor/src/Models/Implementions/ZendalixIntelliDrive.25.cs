@@ -4,23 +4,15 @@ using System.Threading.Tasks;
 using BrilaTor.Enums;
 using BrilaTor.Models;
 using BrilaTor.Models.Abstracts;
-using BrilaTor.Models.CommandStation.Messages;
-using BrilaTor.Helpers.Tools;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using BrilaTor.Models.CommandStation.Messages.ZendalixIntelliBox;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.Decoders.Zendalix;
-using PriteDor.Connection;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
-using PriteDor.Interfaces.Project.ConfigurationVariable;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Models.ConfigurationVariables.Implementions;
-using PriteDor.Models.ConfigurationVariables.Scaled;
 
 namespace PriteDor.Models.Implementions
 {

@@ -6,12 +6,9 @@ using System.ComponentModel;
 using System.Collections.Specialized;
 using PriteDor.Interfaces.Project;
 using Xamarin.Forms;
-using PriteDor.Models.Abstracts;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Enums;
 using BrilaTor.Translation;
-using SolderaLocoProcessor;
-using DrateViaDecoder4_1Sound;
 
 namespace PriteDor.Models.Implementions
 {

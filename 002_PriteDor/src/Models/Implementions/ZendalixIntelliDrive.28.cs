@@ -9,12 +9,6 @@ using BrilaTor.Models;
 using BrilaTor.Models.CommandStations;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums;
-using BrilaTor.Models.Project;
-using BrilaTor.Models.Project.Decoder;
-using BrilaTor.Models.Project.FunctionKeys;
-using BrilaTor.Models.Project.Outputs;
-using BrilaTor.Models.Project.Sound;
-using BrilaTor.Models.Project.Vehicle;
 using BrilaTor.Translation;
 using Xamarin.Forms;
 

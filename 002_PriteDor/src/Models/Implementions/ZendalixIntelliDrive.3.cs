@@ -1,3 +1,9 @@
+using PriteDor.Interfaces.CommandStation;
+using PriteDor.Interfaces.Project;
+using PriteDor.Interfaces.Project.BrakeControl;
+using PriteDor.Interfaces.Project.Effects;
+using PriteDor.Interfaces.Project.MotorControlTheory;
+using PriteDor.Interfaces.Project.Protocol;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using BrilaTor.Models.Implementions;
 using BrilaTor.Models;
 using BrilaTor.Enums;
 using BrilaTor.Models.Abstracts;
@@ -16,10 +15,7 @@ using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project.BrakeControl;
 using Newtonsoft.Json;
-using PriteDor.Interfaces.CommandStation.Protocol;
 using System.ComponentModel;
-using Rg.Plugins.Popup.Services;
-using PriteDor.Views.Controls;
 
 namespace PriteDor.Models.Implementions
 {

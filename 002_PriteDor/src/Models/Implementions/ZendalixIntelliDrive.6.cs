@@ -5,7 +5,6 @@ using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.Decoders;
 using BrilaTor.Translation;
 using PriteDor.Interfaces.Project;
-using PriteDor.Models.Implementions.Connectors;
 
 namespace PriteDor.Models.Implementions
 {

@@ -1,6 +1,3 @@
-using PriteDor.Resources.Strings;
-using BrilaTor.Symbols;
-using PriteDor.Interfaces.CommandStation.CommandUnits.Protocols;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
@@ -9,7 +6,6 @@ using PriteDor.Interfaces.Project.MotorControlTheory;
 using System.ComponentModel;
 using Xamarin.Forms;
 using BrilaTor.Models.Decoders;
-using ConfigurationVariable = PriteDor.Interfaces.Project.ConfigurationVariable;
 using BrilaTor.Enums;
 
 namespace PriteDor.Models.Implementions

@@ -4,7 +4,6 @@ using System.Linq;
 using BrilaTor.Enums;
 using BrilaTor.Extensions;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Systems;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;

@@ -9,7 +9,6 @@ using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Resources;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
