@@ -52,12 +52,12 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// Stays null until the property below is first read.
         /// </summary>
-        private ConfigurationVariable directCurrentHystereseConfigurationVariable;
+        private BrilaTor.Models.Decoders.ConfigurationVariable directCurrentHystereseConfigurationVariable;
 
         /// <summary>
         /// Gets UI data for Direct current Hysterese configuration variable.
         /// </summary>
-        public ConfigurationVariable DirectCurrentHystereseConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable DirectCurrentHystereseConfigurationVariable
         {
             // Built on first access and then cached in the field, so every later read returns the
             // same instance and a Value written through the setter is still there on the next

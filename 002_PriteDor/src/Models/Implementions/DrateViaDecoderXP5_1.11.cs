@@ -247,7 +247,7 @@ namespace PriteDor.Models.Implementions
 			errorMemoryConfigurationVariable.Value = 0;
 		}
 
-		public ConfigurationVariable WatchdogTemperatureConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable WatchdogTemperatureConfigurationVariable
 		{
 			get
 			{
@@ -333,7 +333,7 @@ namespace PriteDor.Models.Implementions
 			return;
 		}
 
-		public ConfigurationVariable WatchdogEngineCurrentConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable WatchdogEngineCurrentConfigurationVariable
 		{
 			get
 			{
@@ -386,7 +386,7 @@ namespace PriteDor.Models.Implementions
 
 		public override bool HasWaitTimeOnDirectionChange => true;
 
-		public ConfigurationVariable WaitTimeOnDirectionChangeConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable WaitTimeOnDirectionChangeConfigurationVariable
 		{
 			get
 			{
@@ -444,7 +444,7 @@ namespace PriteDor.Models.Implementions
 		// Attack Threshold Open
 		public bool HasSoundNoiseGateAttack => HasSoundNoiseGate;
 
-		public ConfigurationVariable SoundNoiseGateAttackConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable SoundNoiseGateAttackConfigurationVariable
 		{
 			get
 			{
@@ -482,7 +482,7 @@ namespace PriteDor.Models.Implementions
 		// Release Threshold open
 		public bool HasSoundNoiseGateRelease => HasSoundNoiseGate;
 
-		public ConfigurationVariable SoundNoiseGateReleaseConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable SoundNoiseGateReleaseConfigurationVariable
 		{
 			get
 			{
@@ -518,7 +518,7 @@ namespace PriteDor.Models.Implementions
 		// Threshold Close
 		public bool HasSoundNoiseGateThresholdClose => HasSoundNoiseGate;
 
-		public ConfigurationVariable SoundNoiseGateThresholdCloseConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable SoundNoiseGateThresholdCloseConfigurationVariable
 		{
 			get
 			{
@@ -554,7 +554,7 @@ namespace PriteDor.Models.Implementions
 		// Threshold Open
 		public bool HasSoundNoiseGateThresholdOpen => HasSoundNoiseGate;
 
-		public ConfigurationVariable SoundNoiseGateThresholdOpenConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable SoundNoiseGateThresholdOpenConfigurationVariable
 		{
 			get
 			{
@@ -591,7 +591,7 @@ namespace PriteDor.Models.Implementions
 		public bool HasSoundDucking => Decoder.Model.HasFeatureSolderaSound;
 
 		// Attack-Wert
-		public ConfigurationVariable SoundDuckingAttackConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable SoundDuckingAttackConfigurationVariable
 		{
 			get
 			{
@@ -627,7 +627,7 @@ namespace PriteDor.Models.Implementions
 		public ConfigurationVariable[] SoundDuckingAttackCv => !HasSoundDucking ? null : new ConfigurationVariable[1] { new ConfigurationVariable(SoundDuckingAttackConfigurationVariable, isDecoderDefault: true) };
 
 		// Release-Wert
-		public ConfigurationVariable SoundDuckingReleaseConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable SoundDuckingReleaseConfigurationVariable
 		{
 			get
 			{
@@ -663,7 +663,7 @@ namespace PriteDor.Models.Implementions
 		// Firmware
 		public override bool HasFirmwareUpdate => true;
 
-		protected ConfigurationVariable FirmwareVersion1ConfigurationVariable
+		protected BrilaTor.Models.Decoders.ConfigurationVariable FirmwareVersion1ConfigurationVariable
 		{
 			get
 			{
@@ -677,7 +677,7 @@ namespace PriteDor.Models.Implementions
 			}
 		}
 
-		protected ConfigurationVariable FirmwareVersion2ConfigurationVariable
+		protected BrilaTor.Models.Decoders.ConfigurationVariable FirmwareVersion2ConfigurationVariable
 		{
 			get
 			{
@@ -689,7 +689,7 @@ namespace PriteDor.Models.Implementions
 			}
 		}
 
-		protected ConfigurationVariable FirmwareVersion3ConfigurationVariable
+		protected BrilaTor.Models.Decoders.ConfigurationVariable FirmwareVersion3ConfigurationVariable
 		{
 			get
 			{

@@ -122,7 +122,7 @@ namespace PriteDor.Models.Implementions
 			}
 		}
 
-        public ConfigurationVariable SpeedRateAcceleration2ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateAcceleration2ConfigurationVariable
 		{
 			get
 			{
@@ -151,7 +151,7 @@ namespace PriteDor.Models.Implementions
 			SpeedRateAcceleration2 = SpeedRateAcceleration2ConfigurationVariable.DefaultValue;
 		}
 
-        public ConfigurationVariable SpeedRateDeceleration2ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateDeceleration2ConfigurationVariable
 		{
 			get
 			{
@@ -176,7 +176,7 @@ namespace PriteDor.Models.Implementions
 			SpeedRateDeceleration2 = SpeedRateDeceleration2ConfigurationVariable.DefaultValue;
 		}
 
-        public ConfigurationVariable SpeedRateAcceleration3ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateAcceleration3ConfigurationVariable
 		{
 			get
 			{
@@ -201,7 +201,7 @@ namespace PriteDor.Models.Implementions
 			SpeedRateAcceleration3 = SpeedRateAcceleration3ConfigurationVariable.DefaultValue;
 		}
 
-        public ConfigurationVariable SpeedRateDeceleration3ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateDeceleration3ConfigurationVariable
 		{
 			get
 			{
@@ -311,7 +311,7 @@ namespace PriteDor.Models.Implementions
 		}
 		public override ConfigurationVariable[] AreFrontRearLightsInterchangedCv { get; }
 
-        public ConfigurationVariable UseSusiConnectorsAsLogicOutputsConfigurationVariable =>
+        public BrilaTor.Models.Decoders.ConfigurationVariable UseSusiConnectorsAsLogicOutputsConfigurationVariable =>
 	        useSusiConnectorsAsLogicOutputsConfigurationVariable ??= DecoderInternal.GetConfigurationVariable(0, 0, 47, eConfigurationVariableType.BOOLEAN_0, "SUSI Alternative", "0: L1/L2 / 1: SUSI");
 
         public override bool UseSusiConnectorsAsLogicOutputs
@@ -350,7 +350,7 @@ namespace PriteDor.Models.Implementions
 		public override ConfigurationVariable[] UseSusiConnectorsAsLogicOutputsCv => new[] { new ConfigurationVariable(UseSusiConnectorsAsLogicOutputsConfigurationVariable, true), new ConfigurationVariable(UseSusiConnectorsAsServosConfigurationVariable, true) };
 
 
-        public ConfigurationVariable UseSusiConnectorsAsServosConfigurationVariable =>
+        public BrilaTor.Models.Decoders.ConfigurationVariable UseSusiConnectorsAsServosConfigurationVariable =>
 	        useSusiConnectorsAsServosConfigurationVariable ??= DecoderInternal.GetConfigurationVariable(0, 0, 47, eConfigurationVariableType.BOOLEAN_1, "SUSI Alternative", "L1/L2 0: Logik / 1: Servo");
 
         public override bool UseSusiConnectorsAsServos
@@ -383,7 +383,7 @@ namespace PriteDor.Models.Implementions
 		}
 		public override ConfigurationVariable[] UseSusiConnectorsAsServosCv { get; }
 
-        public ConfigurationVariable Servo1PositionAConfigurationVariable =>
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo1PositionAConfigurationVariable =>
 	        servo1PositionAConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 203, eConfigurationVariableType.UINT_1, "Servosteuerung, Servo 1 Stellung 1", "Funktionstaste aus", 5);
 
         public byte Servo1PositionA
@@ -396,10 +396,10 @@ namespace PriteDor.Models.Implementions
 
 		public uint Servo1PositionAMaximum => 255;
 
-        public ConfigurationVariable Servo1ValueByRailComConsumptionConfigurationVariable =>
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo1ValueByRailComConsumptionConfigurationVariable =>
 	        servo1ValueByRailComConsumptionConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 201, eConfigurationVariableType.UINT_1, "Servosteuerung, Servo 1 DV für absolute Position");
 
-        public ConfigurationVariable Servo1SettingsConfigurationVariable =>
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo1SettingsConfigurationVariable =>
 	        servo1SettingsConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 205, eConfigurationVariableType.UINT_1, "Servosteuerung, Servo 1 Konfiguration");
 
         public virtual bool HasServo1ValueByConnectorState { get; } = true;

@@ -39,7 +39,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public ConfigurationVariable Servo2ValueByDccAnalogChannelConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo2ValueByDccAnalogChannelConfigurationVariable
         {
             get
             {
@@ -70,7 +70,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public virtual ConfigurationVariable[] Servo2ValueByDccAnalogChannelCv => new[] { new ConfigurationVariable(Servo2ValueByDccAnalogChannelConfigurationVariable, true) };
 
-        public ConfigurationVariable Servo2PositionBConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo2PositionBConfigurationVariable
         {
             get
             {
@@ -93,7 +93,7 @@ namespace PriteDor.Models.Implementions
 
         public uint Servo2PositionBMaximum => 255;
 
-        public ConfigurationVariable Servo2SpeedConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo2SpeedConfigurationVariable
         {
             get
             {
@@ -119,7 +119,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public double Servo2SpeedMultiplier => 0.1;
 
-        public ConfigurationVariable IsServo2PositionsSwappedConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsServo2PositionsSwappedConfigurationVariable
         {
             get
             {
@@ -216,7 +216,7 @@ namespace PriteDor.Models.Implementions
 
         public virtual ConfigurationVariable[] Servo2MappedToFunctionKeyCv { get; }
 
-        public ConfigurationVariable Servo3PositionAConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3PositionAConfigurationVariable
         {
             get
             {
@@ -237,7 +237,7 @@ namespace PriteDor.Models.Implementions
 
         public uint Servo3PositionAMaximum => 255;
 
-        public ConfigurationVariable Servo3SettingsConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3SettingsConfigurationVariable
         {
             get
             {
@@ -292,7 +292,7 @@ namespace PriteDor.Models.Implementions
 
         public virtual ConfigurationVariable[] IsServo3ValueByRailComConsumptionEnabledCv { get; }
 
-        public ConfigurationVariable Servo3ValueByRailComConsumptionConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3ValueByRailComConsumptionConfigurationVariable
         {
             get
             {
@@ -424,7 +424,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public ConfigurationVariable Servo3ValueByDccAnalogChannelConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3ValueByDccAnalogChannelConfigurationVariable
         {
             get
             {
@@ -448,7 +448,7 @@ namespace PriteDor.Models.Implementions
 
         public virtual ConfigurationVariable[] Servo3ValueByDccAnalogChannelCv => new[] { new ConfigurationVariable(Servo3ValueByDccAnalogChannelConfigurationVariable, true) };
 
-        public ConfigurationVariable Servo3PositionBConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3PositionBConfigurationVariable
         {
             get
             {
@@ -469,7 +469,7 @@ namespace PriteDor.Models.Implementions
 
         public uint Servo3PositionBMaximum => 255;
 
-        public ConfigurationVariable Servo3SpeedConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3SpeedConfigurationVariable
         {
             get
             {
@@ -492,7 +492,7 @@ namespace PriteDor.Models.Implementions
 
         public double Servo3SpeedMultiplier => 0.1;
 
-        public ConfigurationVariable IsServo3PositionsSwappedConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsServo3PositionsSwappedConfigurationVariable
         {
             get
             {

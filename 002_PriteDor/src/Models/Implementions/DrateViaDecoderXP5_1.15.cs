@@ -93,7 +93,7 @@ namespace PriteDor.Models.Implementions
         // The variable is created on first access and then cached in the field, so every later
         // read returns the same instance. Position A sits at offset 3 from servo4CvBase and
         // defaults to 5.
-        public ConfigurationVariable Servo4PositionAConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4PositionAConfigurationVariable
         {
             get
             {
@@ -124,7 +124,7 @@ namespace PriteDor.Models.Implementions
         // Offset 5 from servo4CvBase holds the mode bits. Bits 0-1 choose the source: 00 follows
         // the output state, 01 follows a measured power draw, and 10 follows a direct-control
         // channel. The upper six bits are kept by every mode setter.
-        public ConfigurationVariable Servo4SettingsConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4SettingsConfigurationVariable
         {
             get
             {
@@ -184,7 +184,7 @@ namespace PriteDor.Models.Implementions
         public virtual ConfigurationVariable[] IsServo4ValueByRailComConsumptionEnabledCv { get; }
         // Offset 1 from servo4CvBase stores which power-draw channel drives the servo, encoded as
         // 8 to 19.
-        public ConfigurationVariable Servo4ValueByRailComConsumptionConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4ValueByRailComConsumptionConfigurationVariable
         {
             get
             {
@@ -277,7 +277,7 @@ namespace PriteDor.Models.Implementions
             }
         }
         // The direct-control channel is stored at servo4CvBase itself, offset 0.
-        public ConfigurationVariable Servo4ValueByDccAnalogChannelConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4ValueByDccAnalogChannelConfigurationVariable
         {
             get
             {
@@ -308,7 +308,7 @@ namespace PriteDor.Models.Implementions
         public virtual ConfigurationVariable[] Servo4ValueByDccAnalogChannelCv => new ConfigurationVariable[1] { new ConfigurationVariable(Servo4ValueByDccAnalogChannelConfigurationVariable, true) };
 
         // Position B is at offset 4 from servo4CvBase.
-        public ConfigurationVariable Servo4PositionBConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4PositionBConfigurationVariable
         {
             get
             {
@@ -335,7 +335,7 @@ namespace PriteDor.Models.Implementions
         public uint Servo4PositionBMaximum => 255u;
 
         // Travel time is at offset 2 and is counted in 100 ms steps.
-        public ConfigurationVariable Servo4SpeedConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4SpeedConfigurationVariable
         {
             get
             {
@@ -364,7 +364,7 @@ namespace PriteDor.Models.Implementions
         public double Servo4SpeedMultiplier => 0.1;
         
         // Direction uses a fixed address, 0xdf, rather than an offset from servo4CvBase.
-        public ConfigurationVariable IsServo4PositionsSwappedConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsServo4PositionsSwappedConfigurationVariable
         {
             get
             {
@@ -461,7 +461,7 @@ namespace PriteDor.Models.Implementions
         
         // Servo 5 follows the servo 4 layout, with offsets measured from servo5CvBase. Position A
         // is at offset 3 and defaults to 5.
-        public ConfigurationVariable Servo5PositionAConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo5PositionAConfigurationVariable
         {
             get
             {
@@ -488,7 +488,7 @@ namespace PriteDor.Models.Implementions
 
         // Offset 5 from servo5CvBase holds the mode bits in bits 0-1, with the same encoding as
         // servo 4.
-        public ConfigurationVariable Servo5SettingsConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo5SettingsConfigurationVariable
         {
             get
             {

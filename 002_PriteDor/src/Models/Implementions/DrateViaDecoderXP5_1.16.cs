@@ -132,9 +132,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return new BrilaTor.Models.Decoders.ConfigurationVariable[]
+                return new ConfigurationVariable[]
                 {
-                    new BrilaTor.Models.Decoders.ConfigurationVariable(Servo5ValueByRailComConsumptionConfigurationVariable, true),
+                    new ConfigurationVariable(Servo5ValueByRailComConsumptionConfigurationVariable, true),
                 };
             }
         }
@@ -196,9 +196,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return new BrilaTor.Models.Decoders.ConfigurationVariable[]
+                return new ConfigurationVariable[]
                 {
-                    new BrilaTor.Models.Decoders.ConfigurationVariable(Servo5ValueByDccAnalogChannelConfigurationVariable, true),
+                    new ConfigurationVariable(Servo5ValueByDccAnalogChannelConfigurationVariable, true),
                 };
             }
         }
@@ -235,9 +235,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return new BrilaTor.Models.Decoders.ConfigurationVariable[]
+                return new ConfigurationVariable[]
                 {
-                    new BrilaTor.Models.Decoders.ConfigurationVariable(Servo5PositionBConfigurationVariable, true),
+                    new ConfigurationVariable(Servo5PositionBConfigurationVariable, true),
                 };
             }
         }
@@ -281,9 +281,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return new BrilaTor.Models.Decoders.ConfigurationVariable[]
+                return new ConfigurationVariable[]
                 {
-                    new BrilaTor.Models.Decoders.ConfigurationVariable(Servo5SpeedConfigurationVariable, true),
+                    new ConfigurationVariable(Servo5SpeedConfigurationVariable, true),
                 };
             }
         }
@@ -463,9 +463,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return new BrilaTor.Models.Decoders.ConfigurationVariable[]
+                return new ConfigurationVariable[]
                 {
-                    new BrilaTor.Models.Decoders.ConfigurationVariable(Servo6PositionAConfigurationVariable, true),
+                    new ConfigurationVariable(Servo6PositionAConfigurationVariable, true),
                 };
             }
         }

@@ -133,7 +133,7 @@ namespace PriteDor.Models.Implementions
         {
         }
 
-        public ConfigurationVariable VolumeDefaultConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable VolumeDefaultConfigurationVariable
         {
             get
             {
@@ -167,7 +167,7 @@ namespace PriteDor.Models.Implementions
         public virtual byte MaxVolumeDefault { get; set; }
         public virtual ConfigurationVariable[] MaxVolumeDefaultCv { get; }
 
-        public ConfigurationVariable VolumeMuteConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable VolumeMuteConfigurationVariable
         {
             get
             {
@@ -220,7 +220,7 @@ namespace PriteDor.Models.Implementions
             get { return base.Decoder.DataSpaceSoundsamples; }
         }
 
-        protected ConfigurationVariable IsSoundSettingUseWheelSensorConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable IsSoundSettingUseWheelSensorConfigurationVariable
         {
             get
             {
@@ -270,7 +270,7 @@ namespace PriteDor.Models.Implementions
                 return ((iDecoder)this.Decoder).Model.Socket.Equals("65822");
             }
         }
-        protected ConfigurationVariable SoundSettingsCountGearsConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable SoundSettingsCountGearsConfigurationVariable
         {
             get
             {
@@ -295,7 +295,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        protected ConfigurationVariable SoundSettingsCountCylindersConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable SoundSettingsCountCylindersConfigurationVariable
         {
             get
             {
@@ -320,7 +320,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public ConfigurationVariable IsSoundSettingDriveLockEnabledConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsSoundSettingDriveLockEnabledConfigurationVariable
         {
             get
             {
@@ -352,7 +352,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public ConfigurationVariable IsSoundSettingDriveStopEnabledConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsSoundSettingDriveStopEnabledConfigurationVariable
         {
             get
             {
@@ -377,7 +377,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public ConfigurationVariable IsSoundSettingDriveHoldEnabledConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsSoundSettingDriveHoldEnabledConfigurationVariable
         {
             get
             {
@@ -402,7 +402,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public ConfigurationVariable IsSoundSettingDriveSlowEnabledConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsSoundSettingDriveSlowEnabledConfigurationVariable
         {
             get
             {
@@ -427,7 +427,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public ConfigurationVariable IsSoundSettingDriveLockAnalogEnabledConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsSoundSettingDriveLockAnalogEnabledConfigurationVariable
         {
             get
             {
@@ -452,7 +452,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public ConfigurationVariable IsSoundSettingCouplingEnabledConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsSoundSettingCouplingEnabledConfigurationVariable
         {
             get
             {
@@ -498,7 +498,7 @@ namespace PriteDor.Models.Implementions
             this.VolumeControlStep2 = 128; // 50%
             this.VolumeControlStep3 = 192; // 75%
         }
-        public ConfigurationVariable VolumeControlStep1ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable VolumeControlStep1ConfigurationVariable
         {
             get
             {
@@ -526,7 +526,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public ConfigurationVariable VolumeControlStep2ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable VolumeControlStep2ConfigurationVariable
         {
             get
             {
@@ -551,7 +551,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public ConfigurationVariable VolumeControlStep3ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable VolumeControlStep3ConfigurationVariable
         {
             get
             {
@@ -601,7 +601,7 @@ namespace PriteDor.Models.Implementions
             get { return null; }
         }
 
-        public ConfigurationVariable SoundStageAlternativeProcessing1ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SoundStageAlternativeProcessing1ConfigurationVariable
         {
             get
             {

@@ -17,7 +17,7 @@ namespace PriteDor.Models.Implementions
     /// </summary>
     public partial class DrateViaDecoderXP5_1 : BaseDecoder, PriteDor.Interfaces.Project.MotorControlTheory.IBaseControlTheory, PriteDor.Interfaces.Project.MotorControlTheory.IControlTheoryXP5_1, PriteDor.Interfaces.Project.Protocol.IRailcom, PriteDor.Interfaces.Project.Protocol.IDccCommandStationImprovments, PriteDor.Interfaces.Project.Protocol.IMfx, PriteDor.Interfaces.Project.Protocol.ISelectrix, PriteDor.Interfaces.Project.Protocol.IMM, PriteDor.Interfaces.Project.Protocol.IRadio, PriteDor.Interfaces.Project.Protocol.ISusi, PriteDor.Interfaces.Project.IExtendedBlinkGenerators, PriteDor.Interfaces.Project.Sound.ISoundDucking, System.ComponentModel.INotifyPropertyChanged, PriteDor.Interfaces.Project.Sound.ISoundNoiseGate, PriteDor.Interfaces.Project.IFirmware, PriteDor.Interfaces.Project.IReset, PriteDor.Interfaces.Project.BrakeControl.IDC, PriteDor.Interfaces.Project.BrakeControl.IABC, PriteDor.Interfaces.Project.BrakeControl.IHLU, PriteDor.Interfaces.Project.BrakeControl.IConstantBrakingDistance, PriteDor.Interfaces.Project.IEngineSpeedRate2, PriteDor.Interfaces.Project.IEngineSpeedRate3, PriteDor.Interfaces.Project.Effects.ICoupling, PriteDor.Interfaces.Project.Effects.IEnergySavingLamp, PriteDor.Interfaces.Project.Effects.INeonLight, PriteDor.Interfaces.Project.Effects.IFade, PriteDor.Interfaces.Project.Effects.IServo1, PriteDor.Interfaces.Project.Effects.IServo2, PriteDor.Interfaces.Project.Effects.IServo3, PriteDor.Interfaces.Project.Effects.IServo4, PriteDor.Interfaces.Project.Effects.IServo5, PriteDor.Interfaces.Project.Effects.IServo6, PriteDor.Interfaces.Project.Effects.IBlinkGenerator1, PriteDor.Interfaces.Project.Effects.IBlinkGenerator2, PriteDor.Interfaces.Project.Effects.IBlinkGenerator3, PriteDor.Interfaces.Project.Effects.IBlinkGenerator4, PriteDor.Interfaces.Project.Effects.IAutoOff, PriteDor.Interfaces.Project.BrakeControl.IShuntingTango, PriteDor.Interfaces.Project.IWatchdog, PriteDor.Interfaces.Project.IPowerManagement, PriteDor.Interfaces.Project.ISounds, PriteDor.Interfaces.Project.Sound.ISoundVolumeControl, PriteDor.Interfaces.Project.Sound.ILoadControl, PriteDor.Interfaces.Project.IEngineDirectCurrent, PriteDor.Interfaces.Project.Sound.ISoundSpeedStep, PriteDor.Interfaces.Project.Sound.ISoundStageAlternativeProcessing, PriteDor.Interfaces.Project.IErrorLog, PriteDor.Interfaces.Project.IFunctionKeyEventTrigger1, PriteDor.Interfaces.Project.IEquipments
     {
-        public ConfigurationVariable SoundStageAlternativeProcessing2ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SoundStageAlternativeProcessing2ConfigurationVariable
         {
             get {
                  // The variable is created on first access and reused afterwards, so every
@@ -61,7 +61,7 @@ namespace PriteDor.Models.Implementions
             }
         }
         
-        public ConfigurationVariable SoundStageAlternativeProcessing3ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SoundStageAlternativeProcessing3ConfigurationVariable
         {
             get {
                  // The variable is created on first access and shared afterwards. The default is
@@ -98,7 +98,7 @@ namespace PriteDor.Models.Implementions
             }
         }
         
-        public ConfigurationVariable SoundStageAlternativeProcessing4ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SoundStageAlternativeProcessing4ConfigurationVariable
         {
             get {
                  // The variable is created on first access and shared afterwards. The default is
@@ -134,7 +134,7 @@ namespace PriteDor.Models.Implementions
             }
         }
         
-        public ConfigurationVariable SoundStageAlternativeProcessing5ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SoundStageAlternativeProcessing5ConfigurationVariable
         {
             get {
                  // The variable is created on first access and shared afterwards. The default is
@@ -170,7 +170,7 @@ namespace PriteDor.Models.Implementions
             }
         }
         
-        public ConfigurationVariable SoundStageAlternativeProcessing6ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SoundStageAlternativeProcessing6ConfigurationVariable
         {
             get {
                  // The variable is created on first access and shared afterwards. The default is
@@ -206,7 +206,7 @@ namespace PriteDor.Models.Implementions
             }
         }
         
-        public ConfigurationVariable SoundStageAlternativeProcessing7ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SoundStageAlternativeProcessing7ConfigurationVariable
         {
             get {
                  // The variable is created on first access and shared afterwards. The default is
@@ -242,7 +242,7 @@ namespace PriteDor.Models.Implementions
             }
         }
         
-        public ConfigurationVariable SoundStageAlternativeProcessing8ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SoundStageAlternativeProcessing8ConfigurationVariable
         {
             get {
                  // The variable is created on first access and shared afterwards. The default is
@@ -686,7 +686,7 @@ namespace PriteDor.Models.Implementions
         {
         }
         
-        public ConfigurationVariable SoundSpeedCurveSquealConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SoundSpeedCurveSquealConfigurationVariable
         {
             get {
                  // The variable is created on first access with a default of 30. The description
@@ -725,7 +725,7 @@ namespace PriteDor.Models.Implementions
             this.SoundSpeedCurveSqueal = 30;
         }
         
-        public ConfigurationVariable SoundSpeedBrakeNoiseConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SoundSpeedBrakeNoiseConfigurationVariable
         {
             get {
                  // The variable is created on first access with a default of 30. The description
@@ -764,7 +764,7 @@ namespace PriteDor.Models.Implementions
             this.SoundSpeedBrakeNoise = 30;
         }
         
-        public ConfigurationVariable IsLoadControlEnabledConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsLoadControlEnabledConfigurationVariable
         {
             get {
                  // The variable is created on first access as a toggle with a default of 0, so an
@@ -796,7 +796,7 @@ namespace PriteDor.Models.Implementions
             }
         }
         
-        public ConfigurationVariable LoadControlZeroOffsetSlowConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable LoadControlZeroOffsetSlowConfigurationVariable
         {
             get {
                  // The variable is created on first access with a default of 0. It is held in its
@@ -850,7 +850,7 @@ namespace PriteDor.Models.Implementions
             this.LoadControlZeroOffsetFast = 0;
         }
         
-        public ConfigurationVariable LoadControlZeroHysteresisConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable LoadControlZeroHysteresisConfigurationVariable
         {
             get {
                  // The variable is created on first access with a default of 0.

@@ -34,7 +34,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// ConfigurationVariable zu Verwendeter Zuordnung von Funktionen
         /// </summary>
-        public ConfigurationVariable IsComplexMappingEnabledConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsComplexMappingEnabledConfigurationVariable
         {
             get
             {

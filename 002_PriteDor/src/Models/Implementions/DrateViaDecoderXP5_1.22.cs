@@ -20,6 +20,7 @@ using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
 using Xamarin.Forms;
 
+using static PriteDor.Models.Implementions.SolderaLocoProcessor;
 namespace PriteDor.Models.Implementions
 {
     public partial class DrateViaDecoderXP5_1 : BaseDecoder, IBaseControlTheory, IControlTheoryXP5_1,
@@ -825,7 +826,7 @@ namespace PriteDor.Models.Implementions
         {
         }
 
-        public ConfigurationVariable UseMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable UseMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable
         {
             get
             {
@@ -865,7 +866,7 @@ namespace PriteDor.Models.Implementions
 
         #region DirectCurrentMinimumVoltage
 
-        public ConfigurationVariable DirectCurrentMinimumVoltageConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable DirectCurrentMinimumVoltageConfigurationVariable
         {
             get
             {
@@ -914,7 +915,7 @@ namespace PriteDor.Models.Implementions
 
         #region DirectCurrentMinimumVoltageSound
 
-        public ConfigurationVariable DirectCurrentMinimumVoltageSoundConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable DirectCurrentMinimumVoltageSoundConfigurationVariable
         {
             get
             {
@@ -961,7 +962,7 @@ namespace PriteDor.Models.Implementions
 
         #region DirectCurrentMaximumVoltage
 
-        public ConfigurationVariable DirectCurrentMaximumVoltageConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable DirectCurrentMaximumVoltageConfigurationVariable
         {
             get
             {

@@ -51,7 +51,7 @@ namespace PriteDor.Models.Implementions
             /// </summary>
             public override ConfigurationVariable[] AutoOffTimeReOnCv { get; }
 
-            public ConfigurationVariable AutoOffTimeConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable AutoOffTimeConfigurationVariable
             {
                 get
                 {

@@ -23,6 +23,8 @@ using Xamarin.Forms;
 using Newtonsoft.Json;
 
 using ISusi = PriteDor.Interfaces.Project.Protocol.ISusi;
+using static PriteDor.Models.Implementions.SolderaLocoProcessor;
+using static PriteDor.Models.Implementions.SolderaTrainBus;
 namespace PriteDor.Models.Implementions
 {
     public partial class DrateViaDecoderXP5_1 : BaseDecoder, IBaseControlTheory, IControlTheoryXP5_1, IRailcom, IDccCommandStationImprovments, IMfx,
@@ -92,7 +94,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable IsControlledByConsistAddressConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable IsControlledByConsistAddressConfigurationVariable
             {
                 get
                 {
@@ -216,7 +218,7 @@ namespace PriteDor.Models.Implementions
             #endregion
 
             #region is controlled by consist address backwards
-            public ConfigurationVariable IsControlledByConsistAddressBackwardsConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable IsControlledByConsistAddressBackwardsConfigurationVariable
             {
                 get
                 {

@@ -13,6 +13,8 @@ using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
 
+using static PriteDor.Models.Implementions.SolderaLocoProcessor;
+using static PriteDor.Models.Implementions.SolderaTrainBus;
 namespace PriteDor.Models.Implementions
 {
     public partial class DrateViaDecoderXP5_1

@@ -260,7 +260,7 @@ namespace PriteDor.Models.Implementions
 
 		#region Article Number
 
-		public ConfigurationVariable[] SolderaArticleNumberConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable[] SolderaArticleNumberConfigurationVariable
 		{
 			get
 			{
@@ -279,7 +279,7 @@ namespace PriteDor.Models.Implementions
 			}
 		}
 
-		public ConfigurationVariable[] SolderaArticleNumberMfxConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable[] SolderaArticleNumberMfxConfigurationVariable
 		{
 			get
 			{
@@ -348,7 +348,7 @@ namespace PriteDor.Models.Implementions
 
 		#region Article Version Number
 
-		public ConfigurationVariable[] SolderaArticleVersionConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable[] SolderaArticleVersionConfigurationVariable
 		{
 			get
 			{
@@ -387,7 +387,7 @@ namespace PriteDor.Models.Implementions
 
 		#region DccAckPulseLength
 
-		public ConfigurationVariable DccAckPulseLengthConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable DccAckPulseLengthConfigurationVariable
 		{
 			get
 			{
@@ -436,7 +436,7 @@ namespace PriteDor.Models.Implementions
 
 		#region UseDccProgAddress3
 
-		public ConfigurationVariable UseDccProgAddress3ConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable UseDccProgAddress3ConfigurationVariable
 		{
 			get
 			{
@@ -487,7 +487,7 @@ namespace PriteDor.Models.Implementions
 
 		#region DccAcceptProgramingCommandWithoutRepeat
 
-		public ConfigurationVariable DccAcceptProgramingCommandWithoutRepeatConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable DccAcceptProgramingCommandWithoutRepeatConfigurationVariable
 		{
 			get
 			{
@@ -542,7 +542,7 @@ namespace PriteDor.Models.Implementions
 
 		#region NceAcceptDcc28StopAtDcc128Mode
 
-		public ConfigurationVariable NceAcceptDcc28StopAtDcc128ModeConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable NceAcceptDcc28StopAtDcc128ModeConfigurationVariable
 		{
 			get
 			{
@@ -591,7 +591,7 @@ namespace PriteDor.Models.Implementions
 
 		#region NceDccLegacyCommandRegistrymodeAndPagedMode
 
-		public ConfigurationVariable NceDccLegacyCommandRegistrymodeAndPagedModeConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable NceDccLegacyCommandRegistrymodeAndPagedModeConfigurationVariable
 		{
 			get
 			{
@@ -671,7 +671,7 @@ namespace PriteDor.Models.Implementions
 
 		#region ControlTheoryOffset, Periode, Pulsweite
 
-		public ConfigurationVariable ControlTheoryOffsetConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryOffsetConfigurationVariable
 		{
 			get
 			{
@@ -716,7 +716,7 @@ namespace PriteDor.Models.Implementions
 
 		#region ControlTheoryMeasurementGapEMF, Regelung Cutoff
 
-		public ConfigurationVariable ControlTheoryMeasurementGapEMFConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryMeasurementGapEMFConfigurationVariable
 		{
 			get
 			{
@@ -761,7 +761,7 @@ namespace PriteDor.Models.Implementions
 
 		#region Is ControlTheory MotorType
 
-		public ConfigurationVariable IsControlTheoryMotorTypeConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable IsControlTheoryMotorTypeConfigurationVariable
 		{
 			get
 			{
@@ -868,7 +868,7 @@ namespace PriteDor.Models.Implementions
 
 		#region IsControlTheoryControlPackageWidth
 
-		public ConfigurationVariable IsControlTheoryControlPackageWidthConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable IsControlTheoryControlPackageWidthConfigurationVariable
 		{
 			get
 			{
@@ -918,7 +918,7 @@ namespace PriteDor.Models.Implementions
 
 		#region IsControlTheoryKPeriod
 
-		public ConfigurationVariable IsControlTheoryKPeriodConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable IsControlTheoryKPeriodConfigurationVariable
 		{
 			get
 			{

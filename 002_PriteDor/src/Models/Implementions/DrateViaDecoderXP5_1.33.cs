@@ -21,6 +21,7 @@ using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Enums = BrilaTor.Enums;
 
+using static PriteDor.Models.Implementions.SolderaLocoProcessor;
 namespace PriteDor.Models.Implementions
 {
     public partial class DrateViaDecoderXP5_1 : BaseDecoder, IBaseControlTheory, IControlTheoryXP5_1, IRailcom, IDccCommandStationImprovments, IMfx, ISelectrix, IMM, IRadio, ISusi, IExtendedBlinkGenerators, ISoundDucking, INotifyPropertyChanged, ISoundNoiseGate, IFirmware, IReset, IDC, IABC, IHLU, IConstantBrakingDistance,

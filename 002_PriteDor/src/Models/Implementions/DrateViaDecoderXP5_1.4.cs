@@ -42,7 +42,7 @@ namespace PriteDor.Models.Implementions
 		/// flags share this byte through bits 7, 4 and 5. Each flag writes only its own bit through
 		/// the configuration variable type.
 		/// </summary>
-		public ConfigurationVariable IsControlTheoryIsMinMaxAdaptivEnabledConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable IsControlTheoryIsMinMaxAdaptivEnabledConfigurationVariable
 		{ get { if (isControlTheoryIsMinMaxAdaptivEnabledConfigurationVariable == null) { isControlTheoryIsMinMaxAdaptivEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 62, eConfigurationVariableType.Bit3, "Reglerkonfiguration", "Min/Max Adaptiv"); }; return isControlTheoryIsMinMaxAdaptivEnabledConfigurationVariable; } }
 
 		public bool IsControlTheoryIsMinMaxAdaptivEnabled
@@ -72,7 +72,7 @@ namespace PriteDor.Models.Implementions
 		/// This is created lazily on first access and then cached, so every later access returns
 		/// the same instance and values written to it persist.
 		/// </summary>
-		public ConfigurationVariable ControlTheoryMeasurementOffsetMotorBEMFConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryMeasurementOffsetMotorBEMFConfigurationVariable
 		{ get { if (controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable == null) { controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 240, eConfigurationVariableType.Byte, "Reglerkonfiguration", "Messung BEMF Motor Offset", 12); }; return controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable; } }
 
 		public byte ControlTheoryMeasurementOffsetMotorBEMF
@@ -100,7 +100,7 @@ namespace PriteDor.Models.Implementions
 		/// No default is passed here, unlike the surrounding byte slots. An unread slot therefore
 		/// reports whatever GetConfigurationVariable uses as its default.
 		/// </summary>
-		public ConfigurationVariable ControlTheoryMinimumPwmPacketLengthConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryMinimumPwmPacketLengthConfigurationVariable
 		{ get { if (controlTheoryMinimumPwmPacketLengthConfigurationVariable == null) { controlTheoryMinimumPwmPacketLengthConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 243, eConfigurationVariableType.Byte, "Reglerkonfiguration", "Minimale Steuerpaketbreite, Offset, Regler, Ansteuerung"); }; return controlTheoryMinimumPwmPacketLengthConfigurationVariable; } }
 
 		public byte ControlTheoryMinimumPwmPacketLength
@@ -127,7 +127,7 @@ namespace PriteDor.Models.Implementions
 		/// Slots 241 to 245 are not consecutive per meaning. 241 and 242 are the rising limits, 243
 		/// is the minimum packet length, and 244 and 245 are the falling limits.
 		/// </summary>
-		public ConfigurationVariable ControlTheoryProportionalRisingLimitDigitalConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryProportionalRisingLimitDigitalConfigurationVariable
 		{ get { if (controlTheoryProportionalRisingLimitDigitalConfigurationVariable == null) { controlTheoryProportionalRisingLimitDigitalConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 241, eConfigurationVariableType.Byte, "Reglerkonfiguration", "Proportional steigend Limit digital / DC", 128); }; return controlTheoryProportionalRisingLimitDigitalConfigurationVariable; } }
 
 		public byte ControlTheoryProportionalRisingLimitDigital
@@ -153,7 +153,7 @@ namespace PriteDor.Models.Implementions
 		/// <summary>
 		/// The analog rising limit defaults to 64, while the other three limits default to 128.
 		/// </summary>
-		public ConfigurationVariable ControlTheoryProportionalRisingLimitAnalogConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryProportionalRisingLimitAnalogConfigurationVariable
 		{ get { if (controlTheoryProportionalRisingLimitAnalogConfigurationVariable == null) { controlTheoryProportionalRisingLimitAnalogConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 242, eConfigurationVariableType.Byte, "Reglerkonfiguration", "Proportional steigend Limit AC analog", 64); }; return controlTheoryProportionalRisingLimitAnalogConfigurationVariable; } }
 
 		public byte ControlTheoryProportionalRisingLimitAnalog
@@ -180,7 +180,7 @@ namespace PriteDor.Models.Implementions
 		/// The label text repeats the rising-limit wording, but the slot is 244, the falling
 		/// digital limit.
 		/// </summary>
-		public ConfigurationVariable ControlTheoryProportionalFallingLimitDigitalConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryProportionalFallingLimitDigitalConfigurationVariable
 		{ get { if (controlTheoryProportionalFallingLimitDigitalConfigurationVariable == null) { controlTheoryProportionalFallingLimitDigitalConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 244, eConfigurationVariableType.Byte, "Reglerkonfiguration", "Proportional steigend Limit digital / DC", 128); }; return controlTheoryProportionalFallingLimitDigitalConfigurationVariable; } }
 
 		public byte ControlTheoryProportionalFallingLimitDigital
@@ -207,7 +207,7 @@ namespace PriteDor.Models.Implementions
 		/// The label text repeats the rising-limit wording, but the slot is 245, the falling analog
 		/// limit.
 		/// </summary>
-		public ConfigurationVariable ControlTheoryProportionalFallingLimitAnalogConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryProportionalFallingLimitAnalogConfigurationVariable
 		{ get { if (controlTheoryProportionalFallingLimitAnalogConfigurationVariable == null) { controlTheoryProportionalFallingLimitAnalogConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 245, eConfigurationVariableType.Byte, "Reglerkonfiguration", "Proportional steigend Limit AC analog", 128); }; return controlTheoryProportionalFallingLimitAnalogConfigurationVariable; } }
 
 		public byte ControlTheoryProportionalFallingLimitAnalog
@@ -237,7 +237,7 @@ namespace PriteDor.Models.Implementions
 		/// </summary>
 		public bool HasControlTheoryOffsetFastPushDown => Decoder.Car.CommandStation is VirtualCommandStation || FirmwareVersionXP5_1 > new Version(1, 1, 11);
 
-		public ConfigurationVariable ControlTheoryOffsetFastPushDownConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryOffsetFastPushDownConfigurationVariable
 		{ get { if (controlTheoryOffsetFastPushDownConfigurationVariable == null) { controlTheoryOffsetFastPushDownConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 246, eConfigurationVariableType.Byte, "Differenz Schnelles Absenken des Steuerstroms", "Regelfaktor Digital / DC", 0); }; return controlTheoryOffsetFastPushDownConfigurationVariable; } }
 
 		public byte ControlTheoryOffsetFastPushDown
@@ -269,7 +269,7 @@ namespace PriteDor.Models.Implementions
 
 		public bool HasControlTheoryDampingWhenSlipping => Decoder.Car.CommandStation is VirtualCommandStation || FirmwareVersionXP5_1 > new Version(1, 1, 11);
 
-		public ConfigurationVariable ControlTheoryDampingWhenSlippingConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryDampingWhenSlippingConfigurationVariable
 		{ get { if (controlTheoryDampingWhenSlippingConfigurationVariable == null) { controlTheoryDampingWhenSlippingConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 247, eConfigurationVariableType.Byte, "Dämpfen von Aufschwingen bei Schleudern", "Regelfaktor Digital / DC", 0); }; return controlTheoryDampingWhenSlippingConfigurationVariable; } }
 
 		public byte ControlTheoryDampingWhenSlipping
@@ -298,7 +298,7 @@ namespace PriteDor.Models.Implementions
 			this.ControlTheoryDampingWhenSlipping = ControlTheoryDampingWhenSlippingConfigurationVariable.DefaultValue;
 		}
 
-		public ConfigurationVariable IsControlTheoryIncreaseMinimumControlVoltageConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable IsControlTheoryIncreaseMinimumControlVoltageConfigurationVariable
 		{ get { if (isControlTheoryIncreaseMinimumControlVoltageConfigurationVariable == null) { isControlTheoryIncreaseMinimumControlVoltageConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 62, eConfigurationVariableType.Bit4, "Reglerkonfiguration", "Erhöhte Minimale Steuerspannung"); }; return isControlTheoryIncreaseMinimumControlVoltageConfigurationVariable; } }
 
 		public bool HasControlTheoryIncreaseMinimumControlVoltage => Decoder.Car.CommandStation is VirtualCommandStation || FirmwareVersionXP5_1 > new Version(1, 4, 6, 0);
@@ -323,7 +323,7 @@ namespace PriteDor.Models.Implementions
 			this.IsControlTheoryIncreaseMinimumControlVoltage = IsControlTheoryIncreaseMinimumControlVoltageConfigurationVariable.DefaultValue == 1;
 		}
 
-		public ConfigurationVariable IsControlTheorySlowerAutomaticAdaptationOfParameterPConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable IsControlTheorySlowerAutomaticAdaptationOfParameterPConfigurationVariable
 		{ get { if (isControlTheorySlowerAutomaticAdaptationOfParameterPConfigurationVariable == null) { isControlTheorySlowerAutomaticAdaptationOfParameterPConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 62, eConfigurationVariableType.Bit5, "Reglerkonfiguration", "Trägere Anpassung von Parameter P"); }; return isControlTheorySlowerAutomaticAdaptationOfParameterPConfigurationVariable; } }
 
 		public bool HasControlTheorySlowerAutomaticAdaptationOfParameterP => Decoder.Car.CommandStation is VirtualCommandStation || FirmwareVersionXP5_1 > new Version(1, 4, 6, 0);
@@ -348,7 +348,7 @@ namespace PriteDor.Models.Implementions
 			this.IsControlTheorySlowerAutomaticAdaptationOfParameterP = IsControlTheorySlowerAutomaticAdaptationOfParameterPConfigurationVariable.DefaultValue == 1;
 		}
 
-		public ConfigurationVariable IsControlTheoryDisableMotorConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable IsControlTheoryDisableMotorConfigurationVariable
 		{ get { if (isControlTheoryDisableMotorConfigurationVariable == null) { isControlTheoryDisableMotorConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 62, eConfigurationVariableType.Bit7, "Reglerkonfiguration", "Motor aus"); }; return isControlTheoryDisableMotorConfigurationVariable; } }
 
 		public bool HasControlTheoryDisableMotor => Decoder.Car.CommandStation is VirtualCommandStation || FirmwareVersionXP5_1 > new Version(1, 6, 6, 0);
@@ -379,7 +379,7 @@ namespace PriteDor.Models.Implementions
 		/// </summary>
 		public virtual bool HasControlTheoryFlatteningCharacteristicCurveNearTargetSpeed => FirmwareVersionXP5_1 > new Version(1, 4, 0, 0);
 
-		public ConfigurationVariable ControlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable
 		{ get { if (controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable == null) { controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 248, eConfigurationVariableType.Byte, "Reglerkonfiguration", "Abflachen Kennlinie Nähe Sollgeschwindigkeit"); }; return controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable; } }
 
 		/// <summary>
@@ -414,7 +414,7 @@ namespace PriteDor.Models.Implementions
 		/// This variable is obtained from Decoder rather than DecoderInternal. It is slot 53 with a
 		/// default of 64.
 		/// </summary>
-		public ConfigurationVariable SpeedRateSmoothAccelerationConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateSmoothAccelerationConfigurationVariable
 		{ get { if (speedRateSmoothAccelerationConfigurationVariable == null) { speedRateSmoothAccelerationConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, 53, eConfigurationVariableType.Byte, "StartStoppSmallestAcceleration", "", 64); }; return speedRateSmoothAccelerationConfigurationVariable; } }
 
 		/// <summary>
@@ -455,7 +455,7 @@ namespace PriteDor.Models.Implementions
 		/// Bit 3 of slot 29 shares that byte with other bit flags. Writing through this variable is
 		/// expected to change only bit 3.
 		/// </summary>
-		public ConfigurationVariable IsRailcomEnabledConfigurationVariable
+		public BrilaTor.Models.Decoders.ConfigurationVariable IsRailcomEnabledConfigurationVariable
 		{ get { if (isRailcomEnabledConfigurationVariable == null) { isRailcomEnabledConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, 29, eConfigurationVariableType.Bit3, "Use Railcom", "", 0); }; return isRailcomEnabledConfigurationVariable; } }
 	}
 }

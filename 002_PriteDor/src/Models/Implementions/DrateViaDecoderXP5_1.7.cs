@@ -17,7 +17,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable that controls whether the SUSI protocol should actually be sent as well
         /// </summary>
-        protected ConfigurationVariable IsSusiProtocolSendFunctionGroup8ConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable IsSusiProtocolSendFunctionGroup8ConfigurationVariable
         {
             get
             {
@@ -73,7 +73,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable that controls whether the SUSI protocol should actually be sent as well
         /// </summary>
-        protected ConfigurationVariable IsSusiProtocolSendFunctionGroup9ConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable IsSusiProtocolSendFunctionGroup9ConfigurationVariable
         {
             get
             {
@@ -133,7 +133,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable that controls whether the SUSI state should be evaluated for waiting
         /// </summary>
-        protected ConfigurationVariable IsSusiEvaluateStateWaitConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable IsSusiEvaluateStateWaitConfigurationVariable
         {
             get
             {
@@ -194,7 +194,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable that controls whether the SUSI state should be evaluated for slow
         /// </summary>
-        protected ConfigurationVariable IsSusiEvaluateStateSlowConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable IsSusiEvaluateStateSlowConfigurationVariable
         {
             get
             {
@@ -253,7 +253,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable that controls whether the SUSI state should be evaluated for hold
         /// </summary>
-        protected ConfigurationVariable IsSusiEvaluateStateHoldConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable IsSusiEvaluateStateHoldConfigurationVariable
         {
             get
             {
@@ -312,7 +312,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable that controls whether the SUSI state should be evaluated for stop
         /// </summary>
-        protected ConfigurationVariable IsSusiEvaluateStateStopConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable IsSusiEvaluateStateStopConfigurationVariable
         {
             get
             {
@@ -371,7 +371,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable that controls the state read interval
         /// </summary>
-        protected ConfigurationVariable SusiStateReadIntervalConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable SusiStateReadIntervalConfigurationVariable
         {
             get
             {
@@ -429,7 +429,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable that controls the implementation of the stop produced by reading the state error
         /// </summary>
-        protected ConfigurationVariable SusiStopFunctionImplementationConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable SusiStopFunctionImplementationConfigurationVariable
         {
             get
             {
@@ -512,7 +512,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable that stores the alternative maximum speed used
         /// </summary>
-        protected ConfigurationVariable EngineVoltageMaximumAlternativeForwardConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable EngineVoltageMaximumAlternativeForwardConfigurationVariable
         {
             get
             {
@@ -562,7 +562,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable that stores the alternative maximum speed used
         /// </summary>
-        protected ConfigurationVariable EngineVoltageMaximumAlternativeBackwardConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable EngineVoltageMaximumAlternativeBackwardConfigurationVariable
         {
             get
             {
@@ -615,7 +615,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable holding the speed characteristics currently in use for a specific kind of AC-powered engine
         /// </summary>
-        protected ConfigurationVariable UsedInternalSpeedCharacteristicsConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable UsedInternalSpeedCharacteristicsConfigurationVariable
         {
             get
             {
@@ -678,7 +678,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable holding the calibration factors (with a sign and 7 bits)
         /// </summary>
-        protected ConfigurationVariable SpeedAdjustAccelerationConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable SpeedAdjustAccelerationConfigurationVariable
         {
             get
             {
@@ -752,7 +752,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable holding the calibration factors (with a sign and 7 bits)
         /// </summary>
-        protected ConfigurationVariable SpeedAdjustDecelerationConfigurationVariable
+        protected BrilaTor.Models.Decoders.ConfigurationVariable SpeedAdjustDecelerationConfigurationVariable
         {
             get
             {
@@ -887,7 +887,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable the controls the timeout for power lost speed and function state recovery
         /// </summary>
-        public virtual ConfigurationVariable PowerLostDataTimeoutConfigurationVariable
+        public virtual BrilaTor.Models.Decoders.ConfigurationVariable PowerLostDataTimeoutConfigurationVariable
         {
             get
             {
@@ -1180,7 +1180,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A reference to the configuration variable that controls whether the ABC brake controller becomes active on the left rail or not.
         /// </summary>
-        public ConfigurationVariable IsAbcLeftTrackPositivConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsAbcLeftTrackPositivConfigurationVariable
         {
             get
             {

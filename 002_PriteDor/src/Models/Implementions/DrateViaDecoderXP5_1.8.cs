@@ -32,7 +32,7 @@ namespace PriteDor.Models.Implementions
         /// Created on first access and cached in the backing field, so every later read and write
         /// goes to the same CV 27 bit 0 instance.
         /// </summary>
-        public ConfigurationVariable IsAbcRightTrackPositivConfigurationVariable => isAbcRightTrackPositivConfigurationVariable ?? (isAbcRightTrackPositivConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 27, eConfigurationVariableType.Bit0, "Use Abc Right Track Positiv"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsAbcRightTrackPositivConfigurationVariable => isAbcRightTrackPositivConfigurationVariable ?? (isAbcRightTrackPositivConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 27, eConfigurationVariableType.Bit0, "Use Abc Right Track Positiv"));
         public bool IsAbcRightTrackPositiv
         {
             // An unread CV has a null Value, so the default stands in. Only exactly 1 reads as
@@ -97,7 +97,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// CV 48 is a whole byte with a default of 8.
         /// </summary>
-        public ConfigurationVariable AbcBrakeVoltageDifferenceConfigurationVariable => abcBrakeVoltageDifferenceConfigurationVariable ?? (abcBrakeVoltageDifferenceConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 48, eConfigurationVariableType.Byte, "Abc Brake", "Voltage Difference", 8));
+        public BrilaTor.Models.Decoders.ConfigurationVariable AbcBrakeVoltageDifferenceConfigurationVariable => abcBrakeVoltageDifferenceConfigurationVariable ?? (abcBrakeVoltageDifferenceConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 48, eConfigurationVariableType.Byte, "Abc Brake", "Voltage Difference", 8));
         public byte AbcBrakeVoltageDifference
         {
             get => AbcBrakeVoltageDifferenceConfigurationVariable.Value ?? AbcBrakeVoltageDifferenceConfigurationVariable.DefaultValue;
@@ -123,8 +123,8 @@ namespace PriteDor.Models.Implementions
         /// Bits 4 and 5 of CV 49 together encode the connector choice. At most one of them is set
         /// by the setter below.
         /// </summary>
-        public ConfigurationVariable AbcUseAbv1ConfigurationVariable => abcUseAbv1ConfigurationVariable ?? (abcUseAbv1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit4, "Abc Brake", "Use ABV 1"));
-        public ConfigurationVariable AbcUseAbv2ConfigurationVariable => abcUseAbv2ConfigurationVariable ?? (abcUseAbv2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit5, "Abc Brake", "Use ABV 1"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable AbcUseAbv1ConfigurationVariable => abcUseAbv1ConfigurationVariable ?? (abcUseAbv1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit4, "Abc Brake", "Use ABV 1"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable AbcUseAbv2ConfigurationVariable => abcUseAbv2ConfigurationVariable ?? (abcUseAbv2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit5, "Abc Brake", "Use ABV 1"));
         public virtual eConnectorLogical AbcUseAbv
         {
             get
@@ -185,7 +185,7 @@ namespace PriteDor.Models.Implementions
         /// CV 49 bit 3. It shares the byte with the other ABC flags, so each flag touches only its
         /// own bit.
         /// </summary>
-        public ConfigurationVariable IsAbcShuttleTrainControlEnabledConfigurationVariable => isAbcShuttleTrainControlEnabledConfigurationVariable ?? (isAbcShuttleTrainControlEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit3, "Abc Brake", "ABC Pendelbetrieb"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsAbcShuttleTrainControlEnabledConfigurationVariable => isAbcShuttleTrainControlEnabledConfigurationVariable ?? (isAbcShuttleTrainControlEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit3, "Abc Brake", "ABC Pendelbetrieb"));
         public virtual bool IsAbcShuttleTrainControlEnabled
         {
             get => (IsAbcShuttleTrainControlEnabledConfigurationVariable.Value ?? IsAbcShuttleTrainControlEnabledConfigurationVariable.DefaultValue) == 1;
@@ -206,7 +206,7 @@ namespace PriteDor.Models.Implementions
         }
         #endregion
         #region Is ABC Drive Slow Step At Stop Track
-        public ConfigurationVariable IsAbcDriveSlowAtStopTrackConfigurationVariable => isAbcDriveSlowAtStopTrackConfigurationVariable ?? (isAbcDriveSlowAtStopTrackConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit2, "Abc Brake", "Langsam im Stoppbereich"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsAbcDriveSlowAtStopTrackConfigurationVariable => isAbcDriveSlowAtStopTrackConfigurationVariable ?? (isAbcDriveSlowAtStopTrackConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit2, "Abc Brake", "Langsam im Stoppbereich"));
         public virtual bool IsAbcDriveSlowAtStopTrack
         {
             get => (IsAbcDriveSlowAtStopTrackConfigurationVariable.Value ?? IsAbcDriveSlowAtStopTrackConfigurationVariable.DefaultValue) == 1; set
@@ -228,7 +228,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// CV 49 bit 1. Bit 0 holds the right-track counterpart.
         /// </summary>
-        public ConfigurationVariable IsAbcSlowSpeedLeftTrackPositivConfigurationVariable => isAbcSlowSpeedLeftTrackPositivConfigurationVariable ?? (isAbcSlowSpeedLeftTrackPositivConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit1, "Abc Brake", "Langsam links pos."));
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsAbcSlowSpeedLeftTrackPositivConfigurationVariable => isAbcSlowSpeedLeftTrackPositivConfigurationVariable ?? (isAbcSlowSpeedLeftTrackPositivConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit1, "Abc Brake", "Langsam links pos."));
         public virtual bool IsAbcSlowSpeedLeftTrackPositiv
         {
             get => (IsAbcSlowSpeedLeftTrackPositivConfigurationVariable.Value ?? IsAbcSlowSpeedLeftTrackPositivConfigurationVariable.DefaultValue) == 1; set
@@ -243,7 +243,7 @@ namespace PriteDor.Models.Implementions
         }
         #endregion
         #region Is ABC Slow Speed Right Track Positiv
-        public ConfigurationVariable IsAbcSlowSpeedRightTrackPositivConfigurationVariable => isAbcSlowSpeedRightTrackPositivConfigurationVariable ?? (isAbcSlowSpeedRightTrackPositivConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit0, "Abc Brake", "Langsam rechts pos."));
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsAbcSlowSpeedRightTrackPositivConfigurationVariable => isAbcSlowSpeedRightTrackPositivConfigurationVariable ?? (isAbcSlowSpeedRightTrackPositivConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit0, "Abc Brake", "Langsam rechts pos."));
         public virtual bool IsAbcSlowSpeedRightTrackPositiv
         {
             get => (IsAbcSlowSpeedRightTrackPositivConfigurationVariable.Value ?? IsAbcSlowSpeedRightTrackPositivConfigurationVariable.DefaultValue) == 1; set
@@ -261,7 +261,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// CV 50 is a whole byte with a default of 30.
         /// </summary>
-        public ConfigurationVariable AbcBrakeSpeedConfigurationVariable => abcBrakeSpeedConfigurationVariable ?? (abcBrakeSpeedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.Byte, "Abc Brake", "Speed", 30));
+        public BrilaTor.Models.Decoders.ConfigurationVariable AbcBrakeSpeedConfigurationVariable => abcBrakeSpeedConfigurationVariable ?? (abcBrakeSpeedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.Byte, "Abc Brake", "Speed", 30));
         public byte AbcBrakeSpeed
         {
             get => AbcBrakeSpeedConfigurationVariable.Value ?? AbcBrakeSpeedConfigurationVariable.DefaultValue;
@@ -291,7 +291,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// CV 51 is a whole byte with a default of 30.
         /// </summary>
-        public ConfigurationVariable AbcWaitTimeOnDirectionChangeConfigurationVariable => abcWaitTimeOnDirectionChangeConfigurationVariable ?? (abcWaitTimeOnDirectionChangeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 51, eConfigurationVariableType.Byte, "Abc Brake", "Stopp-Zeit bei Richtungswechsel", 30));
+        public BrilaTor.Models.Decoders.ConfigurationVariable AbcWaitTimeOnDirectionChangeConfigurationVariable => abcWaitTimeOnDirectionChangeConfigurationVariable ?? (abcWaitTimeOnDirectionChangeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 51, eConfigurationVariableType.Byte, "Abc Brake", "Stopp-Zeit bei Richtungswechsel", 30));
         public virtual byte AbcWaitTimeOnDirectionChange
         {
             get => AbcWaitTimeOnDirectionChangeConfigurationVariable.Value ?? AbcWaitTimeOnDirectionChangeConfigurationVariable.DefaultValue;
@@ -317,7 +317,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// CV 49 bit 6, default 0.
         /// </summary>
-        public ConfigurationVariable IsAbcDisabledInDirectionOfTravelConfigurationVariable => isAbcDisabledInDirectionOfTravelConfigurationVariable ?? (isAbcDisabledInDirectionOfTravelConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit6, "Abc Brake", "Disabled In Direction Of Travel"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsAbcDisabledInDirectionOfTravelConfigurationVariable => isAbcDisabledInDirectionOfTravelConfigurationVariable ?? (isAbcDisabledInDirectionOfTravelConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit6, "Abc Brake", "Disabled In Direction Of Travel"));
         public bool IsAbcDisabledInDirectionOfTravel
         {
             // Any nonzero value reads as true here, unlike the "== 1" checks used elsewhere in
@@ -343,7 +343,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// CV 49 bit 7. The default is 1, so this reads as true until written.
         /// </summary>
-        public ConfigurationVariable IsAbcDisabledAgainstDirectionOfTravelConfigurationVariable => isAbcDisabledAgainstDirectionOfTravelConfigurationVariable ?? (isAbcDisabledAgainstDirectionOfTravelConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit7, "Abc Brake", "Disabled Against Direction Of Travel", 1));
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsAbcDisabledAgainstDirectionOfTravelConfigurationVariable => isAbcDisabledAgainstDirectionOfTravelConfigurationVariable ?? (isAbcDisabledAgainstDirectionOfTravelConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit7, "Abc Brake", "Disabled Against Direction Of Travel", 1));
         public bool IsAbcDisabledAgainstDirectionOfTravel
         {
             get => (IsAbcDisabledAgainstDirectionOfTravelConfigurationVariable.Value ?? IsAbcDisabledAgainstDirectionOfTravelConfigurationVariable.DefaultValue) > 0; set
@@ -368,7 +368,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// CV 27 bit 2 shares its byte with the ABC and DC brake bits.
         /// </summary>
-        public ConfigurationVariable IsHluBrakeEnabledConfigurationVariable => isHluBrakeEnabledConfigurationVariable ?? (isHluBrakeEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 27, eConfigurationVariableType.Bit2, "Use HLU Brake"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsHluBrakeEnabledConfigurationVariable => isHluBrakeEnabledConfigurationVariable ?? (isHluBrakeEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 27, eConfigurationVariableType.Bit2, "Use HLU Brake"));
         public bool IsHluBrakeEnabled
         {
             get => (IsHluBrakeEnabledConfigurationVariable.Value ?? IsHluBrakeEnabledConfigurationVariable.DefaultValue) > 0; set
@@ -422,7 +422,7 @@ namespace PriteDor.Models.Implementions
             OnPropertyChanged(nameof(IsDcBrakeEnabled));
         }
         #region Is Dc Brake In Direction
-        public ConfigurationVariable IsDcBrakeInDirectionConfigurationVariable => isDcBrakeInDirectionConfigurationVariable ?? (isDcBrakeInDirectionConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 27, eConfigurationVariableType.Bit5, "Use DC Brake in Direction"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsDcBrakeInDirectionConfigurationVariable => isDcBrakeInDirectionConfigurationVariable ?? (isDcBrakeInDirectionConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 27, eConfigurationVariableType.Bit5, "Use DC Brake in Direction"));
         public bool IsDcBrakeInDirection
         {
             get => (IsDcBrakeInDirectionConfigurationVariable.Value ?? IsDcBrakeInDirectionConfigurationVariable.DefaultValue) == 1;
@@ -437,7 +437,7 @@ namespace PriteDor.Models.Implementions
         }
         #endregion
         #region Is Dc Brake in ContrariwiseDirection
-        public ConfigurationVariable IsDcBrakeContrariwiseDirectionConfigurationVariable => isDcBrakeContrariwiseDirectionConfigurationVariable ?? (isDcBrakeContrariwiseDirectionConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 27, eConfigurationVariableType.Bit4, "Use DC Brake in Contrariwise Direction"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsDcBrakeContrariwiseDirectionConfigurationVariable => isDcBrakeContrariwiseDirectionConfigurationVariable ?? (isDcBrakeContrariwiseDirectionConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 27, eConfigurationVariableType.Bit4, "Use DC Brake in Contrariwise Direction"));
         public bool IsDcBrakeContrariwiseDirection
         {
             get => (IsDcBrakeContrariwiseDirectionConfigurationVariable.Value ?? IsDcBrakeContrariwiseDirectionConfigurationVariable.DefaultValue) == 1;

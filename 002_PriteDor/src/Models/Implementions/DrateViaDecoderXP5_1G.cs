@@ -27,17 +27,17 @@ namespace PriteDor.Models.Implementions
 
         #region Volume Control V3.9.1 und V3.9.7
 
-        private ConfigurationVariable isVolumeControlByPotentiometerConfigurationVariable;
-        private ConfigurationVariable isVolumeControlByPotentiometerIO4EffectConfigurationVariable;
-        private ConfigurationVariable isVolumeControlByPotentiometerIO4FlagsConfigurationVariable;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isVolumeControlByPotentiometerConfigurationVariable;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isVolumeControlByPotentiometerIO4EffectConfigurationVariable;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isVolumeControlByPotentiometerIO4FlagsConfigurationVariable;
 
         /// <summary>
         /// Created lazily on first access and cached. The test against default is a null check, so
         /// creation happens at most once per instance.
         /// </summary>
-        public ConfigurationVariable IsVolumeControlByPotentiometerConfigurationVariable { get { if (isVolumeControlByPotentiometerConfigurationVariable == default(ConfigurationVariable)) isVolumeControlByPotentiometerConfigurationVariable = this.DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, (ushort)236, eConfigurationVariableType.UInt8, "G-Decoder Konfiguration", "Analog Volume"); return isVolumeControlByPotentiometerConfigurationVariable; } }
-        public ConfigurationVariable IsVolumeControlByPotentiometerIO4EffectConfigurationVariable { get { if (isVolumeControlByPotentiometerIO4EffectConfigurationVariable == default(ConfigurationVariable)) isVolumeControlByPotentiometerIO4EffectConfigurationVariable = this.DecoderInternal.GetConfigurationVariable((byte)18, (byte)1, (ushort)287, eConfigurationVariableType.Effect, "Aux IO4", "Effect"); return isVolumeControlByPotentiometerIO4EffectConfigurationVariable; } }
-        public ConfigurationVariable IsVolumeControlByPotentiometerIO4FlagsConfigurationVariable { get { if (isVolumeControlByPotentiometerIO4FlagsConfigurationVariable == default(ConfigurationVariable)) isVolumeControlByPotentiometerIO4FlagsConfigurationVariable = this.DecoderInternal.GetConfigurationVariable((byte)18, (byte)1, (ushort)289, eConfigurationVariableType.Effect, "Aux IO4", "Flags"); return isVolumeControlByPotentiometerIO4FlagsConfigurationVariable; } }
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsVolumeControlByPotentiometerConfigurationVariable { get { if (isVolumeControlByPotentiometerConfigurationVariable == default(ConfigurationVariable)) isVolumeControlByPotentiometerConfigurationVariable = this.DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, (ushort)236, eConfigurationVariableType.UInt8, "G-Decoder Konfiguration", "Analog Volume"); return isVolumeControlByPotentiometerConfigurationVariable; } }
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsVolumeControlByPotentiometerIO4EffectConfigurationVariable { get { if (isVolumeControlByPotentiometerIO4EffectConfigurationVariable == default(ConfigurationVariable)) isVolumeControlByPotentiometerIO4EffectConfigurationVariable = this.DecoderInternal.GetConfigurationVariable((byte)18, (byte)1, (ushort)287, eConfigurationVariableType.Effect, "Aux IO4", "Effect"); return isVolumeControlByPotentiometerIO4EffectConfigurationVariable; } }
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsVolumeControlByPotentiometerIO4FlagsConfigurationVariable { get { if (isVolumeControlByPotentiometerIO4FlagsConfigurationVariable == default(ConfigurationVariable)) isVolumeControlByPotentiometerIO4FlagsConfigurationVariable = this.DecoderInternal.GetConfigurationVariable((byte)18, (byte)1, (ushort)289, eConfigurationVariableType.Effect, "Aux IO4", "Flags"); return isVolumeControlByPotentiometerIO4FlagsConfigurationVariable; } }
 
         /// <summary>
         /// Potentiometer volume control is offered only on sound decoders.
@@ -67,7 +67,7 @@ namespace PriteDor.Models.Implementions
 
         #region Power Lost Battery Timeout V3.7.8
 
-        private ConfigurationVariable powerLostBatteryTimeoutConfigurationVariable;
+        private BrilaTor.Models.Decoders.ConfigurationVariable powerLostBatteryTimeoutConfigurationVariable;
 
         /// <summary>
         /// The timeout option is only offered while charging is enabled.
@@ -79,7 +79,7 @@ namespace PriteDor.Models.Implementions
         /// different names and types. How they share that CV is decided by
         /// GetConfigurationVariable, so a change to one type or name can affect the others.
         /// </summary>
-        public ConfigurationVariable PowerLostBatteryTimeoutConfigurationVariable { get { if (powerLostBatteryTimeoutConfigurationVariable == default(ConfigurationVariable)) powerLostBatteryTimeoutConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, (ushort)251, eConfigurationVariableType.UInt8, "Energiespeicher Steuerung", "Energiespeicher Offset"); return powerLostBatteryTimeoutConfigurationVariable; } }
+        public BrilaTor.Models.Decoders.ConfigurationVariable PowerLostBatteryTimeoutConfigurationVariable { get { if (powerLostBatteryTimeoutConfigurationVariable == default(ConfigurationVariable)) powerLostBatteryTimeoutConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, (ushort)251, eConfigurationVariableType.UInt8, "Energiespeicher Steuerung", "Energiespeicher Offset"); return powerLostBatteryTimeoutConfigurationVariable; } }
         public override byte PowerLostBatteryTimeout
         {
             // An unset timeout falls back to the value last read from the decoder, and to 0 if
@@ -103,11 +103,11 @@ namespace PriteDor.Models.Implementions
 
         #region Power Battery Charging Enabled V3.7.H (XP6.2_1M V4.8.H)
 
-        private ConfigurationVariable isPowerBatteryChargingEnabledConfigurationVariable;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isPowerBatteryChargingEnabledConfigurationVariable;
 
         public override bool HasPowerBatteryChargingEnabled { get { return true; } }
 
-        public ConfigurationVariable IsPowerBatteryChargingEnabledConfigurationVariable { get { if (isPowerBatteryChargingEnabledConfigurationVariable == default(ConfigurationVariable)) isPowerBatteryChargingEnabledConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, (ushort)251, eConfigurationVariableType.UInt1, "Energiespeicher Steuerung", "Energiespeicher ein"); return isPowerBatteryChargingEnabledConfigurationVariable; } }
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsPowerBatteryChargingEnabledConfigurationVariable { get { if (isPowerBatteryChargingEnabledConfigurationVariable == default(ConfigurationVariable)) isPowerBatteryChargingEnabledConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, (ushort)251, eConfigurationVariableType.UInt1, "Energiespeicher Steuerung", "Energiespeicher ein"); return isPowerBatteryChargingEnabledConfigurationVariable; } }
         public override bool IsPowerBatteryChargingEnabled
         {
             get { return (this.IsPowerBatteryChargingEnabledConfigurationVariable.Value.GetValueOrDefault(this.IsPowerBatteryChargingEnabledConfigurationVariable.DefaultValue) > 0); }
@@ -122,7 +122,7 @@ namespace PriteDor.Models.Implementions
 
         #region Power Battery Fast Charging Enabled V3.7.H (XP6.2_1M V4.8.H)
 
-        private ConfigurationVariable isPowerBatteryFastChargingEnabledConfigurationVariable;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isPowerBatteryFastChargingEnabledConfigurationVariable;
 
         /// <summary>
         /// Fast charging is reported as unavailable on this variant, although its variable and
@@ -130,7 +130,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public override bool HasPowerBatteryFastChargingEnabled { get { return false; } }
 
-        public ConfigurationVariable IsPowerBatteryFastChargingEnabledConfigurationVariable { get { if (isPowerBatteryFastChargingEnabledConfigurationVariable == default(ConfigurationVariable)) isPowerBatteryFastChargingEnabledConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, (ushort)251, eConfigurationVariableType.UInt1, "Energiespeicher Steuerung", "Schnell-Laden"); return isPowerBatteryFastChargingEnabledConfigurationVariable; } }
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsPowerBatteryFastChargingEnabledConfigurationVariable { get { if (isPowerBatteryFastChargingEnabledConfigurationVariable == default(ConfigurationVariable)) isPowerBatteryFastChargingEnabledConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, (ushort)251, eConfigurationVariableType.UInt1, "Energiespeicher Steuerung", "Schnell-Laden"); return isPowerBatteryFastChargingEnabledConfigurationVariable; } }
         public override bool IsPowerBatteryFastChargingEnabled
         {
             get { return (this.IsPowerBatteryFastChargingEnabledConfigurationVariable.Value.GetValueOrDefault(this.IsPowerBatteryFastChargingEnabledConfigurationVariable.DefaultValue) > 0); }

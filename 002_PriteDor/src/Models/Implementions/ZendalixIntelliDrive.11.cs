@@ -282,8 +282,8 @@ namespace PriteDor.Models.Implementions
         public virtual ConfigurationVariable[] IsPowerLostFunctionStateRecoverEnabledCv => null;
 
         public virtual bool HasPowerLostDataTimeout => false;
-        private ConfigurationVariable powerLostDataTimeoutConfigurationVariable;
-        public virtual ConfigurationVariable PowerLostDataTimeoutConfigurationVariable
+        private BrilaTor.Models.Decoders.ConfigurationVariable powerLostDataTimeoutConfigurationVariable;
+        public virtual BrilaTor.Models.Decoders.ConfigurationVariable PowerLostDataTimeoutConfigurationVariable
         {
             get
             {

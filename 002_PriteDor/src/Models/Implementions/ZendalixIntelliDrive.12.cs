@@ -238,7 +238,7 @@ namespace PriteDor.Models.Implementions
             get => true;
         }
 
-        public ConfigurationVariable SpeedRateAcceleration2ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateAcceleration2ConfigurationVariable
         {
             get
             {
@@ -290,7 +290,7 @@ namespace PriteDor.Models.Implementions
             get => true;
         }
 
-        public ConfigurationVariable SpeedRateDeceleration2ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateDeceleration2ConfigurationVariable
         {
             get
             {
@@ -337,7 +337,7 @@ namespace PriteDor.Models.Implementions
             get => true;
         }
 
-        public ConfigurationVariable SpeedRateAcceleration3ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateAcceleration3ConfigurationVariable
         {
             get
             {
@@ -382,7 +382,7 @@ namespace PriteDor.Models.Implementions
             get => true;
         }
 
-        public ConfigurationVariable SpeedRateDeceleration3ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateDeceleration3ConfigurationVariable
         {
             get
             {

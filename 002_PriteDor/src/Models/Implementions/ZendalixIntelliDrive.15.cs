@@ -28,7 +28,7 @@ namespace PriteDor.Models.Implementions
             /// <summary>
             /// Built on first use, then kept for later calls.
             /// </summary>
-            public ConfigurationVariable BlinkGenerator1ConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable BlinkGenerator1ConfigurationVariable
             {
                 get
                 {
@@ -87,7 +87,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable BlinkGenerator2ConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable BlinkGenerator2ConfigurationVariable
             {
                 get
                 {
@@ -152,7 +152,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable IsExtendedBlinkGeneratorCrossConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable IsExtendedBlinkGeneratorCrossConfigurationVariable
             {
                 get
                 {
@@ -229,7 +229,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable BlinkGeneratorExtendedConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable BlinkGeneratorExtendedConfigurationVariable
             {
                 get
                 {
@@ -286,7 +286,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable FireboxFlickerConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable FireboxFlickerConfigurationVariable
             {
                 get
                 {
@@ -448,7 +448,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable CouplingConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable CouplingConfigurationVariable
             {
                 get
                 {
@@ -633,7 +633,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable SteamConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable SteamConfigurationVariable
             {
                 get
                 {

@@ -153,7 +153,7 @@ namespace PriteDor.Models.Implementions
             public override double SteamPwmActivatingMultiplier { get; } = 1.5625;
 
 
-            public ConfigurationVariable ServoConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable ServoConfigurationVariable
             {
                 get
                 {
@@ -176,7 +176,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable ServoOverSusiConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable ServoOverSusiConfigurationVariable
             {
                 get
                 {
@@ -413,37 +413,37 @@ namespace PriteDor.Models.Implementions
                 return false;
             }
 
-            public ConfigurationVariable IsShiftModeConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable IsShiftModeConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable AUX0_FRONTConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable AUX0_FRONTConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable AUX0_REARConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable AUX0_REARConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable AUX1ConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable AUX1ConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable AUX2ConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable AUX2ConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable AUX3ConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable AUX3ConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable AUX4ConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable AUX4ConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable AUX5ConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable AUX5ConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable AUX6ConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable AUX6ConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable AUX7ConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable AUX7ConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable ABV1ConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable ABV1ConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable ABV2ConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable ABV2ConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable ABV3ConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable ABV3ConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable StagingConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable StagingConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable Servo1ConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable Servo1ConfigurationVariable { get; private set; }
 
-            public ConfigurationVariable Servo2ConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable Servo2ConfigurationVariable { get; private set; }
 
             public ZendalixIntelliDriveFunctionSimpleMapping(ZendalixIntelliDrive ZendalixIntelliDrive, IFunctionKey key, eDirections? direction = null)
             {

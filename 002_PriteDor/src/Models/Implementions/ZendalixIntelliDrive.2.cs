@@ -84,7 +84,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
     /// Gibt die in dieser Decoderklasse verwendeten ConfigurationVariable[] für die Bestimmung der Artikelnummer zurück.
     /// Es handelt sich dabei meistens, wenn nicht sogar fast immer, um die Variablen: 315, 316, 317, 318.
     /// </summary>
-    public ConfigurationVariable[] SolderaArticleNumberConfigurationVariable
+    public BrilaTor.Models.Decoders.ConfigurationVariable[] SolderaArticleNumberConfigurationVariable
     {
         get
         {
@@ -136,7 +136,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
     /// Gibt die in dieser Decoderklasse verwendeten ConfigurationVariable[] für die Bestimmung der Artikelversion zurück.
     /// Es handelt sich dabei meistens, wenn nicht sogar fast immer, um die Variablen: 319, 320.
     /// </summary>
-    public ConfigurationVariable[] SolderaArticleVersionConfigurationVariable
+    public BrilaTor.Models.Decoders.ConfigurationVariable[] SolderaArticleVersionConfigurationVariable
     {
         get
         {
@@ -226,7 +226,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
     /// Gibt die in dieser Decoderklasse verwendete ConfigurationVariable für IsAbcLeftTrack zurück.
     /// Use Abc Left Track Positiv(Decoder Manual, Package2, Seite 4)
     /// </summary>
-    public ConfigurationVariable IsAbcLeftTrackPositivConfigurationVariable
+    public BrilaTor.Models.Decoders.ConfigurationVariable IsAbcLeftTrackPositivConfigurationVariable
     {
         get
         {
@@ -299,7 +299,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
     /// Gibt die in dieser Decoderklasse verwendete ConfigurationVariable für IsAbcRightTrack zurück.
     /// Use Abc Right Track Positiv
     /// </summary>
-    public ConfigurationVariable IsAbcRightTrackPositivConfigurationVariable
+    public BrilaTor.Models.Decoders.ConfigurationVariable IsAbcRightTrackPositivConfigurationVariable
     {
         get
         {
@@ -365,7 +365,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
     /// Gibt die in dieser Decoderklasse verwendete ConfigurationVariable für AbcBrakeControlInDirection zurück.
     /// Abc Brake control in Direction(Decoder Manual, Package2, Seite 4)
     /// </summary>
-    public ConfigurationVariable AbcBrakeControlInDirectionConfigurationVariable
+    public BrilaTor.Models.Decoders.ConfigurationVariable AbcBrakeControlInDirectionConfigurationVariable
     {
         get
         {
@@ -434,7 +434,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
     /// Gibt die in dieser Decoderklasse verwendete ConfigurationVariable für AbcBrakeVoltageDifference zurück.
     /// CV97 - Abc Brake Voltage Difference
     /// </summary>
-    public ConfigurationVariable AbcBrakeVoltageDifferenceConfigurationVariable
+    public BrilaTor.Models.Decoders.ConfigurationVariable AbcBrakeVoltageDifferenceConfigurationVariable
     {
         get
         {
@@ -715,7 +715,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
     /// Gibt die in dieser Decoderklasse verwendete ConfigurationVariable für AbcBrakeSpeed zurück.
     /// CV98 - Abc Brake Speed
     /// </summary>
-    public ConfigurationVariable AbcBrakeSpeedConfigurationVariable
+    public BrilaTor.Models.Decoders.ConfigurationVariable AbcBrakeSpeedConfigurationVariable
     {
         get
         {
@@ -964,12 +964,12 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
     }
 
     #region IsDcBrakeInDirection
-    private ConfigurationVariable isDcBrakeInDirectionConfigurationVariable;
+    private BrilaTor.Models.Decoders.ConfigurationVariable isDcBrakeInDirectionConfigurationVariable;
     /// <summary>
     /// Gibt die in dieser Decoderklasse verwendete ConfigurationVariable für IsDcBrakeInDirection zurück.
     /// Use DC Brake In Direction(Decoder Manual, Package2, Seite 4)
     /// </summary>
-    public ConfigurationVariable IsDcBrakeInDirectionConfigurationVariable
+    public BrilaTor.Models.Decoders.ConfigurationVariable IsDcBrakeInDirectionConfigurationVariable
     {
         get
         {
@@ -1032,12 +1032,12 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
     #endregion
 
     #region IsDcBrakeContrariwiseDirection
-    private ConfigurationVariable isDcBrakeContrariwiseDirectionConfigurationVariable;
+    private BrilaTor.Models.Decoders.ConfigurationVariable isDcBrakeContrariwiseDirectionConfigurationVariable;
     /// <summary>
     /// Gibt die in dieser Decoderklasse verwendete ConfigurationVariable für IsDcBrakeContrariwiseDirection zurück.
     /// Use DC Brake In Contrariwise Direction(Decoder Manual, Package2, Seite 4)
     /// </summary>
-    public ConfigurationVariable IsDcBrakeContrariwiseDirectionConfigurationVariable
+    public BrilaTor.Models.Decoders.ConfigurationVariable IsDcBrakeContrariwiseDirectionConfigurationVariable
     {
         get
         {
@@ -1118,7 +1118,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
     /// This is the whole CV 143 as a byte. The individual trigger flags are separate views onto the
     /// same CV.
     /// </summary>
-    public ConfigurationVariable ConstantBrakingDistanceEnabledConfigurationVariable
+    public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceEnabledConfigurationVariable
     {
         get
         {
@@ -1166,7 +1166,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
     /// <summary>
     /// Gibt die in dieser Decoderklasse verwendete ConfigurationVariable für die Aktivierung des konstanten Bremswegs in Sollfahrstufe 0 zurück.
     /// </summary>
-    public ConfigurationVariable IsConstantBrakingDistanceActivatingSpeed0ConfigurationVariable
+    public BrilaTor.Models.Decoders.ConfigurationVariable IsConstantBrakingDistanceActivatingSpeed0ConfigurationVariable
     {
         get
         {
@@ -1230,7 +1230,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
     /// <summary>
     /// Gibt die in dieser Decoderklasse verwendete ConfigurationVariable für die Aktivierung des konstanten Bremswegs in ABC-Bremsung zurück.
     /// </summary>
-    public ConfigurationVariable IsConstantBrakingDistanceActivatingAbcConfigurationVariable
+    public BrilaTor.Models.Decoders.ConfigurationVariable IsConstantBrakingDistanceActivatingAbcConfigurationVariable
     {
         get
         {

@@ -12,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 
+using static PriteDor.Models.Implementions.SolderaLocoProcessor;
 namespace PriteDor.Models.Implementions
 {
     /// <summary>

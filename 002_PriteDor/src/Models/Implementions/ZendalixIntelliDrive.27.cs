@@ -10,6 +10,7 @@ using BrilaTor.Models.Abstracts;
 using BrilaTor.Enums;
 using BrilaTor.Translation;
 
+using static PriteDor.Models.Implementions.SolderaLocoProcessor;
 namespace PriteDor.Models.Implementions
 {
     public partial class ZendalixIntelliDrive

@@ -57,7 +57,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 {
    #region EnergySavingLampEffectBrighness
 
-   public ConfigurationVariable EnergySavingLampEffectBrightnessConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable EnergySavingLampEffectBrightnessConfigurationVariable
    {
       get
       {
@@ -100,7 +100,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    #region EnergySavingLampEffectOnTime
 
-   public ConfigurationVariable EnergySavingLampEffectOnTimeConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable EnergySavingLampEffectOnTimeConfigurationVariable
    {
       get
       {
@@ -142,7 +142,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    public bool HasFadeEffect => true;
 
-   public ConfigurationVariable FadeEffectTimeConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable FadeEffectTimeConfigurationVariable
    {
       get
       {
@@ -209,7 +209,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    public bool HasNeonLightEffect => true;
 
-   public ConfigurationVariable NeonLightFlashTimeConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable NeonLightFlashTimeConfigurationVariable
    {
       get
       {
@@ -245,7 +245,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    #region NeonLightFlashCount
 
-   public ConfigurationVariable NeonLightFlashCountConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable NeonLightFlashCountConfigurationVariable
    {
       get
       {
@@ -283,7 +283,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    public bool HasBlinkGeneratorSpeed => true;
 
-   public ConfigurationVariable BlinkGeneratorSpeedConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable BlinkGeneratorSpeedConfigurationVariable
    {
       get
       {
@@ -354,7 +354,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    public bool HasCouplingRepeat => true;
 
-   public ConfigurationVariable CouplingRepeatConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable CouplingRepeatConfigurationVariable
    {
       get
       {
@@ -384,7 +384,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    public bool HasCouplingTimeActivating => true;
 
-   public ConfigurationVariable CouplingTimeActivatingConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable CouplingTimeActivatingConfigurationVariable
    {
       get
       {
@@ -418,7 +418,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    public bool HasCouplingTimeHolding => true;
 
-   public ConfigurationVariable CouplingTimeHoldingConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable CouplingTimeHoldingConfigurationVariable
    {
       get
       {
@@ -452,7 +452,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    public bool HasCouplingTimeBreak => true;
 
-   public ConfigurationVariable CouplingTimeBreakConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable CouplingTimeBreakConfigurationVariable
    {
       get
       {
@@ -485,7 +485,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    public bool HasCouplingPwmHolding => true;
 
-   public ConfigurationVariable CouplingPwmHoldingConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable CouplingPwmHoldingConfigurationVariable
    {
       get
       {
@@ -591,7 +591,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    public bool HasControlTheoryEnabled => true;
 
-   public ConfigurationVariable IsControlTheoryEnabledConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable IsControlTheoryEnabledConfigurationVariable
    {
       get
       {
@@ -623,7 +623,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    public bool HasControlTheoryDynamicPeriode => true;
 
-   public ConfigurationVariable IsControlTheoryDynamicPeriodeEnabledConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable IsControlTheoryDynamicPeriodeEnabledConfigurationVariable
    {
       get
       {
@@ -656,7 +656,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    public bool HasControlTheoryDynamicPeriodeDuration => true;
 
-   public ConfigurationVariable ControlTheoryDynamicPeriodeDurationConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryDynamicPeriodeDurationConfigurationVariable
    {
       get
       {
@@ -695,7 +695,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    public bool HasControlTheoryOffset => true;
 
-   public ConfigurationVariable ControlTheoryOffsetConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryOffsetConfigurationVariable
    {
       get
       {
@@ -728,7 +728,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
 
    public bool HasControlTheoryMeasurementGapEMF => true;
 
-   public ConfigurationVariable ControlTheoryMeasurementGapEMFConfigurationVariable
+   public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryMeasurementGapEMFConfigurationVariable
    {
       get
       {

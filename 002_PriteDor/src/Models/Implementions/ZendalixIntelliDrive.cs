@@ -67,7 +67,7 @@ namespace PriteDor.Models.Implementions
         /// Gets the configuration variable related to the "Is Railcom Plus Enabled".
         /// </summary>
         /// <returns>A ConfigurationVariable value.</returns>
-        public ConfigurationVariable IsRailcomPlusEnabledConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsRailcomPlusEnabledConfigurationVariable
         {
             get
             {
@@ -249,7 +249,7 @@ namespace PriteDor.Models.Implementions
         /// Gets the configuration variable related to "Icon257".
         /// </summary>
         /// <returns>A ConfigurationVariable value.</returns>
-        public ConfigurationVariable RailComLocomotiveIcon257ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable RailComLocomotiveIcon257ConfigurationVariable
         {
             get
             {
@@ -266,7 +266,7 @@ namespace PriteDor.Models.Implementions
         /// Gets the configuration variable related to "Icon258".
         /// </summary>
         /// <returns>A ConfigurationVariable value.</returns>
-        public ConfigurationVariable RailComLocomotiveIcon258ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable RailComLocomotiveIcon258ConfigurationVariable
         {
             get
             {
@@ -282,7 +282,7 @@ namespace PriteDor.Models.Implementions
         /// Gets the configuration variable related to "Icon259".
         /// </summary>
         /// <returns>A ConfigurationVariable value.</returns>
-        public ConfigurationVariable RailComLocomotiveIcon259ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable RailComLocomotiveIcon259ConfigurationVariable
         {
             get
             {
@@ -298,7 +298,7 @@ namespace PriteDor.Models.Implementions
         /// Gets the configuration variable related to "Icon260".
         /// </summary>
         /// <returns>A ConfigurationVariable value.</returns>
-        public ConfigurationVariable RailComLocomotiveIcon260ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable RailComLocomotiveIcon260ConfigurationVariable
         {
             get
             {
@@ -413,7 +413,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public override bool HasMfx => Decoder.Model.HasFeatureProtocolMfx;
 
-        private ConfigurationVariable IsMfxEnabledConfigurationVariable
+        private BrilaTor.Models.Decoders.ConfigurationVariable IsMfxEnabledConfigurationVariable
         {
             get
             {
@@ -458,7 +458,7 @@ namespace PriteDor.Models.Implementions
             set { RailComLocomotiveName = value; }
         }
 
-        private ConfigurationVariable MfxLocomotiveIcon347ConfigurationVariable
+        private BrilaTor.Models.Decoders.ConfigurationVariable MfxLocomotiveIcon347ConfigurationVariable
         {
             get
             {
@@ -470,7 +470,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        private ConfigurationVariable MfxLocomotiveIcon348ConfigurationVariable
+        private BrilaTor.Models.Decoders.ConfigurationVariable MfxLocomotiveIcon348ConfigurationVariable
         {
             get
             {
@@ -482,7 +482,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        private ConfigurationVariable MfxLocomotiveIcon349ConfigurationVariable
+        private BrilaTor.Models.Decoders.ConfigurationVariable MfxLocomotiveIcon349ConfigurationVariable
         {
             get
             {
@@ -494,7 +494,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        private ConfigurationVariable MfxLocomotiveIcon350ConfigurationVariable
+        private BrilaTor.Models.Decoders.ConfigurationVariable MfxLocomotiveIcon350ConfigurationVariable
         {
             get
             {
@@ -553,7 +553,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public override bool HasSelectrix => Decoder.Model.HasFeatureProtocolSx;
 
-        private ConfigurationVariable IsSelectrixEnabledConfigurationVariable
+        private BrilaTor.Models.Decoders.ConfigurationVariable IsSelectrixEnabledConfigurationVariable
         {
             get
             {
@@ -592,7 +592,7 @@ namespace PriteDor.Models.Implementions
         /// Gets the configuration variable related to the "Is Motorola Enabled".
         /// </summary>
         /// <returns>A ConfigurationVariable value.</returns>
-        public ConfigurationVariable IsMotorolaEnabled12_3ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsMotorolaEnabled12_3ConfigurationVariable
         {
             get
             {
@@ -637,7 +637,7 @@ namespace PriteDor.Models.Implementions
         /// Gets the configuration variable related to the "Motorola Address 2".
         /// </summary>
         /// <returns>A ConfigurationVariable value.</returns>
-        public ConfigurationVariable MotorolaAddress2ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable MotorolaAddress2ConfigurationVariable
         {
             get
             {
@@ -679,7 +679,7 @@ namespace PriteDor.Models.Implementions
         /// Gets the configuration variable related to the "Motorola Address 3".
         /// </summary>
         /// <returns>A ConfigurationVariable value.</returns>
-        public ConfigurationVariable MotorolaAddress3ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable MotorolaAddress3ConfigurationVariable
         {
             get
             {
@@ -718,7 +718,7 @@ namespace PriteDor.Models.Implementions
         /// Gets the configuration variable related to the "Motorola Address 4".
         /// </summary>
         /// <returns>A ConfigurationVariable value.</returns>
-        public ConfigurationVariable MotorolaAddress4ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable MotorolaAddress4ConfigurationVariable
         {
             get
             {
@@ -761,7 +761,7 @@ namespace PriteDor.Models.Implementions
         /// Gets the configuration variable related to the "Is Intellimatic Enabled".
         /// </summary>
         /// <returns>A ConfigurationVariable value.</returns>
-        public ConfigurationVariable IsIntellimaticEnabledConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsIntellimaticEnabledConfigurationVariable
         {
             get
             {
