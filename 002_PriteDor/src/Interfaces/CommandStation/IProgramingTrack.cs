@@ -1,6 +1,5 @@
 using BrilaTor.EventArgs;
 using BrilaTor.Interfaces;
-using BrilaTor.Packets.ProgramingTrackPacket;
 using static PriteDor.Interfaces.CommandStation.IManagedCar;
 
 namespace PriteDor.Interfaces.CommandStation

@@ -1,5 +1,4 @@
 using BrilaTor.Models.Cars;
-using PriteDor.EventArgs;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,4 +1,3 @@
-using BrilaTor.Models.Common;
 using BrilaTor.Models.Decoders;
 
 namespace PriteDor.Interfaces.Project

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 
-using BrilaTor.Models.SystemFunctions;
 
 using PriteDor.Models;
 

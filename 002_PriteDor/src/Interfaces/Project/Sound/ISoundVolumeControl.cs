@@ -1,7 +1,4 @@
-using BrilaTor.Enums.SolderaProduct.Project;
-using PriteDor.Resources.Languages;
 using PriteDor.Models;
-using PriteDor.Resources.Helpers;
 
 namespace PriteDor.Interfaces.Project.Sound
 {

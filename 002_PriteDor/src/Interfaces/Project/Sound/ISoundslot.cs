@@ -1,10 +1,8 @@
 using System;
 using System.Threading.Tasks;
-using BrilaTor.Enums.SolderaProduct.Project;
 using BrilaTor.Models.SolderaProductDatabase;
 using System.ComponentModel;
 using System.Threading;
-using PriteDor.Classes.ViewModelPage.SoundModelItem;
 using PriteDor.Models;
 
 namespace PriteDor.Interfaces.Project.Sound

@@ -1,4 +1,3 @@
-using BrilaTor.Enums.SolderaProduct.Project;
 
 namespace PriteDor.Interfaces.Project.Sound
 {
