@@ -13,39 +13,8 @@ namespace PriteDor.Models.Implementions
   {
     #region Mfx
 
-    /// <summary>
-    /// Resolved on first use and cached in the backing field, so every later read returns the same
-    /// instance. MFX and Motorola both sit on CV 12, and the bit type selects which bit of that CV
-    /// this entry controls.
-    /// </summary>
-    private BrilaTor.Models.Decoders.ConfigurationVariable IsMfxEnabledConfigurationVariable => this.isMfxEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
-      ( 0,
-        0,
-        12,
-        eConfigurationVariableType.BitMfx,
-        "Active Protocols",
-        "MFX" );
 
-    public virtual bool IsMfxEnabled
-    {
-      get
-      {
-        // An unwritten CV falls back to its default. Only the value 1 counts as enabled, so any
-        // other stored number reads as false.
-        return ( this.IsMfxEnabledConfigurationVariable.Value ?? this.IsMfxEnabledConfigurationVariable.DefaultValue ) == 1;
-      }
-      set
-      {
-        // Writes 1 or 0, matching the == 1 test in the getter.
-        this.IsMfxEnabledConfigurationVariable.Value = (byte)( value ? 1 : 0 );
-      }
-    }
 
-    /// <summary>
-    /// Builds a new array on every read, so callers should not rely on getting the same instance
-    /// back.
-    /// </summary>
-    public virtual ConfigurationVariable[] IsMfxEnabledCv => new ConfigurationVariable[] { new ConfigurationVariable( this.IsMfxEnabledConfigurationVariable, canShowDialog: true ), };
 
     /// <summary>
     /// Inert default for decoders without an MFX name. The getter always returns an empty string,
@@ -73,13 +42,6 @@ namespace PriteDor.Models.Implementions
 
     public virtual ConfigurationVariable[] MfxLocomotiveIconCv => null;
 
-    /// <summary>
-    /// Restores the bit to the default of its CV entry, not to a fixed true or false.
-    /// </summary>
-    public virtual void IsMfxEnabledFactoryReset()
-    {
-      this.IsMfxEnabledConfigurationVariable.Value = this.IsMfxEnabledConfigurationVariable.DefaultValue;
-    }
 
     /// <summary>
     /// Goes through the virtual property. In this base class the assignment is dropped and the name
@@ -109,32 +71,8 @@ namespace PriteDor.Models.Implementions
 
     public virtual bool HasMultipleMotorolaAddresses => false;
 
-    /// <summary>
-    /// Shares CV 12 with the MFX flag. BitMotorola selects this protocol's bit within that CV.
-    /// </summary>
-    public BrilaTor.Models.Decoders.ConfigurationVariable IsMotorolaEnabledConfigurationVariable => this.isMotorolaEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
-      ( 0,
-        0,
-        12,
-        eConfigurationVariableType.BitMotorola,
-        "Active Protocols",
-        "Motorola" );
 
-    public virtual bool IsMotorolaEnabled
-    {
-      get
-      {
-        // Same rule as the MFX flag: a missing value falls back to the default, and only 1 reads
-        // as enabled.
-        return ( this.IsMotorolaEnabledConfigurationVariable.Value ?? this.IsMotorolaEnabledConfigurationVariable.DefaultValue ) == 1;
-      }
-      set
-      {
-        this.IsMotorolaEnabledConfigurationVariable.Value = (byte)( value ? 1 : 0 );
-      }
-    }
 
-    public virtual ConfigurationVariable[] IsMotorolaEnabledCv => new ConfigurationVariable[] { new ConfigurationVariable( this.IsMotorolaEnabledConfigurationVariable, canShowDialog: true ), };
 
     public virtual void IsMotorolaEnabledFactoryReset()
     {
@@ -239,17 +177,6 @@ namespace PriteDor.Models.Implementions
 
     #region DirectCurrent
 
-    /// <summary>
-    /// CV 29 carries several flags. BitTogglingDirection picks the direction bit, while the 28-step
-    /// and speed-table flags below use other bit types on the same CV.
-    /// </summary>
-    public BrilaTor.Models.Decoders.ConfigurationVariable IsEngineDirectionToggledConfigurationVariable => this.isEngineDirectionToggledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
-      ( 0,
-        0,
-        29,
-        eConfigurationVariableType.BitTogglingDirection,
-        "Engine Direction Toggled",
-        "" );
 
     public virtual bool IsEngineDirectionToggled
     {
@@ -263,24 +190,8 @@ namespace PriteDor.Models.Implementions
       }
     }
 
-    public virtual ConfigurationVariable[] IsEngineDirectionToggledCv => new ConfigurationVariable[] { new ConfigurationVariable( this.IsEngineDirectionToggledConfigurationVariable, canShowDialog: true ), };
 
-    public virtual void IsEngineDirectionToggledFactoryReset()
-    {
-      this.IsEngineDirectionToggledConfigurationVariable.Value = this.IsEngineDirectionToggledConfigurationVariable.DefaultValue;
-    }
 
-    /// <summary>
-    /// CV 2 with default 1. Unlike the bit flags, the whole byte is the value.
-    /// </summary>
-    public BrilaTor.Models.Decoders.ConfigurationVariable EngineVoltageMinimumConfigurationVariable => this.engineVoltageMinimumConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
-      ( 0,
-        0,
-        2,
-        eConfigurationVariableType.Byte,
-        "Engine Voltage Minimum",
-        ""
-        , defaultValue: 1 );
 
     public virtual byte EngineVoltageMinimum
     {
@@ -306,17 +217,6 @@ namespace PriteDor.Models.Implementions
       this.EngineVoltageMinimumConfigurationVariable.Value = this.EngineVoltageMinimumConfigurationVariable.DefaultValue;
     }
 
-    /// <summary>
-    /// CV 6, with a default of 24, between the minimum default of 1 and the maximum default of 48.
-    /// </summary>
-    public BrilaTor.Models.Decoders.ConfigurationVariable EngineVoltageMediumConfigurationVariable => this.engineVoltageMediumConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
-      ( 0,
-        0,
-        6,
-        eConfigurationVariableType.Byte,
-        "Engine Voltage Medium",
-        "",
-        defaultValue: 24 );
 
     public virtual byte EngineVoltageMedium
     {
@@ -338,17 +238,6 @@ namespace PriteDor.Models.Implementions
       this.EngineVoltageMediumConfigurationVariable.Value = this.EngineVoltageMediumConfigurationVariable.DefaultValue;
     }
 
-    /// <summary>
-    /// CV 5, default 48, out of the 63 allowed.
-    /// </summary>
-    public BrilaTor.Models.Decoders.ConfigurationVariable EngineVoltageMaximumConfigurationVariable => this.engineVoltageMaximumConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
-      ( 0,
-        0,
-        5,
-        eConfigurationVariableType.Byte,
-        "Engine Voltage Maximum",
-        "",
-        defaultValue: 48 );
 
     public virtual byte EngineVoltageMaximum
     {
@@ -391,16 +280,6 @@ namespace PriteDor.Models.Implementions
 
     public virtual bool HasSpeedRateAcceleration => true;
 
-    /// <summary>
-    /// CV 3. No default value is passed, so the default comes from GetConfigurationVariable.
-    /// </summary>
-    public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateAccelerationConfigurationVariable => this.speedRateAccelerationConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
-      ( 0,
-        0,
-        3,
-        eConfigurationVariableType.Byte,
-        "Speed Rate Acceleration",
-        "" );
 
     public virtual byte SpeedRateAcceleration
     {
@@ -429,16 +308,6 @@ namespace PriteDor.Models.Implementions
 
     public virtual bool HasSpeedRateDeceleration => true;
 
-    /// <summary>
-    /// CV 4, the braking counterpart of CV 3.
-    /// </summary>
-    public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateDecelerationConfigurationVariable => this.speedRateDecelerationConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
-      ( 0,
-        0,
-        4,
-        eConfigurationVariableType.Byte,
-        "Speed Rate Deceleration",
-        "" );
 
     public virtual byte SpeedRateDeceleration
     {
@@ -481,16 +350,6 @@ namespace PriteDor.Models.Implementions
 
     public virtual bool HasSpeedTrimForward => true;
 
-    /// <summary>
-    /// CV 66 trims forward speed, and CV 95 below trims reverse speed.
-    /// </summary>
-    public BrilaTor.Models.Decoders.ConfigurationVariable SpeedTrimForwardConfigurationVariable => this.speedTrimForwardConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
-      ( 0,
-        0,
-        66,
-        eConfigurationVariableType.Byte,
-        "Speed Trim Forward",
-        "" );
 
     public virtual byte SpeedTrimForward
     {
@@ -514,13 +373,6 @@ namespace PriteDor.Models.Implementions
 
     public virtual bool HasSpeedTrimReverse => true;
 
-    public BrilaTor.Models.Decoders.ConfigurationVariable SpeedTrimReverseConfigurationVariable => this.speedTrimReverseConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
-      ( 0,
-        0,
-        95,
-        eConfigurationVariableType.Byte,
-        "Speed Trim Reverse",
-        "" );
 
     public virtual byte SpeedTrimReverse
     {
@@ -580,17 +432,6 @@ namespace PriteDor.Models.Implementions
 
     public virtual bool CanSwitchSpeedSteps14_28 => true;
 
-    /// <summary>
-    /// Another bit of CV 29. The plain Bit type is what separates it from the direction and
-    /// speed-table bits.
-    /// </summary>
-    public BrilaTor.Models.Decoders.ConfigurationVariable IsSpeedSteps28EnabledConfigurationVariable => this.isSpeedSteps28EnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
-      ( 0,
-        0,
-        29,
-        eConfigurationVariableType.Bit,
-        "Use 14/28 Speed Steps",
-        "" );
 
     /// <summary>
     /// Not virtual, unlike the neighbouring flags, so derived decoders cannot override how it is
@@ -741,16 +582,6 @@ namespace PriteDor.Models.Implementions
 
     public virtual bool ExtendedSpeedDependsOnEngineVoltageSettings => false;
 
-    /// <summary>
-    /// A third bit of CV 29, selected by BitSpeedTable.
-    /// </summary>
-    public BrilaTor.Models.Decoders.ConfigurationVariable UseExtendedSpeedCharacteristicsConfigurationVariable => this.useExtendedSpeedCharacteristicsConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable
-      ( 0,
-        0,
-        29,
-        eConfigurationVariableType.BitSpeedTable,
-        "Use Extended Speed Characteristics",
-        "" );
 
     public virtual bool UseExtendedSpeedCharacteristics
     {

@@ -61,23 +61,6 @@ namespace PriteDor.Models.Implementions
         }
 
         #region Decoder mit 32-Fahrstufen
-        /// <summary>
-        /// Created lazily and cached in the backing field, so every accessor shares one CV object
-        /// and changes through one path show up in the others.
-        /// </summary>
-        private ConfigurationVariable SpeedStep26ConfigurationVariable
-        {
-            get
-            {
-                if (speedStep26ConfigurationVariable == null)
-                {
-                    // Speed-table entry in the lookup-table CV space at page 0, bank 0, index 92.
-                    // Its default is 213.
-                    speedStep26ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 92, eConfigurationVariableType.LookupTable, "Speed", " Step 26", 213);
-                }
-                return speedStep26ConfigurationVariable;
-            }
-        }
 
         public virtual byte SpeedStep26
         {
@@ -93,18 +76,6 @@ namespace PriteDor.Models.Implementions
             };
         }
 
-        private ConfigurationVariable SpeedStep27ConfigurationVariable
-        {
-            get
-            {
-                if (speedStep27ConfigurationVariable == null)
-                {
-                    // Same table at index 93, with default 233.
-                    speedStep27ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 93, eConfigurationVariableType.LookupTable, "Speed", " Step 27", 233);
-                }
-                return speedStep27ConfigurationVariable;
-            }
-        }
 
         public virtual byte SpeedStep27
         {
@@ -120,18 +91,6 @@ namespace PriteDor.Models.Implementions
             };
         }
 
-        private ConfigurationVariable SpeedStep28ConfigurationVariable
-        {
-            get
-            {
-                if (speedStep28ConfigurationVariable == null)
-                {
-                    // The last entry at index 94 defaults to the maximum byte value, 255.
-                    speedStep28ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 94, eConfigurationVariableType.LookupTable, "Speed", " Step 28", 255);
-                }
-                return speedStep28ConfigurationVariable;
-            }
-        }
 
         public virtual byte SpeedStep28
         {
@@ -314,11 +273,6 @@ namespace PriteDor.Models.Implementions
 
         }
 
-        /// <summary>
-        /// Cached like the speed-step CVs. It is a bit-type CV at index 96.
-        /// </summary>
-        public ConfigurationVariable IsComplexMappingEnabledConfigurationVariable
-            => isComplexMappingEnabledConfigurationVariable ?? (isComplexMappingEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 96, eConfigurationVariableType.Bits, "Is Complex Function Mapping Enabled", ""));
 
         /// <summary>
         /// Gibt an, ob die Function Mappings als Complex-Function-Mapping aktiviert sind
@@ -854,12 +808,6 @@ namespace PriteDor.Models.Implementions
             get => true;
         }
 
-        /// <summary>
-        /// Lazily created virtual CV at index 7. Its value is shown as the current firmware
-        /// version.
-        /// </summary>
-        protected ConfigurationVariable FirmwareConfigurationVariable
-            => firmwareConfigurationVariable ?? (firmwareConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 7, eConfigurationVariableType.Virtual271, "Softwareversion", "(Der verwendete Prozessor kann upgedatet werden)"));
 
         public virtual KeyValuePair<string, string>[] FirmwareVersionCurrent
         {

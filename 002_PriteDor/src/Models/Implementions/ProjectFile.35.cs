@@ -46,11 +46,6 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public partial class EquipmentsConnector : IConnector, INotifyPropertyChanged
         {
-            /// <summary>
-            /// Defines the second DIM for Steam Effect classes.
-            /// </summary>
-            public byte Dim2 { get; set; }
-
             #region CurrentLightEffect LightEffectConsumption
 
             /// <summary>
