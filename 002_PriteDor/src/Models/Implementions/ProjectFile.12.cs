@@ -790,6 +790,12 @@ namespace PriteDor.Models.Implementions
             _Temp0.Name = $"Programm {File.Intellimatic.Count}";
             return new ProjectFileIntellimaticProgram(_Temp0);
         }
+
+        public void RemoveIntellimaticProgram(IIntellimaticProgram intellimaticProgram)
+        {
+            if (intellimaticProgram is ProjectFileIntellimaticProgram program)
+                File.Intellimatic.Remove(program.FileIntellimaticProgram);
+        }
         #endregion Interface IIntellimatic
 
 

@@ -294,6 +294,28 @@ namespace PriteDor.Models.Implementions
             }
         }
 
+        public void RemoveSoundfile(PriteDor.Interfaces.Project.Sound.ISoundfile soundfile)
+        {
+            this.File.Soundsamples.Remove(soundfile.Id);
+        }
+
+        public PriteDor.Interfaces.Project.Sound.ISoundslot AddSoundslot(byte? id)
+        {
+            // Like AddSoundfile: an existing slot is wrapped again, a null id takes the lowest free
+            // slot number from 1 on.
+            byte slotId = id ?? 1;
+            if (id is null)
+                while (this.File.Soundslots.ContainsKey(slotId)) slotId++;
+            if (!this.File.Soundslots.ContainsKey(slotId))
+                this.File.Soundslots.Add(slotId, new LocomotiveProgrammingFile.Soundslot() { Id = slotId });
+            return new Soundslot(this, this.File.Soundslots[slotId]);
+        }
+
+        public void RemoveSoundslot(PriteDor.Interfaces.Project.Sound.ISoundfile soundfile)
+        {
+            this.File.Soundslots.Remove((byte)soundfile.Id);
+        }
+
         #endregion
     }
 }
