@@ -63,7 +63,7 @@ namespace PriteDor.Models.Implementions
             // same instance and a Value written through the setter is still there on the next
             // read.
             get => directCurrentHystereseConfigurationVariable ??= Decoder.GetConfigurationVariable(
-                0, 0, 101, eConfigurationVariableType.ValueOnly_0__100__One_Based, "Analog-Hysterese", "", 100);
+                0, 0, 101, eConfigurationVariableType.Byte8, "Analog-Hysterese", "", 100);
         }
 
         /// <summary>

@@ -357,7 +357,7 @@ namespace PriteDor.Models.Implementions
         /// Variable 0xA8 holds the output index of servo 1 in the complex mapping. Its values
         /// follow the index table above.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo1MappedToConnectorConfigurationVariable => servo1MappedToConnectorConfigurationVariable ?? (servo1MappedToConnectorConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00A8, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Servosteuerung, Servo 1 Zuordnung im erweiterten Fkt.-Mapping "));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo1MappedToConnectorConfigurationVariable => servo1MappedToConnectorConfigurationVariable ?? (servo1MappedToConnectorConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00A8, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 1 Zuordnung im erweiterten Fkt.-Mapping "));
 
         public override bool HasServo1MappedToConnector => IsComplexMappingEnabled;
 
@@ -456,7 +456,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// Variable 0xA6 holds the key number that drives servo 1 while simple mapping is in use.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo1MappedToFunctionKeyConfigurationVariable => servo1MappedToFunctionKeyConfigurationVariable ?? (servo1MappedToFunctionKeyConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00A6, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Servosteuerung, Servo 1 Zuordnung Funktionstaste"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo1MappedToFunctionKeyConfigurationVariable => servo1MappedToFunctionKeyConfigurationVariable ?? (servo1MappedToFunctionKeyConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00A6, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 1 Zuordnung Funktionstaste"));
 
         /// <summary>
         /// Exactly one of HasServo1MappedToConnector and HasServo1MappedToFunctionKey is true at
@@ -504,7 +504,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public override bool HasServo2MappedToConnector => IsComplexMappingEnabled;
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo2MappedToConnectorConfigurationVariable => servo2MappedToConnectorConfigurationVariable ?? (servo2MappedToConnectorConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00A9, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Servosteuerung, Servo 2 Zuordnung im erweiterten Fkt.-Mapping "));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo2MappedToConnectorConfigurationVariable => servo2MappedToConnectorConfigurationVariable ?? (servo2MappedToConnectorConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00A9, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 2 Zuordnung im erweiterten Fkt.-Mapping "));
 
         public override eConnectorName Servo2MappedToConnector
         {
@@ -552,7 +552,7 @@ namespace PriteDor.Models.Implementions
 
 
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo2MappedToFunctionKeyConfigurationVariable => servo2MappedToFunctionKeyConfigurationVariable ?? (servo2MappedToFunctionKeyConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00A7, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Servosteuerung, Servo 2 Zuordnung Funktionstaste"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo2MappedToFunctionKeyConfigurationVariable => servo2MappedToFunctionKeyConfigurationVariable ?? (servo2MappedToFunctionKeyConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00A7, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 2 Zuordnung Funktionstaste"));
 
         public override bool HasServo2MappedToFunctionKey => !IsComplexMappingEnabled;
 
@@ -592,7 +592,7 @@ namespace PriteDor.Models.Implementions
         /// Position 1 of servo 3, used while the function key is off. The value 5 is passed both as
         /// the variable's default and as the property's fallback, so both must be changed together.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3PositionAConfigurationVariable => servo3PositionAConfigurationVariable ?? (servo3PositionAConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D2, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Servosteuerung, Servo 3 Stellung 1", "Funktionstaste aus", 5));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3PositionAConfigurationVariable => servo3PositionAConfigurationVariable ?? (servo3PositionAConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D2, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Stellung 1", "Funktionstaste aus", 5));
         public byte Servo3PositionA
         {
             get => Servo3PositionAConfigurationVariable.Value ?? 5;
@@ -608,7 +608,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// Position 2 of servo 3. The default and the fallback in the getter are both 30.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3PositionBConfigurationVariable => servo3PositionBConfigurationVariable ?? (servo3PositionBConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D3, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Servosteuerung, Servo 3 Stellung 2", "Funktionstaste aus", 30));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3PositionBConfigurationVariable => servo3PositionBConfigurationVariable ?? (servo3PositionBConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D3, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Stellung 2", "Funktionstaste aus", 30));
 
         public byte Servo3PositionB
         {
@@ -626,7 +626,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// Run time of servo 3 in steps of 100 ms. The default of 5 gives 5 × 0.1 = 0.5 seconds.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3SpeedConfigurationVariable => servo3SpeedConfigurationVariable ?? (servo3SpeedConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D4, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Servosteuerung, Servo 3 Umlaufzeit", "In 100ms Schritten", 5));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3SpeedConfigurationVariable => servo3SpeedConfigurationVariable ?? (servo3SpeedConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D4, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Umlaufzeit", "In 100ms Schritten", 5));
         public byte Servo3Speed
         {
             get => Servo3SpeedConfigurationVariable.Value ?? 5;
@@ -691,7 +691,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public virtual bool HasServo3MappedToConnector => IsComplexMappingEnabled;
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3MappedToConnectorConfigurationVariable => servo3MappedToConnectorConfigurationVariable ?? (servo3MappedToConnectorConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00DA, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Servosteuerung, Servo 3 Zuordnung im erweiterten Fkt.-Mapping "));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3MappedToConnectorConfigurationVariable => servo3MappedToConnectorConfigurationVariable ?? (servo3MappedToConnectorConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00DA, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Zuordnung im erweiterten Fkt.-Mapping "));
 
         public eConnectorName Servo3MappedToConnector
         {
@@ -736,7 +736,7 @@ namespace PriteDor.Models.Implementions
 
 
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3MappedToFunctionKeyConfigurationVariable => servo3MappedToFunctionKeyConfigurationVariable ?? (servo3MappedToFunctionKeyConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D8, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Servosteuerung, Servo 3 Zuordnung Funktionstaste"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3MappedToFunctionKeyConfigurationVariable => servo3MappedToFunctionKeyConfigurationVariable ?? (servo3MappedToFunctionKeyConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D8, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Zuordnung Funktionstaste"));
 
         public bool HasServo3MappedToFunctionKey => !IsComplexMappingEnabled;
 
@@ -832,7 +832,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public bool HasServo4 => true;
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4PositionAConfigurationVariable => servo4PositionAConfigurationVariable ?? (servo4PositionAConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D2, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Servosteuerung, Servo 3 Stellung 1", "Funktionstaste aus", 5));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4PositionAConfigurationVariable => servo4PositionAConfigurationVariable ?? (servo4PositionAConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D2, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Stellung 1", "Funktionstaste aus", 5));
         public byte Servo4PositionA
         {
             get => Servo4PositionAConfigurationVariable.Value ?? 5;
@@ -845,7 +845,7 @@ namespace PriteDor.Models.Implementions
 
 
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4PositionBConfigurationVariable => servo4PositionBConfigurationVariable ?? (servo4PositionBConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D3, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Servosteuerung, Servo 3 Stellung 2", "Funktionstaste aus", 30));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4PositionBConfigurationVariable => servo4PositionBConfigurationVariable ?? (servo4PositionBConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D3, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Stellung 2", "Funktionstaste aus", 30));
 
         public byte Servo4PositionB
         {
@@ -860,7 +860,7 @@ namespace PriteDor.Models.Implementions
 
 
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4SpeedConfigurationVariable => servo4SpeedConfigurationVariable ?? (servo4SpeedConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D4, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Servosteuerung, Servo 3 Umlaufzeit", "In 100ms Schritten", 5));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4SpeedConfigurationVariable => servo4SpeedConfigurationVariable ?? (servo4SpeedConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D4, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Umlaufzeit", "In 100ms Schritten", 5));
         public byte Servo4Speed
         {
             get => Servo4SpeedConfigurationVariable.Value ?? 5;
@@ -914,7 +914,7 @@ namespace PriteDor.Models.Implementions
         /// Connector mapping for servo 4 is at 0xDB and function-key mapping at 0xD9. These
         /// variables sit next to servo 3's.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4MappedToConnectorConfigurationVariable => servo4MappedToConnectorConfigurationVariable ?? (servo4MappedToConnectorConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00DB, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Servosteuerung, Servo 4 Zuordnung im erweiterten Fkt.-Mapping "));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4MappedToConnectorConfigurationVariable => servo4MappedToConnectorConfigurationVariable ?? (servo4MappedToConnectorConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00DB, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 4 Zuordnung im erweiterten Fkt.-Mapping "));
 
         public eConnectorName Servo4MappedToConnector
         {
@@ -959,7 +959,7 @@ namespace PriteDor.Models.Implementions
 
 
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4MappedToFunctionKeyConfigurationVariable => servo4MappedToFunctionKeyConfigurationVariable ?? (servo4MappedToFunctionKeyConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D9, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Servosteuerung, Servo 4 Zuordnung Funktionstaste"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4MappedToFunctionKeyConfigurationVariable => servo4MappedToFunctionKeyConfigurationVariable ?? (servo4MappedToFunctionKeyConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D9, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 4 Zuordnung Funktionstaste"));
 
         public bool HasServo4MappedToFunctionKey => !IsComplexMappingEnabled;
 
@@ -1054,7 +1054,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// Consumption time in minutes, one byte wide, so at most 255 minutes.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable Consumption1TimeConfigurationVariable => consumption1TimeConfigurationVariable ?? (consumption1TimeConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00DC, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Verbrauch - Zeit", "in Minuten"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Consumption1TimeConfigurationVariable => consumption1TimeConfigurationVariable ?? (consumption1TimeConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00DC, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Verbrauch - Zeit", "in Minuten"));
 
         public byte Consumption1Time
         {
@@ -1076,7 +1076,7 @@ namespace PriteDor.Models.Implementions
         /// The speed step used once the consumption runs out. Its default is 255, the top of the
         /// range.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable Consumption1EmptySpeedConfigurationVariable => consumption1EmptySpeedConfigurationVariable ?? (consumption1EmptySpeedConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00DD, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Verbrauch - Langsam Fahrstufe", "", 255));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Consumption1EmptySpeedConfigurationVariable => consumption1EmptySpeedConfigurationVariable ?? (consumption1EmptySpeedConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00DD, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Verbrauch - Langsam Fahrstufe", "", 255));
         public byte Consumption1EmptySpeed
         {
             get => Consumption1EmptySpeedConfigurationVariable.Value ?? Consumption1EmptySpeedConfigurationVariable.DefaultValue;
@@ -1101,7 +1101,7 @@ namespace PriteDor.Models.Implementions
         /// Energy-storage supply time in steps of 100 ms. It is scaled by
         /// PowerLostBatteryTimeoutMultiplier above, so 255 means 25.5 seconds.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable PowerLostBatteryTimeoutConfigurationVariable => powerLostBatteryTimeoutConfigurationVariable ?? (powerLostBatteryTimeoutConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D1, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Energiespeicher", "Maximale Versorgungszeit in 100ms Schritten", 20));
+        public BrilaTor.Models.Decoders.ConfigurationVariable PowerLostBatteryTimeoutConfigurationVariable => powerLostBatteryTimeoutConfigurationVariable ?? (powerLostBatteryTimeoutConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D1, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Energiespeicher", "Maximale Versorgungszeit in 100ms Schritten", 20));
 
         public override byte PowerLostBatteryTimeout
         {
@@ -1119,7 +1119,7 @@ namespace PriteDor.Models.Implementions
         /// Delay before charging starts, in whole seconds. With a multiplier of 1, the default of 3
         /// means 3 seconds.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable PowerBatteryChargingOffsetConfigurationVariable => powerBatteryChargingOffsetConfigurationVariable ?? (powerBatteryChargingOffsetConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D0, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Energiespeicher", "StartUp Zeit bis zum Beginn der Ladung in Sekunden Schritten", 3));
+        public BrilaTor.Models.Decoders.ConfigurationVariable PowerBatteryChargingOffsetConfigurationVariable => powerBatteryChargingOffsetConfigurationVariable ?? (powerBatteryChargingOffsetConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D0, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Energiespeicher", "StartUp Zeit bis zum Beginn der Ladung in Sekunden Schritten", 3));
 
         public override byte PowerBatteryChargingOffset
         {
@@ -1141,7 +1141,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// Deceleration for the emergency brake, stored in variable 0xCF.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable EmergencyBrakeDecelerationConfigurationVariable => emergencyBrakeDecelerationConfigurationVariable ?? (emergencyBrakeDecelerationConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00CF, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "XP5_1 Brake Deceleration"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable EmergencyBrakeDecelerationConfigurationVariable => emergencyBrakeDecelerationConfigurationVariable ?? (emergencyBrakeDecelerationConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00CF, BrilaTor.Enums.eConfigurationVariableType.Byte8, "XP5_1 Brake Deceleration"));
 
         public virtual byte EmergencyBrakeDeceleration
         {
@@ -1209,7 +1209,7 @@ namespace PriteDor.Models.Implementions
         /// This variable lives in the indexed block (0x08, 0x05). The trigger counts as present
         /// only while it holds exactly 0x81, which is also its default.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable HasFunctionKeyEventTrigger1ConfigurationVariable => hasFunctionKeyEventTrigger1ConfigurationVariable ?? (hasFunctionKeyEventTrigger1ConfigurationVariable = Decoder.GetConfigurationVariable(0x08, 0x05, 0x101, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Intellimatic", "Line 1", 0x81));
+        public BrilaTor.Models.Decoders.ConfigurationVariable HasFunctionKeyEventTrigger1ConfigurationVariable => hasFunctionKeyEventTrigger1ConfigurationVariable ?? (hasFunctionKeyEventTrigger1ConfigurationVariable = Decoder.GetConfigurationVariable(0x08, 0x05, 0x101, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Intellimatic", "Line 1", 0x81));
 
         public virtual bool HasFunctionKeyEventTrigger1
         {
@@ -1241,9 +1241,9 @@ namespace PriteDor.Models.Implementions
         /// Trigger 1 keeps two key numbers, one for switching on (line 4) and one for switching off
         /// (line 8). The getter reads only the on value.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable FunctionKeyEventTrigger1FunctionKeyOnConfigurationVariable => functionKeyEventTrigger1FunctionKeyOnConfigurationVariable ?? (functionKeyEventTrigger1FunctionKeyOnConfigurationVariable = Decoder.GetConfigurationVariable(0x08, 0x05, 0x0104, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Intellimatic", "Line 4", 0x02));
+        public BrilaTor.Models.Decoders.ConfigurationVariable FunctionKeyEventTrigger1FunctionKeyOnConfigurationVariable => functionKeyEventTrigger1FunctionKeyOnConfigurationVariable ?? (functionKeyEventTrigger1FunctionKeyOnConfigurationVariable = Decoder.GetConfigurationVariable(0x08, 0x05, 0x0104, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Intellimatic", "Line 4", 0x02));
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable FunctionKeyEventTrigger1FunctionKeyOffConfigurationVariable => functionKeyEventTrigger1FunctionKeyOffConfigurationVariable ?? (functionKeyEventTrigger1FunctionKeyOffConfigurationVariable = Decoder.GetConfigurationVariable(0x08, 0x05, 0x0108, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Intellimatic", "Line 8", 0x02));
+        public BrilaTor.Models.Decoders.ConfigurationVariable FunctionKeyEventTrigger1FunctionKeyOffConfigurationVariable => functionKeyEventTrigger1FunctionKeyOffConfigurationVariable ?? (functionKeyEventTrigger1FunctionKeyOffConfigurationVariable = Decoder.GetConfigurationVariable(0x08, 0x05, 0x0108, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Intellimatic", "Line 8", 0x02));
 
         public virtual IFunctionKey FunctionKeyEventTrigger1FunctionKey
         {
@@ -1284,7 +1284,7 @@ namespace PriteDor.Models.Implementions
         /// Trigger 2 counts as present only while its variable at 0x010A holds exactly 0x82, its
         /// default.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable HasFunctionKeyEventTrigger2ConfigurationVariable => hasFunctionKeyEventTrigger2ConfigurationVariable ?? (hasFunctionKeyEventTrigger2ConfigurationVariable = Decoder.GetConfigurationVariable(0x08, 0x05, 0x010A, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Intellimatic", "Line 10", 0x82));
+        public BrilaTor.Models.Decoders.ConfigurationVariable HasFunctionKeyEventTrigger2ConfigurationVariable => hasFunctionKeyEventTrigger2ConfigurationVariable ?? (hasFunctionKeyEventTrigger2ConfigurationVariable = Decoder.GetConfigurationVariable(0x08, 0x05, 0x010A, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Intellimatic", "Line 10", 0x82));
 
         public virtual bool HasFunctionKeyEventTrigger2
         {
@@ -1312,9 +1312,9 @@ namespace PriteDor.Models.Implementions
         /// The on key is in line 13 and the off key in line 17. The rules are the same as for
         /// trigger 1, including 44 for null.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable FunctionKeyEventTrigger2FunctionKeyOnConfigurationVariable => functionKeyEventTrigger2FunctionKeyOnConfigurationVariable ?? (functionKeyEventTrigger2FunctionKeyOnConfigurationVariable = Decoder.GetConfigurationVariable(0x08, 0x05, 0x010D, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Intellimatic", "Line 13", 0x03));
+        public BrilaTor.Models.Decoders.ConfigurationVariable FunctionKeyEventTrigger2FunctionKeyOnConfigurationVariable => functionKeyEventTrigger2FunctionKeyOnConfigurationVariable ?? (functionKeyEventTrigger2FunctionKeyOnConfigurationVariable = Decoder.GetConfigurationVariable(0x08, 0x05, 0x010D, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Intellimatic", "Line 13", 0x03));
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable FunctionKeyEventTrigger2FunctionKeyOffConfigurationVariable => functionKeyEventTrigger2FunctionKeyOffConfigurationVariable ?? (functionKeyEventTrigger2FunctionKeyOffConfigurationVariable = Decoder.GetConfigurationVariable(0x08, 0x05, 0x0111, BrilaTor.Enums.eConfigurationVariableType.NormalNumberDecimal, "Intellimatic", "Line 17", 0x03));
+        public BrilaTor.Models.Decoders.ConfigurationVariable FunctionKeyEventTrigger2FunctionKeyOffConfigurationVariable => functionKeyEventTrigger2FunctionKeyOffConfigurationVariable ?? (functionKeyEventTrigger2FunctionKeyOffConfigurationVariable = Decoder.GetConfigurationVariable(0x08, 0x05, 0x0111, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Intellimatic", "Line 17", 0x03));
 
         public virtual IFunctionKey FunctionKeyEventTrigger2FunctionKey
         {

@@ -214,7 +214,7 @@ namespace PriteDor.Models.Implementions
 				List<string> strings = new List<string>();
 
 				// Error memory
-				ConfigurationVariable errorMemoryConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 30, eConfigurationVariableType.UINT8, $"Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", $"Bit-0 = Fehler Motor, Bit-1 = Temperaturüberschreitung, Bit-2 = Fehler Fkt.- Ausgänge");
+				ConfigurationVariable errorMemoryConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 30, eConfigurationVariableType.Byte8, $"Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", $"Bit-0 = Fehler Motor, Bit-1 = Temperaturüberschreitung, Bit-2 = Fehler Fkt.- Ausgänge");
 
 				// Check if flag is set
 				if ((errorMemoryConfigurationVariable.Value & 0x01) > 0)
@@ -242,7 +242,7 @@ namespace PriteDor.Models.Implementions
 		public void ResetErrorLog()
 		{
 			// Error memory
-			ConfigurationVariable errorMemoryConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 30, eConfigurationVariableType.UINT8, $"Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", $"Bit-0 = Fehler Motor, Bit-1 = Temperaturüberschreitung, Bit-2 = Fehler Fkt.- Ausgänge");
+			ConfigurationVariable errorMemoryConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 30, eConfigurationVariableType.Byte8, $"Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", $"Bit-0 = Fehler Motor, Bit-1 = Temperaturüberschreitung, Bit-2 = Fehler Fkt.- Ausgänge");
 			// Writing 0 clears all three fault bits at once.
 			errorMemoryConfigurationVariable.Value = 0;
 		}
@@ -255,7 +255,7 @@ namespace PriteDor.Models.Implementions
 				{
 					// The variable is created on first access and cached, so every later read and
 					// write goes to the same instance. The factory default is 85.
-					watchdogTemperatureConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 60, eConfigurationVariableType.UINT8, "Watchdog", "Temperature", 85);
+					watchdogTemperatureConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 60, eConfigurationVariableType.Byte8, "Watchdog", "Temperature", 85);
 				}
 				return watchdogTemperatureConfigurationVariable;
 			}
@@ -340,7 +340,7 @@ namespace PriteDor.Models.Implementions
 				if (watchdogEngineCurrentConfigurationVariable == null)
 				{
 					// This is CV 59, cached on first access, with a factory default of 128.
-					watchdogEngineCurrentConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 59, eConfigurationVariableType.UINT8, "Watchdog", "EngineCurrent", 128);
+					watchdogEngineCurrentConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 59, eConfigurationVariableType.Byte8, "Watchdog", "EngineCurrent", 128);
 				}
 				return watchdogEngineCurrentConfigurationVariable;
 			}
@@ -393,7 +393,7 @@ namespace PriteDor.Models.Implementions
 				if (waitTimeOnDirectionChangeConfigurationVariable == null)
 				{
 					// This is CV 52, counted in steps of 10 ms. The default of 50 means 0.5 s.
-					waitTimeOnDirectionChangeConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 52, eConfigurationVariableType.UINT8, "Wait Time On Direction Change", "Time is value x 10ms", 50);
+					waitTimeOnDirectionChangeConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 52, eConfigurationVariableType.Byte8, "Wait Time On Direction Change", "Time is value x 10ms", 50);
 				}
 				return waitTimeOnDirectionChangeConfigurationVariable;
 			}
@@ -452,7 +452,7 @@ namespace PriteDor.Models.Implementions
 				{
 					// CVs 262 to 267 are all on page 16. Their DefaultValue is whatever
 					// GetConfigurationVariable sets when no default is passed.
-					soundNoiseGateAttackConfigurationVariable = DecoderInternal.GetConfigurationVariable(16, 0, 264, eConfigurationVariableType.UINT8, "Sound Noise Gate Attack-Wert", "");
+					soundNoiseGateAttackConfigurationVariable = DecoderInternal.GetConfigurationVariable(16, 0, 264, eConfigurationVariableType.Byte8, "Sound Noise Gate Attack-Wert", "");
 				}
 				return soundNoiseGateAttackConfigurationVariable;
 			}
@@ -488,7 +488,7 @@ namespace PriteDor.Models.Implementions
 			{
 				if (soundNoiseGateReleaseConfigurationVariable == null)
 				{
-					soundNoiseGateReleaseConfigurationVariable = DecoderInternal.GetConfigurationVariable(16, 0, 265, eConfigurationVariableType.UINT8, "Sound NoiseGate Release-Wert", "");
+					soundNoiseGateReleaseConfigurationVariable = DecoderInternal.GetConfigurationVariable(16, 0, 265, eConfigurationVariableType.Byte8, "Sound NoiseGate Release-Wert", "");
 				}
 				return soundNoiseGateReleaseConfigurationVariable;
 			}
@@ -524,7 +524,7 @@ namespace PriteDor.Models.Implementions
 			{
 				if (soundNoiseGateThresholdCloseConfigurationVariable == null)
 				{
-					soundNoiseGateThresholdCloseConfigurationVariable = DecoderInternal.GetConfigurationVariable(16, 0, 262, eConfigurationVariableType.UINT8, "Sound NoiseGate Threshold Close", "");
+					soundNoiseGateThresholdCloseConfigurationVariable = DecoderInternal.GetConfigurationVariable(16, 0, 262, eConfigurationVariableType.Byte8, "Sound NoiseGate Threshold Close", "");
 				}
 				return soundNoiseGateThresholdCloseConfigurationVariable;
 			}
@@ -560,7 +560,7 @@ namespace PriteDor.Models.Implementions
 			{
 				if (soundNoiseGateThresholdOpenConfigurationVariable == null)
 				{
-					soundNoiseGateThresholdOpenConfigurationVariable = DecoderInternal.GetConfigurationVariable(16, 0, 263, eConfigurationVariableType.UINT8, "Sound NoiseGate Threshold Open", "");
+					soundNoiseGateThresholdOpenConfigurationVariable = DecoderInternal.GetConfigurationVariable(16, 0, 263, eConfigurationVariableType.Byte8, "Sound NoiseGate Threshold Open", "");
 				}
 				return soundNoiseGateThresholdOpenConfigurationVariable;
 			}
@@ -599,7 +599,7 @@ namespace PriteDor.Models.Implementions
 				{
 					// This is CV 266, page 16, one byte. Setting it is limited by
 					// SoundDuckingAttackMaximum in the same way as the noise gate values.
-					soundDuckingAttackConfigurationVariable = DecoderInternal.GetConfigurationVariable(16, 0, 266, eConfigurationVariableType.UINT8, "Attack-Wert Ducking Funktion", "");
+					soundDuckingAttackConfigurationVariable = DecoderInternal.GetConfigurationVariable(16, 0, 266, eConfigurationVariableType.Byte8, "Attack-Wert Ducking Funktion", "");
 				}
 				return soundDuckingAttackConfigurationVariable;
 			}
@@ -633,7 +633,7 @@ namespace PriteDor.Models.Implementions
 			{
 				if (soundDuckingReleaseConfigurationVariable == null)
 				{
-					soundDuckingReleaseConfigurationVariable = DecoderInternal.GetConfigurationVariable(16, 0, 267, eConfigurationVariableType.UINT8, "Release-Wert Ducking Funktion", "");
+					soundDuckingReleaseConfigurationVariable = DecoderInternal.GetConfigurationVariable(16, 0, 267, eConfigurationVariableType.Byte8, "Release-Wert Ducking Funktion", "");
 				}
 				return soundDuckingReleaseConfigurationVariable;
 			}
@@ -671,7 +671,7 @@ namespace PriteDor.Models.Implementions
 				{
 					// CVs 280, 281 and 282 hold major, minor and build as one byte each. The
 					// second argument differs from the other CVs here.
-					firmwareVersion1ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 255, 280, eConfigurationVariableType.UINT8, "Versionsnummer 1", null);
+					firmwareVersion1ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 255, 280, eConfigurationVariableType.Byte8, "Versionsnummer 1", null);
 				}
 				return firmwareVersion1ConfigurationVariable;
 			}
@@ -683,7 +683,7 @@ namespace PriteDor.Models.Implementions
 			{
 				if (firmwareVersion2ConfigurationVariable == null)
 				{
-					firmwareVersion2ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 255, 281, eConfigurationVariableType.UINT8, "Versionsnummer 2", null);
+					firmwareVersion2ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 255, 281, eConfigurationVariableType.Byte8, "Versionsnummer 2", null);
 				}
 				return firmwareVersion2ConfigurationVariable;
 			}
@@ -695,7 +695,7 @@ namespace PriteDor.Models.Implementions
 			{
 				if (firmwareVersion3ConfigurationVariable == null)
 				{
-					firmwareVersion3ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 255, 282, eConfigurationVariableType.UINT8, "Versionsnummer 3", null);
+					firmwareVersion3ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 255, 282, eConfigurationVariableType.Byte8, "Versionsnummer 3", null);
 				}
 				return firmwareVersion3ConfigurationVariable;
 			}

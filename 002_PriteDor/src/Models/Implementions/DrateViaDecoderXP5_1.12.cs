@@ -127,7 +127,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (speedRateAcceleration2ConfigurationVariable == null)
-					speedRateAcceleration2ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 150, eConfigurationVariableType.UINT_1, "ABV 1", "Anfahrverzögerung", 50);
+					speedRateAcceleration2ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 150, eConfigurationVariableType.Byte8, "ABV 1", "Anfahrverzögerung", 50);
 
 				return speedRateAcceleration2ConfigurationVariable;
 			}
@@ -156,7 +156,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (speedRateDeceleration2ConfigurationVariable == null)
-					speedRateDeceleration2ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 151, eConfigurationVariableType.UINT_1, "ABV 1", "Bremsverzögerung", 50);
+					speedRateDeceleration2ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 151, eConfigurationVariableType.Byte8, "ABV 1", "Bremsverzögerung", 50);
 
 				return speedRateDeceleration2ConfigurationVariable;
 			}
@@ -181,7 +181,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (speedRateAcceleration3ConfigurationVariable == null)
-					speedRateAcceleration3ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 152, eConfigurationVariableType.UINT_1, "ABV 2", "Anfahrverzögerung", 80);
+					speedRateAcceleration3ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 152, eConfigurationVariableType.Byte8, "ABV 2", "Anfahrverzögerung", 80);
 
 				return speedRateAcceleration3ConfigurationVariable;
 			}
@@ -206,7 +206,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (speedRateDeceleration3ConfigurationVariable == null)
-					speedRateDeceleration3ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 153, eConfigurationVariableType.UINT_1, "ABV 2", "Bremsverzögerung", 80);
+					speedRateDeceleration3ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 153, eConfigurationVariableType.Byte8, "ABV 2", "Bremsverzögerung", 80);
 
 				return speedRateDeceleration3ConfigurationVariable;
 			}
@@ -312,7 +312,7 @@ namespace PriteDor.Models.Implementions
 		public override ConfigurationVariable[] AreFrontRearLightsInterchangedCv { get; }
 
         public BrilaTor.Models.Decoders.ConfigurationVariable UseSusiConnectorsAsLogicOutputsConfigurationVariable =>
-	        useSusiConnectorsAsLogicOutputsConfigurationVariable ??= DecoderInternal.GetConfigurationVariable(0, 0, 47, eConfigurationVariableType.BOOLEAN_0, "SUSI Alternative", "0: L1/L2 / 1: SUSI");
+	        useSusiConnectorsAsLogicOutputsConfigurationVariable ??= DecoderInternal.GetConfigurationVariable(0, 0, 47, eConfigurationVariableType.Bit0, "SUSI Alternative", "0: L1/L2 / 1: SUSI");
 
         public override bool UseSusiConnectorsAsLogicOutputs
 		{
@@ -351,7 +351,7 @@ namespace PriteDor.Models.Implementions
 
 
         public BrilaTor.Models.Decoders.ConfigurationVariable UseSusiConnectorsAsServosConfigurationVariable =>
-	        useSusiConnectorsAsServosConfigurationVariable ??= DecoderInternal.GetConfigurationVariable(0, 0, 47, eConfigurationVariableType.BOOLEAN_1, "SUSI Alternative", "L1/L2 0: Logik / 1: Servo");
+	        useSusiConnectorsAsServosConfigurationVariable ??= DecoderInternal.GetConfigurationVariable(0, 0, 47, eConfigurationVariableType.Bit1, "SUSI Alternative", "L1/L2 0: Logik / 1: Servo");
 
         public override bool UseSusiConnectorsAsServos
 		{
@@ -384,7 +384,7 @@ namespace PriteDor.Models.Implementions
 		public override ConfigurationVariable[] UseSusiConnectorsAsServosCv { get; }
 
         public BrilaTor.Models.Decoders.ConfigurationVariable Servo1PositionAConfigurationVariable =>
-	        servo1PositionAConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 203, eConfigurationVariableType.UINT_1, "Servosteuerung, Servo 1 Stellung 1", "Funktionstaste aus", 5);
+	        servo1PositionAConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 203, eConfigurationVariableType.Byte8, "Servosteuerung, Servo 1 Stellung 1", "Funktionstaste aus", 5);
 
         public byte Servo1PositionA
 		{
@@ -397,10 +397,10 @@ namespace PriteDor.Models.Implementions
 		public uint Servo1PositionAMaximum => 255;
 
         public BrilaTor.Models.Decoders.ConfigurationVariable Servo1ValueByRailComConsumptionConfigurationVariable =>
-	        servo1ValueByRailComConsumptionConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 201, eConfigurationVariableType.UINT_1, "Servosteuerung, Servo 1 DV für absolute Position");
+	        servo1ValueByRailComConsumptionConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 201, eConfigurationVariableType.Byte8, "Servosteuerung, Servo 1 DV für absolute Position");
 
         public BrilaTor.Models.Decoders.ConfigurationVariable Servo1SettingsConfigurationVariable =>
-	        servo1SettingsConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 205, eConfigurationVariableType.UINT_1, "Servosteuerung, Servo 1 Konfiguration");
+	        servo1SettingsConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 205, eConfigurationVariableType.Byte8, "Servosteuerung, Servo 1 Konfiguration");
 
         public virtual bool HasServo1ValueByConnectorState { get; } = true;
         public virtual bool IsServo1ValueByConnectorStateEnabled

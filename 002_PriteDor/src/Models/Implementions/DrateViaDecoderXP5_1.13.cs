@@ -187,7 +187,7 @@ namespace PriteDor.Models.Implementions
                     // Servo 1 uses fixed CV numbers: 200 for the analog channel, 202 for travel
                     // time, 204 for position B, and 205 for direction. The CV object is created
                     // once, the first time it is used, and then reused.
-                    servo1ValueByDccAnalogChannelConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 200, eConfigurationVariableType.Byte, "Servosteuerung, Servo 1 Analogkanal DCC-Direktsteuerungn", "", 0);
+                    servo1ValueByDccAnalogChannelConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 200, eConfigurationVariableType.Byte8, "Servosteuerung, Servo 1 Analogkanal DCC-Direktsteuerungn", "", 0);
                 }
                 return servo1ValueByDccAnalogChannelConfigurationVariable;
             }
@@ -240,7 +240,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (servo1PositionBConfigurationVariable is null)
                 {
-                    servo1PositionBConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 204, eConfigurationVariableType.Byte, "Servosteuerung, Servo 1 Stellung 2", "Funktionstaste ein", 5);
+                    servo1PositionBConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 204, eConfigurationVariableType.Byte8, "Servosteuerung, Servo 1 Stellung 2", "Funktionstaste ein", 5);
                 }
                 return servo1PositionBConfigurationVariable;
             }
@@ -286,7 +286,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // The value counts in 100 ms steps. Example: the default 5 means 0.5 s, and
                     // the maximum 255 means 25.5 s.
-                    servo1SpeedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 202, eConfigurationVariableType.Byte, "Servosteuerung, Servo 1 Umlaufzeit", "In 100ms Schritten", 5);
+                    servo1SpeedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 202, eConfigurationVariableType.Byte8, "Servosteuerung, Servo 1 Umlaufzeit", "In 100ms Schritten", 5);
                 }
                 return servo1SpeedConfigurationVariable;
             }
@@ -496,7 +496,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // The servo 2 CVs are placed relative to servo2CvBase: +1 holds the consumer
                     // code, +3 holds position A, and +5 holds the settings byte.
-                    servo2PositionAConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo2CvBase + 3), eConfigurationVariableType.Byte, "Servosteuerung, Servo 2 Stellung 1", "Funktionstaste aus", 5);
+                    servo2PositionAConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo2CvBase + 3), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 2 Stellung 1", "Funktionstaste aus", 5);
                 }
                 return servo2PositionAConfigurationVariable;
             }
@@ -539,7 +539,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (servo2SettingsConfigurationVariable is null)
                 {
-                    servo2SettingsConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo2CvBase + 5), eConfigurationVariableType.Byte, "Servosteuerung, Servo 2 Konfiguration", string.Empty, 0);
+                    servo2SettingsConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo2CvBase + 5), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 2 Konfiguration", string.Empty, 0);
                 }
                 return servo2SettingsConfigurationVariable;
             }
@@ -627,7 +627,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (servo2ValueByRailComConsumptionConfigurationVariable is null)
                 {
-                    servo2ValueByRailComConsumptionConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo2CvBase + 1), eConfigurationVariableType.Byte, "Servosteuerung, Servo 2 DV für absolute Position", "", 0);
+                    servo2ValueByRailComConsumptionConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo2CvBase + 1), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 2 DV für absolute Position", "", 0);
                 }
                 return servo2ValueByRailComConsumptionConfigurationVariable;
             }

@@ -47,7 +47,7 @@ namespace PriteDor.Models.Implementions
                 // The other servo CVs sit at fixed offsets from that base: +1 RailCom value, +2
                 // travel time, +3 position 1, +4 position 2, +5 settings.
                 return servo2ValueByDccAnalogChannelConfigurationVariable ?? (servo2ValueByDccAnalogChannelConfigurationVariable
-                    = Decoder.GetConfigurationVariable(0, 0, servo2CvBase, eConfigurationVariableType.UInt8, "Servosteuerung, Servo 2 Analogkanal DCC-Direktsteuerungn", description: "", defaultValue: 0));
+                    = Decoder.GetConfigurationVariable(0, 0, servo2CvBase, eConfigurationVariableType.Byte8, "Servosteuerung, Servo 2 Analogkanal DCC-Direktsteuerungn", description: "", defaultValue: 0));
             }
         }
 
@@ -77,7 +77,7 @@ namespace PriteDor.Models.Implementions
                 // Position 2 is used while the function key is on, at servo2CvBase + 4, with a
                 // default of 5.
                 return servo2PositionBConfigurationVariable ?? (servo2PositionBConfigurationVariable
-                    = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo2CvBase + 4), eConfigurationVariableType.UInt8, "Servosteuerung, Servo 2 Stellung 2", "Funktionstaste ein", 5));
+                    = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo2CvBase + 4), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 2 Stellung 2", "Funktionstaste ein", 5));
             }
         }
 
@@ -99,7 +99,7 @@ namespace PriteDor.Models.Implementions
             {
                 // The travel time is stored in steps of 100 ms at servo2CvBase + 2.
                 return servo2SpeedConfigurationVariable ?? (servo2SpeedConfigurationVariable
-                    = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo2CvBase + 2), eConfigurationVariableType.UInt8, "Servosteuerung, Servo 2 Umlaufzeit", "In 100ms Schritten", 5));
+                    = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo2CvBase + 2), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 2 Umlaufzeit", "In 100ms Schritten", 5));
             }
         }
 
@@ -223,7 +223,7 @@ namespace PriteDor.Models.Implementions
                 // Position 1 is used while the function key is off, at servo3CvBase + 3, with a
                 // default of 5.
                 return servo3PositionAConfigurationVariable ?? (servo3PositionAConfigurationVariable
-                    = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo3CvBase + 3), eConfigurationVariableType.UInt8, "Servosteuerung, Servo 3 Stellung 1", "Funktionstaste aus", 5));
+                    = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo3CvBase + 3), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Stellung 1", "Funktionstaste aus", 5));
             }
         }
 
@@ -244,7 +244,7 @@ namespace PriteDor.Models.Implementions
                 // This is the servo 3 settings CV at servo3CvBase + 5. Its low two bits hold the
                 // source mode, with the same layout as servo 2.
                 return servo3SettingsConfigurationVariable ?? (servo3SettingsConfigurationVariable
-                    = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo3CvBase + 5), eConfigurationVariableType.UInt8, "Servosteuerung, Servo 3 Konfiguration", description: "", defaultValue: 0));
+                    = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo3CvBase + 5), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Konfiguration", description: "", defaultValue: 0));
             }
         }
 
@@ -299,7 +299,7 @@ namespace PriteDor.Models.Implementions
                 // This CV at servo3CvBase + 1 holds the RailCom consumption code that supplies the
                 // absolute position.
                 return servo3ValueByRailComConsumptionConfigurationVariable ?? (servo3ValueByRailComConsumptionConfigurationVariable
-                    = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo3CvBase + 1), eConfigurationVariableType.UInt8, "Servosteuerung, Servo 3 DV für absolute Position", description: "", defaultValue: 0));
+                    = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo3CvBase + 1), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 DV für absolute Position", description: "", defaultValue: 0));
             }
         }
 
@@ -430,7 +430,7 @@ namespace PriteDor.Models.Implementions
             {
                 // The analog channel for servo 3 lives at servo3CvBase itself, mirroring servo 2.
                 return servo3ValueByDccAnalogChannelConfigurationVariable ?? (servo3ValueByDccAnalogChannelConfigurationVariable
-                    = Decoder.GetConfigurationVariable(0, 0, servo3CvBase, eConfigurationVariableType.UInt8, "Servosteuerung, Servo 3 Analogkanal DCC-Direktsteuerungn", description: "", defaultValue: 0));
+                    = Decoder.GetConfigurationVariable(0, 0, servo3CvBase, eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Analogkanal DCC-Direktsteuerungn", description: "", defaultValue: 0));
             }
         }
 
@@ -455,7 +455,7 @@ namespace PriteDor.Models.Implementions
                 // Uses the same literal fallback of 5 as servo 2. Keep it in step with the default
                 // passed here.
                 return servo3PositionBConfigurationVariable ?? (servo3PositionBConfigurationVariable
-                    = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo3CvBase + 4), eConfigurationVariableType.UInt8, "Servosteuerung, Servo 3 Stellung 2", "Funktionstaste ein", 5));
+                    = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo3CvBase + 4), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Stellung 2", "Funktionstaste ein", 5));
             }
         }
 
@@ -476,7 +476,7 @@ namespace PriteDor.Models.Implementions
                 // The travel time is stored in 100 ms steps and scaled by Servo3SpeedMultiplier.
                 // For example, 20 × 0.1 = 2.0 s.
                 return servo3SpeedConfigurationVariable ?? (servo3SpeedConfigurationVariable
-                    = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo3CvBase + 2), eConfigurationVariableType.UInt8, "Servosteuerung, Servo 3 Umlaufzeit", "In 100ms Schritten", 5));
+                    = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo3CvBase + 2), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Umlaufzeit", "In 100ms Schritten", 5));
             }
         }
 

@@ -102,7 +102,7 @@ namespace PriteDor.Models.Implementions
                         0,
                         0,
                         (ushort)(servo4CvBase + 3),
-                        BrilaTor.Enums.eConfigurationVariableType.RailCom,
+                        BrilaTor.Enums.eConfigurationVariableType.Byte8,
                         "Servosteuerung, Servo 4 Stellung 1",
                         "Funktionstaste aus",
                         5);
@@ -133,7 +133,7 @@ namespace PriteDor.Models.Implementions
                         0,
                         0,
                         (ushort)(servo4CvBase + 5),
-                        BrilaTor.Enums.eConfigurationVariableType.RailCom,
+                        BrilaTor.Enums.eConfigurationVariableType.Byte8,
                         "Servosteuerung, Servo 4 Konfiguration",
                         "",
                         0);
@@ -193,7 +193,7 @@ namespace PriteDor.Models.Implementions
                         0,
                         0,
                         (ushort)(servo4CvBase + 1),
-                        BrilaTor.Enums.eConfigurationVariableType.RailCom,
+                        BrilaTor.Enums.eConfigurationVariableType.Byte8,
                         "Servosteuerung, Servo 4 DV für absolute Position",
                         "",
                         0);
@@ -286,7 +286,7 @@ namespace PriteDor.Models.Implementions
                         0,
                         0,
                         (ushort)servo4CvBase,
-                        BrilaTor.Enums.eConfigurationVariableType.RailCom,
+                        BrilaTor.Enums.eConfigurationVariableType.Byte8,
                         "Servosteuerung, Servo 4 Analogkanal DCC-Direktsteuerungn",
                         "",
                         0);
@@ -317,7 +317,7 @@ namespace PriteDor.Models.Implementions
                         0,
                         0,
                         (ushort)(servo4CvBase + 4),
-                        BrilaTor.Enums.eConfigurationVariableType.RailCom,
+                        BrilaTor.Enums.eConfigurationVariableType.Byte8,
                         "Servosteuerung, Servo 4 Stellung 2",
                         "Funktionstaste ein",
                         5);
@@ -344,7 +344,7 @@ namespace PriteDor.Models.Implementions
                         0,
                         0,
                         (ushort)(servo4CvBase + 2),
-                        BrilaTor.Enums.eConfigurationVariableType.RailCom,
+                        BrilaTor.Enums.eConfigurationVariableType.Byte8,
                         "Servosteuerung, Servo 4 Umlaufzeit",
                         "In 100ms Schritten",
                         5);
@@ -470,7 +470,7 @@ namespace PriteDor.Models.Implementions
                         0,
                         0,
                         (ushort)(servo5CvBase + 3),
-                        BrilaTor.Enums.eConfigurationVariableType.RailCom,
+                        BrilaTor.Enums.eConfigurationVariableType.Byte8,
                         "Servosteuerung, Servo 5a Stellung 1",
                         "Funktionstaste aus",
                         5);
@@ -497,7 +497,7 @@ namespace PriteDor.Models.Implementions
                         0,
                         0,
                         (ushort)(servo5CvBase + 5),
-                        BrilaTor.Enums.eConfigurationVariableType.RailCom,
+                        BrilaTor.Enums.eConfigurationVariableType.Byte8,
                         "Servosteuerung, Servo 5a Konfiguration",
                         "",
                         0);

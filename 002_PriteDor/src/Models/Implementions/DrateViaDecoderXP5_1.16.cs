@@ -57,7 +57,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Built once and cached; the RailCom channel sits at servo5CvBase + 1, next to
                     // the analog-channel CV at servo5CvBase.
-                    servo5ValueByRailComConsumptionConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo5CvBase + 1), eConfigurationVariableType.NotByte, "Servosteuerung, Servo 5a DV für absolute Position", "", 0);
+                    servo5ValueByRailComConsumptionConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo5CvBase + 1), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 5a DV für absolute Position", "", 0);
                 }
                 return servo5ValueByRailComConsumptionConfigurationVariable;
             } 
@@ -170,7 +170,7 @@ namespace PriteDor.Models.Implementions
                 if (servo5ValueByDccAnalogChannelConfigurationVariable == null)
                 {
                     // The analog-channel CV is at the base address itself, offset 0.
-                    servo5ValueByDccAnalogChannelConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, servo5CvBase, eConfigurationVariableType.NotByte, "Servosteuerung, Servo 5a Analogkanal DCC-Direktsteuerungn", "", 0);
+                    servo5ValueByDccAnalogChannelConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, servo5CvBase, eConfigurationVariableType.Byte8, "Servosteuerung, Servo 5a Analogkanal DCC-Direktsteuerungn", "", 0);
                 }
                 return servo5ValueByDccAnalogChannelConfigurationVariable;
             }
@@ -213,7 +213,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Position B is at base + 4, default 5. Position A is not defined here; for
                     // servo 6 it sits at base + 3.
-                    servo5PositionBConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo5CvBase + 4), eConfigurationVariableType.NotByte, "Servosteuerung, Servo 5a Stellung 2", "Funktionstaste ein", 5);
+                    servo5PositionBConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo5CvBase + 4), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 5a Stellung 2", "Funktionstaste ein", 5);
                 }
                 return servo5PositionBConfigurationVariable;
             }
@@ -261,7 +261,7 @@ namespace PriteDor.Models.Implementions
                     // Travel time is stored in 100 ms steps at base + 2, so the default 5 is 0.5 s
                     // and the maximum 255 is 25.5 s; Servo5SpeedMultiplier (0.1) turns the raw
                     // value into seconds.
-                    servo5SpeedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo5CvBase + 2), eConfigurationVariableType.NotByte, "Servosteuerung, Servo 5a Umlaufzeit", "In 100ms Schritten", 5);
+                    servo5SpeedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo5CvBase + 2), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 5a Umlaufzeit", "In 100ms Schritten", 5);
                 }
                 return servo5SpeedConfigurationVariable;
             }
@@ -443,7 +443,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Servo 6 uses the same offsets from its own base: position A at +3, the
                     // RailCom channel at +1, the settings at +5.
-                    servo6PositionAConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo6CvBase + 3), eConfigurationVariableType.NotByte, "Servosteuerung, Servo 6 Stellung 1", "Funktionstaste aus", 5);
+                    servo6PositionAConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo6CvBase + 3), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 6 Stellung 1", "Funktionstaste aus", 5);
                 }
                 return servo6PositionAConfigurationVariable;
             }
@@ -487,7 +487,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // The settings CV at servo6CvBase + 5 holds the source-selection bits in its
                     // two low bits, laid out the same way as for servo 5.
-                    servo6SettingsConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo6CvBase + 5), eConfigurationVariableType.NotByte, "Servosteuerung, Servo 6 Konfiguration", "", 0);
+                    servo6SettingsConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo6CvBase + 5), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 6 Konfiguration", "", 0);
                 }
                 return servo6SettingsConfigurationVariable;
             }
@@ -547,7 +547,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (servo6ValueByRailComConsumptionConfigurationVariable == null)
                 {
-                    servo6ValueByRailComConsumptionConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo6CvBase + 1), eConfigurationVariableType.NotByte, "Servosteuerung, Servo 6 DV für absolute Position", "", 0);
+                    servo6ValueByRailComConsumptionConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, (ushort)(servo6CvBase + 1), eConfigurationVariableType.Byte8, "Servosteuerung, Servo 6 DV für absolute Position", "", 0);
                 }
                 return servo6ValueByRailComConsumptionConfigurationVariable;
             }

@@ -56,7 +56,7 @@ namespace PriteDor.Models.Implementions
                 // Created once on first access and then reused, so all reads and writes go to the
                 // same CV object. CV 170, byte, default 30.
                 if (energySavingLampEffectBrightnessConfigurationVariable == null)
-                    energySavingLampEffectBrightnessConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 170, BrilaTor.Enums.eConfigurationVariableType.Byte, "Energiesparlampe", "Start-Helligkeit", 30);
+                    energySavingLampEffectBrightnessConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 170, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Energiesparlampe", "Start-Helligkeit", 30);
                 return energySavingLampEffectBrightnessConfigurationVariable;
             }
         }
@@ -101,7 +101,7 @@ namespace PriteDor.Models.Implementions
             {
                 // CV 171, byte, counted in 100 ms steps; the default 30 gives 3.0 s of fade-in.
                 if (energySavingLampEffectOnTimeConfigurationVariable == null)
-                    energySavingLampEffectOnTimeConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 171, BrilaTor.Enums.eConfigurationVariableType.Byte, "Energiesparlampe", "Aufblendzeit x100ms", 30);
+                    energySavingLampEffectOnTimeConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 171, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Energiesparlampe", "Aufblendzeit x100ms", 30);
                 return energySavingLampEffectOnTimeConfigurationVariable;
             }
         }
@@ -141,7 +141,7 @@ namespace PriteDor.Models.Implementions
             {
                 // CV 172, byte, counted in 100 ms steps; the default 20 gives 2.0 s of start time.
                 if (neonLightFlashTimeConfigurationVariable == null)
-                    neonLightFlashTimeConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 172, BrilaTor.Enums.eConfigurationVariableType.Byte, "Leuchtstofflampe", "Startzeit x100ms", 20);
+                    neonLightFlashTimeConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 172, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Leuchtstofflampe", "Startzeit x100ms", 20);
                 return neonLightFlashTimeConfigurationVariable;
             }
         }
@@ -202,7 +202,7 @@ namespace PriteDor.Models.Implementions
                 // CV 177, byte, counted in 20 ms steps; the default 30 gives 0.6 s and 255 gives
                 // 5.1 s.
                 if (fadeEffectTimeConfigurationVariable == null)
-                    fadeEffectTimeConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 177, BrilaTor.Enums.eConfigurationVariableType.Byte, "Einblenden", "Einblendzeit x20ms", 30);
+                    fadeEffectTimeConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 177, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Einblenden", "Einblendzeit x20ms", 30);
                 return fadeEffectTimeConfigurationVariable;
             }
         }
@@ -240,7 +240,7 @@ namespace PriteDor.Models.Implementions
             {
                 // CV 178, byte, counted in 20 ms steps; the default 30 gives 0.6 s of fade-out.
                 if (fadeEffectOutTimeConfigurationVariable == null)
-                    fadeEffectOutTimeConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 178, BrilaTor.Enums.eConfigurationVariableType.Byte, "Einblenden", "Ausblendzeit x20ms", 30);
+                    fadeEffectOutTimeConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 178, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Einblenden", "Ausblendzeit x20ms", 30);
                 return fadeEffectOutTimeConfigurationVariable;
             }
         }
@@ -287,7 +287,7 @@ namespace PriteDor.Models.Implementions
             {
                 // CV 173, byte, counted in 20 ms steps; the default 5 gives 0.1 s on time.
                 if (blinkGenerator1OnTimeConfigurationVariable == null)
-                    blinkGenerator1OnTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 173, BrilaTor.Enums.eConfigurationVariableType.Byte, "Blinkgenerator 1 Einschaltzeit", "In 20ms Schritten", 5);
+                    blinkGenerator1OnTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 173, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Blinkgenerator 1 Einschaltzeit", "In 20ms Schritten", 5);
                 return blinkGenerator1OnTimeConfigurationVariable;
             }
         }
@@ -379,7 +379,7 @@ namespace PriteDor.Models.Implementions
             {
                 // CV 174, same 20 ms steps as blink generator 1; the default 5 gives 0.1 s.
                 if (blinkGenerator2OnTimeConfigurationVariable == null)
-                    blinkGenerator2OnTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 174, BrilaTor.Enums.eConfigurationVariableType.Byte, "Blinkgenerator 2 Schaltzeit", "In 20ms Schritten", 5);
+                    blinkGenerator2OnTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 174, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Blinkgenerator 2 Schaltzeit", "In 20ms Schritten", 5);
                 return blinkGenerator2OnTimeConfigurationVariable;
             }
         }
@@ -459,7 +459,7 @@ namespace PriteDor.Models.Implementions
             {
                 // CV 175, same 20 ms steps as blink generator 1; the default 5 gives 0.1 s.
                 if (blinkGenerator3OnTimeConfigurationVariable == null)
-                    blinkGenerator3OnTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 175, BrilaTor.Enums.eConfigurationVariableType.Byte, "Blinkgenerator 3 Schaltzeit", "In 20ms Schritten", 5);
+                    blinkGenerator3OnTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 175, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Blinkgenerator 3 Schaltzeit", "In 20ms Schritten", 5);
                 return blinkGenerator3OnTimeConfigurationVariable;
             }
         }
@@ -538,7 +538,7 @@ namespace PriteDor.Models.Implementions
             {
                 // CV 176, same 20 ms steps as blink generator 1; the default 5 gives 0.1 s.
                 if (blinkGenerator4OnTimeConfigurationVariable == null)
-                    blinkGenerator4OnTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 176, BrilaTor.Enums.eConfigurationVariableType.Byte, "Blinkgenerator 4 Schaltzeit", "In 20ms Schritten", 5);
+                    blinkGenerator4OnTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 176, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Blinkgenerator 4 Schaltzeit", "In 20ms Schritten", 5);
                 return blinkGenerator4OnTimeConfigurationVariable;
             }
         }
@@ -647,7 +647,7 @@ namespace PriteDor.Models.Implementions
             {
                 // CV 179, byte, default 50; this is the slow speed used by automatic switch-off.
                 if (autoOffEffectSpeedConfigurationVariable == null)
-                    autoOffEffectSpeedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 179, BrilaTor.Enums.eConfigurationVariableType.Byte, "Automatisch Abschalten", "Langsamgeschwindigkeit", 50);
+                    autoOffEffectSpeedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 179, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Automatisch Abschalten", "Langsamgeschwindigkeit", 50);
                 return autoOffEffectSpeedConfigurationVariable;
             }
         }
@@ -716,7 +716,7 @@ namespace PriteDor.Models.Implementions
                 // CV 131, byte, default 0; a value of 0 means the tango is off, see
                 // IsShuntingTangoEnabled.
                 if (shuntingTangoSpeedConfigurationVariable == null)
-                    shuntingTangoSpeedConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 131, BrilaTor.Enums.eConfigurationVariableType.Byte, "Rangier-Tango", "Fahrstufe", 0);
+                    shuntingTangoSpeedConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 131, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Rangier-Tango", "Fahrstufe", 0);
                 return shuntingTangoSpeedConfigurationVariable;
             }
         }
@@ -758,7 +758,7 @@ namespace PriteDor.Models.Implementions
                 // CV 134, byte, counted in 100 ms steps; the default 40 gives 4.0 s and the
                 // maximum 255 gives 25.5 s.
                 if (shuntingTangoTimePullDisconnectConfigurationVariable == null)
-                    shuntingTangoTimePullDisconnectConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 134, BrilaTor.Enums.eConfigurationVariableType.Byte, "Rangier-Tango", "Ankuppeln Wert x 100ms", 40);
+                    shuntingTangoTimePullDisconnectConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 134, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Rangier-Tango", "Ankuppeln Wert x 100ms", 40);
                 return shuntingTangoTimePullDisconnectConfigurationVariable;
             }
         }
@@ -795,7 +795,7 @@ namespace PriteDor.Models.Implementions
             {
                 // CV 133, byte, counted in 100 ms steps; the default 30 gives 3.0 s.
                 if (shuntingTangoTimePullConnectConfigurationVariable == null)
-                    shuntingTangoTimePullConnectConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 133, BrilaTor.Enums.eConfigurationVariableType.Byte, "Rangier-Tango", "Abkuppeln Wert x 100ms", 30);
+                    shuntingTangoTimePullConnectConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 133, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Rangier-Tango", "Abkuppeln Wert x 100ms", 30);
                 return shuntingTangoTimePullConnectConfigurationVariable;
             }
         }
@@ -832,7 +832,7 @@ namespace PriteDor.Models.Implementions
             {
                 // CV 132, byte, counted in 100 ms steps; the default 15 gives 1.5 s.
                 if (shuntingTangoTimePushConfigurationVariable == null)
-                    shuntingTangoTimePushConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 132, BrilaTor.Enums.eConfigurationVariableType.Byte, "Rangier-Tango", "Kupplung frei Wert x 100ms", 15);
+                    shuntingTangoTimePushConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 132, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Rangier-Tango", "Kupplung frei Wert x 100ms", 15);
                 return shuntingTangoTimePushConfigurationVariable;
             }
         }

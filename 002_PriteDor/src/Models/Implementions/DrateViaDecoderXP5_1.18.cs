@@ -139,7 +139,7 @@ namespace PriteDor.Models.Implementions
             {
                 // The variable is created on first use and then kept. Every later read and write
                 // goes to the same instance, so a Value set earlier is seen by later reads.
-                volumeDefaultConfigurationVariable ??= base.DecoderInternal.GetConfigurationVariable(16, 0, 257, eConfigurationVariableType.ByteDec, "Lautstärke", "Allgemein", 200);
+                volumeDefaultConfigurationVariable ??= base.DecoderInternal.GetConfigurationVariable(16, 0, 257, eConfigurationVariableType.Byte8, "Lautstärke", "Allgemein", 200);
                 return volumeDefaultConfigurationVariable;
             }
         }
@@ -171,7 +171,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                volumeMuteConfigurationVariable ??= base.DecoderInternal.GetConfigurationVariable(16, 0, 258, eConfigurationVariableType.ByteDec, "Lautstärke", "Mute", 0);
+                volumeMuteConfigurationVariable ??= base.DecoderInternal.GetConfigurationVariable(16, 0, 258, eConfigurationVariableType.Byte8, "Lautstärke", "Mute", 0);
                 return volumeMuteConfigurationVariable;
             }
         }
@@ -241,13 +241,13 @@ namespace PriteDor.Models.Implementions
                 // values as they are.
                 if (value)
                 {
-                    ConfigurationVariable effectAConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(18, 0, 367, eConfigurationVariableType.ByteDec, "IN 1", "Effect A", 0);
+                    ConfigurationVariable effectAConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(18, 0, 367, eConfigurationVariableType.Byte8, "IN 1", "Effect A", 0);
                     effectAConfigurationVariable.Value = 71;
-                    ConfigurationVariable flagsAConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(18, 0, 369, eConfigurationVariableType.ByteDec, "IN 1", "Flags A", 0);
+                    ConfigurationVariable flagsAConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(18, 0, 369, eConfigurationVariableType.Byte8, "IN 1", "Flags A", 0);
                     flagsAConfigurationVariable.Value = 128;
-                    ConfigurationVariable param1Variable = this.DecoderInternal.GetConfigurationVariable(18, 0, 370, eConfigurationVariableType.ByteDec, "IN 1", "Param 1", 0);
+                    ConfigurationVariable param1Variable = this.DecoderInternal.GetConfigurationVariable(18, 0, 370, eConfigurationVariableType.Byte8, "IN 1", "Param 1", 0);
                     param1Variable.Value = 0;
-                    ConfigurationVariable param2Variable = this.DecoderInternal.GetConfigurationVariable(18, 0, 371, eConfigurationVariableType.ByteDec, "IN 1", "Param 2", 0);
+                    ConfigurationVariable param2Variable = this.DecoderInternal.GetConfigurationVariable(18, 0, 371, eConfigurationVariableType.Byte8, "IN 1", "Param 2", 0);
                     param2Variable.Value = 0;
                 }
                 this.OnPropertyChanged(nameof(IsSoundSettingUseWheelSensor));
@@ -274,7 +274,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                soundSettingsCountGearsConfigurationVariable ??= base.DecoderInternal.GetConfigurationVariable(0, 0, 162, eConfigurationVariableType.ByteDec, "Sound Einstellungen", "Anzahl Schaltstufen für Schaltwerk", 0);
+                soundSettingsCountGearsConfigurationVariable ??= base.DecoderInternal.GetConfigurationVariable(0, 0, 162, eConfigurationVariableType.Byte8, "Sound Einstellungen", "Anzahl Schaltstufen für Schaltwerk", 0);
                 return soundSettingsCountGearsConfigurationVariable;
             }
         }
@@ -299,7 +299,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                soundSettingsCountCylindersConfigurationVariable ??= base.DecoderInternal.GetConfigurationVariable(0, 0, 163, eConfigurationVariableType.ByteDec, "Sound Einstellungen", "Anzahl Zylinder einer Dampflok", 0);
+                soundSettingsCountCylindersConfigurationVariable ??= base.DecoderInternal.GetConfigurationVariable(0, 0, 163, eConfigurationVariableType.Byte8, "Sound Einstellungen", "Anzahl Zylinder einer Dampflok", 0);
                 return soundSettingsCountCylindersConfigurationVariable;
             }
         }
@@ -505,7 +505,7 @@ namespace PriteDor.Models.Implementions
                 // Step 1 uses variable 261, step 2 uses 260 and step 3 uses 259, so the numbering
                 // runs opposite to the step order. The defaults given here match the values set by
                 // VolumeControlStepsFactoryReset.
-                volumeControlStep1ConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 261, eConfigurationVariableType.ByteDec, "Lautstärke", "Step 1", 64);
+                volumeControlStep1ConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 261, eConfigurationVariableType.Byte8, "Lautstärke", "Step 1", 64);
                 return volumeControlStep1ConfigurationVariable;
             }
         }
@@ -530,7 +530,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                volumeControlStep2ConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 260, eConfigurationVariableType.ByteDec, "Lautstärke", "Step 2", 128);
+                volumeControlStep2ConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 260, eConfigurationVariableType.Byte8, "Lautstärke", "Step 2", 128);
                 return volumeControlStep2ConfigurationVariable;
             }
         }
@@ -555,7 +555,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                volumeControlStep3ConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 259, eConfigurationVariableType.ByteDec, "Lautstärke", "Step 3", 192);
+                volumeControlStep3ConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 259, eConfigurationVariableType.Byte8, "Lautstärke", "Step 3", 192);
                 return volumeControlStep3ConfigurationVariable;
             }
         }
@@ -607,7 +607,7 @@ namespace PriteDor.Models.Implementions
             {
                 // This variable carries an empty display name. Its meaning comes from
                 // SoundStageAlternativeProcessing1Information instead.
-                soundStageAlternativeProcessing1ConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 281, eConfigurationVariableType.ByteDec, "Sound Customer Variable 1", "", 0);
+                soundStageAlternativeProcessing1ConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 281, eConfigurationVariableType.Byte8, "Sound Customer Variable 1", "", 0);
                 return soundStageAlternativeProcessing1ConfigurationVariable;
             }
         }

@@ -23,7 +23,7 @@ namespace PriteDor.Models.Implementions
                  // The variable is created on first access and reused afterwards, so every
                  // accessor shares one instance and its stored value. The last argument, 0, is the
                  // default returned while no value is stored.
-                 if (this.soundStageAlternativeProcessing2ConfigurationVariable == null) { this.soundStageAlternativeProcessing2ConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 282, eConfigurationVariableType.PercentageValue, "Sound Customer Variable 2", "", 0); }; return this.soundStageAlternativeProcessing2ConfigurationVariable;
+                 if (this.soundStageAlternativeProcessing2ConfigurationVariable == null) { this.soundStageAlternativeProcessing2ConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 282, eConfigurationVariableType.Byte8, "Sound Customer Variable 2", "", 0); }; return this.soundStageAlternativeProcessing2ConfigurationVariable;
             }
         }
         
@@ -66,7 +66,7 @@ namespace PriteDor.Models.Implementions
             get {
                  // The variable is created on first access and shared afterwards. The default is
                  // 0.
-                 if (this.soundStageAlternativeProcessing3ConfigurationVariable == null) { this.soundStageAlternativeProcessing3ConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 283, eConfigurationVariableType.PercentageValue, "Sound Customer Variable 3", "", 0); }; return this.soundStageAlternativeProcessing3ConfigurationVariable;
+                 if (this.soundStageAlternativeProcessing3ConfigurationVariable == null) { this.soundStageAlternativeProcessing3ConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 283, eConfigurationVariableType.Byte8, "Sound Customer Variable 3", "", 0); }; return this.soundStageAlternativeProcessing3ConfigurationVariable;
             }
         }
         
@@ -103,7 +103,7 @@ namespace PriteDor.Models.Implementions
             get {
                  // The variable is created on first access and shared afterwards. The default is
                  // 0.
-                 if (this.soundStageAlternativeProcessing4ConfigurationVariable == null) { this.soundStageAlternativeProcessing4ConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 284, eConfigurationVariableType.PercentageValue, "Sound Customer Variable 4", "", 0); }; return this.soundStageAlternativeProcessing4ConfigurationVariable;
+                 if (this.soundStageAlternativeProcessing4ConfigurationVariable == null) { this.soundStageAlternativeProcessing4ConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 284, eConfigurationVariableType.Byte8, "Sound Customer Variable 4", "", 0); }; return this.soundStageAlternativeProcessing4ConfigurationVariable;
             }
         }
         
@@ -139,7 +139,7 @@ namespace PriteDor.Models.Implementions
             get {
                  // The variable is created on first access and shared afterwards. The default is
                  // 0.
-                 if (this.soundStageAlternativeProcessing5ConfigurationVariable == null) { this.soundStageAlternativeProcessing5ConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 285, eConfigurationVariableType.PercentageValue, "Sound Customer Variable 5", "", 0); }; return this.soundStageAlternativeProcessing5ConfigurationVariable;
+                 if (this.soundStageAlternativeProcessing5ConfigurationVariable == null) { this.soundStageAlternativeProcessing5ConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 285, eConfigurationVariableType.Byte8, "Sound Customer Variable 5", "", 0); }; return this.soundStageAlternativeProcessing5ConfigurationVariable;
             }
         }
         
@@ -175,7 +175,7 @@ namespace PriteDor.Models.Implementions
             get {
                  // The variable is created on first access and shared afterwards. The default is
                  // 0.
-                 if (this.soundStageAlternativeProcessing6ConfigurationVariable == null) { this.soundStageAlternativeProcessing6ConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 286, eConfigurationVariableType.PercentageValue, "Sound Customer Variable 6", "", 0); }; return this.soundStageAlternativeProcessing6ConfigurationVariable;
+                 if (this.soundStageAlternativeProcessing6ConfigurationVariable == null) { this.soundStageAlternativeProcessing6ConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 286, eConfigurationVariableType.Byte8, "Sound Customer Variable 6", "", 0); }; return this.soundStageAlternativeProcessing6ConfigurationVariable;
             }
         }
         
@@ -211,7 +211,7 @@ namespace PriteDor.Models.Implementions
             get {
                  // The variable is created on first access and shared afterwards. The default is
                  // 0.
-                 if (this.soundStageAlternativeProcessing7ConfigurationVariable == null) { this.soundStageAlternativeProcessing7ConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 287, eConfigurationVariableType.PercentageValue, "Sound Customer Variable 7", "", 0); }; return this.soundStageAlternativeProcessing7ConfigurationVariable;
+                 if (this.soundStageAlternativeProcessing7ConfigurationVariable == null) { this.soundStageAlternativeProcessing7ConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 287, eConfigurationVariableType.Byte8, "Sound Customer Variable 7", "", 0); }; return this.soundStageAlternativeProcessing7ConfigurationVariable;
             }
         }
         
@@ -247,7 +247,7 @@ namespace PriteDor.Models.Implementions
             get {
                  // The variable is created on first access and shared afterwards. The default is
                  // 0.
-                 if (this.soundStageAlternativeProcessing8ConfigurationVariable == null) { this.soundStageAlternativeProcessing8ConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 288, eConfigurationVariableType.PercentageValue, "Sound Customer Variable 8", "", 0); }; return this.soundStageAlternativeProcessing8ConfigurationVariable;
+                 if (this.soundStageAlternativeProcessing8ConfigurationVariable == null) { this.soundStageAlternativeProcessing8ConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 288, eConfigurationVariableType.Byte8, "Sound Customer Variable 8", "", 0); }; return this.soundStageAlternativeProcessing8ConfigurationVariable;
             }
         }
         
@@ -691,7 +691,7 @@ namespace PriteDor.Models.Implementions
             get {
                  // The variable is created on first access with a default of 30. The description
                  // records that 0 means the sound is always on when it is activated.
-                 if (this.soundSpeedCurveSquealConfigurationVariable == null) { this.soundSpeedCurveSquealConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 273, eConfigurationVariableType.PercentageValue, "Kurvenquietschen Geschwindigkeit", "0= immer an, wenn aktiviert", 30); }; return this.soundSpeedCurveSquealConfigurationVariable;
+                 if (this.soundSpeedCurveSquealConfigurationVariable == null) { this.soundSpeedCurveSquealConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 273, eConfigurationVariableType.Byte8, "Kurvenquietschen Geschwindigkeit", "0= immer an, wenn aktiviert", 30); }; return this.soundSpeedCurveSquealConfigurationVariable;
             }
         }
         
@@ -730,7 +730,7 @@ namespace PriteDor.Models.Implementions
             get {
                  // The variable is created on first access with a default of 30. The description
                  // records that 0 means off.
-                 if (this.soundSpeedBrakeNoiseConfigurationVariable == null) { this.soundSpeedBrakeNoiseConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 274, eConfigurationVariableType.PercentageValue, "Bremsen Geschwindigkeit", "0= aus", 30); }; return this.soundSpeedBrakeNoiseConfigurationVariable;
+                 if (this.soundSpeedBrakeNoiseConfigurationVariable == null) { this.soundSpeedBrakeNoiseConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(16, 0, 274, eConfigurationVariableType.Byte8, "Bremsen Geschwindigkeit", "0= aus", 30); }; return this.soundSpeedBrakeNoiseConfigurationVariable;
             }
         }
         
@@ -801,7 +801,7 @@ namespace PriteDor.Models.Implementions
             get {
                  // The variable is created on first access with a default of 0. It is held in its
                  // own field, separate from the enable flag above.
-                 if (this.loadControlZeroOffsetSlowConfigurationVariable == null) { this.loadControlZeroOffsetSlowConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.ByteValue, "Load-dependent sound control", "Zero offset parameter", 0); }; return this.loadControlZeroOffsetSlowConfigurationVariable;
+                 if (this.loadControlZeroOffsetSlowConfigurationVariable == null) { this.loadControlZeroOffsetSlowConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Byte8, "Load-dependent sound control", "Zero offset parameter", 0); }; return this.loadControlZeroOffsetSlowConfigurationVariable;
             }
         }
         
@@ -854,7 +854,7 @@ namespace PriteDor.Models.Implementions
         {
             get {
                  // The variable is created on first access with a default of 0.
-                 if (this.loadControlZeroHysteresisConfigurationVariable == null) { this.loadControlZeroHysteresisConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 55, eConfigurationVariableType.PercentageValue, "Lastregelung", "Minimum ", 0); }; return this.loadControlZeroHysteresisConfigurationVariable;
+                 if (this.loadControlZeroHysteresisConfigurationVariable == null) { this.loadControlZeroHysteresisConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 55, eConfigurationVariableType.Byte8, "Lastregelung", "Minimum ", 0); }; return this.loadControlZeroHysteresisConfigurationVariable;
             }
         }
     }

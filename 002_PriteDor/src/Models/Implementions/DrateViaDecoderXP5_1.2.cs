@@ -551,8 +551,8 @@ namespace PriteDor.Models.Implementions
         #region Servo 2
         public virtual bool HasServo2 { get; } = true;
         /// <summary>
-        /// The CV base used for this servo's settings. Servos 2 to 6 each hold their own field with
-        /// the same value.
+        /// The CV base used for this servo's settings. Each servo owns six CVs from its base (200 for
+        /// servo 1), so the bases of servos 2 to 6 are 206, 212, 218, 224 and 230.
         /// </summary>
         private ushort servo2CvBase = 206;
 
@@ -582,7 +582,7 @@ namespace PriteDor.Models.Implementions
         #region Servo 3
 
         public virtual bool HasServo3 { get; } = true;
-        private ushort servo3CvBase = 206;
+        private ushort servo3CvBase = 212;
 
 
         public virtual eConnectorLogical[] Servo3PossibleRailComConsumption { get; } =
@@ -610,7 +610,7 @@ namespace PriteDor.Models.Implementions
         #region Servo 4
 
         public virtual bool HasServo4 { get; } = true;
-        private ushort servo4CvBase = 206;
+        private ushort servo4CvBase = 218;
 
 
         public virtual eConnectorLogical[] Servo4PossibleRailComConsumption { get; } =
@@ -638,7 +638,7 @@ namespace PriteDor.Models.Implementions
         #region Servo 5
 
         public virtual bool HasServo5 { get; } = true;
-        private ushort servo5CvBase = 206;
+        private ushort servo5CvBase = 224;
 
 
         public virtual eConnectorLogical[] Servo5PossibleRailComConsumption { get; } =
@@ -666,7 +666,7 @@ namespace PriteDor.Models.Implementions
         #region Servo 6
 
         public virtual bool HasServo6 { get; } = true;
-        private ushort servo6CvBase = 206;
+        private ushort servo6CvBase = 230;
 
 
         public virtual eConnectorLogical[] Servo6PossibleRailComConsumption { get; } =

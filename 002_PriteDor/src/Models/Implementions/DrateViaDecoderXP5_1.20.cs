@@ -77,7 +77,7 @@ namespace PriteDor.Models.Implementions
                 // write goes to the same object.
                 if (loadControlSensitivityGradientConfigurationVariable == null)
                     loadControlSensitivityGradientConfigurationVariable = DecoderInternal.GetConfigurationVariable(
-                        0, 0, 56, eConfigurationVariableType.OtherByte1_1_255,
+                        0, 0, 56, eConfigurationVariableType.Byte8,
                         "Lastregelung", "Maximum ");
                 return loadControlSensitivityGradientConfigurationVariable;
             }
@@ -120,7 +120,7 @@ namespace PriteDor.Models.Implementions
                 // GetConfigurationVariable for this variable.
                 if (loadControlPeakLoadThresholdConfigurationVariable == null)
                     loadControlPeakLoadThresholdConfigurationVariable = DecoderInternal.GetConfigurationVariable(
-                        0, 0, 57, eConfigurationVariableType.OtherByte1_1_255,
+                        0, 0, 57, eConfigurationVariableType.Byte8,
                         "Lastregelung", "Spitzenlast", 100);
                 return loadControlPeakLoadThresholdConfigurationVariable;
             }
@@ -165,7 +165,7 @@ namespace PriteDor.Models.Implementions
                 // variable number 58.
                 if (loadControlPeakLoadTimeConfigurationVariable == null)
                     loadControlPeakLoadTimeConfigurationVariable = DecoderInternal.GetConfigurationVariable(
-                        0, 0, 58, eConfigurationVariableType.OtherByte1_1_255,
+                        0, 0, 58, eConfigurationVariableType.Byte8,
                         "Lastregelung", "Spitzenlast", 100);
                 return loadControlPeakLoadTimeConfigurationVariable;
             }
@@ -457,52 +457,52 @@ namespace PriteDor.Models.Implementions
                     loadControlConfigurationConfigurationVariables = new BrilaTor.Models.Decoders.ConfigurationVariable[]
                     {
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 274, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 274, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 1"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 275, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 275, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 2"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 276, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 276, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 3"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 277, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 277, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 4"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 278, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 278, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 5"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 279, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 279, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 6"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 280, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 280, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 7"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 281, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 281, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 8"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 282, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 282, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 9"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 283, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 283, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 10"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 284, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 284, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 11"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 285, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 285, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 12"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 286, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 286, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 13"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 287, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 287, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 14"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 288, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 288, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 15"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 289, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 289, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 16")
                     };
                 }

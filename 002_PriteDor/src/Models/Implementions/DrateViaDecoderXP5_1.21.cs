@@ -42,7 +42,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // CV96 selects how functions are mapped. The default of 1 means simple mapping
                     // through CV33 to CV46.
-                    isComplexMappingEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 96, eConfigurationVariableType.TS_83_UINT8_E, "Method of used function mapping", "0= nicht implementiert / 1= Funktionszuordnung über CV33…CV46 / 6= Erweiterte Funktionszuordnung", 1);
+                    isComplexMappingEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 96, eConfigurationVariableType.Byte8, "Method of used function mapping", "0= nicht implementiert / 1= Funktionszuordnung über CV33…CV46 / 6= Erweiterte Funktionszuordnung", 1);
                 }
                 return isComplexMappingEnabledConfigurationVariable;
             }
@@ -132,7 +132,7 @@ namespace PriteDor.Models.Implementions
                     f = (byte)(i - 0x22);
                 }
                 KeyValuePair<byte, ConvertSimpleMappingToComplexMappingDummy> entry = new KeyValuePair<byte, ConvertSimpleMappingToComplexMappingDummy>(f, new ConvertSimpleMappingToComplexMappingDummy());
-                byte cv = Decoder.GetConfigurationVariable(0, 0, i, eConfigurationVariableType.TS_83_UINT8_E, "Einfaches Function Mapping", "", 0).Value ?? 0;
+                byte cv = Decoder.GetConfigurationVariable(0, 0, i, eConfigurationVariableType.Byte8, "Einfaches Function Mapping", "", 0).Value ?? 0;
                 // The cases treat the mask bits differently. CV33 to CV37 start at AUX0, CV38 to
                 // CV42 start at AUX2, and CV43 to CV46 start at AUX5. This matches the bit layout
                 // each group of CVs uses.
@@ -345,7 +345,7 @@ namespace PriteDor.Models.Implementions
             // CV154 to CV157 hold a function key number for a logical function. A value of 0x45
             // (69) or above, including the default 255 and a missing value, means the function is
             // not assigned to any key.
-            byte ABV1 = Decoder.GetConfigurationVariable(0, 0, 154, eConfigurationVariableType.TS_83_UINT8_E, "Funktionstaste ABV1 aktiv", "", 255).Value ?? 0xff;
+            byte ABV1 = Decoder.GetConfigurationVariable(0, 0, 154, eConfigurationVariableType.Byte8, "Funktionstaste ABV1 aktiv", "", 255).Value ?? 0xff;
             if (ABV1 < 0x45)
             {
                 bool fk = false;
@@ -371,7 +371,7 @@ namespace PriteDor.Models.Implementions
                     functions.Add(function);
                 }
             }
-            byte ABV2 = Decoder.GetConfigurationVariable(0, 0, 155, eConfigurationVariableType.TS_83_UINT8_E, "Funktionstaste ABV2 aktiv", "", 255).Value ?? 0xff;
+            byte ABV2 = Decoder.GetConfigurationVariable(0, 0, 155, eConfigurationVariableType.Byte8, "Funktionstaste ABV2 aktiv", "", 255).Value ?? 0xff;
             if (ABV2 < 0x45)
             {
                 bool fk = false;
@@ -392,7 +392,7 @@ namespace PriteDor.Models.Implementions
                     functions.Add(function);
                 }
             }
-            byte ABV = Decoder.GetConfigurationVariable(0, 0, 156, eConfigurationVariableType.TS_83_UINT8_E, "Funktionstaste ABV aus", "", 255).Value ?? 0xff;
+            byte ABV = Decoder.GetConfigurationVariable(0, 0, 156, eConfigurationVariableType.Byte8, "Funktionstaste ABV aus", "", 255).Value ?? 0xff;
             if (ABV < 0x45)
             {
                 bool fk = false;
@@ -415,7 +415,7 @@ namespace PriteDor.Models.Implementions
                     functions.Add(function);
                 }
             }
-            byte STAGING = Decoder.GetConfigurationVariable(0, 0, 157, eConfigurationVariableType.TS_83_UINT8_E, "Funktionstaste Rangiergang", "", 255).Value ?? 0xff;
+            byte STAGING = Decoder.GetConfigurationVariable(0, 0, 157, eConfigurationVariableType.Byte8, "Funktionstaste Rangiergang", "", 255).Value ?? 0xff;
             // The shunting key is handled like the ABV keys and is added to both directions, so it
             // does not cause a forward/backward split on its own.
             if (STAGING < 0x45)
@@ -443,7 +443,7 @@ namespace PriteDor.Models.Implementions
             // for AUX1 and bit 7 for AUX8; AUX0_FRONT, AUX0_REAR and AUX9 are never removed here.
             // This has to run after all keys are collected, or keys added later would keep the
             // outputs.
-            byte offVor = Decoder.GetConfigurationVariable(0, 0, 97, eConfigurationVariableType.TS_83_UINT8_E, "Einfaches Mapping Vorwärts AUS", "", 0).Value ?? 0;
+            byte offVor = Decoder.GetConfigurationVariable(0, 0, 97, eConfigurationVariableType.Byte8, "Einfaches Mapping Vorwärts AUS", "", 0).Value ?? 0;
             for (int i = 0; i < functions.Count; i++)
             {
                 if ((offVor & 0x01) > 0)
@@ -482,7 +482,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
             // CV98 is the backward counterpart of CV97 and uses the same bit layout.
-            byte offZur = Decoder.GetConfigurationVariable(0, 0, 98, eConfigurationVariableType.TS_83_UINT8_E, "Einfaches Mapping Rückwärts AUS", "", 0).Value ?? 0;
+            byte offZur = Decoder.GetConfigurationVariable(0, 0, 98, eConfigurationVariableType.Byte8, "Einfaches Mapping Rückwärts AUS", "", 0).Value ?? 0;
             for (int i = 0; i < functions.Count; i++)
             {
                 if ((offZur & 0x01) > 0)

@@ -836,7 +836,7 @@ namespace PriteDor.Models.Implementions
                 {
                     this.useMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable =
                         ((iDecoder) this.Decoder).GetConfigurationVariable(0, 0, 100, // CVs
-                            eConfigurationVariableType.Number,
+                            eConfigurationVariableType.Byte8,
                             "Analogspannung im  Direktmodus / DM aktiv", "1= Direkt-Modus", 0b00010000);
                 }
 
@@ -876,7 +876,7 @@ namespace PriteDor.Models.Implementions
                 {
                     this.directCurrentMinimumVoltageConfigurationVariable =
                         ((iDecoder) this.Decoder).GetConfigurationVariable(0, 0, 103, // CVs
-                            eConfigurationVariableType.Number,
+                            eConfigurationVariableType.Byte8,
                             "Analogspannung Schwellwert Motor starten", "Spannungsdifferenz in 100mV", 10);
                 }
 
@@ -925,7 +925,7 @@ namespace PriteDor.Models.Implementions
                 {
                     this.directCurrentMinimumVoltageSoundConfigurationVariable =
                         ((iDecoder) this.Decoder).GetConfigurationVariable(0, 0, 102, // CVs
-                            eConfigurationVariableType.Number,
+                            eConfigurationVariableType.Byte8,
                             "Analogspannung Schwellwert Sound starten", "Spannungsdifferenz in 100mV", 10);
                 }
 
@@ -972,7 +972,7 @@ namespace PriteDor.Models.Implementions
                 {
                     this.directCurrentMaximumVoltageConfigurationVariable =
                         ((iDecoder) this.Decoder).GetConfigurationVariable(0, 0, 104, // CVs
-                            eConfigurationVariableType.Number,
+                            eConfigurationVariableType.Byte8,
                             "Analogspannung für Höchsgeschwindigkeit", "Spannungsdifferenz in 100mV", 130);
                 }
 

@@ -70,23 +70,23 @@ namespace PriteDor.Models.Implementions
             /// high byte selects the index page. For example, offset 0x0210 gives page 2 and CV 261
             /// + 16 = 277. Each CV is created once and cached in its field.
             /// </summary>
-            public BrilaTor.Models.Decoders.ConfigurationVariable Param2AConfigurationVariable => this.param2AConfigurationVariable ?? (this.param2AConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(261 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte, this.Name.ToString(), "A Parameter 2", 0));
+            public BrilaTor.Models.Decoders.ConfigurationVariable Param2AConfigurationVariable => this.param2AConfigurationVariable ?? (this.param2AConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(261 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte8, this.Name.ToString(), "A Parameter 2", 0));
 
-            public BrilaTor.Models.Decoders.ConfigurationVariable EffectBConfigurationVariable => this.effectBConfigurationVariable ?? (this.effectBConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(262 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte, this.Name.ToString(), "B Effect", 0));
+            public BrilaTor.Models.Decoders.ConfigurationVariable EffectBConfigurationVariable => this.effectBConfigurationVariable ?? (this.effectBConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(262 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte8, this.Name.ToString(), "B Effect", 0));
 
-            public BrilaTor.Models.Decoders.ConfigurationVariable PwmBConfigurationVariable => this.pwmBConfigurationVariable ?? (this.pwmBConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(263 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte, this.Name.ToString(), "B PWM", 0));
+            public BrilaTor.Models.Decoders.ConfigurationVariable PwmBConfigurationVariable => this.pwmBConfigurationVariable ?? (this.pwmBConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(263 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte8, this.Name.ToString(), "B PWM", 0));
 
-            public BrilaTor.Models.Decoders.ConfigurationVariable FlagsBConfigurationVariable => this.flagsBConfigurationVariable ?? (this.flagsBConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(264 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte, this.Name.ToString(), "B Flags", 0));
+            public BrilaTor.Models.Decoders.ConfigurationVariable FlagsBConfigurationVariable => this.flagsBConfigurationVariable ?? (this.flagsBConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(264 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte8, this.Name.ToString(), "B Flags", 0));
 
-            public BrilaTor.Models.Decoders.ConfigurationVariable Param1BConfigurationVariable => this.param1BConfigurationVariable ?? (this.param1BConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(265 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte, this.Name.ToString(), "B Parameter 1", 0));
+            public BrilaTor.Models.Decoders.ConfigurationVariable Param1BConfigurationVariable => this.param1BConfigurationVariable ?? (this.param1BConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(265 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte8, this.Name.ToString(), "B Parameter 1", 0));
 
-            public BrilaTor.Models.Decoders.ConfigurationVariable Param2BConfigurationVariable => this.param2BConfigurationVariable ?? (this.param2BConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(266 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte, this.Name.ToString(), "B Parameter 2", 0));
+            public BrilaTor.Models.Decoders.ConfigurationVariable Param2BConfigurationVariable => this.param2BConfigurationVariable ?? (this.param2BConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(266 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte8, this.Name.ToString(), "B Parameter 2", 0));
 
             /// <summary>
             /// Every connector shares CV 47 on page 0, so all connectors' coupling state lives in
             /// this one byte.
             /// </summary>
-            public BrilaTor.Models.Decoders.ConfigurationVariable CouplingConfigurationVariable => this.couplingConfigurationVariable ?? (this.couplingConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(0, 0, 47, eConfigurationVariableType.Byte, "Coupling", "Parameters", 0));
+            public BrilaTor.Models.Decoders.ConfigurationVariable CouplingConfigurationVariable => this.couplingConfigurationVariable ?? (this.couplingConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(0, 0, 47, eConfigurationVariableType.Byte8, "Coupling", "Parameters", 0));
 
             /// <summary>
             /// Coupling is limited to the two connectors whose bits exist in the coupling CV (see

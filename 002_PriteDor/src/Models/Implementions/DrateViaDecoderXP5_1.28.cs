@@ -453,7 +453,7 @@ namespace PriteDor.Models.Implementions
                     {
                         // Each variable is created lazily and cached per slot. Byte n sits at
                         // ConfigurationVariableOffset + n.
-                        configurationVariable0 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, ConfigurationVariableOffset, eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".0");
+                        configurationVariable0 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, ConfigurationVariableOffset, eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".0");
                     }
                     return configurationVariable0;
                 }
@@ -465,7 +465,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (configurationVariable1 == null)
                     {
-                        configurationVariable1 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x01), eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".1");
+                        configurationVariable1 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x01), eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".1");
                     }
                     return configurationVariable1;
                 }
@@ -477,7 +477,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (configurationVariable2 == null)
                     {
-                        configurationVariable2 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x02), eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".2");
+                        configurationVariable2 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x02), eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".2");
                     }
                     return configurationVariable2;
                 }
@@ -489,7 +489,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (configurationVariable3 == null)
                     {
-                        configurationVariable3 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x03), eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".3");
+                        configurationVariable3 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x03), eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".3");
                     }
                     return configurationVariable3;
                 }
@@ -501,7 +501,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (configurationVariable4 == null)
                     {
-                        configurationVariable4 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x04), eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".4");
+                        configurationVariable4 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x04), eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".4");
                     }
                     return configurationVariable4;
                 }
@@ -513,7 +513,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (configurationVariable5 == null)
                     {
-                        configurationVariable5 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x05), eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".5");
+                        configurationVariable5 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x05), eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".5");
                     }
                     return configurationVariable5;
                 }
@@ -525,7 +525,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (configurationVariable6 == null)
                     {
-                        configurationVariable6 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x06), eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".6");
+                        configurationVariable6 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x06), eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".6");
                     }
                     return configurationVariable6;
                 }
@@ -537,7 +537,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (configurationVariable7 == null)
                     {
-                        configurationVariable7 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x07), eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".7");
+                        configurationVariable7 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x07), eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".7");
                     }
                     return configurationVariable7;
                 }

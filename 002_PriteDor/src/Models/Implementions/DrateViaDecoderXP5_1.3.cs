@@ -269,10 +269,10 @@ namespace PriteDor.Models.Implementions
 					solderaArticleNumberConfigurationVariable
 					= new ConfigurationVariable[]
 						{
-							DecoderInternal.GetConfigurationVariable(0, 255, 314, eConfigurationVariableType.Byte, "Soldera Article Number #1", ""),
-							DecoderInternal.GetConfigurationVariable(0, 255, 315, eConfigurationVariableType.Byte, "Soldera Article Number #2", ""),
-							DecoderInternal.GetConfigurationVariable(0, 255, 316, eConfigurationVariableType.Byte, "Soldera Article Number #3", ""),
-							DecoderInternal.GetConfigurationVariable(0, 255, 317, eConfigurationVariableType.Byte, "Soldera Article Number #4", "")
+							DecoderInternal.GetConfigurationVariable(0, 255, 314, eConfigurationVariableType.Byte8, "Soldera Article Number #1", ""),
+							DecoderInternal.GetConfigurationVariable(0, 255, 315, eConfigurationVariableType.Byte8, "Soldera Article Number #2", ""),
+							DecoderInternal.GetConfigurationVariable(0, 255, 316, eConfigurationVariableType.Byte8, "Soldera Article Number #3", ""),
+							DecoderInternal.GetConfigurationVariable(0, 255, 317, eConfigurationVariableType.Byte8, "Soldera Article Number #4", "")
 						};
 				}
 				return solderaArticleNumberConfigurationVariable;
@@ -288,10 +288,10 @@ namespace PriteDor.Models.Implementions
 					solderaArticleNumberMfxConfigurationVariable
 					= new ConfigurationVariable[]
 						{
-							DecoderInternal.GetConfigurationVariable(254, 0, 273, eConfigurationVariableType.Byte, "Mfx Hersteller", ""),
-							DecoderInternal.GetConfigurationVariable(254, 0, 274, eConfigurationVariableType.Byte, "Soldera Article Number #1", ""),
-							DecoderInternal.GetConfigurationVariable(254, 0, 275, eConfigurationVariableType.Byte, "Soldera Article Number #2", ""),
-							DecoderInternal.GetConfigurationVariable(254, 0, 276, eConfigurationVariableType.Byte, "Soldera Article Number #3", "")
+							DecoderInternal.GetConfigurationVariable(254, 0, 273, eConfigurationVariableType.Byte8, "Mfx Hersteller", ""),
+							DecoderInternal.GetConfigurationVariable(254, 0, 274, eConfigurationVariableType.Byte8, "Soldera Article Number #1", ""),
+							DecoderInternal.GetConfigurationVariable(254, 0, 275, eConfigurationVariableType.Byte8, "Soldera Article Number #2", ""),
+							DecoderInternal.GetConfigurationVariable(254, 0, 276, eConfigurationVariableType.Byte8, "Soldera Article Number #3", "")
 						};
 				}
 				return solderaArticleNumberMfxConfigurationVariable;
@@ -357,8 +357,8 @@ namespace PriteDor.Models.Implementions
 					solderaArticleVersionConfigurationVariable
 					= new ConfigurationVariable[]
 						{
-							DecoderInternal.GetConfigurationVariable(0, 255, 318, eConfigurationVariableType.Byte, "Soldera Article Version #1", ""),
-							DecoderInternal.GetConfigurationVariable(0, 255, 319, eConfigurationVariableType.Byte, "Soldera Article Version #2", "")
+							DecoderInternal.GetConfigurationVariable(0, 255, 318, eConfigurationVariableType.Byte8, "Soldera Article Version #1", ""),
+							DecoderInternal.GetConfigurationVariable(0, 255, 319, eConfigurationVariableType.Byte8, "Soldera Article Version #2", "")
 						};
 				}
 				return solderaArticleVersionConfigurationVariable;
@@ -394,7 +394,7 @@ namespace PriteDor.Models.Implementions
 				if (dccAckPulseLengthConfigurationVariable == null)
 				{
 					dccAckPulseLengthConfigurationVariable = ((iDecoder)Decoder).GetConfigurationVariable(
-						0x00, 0x00, 125, eConfigurationVariableType.Byte, "ACK Puls Länge Programmiergleis", "");
+						0x00, 0x00, 125, eConfigurationVariableType.Byte8, "ACK Puls Länge Programmiergleis", "");
 				}
 				return dccAckPulseLengthConfigurationVariable;
 			}
@@ -679,7 +679,7 @@ namespace PriteDor.Models.Implementions
 				{
 					// Backed by CV 9. The member name and the CV label describe the same CV.
 					controlTheoryOffsetConfigurationVariable = ((iDecoder)Decoder).GetConfigurationVariable(
-						0x00, 0x00, 9, eConfigurationVariableType.Byte, "Periode Pulsweite", "");
+						0x00, 0x00, 9, eConfigurationVariableType.Byte8, "Periode Pulsweite", "");
 				}
 				return controlTheoryOffsetConfigurationVariable;
 			}
@@ -724,7 +724,7 @@ namespace PriteDor.Models.Implementions
 				{
 					// Backed by CV 10.
 					controlTheoryMeasurementGapEMFConfigurationVariable = ((iDecoder)Decoder).GetConfigurationVariable(
-						0x00, 0x00, 10, eConfigurationVariableType.Byte, "Regelung Cutoff", "");
+						0x00, 0x00, 10, eConfigurationVariableType.Byte8, "Regelung Cutoff", "");
 				}
 				return controlTheoryMeasurementGapEMFConfigurationVariable;
 			}

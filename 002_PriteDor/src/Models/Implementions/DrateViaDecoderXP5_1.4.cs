@@ -73,7 +73,7 @@ namespace PriteDor.Models.Implementions
 		/// the same instance and values written to it persist.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryMeasurementOffsetMotorBEMFConfigurationVariable
-		{ get { if (controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable == null) { controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 240, eConfigurationVariableType.Byte, "Reglerkonfiguration", "Messung BEMF Motor Offset", 12); }; return controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable; } }
+		{ get { if (controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable == null) { controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 240, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Messung BEMF Motor Offset", 12); }; return controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable; } }
 
 		public byte ControlTheoryMeasurementOffsetMotorBEMF
 		{
@@ -101,7 +101,7 @@ namespace PriteDor.Models.Implementions
 		/// reports whatever GetConfigurationVariable uses as its default.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryMinimumPwmPacketLengthConfigurationVariable
-		{ get { if (controlTheoryMinimumPwmPacketLengthConfigurationVariable == null) { controlTheoryMinimumPwmPacketLengthConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 243, eConfigurationVariableType.Byte, "Reglerkonfiguration", "Minimale Steuerpaketbreite, Offset, Regler, Ansteuerung"); }; return controlTheoryMinimumPwmPacketLengthConfigurationVariable; } }
+		{ get { if (controlTheoryMinimumPwmPacketLengthConfigurationVariable == null) { controlTheoryMinimumPwmPacketLengthConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 243, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Minimale Steuerpaketbreite, Offset, Regler, Ansteuerung"); }; return controlTheoryMinimumPwmPacketLengthConfigurationVariable; } }
 
 		public byte ControlTheoryMinimumPwmPacketLength
 		{
@@ -128,7 +128,7 @@ namespace PriteDor.Models.Implementions
 		/// is the minimum packet length, and 244 and 245 are the falling limits.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryProportionalRisingLimitDigitalConfigurationVariable
-		{ get { if (controlTheoryProportionalRisingLimitDigitalConfigurationVariable == null) { controlTheoryProportionalRisingLimitDigitalConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 241, eConfigurationVariableType.Byte, "Reglerkonfiguration", "Proportional steigend Limit digital / DC", 128); }; return controlTheoryProportionalRisingLimitDigitalConfigurationVariable; } }
+		{ get { if (controlTheoryProportionalRisingLimitDigitalConfigurationVariable == null) { controlTheoryProportionalRisingLimitDigitalConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 241, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Proportional steigend Limit digital / DC", 128); }; return controlTheoryProportionalRisingLimitDigitalConfigurationVariable; } }
 
 		public byte ControlTheoryProportionalRisingLimitDigital
 		{
@@ -154,7 +154,7 @@ namespace PriteDor.Models.Implementions
 		/// The analog rising limit defaults to 64, while the other three limits default to 128.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryProportionalRisingLimitAnalogConfigurationVariable
-		{ get { if (controlTheoryProportionalRisingLimitAnalogConfigurationVariable == null) { controlTheoryProportionalRisingLimitAnalogConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 242, eConfigurationVariableType.Byte, "Reglerkonfiguration", "Proportional steigend Limit AC analog", 64); }; return controlTheoryProportionalRisingLimitAnalogConfigurationVariable; } }
+		{ get { if (controlTheoryProportionalRisingLimitAnalogConfigurationVariable == null) { controlTheoryProportionalRisingLimitAnalogConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 242, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Proportional steigend Limit AC analog", 64); }; return controlTheoryProportionalRisingLimitAnalogConfigurationVariable; } }
 
 		public byte ControlTheoryProportionalRisingLimitAnalog
 		{
@@ -181,7 +181,7 @@ namespace PriteDor.Models.Implementions
 		/// digital limit.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryProportionalFallingLimitDigitalConfigurationVariable
-		{ get { if (controlTheoryProportionalFallingLimitDigitalConfigurationVariable == null) { controlTheoryProportionalFallingLimitDigitalConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 244, eConfigurationVariableType.Byte, "Reglerkonfiguration", "Proportional steigend Limit digital / DC", 128); }; return controlTheoryProportionalFallingLimitDigitalConfigurationVariable; } }
+		{ get { if (controlTheoryProportionalFallingLimitDigitalConfigurationVariable == null) { controlTheoryProportionalFallingLimitDigitalConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 244, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Proportional steigend Limit digital / DC", 128); }; return controlTheoryProportionalFallingLimitDigitalConfigurationVariable; } }
 
 		public byte ControlTheoryProportionalFallingLimitDigital
 		{
@@ -208,7 +208,7 @@ namespace PriteDor.Models.Implementions
 		/// limit.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryProportionalFallingLimitAnalogConfigurationVariable
-		{ get { if (controlTheoryProportionalFallingLimitAnalogConfigurationVariable == null) { controlTheoryProportionalFallingLimitAnalogConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 245, eConfigurationVariableType.Byte, "Reglerkonfiguration", "Proportional steigend Limit AC analog", 128); }; return controlTheoryProportionalFallingLimitAnalogConfigurationVariable; } }
+		{ get { if (controlTheoryProportionalFallingLimitAnalogConfigurationVariable == null) { controlTheoryProportionalFallingLimitAnalogConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 245, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Proportional steigend Limit AC analog", 128); }; return controlTheoryProportionalFallingLimitAnalogConfigurationVariable; } }
 
 		public byte ControlTheoryProportionalFallingLimitAnalog
 		{
@@ -238,7 +238,7 @@ namespace PriteDor.Models.Implementions
 		public bool HasControlTheoryOffsetFastPushDown => Decoder.Car.CommandStation is VirtualCommandStation || FirmwareVersionXP5_1 > new Version(1, 1, 11);
 
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryOffsetFastPushDownConfigurationVariable
-		{ get { if (controlTheoryOffsetFastPushDownConfigurationVariable == null) { controlTheoryOffsetFastPushDownConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 246, eConfigurationVariableType.Byte, "Differenz Schnelles Absenken des Steuerstroms", "Regelfaktor Digital / DC", 0); }; return controlTheoryOffsetFastPushDownConfigurationVariable; } }
+		{ get { if (controlTheoryOffsetFastPushDownConfigurationVariable == null) { controlTheoryOffsetFastPushDownConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 246, eConfigurationVariableType.Byte8, "Differenz Schnelles Absenken des Steuerstroms", "Regelfaktor Digital / DC", 0); }; return controlTheoryOffsetFastPushDownConfigurationVariable; } }
 
 		public byte ControlTheoryOffsetFastPushDown
 		{
@@ -270,7 +270,7 @@ namespace PriteDor.Models.Implementions
 		public bool HasControlTheoryDampingWhenSlipping => Decoder.Car.CommandStation is VirtualCommandStation || FirmwareVersionXP5_1 > new Version(1, 1, 11);
 
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryDampingWhenSlippingConfigurationVariable
-		{ get { if (controlTheoryDampingWhenSlippingConfigurationVariable == null) { controlTheoryDampingWhenSlippingConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 247, eConfigurationVariableType.Byte, "Dämpfen von Aufschwingen bei Schleudern", "Regelfaktor Digital / DC", 0); }; return controlTheoryDampingWhenSlippingConfigurationVariable; } }
+		{ get { if (controlTheoryDampingWhenSlippingConfigurationVariable == null) { controlTheoryDampingWhenSlippingConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 247, eConfigurationVariableType.Byte8, "Dämpfen von Aufschwingen bei Schleudern", "Regelfaktor Digital / DC", 0); }; return controlTheoryDampingWhenSlippingConfigurationVariable; } }
 
 		public byte ControlTheoryDampingWhenSlipping
 		{
@@ -380,7 +380,7 @@ namespace PriteDor.Models.Implementions
 		public virtual bool HasControlTheoryFlatteningCharacteristicCurveNearTargetSpeed => FirmwareVersionXP5_1 > new Version(1, 4, 0, 0);
 
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable
-		{ get { if (controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable == null) { controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 248, eConfigurationVariableType.Byte, "Reglerkonfiguration", "Abflachen Kennlinie Nähe Sollgeschwindigkeit"); }; return controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable; } }
+		{ get { if (controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable == null) { controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 248, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Abflachen Kennlinie Nähe Sollgeschwindigkeit"); }; return controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable; } }
 
 		/// <summary>
 		/// Upper bound offered for the flattening setting. The setter does not enforce it, so any
@@ -415,7 +415,7 @@ namespace PriteDor.Models.Implementions
 		/// default of 64.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateSmoothAccelerationConfigurationVariable
-		{ get { if (speedRateSmoothAccelerationConfigurationVariable == null) { speedRateSmoothAccelerationConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, 53, eConfigurationVariableType.Byte, "StartStoppSmallestAcceleration", "", 64); }; return speedRateSmoothAccelerationConfigurationVariable; } }
+		{ get { if (speedRateSmoothAccelerationConfigurationVariable == null) { speedRateSmoothAccelerationConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, 53, eConfigurationVariableType.Byte8, "StartStoppSmallestAcceleration", "", 64); }; return speedRateSmoothAccelerationConfigurationVariable; } }
 
 		/// <summary>
 		/// This overrides the base member so the value is backed by slot 53 of this decoder.

@@ -60,7 +60,7 @@ namespace PriteDor.Models.Implementions
 					// character byte per CV, all at index 1, 0. The array is built once and
 					// cached, so every caller shares the same CV objects.
 					for (ushort aIndex = 0x105; aIndex < 0x105 + 28; aIndex++)
-						result.Add(Decoder.GetConfigurationVariable(1, 0, aIndex, eConfigurationVariableType.String,
+						result.Add(Decoder.GetConfigurationVariable(1, 0, aIndex, eConfigurationVariableType.Byte8,
 							"RailCom Plus", "Lok Name", 0));
 
 					railComLocomotiveNameConfigurationVariable = result.ToArray();
@@ -84,7 +84,7 @@ namespace PriteDor.Models.Implementions
 				// bits 0, 1, 2 and 7. Each one writes only its own bit type, so they must keep
 				// distinct bits.
 				if (isRailcomChannel1EnabledConfigurationVariable == null)
-					isRailcomChannel1EnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 28, eConfigurationVariableType.Bool1_0, "Railcom", "Channel 1", 1);
+					isRailcomChannel1EnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 28, eConfigurationVariableType.Bit0, "Railcom", "Channel 1", 1);
 
 				return isRailcomChannel1EnabledConfigurationVariable;
 			}
@@ -114,7 +114,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (isRailcomChannel1AutoOffEnabledConfigurationVariable == null)
-					isRailcomChannel1AutoOffEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 28, eConfigurationVariableType.Bool1_2, "Railcom", "Channel 1 AutoOff", 0);
+					isRailcomChannel1AutoOffEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 28, eConfigurationVariableType.Bit2, "Railcom", "Channel 1 AutoOff", 0);
 
 				return isRailcomChannel1AutoOffEnabledConfigurationVariable;
 			}
@@ -144,7 +144,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (isRailcomChannel2EnabledConfigurationVariable == null)
-					isRailcomChannel2EnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 28, eConfigurationVariableType.Bool1_1, "Railcom", "Channel 2", 1);
+					isRailcomChannel2EnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 28, eConfigurationVariableType.Bit1, "Railcom", "Channel 2", 1);
 
 				return isRailcomChannel2EnabledConfigurationVariable;
 			}
@@ -174,7 +174,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (isRailcomPlusEnabledConfigurationVariable == null)
-					isRailcomPlusEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 28, eConfigurationVariableType.Bool1_7, "Railcom Plus", "", 0);
+					isRailcomPlusEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 28, eConfigurationVariableType.Bit7, "Railcom Plus", "", 0);
 
 				return isRailcomPlusEnabledConfigurationVariable;
 			}
@@ -347,7 +347,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (railComLocomotiveIcon257ConfigurationVariable == null)
-					railComLocomotiveIcon257ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 257, eConfigurationVariableType.String, "ESU Lok Icon", "Byte1", 0);
+					railComLocomotiveIcon257ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 257, eConfigurationVariableType.Byte8, "ESU Lok Icon", "Byte1", 0);
 
 				return railComLocomotiveIcon257ConfigurationVariable;
 			}
@@ -361,7 +361,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (railComLocomotiveIcon258ConfigurationVariable == null)
-					railComLocomotiveIcon258ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 258, eConfigurationVariableType.String, "ESU Lok Icon", "Byte2", 0);
+					railComLocomotiveIcon258ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 258, eConfigurationVariableType.Byte8, "ESU Lok Icon", "Byte2", 0);
 
 				return railComLocomotiveIcon258ConfigurationVariable;
 			}
@@ -375,7 +375,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (railComLocomotiveIcon259ConfigurationVariable == null)
-					railComLocomotiveIcon259ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 259, eConfigurationVariableType.String, "ESU Lok Icon", "Byte3", 0);
+					railComLocomotiveIcon259ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 259, eConfigurationVariableType.Byte8, "ESU Lok Icon", "Byte3", 0);
 
 				return railComLocomotiveIcon259ConfigurationVariable;
 			}
@@ -389,7 +389,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (railComLocomotiveIcon260ConfigurationVariable == null)
-					railComLocomotiveIcon260ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 260, eConfigurationVariableType.String, "ESU Lok Icon", "Byte4", 0);
+					railComLocomotiveIcon260ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 260, eConfigurationVariableType.Byte8, "ESU Lok Icon", "Byte4", 0);
 
 				return railComLocomotiveIcon260ConfigurationVariable;
 			}
@@ -482,7 +482,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (railcomRealSpeedFactorConfigurationVariable == null)
-					railcomRealSpeedFactorConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 252, eConfigurationVariableType.String, "Echtgeschwindigkeitsfaktor", "RailCäm DV", 50);
+					railcomRealSpeedFactorConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 252, eConfigurationVariableType.Byte8, "Echtgeschwindigkeitsfaktor", "RailCäm DV", 50);
 
 				return railcomRealSpeedFactorConfigurationVariable;
 			}
@@ -527,7 +527,7 @@ namespace PriteDor.Models.Implementions
 			{
 				// Mfx, Selectrix and Motorola share CV 12 at bits 6, 3 and 5.
 				if (isMfxEnabledConfigurationVariable == null)
-					isMfxEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 12, eConfigurationVariableType.Bool1_6, "Active Protocols", "Mfx", 0);
+					isMfxEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 12, eConfigurationVariableType.Bit6, "Active Protocols", "Mfx", 0);
 
 				return isMfxEnabledConfigurationVariable;
 			}
@@ -552,7 +552,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (mfxLocomotiveIcon269ConfigurationVariable == null)
-					mfxLocomotiveIcon269ConfigurationVariable = Decoder.GetConfigurationVariable(254, 0, 269, eConfigurationVariableType.String, "Mfx Lok Icon", "Byte1", 0);
+					mfxLocomotiveIcon269ConfigurationVariable = Decoder.GetConfigurationVariable(254, 0, 269, eConfigurationVariableType.Byte8, "Mfx Lok Icon", "Byte1", 0);
 
 				return mfxLocomotiveIcon269ConfigurationVariable;
 			}
@@ -563,7 +563,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (mfxLocomotiveIcon270ConfigurationVariable == null)
-					mfxLocomotiveIcon270ConfigurationVariable = Decoder.GetConfigurationVariable(254, 0, 270, eConfigurationVariableType.String, "Mfx Lok Icon", "Byte2", 0);
+					mfxLocomotiveIcon270ConfigurationVariable = Decoder.GetConfigurationVariable(254, 0, 270, eConfigurationVariableType.Byte8, "Mfx Lok Icon", "Byte2", 0);
 
 				return mfxLocomotiveIcon270ConfigurationVariable;
 			}
@@ -574,7 +574,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (mfxLocomotiveIcon271ConfigurationVariable == null)
-					mfxLocomotiveIcon271ConfigurationVariable = Decoder.GetConfigurationVariable(254, 0, 271, eConfigurationVariableType.String, "Mfx Lok Icon", "Byte3", 0);
+					mfxLocomotiveIcon271ConfigurationVariable = Decoder.GetConfigurationVariable(254, 0, 271, eConfigurationVariableType.Byte8, "Mfx Lok Icon", "Byte3", 0);
 
 				return mfxLocomotiveIcon271ConfigurationVariable;
 			}
@@ -585,7 +585,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (mfxLocomotiveIcon272ConfigurationVariable == null)
-					mfxLocomotiveIcon272ConfigurationVariable = Decoder.GetConfigurationVariable(254, 0, 272, eConfigurationVariableType.String, "Mfx Lok Icon", "Byte4", 0);
+					mfxLocomotiveIcon272ConfigurationVariable = Decoder.GetConfigurationVariable(254, 0, 272, eConfigurationVariableType.Byte8, "Mfx Lok Icon", "Byte4", 0);
 
 				return mfxLocomotiveIcon272ConfigurationVariable;
 			}
@@ -642,7 +642,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (isSelectrixEnabledConfigurationVariable == null)
-					isSelectrixEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 12, eConfigurationVariableType.Bool1_3, "Active Protocols", "Selectrix", 0);
+					isSelectrixEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 12, eConfigurationVariableType.Bit3, "Active Protocols", "Selectrix", 0);
 
 				return isSelectrixEnabledConfigurationVariable;
 			}
@@ -667,7 +667,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				if (isMotorolaEnabled12_3ConfigurationVariable == null)
-					isMotorolaEnabled12_3ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 12, eConfigurationVariableType.Bool1_5, "Active Protocols", "Motorola", 0);
+					isMotorolaEnabled12_3ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 12, eConfigurationVariableType.Bit5, "Active Protocols", "Motorola", 0);
 
 				return isMotorolaEnabled12_3ConfigurationVariable;
 			}

@@ -30,7 +30,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (isMotorolaAddress2EnabledConfigurationVariable == null)
                 {
-                    isMotorolaAddress2EnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 61, eConfigurationVariableType.UBYTE, "Motorola", "Active Adresses", 0);
+                    isMotorolaAddress2EnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 61, eConfigurationVariableType.Byte8, "Motorola", "Active Adresses", 0);
                 }
 
                 return isMotorolaAddress2EnabledConfigurationVariable;
@@ -309,7 +309,7 @@ namespace PriteDor.Models.Implementions
                 if (susiProtocolDelayPacketsConfigurationVariable == null)
                 {
                     // CV 112 is created on first use from DecoderInternal. Its default is 0.
-                    susiProtocolDelayPacketsConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 112, eConfigurationVariableType.UBYTE, "SUSI Pause zwischen Paketen", "", 0x00);
+                    susiProtocolDelayPacketsConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 112, eConfigurationVariableType.Byte8, "SUSI Pause zwischen Paketen", "", 0x00);
                 }
 
                 return susiProtocolDelayPacketsConfigurationVariable;
@@ -359,7 +359,7 @@ namespace PriteDor.Models.Implementions
                 if (susiProtocolDelayTransmissionConfigurationVariable == null)
                 {
                     // CV 113 is created once and cached. Its default is 0.
-                    susiProtocolDelayTransmissionConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType.UBYTE, "SUSI Pause zwischen Sendeblöcken", "", 0x00);
+                    susiProtocolDelayTransmissionConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType.Byte8, "SUSI Pause zwischen Sendeblöcken", "", 0x00);
                 }
 
                 return susiProtocolDelayTransmissionConfigurationVariable;
@@ -408,7 +408,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // CV 114 uses 0x40 (64) as its default, unlike the other SUSI timing CVs,
                     // which default to 0.
-                    susiProtocolTimeoutResponseConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType.UBYTE, "SUSI Timeout für Antworten", "", 0x40);
+                    susiProtocolTimeoutResponseConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType.Byte8, "SUSI Timeout für Antworten", "", 0x40);
                 }
 
                 return susiProtocolTimeoutResponseConfigurationVariable;
@@ -456,7 +456,7 @@ namespace PriteDor.Models.Implementions
                 if (susiProtocolClockSpeedConfigurationVariable == null)
                 {
                     // CV 120 is created once and cached. Its default is 0.
-                    susiProtocolClockSpeedConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 120, eConfigurationVariableType.UBYTE, "SUSI Taktrate", "", 0x00);
+                    susiProtocolClockSpeedConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 120, eConfigurationVariableType.Byte8, "SUSI Taktrate", "", 0x00);
                 }
 
                 return susiProtocolClockSpeedConfigurationVariable;
@@ -506,7 +506,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Several separate accessors all address CV 115, each with a different type
                     // argument. Each one covers a single option of the same CV.
-                    susiProtocolSendSpeedTargetConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 115, eConfigurationVariableType.BYTE, "SUSI Sendeoptionen 1", "V_Soll", 0x01);
+                    susiProtocolSendSpeedTargetConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 115, eConfigurationVariableType.Byte8, "SUSI Sendeoptionen 1", "V_Soll", 0x01);
                 }
 
                 return susiProtocolSendSpeedTargetConfigurationVariable;
@@ -771,7 +771,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // The first of several accessors for CV 116, each using its own type argument.
                     // Groups 2 to 5 share the default 0x07.
-                    isSusiProtocolSendFunctionGroup2ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.BYTE, "SUSI Sendeoptionen 2", "Funktionsgruppe 2", 0x07);
+                    isSusiProtocolSendFunctionGroup2ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.Byte8, "SUSI Sendeoptionen 2", "Funktionsgruppe 2", 0x07);
                 }
 
                 return isSusiProtocolSendFunctionGroup2ConfigurationVariable;

@@ -437,7 +437,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Shares CV 122 with the read interval: that one uses Time0 and this one uses
                     // the high nibble, so both settings live in one byte.
-                    susiStopFunctionImplementationConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 122, eConfigurationVariableType.HighNibble, "SUSI CV1020 Abfrage Bitmaske", "Stoppen", 0);
+                    susiStopFunctionImplementationConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 122, eConfigurationVariableType.HighNib, "SUSI CV1020 Abfrage Bitmaske", "Stoppen", 0);
                 }
 
                 return susiStopFunctionImplementationConfigurationVariable;
@@ -520,7 +520,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // CV 147 is forward and CV 148 is backward. Both are whole-byte values with no
                     // clamping in their setters.
-                    engineVoltageMaximumAlternativeForwardConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 147, eConfigurationVariableType.ClassicSpeed, "Alternative Vmax vorwärts");
+                    engineVoltageMaximumAlternativeForwardConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 147, eConfigurationVariableType.Byte8, "Alternative Vmax vorwärts");
                 }
 
                 return engineVoltageMaximumAlternativeForwardConfigurationVariable;
@@ -568,7 +568,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (engineVoltageMaximumAlternativeBackwardConfigurationVariable == null)
                 {
-                    engineVoltageMaximumAlternativeBackwardConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 148, eConfigurationVariableType.ClassicSpeed, "Alternative Vmax rückwärts");
+                    engineVoltageMaximumAlternativeBackwardConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 148, eConfigurationVariableType.Byte8, "Alternative Vmax rückwärts");
                 }
 
                 return engineVoltageMaximumAlternativeBackwardConfigurationVariable;
@@ -622,7 +622,7 @@ namespace PriteDor.Models.Implementions
                 if (usedInternalSpeedCharacteristicsConfigurationVariable == null)
                 {
                     // CV 25 is stored as a full byte. The factory reset below writes 0.
-                    usedInternalSpeedCharacteristicsConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 25, eConfigurationVariableType.ClassicSpeed, "Auswahl Geschwindigkeitstabelle");
+                    usedInternalSpeedCharacteristicsConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 25, eConfigurationVariableType.Byte8, "Auswahl Geschwindigkeitstabelle");
                 }
 
                 return usedInternalSpeedCharacteristicsConfigurationVariable;
@@ -684,7 +684,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedAdjustAccelerationConfigurationVariable == null)
                 {
-                    speedAdjustAccelerationConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 23, eConfigurationVariableType.ClassicSpeed, "Justieren Beschleunigen");
+                    speedAdjustAccelerationConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 23, eConfigurationVariableType.Byte8, "Justieren Beschleunigen");
                 }
 
                 return speedAdjustAccelerationConfigurationVariable;
@@ -758,7 +758,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedAdjustDecelerationConfigurationVariable == null)
                 {
-                    speedAdjustDecelerationConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 24, eConfigurationVariableType.ClassicSpeed, "Justieren Bremsen");
+                    speedAdjustDecelerationConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 24, eConfigurationVariableType.Byte8, "Justieren Bremsen");
                 }
 
                 return speedAdjustDecelerationConfigurationVariable;
@@ -895,7 +895,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // This uses Decoder rather than DecoderInternal, unlike the other CVs in this
                     // file.
-                    powerLostDataTimeoutConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 11, eConfigurationVariableType.ClassicSpeed, "Timout für Stromunterbrechnung");
+                    powerLostDataTimeoutConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 11, eConfigurationVariableType.Byte8, "Timout für Stromunterbrechnung");
                 }
 
                 return powerLostDataTimeoutConfigurationVariable;

@@ -97,7 +97,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// CV 48 is a whole byte with a default of 8.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable AbcBrakeVoltageDifferenceConfigurationVariable => abcBrakeVoltageDifferenceConfigurationVariable ?? (abcBrakeVoltageDifferenceConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 48, eConfigurationVariableType.Byte, "Abc Brake", "Voltage Difference", 8));
+        public BrilaTor.Models.Decoders.ConfigurationVariable AbcBrakeVoltageDifferenceConfigurationVariable => abcBrakeVoltageDifferenceConfigurationVariable ?? (abcBrakeVoltageDifferenceConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 48, eConfigurationVariableType.Byte8, "Abc Brake", "Voltage Difference", 8));
         public byte AbcBrakeVoltageDifference
         {
             get => AbcBrakeVoltageDifferenceConfigurationVariable.Value ?? AbcBrakeVoltageDifferenceConfigurationVariable.DefaultValue;
@@ -261,7 +261,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// CV 50 is a whole byte with a default of 30.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable AbcBrakeSpeedConfigurationVariable => abcBrakeSpeedConfigurationVariable ?? (abcBrakeSpeedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.Byte, "Abc Brake", "Speed", 30));
+        public BrilaTor.Models.Decoders.ConfigurationVariable AbcBrakeSpeedConfigurationVariable => abcBrakeSpeedConfigurationVariable ?? (abcBrakeSpeedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.Byte8, "Abc Brake", "Speed", 30));
         public byte AbcBrakeSpeed
         {
             get => AbcBrakeSpeedConfigurationVariable.Value ?? AbcBrakeSpeedConfigurationVariable.DefaultValue;
@@ -291,7 +291,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// CV 51 is a whole byte with a default of 30.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable AbcWaitTimeOnDirectionChangeConfigurationVariable => abcWaitTimeOnDirectionChangeConfigurationVariable ?? (abcWaitTimeOnDirectionChangeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 51, eConfigurationVariableType.Byte, "Abc Brake", "Stopp-Zeit bei Richtungswechsel", 30));
+        public BrilaTor.Models.Decoders.ConfigurationVariable AbcWaitTimeOnDirectionChangeConfigurationVariable => abcWaitTimeOnDirectionChangeConfigurationVariable ?? (abcWaitTimeOnDirectionChangeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 51, eConfigurationVariableType.Byte8, "Abc Brake", "Stopp-Zeit bei Richtungswechsel", 30));
         public virtual byte AbcWaitTimeOnDirectionChange
         {
             get => AbcWaitTimeOnDirectionChangeConfigurationVariable.Value ?? AbcWaitTimeOnDirectionChangeConfigurationVariable.DefaultValue;

@@ -189,7 +189,7 @@ public partial class DrateViaDecoderXP5_1
                 if (functionRailComIconConfigurationVariable == null)
                 {
                     functionRailComIconConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1,
-                        (ushort) (railCoimFunctionIndex + 1), eConfigurationVariableType.UnsignedInteger,
+                        (ushort) (railCoimFunctionIndex + 1), eConfigurationVariableType.Byte8,
                         "F" + Function.Number + " Railcom Icon");
                 }
 
@@ -393,7 +393,7 @@ public partial class DrateViaDecoderXP5_1
                 if (enabledAtDirectCurrentConfigurationVariable == null && Number < 13)
                 {
                     ushort index = 0;
-                    eConfigurationVariableType type = eConfigurationVariableType.Byte;
+                    eConfigurationVariableType type = eConfigurationVariableType.Byte8;
                     switch (Number)
                     {
                         case 0:
@@ -571,7 +571,7 @@ public partial class DrateViaDecoderXP5_1
                 {
                     functionMfxIcon1ConfigurationVariable = Function.Decoder.GetConfigurationVariable(19, 0,
                         mfxFunctionIndex,
-                        eConfigurationVariableType.MfxIcon,
+                        eConfigurationVariableType.Byte8,
                         "MFX F" + Function.Number + " Icon", "Byte1");
                 }
 
@@ -589,7 +589,7 @@ public partial class DrateViaDecoderXP5_1
                 {
                     functionMfxIcon2ConfigurationVariable = Function.Decoder.GetConfigurationVariable(19, 0,
                         (ushort) (mfxFunctionIndex + 1),
-                        eConfigurationVariableType.UnsignedInteger,
+                        eConfigurationVariableType.Byte8,
                         "MFX F" + Function.Number + " Icon", "Byte2");
                 }
 
@@ -607,7 +607,7 @@ public partial class DrateViaDecoderXP5_1
                 {
                     functionMfxIcon3ConfigurationVariable = Function.Decoder.GetConfigurationVariable(19, 0,
                         (ushort) (mfxFunctionIndex + 2),
-                        eConfigurationVariableType.UnsignedInteger,
+                        eConfigurationVariableType.Byte8,
                         "MFX F" + Function.Number + " Icon", "Byte3");
                 }
 

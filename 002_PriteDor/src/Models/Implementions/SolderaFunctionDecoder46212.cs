@@ -154,11 +154,11 @@ namespace PriteDor.Models.Implementions
                         // CV 51, so changing one output changes its partner too.
                         if (Name.Equals(eConnectorPhysical.AUX1) || Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            dim1 = Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.Direct, "Dimmung für AUX1, AUX2", "Wert", 32);
+                            dim1 = Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.Byte8, "Dimmung für AUX1, AUX2", "Wert", 32);
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3) || Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            dim1 = Decoder.GetConfigurationVariable(0, 0, 51, eConfigurationVariableType.Direct, "Dimmung für AUX3, AUX4", "Wert", 32);
+                            dim1 = Decoder.GetConfigurationVariable(0, 0, 51, eConfigurationVariableType.Byte8, "Dimmung für AUX3, AUX4", "Wert", 32);
                         }
                     }
 
@@ -252,19 +252,19 @@ namespace PriteDor.Models.Implementions
                     {
                         if (Name.Equals(eConnectorPhysical.AUX1))
                         {
-                            this.lightEffectBlinkGenerator1 = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.Bitmask01, "Blinken", "AUX1");
+                            this.lightEffectBlinkGenerator1 = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.Bit0, "Blinken", "AUX1");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            this.lightEffectBlinkGenerator1 = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.Bitmask02, "Blinken", "AUX2");
+                            this.lightEffectBlinkGenerator1 = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.Bit1, "Blinken", "AUX2");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
-                            this.lightEffectBlinkGenerator1 = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.Bitmask04, "Blinken", "AUX3");
+                            this.lightEffectBlinkGenerator1 = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.Bit2, "Blinken", "AUX3");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            this.lightEffectBlinkGenerator1 = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.Bitmask08, "Blinken", "AUX4");
+                            this.lightEffectBlinkGenerator1 = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.Bit3, "Blinken", "AUX4");
                         }
                     }
 
@@ -425,19 +425,19 @@ namespace PriteDor.Models.Implementions
                     {
                         if (Name.Equals(eConnectorPhysical.AUX1))
                         {
-                            enabledAtDirectCurrent = Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bitmask01, "Zustand der Ausgänge im Analogbetrieb", "AUX1", 1);
+                            enabledAtDirectCurrent = Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bit0, "Zustand der Ausgänge im Analogbetrieb", "AUX1", 1);
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            enabledAtDirectCurrent = Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bitmask02, "Zustand der Ausgänge im Analogbetrieb", "AUX2", 1);
+                            enabledAtDirectCurrent = Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bit1, "Zustand der Ausgänge im Analogbetrieb", "AUX2", 1);
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
-                            enabledAtDirectCurrent = Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bitmask04, "Zustand der Ausgänge im Analogbetrieb", "AUX3");
+                            enabledAtDirectCurrent = Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bit2, "Zustand der Ausgänge im Analogbetrieb", "AUX3");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            enabledAtDirectCurrent = Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bitmask08, "Zustand der Ausgänge im Analogbetrieb", "AUX4");
+                            enabledAtDirectCurrent = Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bit3, "Zustand der Ausgänge im Analogbetrieb", "AUX4");
                         }
                     }
 
@@ -566,19 +566,19 @@ namespace PriteDor.Models.Implementions
                     {
                         if (Name.Equals(eConnectorPhysical.AUX1))
                         {
-                            isAutoOffTimeEnabled = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Bitmask01, "Zeitlich begrenzt schalten", "AUX1");
+                            isAutoOffTimeEnabled = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Bit0, "Zeitlich begrenzt schalten", "AUX1");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            isAutoOffTimeEnabled = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Bitmask02, "Zeitlich begrenzt schalten", "AUX2");
+                            isAutoOffTimeEnabled = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Bit1, "Zeitlich begrenzt schalten", "AUX2");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
-                            isAutoOffTimeEnabled = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Bitmask04, "Zeitlich begrenzt schalten", "AUX3");
+                            isAutoOffTimeEnabled = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Bit2, "Zeitlich begrenzt schalten", "AUX3");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            isAutoOffTimeEnabled = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Bitmask08, "Zeitlich begrenzt schalten", "AUX4");
+                            isAutoOffTimeEnabled = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Bit3, "Zeitlich begrenzt schalten", "AUX4");
                         }
                     }
 
@@ -883,7 +883,7 @@ namespace PriteDor.Models.Implementions
                             cvNumber = 41;
 
                         if (cvNumber > 0)
-                            functionKeyHigh = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, cvNumber, eConfigurationVariableType.Direct, "FunctionMapping High", ConnectorName.ToString(), 0x80);
+                            functionKeyHigh = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, cvNumber, eConfigurationVariableType.Byte8, "FunctionMapping High", ConnectorName.ToString(), 0x80);
                     }
 
                     return functionKeyHigh;
@@ -909,7 +909,7 @@ namespace PriteDor.Models.Implementions
                             cvNumber = 42;
 
                         if (cvNumber > 0)
-                            functionKeyLow = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, cvNumber, eConfigurationVariableType.Direct, "FunctionMapping Low", ConnectorName.ToString(), 0xFF);
+                            functionKeyLow = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, cvNumber, eConfigurationVariableType.Byte8, "FunctionMapping Low", ConnectorName.ToString(), 0xFF);
                     }
 
                     return functionKeyLow;
@@ -980,13 +980,13 @@ namespace PriteDor.Models.Implementions
                         eConfigurationVariableType type = eConfigurationVariableType.Unknown;
 
                         if (ConnectorName.Equals(eConnectorPhysical.AUX1))
-                            type = eConfigurationVariableType.Bitmask01;
+                            type = eConfigurationVariableType.Bit0;
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX2))
-                            type = eConfigurationVariableType.Bitmask02;
+                            type = eConfigurationVariableType.Bit1;
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX3))
-                            type = eConfigurationVariableType.Bitmask04;
+                            type = eConfigurationVariableType.Bit2;
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX4))
-                            type = eConfigurationVariableType.Bitmask08;
+                            type = eConfigurationVariableType.Bit3;
 
                         if (type != eConfigurationVariableType.Unknown)
                             directionForwards = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, 52, type, "FunctionMapping Direction Backward", ConnectorName.ToString());
@@ -1011,13 +1011,13 @@ namespace PriteDor.Models.Implementions
                         eConfigurationVariableType type = eConfigurationVariableType.Unknown;
 
                         if (ConnectorName.Equals(eConnectorPhysical.AUX1))
-                            type = eConfigurationVariableType.Bitmask01;
+                            type = eConfigurationVariableType.Bit0;
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX2))
-                            type = eConfigurationVariableType.Bitmask02;
+                            type = eConfigurationVariableType.Bit1;
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX3))
-                            type = eConfigurationVariableType.Bitmask04;
+                            type = eConfigurationVariableType.Bit2;
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX4))
-                            type = eConfigurationVariableType.Bitmask08;
+                            type = eConfigurationVariableType.Bit3;
 
                         if (type != eConfigurationVariableType.Unknown)
                             directionBackwards = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, 53, type, "FunctionMapping Direction Forward", ConnectorName.ToString());
@@ -1269,7 +1269,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (isDccEnabledConfigurationVariable == null)
                 {
-                    isDccEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bitmask16, "Active Protocols", "DCC");
+                    isDccEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit4, "Active Protocols", "DCC");
                 }
 
                 return isDccEnabledConfigurationVariable;
@@ -1403,7 +1403,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (isDirectCurrentEnabledConfigurationVariable == null)
                 {
-                    isDirectCurrentEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bitmask01, "Active Protocols", "DC (Direct Current)", 1);
+                    isDirectCurrentEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit0, "Active Protocols", "DC (Direct Current)", 1);
                 }
 
                 return isDirectCurrentEnabledConfigurationVariable;
@@ -1435,7 +1435,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (isAlternatingCurrentEnabledConfigurationVariable == null)
                 {
-                    isAlternatingCurrentEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bitmask02, "Active Protocols", "AC (Alternating Current)", 1);
+                    isAlternatingCurrentEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit1, "Active Protocols", "AC (Alternating Current)", 1);
                 }
 
                 return isAlternatingCurrentEnabledConfigurationVariable;
@@ -1469,7 +1469,7 @@ namespace PriteDor.Models.Implementions
                 { 
                     // This reads the same CV 49 bit 0x01 as the DC-enable setting, so the two
                     // flags always change together.
-                    isDirectCurrentAutomaticSwitchConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bitmask01, "Automatic Switch", "Digital / Analog");
+                    isDirectCurrentAutomaticSwitchConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit0, "Automatic Switch", "Digital / Analog");
                 }
 
                 return isDirectCurrentAutomaticSwitchConfigurationVariable;
@@ -1502,7 +1502,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (isMotorolaEnabledConfigurationVariable == null)
                 {
-                    isMotorolaEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bitmask08, "Active Protocols", "Motorola");
+                    isMotorolaEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit3, "Active Protocols", "Motorola");
                 }
 
                 return isMotorolaEnabledConfigurationVariable;
@@ -1538,7 +1538,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Bit 0x40 of CV 49 swaps the front and rear light outputs; it shares CV 49
                     // with the protocol bits.
-                    areFrontRearLightsInterchangedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bitmask64, "Lichtausgänge tauschen","");
+                    areFrontRearLightsInterchangedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Bit6, "Lichtausgänge tauschen","");
                 }
 
                 return areFrontRearLightsInterchangedConfigurationVariable;
@@ -1692,7 +1692,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // A single switch-off time in CV 55 applies to every output whose timed
                     // switch-off bit in CV 54 is set.
-                    autoOffEffectTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 55, eConfigurationVariableType.Direct,
+                    autoOffEffectTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 55, eConfigurationVariableType.Byte8,
                         "Ausschaltzeit","(Zeitkonstante 0,5 Sekunden)", 4);
                 }
 
@@ -1732,7 +1732,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // CV 57 holds the blink on-time shared by every output whose blink bit in CV
                     // 56 is set; there is no separate off-time CV.
-                    blinkGenerator1OnTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 57, eConfigurationVariableType.Direct, "Blinkzeit: AN", 
+                    blinkGenerator1OnTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 57, eConfigurationVariableType.Byte8, "Blinkzeit: AN", 
                         "(Zeitkonstante 50 ms)", 10);
                 }
 
@@ -2014,7 +2014,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public async Task<bool> ResetBasicSettings()
         {
-            BrilaTor.Models.Decoders.ConfigurationVariable resetCv = Decoder.GetConfigurationVariable(0, 0, 59, eConfigurationVariableType.Direct, "Reset", "");
+            BrilaTor.Models.Decoders.ConfigurationVariable resetCv = Decoder.GetConfigurationVariable(0, 0, 59, eConfigurationVariableType.Byte8, "Reset", "");
             resetCv.Value = 1;
 
             await resetCv.Write();

@@ -67,7 +67,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Created on first access and cached. The reset method clears only some of
                     // these caches.
-                    isDccEnabledConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 49, BrilaTor.Enums.eConfigurationVariableType.BIT_4_13_1, "Active Protocols", "DCC", 0x0);
+                    isDccEnabledConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 49, BrilaTor.Enums.eConfigurationVariableType.Bit4, "Active Protocols", "DCC", 0x0);
                 }
 
                 return this.isDccEnabledConfigurationVariable;
@@ -147,7 +147,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (isDirectCurrentEnabledConfigurationVariable == null)
                 {
-                    isDirectCurrentEnabledConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 49, BrilaTor.Enums.eConfigurationVariableType.BIT_0_13_1, "Active Protocols", "DC (Direct Current)", 0x1);
+                    isDirectCurrentEnabledConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 49, BrilaTor.Enums.eConfigurationVariableType.Bit0, "Active Protocols", "DC (Direct Current)", 0x1);
                 }
 
                 return this.isDirectCurrentEnabledConfigurationVariable;
@@ -179,7 +179,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (isAlternatingCurrentEnabledConfigurationVariable == null)
                 {
-                    isAlternatingCurrentEnabledConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 49, BrilaTor.Enums.eConfigurationVariableType.BIT_1_13_1, "Active Protocols", "AC (Alternating Current)", 0x1);
+                    isAlternatingCurrentEnabledConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 49, BrilaTor.Enums.eConfigurationVariableType.Bit1, "Active Protocols", "AC (Alternating Current)", 0x1);
                 }
                 
                 return this.isAlternatingCurrentEnabledConfigurationVariable;
@@ -211,7 +211,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (isDirectCurrentAutomaticSwitchConfigurationVariable == null)
                 {
-                    isDirectCurrentAutomaticSwitchConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 49, BrilaTor.Enums.eConfigurationVariableType.BIT_0_13_1, "Automatic Switch", "Digital / Analog", 0x0);
+                    isDirectCurrentAutomaticSwitchConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 49, BrilaTor.Enums.eConfigurationVariableType.Bit0, "Automatic Switch", "Digital / Analog", 0x0);
                 }
 
                 return this.isDirectCurrentAutomaticSwitchConfigurationVariable;
@@ -240,7 +240,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (isMotorolaEnabledConfigurationVariable == null)
                 {
-                    isMotorolaEnabledConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 49, BrilaTor.Enums.eConfigurationVariableType.BIT_3_13_1, "Active Protocols", "Motorola", 0x0);
+                    isMotorolaEnabledConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 49, BrilaTor.Enums.eConfigurationVariableType.Bit3, "Active Protocols", "Motorola", 0x0);
                 }
 
                 return this.isMotorolaEnabledConfigurationVariable;
@@ -274,7 +274,7 @@ namespace PriteDor.Models.Implementions
                 if (areFrontRearLightsInterchangedConfigurationVariable == null)
                 {
                     // CV49 bit 6, where 1 swaps the two light outputs.
-                    areFrontRearLightsInterchangedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, BrilaTor.Enums.eConfigurationVariableType.BIT_6_13_1, "Lichtausgänge tauschen", "", 0x0);
+                    areFrontRearLightsInterchangedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, BrilaTor.Enums.eConfigurationVariableType.Bit6, "Lichtausgänge tauschen", "", 0x0);
                 }
 
                 return this.areFrontRearLightsInterchangedConfigurationVariable;
@@ -440,7 +440,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Shared fade time in CV124, used by every output whose fade bit in CV123 is
                     // set.
-                    this.fadeEffectTimeConfigurationVariable = this.Decoder.GetConfigurationVariable(0, 0, 124, BrilaTor.Enums.eConfigurationVariableType.BYTE_3_21_8, "Ein - und Ausblenden", "Blendzeit(Wert * 5ms)", 0x1E);
+                    this.fadeEffectTimeConfigurationVariable = this.Decoder.GetConfigurationVariable(0, 0, 124, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Ein - und Ausblenden", "Blendzeit(Wert * 5ms)", 0x1E);
                 }
 
                 return this.fadeEffectTimeConfigurationVariable;
@@ -488,7 +488,7 @@ namespace PriteDor.Models.Implementions
                 if (this.autoOffEffectTimeConfigurationVariable == null)
                 {
                     // Shared timed-off duration in CV55, used by outputs enabled in CV54.
-                    this.autoOffEffectTimeConfigurationVariable = this.Decoder.GetConfigurationVariable(0, 0, 55, BrilaTor.Enums.eConfigurationVariableType.BYTE_3_21_8, "Ausschaltzeit", "(Zeitkonstante 0,5 Sekunden)", 0x4);
+                    this.autoOffEffectTimeConfigurationVariable = this.Decoder.GetConfigurationVariable(0, 0, 55, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Ausschaltzeit", "(Zeitkonstante 0,5 Sekunden)", 0x4);
                 }
 
                 return this.autoOffEffectTimeConfigurationVariable;
@@ -536,7 +536,7 @@ namespace PriteDor.Models.Implementions
                 if (this.neonLightFlashTimeConfigurationVariable == null)
                 {
                     // Flash time in CV126 in 5 ms steps. The default 0x14 (20) gives 0.1 s.
-                    this.neonLightFlashTimeConfigurationVariable = this.Decoder.GetConfigurationVariable(0, 0, 126, BrilaTor.Enums.eConfigurationVariableType.BYTE_3_21_8, "Neonröhren Einschalteffekt", "Blitzzeit (Wert * 5ms)", 0x14);
+                    this.neonLightFlashTimeConfigurationVariable = this.Decoder.GetConfigurationVariable(0, 0, 126, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Neonröhren Einschalteffekt", "Blitzzeit (Wert * 5ms)", 0x14);
                 }
 
                 return this.neonLightFlashTimeConfigurationVariable;
@@ -571,7 +571,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // The maximum number of neon flashes is in CV127 and is a plain count. The
                     // default is 20.
-                    this.neonLightFlashCountConfigurationVariable = this.Decoder.GetConfigurationVariable(0, 0, 127, BrilaTor.Enums.eConfigurationVariableType.BYTE_3_21_8, "Neonröhren Einschalteffekt", "maximale Blitzanzahl", 0x14);
+                    this.neonLightFlashCountConfigurationVariable = this.Decoder.GetConfigurationVariable(0, 0, 127, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Neonröhren Einschalteffekt", "maximale Blitzanzahl", 0x14);
                 }
 
                 return this.neonLightFlashCountConfigurationVariable;
@@ -602,7 +602,7 @@ namespace PriteDor.Models.Implementions
                 if (this.blinkGenerator1OnTimeConfigurationVariable == null)
                 {
                     // On time in CV57 in 50 ms steps. The default 0x0A (10) gives 0.5 s.
-                    this.blinkGenerator1OnTimeConfigurationVariable = this.Decoder.GetConfigurationVariable(0, 0, 57, BrilaTor.Enums.eConfigurationVariableType.BYTE_3_21_8, "Blinkzeit: AN", "(Zeitkonstante 50 ms)", 0x0A);
+                    this.blinkGenerator1OnTimeConfigurationVariable = this.Decoder.GetConfigurationVariable(0, 0, 57, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Blinkzeit: AN", "(Zeitkonstante 50 ms)", 0x0A);
                 }
 
                 return this.blinkGenerator1OnTimeConfigurationVariable;
@@ -652,7 +652,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Off time in CV58 in 50 ms steps. With the default 10, the blink period is 1
                     // s.
-                    this.blinkGenerator1OffTimeConfigurationVariable = this.Decoder.GetConfigurationVariable(0, 0, 58, BrilaTor.Enums.eConfigurationVariableType.BYTE_3_21_8, "Blinkzeit: AUS", "(Zeitkonstante 50 ms)", 0x0A);
+                    this.blinkGenerator1OffTimeConfigurationVariable = this.Decoder.GetConfigurationVariable(0, 0, 58, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Blinkzeit: AUS", "(Zeitkonstante 50 ms)", 0x0A);
                 }
 
                 return this.blinkGenerator1OffTimeConfigurationVariable;
@@ -925,7 +925,7 @@ namespace PriteDor.Models.Implementions
         public async Task<bool> ResetBasicSettings()
         {
             var resetCv = Decoder.GetConfigurationVariable(0, 0, 59,
-                eConfigurationVariableType.BYTE_3_21_8,
+                eConfigurationVariableType.Byte8,
                 "Reset",
                 "",
                 0x0);
@@ -1001,22 +1001,22 @@ namespace PriteDor.Models.Implementions
                         // value stays null, matching CanEnabledAtDirectCurrent.
                         switch (Function.Number)
                         {
-                            case 0: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.BIT_0_13_1); break;
-                            case 1: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.BIT_1_13_1); break;
-                            case 2: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.BIT_2_13_1); break;
-                            case 3: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.BIT_3_13_1); break;
-                            case 4: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.BIT_4_13_1); break;
-                            case 5: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.BIT_5_13_1); break;
-                            case 6: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.BIT_6_13_1); break;
-                            case 7: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.BIT_7_13_1); break;
-                            case 8: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.BIT_0_13_1); break;
-                            case 9: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.BIT_1_13_1); break;
-                            case 10: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.BIT_2_13_1); break;
-                            case 11: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.BIT_3_13_1); break;
-                            case 12: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.BIT_4_13_1); break;
-                            case 13: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.BIT_5_13_1); break;
-                            case 14: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.BIT_6_13_1); break;
-                            case 15: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.BIT_7_13_1); break;
+                            case 0: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bit0); break;
+                            case 1: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bit1); break;
+                            case 2: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bit2); break;
+                            case 3: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bit3); break;
+                            case 4: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bit4); break;
+                            case 5: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bit5); break;
+                            case 6: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bit6); break;
+                            case 7: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 13, eConfigurationVariableType.Bit7); break;
+                            case 8: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.Bit0); break;
+                            case 9: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.Bit1); break;
+                            case 10: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.Bit2); break;
+                            case 11: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.Bit3); break;
+                            case 12: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.Bit4); break;
+                            case 13: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.Bit5); break;
+                            case 14: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.Bit6); break;
+                            case 15: enabledAtDirectCurrentConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.Bit7); break;
                         }
                     }
 
@@ -1145,19 +1145,19 @@ namespace PriteDor.Models.Implementions
                         {
                             // The first dimming level sits in CV60 to CV63, one per output from
                             // AUX1 to AUX4.
-                            this.dim1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 60, eConfigurationVariableType.BYTE_3_21_8, "Dimmung für AUX1", "Wert", 0x40);
+                            this.dim1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 60, eConfigurationVariableType.Byte8, "Dimmung für AUX1", "Wert", 0x40);
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            this.dim1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 61, eConfigurationVariableType.BYTE_3_21_8, "Dimmung für AUX2", "Wert", 0x40);
+                            this.dim1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 61, eConfigurationVariableType.Byte8, "Dimmung für AUX2", "Wert", 0x40);
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
-                            this.dim1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 62, eConfigurationVariableType.BYTE_3_21_8, "Dimmung für AUX3", "Wert", 0x40);
+                            this.dim1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 62, eConfigurationVariableType.Byte8, "Dimmung für AUX3", "Wert", 0x40);
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            this.dim1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 63, eConfigurationVariableType.BYTE_3_21_8, "Dimmung für AUX4", "Wert", 0x40);
+                            this.dim1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 63, eConfigurationVariableType.Byte8, "Dimmung für AUX4", "Wert", 0x40);
                         }
                     }
 
@@ -1220,19 +1220,19 @@ namespace PriteDor.Models.Implementions
                         {
                             // The second dimming level sits in CV115 to CV118, one per output from
                             // AUX1 to AUX4.
-                            this.dim2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 115, eConfigurationVariableType.BYTE_3_21_8, "2. Dimmung für AUX1", "Wert", 0x20);
+                            this.dim2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 115, eConfigurationVariableType.Byte8, "2. Dimmung für AUX1", "Wert", 0x20);
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            this.dim2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.BYTE_3_21_8, "2. Dimmung für AUX2", "Wert", 0x20);
+                            this.dim2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.Byte8, "2. Dimmung für AUX2", "Wert", 0x20);
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
-                            this.dim2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 117, eConfigurationVariableType.BYTE_3_21_8, "2. Dimmung für AUX3", "Wert", 0x20);
+                            this.dim2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 117, eConfigurationVariableType.Byte8, "2. Dimmung für AUX3", "Wert", 0x20);
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            this.dim2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 118, eConfigurationVariableType.BYTE_3_21_8, "2. Dimmung für AUX4", "Wert", 0x20);
+                            this.dim2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 118, eConfigurationVariableType.Byte8, "2. Dimmung für AUX4", "Wert", 0x20);
                         }
                     }
 
@@ -1300,19 +1300,19 @@ namespace PriteDor.Models.Implementions
                         {
                             // CV123 holds the fade-in bit for each output, bit 0 for AUX1 through
                             // bit 3 for AUX4.
-                            this.turnOnEffectFadeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 123, eConfigurationVariableType.BIT_0_13_1, "Einblenden / Überblenden", "AUX1");
+                            this.turnOnEffectFadeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 123, eConfigurationVariableType.Bit0, "Einblenden / Überblenden", "AUX1");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            this.turnOnEffectFadeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 123, eConfigurationVariableType.BIT_1_13_1, "Einblenden / Überblenden", "AUX2");
+                            this.turnOnEffectFadeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 123, eConfigurationVariableType.Bit1, "Einblenden / Überblenden", "AUX2");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
-                            this.turnOnEffectFadeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 123, eConfigurationVariableType.BIT_2_13_1, "Einblenden / Überblenden", "AUX3");
+                            this.turnOnEffectFadeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 123, eConfigurationVariableType.Bit2, "Einblenden / Überblenden", "AUX3");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            this.turnOnEffectFadeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 123, eConfigurationVariableType.BIT_3_13_1, "Einblenden / Überblenden", "AUX4");
+                            this.turnOnEffectFadeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 123, eConfigurationVariableType.Bit3, "Einblenden / Überblenden", "AUX4");
                         }
                     }
 
@@ -1331,19 +1331,19 @@ namespace PriteDor.Models.Implementions
                         {
                             // CV125 holds the neon start-up bit for each output, bit 0 for AUX1
                             // through bit 3 for AUX4.
-                            this.turnOnEffectNeonLightConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 125, eConfigurationVariableType.BIT_0_13_1, "Neonlampeeffekt", "AUX1");
+                            this.turnOnEffectNeonLightConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 125, eConfigurationVariableType.Bit0, "Neonlampeeffekt", "AUX1");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            this.turnOnEffectNeonLightConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 125, eConfigurationVariableType.BIT_1_13_1, "Neonlampeeffekt", "AUX2");
+                            this.turnOnEffectNeonLightConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 125, eConfigurationVariableType.Bit1, "Neonlampeeffekt", "AUX2");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
-                            this.turnOnEffectNeonLightConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 125, eConfigurationVariableType.BIT_2_13_1, "Neonlampeeffekt", "AUX3");
+                            this.turnOnEffectNeonLightConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 125, eConfigurationVariableType.Bit2, "Neonlampeeffekt", "AUX3");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            this.turnOnEffectNeonLightConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 125, eConfigurationVariableType.BIT_3_13_1, "Neonlampeeffekt", "AUX4");
+                            this.turnOnEffectNeonLightConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 125, eConfigurationVariableType.Bit3, "Neonlampeeffekt", "AUX4");
                         }
                     }
 
@@ -1431,19 +1431,19 @@ namespace PriteDor.Models.Implementions
                         {
                             // CV56 holds the blink-generator bit for each output, bit 0 for AUX1
                             // through bit 3 for AUX4.
-                            this.lightEffectBlinkGenerator1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.BIT_0_13_1, "Blinken", "AUX1");
+                            this.lightEffectBlinkGenerator1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.Bit0, "Blinken", "AUX1");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            this.lightEffectBlinkGenerator1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.BIT_1_13_1, "Blinken", "AUX2");
+                            this.lightEffectBlinkGenerator1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.Bit1, "Blinken", "AUX2");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
-                            this.lightEffectBlinkGenerator1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.BIT_2_13_1, "Blinken", "AUX3");
+                            this.lightEffectBlinkGenerator1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.Bit2, "Blinken", "AUX3");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            this.lightEffectBlinkGenerator1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.BIT_3_13_1, "Blinken", "AUX4");
+                            this.lightEffectBlinkGenerator1ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 56, eConfigurationVariableType.Bit3, "Blinken", "AUX4");
                         }
                     }
 
@@ -1727,19 +1727,19 @@ namespace PriteDor.Models.Implementions
                             // CV54 holds the timed-off enable bit for each output, bit 0 for AUX1
                             // through bit 3 for AUX4. The duration is the decoder-wide
                             // AutoOffEffectTime.
-                            this.isAutoOffTimeEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.BIT_0_13_1, "Zeitlich begrenzt schalten", "AUX1");
+                            this.isAutoOffTimeEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Bit0, "Zeitlich begrenzt schalten", "AUX1");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            this.isAutoOffTimeEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.BIT_1_13_1, "Zeitlich begrenzt schalten", "AUX2");
+                            this.isAutoOffTimeEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Bit1, "Zeitlich begrenzt schalten", "AUX2");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
-                            this.isAutoOffTimeEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.BIT_2_13_1, "Zeitlich begrenzt schalten", "AUX3");
+                            this.isAutoOffTimeEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Bit2, "Zeitlich begrenzt schalten", "AUX3");
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            this.isAutoOffTimeEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.BIT_3_13_1, "Zeitlich begrenzt schalten", "AUX4");
+                            this.isAutoOffTimeEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Bit3, "Zeitlich begrenzt schalten", "AUX4");
                         }
                     }
 
@@ -2076,7 +2076,7 @@ namespace PriteDor.Models.Implementions
                         // retried on every access.
                         if (num > 0x00)
                         {
-                            functionKeyHighConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, num, eConfigurationVariableType.BYTE_3_21_8, "FunctionMapping High", ConnectorName.ToString(), 0x80);
+                            functionKeyHighConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, num, eConfigurationVariableType.Byte8, "FunctionMapping High", ConnectorName.ToString(), 0x80);
                         }
                     }
 
@@ -2127,7 +2127,7 @@ namespace PriteDor.Models.Implementions
                         
                         if (num > 0x00)
                         {
-                            functionKeyLowConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, num, eConfigurationVariableType.BYTE_3_21_8, "FunctionMapping Low", ConnectorName.ToString(), 0xFF);
+                            functionKeyLowConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, num, eConfigurationVariableType.Byte8, "FunctionMapping Low", ConnectorName.ToString(), 0xFF);
                         }
                     }
 
@@ -2199,19 +2199,19 @@ namespace PriteDor.Models.Implementions
                         eConfigurationVariableType type = (eConfigurationVariableType)254;
                         if (ConnectorName.Equals(eConnectorPhysical.AUX1))
                         {
-                            type = eConfigurationVariableType.BIT_0_13_1;
+                            type = eConfigurationVariableType.Bit0;
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX2))
                         {
-                            type = eConfigurationVariableType.BIT_1_13_1;
+                            type = eConfigurationVariableType.Bit1;
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX3))
                         {
-                            type = eConfigurationVariableType.BIT_2_13_1;
+                            type = eConfigurationVariableType.Bit2;
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX4))
                         {
-                            type = eConfigurationVariableType.BIT_3_13_1;
+                            type = eConfigurationVariableType.Bit3;
                         }
 
                         if (type != (eConfigurationVariableType)254)
@@ -2235,19 +2235,19 @@ namespace PriteDor.Models.Implementions
                         eConfigurationVariableType type = (eConfigurationVariableType)254;
                         if (ConnectorName.Equals(eConnectorPhysical.AUX1))
                         {
-                            type = eConfigurationVariableType.BIT_0_13_1;
+                            type = eConfigurationVariableType.Bit0;
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX2))
                         {
-                            type = eConfigurationVariableType.BIT_1_13_1;
+                            type = eConfigurationVariableType.Bit1;
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX3))
                         {
-                            type = eConfigurationVariableType.BIT_2_13_1;
+                            type = eConfigurationVariableType.Bit2;
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX4))
                         {
-                            type = eConfigurationVariableType.BIT_3_13_1;
+                            type = eConfigurationVariableType.Bit3;
                         }
 
                         if (type != (eConfigurationVariableType)254)
@@ -2460,19 +2460,19 @@ namespace PriteDor.Models.Implementions
                     {
                         if (ConnectorName.Equals(eConnectorPhysical.AUX5))
                         {
-                            functionKeyConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, 119, eConfigurationVariableType.BYTE_3_21_8, "FunctionMapping", ConnectorName.ToString(), 0xFF);
+                            functionKeyConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, 119, eConfigurationVariableType.Byte8, "FunctionMapping", ConnectorName.ToString(), 0xFF);
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX6))
                         {
-                            functionKeyConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, 120, eConfigurationVariableType.BYTE_3_21_8, "FunctionMapping", ConnectorName.ToString(), 0xFF);
+                            functionKeyConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, 120, eConfigurationVariableType.Byte8, "FunctionMapping", ConnectorName.ToString(), 0xFF);
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX7))
                         {
-                            functionKeyConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, 121, eConfigurationVariableType.BYTE_3_21_8, "FunctionMapping", ConnectorName.ToString(), 0xFF);
+                            functionKeyConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, 121, eConfigurationVariableType.Byte8, "FunctionMapping", ConnectorName.ToString(), 0xFF);
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX8))
                         {
-                            functionKeyConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, 122, eConfigurationVariableType.BYTE_3_21_8, "FunctionMapping", ConnectorName.ToString(), 0xFF);
+                            functionKeyConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, 122, eConfigurationVariableType.Byte8, "FunctionMapping", ConnectorName.ToString(), 0xFF);
                         }
                     }
 

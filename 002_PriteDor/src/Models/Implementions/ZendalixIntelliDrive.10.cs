@@ -60,7 +60,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (this.hasMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable == null)
                     this.hasMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable =
-                        this.Decoder.GetConfigurationVariable(0, 0, 102, BrilaTor.Enums.eConfigurationVariableType.Aux1, "Analog Motor Control Theory", "Check Voltage", 1);
+                        this.Decoder.GetConfigurationVariable(0, 0, 102, BrilaTor.Enums.eConfigurationVariableType.Bit1, "Analog Motor Control Theory", "Check Voltage", 1);
 
                 return this.hasMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable;
 
@@ -114,7 +114,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (this.isDirectCurrentIsEngineControlUnitEnabledConfigurationVariable == null)
                     this.isDirectCurrentIsEngineControlUnitEnabledConfigurationVariable =
-                        this.Decoder.GetConfigurationVariable(0, 0, 102, BrilaTor.Enums.eConfigurationVariableType.Aux2, "Analog Motor Control Theory", "Use Engine Control Unit", 1);
+                        this.Decoder.GetConfigurationVariable(0, 0, 102, BrilaTor.Enums.eConfigurationVariableType.Bit2, "Analog Motor Control Theory", "Use Engine Control Unit", 1);
 
                 return this.isDirectCurrentIsEngineControlUnitEnabledConfigurationVariable;
             }
@@ -153,7 +153,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (this.directCurrentUsePIDConfigurationVariable == null)
                     this.directCurrentUsePIDConfigurationVariable =
-                        this.Decoder.GetConfigurationVariable(0, 0, 102, BrilaTor.Enums.eConfigurationVariableType.Aux3, "Analog Motor Control Theory", "0 = PID Regler, 1 = SX-Regler", 1);
+                        this.Decoder.GetConfigurationVariable(0, 0, 102, BrilaTor.Enums.eConfigurationVariableType.Bit3, "Analog Motor Control Theory", "0 = PID Regler, 1 = SX-Regler", 1);
 
                 return this.directCurrentUsePIDConfigurationVariable;
             }
@@ -228,7 +228,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (this.useDirectCurrentIsEngineControlUnitDynamicRepeatRateConfigurationVariable == null)
                     this.useDirectCurrentIsEngineControlUnitDynamicRepeatRateConfigurationVariable =
-                        this.Decoder.GetConfigurationVariable(0, 0, 102, BrilaTor.Enums.eConfigurationVariableType.Aux4, "Analog Motor Control Theory", "Use Dynamic Repeat Rate", 1);
+                        this.Decoder.GetConfigurationVariable(0, 0, 102, BrilaTor.Enums.eConfigurationVariableType.Bit4, "Analog Motor Control Theory", "Use Dynamic Repeat Rate", 1);
 
                 return this.useDirectCurrentIsEngineControlUnitDynamicRepeatRateConfigurationVariable;
             }
@@ -610,19 +610,19 @@ namespace PriteDor.Models.Implementions
             BrilaTor.Enums.eConfigurationVariableType eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.None;
 
             if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX1))
-                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Aux1;
+                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit1;
             else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX2))
-                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Aux2;
+                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit2;
             else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX3))
-                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Aux3;
+                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit3;
             else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX4))
-                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Aux4;
+                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit4;
             else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX5))
-                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Aux5;
+                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit5;
             else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX6))
-                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Aux6;
+                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit6;
             else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX7))
-                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Aux7;
+                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit7;
 
             if (eConfigurationVariableType != BrilaTor.Enums.eConfigurationVariableType.None)
             {
@@ -645,19 +645,19 @@ namespace PriteDor.Models.Implementions
             BrilaTor.Enums.eConfigurationVariableType eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.None;
 
             if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX1))
-                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Aux1;
+                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit1;
             else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX2))
-                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Aux2;
+                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit2;
             else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX3))
-                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Aux3;
+                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit3;
             else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX4))
-                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Aux4;
+                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit4;
             else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX5))
-                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Aux5;
+                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit5;
             else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX6))
-                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Aux6;
+                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit6;
             else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX7))
-                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Aux7;
+                eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit7;
 
             if (eConfigurationVariableType != BrilaTor.Enums.eConfigurationVariableType.None)
             {

@@ -179,7 +179,7 @@ namespace PriteDor.Models.Implementions
                 // CV 30 is a bit field for the error memory. Bit 0 means an output fault, bit 1 a
                 // motor fault and bit 2 overtemperature. Several bits can be set at once, and each
                 // set bit adds one message. A value of 0 gives an empty array.
-                ConfigurationVariable cv = Decoder.GetConfigurationVariable(0x00, 0x00, 30, eConfigurationVariableType.UInt, "Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", "1 = Fehler Fkt.- Ausgänge, 2 = Fehler Motor, 4 = Temperaturüberschreitung");
+                ConfigurationVariable cv = Decoder.GetConfigurationVariable(0x00, 0x00, 30, eConfigurationVariableType.Byte8, "Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", "1 = Fehler Fkt.- Ausgänge, 2 = Fehler Motor, 4 = Temperaturüberschreitung");
                 if ((cv.Value & 0b000000001) != 0)
                 {
                     result.Add(Translation.GetTranslation("label.errorMemoryEntryOutput"));
@@ -198,7 +198,7 @@ namespace PriteDor.Models.Implementions
         }
         public void ResetErrorLog()
         {
-            ConfigurationVariable cv = Decoder.GetConfigurationVariable(0x00, 0x00, 30, eConfigurationVariableType.UInt, "Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", "1 = Fehler Fkt.- Ausgänge, 2 = Fehler Motor, 4 = Temperaturüberschreitung");
+            ConfigurationVariable cv = Decoder.GetConfigurationVariable(0x00, 0x00, 30, eConfigurationVariableType.Byte8, "Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", "1 = Fehler Fkt.- Ausgänge, 2 = Fehler Motor, 4 = Temperaturüberschreitung");
             // Writing 0 clears all three error bits at once.
             cv.Value = 0x00;
         }
@@ -291,7 +291,7 @@ namespace PriteDor.Models.Implementions
                 // ResetBasicSettings.
                 if (powerLostDataTimeoutConfigurationVariable == null)
                 {
-                    powerLostDataTimeoutConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 11, eConfigurationVariableType.UInt, "Timout für Stromunterbrechnung");
+                    powerLostDataTimeoutConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 11, eConfigurationVariableType.Byte8, "Timout für Stromunterbrechnung");
                 }
 
                 return powerLostDataTimeoutConfigurationVariable;
@@ -435,10 +435,10 @@ namespace PriteDor.Models.Implementions
                     // successful read.
                     assembledDate = assembledDate.Value.AddSeconds(
                         int.Parse(string.Format("{0}{1}{2}{3}",
-                        Decoder.GetConfigurationVariable(0x00, 0xFF, 272, eConfigurationVariableType.UInt, null, null).Value.GetValueOrDefault().ToString("X2"),
-                        Decoder.GetConfigurationVariable(0x00, 0xFF, 271, eConfigurationVariableType.UInt, null, null).Value.GetValueOrDefault().ToString("X2"),
-                        Decoder.GetConfigurationVariable(0x00, 0xFF, 270, eConfigurationVariableType.UInt, null, null).Value.GetValueOrDefault().ToString("X2"),
-                        Decoder.GetConfigurationVariable(0x00, 0xFF, 269, eConfigurationVariableType.UInt, null, null).Value.GetValueOrDefault().ToString("X2")),
+                        Decoder.GetConfigurationVariable(0x00, 0xFF, 272, eConfigurationVariableType.Byte8, null, null).Value.GetValueOrDefault().ToString("X2"),
+                        Decoder.GetConfigurationVariable(0x00, 0xFF, 271, eConfigurationVariableType.Byte8, null, null).Value.GetValueOrDefault().ToString("X2"),
+                        Decoder.GetConfigurationVariable(0x00, 0xFF, 270, eConfigurationVariableType.Byte8, null, null).Value.GetValueOrDefault().ToString("X2"),
+                        Decoder.GetConfigurationVariable(0x00, 0xFF, 269, eConfigurationVariableType.Byte8, null, null).Value.GetValueOrDefault().ToString("X2")),
                         System.Globalization.NumberStyles.HexNumber));
                 }
 
@@ -492,7 +492,7 @@ namespace PriteDor.Models.Implementions
         {
             // A 1 is written to CV 59 twice, with 300 ms pauses around it, before the extra
             // processor is reset.
-            ConfigurationVariable resetCv = Decoder.GetConfigurationVariable(0x00, 0x00, 59, eConfigurationVariableType.UInt, "Reset");
+            ConfigurationVariable resetCv = Decoder.GetConfigurationVariable(0x00, 0x00, 59, eConfigurationVariableType.Byte8, "Reset");
             resetCv.Value = 0x01;
             await resetCv.Write();
             await Task.Delay(300);

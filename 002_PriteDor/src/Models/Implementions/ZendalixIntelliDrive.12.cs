@@ -246,7 +246,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Created on first access and cached. CV 144 is a single byte, so values run
                     // from 0 to 255.
-                    speedRateAcceleration2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 144, eConfigurationVariableType.Byte, "Speed Rate Acceleration 2");
+                    speedRateAcceleration2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 144, eConfigurationVariableType.Byte8, "Speed Rate Acceleration 2");
                 }
                 return speedRateAcceleration2ConfigurationVariable;
             }
@@ -297,7 +297,7 @@ namespace PriteDor.Models.Implementions
                 if (speedRateDeceleration2ConfigurationVariable == null)
                 {
                     // Created on first access and cached, as byte CV 145.
-                    speedRateDeceleration2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 145, eConfigurationVariableType.Byte, "Speed Rate Deceleration 2");
+                    speedRateDeceleration2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 145, eConfigurationVariableType.Byte8, "Speed Rate Deceleration 2");
                 }
                 return speedRateDeceleration2ConfigurationVariable;
             }
@@ -344,7 +344,7 @@ namespace PriteDor.Models.Implementions
                 if (speedRateAcceleration3ConfigurationVariable == null)
                 {
                     // Created on first access and cached, as byte CV 146.
-                    speedRateAcceleration3ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 146, eConfigurationVariableType.Byte, "Speed Rate Acceleration 3");
+                    speedRateAcceleration3ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 146, eConfigurationVariableType.Byte8, "Speed Rate Acceleration 3");
                 }
                 return speedRateAcceleration3ConfigurationVariable;
             }
@@ -389,7 +389,7 @@ namespace PriteDor.Models.Implementions
                 if (speedRateDeceleration3ConfigurationVariable == null)
                 {
                     // Created on first access and cached, as byte CV 147.
-                    speedRateDeceleration3ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 147, eConfigurationVariableType.Byte, "Speed Rate Deceleration 3");
+                    speedRateDeceleration3ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 147, eConfigurationVariableType.Byte8, "Speed Rate Deceleration 3");
                 }
                 return speedRateDeceleration3ConfigurationVariable;
             }

@@ -169,7 +169,7 @@ namespace PriteDor.Models.Implementions
                     {
                         // Created on first use and cached, so all later reads and writes go
                         // through the same configuration variable object.
-                        functionRailComType5ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railCoimFunctionIndex, eConfigurationVariableType.BIT5, "RailCom Plus F" + Function.Number.ToString(), "Kategorie1", 0);
+                        functionRailComType5ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railCoimFunctionIndex, eConfigurationVariableType.Bit5, "RailCom Plus F" + Function.Number.ToString(), "Kategorie1", 0);
                     }
                     return functionRailComType5ConfigurationVariable;
                 }
@@ -185,7 +185,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (functionRailComType6ConfigurationVariable == null)
                     {
-                        functionRailComType6ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, (ushort)(railCoimFunctionIndex), eConfigurationVariableType.BIT6, "RailCom Plus F" + Function.Number.ToString(), "Kategorie2", 0);
+                        functionRailComType6ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, (ushort)(railCoimFunctionIndex), eConfigurationVariableType.Bit6, "RailCom Plus F" + Function.Number.ToString(), "Kategorie2", 0);
                     }
                     return functionRailComType6ConfigurationVariable;
                 }
@@ -235,7 +235,7 @@ namespace PriteDor.Models.Implementions
                     if (functionRailComIconConfigurationVariable == null)
                     {
                         // Created on first use and cached.
-                        functionRailComIconConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, (ushort)(railCoimFunctionIndex + 1), eConfigurationVariableType.UNSIGNED8, "F" + Function.Number.ToString() + " Railcom Icon", "", 0);
+                        functionRailComIconConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, (ushort)(railCoimFunctionIndex + 1), eConfigurationVariableType.Byte8, "F" + Function.Number.ToString() + " Railcom Icon", "", 0);
                     }
                     return functionRailComIconConfigurationVariable;
                 }
@@ -289,7 +289,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (isFunctionMomentConfigurationVariable == null)
                     {
-                        isFunctionMomentConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railCoimFunctionIndex, eConfigurationVariableType.BIT7, "F" + Function.Number.ToString() + "RailCom Moment");
+                        isFunctionMomentConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railCoimFunctionIndex, eConfigurationVariableType.Bit7, "F" + Function.Number.ToString() + "RailCom Moment");
                     }
                     return isFunctionMomentConfigurationVariable;
                 }
@@ -339,7 +339,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (isFunctionInverseConfigurationVariable == null)
                     {
-                        isFunctionInverseConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railCoimFunctionIndex, eConfigurationVariableType.BIT4, "F" + Function.Number.ToString() + "RailCom Inverse");
+                        isFunctionInverseConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railCoimFunctionIndex, eConfigurationVariableType.Bit4, "F" + Function.Number.ToString() + "RailCom Inverse");
                     }
                     return isFunctionInverseConfigurationVariable;
                 }
@@ -402,7 +402,7 @@ namespace PriteDor.Models.Implementions
                     if (enabledAtDirectCurrentConfigurationVariable == null && Number < 13)
                     {
                         ushort index = 0;
-                        eConfigurationVariableType type = eConfigurationVariableType.DECODER_TYPE_NUMBER;
+                        eConfigurationVariableType type = eConfigurationVariableType.Byte8;
 
                         // F1 to F8 use bits 0 to 7 of index 13. F0 uses bit 0 of index 14, and F9
                         // to F12 use bits 4 to 7 of index 14. For example, F10 is bit 5 of index
@@ -412,79 +412,79 @@ namespace PriteDor.Models.Implementions
                             case 0:
                                 {
                                     index = 14;
-                                    type = eConfigurationVariableType.BIT0;
+                                    type = eConfigurationVariableType.Bit0;
                                 }
                                 break;
                             case 1:
                                 {
                                     index = 13;
-                                    type = eConfigurationVariableType.BIT0;
+                                    type = eConfigurationVariableType.Bit0;
                                 }
                                 break;
                             case 2:
                                 {
                                     index = 13;
-                                    type = eConfigurationVariableType.BIT1;
+                                    type = eConfigurationVariableType.Bit1;
                                 }
                                 break;
                             case 3:
                                 {
                                     index = 13;
-                                    type = eConfigurationVariableType.BIT2;
+                                    type = eConfigurationVariableType.Bit2;
                                 }
                                 break;
                             case 4:
                                 {
                                     index = 13;
-                                    type = eConfigurationVariableType.BIT3;
+                                    type = eConfigurationVariableType.Bit3;
                                 }
                                 break;
                             case 5:
                                 {
                                     index = 13;
-                                    type = eConfigurationVariableType.BIT4;
+                                    type = eConfigurationVariableType.Bit4;
                                 }
                                 break;
                             case 6:
                                 {
                                     index = 13;
-                                    type = eConfigurationVariableType.BIT5;
+                                    type = eConfigurationVariableType.Bit5;
                                 }
                                 break;
                             case 7:
                                 {
                                     index = 13;
-                                    type = eConfigurationVariableType.BIT6;
+                                    type = eConfigurationVariableType.Bit6;
                                 }
                                 break;
                             case 8:
                                 {
                                     index = 13;
-                                    type = eConfigurationVariableType.BIT7;
+                                    type = eConfigurationVariableType.Bit7;
                                 }
                                 break;
                             case 9:
                                 {
                                     index = 14;
-                                    type = eConfigurationVariableType.BIT4;
+                                    type = eConfigurationVariableType.Bit4;
                                 }
                                 break;
                             case 10:
                                 {
                                     index = 14;
-                                    type = eConfigurationVariableType.BIT5;
+                                    type = eConfigurationVariableType.Bit5;
                                 }
                                 break;
                             case 11:
                                 {
                                     index = 14;
-                                    type = eConfigurationVariableType.BIT6;
+                                    type = eConfigurationVariableType.Bit6;
                                 }
                                 break;
                             case 12:
                                 {
                                     index = 14;
-                                    type = eConfigurationVariableType.BIT7;
+                                    type = eConfigurationVariableType.Bit7;
                                 }
                                 break;
                         }
@@ -577,7 +577,7 @@ namespace PriteDor.Models.Implementions
                     if (isControlledByConsistAddressConfigurationVariable is null && Number < 13)
                     {
                         ushort index = 0;
-                        eConfigurationVariableType type = eConfigurationVariableType.DECODER_TYPE_NUMBER;
+                        eConfigurationVariableType type = eConfigurationVariableType.Byte8;
 
                         // F1 to F8 use bits 0 to 7 of index 21. F0 forwards uses bit 0 of index
                         // 22, and F9 to F12 use bits 2 to 5 of index 22. Bit 1 of index 22 is used
@@ -587,79 +587,79 @@ namespace PriteDor.Models.Implementions
                             case 0:
                                 {
                                     index = 22;
-                                    type = eConfigurationVariableType.BIT0;
+                                    type = eConfigurationVariableType.Bit0;
                                 }
                                 break;
                             case 1:
                                 {
                                     index = 21;
-                                    type = eConfigurationVariableType.BIT0;
+                                    type = eConfigurationVariableType.Bit0;
                                 }
                                 break;
                             case 2:
                                 {
                                     index = 21;
-                                    type = eConfigurationVariableType.BIT1;
+                                    type = eConfigurationVariableType.Bit1;
                                 }
                                 break;
                             case 3:
                                 {
                                     index = 21;
-                                    type = eConfigurationVariableType.BIT2;
+                                    type = eConfigurationVariableType.Bit2;
                                 }
                                 break;
                             case 4:
                                 {
                                     index = 21;
-                                    type = eConfigurationVariableType.BIT3;
+                                    type = eConfigurationVariableType.Bit3;
                                 }
                                 break;
                             case 5:
                                 {
                                     index = 21;
-                                    type = eConfigurationVariableType.BIT4;
+                                    type = eConfigurationVariableType.Bit4;
                                 }
                                 break;
                             case 6:
                                 {
                                     index = 21;
-                                    type = eConfigurationVariableType.BIT5;
+                                    type = eConfigurationVariableType.Bit5;
                                 }
                                 break;
                             case 7:
                                 {
                                     index = 21;
-                                    type = eConfigurationVariableType.BIT6;
+                                    type = eConfigurationVariableType.Bit6;
                                 }
                                 break;
                             case 8:
                                 {
                                     index = 21;
-                                    type = eConfigurationVariableType.BIT7;
+                                    type = eConfigurationVariableType.Bit7;
                                 }
                                 break;
                             case 9:
                                 {
                                     index = 22;
-                                    type = eConfigurationVariableType.BIT2;
+                                    type = eConfigurationVariableType.Bit2;
                                 }
                                 break;
                             case 10:
                                 {
                                     index = 22;
-                                    type = eConfigurationVariableType.BIT3;
+                                    type = eConfigurationVariableType.Bit3;
                                 }
                                 break;
                             case 11:
                                 {
                                     index = 22;
-                                    type = eConfigurationVariableType.BIT4;
+                                    type = eConfigurationVariableType.Bit4;
                                 }
                                 break;
                             case 12:
                                 {
                                     index = 22;
-                                    type = eConfigurationVariableType.BIT5;
+                                    type = eConfigurationVariableType.Bit5;
                                 }
                                 break;
                         }
@@ -708,7 +708,7 @@ namespace PriteDor.Models.Implementions
                     {
                         // The F0 reversing-direction bit is bit 1 of index 22, in the same byte as
                         // F0 forwards (bit 0) and F9 to F12 (bits 2 to 5).
-                        isControlledByConsistAddressBackwardsConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 22, eConfigurationVariableType.BIT1, $"Enable F{Number} Backwards in Enable Consist");
+                        isControlledByConsistAddressBackwardsConfigurationVariable = Function.Decoder.GetConfigurationVariable(0, 0, 22, eConfigurationVariableType.Bit1, $"Enable F{Number} Backwards in Enable Consist");
                     }
                     return isControlledByConsistAddressBackwardsConfigurationVariable;
                 }
@@ -796,7 +796,7 @@ namespace PriteDor.Models.Implementions
                     {
                         // The most significant icon byte. Its index is shared with the mfx moment
                         // bit below.
-                        functionMfxIcon1ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 0, mfxFunctionIndex, eConfigurationVariableType.UNSIGNED16, "MFX F" + Function.Number.ToString() + " Icon", "Byte1");
+                        functionMfxIcon1ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 0, mfxFunctionIndex, eConfigurationVariableType.Byte8, "MFX F" + Function.Number.ToString() + " Icon", "Byte1");
                     }
                     return functionMfxIcon1ConfigurationVariable;
                 }
@@ -809,7 +809,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (functionMfxIcon2ConfigurationVariable == null)
                     {
-                        functionMfxIcon2ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 0, (ushort)(mfxFunctionIndex + 1), eConfigurationVariableType.UNSIGNED8, "MFX F" + Function.Number.ToString() + " Icon", "Byte2");
+                        functionMfxIcon2ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 0, (ushort)(mfxFunctionIndex + 1), eConfigurationVariableType.Byte8, "MFX F" + Function.Number.ToString() + " Icon", "Byte2");
                     }
                     return functionMfxIcon2ConfigurationVariable;
                 }
@@ -822,7 +822,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (functionMfxIcon3ConfigurationVariable == null)
                     {
-                        functionMfxIcon3ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 0, (ushort)(mfxFunctionIndex + 2), eConfigurationVariableType.UNSIGNED8, "MFX F" + Function.Number.ToString() + " Icon", "Byte3");
+                        functionMfxIcon3ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 0, (ushort)(mfxFunctionIndex + 2), eConfigurationVariableType.Byte8, "MFX F" + Function.Number.ToString() + " Icon", "Byte3");
                     }
                     return functionMfxIcon3ConfigurationVariable;
                 }
@@ -884,7 +884,7 @@ namespace PriteDor.Models.Implementions
                     {
                         // Created on first use and cached, separately from the RailCom moment
                         // variable in the base class.
-                        isFunctionMomentConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 0, mfxFunctionIndex, eConfigurationVariableType.BIT7, "MFX F" + Function.Number.ToString(), "IsMoment");
+                        isFunctionMomentConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 0, mfxFunctionIndex, eConfigurationVariableType.Bit7, "MFX F" + Function.Number.ToString(), "IsMoment");
                     }
                     return isFunctionMomentConfigurationVariable;
                 }

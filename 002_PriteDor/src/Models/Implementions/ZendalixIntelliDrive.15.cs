@@ -43,35 +43,35 @@ namespace PriteDor.Models.Implementions
                         // shows up in the other.
                         if (Name.Equals(eConnectorPhysical.AUX0_FRONT) || Name.Equals(eConnectorPhysical.AUX0_REAR))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_0;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit0;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX1))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_1;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit1;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_2;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit2;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_3;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit3;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_4;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit4;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX5))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_5;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit5;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX6))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_6;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit6;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX7))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_7;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit7;
                         }
 
                         if (configurationVariableTypeID != (eConfigurationVariableType)254)
@@ -97,35 +97,35 @@ namespace PriteDor.Models.Implementions
 
                         if (Name.Equals(eConnectorPhysical.AUX0_FRONT) || Name.Equals(eConnectorPhysical.AUX0_REAR))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_0;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit0;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX1))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_1;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit1;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_2;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit2;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_3;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit3;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_4;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit4;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX5))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_5;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit5;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX6))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_6;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit6;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX7))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_7;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit7;
                         }
 
                         if (configurationVariableTypeID != (eConfigurationVariableType)254)
@@ -160,39 +160,39 @@ namespace PriteDor.Models.Implementions
                     {
                         // This starts at the AUX0 type rather than a no-match marker, so a value
                         // is always created, even for an output outside the list.
-                        eConfigurationVariableType configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_0;
+                        eConfigurationVariableType configurationVariableTypeID = eConfigurationVariableType.Bit0;
 
                         if (Name.Equals(eConnectorPhysical.AUX0_REAR))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_0;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit0;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX1))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_1;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit1;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_2;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit2;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_3;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit3;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_4;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit4;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX5))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_5;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit5;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX6))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_6;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit6;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX7))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_7;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit7;
                         }
 
                         // Every output uses the same number 179 and the same label, and the type
@@ -296,35 +296,35 @@ namespace PriteDor.Models.Implementions
 
                         if (Name.Equals(eConnectorPhysical.AUX0_FRONT) || Name.Equals(eConnectorPhysical.AUX0_REAR))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_0;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit0;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX1))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_1;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit1;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_2;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit2;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_3;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit3;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_4;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit4;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX5))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_5;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit5;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX6))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_6;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit6;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX7))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_7;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit7;
                         }
 
                         if (configurationVariableTypeID != (eConfigurationVariableType)254)
@@ -466,31 +466,31 @@ namespace PriteDor.Models.Implementions
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX1))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_1;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit1;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_2;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit2;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_3;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit3;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_4;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit4;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX5))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_5;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit5;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX6))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_6;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit6;
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX7))
                         {
-                            configurationVariableTypeID = eConfigurationVariableType.ANALOG_FOR_FUNCTIONS_7;
+                            configurationVariableTypeID = eConfigurationVariableType.Bit7;
                         }
 
                         if (configurationVariableTypeID != (eConfigurationVariableType)254)

@@ -165,11 +165,11 @@ namespace PriteDor.Models.Implementions
                         {
                             // AUX6, AUX7 and SUSI all read CV 166, each through its own type. The
                             // hint text gives their weights as 64, 128 and 1.
-                            servoConfigurationVariable = ((ZendalixIntelliDrive)Decoder).Decoder.GetConfigurationVariable(0, 0, 166, eConfigurationVariableType.BaseAux6, "Servosteuerung über", "SUSI = 1, A6 = 64, A7 = 128", 0);
+                            servoConfigurationVariable = ((ZendalixIntelliDrive)Decoder).Decoder.GetConfigurationVariable(0, 0, 166, eConfigurationVariableType.Bit6, "Servosteuerung über", "SUSI = 1, A6 = 64, A7 = 128", 0);
                         }
                         else if (Name.Equals(eConnectorPhysical.AUX7)) //ok
                         {
-                            servoConfigurationVariable = ((ZendalixIntelliDrive)Decoder).Decoder.GetConfigurationVariable(0, 0, 166, eConfigurationVariableType.BaseAux7, "Servosteuerung über", "SUSI = 1, A6 = 64, A7 = 128", 0);
+                            servoConfigurationVariable = ((ZendalixIntelliDrive)Decoder).Decoder.GetConfigurationVariable(0, 0, 166, eConfigurationVariableType.Bit7, "Servosteuerung über", "SUSI = 1, A6 = 64, A7 = 128", 0);
                         }
                     }
                     return servoConfigurationVariable;
@@ -182,7 +182,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (servoOverSusiConfigurationVariable == null)
                     {
-                        servoOverSusiConfigurationVariable = ((ZendalixIntelliDrive)Decoder).Decoder.GetConfigurationVariable(0, 0, 166, eConfigurationVariableType.BaseAux0, "Servosteuerung über", "SUSI = 1, A6 = 64, A7 = 128", 0);
+                        servoOverSusiConfigurationVariable = ((ZendalixIntelliDrive)Decoder).Decoder.GetConfigurationVariable(0, 0, 166, eConfigurationVariableType.Bit0, "Servosteuerung über", "SUSI = 1, A6 = 64, A7 = 128", 0);
                     }
                     return servoOverSusiConfigurationVariable;
                 }
@@ -360,7 +360,7 @@ namespace PriteDor.Models.Implementions
                 {
                     return null;
                 }
-                return Decoder.Decoder.GetConfigurationVariable(cvHigh, cvLow, (ushort)(index + num), eConfigurationVariableType.BaseLogic, "Blinkgenerator " + Id, "Wert " + index);
+                return Decoder.Decoder.GetConfigurationVariable(cvHigh, cvLow, (ushort)(index + num), eConfigurationVariableType.Byte8, "Blinkgenerator " + Id, "Wert " + index);
             }
 
             public void ValuesFactoryReset()
@@ -472,73 +472,73 @@ namespace PriteDor.Models.Implementions
                 //function mapping
                 ushort cv0 = 0; //link
                 ushort required_A_bit = 0; //required A-function
-                eConfigurationVariableType eConfigurationVariableType2 = eConfigurationVariableType.BaseLogic;
+                eConfigurationVariableType eConfigurationVariableType2 = eConfigurationVariableType.Byte8;
                 switch (Key.Number)
                 {
                     case 0:
                         cv0 = 100;
                         required_A_bit = (ushort)((Direction == eDirections.Forward) ? 33 : 34);
-                        eConfigurationVariableType2 = ((Direction == eDirections.Backward) ? (eConfigurationVariableType.BaseAux4) : (eConfigurationVariableType.BaseAux5));
+                        eConfigurationVariableType2 = ((Direction == eDirections.Backward) ? (eConfigurationVariableType.Bit4) : (eConfigurationVariableType.Bit5));
                         break;
                     case 1:
                         cv0 = 100;
                         required_A_bit = 35; //F1
-                        eConfigurationVariableType2 = eConfigurationVariableType.BaseAux0;
+                        eConfigurationVariableType2 = eConfigurationVariableType.Bit0;
                         break;
                     case 2:
                         cv0 = 100;
                         required_A_bit = 36; //F2
-                        eConfigurationVariableType2 = eConfigurationVariableType.BaseAux1;
+                        eConfigurationVariableType2 = eConfigurationVariableType.Bit1;
                         break;
                     case 3:
                         cv0 = 100;
                         required_A_bit = 37; //F3
-                        eConfigurationVariableType2 = eConfigurationVariableType.BaseAux2;
+                        eConfigurationVariableType2 = eConfigurationVariableType.Bit2;
                         break;
                     case 4:
                         cv0 = 100;
                         required_A_bit = 38; //F4
-                        eConfigurationVariableType2 = eConfigurationVariableType.BaseAux3;
+                        eConfigurationVariableType2 = eConfigurationVariableType.Bit3;
                         break;
                     case 5:
                         cv0 = 101;
                         required_A_bit = 39; //F5
-                        eConfigurationVariableType2 = eConfigurationVariableType.BaseAux0;
+                        eConfigurationVariableType2 = eConfigurationVariableType.Bit0;
                         break;
                     case 6:
                         cv0 = 101;
                         required_A_bit = 40;
-                        eConfigurationVariableType2 = eConfigurationVariableType.BaseAux1;
+                        eConfigurationVariableType2 = eConfigurationVariableType.Bit1;
                         break;
                     case 7:
                         cv0 = 101;
                         required_A_bit = 41;
-                        eConfigurationVariableType2 = eConfigurationVariableType.BaseAux2;
+                        eConfigurationVariableType2 = eConfigurationVariableType.Bit2;
                         break;
                     case 8:
                         cv0 = 101;
                         required_A_bit = 42;
-                        eConfigurationVariableType2 = eConfigurationVariableType.BaseAux3;
+                        eConfigurationVariableType2 = eConfigurationVariableType.Bit3;
                         break;
                     case 9:
                         cv0 = 101;
                         required_A_bit = 43;
-                        eConfigurationVariableType2 = eConfigurationVariableType.BaseAux4;
+                        eConfigurationVariableType2 = eConfigurationVariableType.Bit4;
                         break;
                     case 10:
                         cv0 = 101;
                         required_A_bit = 44;
-                        eConfigurationVariableType2 = eConfigurationVariableType.BaseAux5;
+                        eConfigurationVariableType2 = eConfigurationVariableType.Bit5;
                         break;
                     case 11:
                         cv0 = 101;
                         required_A_bit = 45;
-                        eConfigurationVariableType2 = eConfigurationVariableType.BaseAux6;
+                        eConfigurationVariableType2 = eConfigurationVariableType.Bit6;
                         break;
                     case 12:
                         cv0 = 101;
                         required_A_bit = 46;
-                        eConfigurationVariableType2 = eConfigurationVariableType.BaseAux7;
+                        eConfigurationVariableType2 = eConfigurationVariableType.Bit7;
                         break;
                     default:
                         return;
@@ -546,18 +546,18 @@ namespace PriteDor.Models.Implementions
                 if (cv0 > 0)
                 {
                     IsShiftModeConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, cv0, eConfigurationVariableType2);
-                    AUX0_FRONTConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.BaseAux0);
-                    AUX0_REARConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.BaseAux1);
-                    AUX1ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.BaseAux2);
-                    AUX2ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.BaseAux3);
-                    AUX3ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.BaseAux4);
-                    AUX4ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.BaseAux5);
-                    ABV1ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.BaseAux7);
-                    ABV2ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 148, eConfigurationVariableType.BaseLogic);
-                    ABV3ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 149, eConfigurationVariableType.BaseLogic);
-                    StagingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.BaseAux6);
-                    Servo1ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 167, eConfigurationVariableType.BaseLogic);
-                    Servo2ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 168, eConfigurationVariableType.BaseLogic);
+                    AUX0_FRONTConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit0);
+                    AUX0_REARConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit1);
+                    AUX1ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit2);
+                    AUX2ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit3);
+                    AUX3ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit4);
+                    AUX4ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit5);
+                    ABV1ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit7);
+                    ABV2ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 148, eConfigurationVariableType.Byte8);
+                    ABV3ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 149, eConfigurationVariableType.Byte8);
+                    StagingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit6);
+                    Servo1ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 167, eConfigurationVariableType.Byte8);
+                    Servo2ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 168, eConfigurationVariableType.Byte8);
                     IniInitializeOuts();
                 }
             }

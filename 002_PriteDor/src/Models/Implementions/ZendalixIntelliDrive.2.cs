@@ -48,7 +48,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
             // the line number one-based.
             for (ushort i = 257; i < 256 + 256; i++)
             {
-                ConfigurationVariable configurationVariable = Decoder.GetConfigurationVariable(8, 5, i, eConfigurationVariableType.Byte, "Intellimatic Program", $"Line {i - 256}", 255);
+                ConfigurationVariable configurationVariable = Decoder.GetConfigurationVariable(8, 5, i, eConfigurationVariableType.Byte8, "Intellimatic Program", $"Line {i - 256}", 255);
                 // A CV that has not been read yet has a null Value. It is reported as 255, the
                 // same value passed as the default to GetConfigurationVariable. So unread lines
                 // cannot be told apart from lines that really hold 255.
@@ -70,7 +70,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
                 {
                     // The CV is looked up with the same parameters and labels as in the getter, so
                     // both sides address the same variable.
-                    ConfigurationVariable configurationVariable = Decoder.GetConfigurationVariable(8, 5, i, eConfigurationVariableType.Byte, "Intellimatic Program", $"Line {i - 256}", 255);
+                    ConfigurationVariable configurationVariable = Decoder.GetConfigurationVariable(8, 5, i, eConfigurationVariableType.Byte8, "Intellimatic Program", $"Line {i - 256}", 255);
                     configurationVariable.Value = value[i - 257];
                 }
             }
@@ -92,10 +92,10 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
             // gives the first two digits and CV 318 the last two.
             return solderaArticleNumberConfigurationVariable ??=
             [
-                DecoderInternal.GetConfigurationVariable(0, 255, 315, eConfigurationVariableType.Byte, "Soldera Article Number #1"),
-                DecoderInternal.GetConfigurationVariable(0, 255, 316, eConfigurationVariableType.Byte, "Soldera Article Number #2"),
-                DecoderInternal.GetConfigurationVariable(0, 255, 317, eConfigurationVariableType.Byte, "Soldera Article Number #3"),
-                DecoderInternal.GetConfigurationVariable(0, 255, 318, eConfigurationVariableType.Byte, "Soldera Article Number #4"),
+                DecoderInternal.GetConfigurationVariable(0, 255, 315, eConfigurationVariableType.Byte8, "Soldera Article Number #1"),
+                DecoderInternal.GetConfigurationVariable(0, 255, 316, eConfigurationVariableType.Byte8, "Soldera Article Number #2"),
+                DecoderInternal.GetConfigurationVariable(0, 255, 317, eConfigurationVariableType.Byte8, "Soldera Article Number #3"),
+                DecoderInternal.GetConfigurationVariable(0, 255, 318, eConfigurationVariableType.Byte8, "Soldera Article Number #4"),
             ];
         }
     }
@@ -144,8 +144,8 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
             // low byte.
             return solderaArticleVersionConfigurationVariable ??=
             [
-                DecoderInternal.GetConfigurationVariable(0, 255, 319, eConfigurationVariableType.Byte, "Soldera Article Version #1"),
-                DecoderInternal.GetConfigurationVariable(0, 255, 320, eConfigurationVariableType.Byte, "Soldera Article Version #2"),
+                DecoderInternal.GetConfigurationVariable(0, 255, 319, eConfigurationVariableType.Byte8, "Soldera Article Version #1"),
+                DecoderInternal.GetConfigurationVariable(0, 255, 320, eConfigurationVariableType.Byte8, "Soldera Article Version #2"),
             ];
         }
     }
@@ -439,7 +439,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
         get
         {
             // CV 97 defaults to 8 when it has not been read.
-            return abcBrakeVoltageDifferenceConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 97, eConfigurationVariableType.Byte, "Abc Brake", "Voltage Difference", 8);
+            return abcBrakeVoltageDifferenceConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 97, eConfigurationVariableType.Byte8, "Abc Brake", "Voltage Difference", 8);
         }
     }
 
@@ -720,7 +720,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
         get
         {
             // CV 98 defaults to 30 when it has not been read.
-            return abcBrakeSpeedConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 98, eConfigurationVariableType.Byte, "Abc Brake", "Speed", 30); ;
+            return abcBrakeSpeedConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 98, eConfigurationVariableType.Byte8, "Abc Brake", "Speed", 30); ;
         }
     }
 
@@ -1122,7 +1122,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
     {
         get
         {
-            return constantBrakingDistanceEnabledConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 143, eConfigurationVariableType.Byte, "Konstanter Bremsweg");
+            return constantBrakingDistanceEnabledConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 143, eConfigurationVariableType.Byte8, "Konstanter Bremsweg");
         }
     }
 

@@ -136,7 +136,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// ConstantBrakingDistance speed treshold configuration variable.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceSpeedThresholdConfigurationVariable => constantBrakingDistanceSpeedThresholdConfigurationVariable ?? (constantBrakingDistanceSpeedThresholdConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x8A, BrilaTor.Enums.eConfigurationVariableType.ConstantBrakingDistance, "Constant Braking Distance", "Speed Threshold", 0x00));
+        public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceSpeedThresholdConfigurationVariable => constantBrakingDistanceSpeedThresholdConfigurationVariable ?? (constantBrakingDistanceSpeedThresholdConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x8A, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Constant Braking Distance", "Speed Threshold", 0x00));
 
         /// <summary>
         /// ConstantBrakingDistance speed treshold.
@@ -396,7 +396,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// ConstantBrakingDistance distance treshold 1 / 2 configuration variable.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceStoppingDistanceConfigurationVariable => constantBrakingDistanceStoppingDistanceConfigurationVariable ?? (constantBrakingDistanceStoppingDistanceConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x8B, BrilaTor.Enums.eConfigurationVariableType.ConstantBrakingDistance, "Constant Braking Distance", "Stopping Distance", 50));
+        public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceStoppingDistanceConfigurationVariable => constantBrakingDistanceStoppingDistanceConfigurationVariable ?? (constantBrakingDistanceStoppingDistanceConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x8B, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Constant Braking Distance", "Stopping Distance", 50));
 
         /// <summary>
         /// ConstantBrakingDistance distance treshold 1 / 2 in cm.
@@ -444,7 +444,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// ConstantBrakingDistance distance treshold 2 / 2 configuration variable.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceAlternativeStoppingDistanceConfigurationVariable => constantBrakingDistanceAlternativeStoppingDistanceConfigurationVariable ?? (constantBrakingDistanceAlternativeStoppingDistanceConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x8C, BrilaTor.Enums.eConfigurationVariableType.ConstantBrakingDistance, "Constant Braking Distance", "Alternative Stopping Distance", 25));
+        public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceAlternativeStoppingDistanceConfigurationVariable => constantBrakingDistanceAlternativeStoppingDistanceConfigurationVariable ?? (constantBrakingDistanceAlternativeStoppingDistanceConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x8C, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Constant Braking Distance", "Alternative Stopping Distance", 25));
 
         /// <summary>
         /// ConstantBrakingDistance distance treshold 2 / 2 in cm.
@@ -496,12 +496,12 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// ConstantBrakingDistance max speed distance 1 / 2 configuration variable.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceMaxSpeedDistance141ConfigurationVariable => constantBrakingDistanceMaxSpeedDistance141ConfigurationVariable ?? (constantBrakingDistanceMaxSpeedDistance141ConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x8D, BrilaTor.Enums.eConfigurationVariableType.ConstantBrakingDistance, "Constant Braking Distance", "Max Speed Distance 1/2", 40));
+        public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceMaxSpeedDistance141ConfigurationVariable => constantBrakingDistanceMaxSpeedDistance141ConfigurationVariable ?? (constantBrakingDistanceMaxSpeedDistance141ConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x8D, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Constant Braking Distance", "Max Speed Distance 1/2", 40));
 
         /// <summary>
         /// ConstantBrakingDistance max speed distance 2 / 2 configuration variable.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceMaxSpeedDistance142ConfigurationVariable => constantBrakingDistanceMaxSpeedDistance142ConfigurationVariable ?? (constantBrakingDistanceMaxSpeedDistance142ConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x8E, BrilaTor.Enums.eConfigurationVariableType.ConstantBrakingDistance, "Constant Braking Distance", "Max Speed Distance 2/2", 0x00));
+        public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceMaxSpeedDistance142ConfigurationVariable => constantBrakingDistanceMaxSpeedDistance142ConfigurationVariable ?? (constantBrakingDistanceMaxSpeedDistance142ConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x8E, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Constant Braking Distance", "Max Speed Distance 2/2", 0x00));
 
         /// <summary>
         /// ConstantBrakingDistance max speed distance in cm.
@@ -625,7 +625,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// Speed's ConfigurationVariable.
         /// </summary>
-        private BrilaTor.Models.Decoders.ConfigurationVariable ShuntingTangoSpeedConfigurationVariable => shuntingTangoSpeedConfigurationVariable ?? ( shuntingTangoSpeedConfigurationVariable = Decoder.GetConfigurationVariable( 0x00, 0x00, 0x87, BrilaTor.Enums.eConfigurationVariableType.ConstantBrakingDistance, "Shunting Tango", "Speed", 0x00 ));
+        private BrilaTor.Models.Decoders.ConfigurationVariable ShuntingTangoSpeedConfigurationVariable => shuntingTangoSpeedConfigurationVariable ?? ( shuntingTangoSpeedConfigurationVariable = Decoder.GetConfigurationVariable( 0x00, 0x00, 0x87, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Shunting Tango", "Speed", 0x00 ));
 
         /// <summary>
         /// Speed.
@@ -679,7 +679,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// Time push's ConfigurationVariable.
         /// </summary>
-        private BrilaTor.Models.Decoders.ConfigurationVariable ShuntingTangoTimePushConfigurationVariable => shuntingTangoTimePushConfigurationVariable ?? ( shuntingTangoTimePushConfigurationVariable = Decoder.GetConfigurationVariable( 0x00, 0x00, 0x88, BrilaTor.Enums.eConfigurationVariableType.ConstantBrakingDistance, "Shunting Tango", "Time Push (Value * 100ms)", 0x0A ));
+        private BrilaTor.Models.Decoders.ConfigurationVariable ShuntingTangoTimePushConfigurationVariable => shuntingTangoTimePushConfigurationVariable ?? ( shuntingTangoTimePushConfigurationVariable = Decoder.GetConfigurationVariable( 0x00, 0x00, 0x88, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Shunting Tango", "Time Push (Value * 100ms)", 0x0A ));
 
         /// <summary>
         /// Get time push's ConfigurationVariable array.
@@ -736,7 +736,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// Time pull's ConfigurationVariable.
         /// </summary>
-        private BrilaTor.Models.Decoders.ConfigurationVariable ShuntingTangoTimePullConfigurationVariable => shuntingTangoTimePullConfigurationVariable ?? ( shuntingTangoTimePullConfigurationVariable = Decoder.GetConfigurationVariable( 0x00, 0x00, 0x89, BrilaTor.Enums.eConfigurationVariableType.ConstantBrakingDistance, "Shunting Tango", "Time Pull (Value * 100 ms)", 0x0A ) );
+        private BrilaTor.Models.Decoders.ConfigurationVariable ShuntingTangoTimePullConfigurationVariable => shuntingTangoTimePullConfigurationVariable ?? ( shuntingTangoTimePullConfigurationVariable = Decoder.GetConfigurationVariable( 0x00, 0x00, 0x89, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Shunting Tango", "Time Pull (Value * 100 ms)", 0x0A ) );
 
         /// <summary>
         /// Get time pull's ConfigurationVariable array.

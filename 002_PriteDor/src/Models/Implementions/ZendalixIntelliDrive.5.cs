@@ -82,13 +82,13 @@ namespace PriteDor.Models.Implementions
             // CV100 holds the shift bits for the simple mapping. Bit 4 (16) shifts F0 forwards
             // (CV33) and bit 5 (32) shifts F0 backwards (CV34). Bits 0 to 3 shift CV35 to CV38 one
             // by one.
-            var cv100 = Decoder.GetConfigurationVariable(0, 0, 100, eConfigurationVariableType.FunctionMapping, "Function Mapping Shift", "Änderung der Zuordnung in CV33-38", 0);
+            var cv100 = Decoder.GetConfigurationVariable(0, 0, 100, eConfigurationVariableType.Byte8, "Function Mapping Shift", "Änderung der Zuordnung in CV33-38", 0);
 
             // A missing CV100 value reads as 0, meaning no shift, so the unshifted outputs are
             // used.
             byte cv100val = cv100.Value.GetValueOrDefault();
 
-            var cv33 = Decoder.GetConfigurationVariable(0, 0, 33, eConfigurationVariableType.FunctionMapping, "Einfaches Function Mapping", "", 0);
+            var cv33 = Decoder.GetConfigurationVariable(0, 0, 33, eConfigurationVariableType.Byte8, "Einfaches Function Mapping", "", 0);
 
             // CV33 is the F0 forward assignment. Each set bit adds one output. With the shift bit
             // set, every bit moves to a different output, and bits 3 and 4 change from physical
@@ -143,7 +143,7 @@ namespace PriteDor.Models.Implementions
 
             // CV34 is the F0 backward assignment. It uses the same bit table as CV33, but its
             // shift is CV100 bit 5 (32) instead of bit 4.
-            var cv34 = Decoder.GetConfigurationVariable(0, 0, 34, eConfigurationVariableType.FunctionMapping, "Einfaches Function Mapping", "", 0);
+            var cv34 = Decoder.GetConfigurationVariable(0, 0, 34, eConfigurationVariableType.Byte8, "Einfaches Function Mapping", "", 0);
 
             if (cv34.Value > 0)
             {
@@ -195,7 +195,7 @@ namespace PriteDor.Models.Implementions
             // directions, so each output is added to both the forward and the backward lists.
             for (byte i = 35; i < 39; i++)
             {
-                var cv35to38 = Decoder.GetConfigurationVariable(0, 0, i, eConfigurationVariableType.FunctionMapping, "Einfaches Function Mapping", "", 0);
+                var cv35to38 = Decoder.GetConfigurationVariable(0, 0, i, eConfigurationVariableType.Byte8, "Einfaches Function Mapping", "", 0);
 
                 // cv100bit keeps the masked bit value (1, 2, 4 or 8), not 0 or 1. That is why it
                 // is only tested with > 0.
@@ -345,7 +345,7 @@ namespace PriteDor.Models.Implementions
 
             // CV101 holds one shift bit per CV from 39 to 46. Bit 0 belongs to CV39 and bit 7 to
             // CV46.
-            var cv101 = Decoder.GetConfigurationVariable(0, 0, 101, eConfigurationVariableType.FunctionMapping, "Function Mapping Shift", "Änderung der Zuordnung in CV39-46", 0);
+            var cv101 = Decoder.GetConfigurationVariable(0, 0, 101, eConfigurationVariableType.Byte8, "Function Mapping Shift", "Änderung der Zuordnung in CV39-46", 0);
 
             byte cv101val = cv101.Value.GetValueOrDefault();
 
@@ -353,7 +353,7 @@ namespace PriteDor.Models.Implementions
             // bit table matches CV35 to CV38.
             for (byte i = 39; i < 47; i++)
             {
-                var cv39to46 = Decoder.GetConfigurationVariable(0, 0, i, eConfigurationVariableType.FunctionMapping, "Einfaches Function Mapping", "", 0);
+                var cv39to46 = Decoder.GetConfigurationVariable(0, 0, i, eConfigurationVariableType.Byte8, "Einfaches Function Mapping", "", 0);
 
                 // cv101bit keeps the masked bit value (1 to 128) and is only tested with > 0.
                 byte cv101bit = 0;
@@ -505,7 +505,7 @@ namespace PriteDor.Models.Implementions
 
             // CV113 switches outputs off for the forward direction (1 = off). This step must run
             // after all the simple CVs have been read, because it removes outputs those CVs added.
-            var cv113 = Decoder.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType.FunctionMapping, "Ausschalten des Funktionsausgänge in Fahrtrichtung vorwärts", "0: Ausgang ein, 1: Ausgang aus", 0);
+            var cv113 = Decoder.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType.Byte8, "Ausschalten des Funktionsausgänge in Fahrtrichtung vorwärts", "0: Ausgang ein, 1: Ausgang aus", 0);
 
             // A missing CV113 is treated as 0xff, which removes AUX1 to AUX7 from every forward
             // list.
@@ -554,7 +554,7 @@ namespace PriteDor.Models.Implementions
 
             // CV114 works like CV113 but for the backward direction. A missing value is likewise
             // treated as 0xff.
-            var cv114 = Decoder.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType.FunctionMapping, "Ausschalten des Funktionsausgänge in Fahrtrichtung rückwärts", "0: Ausgang ein, 1: Ausgang aus", 0);
+            var cv114 = Decoder.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType.Byte8, "Ausschalten des Funktionsausgänge in Fahrtrichtung rückwärts", "0: Ausgang ein, 1: Ausgang aus", 0);
 
             byte cv114val = cv114.Value.HasValue ? cv114.Value.Value : (byte)0xff;
 
@@ -599,8 +599,8 @@ namespace PriteDor.Models.Implementions
             // CV107 and CV108 hold a key number in the low nibble and an output number in the high
             // nibble. This block runs after the CV113/CV114 removal, so the outputs it adds are
             // not affected by those CVs.
-            var cv107 = Decoder.GetConfigurationVariable(0, 0, 107, eConfigurationVariableType.FunctionMapping, "Beleuchtung vorne abschalten", "Ausgang (Rotes Licht Hinten) * 16 + Funktionstaste", 0);
-            var cv108 = Decoder.GetConfigurationVariable(0, 0, 108, eConfigurationVariableType.FunctionMapping, "Beleuchtung hinten abschalten", "Ausgang (Rotes Licht Vorne) * 16 + Funktionstaste", 0);
+            var cv107 = Decoder.GetConfigurationVariable(0, 0, 107, eConfigurationVariableType.Byte8, "Beleuchtung vorne abschalten", "Ausgang (Rotes Licht Hinten) * 16 + Funktionstaste", 0);
+            var cv108 = Decoder.GetConfigurationVariable(0, 0, 108, eConfigurationVariableType.Byte8, "Beleuchtung hinten abschalten", "Ausgang (Rotes Licht Vorne) * 16 + Funktionstaste", 0);
 
             var cv107val = cv107.Value.GetValueOrDefault();
             var cv108val = cv108.Value.GetValueOrDefault();
@@ -635,7 +635,7 @@ namespace PriteDor.Models.Implementions
 
             // CV148 is a single key number for ABV2. The guard below both skips 255 (off) and
             // keeps the index within F0 to F28.
-            var cv148 = Decoder.GetConfigurationVariable(0, 0, 148, eConfigurationVariableType.FunctionMapping, "Funktionstastennummer für ABV 2", "255 = aus", 0);
+            var cv148 = Decoder.GetConfigurationVariable(0, 0, 148, eConfigurationVariableType.Byte8, "Funktionstastennummer für ABV 2", "255 = aus", 0);
 
             byte cv148val = cv148.Value.HasValue ? cv148.Value.Value : (byte)0xff;
 
@@ -647,7 +647,7 @@ namespace PriteDor.Models.Implementions
 
 
             // CV149 is a single key number for ABV3. It follows the same rules as CV148.
-            var cv149 = Decoder.GetConfigurationVariable(0, 0, 149, eConfigurationVariableType.FunctionMapping, "Funktionstastennummer für ABV 3", "255 = aus", 0);
+            var cv149 = Decoder.GetConfigurationVariable(0, 0, 149, eConfigurationVariableType.Byte8, "Funktionstastennummer für ABV 3", "255 = aus", 0);
 
             byte cv149val = cv149.Value.HasValue ? cv149.Value.Value : (byte)0xff;
 
@@ -661,7 +661,7 @@ namespace PriteDor.Models.Implementions
             // DrateViaDecoder4_1G.
             if (!(this is DrateViaDecoder4_1G))
             {
-                var cv167 = Decoder.GetConfigurationVariable(0, 0, 167, eConfigurationVariableType.FunctionMapping, "Funktionstastennummer für Servo 1", "An SUSI-CLK", 0);
+                var cv167 = Decoder.GetConfigurationVariable(0, 0, 167, eConfigurationVariableType.Byte8, "Funktionstastennummer für Servo 1", "An SUSI-CLK", 0);
 
                 byte cv167val = cv167.Value.HasValue ? cv167.Value.Value : (byte)0xff;
 
@@ -673,7 +673,7 @@ namespace PriteDor.Models.Implementions
                     dummyMappings[cv167val].BackwardsConnectorsPhysical.Add(eConnectorPhysical.SUSICLK);
                 }
 
-                var cv168 = Decoder.GetConfigurationVariable(0, 0, 168, eConfigurationVariableType.FunctionMapping, "Funktionstastennummer für Servo 2", "An SUSI-Data", 0);
+                var cv168 = Decoder.GetConfigurationVariable(0, 0, 168, eConfigurationVariableType.Byte8, "Funktionstastennummer für Servo 2", "An SUSI-Data", 0);
 
                 byte cv168val = cv168.Value.HasValue ? cv168.Value.Value : (byte)0xff;
 

@@ -54,7 +54,7 @@ namespace PriteDor.Models.Implementions
 
         private BrilaTor.Models.Decoders.ConfigurationVariable IsManipulateSusiFunction22ConfigurationVariable =>
             isManipulateSusiFunction22ConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 159,
-                eConfigurationVariableType.I, "Kennzeichnung der Funktionen F22 zur Übergabe an SUSI", "0: aus, 1: ein");
+                eConfigurationVariableType.Bit0, "Kennzeichnung der Funktionen F22 zur Übergabe an SUSI", "0: aus, 1: ein");
 
         public bool IsManipulateSusiFunction22
         {
@@ -73,7 +73,7 @@ namespace PriteDor.Models.Implementions
 
         private BrilaTor.Models.Decoders.ConfigurationVariable IsManipulateSusiFunction23ConfigurationVariable =>
             isManipulateSusiFunction23ConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 159,
-                eConfigurationVariableType.II, "Kennzeichnung der Funktionen F23 zur Übergabe an SUSI", "0: aus, 1: ein");
+                eConfigurationVariableType.Bit1, "Kennzeichnung der Funktionen F23 zur Übergabe an SUSI", "0: aus, 1: ein");
 
         public bool IsManipulateSusiFunction23
         {
@@ -90,7 +90,7 @@ namespace PriteDor.Models.Implementions
 
         private BrilaTor.Models.Decoders.ConfigurationVariable IsManipulateSusiFunction24ConfigurationVariable =>
             isManipulateSusiFunction24ConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 159,
-                eConfigurationVariableType.III, "Kennzeichnung der Funktionen F24 zur Übergabe an SUSI", "0: aus, 1: ein");
+                eConfigurationVariableType.Bit2, "Kennzeichnung der Funktionen F24 zur Übergabe an SUSI", "0: aus, 1: ein");
 
         public bool IsManipulateSusiFunction24
         {
@@ -107,7 +107,7 @@ namespace PriteDor.Models.Implementions
 
         private BrilaTor.Models.Decoders.ConfigurationVariable IsManipulateSusiFunction25ConfigurationVariable =>
             isManipulateSusiFunction25ConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 159,
-                eConfigurationVariableType.IV, "Kennzeichnung der Funktionen F25 zur Übergabe an SUSI", "0: aus, 1: ein");
+                eConfigurationVariableType.Bit3, "Kennzeichnung der Funktionen F25 zur Übergabe an SUSI", "0: aus, 1: ein");
 
         public bool IsManipulateSusiFunction25
         {
@@ -124,7 +124,7 @@ namespace PriteDor.Models.Implementions
 
         private BrilaTor.Models.Decoders.ConfigurationVariable IsManipulateSusiFunction26ConfigurationVariable =>
             isManipulateSusiFunction26ConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 159,
-                eConfigurationVariableType.V, "Kennzeichnung der Funktionen F26 zur Übergabe an SUSI", "0: aus, 1: ein");
+                eConfigurationVariableType.Bit4, "Kennzeichnung der Funktionen F26 zur Übergabe an SUSI", "0: aus, 1: ein");
 
         public bool IsManipulateSusiFunction26
         {
@@ -141,7 +141,7 @@ namespace PriteDor.Models.Implementions
 
         private BrilaTor.Models.Decoders.ConfigurationVariable IsManipulateSusiFunction27ConfigurationVariable =>
             isManipulateSusiFunction27ConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 159,
-                eConfigurationVariableType.VI, "Kennzeichnung der Funktionen F27 zur Übergabe an SUSI", "0: aus, 1: ein");
+                eConfigurationVariableType.Bit5, "Kennzeichnung der Funktionen F27 zur Übergabe an SUSI", "0: aus, 1: ein");
 
         public bool IsManipulateSusiFunction27
         {
@@ -158,7 +158,7 @@ namespace PriteDor.Models.Implementions
 
         private BrilaTor.Models.Decoders.ConfigurationVariable IsManipulateSusiFunction28ConfigurationVariable =>
             isManipulateSusiFunction28ConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 159,
-                eConfigurationVariableType.VII, "Kennzeichnung der Funktionen F28 zur Übergabe an SUSI", "0: aus, 1: ein");
+                eConfigurationVariableType.Bit6, "Kennzeichnung der Funktionen F28 zur Übergabe an SUSI", "0: aus, 1: ein");
 
         public bool IsManipulateSusiFunction28
         {
@@ -178,7 +178,7 @@ namespace PriteDor.Models.Implementions
         // This shares variable 50 with the PWM frequency (IV), light swap (III), SUSI inputs (VI)
         // and A8 (VII) settings. Each setting uses its own bit selected by the type.
         public BrilaTor.Models.Decoders.ConfigurationVariable UseSusiConnectorsAsLogicOutputsConfigurationVariable =>
-            useSusiConnectorsAsLogicOutputsConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.V,
+            useSusiConnectorsAsLogicOutputsConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.Bit4,
                 "SUSI = SUSI " + "SUSI = A3 / A4 Ausgabe Function Mapping - Tabelle");
 
         public override bool UseSusiConnectorsAsLogicOutputs
@@ -266,7 +266,7 @@ namespace PriteDor.Models.Implementions
         // Covers outputs A1 to A7. Value 0 selects 156 Hz and 1 selects 24 kHz, which is the text
         // shown by UseHighPwmFrequencyText.
         public BrilaTor.Models.Decoders.ConfigurationVariable UseHighPwmFrequencyConfigurationVariable =>
-            useHighPwmFrequencyConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.IV,
+            useHighPwmFrequencyConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.Bit3,
                 "Frequenz Licht A1 bis A7", "0: 156Hz, 1: 24KHz");             
 
         public override bool UseHighPwmFrequency
@@ -285,7 +285,7 @@ namespace PriteDor.Models.Implementions
         #region AreFrontRearLightsInterchanged
         public override bool CanInterchangeFrontRearLights => true;
         public BrilaTor.Models.Decoders.ConfigurationVariable AreFrontRearLightsInterchangedConfigurationVariable =>
-            areFrontRearLightsInterchangedConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.III, "Lichtausgänge tauschen");
+            areFrontRearLightsInterchangedConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.Bit2, "Lichtausgänge tauschen");
 
         public override bool AreFrontRearLightsInterchanged
         {
@@ -303,7 +303,7 @@ namespace PriteDor.Models.Implementions
 
         public override bool CanUseSusiConnectorsAsLogicInputs => Decoder.Model.HasFeatureSusiAsInput;
         public BrilaTor.Models.Decoders.ConfigurationVariable SusiConnectorsAsLogicInputsConfigurationVariable =>
-            susiConnectorsAsLogicInputsConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.VI,
+            susiConnectorsAsLogicInputsConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.Bit5,
                 "SUSI = SUSI SUSI DATA = Eing.1, CLK = Eing.e");
         public override bool UseSusiConnectorsAsLogicInputs
         {
@@ -324,7 +324,7 @@ namespace PriteDor.Models.Implementions
 
         #region UseSusiConnectorsAsServos
         public BrilaTor.Models.Decoders.ConfigurationVariable UseSusiConnectorsAsServosConfigurationVariable =>
-            useSusiConnectorsAsServosConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 166, eConfigurationVariableType.VIII,
+            useSusiConnectorsAsServosConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 166, eConfigurationVariableType.Byte8,
                 "Servosteuerung über","SUSI = 1, A6 = 64, A7 = 128");
         public override bool CanUseSusiConnectorsAsServos => Decoder.Model.HasFeatureSusiAsServo;
 
@@ -394,8 +394,8 @@ namespace PriteDor.Models.Implementions
         {
             // This looks the variable up on every access instead of caching it in a field. Null
             // reads as input off, which means output on.
-            get => Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.VII, "A8 Ausgang mit Logikpegel").Value == 1;
-            set => Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.VII, "A8 Ausgang mit Logikpegel").Value = (byte?)(value ? 1 : 0);
+            get => Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.Bit6, "A8 Ausgang mit Logikpegel").Value == 1;
+            set => Decoder.GetConfigurationVariable(0, 0, 50, eConfigurationVariableType.Bit6, "A8 Ausgang mit Logikpegel").Value = (byte?)(value ? 1 : 0);
         }
 
         public bool HasBlinkGenerator1 => true;
@@ -409,7 +409,7 @@ namespace PriteDor.Models.Implementions
         // gives 25.5 s, matching the 0.1 multiplier.
         public BrilaTor.Models.Decoders.ConfigurationVariable BlinkGenerator1OnTimeConfigurationVariable =>
             blinkGenerator1OnTimeConfigurationVariable ??=
-                Decoder.GetConfigurationVariable(0, 0, 111, eConfigurationVariableType.VIII, "Blinkgenerator Einschaltzeit", "In 100ms Schritten", 5);
+                Decoder.GetConfigurationVariable(0, 0, 111, eConfigurationVariableType.Byte8, "Blinkgenerator Einschaltzeit", "In 100ms Schritten", 5);
 
         public byte BlinkGenerator1OnTime
         {
@@ -441,6 +441,6 @@ namespace PriteDor.Models.Implementions
         // 111.
         public BrilaTor.Models.Decoders.ConfigurationVariable BlinkGenerator1OffTimeConfigurationVariable =>
             blinkGenerator1OffTimeConfigurationVariable ??=
-                Decoder.GetConfigurationVariable(0, 0, 112, eConfigurationVariableType.VIII, "Blinkgenerator Ausschaltzeit", "In 100ms Schritten", 5);
+                Decoder.GetConfigurationVariable(0, 0, 112, eConfigurationVariableType.Byte8, "Blinkgenerator Ausschaltzeit", "In 100ms Schritten", 5);
     }
 }

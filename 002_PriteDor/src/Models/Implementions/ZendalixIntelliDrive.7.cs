@@ -118,7 +118,7 @@ namespace PriteDor.Models.Implementions
         {
           // Configuration value 134 counts in 100 ms steps and holds 30 when unset. At the 0.1
           // multiplier that shows as 3.0.
-          smokeUnitStartingTimeConfigurationVariable = Decoder.GetConfigurationVariable(iD: 134, e: eConfigurationVariableType.TimeConstant, name: "Dynamische Rauchgeneratoransteuerung", description: "Anfahrzeit in 100ms Schritten", defaultValue: 30);
+          smokeUnitStartingTimeConfigurationVariable = Decoder.GetConfigurationVariable(iD: 134, e: eConfigurationVariableType.Byte8, name: "Dynamische Rauchgeneratoransteuerung", description: "Anfahrzeit in 100ms Schritten", defaultValue: 30);
         }
         return smokeUnitStartingTimeConfigurationVariable;
       }
@@ -147,7 +147,7 @@ namespace PriteDor.Models.Implementions
       {
         if (smokeUnitLoadThresholdConfigurationVariable is null)
         {
-          smokeUnitLoadThresholdConfigurationVariable = Decoder.GetConfigurationVariable(iD: 131, e: eConfigurationVariableType.TimeConstant, name: "Blinkgenerator Ausschaltzeit", description: "In 100ms Schritten", defaultValue: 5);
+          smokeUnitLoadThresholdConfigurationVariable = Decoder.GetConfigurationVariable(iD: 131, e: eConfigurationVariableType.Byte8, name: "Blinkgenerator Ausschaltzeit", description: "In 100ms Schritten", defaultValue: 5);
         }
         return smokeUnitLoadThresholdConfigurationVariable;
       }
@@ -175,7 +175,7 @@ namespace PriteDor.Models.Implementions
       {
         if (smokeUnitPwmDrivingModeConfigurationVariable is null)
         {
-          smokeUnitPwmDrivingModeConfigurationVariable = Decoder.GetConfigurationVariable(iD: 132, e: eConfigurationVariableType.TimeConstant, name: "Blinkgenerator Ausschaltzeit", description: "In 100ms Schritten", defaultValue: 5);
+          smokeUnitPwmDrivingModeConfigurationVariable = Decoder.GetConfigurationVariable(iD: 132, e: eConfigurationVariableType.Byte8, name: "Blinkgenerator Ausschaltzeit", description: "In 100ms Schritten", defaultValue: 5);
         }
         return smokeUnitPwmDrivingModeConfigurationVariable;
       }
@@ -203,7 +203,7 @@ namespace PriteDor.Models.Implementions
       {
         if (smokeUnitPwmIdleModeconfigurationVariable is null)
         {
-          smokeUnitPwmIdleModeconfigurationVariable = Decoder.GetConfigurationVariable(iD: 133, e: eConfigurationVariableType.TimeConstant, name: "Blinkgenerator Ausschaltzeit", description: "In 100ms Schritten", defaultValue: 5);
+          smokeUnitPwmIdleModeconfigurationVariable = Decoder.GetConfigurationVariable(iD: 133, e: eConfigurationVariableType.Byte8, name: "Blinkgenerator Ausschaltzeit", description: "In 100ms Schritten", defaultValue: 5);
         }
         return smokeUnitPwmIdleModeconfigurationVariable;
       }
@@ -372,7 +372,7 @@ namespace PriteDor.Models.Implementions
         if (servo1PositionAConfigurationVariable is null)
         {
           // Configuration value 160 holds the position taken while the function key is off.
-          servo1PositionAConfigurationVariable = Decoder.GetConfigurationVariable(iD: 160, e: eConfigurationVariableType.TimeConstant, name: "Servosteuerung, Servo 1 Stellung 1", description: "Funktionstaste aus", defaultValue: 5);
+          servo1PositionAConfigurationVariable = Decoder.GetConfigurationVariable(iD: 160, e: eConfigurationVariableType.Byte8, name: "Servosteuerung, Servo 1 Stellung 1", description: "Funktionstaste aus", defaultValue: 5);
         }
         return servo1PositionAConfigurationVariable;
       }
@@ -400,7 +400,7 @@ namespace PriteDor.Models.Implementions
         if (servo1PositionBConfigurationVariable is null)
         {
           // Configuration value 161 holds the position taken while the function key is on.
-          servo1PositionBConfigurationVariable = Decoder.GetConfigurationVariable(iD: 161, e: eConfigurationVariableType.TimeConstant, name: "Servosteuerung, Servo 1 Stellung 2", description: "Funktionstaste ein", defaultValue: 5);
+          servo1PositionBConfigurationVariable = Decoder.GetConfigurationVariable(iD: 161, e: eConfigurationVariableType.Byte8, name: "Servosteuerung, Servo 1 Stellung 2", description: "Funktionstaste ein", defaultValue: 5);
         }
         return servo1PositionBConfigurationVariable;
       }
@@ -426,7 +426,7 @@ namespace PriteDor.Models.Implementions
         {
           // Configuration value 162 holds the travel time in 100 ms steps. With the 0.1
           // multiplier, 5 shows as 0.5.
-          servo1SpeedConfigurationVariable = Decoder.GetConfigurationVariable(iD: 162, e: eConfigurationVariableType.TimeConstant, name: "Servosteuerung, Servo 1 Umlaufzeit", description: "In 100ms Schritten", defaultValue: 5);
+          servo1SpeedConfigurationVariable = Decoder.GetConfigurationVariable(iD: 162, e: eConfigurationVariableType.Byte8, name: "Servosteuerung, Servo 1 Umlaufzeit", description: "In 100ms Schritten", defaultValue: 5);
         }
         return servo1SpeedConfigurationVariable;
       }
@@ -465,7 +465,7 @@ namespace PriteDor.Models.Implementions
         {
           // Configuration value 166 picks the servo output as a flag value: 1 for SUSI, 64 for A6,
           // 128 for A7. The default of 0 picks none of them.
-          servoConnectorConfigurationVariable = Decoder.GetConfigurationVariable(iD: 166, e: eConfigurationVariableType.TimeConstant, name: "Servosteuerung über", description: "SUSI = 1, A6 = 64, A7 = 128", defaultValue: 0);
+          servoConnectorConfigurationVariable = Decoder.GetConfigurationVariable(iD: 166, e: eConfigurationVariableType.Byte8, name: "Servosteuerung über", description: "SUSI = 1, A6 = 64, A7 = 128", defaultValue: 0);
         }
         return servoConnectorConfigurationVariable;
       }

@@ -319,7 +319,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (servo2PositionAConfigurationVariable == null)
                 {
-                    servo2PositionAConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 163, BrilaTor.Enums.eConfigurationVariableType._11, "Servosteuerung, Servo 2 Stellung 1", "Funktionstaste aus", 5);
+                    servo2PositionAConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 163, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 2 Stellung 1", "Funktionstaste aus", 5);
                 }
 
                 return servo2PositionAConfigurationVariable;
@@ -368,7 +368,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (servo2PositionBConfigurationVariable == null)
                 {
-                    servo2PositionBConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 164, BrilaTor.Enums.eConfigurationVariableType._11, "Servosteuerung, Servo 2 Stellung 2", "Funktionstaste ein", 5);
+                    servo2PositionBConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 164, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 2 Stellung 2", "Funktionstaste ein", 5);
                 }
 
                 return servo2PositionBConfigurationVariable;
@@ -416,7 +416,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (servo2SpeedConfigurationVariable == null)
                 {
-                    servo2SpeedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 165, BrilaTor.Enums.eConfigurationVariableType._11, "Servosteuerung, Servo 2 Umlaufzeit", "In 100ms Schritten", 5);
+                    servo2SpeedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 165, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 2 Umlaufzeit", "In 100ms Schritten", 5);
                 }
 
                 return servo2SpeedConfigurationVariable;
@@ -780,10 +780,10 @@ namespace PriteDor.Models.Implementions
                 // 0.
                 return (byte)(
                     0x00
-                    | (Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._0, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 1").Value ?? 0)
-                    | ((Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._1, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 2").Value ?? 0) << 1)
-                    | ((Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._2, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 3").Value ?? 0) << 2)
-                    | ((Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._3, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 4").Value ?? 0) << 3)
+                    | (Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit0, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 1").Value ?? 0)
+                    | ((Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit1, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 2").Value ?? 0) << 1)
+                    | ((Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit2, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 3").Value ?? 0) << 2)
+                    | ((Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit3, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 4").Value ?? 0) << 3)
                 );
             }
 
@@ -791,10 +791,10 @@ namespace PriteDor.Models.Implementions
             // as 1.
             set
             {
-                Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._0, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 1").Value = (byte)(value & 0x01);
-                Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._1, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 2").Value = (byte)((value >> 1) & 0x01);
-                Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._2, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 3").Value = (byte)((value >> 2) & 0x01);
-                Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._3, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 4").Value = (byte)((value >> 3) & 0x01);
+                Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit0, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 1").Value = (byte)(value & 0x01);
+                Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit1, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 2").Value = (byte)((value >> 1) & 0x01);
+                Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit2, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 3").Value = (byte)((value >> 2) & 0x01);
+                Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit3, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 4").Value = (byte)((value >> 3) & 0x01);
             }
         }
 
@@ -807,10 +807,10 @@ namespace PriteDor.Models.Implementions
             {
                 return new ConfigurationVariable[] 
                 { 
-                    new ConfigurationVariable(Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._0, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 1"), true),
-                    new ConfigurationVariable(Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._1, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 2"), true),
-                    new ConfigurationVariable(Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._2, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 3"), true),
-                    new ConfigurationVariable(Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._3, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 4"), true)
+                    new ConfigurationVariable(Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit0, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 1"), true),
+                    new ConfigurationVariable(Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit1, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 2"), true),
+                    new ConfigurationVariable(Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit2, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 3"), true),
+                    new ConfigurationVariable(Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit3, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 4"), true)
                 };
             }
         }
@@ -833,18 +833,18 @@ namespace PriteDor.Models.Implementions
             {
                 return (byte)(
                     0x00
-                    | (Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._4, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 1").Value ?? 0)
-                    | ((Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._5, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 2").Value ?? 0) << 1)
-                    | ((Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._6, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 3").Value ?? 0) << 2)
+                    | (Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit4, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 1").Value ?? 0)
+                    | ((Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit5, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 2").Value ?? 0) << 1)
+                    | ((Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit6, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 3").Value ?? 0) << 2)
                 );
             }
 
             // Only the low three bits of value are stored. For example, 9 is stored as 1.
             set
             {
-                Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._4, "Feuerbüchsenflackern, Flackereinstellungen", "Helligkeit 1").Value = (byte)(value & 0x01);
-                Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._5, "Feuerbüchsenflackern, Flackereinstellungen", "Helligkeit 2").Value = (byte)((value >> 1) & 0x01);
-                Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._6, "Feuerbüchsenflackern, Flackereinstellungen", "Helligkeit 3").Value = (byte)((value >> 2) & 0x01);
+                Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit4, "Feuerbüchsenflackern, Flackereinstellungen", "Helligkeit 1").Value = (byte)(value & 0x01);
+                Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit5, "Feuerbüchsenflackern, Flackereinstellungen", "Helligkeit 2").Value = (byte)((value >> 1) & 0x01);
+                Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit6, "Feuerbüchsenflackern, Flackereinstellungen", "Helligkeit 3").Value = (byte)((value >> 2) & 0x01);
             }
         }
 
@@ -854,9 +854,9 @@ namespace PriteDor.Models.Implementions
             {
                 return new ConfigurationVariable[] 
                 { 
-                    new ConfigurationVariable(Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._4, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 1"), true),
-                    new ConfigurationVariable(Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._5, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 2"), true),
-                    new ConfigurationVariable(Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._6, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 3"), true)
+                    new ConfigurationVariable(Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit4, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 1"), true),
+                    new ConfigurationVariable(Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit5, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 2"), true),
+                    new ConfigurationVariable(Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit6, "Feuerbüchsenflackern, Flackereinstellungen", "Flackerrythmus 3"), true)
                 };
             }
         }
@@ -894,7 +894,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (isFireboxesFlickerMaxBrightnessConfigurationVariable == null)
                 {
-                    isFireboxesFlickerMaxBrightnessConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType._7, "Feuerbüchsenflackern", "Ausgang immer hell", 10);
+                    isFireboxesFlickerMaxBrightnessConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 182, BrilaTor.Enums.eConfigurationVariableType.Bit7, "Feuerbüchsenflackern", "Ausgang immer hell", 10);
                 }
 
                 return isFireboxesFlickerMaxBrightnessConfigurationVariable;

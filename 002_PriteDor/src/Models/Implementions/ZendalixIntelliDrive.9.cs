@@ -65,7 +65,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
          // setting is actually used; later reads reuse the same instance.
          if (energySavingLampEffectBrightnessConfigurationVariable == null)
             energySavingLampEffectBrightnessConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 184,
-               eConfigurationVariableType.ConfigurationVariable, "Energiesparlampeneffekt", "Grundhelligkeit", 10);
+               eConfigurationVariableType.Byte8, "Energiesparlampeneffekt", "Grundhelligkeit", 10);
 
          return energySavingLampEffectBrightnessConfigurationVariable;
       }
@@ -106,7 +106,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
       {
          if (energySavingLampEffectOnTimeConfigurationVariable == null)
             energySavingLampEffectOnTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 185,
-               eConfigurationVariableType.ConfigurationVariable, "Energiesparlampeneffekt", "Zeit bis maximale Helligkeit erreicht ist(Wert* 5ms)", 100);
+               eConfigurationVariableType.Byte8, "Energiesparlampeneffekt", "Zeit bis maximale Helligkeit erreicht ist(Wert* 5ms)", 100);
 
          return energySavingLampEffectOnTimeConfigurationVariable;
       }
@@ -148,7 +148,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
       {
          if (fadeEffectTimeConfigurationVariable == null)
             fadeEffectTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 187,
-               eConfigurationVariableType.ConfigurationVariable, "Ein - und Ausblenden", "Blendzeit(Wert * 10ms)", 30);
+               eConfigurationVariableType.Byte8, "Ein - und Ausblenden", "Blendzeit(Wert * 10ms)", 30);
 
          return fadeEffectTimeConfigurationVariable;
       }
@@ -215,7 +215,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
       {
          if (neonLightFlashTimeConfigurationVariable == null)
             neonLightFlashTimeConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 185,
-               eConfigurationVariableType.ConfigurationVariable, "Neonröhren Einschalteffekt", "Blitzzeit (Wert * 5ms)", 20);
+               eConfigurationVariableType.Byte8, "Neonröhren Einschalteffekt", "Blitzzeit (Wert * 5ms)", 20);
 
          return neonLightFlashTimeConfigurationVariable;
       }
@@ -251,7 +251,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
       {
          if (neonLightFlashCountConfigurationVariable == null)
             neonLightFlashCountConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 190,
-               eConfigurationVariableType.ConfigurationVariable, "Neonröhren Einschalteffekt", "maximale Blitzanzahl", 20);
+               eConfigurationVariableType.Byte8, "Neonröhren Einschalteffekt", "maximale Blitzanzahl", 20);
 
          return neonLightFlashCountConfigurationVariable;
       }
@@ -289,7 +289,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
       {
          if (blinkGeneratorSpeedConfigurationVariable == null)
             blinkGeneratorSpeedConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 178,
-               eConfigurationVariableType.ConfigurationVariable, "PWM-Verlauf", "Periodendauer der Wiedergabe (Wert * 64ms)", 15);
+               eConfigurationVariableType.Byte8, "PWM-Verlauf", "Periodendauer der Wiedergabe (Wert * 64ms)", 15);
 
          return blinkGeneratorSpeedConfigurationVariable;
       }
@@ -360,7 +360,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
       {
          if (couplingRepeatConfigurationVariable == null)
             couplingRepeatConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 124,
-               eConfigurationVariableType.ConfigurationVariable, "Coupling", "Repeat", 1);
+               eConfigurationVariableType.Byte8, "Coupling", "Repeat", 1);
 
          return couplingRepeatConfigurationVariable;
       }
@@ -390,7 +390,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
       {
          if (couplingTimeActivatingConfigurationVariable == null)
             couplingTimeActivatingConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 125,
-               eConfigurationVariableType.ConfigurationVariable, "Coupling", "Activating Time (Value * 100ms)", 10);
+               eConfigurationVariableType.Byte8, "Coupling", "Activating Time (Value * 100ms)", 10);
 
          return couplingTimeActivatingConfigurationVariable;
       }
@@ -424,7 +424,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
       {
          if (couplingTimeHoldingConfigurationVariable == null)
             couplingTimeHoldingConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 126,
-               eConfigurationVariableType.ConfigurationVariable, "Coupling", "Holding Time (Value * 100ms)", 20);
+               eConfigurationVariableType.Byte8, "Coupling", "Holding Time (Value * 100ms)", 20);
 
          return couplingTimeHoldingConfigurationVariable;
       }
@@ -458,7 +458,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
       {
          if (couplingTimeBreakConfigurationVariable == null)
             couplingTimeBreakConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 127,
-               eConfigurationVariableType.ConfigurationVariable, "Coupling", "Break Time (Value * 100ms)", 10);
+               eConfigurationVariableType.Byte8, "Coupling", "Break Time (Value * 100ms)", 10);
 
          return couplingTimeBreakConfigurationVariable;
       }
@@ -491,7 +491,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
       {
          if (couplingPwmHoldingConfigurationVariable == null)
             couplingPwmHoldingConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 128,
-               eConfigurationVariableType.ConfigurationVariable, "Coupling", "Holding PWM", 30);
+               eConfigurationVariableType.Byte8, "Coupling", "Holding PWM", 30);
 
          return couplingPwmHoldingConfigurationVariable;
       }
@@ -662,7 +662,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
       {
          if (controlTheoryDynamicPeriodeDurationConfigurationVariable == null)
             controlTheoryDynamicPeriodeDurationConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 53,
-               eConfigurationVariableType.ConfigurationVariable, "Motor Control Theory", "Dynamic Periode Duration (Value * 100μs)", 40);
+               eConfigurationVariableType.Byte8, "Motor Control Theory", "Dynamic Periode Duration (Value * 100μs)", 40);
 
          return controlTheoryDynamicPeriodeDurationConfigurationVariable;
       }
@@ -701,7 +701,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
       {
          if (controlTheoryOffsetConfigurationVariable == null)
             controlTheoryOffsetConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 57,
-               eConfigurationVariableType.ConfigurationVariable, "Motor Control Theory", "Offset (Value * 100μs)", 6);
+               eConfigurationVariableType.Byte8, "Motor Control Theory", "Offset (Value * 100μs)", 6);
 
          return controlTheoryOffsetConfigurationVariable;
       }
@@ -734,7 +734,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
       {
          if (controlTheoryMeasurementGapEMFConfigurationVariable == null)
             controlTheoryMeasurementGapEMFConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 58,
-               eConfigurationVariableType.ConfigurationVariable, "Motor Control Theory", "Measurement Gap EMF", 8);
+               eConfigurationVariableType.Byte8, "Motor Control Theory", "Measurement Gap EMF", 8);
 
          return controlTheoryMeasurementGapEMFConfigurationVariable;
       }

@@ -256,7 +256,7 @@ namespace PriteDor.Models.Implementions
                 if (railComLocomotiveIcon257ConfigurationVariable is null)
                 {
                     // CV 257 holds the loco type only; the icon itself lives in CVs 258 to 260.
-                    railComLocomotiveIcon257ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 257, eConfigurationVariableType.Byte, "ESU Lok Icon", "Byte1", 0);
+                    railComLocomotiveIcon257ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 257, eConfigurationVariableType.Byte8, "ESU Lok Icon", "Byte1", 0);
                 }
                 return railComLocomotiveIcon257ConfigurationVariable;
             }
@@ -272,7 +272,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (railComLocomotiveIcon258ConfigurationVariable is null)
                 {
-                    railComLocomotiveIcon258ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 258, eConfigurationVariableType.Byte, "ESU Lok Icon", "Byte2", 0);
+                    railComLocomotiveIcon258ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 258, eConfigurationVariableType.Byte8, "ESU Lok Icon", "Byte2", 0);
                 }
                 return railComLocomotiveIcon258ConfigurationVariable;
             }
@@ -288,7 +288,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (railComLocomotiveIcon259ConfigurationVariable is null)
                 {
-                    railComLocomotiveIcon259ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 259, eConfigurationVariableType.Byte, "ESU Lok Icon", "Byte3", 0);
+                    railComLocomotiveIcon259ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 259, eConfigurationVariableType.Byte8, "ESU Lok Icon", "Byte3", 0);
                 }
                 return railComLocomotiveIcon259ConfigurationVariable;
             }
@@ -304,7 +304,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (railComLocomotiveIcon260ConfigurationVariable is null)
                 {
-                    railComLocomotiveIcon260ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 260, eConfigurationVariableType.Byte, "ESU Lok Icon", "Byte4", 0);
+                    railComLocomotiveIcon260ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 260, eConfigurationVariableType.Byte8, "ESU Lok Icon", "Byte4", 0);
                 }
                 return railComLocomotiveIcon260ConfigurationVariable;
             }
@@ -464,7 +464,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (mfxLocomotiveIcon347ConfigurationVariable is null)
                 {
-                    mfxLocomotiveIcon347ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 347, eConfigurationVariableType.Byte, "Mfx Lok Icon", "Byte1", 0);
+                    mfxLocomotiveIcon347ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 347, eConfigurationVariableType.Byte8, "Mfx Lok Icon", "Byte1", 0);
                 }
                 return mfxLocomotiveIcon347ConfigurationVariable;
             }
@@ -476,7 +476,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (mfxLocomotiveIcon348ConfigurationVariable is null)
                 {
-                    mfxLocomotiveIcon348ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 348, eConfigurationVariableType.Byte, "Mfx Lok Icon", "Byte2", 0);
+                    mfxLocomotiveIcon348ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 348, eConfigurationVariableType.Byte8, "Mfx Lok Icon", "Byte2", 0);
                 }
                 return mfxLocomotiveIcon348ConfigurationVariable;
             }
@@ -488,7 +488,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (mfxLocomotiveIcon349ConfigurationVariable is null)
                 {
-                    mfxLocomotiveIcon349ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 349, eConfigurationVariableType.Byte, "Mfx Lok Icon", "Byte3", 0);
+                    mfxLocomotiveIcon349ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 349, eConfigurationVariableType.Byte8, "Mfx Lok Icon", "Byte3", 0);
                 }
                 return mfxLocomotiveIcon349ConfigurationVariable;
             }
@@ -500,7 +500,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (mfxLocomotiveIcon350ConfigurationVariable is null)
                 {
-                    mfxLocomotiveIcon350ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 350, eConfigurationVariableType.Byte, "Mfx Lok Icon", "Byte4", 0);
+                    mfxLocomotiveIcon350ConfigurationVariable = Decoder.GetConfigurationVariable(1, 0, 350, eConfigurationVariableType.Byte8, "Mfx Lok Icon", "Byte4", 0);
                 }
                 return mfxLocomotiveIcon350ConfigurationVariable;
             }
@@ -644,7 +644,7 @@ namespace PriteDor.Models.Implementions
                 if (motorolaAddress2ConfigurationVariable is null)
                 {
                     // Default value 12, where addresses 3 and 4 default to 0.
-                    motorolaAddress2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 47, eConfigurationVariableType.Byte, "Motorola 1. trinäre Adresse", "Motorola", 12);
+                    motorolaAddress2ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 47, eConfigurationVariableType.Byte8, "Motorola 1. trinäre Adresse", "Motorola", 12);
                 }
                 return motorolaAddress2ConfigurationVariable;
             }
@@ -685,7 +685,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (motorolaAddress3ConfigurationVariable is null)
                 {
-                    motorolaAddress3ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 48, eConfigurationVariableType.Byte, "Motorola 2. trinäre Adresse", "Motorola", 0);
+                    motorolaAddress3ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 48, eConfigurationVariableType.Byte8, "Motorola 2. trinäre Adresse", "Motorola", 0);
                 }
                 return motorolaAddress3ConfigurationVariable;
             }
@@ -724,7 +724,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (motorolaAddress4ConfigurationVariable is null)
                 {
-                    motorolaAddress4ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Byte, "Motorola 3. trinäre Adresse", "Motorola", 0);
+                    motorolaAddress4ConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.Byte8, "Motorola 3. trinäre Adresse", "Motorola", 0);
                 }
                 return motorolaAddress4ConfigurationVariable;
             }
