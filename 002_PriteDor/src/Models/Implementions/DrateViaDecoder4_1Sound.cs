@@ -958,7 +958,7 @@ namespace PriteDor.Models.Implementions
                     await Task.Delay(10000);
                     eDrateViaProgrammerSusiPowerDevice? susiDevice = null;
                     await Task.Delay(500);
-                    commandStation.Mode = eDrateViaProgrammerPowerMode.SusiPerformUpdate;
+                    commandStation.Mode = eDrateViaProgrammerPowerMode.UpdateOverSusi;
                     await Task.Delay(300);
                     // The SD card path is tried first, and only when the programmer reports the
                     // mSD extension. The decoder counts as found when SUSI CV 3 reads back 162.
@@ -981,14 +981,14 @@ namespace PriteDor.Models.Implementions
                             catch (Exception) { }
                         }
                     }
-                    commandStation.Mode = eDrateViaProgrammerPowerMode.Off;
+                    commandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
                     // Falls back to the internal port. When neither path answers, susiDevice stays
                     // null and the update goes over the track.
                     if (!susiDevice.HasValue)
                     {
                         commandStation.SusiDevice = eDrateViaProgrammerSusiPowerDevice.internalPort;
                         await Task.Delay(300);
-                        commandStation.Mode = eDrateViaProgrammerPowerMode.SusiPerformUpdate;
+                        commandStation.Mode = eDrateViaProgrammerPowerMode.UpdateOverSusi;
                         await Task.Delay(2000);
                         for (var trycounter = 3; trycounter > 0; trycounter--)
                         {
@@ -1009,7 +1009,7 @@ namespace PriteDor.Models.Implementions
                             catch (Exception) { }
                         }
                     }
-                    commandStation.Mode = eDrateViaProgrammerPowerMode.Off;
+                    commandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
                     if (!susiDevice.HasValue)
                     {
                         // The estimate in minutes assumes about 2800 bytes per second. For
@@ -1061,7 +1061,7 @@ namespace PriteDor.Models.Implementions
                     if (!error)
                         error = !(await PriteDor.ViewModels.CommandStation.WriteProjectToDecoderViewModel.CopySoundData(commandStation, soundData, hudEventArgs, susiDevice));
                     await Task.Delay(2500);
-                    commandStation.Mode = eDrateViaProgrammerPowerMode.Off;
+                    commandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
                     if (!error)
                     {
                         // Marks the slots as stored only after a successful upload, so a failed
@@ -1962,16 +1962,16 @@ namespace PriteDor.Models.Implementions
                 base.RailComLocomotiveType = value;
                 switch (value)
                 {
-                    case BrilaTor.Enums.RailCom.eEsuLocoType.Steam:
+                    case BrilaTor.Enums.RailCom.eEsuLocoType.LOCO_TYPE_STEAM:
                         Decoder.GetSusiConfigurationVariable(5, 900, "Railcom Loco Type").Value = 32;
                         break;
-                    case BrilaTor.Enums.RailCom.eEsuLocoType.DieselRailcar:
+                    case BrilaTor.Enums.RailCom.eEsuLocoType.LOCO_TYPE_DIESEL:
                         Decoder.GetSusiConfigurationVariable(5, 900, "Railcom Loco Type").Value = 64;
                         break;
-                    case BrilaTor.Enums.RailCom.eEsuLocoType.ElectricLocomotive:
+                    case BrilaTor.Enums.RailCom.eEsuLocoType.LOCO_TYPE_ELECTRIC:
                         Decoder.GetSusiConfigurationVariable(5, 900, "Railcom Loco Type").Value = 128;
                         break;
-                    case BrilaTor.Enums.RailCom.eEsuLocoType.ElectricRailcar:
+                    case BrilaTor.Enums.RailCom.eEsuLocoType.LOCO_TYPE_ELECTRIC:
                         Decoder.GetSusiConfigurationVariable(5, 900, "Railcom Loco Type").Value = 192;
                         break;
                     default:

@@ -136,14 +136,14 @@ namespace PriteDor.Models.Implementions
                     // element itself, so the change lands on whatever object that lookup returns
                     // for the name.
                     this.Decoder.Car.GetConnectorByName(Decoder.Car.Connectors[i].NamePhysical).State =
-                        eConnectorState.AUXILIARY;
+                        eConnectorState.On;
                 }
 
                 if (Decoder.Car.Connectors[i].NameLogical != null &&
                     Decoder.Car.Connectors[i].NameLogical.Equals(connector))
                 {
                     this.Decoder.Car.GetConnectorByName(Decoder.Car.Connectors[i].NameLogical).State =
-                        eConnectorState.AUXILIARY;
+                        eConnectorState.On;
                 }
             }
         }
@@ -163,13 +163,13 @@ namespace PriteDor.Models.Implementions
                     if (Decoder.Car.Connectors[i].NamePhysical != null)
                     {
                         Decoder.Car.GetConnectorByName(Decoder.Car.Connectors[i].NamePhysical).State =
-                            eConnectorState.NONE;
+                            eConnectorState.Off;
                     }
 
                     if (Decoder.Car.Connectors[i].NameLogical != null)
                     {
                         Decoder.Car.GetConnectorByName(Decoder.Car.Connectors[i].NameLogical).State =
-                            eConnectorState.NONE;
+                            eConnectorState.Off;
                     }
                 }
                 // The early return keeps the matching loop below from comparing against a null
@@ -185,14 +185,14 @@ namespace PriteDor.Models.Implementions
                     Decoder.Car.Connectors[i].NamePhysical.Equals(connector))
                 {
                     this.Decoder.Car.GetConnectorByName(Decoder.Car.Connectors[i].NamePhysical).State =
-                        eConnectorState.NONE;
+                        eConnectorState.Off;
                 }
 
                 if (Decoder.Car.Connectors[i].NameLogical != null &&
                     Decoder.Car.Connectors[i].NameLogical.Equals(connector))
                 {
                     this.Decoder.Car.GetConnectorByName(Decoder.Car.Connectors[i].NameLogical).State =
-                        eConnectorState.NONE;
+                        eConnectorState.Off;
                 }
             }
         }
@@ -212,7 +212,7 @@ namespace PriteDor.Models.Implementions
                 var t = Task.Run(async () =>
                 {
                     //sending reset cv command
-                    commandStation.Mode = eDrateViaProgrammerPowerMode.PROG_TRACK;
+                    commandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
                     // Gives the programming track 2 seconds to power up before the first command
                     // is sent.
                     await Task.Delay(2000);
@@ -242,7 +242,7 @@ namespace PriteDor.Models.Implementions
                     await LocoProcessor.ResetBasicSettings();
 
                     //go back to main track and reset the values
-                    commandStation.Mode = eDrateViaProgrammerPowerMode.MAIN_TRACK;
+                    commandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigital;
 
                     // The in-memory CVs are set to factory values only after the hardware reset,
                     // so the model matches the decoder once the track mode is back on main.
@@ -504,7 +504,7 @@ namespace PriteDor.Models.Implementions
 
                     // All servo writes happen on the programming track. The mode goes back to
                     // MAIN_TRACK only after the last write has finished.
-                    drateViaProgrammer.Mode = eDrateViaProgrammerPowerMode.PROG_TRACK;
+                    drateViaProgrammer.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
 
                     //Servo1////////////////////////
                     await DccWrite(Decoder.Servo1PositionAConfigurationVariable);
@@ -559,7 +559,7 @@ namespace PriteDor.Models.Implementions
 
                     // Returning to the main track comes before the result is set, so a caller that
                     // continues on true already finds the programmer in MAIN_TRACK mode.
-                    drateViaProgrammer.Mode = eDrateViaProgrammerPowerMode.MAIN_TRACK;
+                    drateViaProgrammer.Mode = eDrateViaProgrammerPowerMode.TrackDigital;
 
                     response.SetResult(true);
                     return;

@@ -106,7 +106,7 @@ namespace PriteDor.Models.Implementions
 								documentFunction.Name = functionKeys[i].Name;
 								// The icon is looked up by the byte value of the RailCom icon enum
 								// and always rendered in black for the printout.
-								documentFunction.IconPath = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)((SmartDecoderXP5_1FunctionKey)functionKeys[i]).FunctionRailComIcon, true, eIconColor.Black);
+								documentFunction.IconPath = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)((SmartDecoderXP5_1FunctionKey)functionKeys[i]).FunctionRailComIcon, true, eIconColor.black);
 								decoderInformationDocument.Functions.Add(documentFunction);
 							}
 						}

@@ -598,7 +598,7 @@ namespace PriteDor.Models.Implementions
                             || functions[i].Value.ForwardsConnectorsPhysical.Count > 0)
                         {
                             IFunctionMapping fEntry = AddFunctionMapping();
-                            fEntry.Direction = eDirections.Forwards;
+                            fEntry.Direction = eDirections.Forward;
                             fEntry.Name = string.Format("F{0}: {1}", fkey.Number, fEntry.Direction.ToString());
                             fEntry.Ons.Add(fkey);
                             foreach (eConnectorLogical connector in functions[i].Value.ForwardsConnectorsLogical)
@@ -614,7 +614,7 @@ namespace PriteDor.Models.Implementions
                             || functions[i].Value.BackwardsConnectorsPhysical.Count > 0)
                         {
                             IFunctionMapping fEntry = AddFunctionMapping();
-                            fEntry.Direction = eDirections.Backwards;
+                            fEntry.Direction = eDirections.Backward;
                             fEntry.Name = string.Format("F{0}: {1}", fkey.Number, fEntry.Direction.ToString());
                             fEntry.Ons.Add(fkey);
                             foreach (eConnectorLogical connector in functions[i].Value.BackwardsConnectorsLogical)

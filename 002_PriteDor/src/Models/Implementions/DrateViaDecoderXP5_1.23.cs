@@ -197,7 +197,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
         file.Behavior.CouplingInterchanged = IsCouplingInterchanged;
         // The logic-output setting takes precedence over the servo setting. When neither is set,
         // the SUSI pins are exported as Aux.
-        file.Behavior.UseSusiAsType = UseSusiConnectorsAsLogicOutputs ? eConnectorSusiUseType.LogicOutput : UseSusiConnectorsAsServos ? eConnectorSusiUseType.Servo : eConnectorSusiUseType.Aux;
+        file.Behavior.UseSusiAsType = UseSusiConnectorsAsLogicOutputs ? eConnectorSusiUseType.LogicOutputs : UseSusiConnectorsAsServos ? eConnectorSusiUseType.Servos : eConnectorSusiUseType.Auxiliaries;
         file.Behavior.BlinkGeneratorOnTime = BlinkGenerator1OnTime;
         file.Behavior.BlinkGenerator2OnTime = BlinkGenerator2OnTime;
         file.Behavior.BlinkGenerator3OnTime = BlinkGenerator3OnTime;
@@ -498,7 +498,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
                             if (connector.Name == eConnectorPhysical.AUX4)
                                 c.Effect = eConnectorEffect.DirectionMapping;
                             else if (connector.Name == eConnectorPhysical.AUX5)
-                                c.Effect = eConnectorEffect.ExtendedBlinkGenerator;
+                                c.Effect = eConnectorEffect.BlinkGeneratorExtended;
                         }
 
                         c.ExtendedBlinkGeneratorIndex = connector.ExtendedBlinkGeneratorIndex;
@@ -580,7 +580,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
                         if (connector.Name == eConnectorPhysical.AUX4)
                             c.Effect = eConnectorEffect.DirectionMapping;
                         else if (connector.Name == eConnectorPhysical.AUX5)
-                            c.Effect = eConnectorEffect.ExtendedBlinkGenerator;
+                            c.Effect = eConnectorEffect.BlinkGeneratorExtended;
                     }
 
                     c.ExtendedBlinkGeneratorIndex = connector.ExtendedBlinkGeneratorIndex;
@@ -651,9 +651,9 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
             // Direction unset.
             if (fMapping.HasDirection)
             {
-                if (fMapping.Direction == eDirections.forward)
+                if (fMapping.Direction == eDirections.Forward)
                     mapping.Direction = true;
-                if (fMapping.Direction == eDirections.reverse)
+                if (fMapping.Direction == eDirections.Backward)
                     mapping.Direction = false;
             }
 

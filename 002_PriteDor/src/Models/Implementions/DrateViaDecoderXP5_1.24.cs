@@ -405,7 +405,7 @@ namespace PriteDor.Models.Implementions
                     switch ((this.FlagsAConfigurationVariable.Value ?? this.FlagsAConfigurationVariable.DefaultValue) & 3)
                     {
                         case 1:
-                            return eDirections.Reverse;
+                            return eDirections.Backward;
                         case 2:
                             return eDirections.Forward;
                         default:
@@ -420,7 +420,7 @@ namespace PriteDor.Models.Implementions
                         this.FlagsAConfigurationVariable.Value = (byte)((this.FlagsAConfigurationVariable.Value ?? this.FlagsAConfigurationVariable.DefaultValue) | 3);
                     else if (value.GetValueOrDefault() == eDirections.Forward && value.HasValue)
                         this.FlagsAConfigurationVariable.Value = (byte)(((this.FlagsAConfigurationVariable.Value ?? this.FlagsAConfigurationVariable.DefaultValue) & 252) + 2);
-                    else if (value.GetValueOrDefault() == eDirections.Reverse && value.HasValue)
+                    else if (value.GetValueOrDefault() == eDirections.Backward && value.HasValue)
                         this.FlagsAConfigurationVariable.Value = (byte)(((this.FlagsAConfigurationVariable.Value ?? this.FlagsAConfigurationVariable.DefaultValue) & 252) + 1);
                     this.OnPropertyChanged("AutoOffTimeDirectional");
                     this.OnPropertyChanged("IsAutoOffTimeEnabled");

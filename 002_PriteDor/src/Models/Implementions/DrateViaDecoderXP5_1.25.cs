@@ -158,14 +158,14 @@ namespace PriteDor.Models.Implementions
                 eConnectorEffect.CabinB,
                 eConnectorEffect.Doppelblitz,
                 eConnectorEffect.Gyrophare,
-                eConnectorEffect.Mars,
+                eConnectorEffect.MarsLight,
                 eConnectorEffect.KlFirebox,
                 eConnectorEffect.DbGyro,
                 eConnectorEffect.FirePipe,
                 eConnectorEffect.DoubleFirebox,
                 eConnectorEffect.Chronometer,
                 eConnectorEffect.Unbalanced,
-                eConnectorEffect.ExtendedBlinkGenerator,
+                eConnectorEffect.BlinkGeneratorExtended,
             };
             /// <summary>
             /// One effect byte carries both the light effect and the switch-on modes 33 and 35 to
@@ -194,7 +194,7 @@ namespace PriteDor.Models.Implementions
                         case 13:
                             return eConnectorEffect.Gyrophare;
                         case 14:
-                            return eConnectorEffect.Mars;
+                            return eConnectorEffect.MarsLight;
                         case 15:
                             return eConnectorEffect.KlFirebox;
                         case 16:
@@ -217,7 +217,7 @@ namespace PriteDor.Models.Implementions
                         case 31:
                             return eConnectorEffect.DoubleFirebox;
                         case 32:
-                            return eConnectorEffect.ExtendedBlinkGenerator;
+                            return eConnectorEffect.BlinkGeneratorExtended;
 
                         case 34: // Blink generator
                             return eConnectorEffect.BlinkGenerator;
@@ -244,7 +244,7 @@ namespace PriteDor.Models.Implementions
                         case eConnectorEffect.CabinB: EffectAConfigurationVariable.Value = 11; break;
                         case eConnectorEffect.Doppelblitz: EffectAConfigurationVariable.Value = 12; break;
                         case eConnectorEffect.Gyrophare: EffectAConfigurationVariable.Value = 13; break;
-                        case eConnectorEffect.Mars: EffectAConfigurationVariable.Value = 14; break;
+                        case eConnectorEffect.MarsLight: EffectAConfigurationVariable.Value = 14; break;
                         case eConnectorEffect.KlFirebox: EffectAConfigurationVariable.Value = 15; break;
                         case eConnectorEffect.FirePipe: EffectAConfigurationVariable.Value = 16; break;
                         case eConnectorEffect.Chronometer: EffectAConfigurationVariable.Value = 17; break;
@@ -263,7 +263,7 @@ namespace PriteDor.Models.Implementions
 
                         case eConnectorEffect.DbGyro: EffectAConfigurationVariable.Value = 30; break;
                         case eConnectorEffect.DoubleFirebox: EffectAConfigurationVariable.Value = 31; break;
-                        case eConnectorEffect.ExtendedBlinkGenerator: EffectAConfigurationVariable.Value = 32; break;
+                        case eConnectorEffect.BlinkGeneratorExtended: EffectAConfigurationVariable.Value = 32; break;
                         case eConnectorEffect.BlinkGenerator: EffectAConfigurationVariable.Value = 34; break;
                         case eConnectorEffect.NoPolarityReversalTactGeneration: EffectAConfigurationVariable.Value = 38; break;
                         // These codes can be written but are not in PossibleLightEffects, and the

@@ -238,7 +238,7 @@ namespace PriteDor.Models.Implementions
                     {
                         // The decoder-wide wheel sensor setting is checked before EffectA and
                         // overrides it.
-                        if (((DrateViaDecoderXP5_1)Decoder).IsSoundSettingUseWheelSensor) return eConnectorInputUsing.LoadInWheelsensor;
+                        if (((DrateViaDecoderXP5_1)Decoder).IsSoundSettingUseWheelSensor) return eConnectorInputUsing.WheelSensor;
                         // EffectA 255 is Disabled. Code 71 is an input, decided by the low three
                         // bits of FlagsA: zero means address, any other value means cross figure.
                         // Any other code also reads as Disabled.
@@ -251,7 +251,7 @@ namespace PriteDor.Models.Implementions
                             }
                         }
                     }
-                    return eConnectorInputUsing.Disabled;
+                    return eConnectorInputUsing.None;
                 }
                 set
                 {
@@ -261,10 +261,10 @@ namespace PriteDor.Models.Implementions
                         {
                             // EffectA is left as it is, because the getter returns the wheel
                             // sensor first while it is set.
-                            case eConnectorInputUsing.LoadInWheelsensor: ((DrateViaDecoderXP5_1)Decoder).IsSoundSettingUseWheelSensor = true; OnPropertyChanged("ConnectorInputPullUpPullDown"); OnPropertyChanged("ConnectorInputTrigger"); break;
+                            case eConnectorInputUsing.WheelSensor: ((DrateViaDecoderXP5_1)Decoder).IsSoundSettingUseWheelSensor = true; OnPropertyChanged("ConnectorInputPullUpPullDown"); OnPropertyChanged("ConnectorInputTrigger"); break;
                             // The wheel sensor is switched off, EffectA is set to 255, Param1A is
                             // set to 0, and the low three bits of FlagsA are cleared.
-                            case eConnectorInputUsing.Disabled:
+                            case eConnectorInputUsing.None:
                                 ((DrateViaDecoderXP5_1)Decoder).IsSoundSettingUseWheelSensor = false; EffectAConfigurationVariable.Value = 255; Param1AConfigurationVariable.Value = 0; FlagsAConfigurationVariable.Value = (byte)((FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) & 0xF8);
                                 break;
                             case eConnectorInputUsing.LoadInAddress:
@@ -289,7 +289,7 @@ namespace PriteDor.Models.Implementions
                     ((DrateViaDecoderXP5_1)Decoder).OnPropertyChanged("HasConnectorInputTriggerTimeout");
                 }
             }
-            public override eConnectorInputUsing[] ConnectorInputUsings => new eConnectorInputUsing[] { eConnectorInputUsing.Disabled, eConnectorInputUsing.LoadInWheelsensor, eConnectorInputUsing.LoadInAddress, eConnectorInputUsing.LoadInACrossFigure };
+            public override eConnectorInputUsing[] ConnectorInputUsings => new eConnectorInputUsing[] { eConnectorInputUsing.None, eConnectorInputUsing.WheelSensor, eConnectorInputUsing.LoadInAddress, eConnectorInputUsing.LoadInACrossFigure };
             /// <summary>
             /// The wheel sensor variable is listed with EffectA and FlagsA because the getter reads
             /// all three.
@@ -305,8 +305,8 @@ namespace PriteDor.Models.Implementions
                     {
                         // Pull-up is tested first, so if both bits 6 and 7 are set the input reads
                         // as pull-up.
-                        if (((FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) & 0x40) > 0) return eConnectorInputPullUpPullDown.Pull_up;
-                        if (((FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) & 0x80) > 0) return eConnectorInputPullUpPullDown.Pull_down;
+                        if (((FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) & 0x40) > 0) return eConnectorInputPullUpPullDown.PullUp;
+                        if (((FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) & 0x80) > 0) return eConnectorInputPullUpPullDown.PullDown;
                     }
                     return eConnectorInputPullUpPullDown.None;
                 }
@@ -314,14 +314,14 @@ namespace PriteDor.Models.Implementions
                 {
                     if (HasConnectorInputPullUpPullDown)
                     {
-                        if (value == eConnectorInputPullUpPullDown.Pull_up)
+                        if (value == eConnectorInputPullUpPullDown.PullUp)
                         {
                             // Both top bits are cleared before one is set, so pull-up and
                             // pull-down stay exclusive. The low six bits, including the input-use
                             // bits, are kept.
                             FlagsAConfigurationVariable.Value = (byte)((FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) & 0x3F | 0x40);
                         }
-                        else if (value == eConnectorInputPullUpPullDown.Pull_down)
+                        else if (value == eConnectorInputPullUpPullDown.PullDown)
                         {
                             FlagsAConfigurationVariable.Value = (byte)((FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) & 0x3F | 0x80);
                         }
@@ -333,7 +333,7 @@ namespace PriteDor.Models.Implementions
                     OnPropertyChanged("ConnectorInputPullUpPullDown");
                 }
             }
-            public override eConnectorInputPullUpPullDown[] ConnectorInputPullUpPullDowns => new eConnectorInputPullUpPullDown[] { eConnectorInputPullUpPullDown.None, eConnectorInputPullUpPullDown.Pull_up, eConnectorInputPullUpPullDown.Pull_down };
+            public override eConnectorInputPullUpPullDown[] ConnectorInputPullUpPullDowns => new eConnectorInputPullUpPullDown[] { eConnectorInputPullUpPullDown.None, eConnectorInputPullUpPullDown.PullUp, eConnectorInputPullUpPullDown.PullDown };
             /// <summary>
             /// Both entries point at the same A Flags byte, one for the pull-up bit and one for the
             /// pull-down bit. The high byte of ConfigurationVariableOffset goes in the byte

@@ -44,9 +44,9 @@ namespace PriteDor.Models.Implementions
                 }
                 if (Direction != null)
                 {
-                    if (Direction == eDirections.Forwards)
+                    if (Direction == eDirections.Forward)
                         value |= 4;
-                    else if (Direction == eDirections.Backwards)
+                    else if (Direction == eDirections.Backward)
                         value |= 8;
                 }
                 switch (BlockType)

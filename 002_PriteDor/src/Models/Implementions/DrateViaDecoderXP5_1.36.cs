@@ -52,7 +52,7 @@ namespace PriteDor.Models.Implementions
                 // Gives the track signal a second to settle before the speed and function commands
                 // are sent.
                 await Task.Delay(1000);
-                ((Locomotive)Decoder.Car).Speed = new(0, BrilaTor.Enums.eDirections.UNKNOWN);
+                ((Locomotive)Decoder.Car).Speed = new(0, BrilaTor.Enums.eDirections.Any);
                 for (int i = 0; i < Decoder.Functions.Count; i++)
                 {
                     Decoder.Functions[i].State = false;
@@ -96,7 +96,7 @@ namespace PriteDor.Models.Implementions
                 // Unsubscribe before switching power off, so that turning the track off cannot
                 // count as a failure.
                 commandStation.ShortCircuitOccurred -= ShortCircuitEvent;
-                commandStation.Mode = eDrateViaProgrammerPowerMode.OFF;
+                commandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
                 response.SetResult(!cancellationToken.IsCancellationRequested);
             }
             else
@@ -132,7 +132,7 @@ namespace PriteDor.Models.Implementions
                 // failed, though a later retry can still set it true.
                 void writeErrorEvent(object sender, EventArgs e)
                 {
-                    commandStation.Mode = eDrateViaProgrammerPowerMode.OFF;
+                    commandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
                     writeOk = false;
                 }
                 // The HUD arguments are only changed on the main thread.

@@ -299,7 +299,7 @@ namespace PriteDor.Models.Implementions
 					case 192: return eEsuLocoType.Railbus;
 				}
 
-				return eEsuLocoType.Unbekannt;
+				return eEsuLocoType.NONE;
 			}
 			set
 			{

@@ -101,6 +101,7 @@ namespace PriteDor.Models.Implementions
         private BrilaTor.Models.Decoders.ConfigurationVariable isServo3PositionsSwappedConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isServo4PositionsSwappedConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isServo5PositionsSwappedConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isServo6PositionsSwappedConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isSoundSettingCouplingEnabledConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isSoundSettingDriveHoldEnabledConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isSoundSettingDriveLockAnalogEnabledConfigurationVariable = null;

@@ -26,15 +26,15 @@ public partial class DrateViaDecoderXP5_1
                     {
                         if ((FlagsAConfigurationVariable.Value.GetValueOrDefault(FlagsAConfigurationVariable.DefaultValue) & 16) > 0)
                         {
-                            return eConnectorInputTrigger.OnChange;
+                            return eConnectorInputTrigger.EdgeRising_Falling;
                         }
 
-                        return eConnectorInputTrigger.OnPositiveSignal;
+                        return eConnectorInputTrigger.EdgeRising;
                     }
 
                     if ((FlagsAConfigurationVariable.Value.GetValueOrDefault(FlagsAConfigurationVariable.DefaultValue) & 16) > 0)
                     {
-                        return eConnectorInputTrigger.OnNagativeSignal;
+                        return eConnectorInputTrigger.EdgeFalling;
                     }
 
                     if ((FlagsAConfigurationVariable.Value.GetValueOrDefault(FlagsAConfigurationVariable.DefaultValue) & 8) > 0)
@@ -54,7 +54,7 @@ public partial class DrateViaDecoderXP5_1
                 // notification below is still raised.
                 if (HasConnectorInputPullUpPullDown)
                 {
-                    if (value == eConnectorInputTrigger.OnPositiveSignal)
+                    if (value == eConnectorInputTrigger.EdgeRising)
                     {
                         var configurationVariable = FlagsAConfigurationVariable;
                         var nullable =
@@ -62,7 +62,7 @@ public partial class DrateViaDecoderXP5_1
                                 FlagsAConfigurationVariable.DefaultValue);
                         configurationVariable.Value = (byte) ((nullable & 0xC7) + 32);
                     }
-                    else if (value == eConnectorInputTrigger.OnNagativeSignal)
+                    else if (value == eConnectorInputTrigger.EdgeFalling)
                     {
                         var configurationVariable2 = FlagsAConfigurationVariable;
                         var nullable2 =
@@ -70,7 +70,7 @@ public partial class DrateViaDecoderXP5_1
                                 FlagsAConfigurationVariable.DefaultValue);
                         configurationVariable2.Value = (byte) ((nullable2 & 0xC7) + 16);
                     }
-                    else if (value == eConnectorInputTrigger.OnChange)
+                    else if (value == eConnectorInputTrigger.EdgeRising_Falling)
                     {
                         var configurationVariable3 = FlagsAConfigurationVariable;
                         var nullable3 =
@@ -108,9 +108,9 @@ public partial class DrateViaDecoderXP5_1
         {
             eConnectorInputTrigger.Timeout,
             eConnectorInputTrigger.OnBrakeSignal,
-            eConnectorInputTrigger.OnPositiveSignal,
-            eConnectorInputTrigger.OnNagativeSignal,
-            eConnectorInputTrigger.OnChange
+            eConnectorInputTrigger.EdgeRising,
+            eConnectorInputTrigger.EdgeFalling,
+            eConnectorInputTrigger.EdgeRising_Falling
         };
 
         /// <summary>

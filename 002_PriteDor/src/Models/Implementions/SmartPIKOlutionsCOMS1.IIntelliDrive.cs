@@ -655,9 +655,9 @@ namespace PriteDor.Models.Implementions
                     o |= (1 << 0);
                 // As with driving, Direction only counts while HasDirection is true. Forward and
                 // an unset direction both leave bit 1 clear.
-                if (HasDirection && Direction == eDirections.Reverse)
+                if (HasDirection && Direction == eDirections.Backward)
                     s |= (1 << 1);
-                if (other.HasDirection && other.Direction == eDirections.Reverse)
+                if (other.HasDirection && other.Direction == eDirections.Backward)
                     o |= (1 << 1);
                 // Key bits start at bit 2, so key numbers never overlap the driving and direction
                 // flags.

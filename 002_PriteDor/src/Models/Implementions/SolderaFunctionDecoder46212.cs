@@ -276,7 +276,7 @@ namespace PriteDor.Models.Implementions
             {
                 // Blinking is on only when the output's bit reads exactly 1; any other value,
                 // including a null Value, is reported as off.
-                get { return LightEffectBlinkGenerator1ConfigurationVariable == null ? eConnectorEffect.OFF : (LightEffectBlinkGenerator1ConfigurationVariable.Value == 1 ? eConnectorEffect.BLINK : eConnectorEffect.OFF); }
+                get { return LightEffectBlinkGenerator1ConfigurationVariable == null ? eConnectorEffect.Off : (LightEffectBlinkGenerator1ConfigurationVariable.Value == 1 ? eConnectorEffect.BLINK : eConnectorEffect.Off); }
                 set
                 {
                     // This setter has no null check, so it fails for outputs that are not AUX1 to
@@ -286,7 +286,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public eConnectorEffect[] PossibleLightEffects { get { return new eConnectorEffect[] { eConnectorEffect.OFF, eConnectorEffect.BLINK }; } }
+            public eConnectorEffect[] PossibleLightEffects { get { return new eConnectorEffect[] { eConnectorEffect.Off, eConnectorEffect.BLINK }; } }
 
             public ConfigurationVariable[] LightEffectCv
             {
@@ -494,7 +494,7 @@ namespace PriteDor.Models.Implementions
 
             public bool HasLightEffect2 { get { return false; } }
 
-            public eConnectorEffect LightEffect2 { get { return eConnectorEffect.OFF; } set { OnPropertyChanged(); } }
+            public eConnectorEffect LightEffect2 { get { return eConnectorEffect.Off; } set { OnPropertyChanged(); } }
 
             public eConnectorEffect[] PossibleLightEffects2 { get { return new eConnectorEffect[] { }; } }
 
@@ -749,7 +749,7 @@ namespace PriteDor.Models.Implementions
 
             public virtual bool HasConnectorInputUsing { get { return false; } }
 
-            public virtual eConnectorInputUsing ConnectorInputUsing { get { return eConnectorInputUsing.Disable; } set { OnPropertyChanged(); } }
+            public virtual eConnectorInputUsing ConnectorInputUsing { get { return eConnectorInputUsing.None; } set { OnPropertyChanged(); } }
 
             public virtual eConnectorInputUsing[] ConnectorInputUsings { get { return new eConnectorInputUsing[] { }; } }
 
@@ -1035,10 +1035,10 @@ namespace PriteDor.Models.Implementions
                     {
                         // CV 52 is checked first, so if both bits are set the result is Forwards.
                         if ((DirectionForwardsConfigurationVariable.Value ?? DirectionForwardsConfigurationVariable.DefaultValue) > 0)
-                            return eDirections.Forwards;
+                            return eDirections.Forward;
 
                         if ((DirectionBackwardsConfigurationVariable.Value ?? DirectionBackwardsConfigurationVariable.DefaultValue) > 0)
-                            return eDirections.Backwards;
+                            return eDirections.Backward;
                     }
 
                     return null;
@@ -1049,12 +1049,12 @@ namespace PriteDor.Models.Implementions
                     {
                         // Exactly one of the two bits is set for a chosen direction; null clears
                         // both, so the output works in both directions.
-                        if (value == eDirections.Backwards)
+                        if (value == eDirections.Backward)
                         {
                             DirectionForwardsConfigurationVariable.Value = 0;
                             DirectionBackwardsConfigurationVariable.Value = 1;
                         }
-                        else if (value == eDirections.Forwards)
+                        else if (value == eDirections.Forward)
                         {
                             DirectionForwardsConfigurationVariable.Value = 1;
                             DirectionBackwardsConfigurationVariable.Value = 0;
@@ -1983,9 +1983,9 @@ namespace PriteDor.Models.Implementions
                 {
                     // Backwards is exported as true and Forwards as false; without a direction
                     // restriction the field keeps its default.
-                    if (mapping.Direction == eDirections.Backwards)
+                    if (mapping.Direction == eDirections.Backward)
                         map.Direction = true;
-                    else if (mapping.Direction == eDirections.Forwards)
+                    else if (mapping.Direction == eDirections.Forward)
                         map.Direction = false;
                 }
 

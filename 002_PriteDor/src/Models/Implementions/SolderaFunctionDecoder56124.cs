@@ -882,11 +882,11 @@ namespace PriteDor.Models.Implementions
                 if (m.HasDirection)
                 {
                     // When the output has no direction set, mapping.Direction keeps its default.
-                    if (m.Direction == eDirections.FORWARDS)
+                    if (m.Direction == eDirections.Forward)
                     {
                         mapping.Direction = true;
                     }
-                    if (m.Direction == eDirections.BACKWARDS)
+                    if (m.Direction == eDirections.Backward)
                     {
                         mapping.Direction = false;
                     }
@@ -1359,7 +1359,7 @@ namespace PriteDor.Models.Implementions
                     {
                         if (TurnOnEffectFadeConfigurationVariable.Value == 1)
                         {
-                            return eConnectorTurnOnEffect.FADE;
+                            return eConnectorTurnOnEffect.Fade;
                         }
                     }
 
@@ -1367,7 +1367,7 @@ namespace PriteDor.Models.Implementions
                     {
                         if (TurnOnEffectNeonLightConfigurationVariable.Value == 1)
                         {
-                            return eConnectorTurnOnEffect.NEONLIGHT;
+                            return eConnectorTurnOnEffect.NeonLight;
                         }
                     }
 
@@ -1379,17 +1379,17 @@ namespace PriteDor.Models.Implementions
                 {
                     if (TurnOnEffectFadeConfigurationVariable != null)
                     {
-                        TurnOnEffectFadeConfigurationVariable.Value = ((byte)(value == eConnectorTurnOnEffect.FADE ? 0x01 : 0x00));
+                        TurnOnEffectFadeConfigurationVariable.Value = ((byte)(value == eConnectorTurnOnEffect.Fade ? 0x01 : 0x00));
                     }
                     if (this.TurnOnEffectNeonLightConfigurationVariable != null)
                     {
-                        TurnOnEffectNeonLightConfigurationVariable.Value = ((byte)(value == eConnectorTurnOnEffect.NEONLIGHT ? 0x01 : 0x00));
+                        TurnOnEffectNeonLightConfigurationVariable.Value = ((byte)(value == eConnectorTurnOnEffect.NeonLight ? 0x01 : 0x00));
                     }
 
                     OnPropertyChanged();
                 }
             }
-            public eConnectorTurnOnEffect[] PossibleTurnOnEffects { get { return new eConnectorTurnOnEffect[] { eConnectorTurnOnEffect.FADE_NEONLIGHT_OFF, eConnectorTurnOnEffect.FADE, eConnectorTurnOnEffect.NEONLIGHT }; } }
+            public eConnectorTurnOnEffect[] PossibleTurnOnEffects { get { return new eConnectorTurnOnEffect[] { eConnectorTurnOnEffect.FADE_NEONLIGHT_OFF, eConnectorTurnOnEffect.Fade, eConnectorTurnOnEffect.NeonLight }; } }
             /// <summary>
             /// Both CVs are returned together because the setter always writes both.
             /// </summary>
@@ -1462,7 +1462,7 @@ namespace PriteDor.Models.Implementions
                         }
                     }
 
-                    return eConnectorEffect.NONE;
+                    return eConnectorEffect.None;
                 }
                 // The CV exists only for AUX1 to AUX4, so this may only be set on those outputs,
                 // as HasLightEffect indicates.
@@ -1473,7 +1473,7 @@ namespace PriteDor.Models.Implementions
                     OnPropertyChanged();
                 }
             }
-            public eConnectorEffect[] PossibleLightEffects { get { return new eConnectorEffect[] { eConnectorEffect.NONE, eConnectorEffect.BLINK }; } }
+            public eConnectorEffect[] PossibleLightEffects { get { return new eConnectorEffect[] { eConnectorEffect.None, eConnectorEffect.BLINK }; } }
             public ConfigurationVariable[] LightEffectCv
             {
                 get
@@ -1652,7 +1652,7 @@ namespace PriteDor.Models.Implementions
 
 
             public bool HasLightEffect2 { get { return false; } }
-            public eConnectorEffect LightEffect2 { get { return eConnectorEffect.NONE; } set { OnPropertyChanged(); } }
+            public eConnectorEffect LightEffect2 { get { return eConnectorEffect.None; } set { OnPropertyChanged(); } }
             public eConnectorEffect[] PossibleLightEffects2 { get { return new eConnectorEffect[] { }; } }
             public ConfigurationVariable[] LightEffect2Cv { get { return null; } }
 
@@ -1905,7 +1905,7 @@ namespace PriteDor.Models.Implementions
 
 
             public virtual bool HasConnectorInputPullUpPullDown { get { return false; } }
-            public virtual eConnectorInputPullUpPullDown ConnectorInputPullUpPullDown { get { return eConnectorInputPullUpPullDown.PULLUP_PULLDOWN_OFF; } set { OnPropertyChanged(); } }
+            public virtual eConnectorInputPullUpPullDown ConnectorInputPullUpPullDown { get { return eConnectorInputPullUpPullDown.None; } set { OnPropertyChanged(); } }
             public virtual eConnectorInputPullUpPullDown[] ConnectorInputPullUpPullDowns { get { return new eConnectorInputPullUpPullDown[] { }; } }
             public virtual ConfigurationVariable[] ConnectorInputPullUpPullDownCv { get; } = null;
 
@@ -2272,11 +2272,11 @@ namespace PriteDor.Models.Implementions
                     {
                         if ((this.DirectionForwardsConfigurationVariable.Value ?? this.DirectionForwardsConfigurationVariable.DefaultValue) > 0)
                         {
-                            return eDirections.BACKWARDS;
+                            return eDirections.Backward;
                         }
                         else if ((this.DirectionBackwardsConfigurationVariable.Value ?? this.DirectionBackwardsConfigurationVariable.DefaultValue) > 0)
                         {
-                            return eDirections.FORWARDS;
+                            return eDirections.Forward;
                         }
                     }
 
@@ -2288,12 +2288,12 @@ namespace PriteDor.Models.Implementions
                 {
                     if (this.HasDirection)
                     {
-                        if (value == eDirections.FORWARDS)
+                        if (value == eDirections.Forward)
                         {
                             this.DirectionForwardsConfigurationVariable.Value = 0;
                             this.DirectionBackwardsConfigurationVariable.Value = 1;
                         }
-                        else if (value == eDirections.BACKWARDS)
+                        else if (value == eDirections.Backward)
                         {
                             this.DirectionForwardsConfigurationVariable.Value = 1;
                             this.DirectionBackwardsConfigurationVariable.Value = 0;

@@ -138,7 +138,7 @@ namespace PriteDor.Models.Implementions
                 {
                     Device.BeginInvokeOnMainThread(() => e.Message = Translation.GetTranslation("process.preparing", false));
                     byte[] data = DecoderInternal.GetSoundData().DataFull;
-                    (DecoderInternal.Car.CommandStation as DrateViaProgrammer).PowerMode = (UInt16)eDrateViaProgrammerPowerMode.Off;
+                    (DecoderInternal.Car.CommandStation as DrateViaProgrammer).PowerMode = (UInt16)eDrateViaProgrammerPowerMode.PowerOff;
                     await Task.Delay(5000);
                     Device.BeginInvokeOnMainThread(() => { e.HudType = ShowHudEventArgs.eHudType.PowerStationAndProgressBar; BrilaTor.Models.App.OnShowHud(this, e);  });
                     await Task.Delay(300);
@@ -155,7 +155,7 @@ namespace PriteDor.Models.Implementions
                     }
 
                     await Task.Delay(2500);
-                    (DecoderInternal.Car.CommandStation as DrateViaProgrammer).Mode = eDrateViaProgrammerPowerMode.Off;
+                    (DecoderInternal.Car.CommandStation as DrateViaProgrammer).Mode = eDrateViaProgrammerPowerMode.PowerOff;
 
                     // The replaced flags are cleared only after a fully successful transfer, so a
                     // failed run is offered again next time.
@@ -171,7 +171,7 @@ namespace PriteDor.Models.Implementions
             }).Start();
                 
 
-            ((DecoderInternal.Car.CommandStation as DrateViaProgrammer)).Mode = eDrateViaProgrammerPowerMode.Off;
+            ((DecoderInternal.Car.CommandStation as DrateViaProgrammer)).Mode = eDrateViaProgrammerPowerMode.PowerOff;
            
 
             // This blocks the calling thread until the worker cancels the token. Nothing else
@@ -279,7 +279,7 @@ namespace PriteDor.Models.Implementions
                     {
                         mapping.Direction = true;
                     }
-                    if (fm.Direction == eDirections.Reverse)
+                    if (fm.Direction == eDirections.Backward)
                     {
                         mapping.Direction = false;
                     }

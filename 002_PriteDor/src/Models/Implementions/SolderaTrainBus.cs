@@ -1228,7 +1228,7 @@ namespace PriteDor.Models.Implementions
             var decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorPhysical.TrainBusA1);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorPhysical.TrainBusA1, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorPhysical.TrainBusA1, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1236,7 +1236,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorPhysical.TrainBusA2);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorPhysical.TrainBusA2, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorPhysical.TrainBusA2, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1244,7 +1244,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorPhysical.TrainBusA3);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorPhysical.TrainBusA3, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorPhysical.TrainBusA3, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1252,7 +1252,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorPhysical.TrainBusA4);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorPhysical.TrainBusA4, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorPhysical.TrainBusA4, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1260,7 +1260,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorPhysical.TrainBusA5);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorPhysical.TrainBusA5, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorPhysical.TrainBusA5, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1268,7 +1268,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorPhysical.TrainBusA6);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorPhysical.TrainBusA6, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorPhysical.TrainBusA6, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1276,7 +1276,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorPhysical.TrainBusA7);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorPhysical.TrainBusA7, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorPhysical.TrainBusA7, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1284,7 +1284,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorPhysical.TrainBusA8);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorPhysical.TrainBusA8, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorPhysical.TrainBusA8, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1292,7 +1292,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorPhysical.TrainBusA9);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorPhysical.TrainBusA9, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorPhysical.TrainBusA9, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1300,7 +1300,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorPhysical.TrainBusA10);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorPhysical.TrainBusA10, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorPhysical.TrainBusA10, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1308,7 +1308,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorPhysical.TrainBusA11);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorPhysical.TrainBusA11, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorPhysical.TrainBusA11, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1316,7 +1316,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorPhysical.TrainBusA12);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorPhysical.TrainBusA12, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorPhysical.TrainBusA12, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1324,7 +1324,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorPhysical.TrainBusA13);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorPhysical.TrainBusA13, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorPhysical.TrainBusA13, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1332,7 +1332,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme1);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme1, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme1, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1340,7 +1340,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme2);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme2, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme2, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1348,7 +1348,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme3);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme3, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme3, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1356,7 +1356,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme4);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme4, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme4, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1364,7 +1364,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme5);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme5, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme5, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1372,7 +1372,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme6);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme6, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme6, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1380,7 +1380,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme7);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme7, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme7, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1388,7 +1388,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme8);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme8, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme8, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1396,7 +1396,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme9);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme9, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme9, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1404,7 +1404,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme10);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme10, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme10, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1412,7 +1412,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme11);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme11, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme11, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1420,7 +1420,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme12);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme12, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme12, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1428,7 +1428,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme13);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme13, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme13, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1436,7 +1436,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme14);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme14, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme14, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));
@@ -1444,7 +1444,7 @@ namespace PriteDor.Models.Implementions
             decoderConnector = Decoder.DecoderInternal.GetConnectorByName(eConnectorLogical.TrainBusScheme15);
             if (decoderConnector == null)
             {
-                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme15, eConnectorType.Undefined, eConnectorState.None);
+                decoderConnector = new Connector(eConnectorLogical.TrainBusScheme15, eConnectorType.Output, eConnectorState.Off);
                 Decoder.DecoderInternal.Connectors.Add(decoderConnector);
             }
             connectors.Add(new SolderaTrainBusConnector(this, decoderConnector));

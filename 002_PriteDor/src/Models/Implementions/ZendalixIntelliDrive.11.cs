@@ -89,7 +89,7 @@ namespace PriteDor.Models.Implementions
                     function.IsInverse = (fnkeys[i] as ZendalixIntelliDriveFunctionKey).IsFunctionInverse;
                     function.IsAnalog = fnkeys[i].EnabledAtDirectCurrent;
                     function.Name = fnkeys[i].Name;
-                    function.IconPath = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)(fnkeys[i] as ZendalixIntelliDriveFunctionKey).FunctionRailComIcon, true, eIconColor.BLACK);
+                    function.IconPath = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)(fnkeys[i] as ZendalixIntelliDriveFunctionKey).FunctionRailComIcon, true, eIconColor.black);
 
                     document.Functions.Add(function);
                 }

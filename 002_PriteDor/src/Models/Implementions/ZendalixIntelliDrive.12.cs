@@ -75,9 +75,9 @@ namespace PriteDor.Models.Implementions
 
                 // Switches to PROG only when needed, and the 500 ms wait gives the track time to
                 // settle before the first CV write.
-                if (commandStation.Mode != eDrateViaProgrammerPowerMode.PROG)
+                if (commandStation.Mode != eDrateViaProgrammerPowerMode.TrackDigitalProg)
                 {
-                    commandStation.Mode = eDrateViaProgrammerPowerMode.PROG;
+                    commandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
                     await Task.Delay(500);
                 }
 

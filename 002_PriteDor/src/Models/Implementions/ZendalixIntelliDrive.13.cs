@@ -450,7 +450,7 @@ namespace PriteDor.Models.Implementions
                     if (mapping1.Direction == eDirections.Forward)
                         mapping2.Direction = true;
 
-                    if (mapping1.Direction == eDirections.Reverse)
+                    if (mapping1.Direction == eDirections.Backward)
                         mapping2.Direction = false;
                 }
 

@@ -349,11 +349,11 @@ namespace PriteDor.Models.Implementions
                 {
                     if (base.DecoderConnector.NamePhysical == eConnectorPhysical.AUX8)
                     {
-                        return new eConnectorEffect[] { eConnectorEffect.NONE };
+                        return new eConnectorEffect[] { eConnectorEffect.None };
                     }
                     else
                     {
-                        return new eConnectorEffect[] { eConnectorEffect.NONE, eConnectorEffect.BLINK_GENERATOR1, eConnectorEffect.BLINK_GENERATOR2, eConnectorEffect.BLINK_GENERATOR_EXTENDED, eConnectorEffect.FIREBOX_FLICKER };
+                        return new eConnectorEffect[] { eConnectorEffect.None, eConnectorEffect.BlinkGenerator1, eConnectorEffect.BlinkGenerator2, eConnectorEffect.BlinkGeneratorExtended, eConnectorEffect.FireboxFlicker };
                     }
                 }
             }
@@ -371,7 +371,7 @@ namespace PriteDor.Models.Implementions
                     {
                         if (BlinkGenerator1ConfigurationVariable.Value == 1)
                         {
-                            return eConnectorEffect.BLINK_GENERATOR1;
+                            return eConnectorEffect.BlinkGenerator1;
                         }
                     }
 
@@ -379,7 +379,7 @@ namespace PriteDor.Models.Implementions
                     {
                         if (BlinkGenerator2ConfigurationVariable.Value == 1)
                         {
-                            return eConnectorEffect.BLINK_GENERATOR2;
+                            return eConnectorEffect.BlinkGenerator2;
                         }
                     }
 
@@ -387,7 +387,7 @@ namespace PriteDor.Models.Implementions
                     {
                         if (BlinkGeneratorExtendedConfigurationVariable.Value > 0)
                         {
-                            return eConnectorEffect.BLINK_GENERATOR_EXTENDED;
+                            return eConnectorEffect.BlinkGeneratorExtended;
                         }
                     }
 
@@ -395,11 +395,11 @@ namespace PriteDor.Models.Implementions
                     {
                         if (FireboxFlickerConfigurationVariable.Value == 1)
                         {
-                            return eConnectorEffect.FIREBOX_FLICKER;
+                            return eConnectorEffect.FireboxFlicker;
                         }
                     }
 
-                    return eConnectorEffect.NONE;
+                    return eConnectorEffect.None;
                 }
                 // Every effect value that exists is written, with 1 for the chosen effect and 0
                 // for all the others, so a single write clears any effect set earlier. Choosing
@@ -408,22 +408,22 @@ namespace PriteDor.Models.Implementions
                 {
                     if (BlinkGenerator1ConfigurationVariable != null)
                     {
-                        BlinkGenerator1ConfigurationVariable.Value = (byte)(value == eConnectorEffect.BLINK_GENERATOR1 ? 1 : 0);
+                        BlinkGenerator1ConfigurationVariable.Value = (byte)(value == eConnectorEffect.BlinkGenerator1 ? 1 : 0);
                     }
 
                     if (BlinkGenerator2ConfigurationVariable != null)
                     {
-                        BlinkGenerator2ConfigurationVariable.Value = (byte)(value == eConnectorEffect.BLINK_GENERATOR2 ? 1 : 0);
+                        BlinkGenerator2ConfigurationVariable.Value = (byte)(value == eConnectorEffect.BlinkGenerator2 ? 1 : 0);
                     }
 
                     if (BlinkGeneratorExtendedConfigurationVariable != null)
                     {
-                        BlinkGeneratorExtendedConfigurationVariable.Value = (byte)(value == eConnectorEffect.BLINK_GENERATOR_EXTENDED ? 1 : 0);
+                        BlinkGeneratorExtendedConfigurationVariable.Value = (byte)(value == eConnectorEffect.BlinkGeneratorExtended ? 1 : 0);
                     }
 
                     if (FireboxFlickerConfigurationVariable != null)
                     {
-                        FireboxFlickerConfigurationVariable.Value = (byte)(value == eConnectorEffect.FIREBOX_FLICKER ? 1 : 0);
+                        FireboxFlickerConfigurationVariable.Value = (byte)(value == eConnectorEffect.FireboxFlicker ? 1 : 0);
                     }
                 }
             }

@@ -83,7 +83,7 @@ namespace PriteDor.Models.Implementions
                 if (Key.Number > 0 && OutsPhysical.Count > 0)
                 {
                     if (Decoder.IsConnectorDisabledInDirection(OutsPhysical[0]) == true)
-                        Direction = eDirections.Reverse;
+                        Direction = eDirections.Backward;
                     else if (Decoder.IsConnectorDisabledInDirection(OutsPhysical[0]) == false)
                         Direction = eDirections.Forward;
                 }
@@ -272,7 +272,7 @@ namespace PriteDor.Models.Implementions
             /// <summary>
             /// Returns and sets the name
             /// </summary>
-            public string Name { get => $"F{Key.Number}" + (Direction == eDirections.Forward ? ", vorwärts" : Direction == eDirections.Reverse ? ", rückwärts" : string.Empty); set => value = string.Empty; }
+            public string Name { get => $"F{Key.Number}" + (Direction == eDirections.Forward ? ", vorwärts" : Direction == eDirections.Backward ? ", rückwärts" : string.Empty); set => value = string.Empty; }
             /// <summary>
             /// Not used
             /// </summary>
@@ -376,9 +376,9 @@ namespace PriteDor.Models.Implementions
                     _cmp1 |= 0x01;
                 if (other.HasDriving && other.Driving == true)
                     _cmp2 |= 0x01;
-                if (HasDirection && Direction == eDirections.Reverse)
+                if (HasDirection && Direction == eDirections.Backward)
                     _cmp1 |= 0x02;
-                if (other.HasDirection && other.Direction == eDirections.Reverse)
+                if (other.HasDirection && other.Direction == eDirections.Backward)
                     _cmp2 |= 0x02;
                 // Key numbers of 30 or more shift into or past the sign bit of the int. C# masks
                 // the shift count to its low five bits, so large numbers wrap around and sorting

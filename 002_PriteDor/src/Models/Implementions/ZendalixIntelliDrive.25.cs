@@ -56,7 +56,7 @@ namespace PriteDor.Models.Implementions
                  // earlier value.
                  if ((FunctionComplexMappingLine.DirectionForwardConfigurationVariable.Value ?? FunctionComplexMappingLine.DirectionForwardConfigurationVariable.DefaultValue) == 1)
                  {
-                     direction = eDirections.TowardsFront;
+                     direction = eDirections.Forward;
                  }
                  // Stop is checked after Go so that it wins when both flags are set; moving it
                  // above the Go check would reverse that outcome.
@@ -68,7 +68,7 @@ namespace PriteDor.Models.Implementions
                  // this order if the checks are reorganised.
                  if ((FunctionComplexMappingLine.DirectionBackwardConfigurationVariable.Value ?? FunctionComplexMappingLine.DirectionBackwardConfigurationVariable.DefaultValue) == 1)
                  {
-                     direction = eDirections.TowardsBack;
+                     direction = eDirections.Backward;
                  }
  
             #endregion

@@ -759,13 +759,13 @@ namespace PriteDor.Models.Implementions
                     if (dummyMappings[i].ForwardsConnectorsLogical.Count > 0 || dummyMappings[i].ForwardsConnectorsPhysical.Count > 0)
                     {
                         var mappingf = this.AddFunctionMapping();
-                        mappingf.Direction = eDirections.onlyForwards;
+                        mappingf.Direction = eDirections.Forward;
                         mappingf.Ons.Add(GetFunctionKey(i));
 
                         foreach (var functionKeys in dummyMappings[i].FunctionKeysOff)
                             mappingf.Offs.Add(GetFunctionKey(functionKeys));
 
-                        mappingf.Direction = eDirections.onlyForwards;
+                        mappingf.Direction = eDirections.Forward;
 
                         foreach (var connector in dummyMappings[i].ForwardsConnectorsLogical)
                             mappingf.OutsLogical.Add((eConnectorName)connector);
@@ -779,13 +779,13 @@ namespace PriteDor.Models.Implementions
                     if (dummyMappings[i].BackwardsConnectorsLogical.Count > 0 || dummyMappings[i].BackwardsConnectorsPhysical.Count > 0)
                     {
                         var mappingb = this.AddFunctionMapping();
-                        mappingb.Direction = eDirections.onlyBackwards;
+                        mappingb.Direction = eDirections.Backward;
                         mappingb.Ons.Add(GetFunctionKey(i));
 
                         foreach (var functionKeys in dummyMappings[i].FunctionKeysOff)
                             mappingb.Offs.Add(GetFunctionKey(functionKeys));
 
-                        mappingb.Direction = eDirections.onlyBackwards;
+                        mappingb.Direction = eDirections.Backward;
 
                         foreach (var connector in dummyMappings[i].BackwardsConnectorsLogical)
                             mappingb.OutsLogical.Add((eConnectorName)connector);

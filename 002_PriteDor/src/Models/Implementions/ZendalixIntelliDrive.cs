@@ -196,27 +196,27 @@ namespace PriteDor.Models.Implementions
                 // unread CV, reads as Unknown.
                 return (RailComLocomotiveIcon257ConfigurationVariable.Value ?? 0) switch
                 {
-                    32 => eEsuLocoType.Diesel,
-                    64 => eEsuLocoType.Steam,
-                    128 => eEsuLocoType.Electric,
-                    192 => eEsuLocoType.E_Steam,
-                    _ => eEsuLocoType.Unknown,
+                    32 => eEsuLocoType.LOCO_TYPE_DIESEL,
+                    64 => eEsuLocoType.LOCO_TYPE_STEAM,
+                    128 => eEsuLocoType.LOCO_TYPE_ELECTRIC,
+                    192 => eEsuLocoType.LOCO_TYPE_STEAM,
+                    _ => eEsuLocoType.NONE,
                 };
             }
             set
             {
                 switch (value)
                 {
-                    case eEsuLocoType.Diesel:
+                    case eEsuLocoType.LOCO_TYPE_DIESEL:
                         RailComLocomotiveIcon257ConfigurationVariable.Value = 32;
                         break;
-                    case eEsuLocoType.Steam:
+                    case eEsuLocoType.LOCO_TYPE_STEAM:
                         RailComLocomotiveIcon257ConfigurationVariable.Value = 64;
                         break;
-                    case eEsuLocoType.Electric:
+                    case eEsuLocoType.LOCO_TYPE_ELECTRIC:
                         RailComLocomotiveIcon257ConfigurationVariable.Value = 128;
                         break;
-                    case eEsuLocoType.E_Steam:
+                    case eEsuLocoType.LOCO_TYPE_STEAM:
                         RailComLocomotiveIcon257ConfigurationVariable.Value = 192;
                         break;
                     // Unknown and any unmapped type store 0, which the getter reads back as
