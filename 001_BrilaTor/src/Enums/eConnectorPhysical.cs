@@ -1,4 +1,3 @@
-using BrilaTor.Messages.Models.Response;
 using System;
 
 namespace BrilaTor.Enums

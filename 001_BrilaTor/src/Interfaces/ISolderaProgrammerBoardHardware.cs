@@ -1,6 +1,5 @@
 using BrilaTor.Enums;
 using BrilaTor.Models.DataStore;
-using BrilaTor.Models.Interactivity;
 using System;
 using System.Threading.Tasks;
 

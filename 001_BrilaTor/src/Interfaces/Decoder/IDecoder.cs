@@ -4,7 +4,6 @@ using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.Cars;
 using BrilaTor.Models.DataStore;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Properties;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

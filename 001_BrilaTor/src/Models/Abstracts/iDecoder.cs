@@ -1,4 +1,3 @@
-using BrilaTor.Controls;
 using BrilaTor.Enums;
 using BrilaTor.Enums.RailCom;
 using BrilaTor.EventArgs;

@@ -4,7 +4,7 @@ using BrilaTor.Models.Decoders;
 using BrilaTor.Translation;
 using System;
 using System.Threading.Tasks;
-using static BrilaTor.EventArgs;
+using BrilaTor.EventArgs;
 using static BrilaTor.Models.Abstracts.iAccessory;
 
 namespace BrilaTor.Models.CommandStations

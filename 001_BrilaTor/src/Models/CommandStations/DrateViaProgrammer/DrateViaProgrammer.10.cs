@@ -8,9 +8,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 {
     public partial class DrateViaProgrammer : iCommandStation
     {
-        #region EventArgs
+        #region System.EventArgs
 
-        public class DrateViaTesterAuxiliariesChangedArgs : EventArgs
+        public class DrateViaTesterAuxiliariesChangedArgs : System.EventArgs
         {
             public ushort[] AuxiliaryIntervals { get; private set; }
             public ushort[] AuxiliaryPWMs { get; private set; }
@@ -78,7 +78,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             }
         }
 
-        public partial class DrateViaTesterAuxiliaryChangedArgs : EventArgs
+        public partial class DrateViaTesterAuxiliaryChangedArgs : System.EventArgs
         {
             public ushort Interval { get; private set; }
             public ushort PWM { get; private set; }
@@ -143,7 +143,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 // so every path sets them exactly once and then returns.
                                 TaskCompletionValue.SetResult(ret.Value);
                                 TaskCompletionCode.SetResult(true);
-                                OnCompleted(new EventArgs());
+                                OnCompleted(new System.EventArgs());
 
                                 return true;
                             }
@@ -158,7 +158,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
                         TaskCompletionValue.SetResult(null);
                         TaskCompletionCode.SetResult(false);
-                        OnCompleted(new EventArgs());
+                        OnCompleted(new System.EventArgs());
                     }
                     else
                     {
@@ -229,7 +229,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                     SusiCv.SetValueFromRead(ret.Value);
                                     TaskCompletionValue.SetResult(ret.Value);
                                     TaskCompletionCode.SetResult(true);
-                                    OnCompleted(new EventArgs());
+                                    OnCompleted(new System.EventArgs());
 
                                     return true;
                                 }
@@ -239,7 +239,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                     SusiCv.SetValueFromRead(SusiCv.DefaultValue);
                                     TaskCompletionValue.SetResult(SusiCv.DefaultValue);
                                     TaskCompletionCode.SetResult(true);
-                                    OnCompleted(new EventArgs());
+                                    OnCompleted(new System.EventArgs());
 
                                     return true;
                                 }
@@ -253,7 +253,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
                         TaskCompletionValue.SetResult(null);
                         TaskCompletionCode.SetResult(false);
-                        OnCompleted(new EventArgs());
+                        OnCompleted(new System.EventArgs());
                     }
                 }
                 else
@@ -315,7 +315,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 SusiCv.SetValueFromRead(ret.Value);
                                 TaskCompletionValue.SetResult(ret.Value);
                                 TaskCompletionCode.SetResult(true);
-                                OnCompleted(new EventArgs());
+                                OnCompleted(new System.EventArgs());
 
                                 return true;
                             }
@@ -324,7 +324,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 SusiCv.SetValueFromRead(SusiCv.DefaultValue);
                                 TaskCompletionValue.SetResult(SusiCv.DefaultValue);
                                 TaskCompletionCode.SetResult(true);
-                                OnCompleted(new EventArgs());
+                                OnCompleted(new System.EventArgs());
 
                                 return true;
                             }
@@ -338,7 +338,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
                     TaskCompletionValue.SetResult(null);
                     TaskCompletionCode.SetResult(false);
-                    OnCompleted(new EventArgs());
+                    OnCompleted(new System.EventArgs());
                 }
 
                 // Reached only after all retries fail; the completion sources already carry the

@@ -10,16 +10,14 @@ using BrilaTor.Interfaces;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.Cars;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums;
-using BrilaTor.Models.CommandStations.DrateViaProgrammer.Extensions;
 using static BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerCommands;
-using static BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerKeyTypes;
 
 
 namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 {
     public partial class DrateViaProgrammer : iCommandStation
     {
-        public partial class DrateViaTesterAuxiliaryChangedArgs : EventArgs
+        public partial class DrateViaTesterAuxiliaryChangedArgs : System.EventArgs
         {
             public DrateViaTesterAuxiliaryChangedArgs(ushort interval, ushort pwm, ushort frequency)
             {
@@ -29,7 +27,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             }
         }
 
-        public class DrateViaProgrammerSusiUpdateStateChangedArgs : EventArgs
+        public class DrateViaProgrammerSusiUpdateStateChangedArgs : System.EventArgs
         {
             public eDrateViaProgrammerSusiUpdateStates SusiUpdateState { get; private set; }
             public byte[] Parameter { get; private set; }    
@@ -41,7 +39,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             }
         }
 
-        public class DrateViaProgrammerRailUpdateStateChangedArgs : EventArgs
+        public class DrateViaProgrammerRailUpdateStateChangedArgs : System.EventArgs
         {
             public eDrateViaProgrammerRailUpdateStates RailUpdateState { get; private set; }
             public byte[] Parameter { get; private set; }
@@ -53,7 +51,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             }
         }
 
-        public class DrateViaProgrammerRailUpdateV2StateChangedArgs : EventArgs
+        public class DrateViaProgrammerRailUpdateV2StateChangedArgs : System.EventArgs
         {
             public eDrateViaProgrammerRailUpdateV2States State { get; private set; }
             public UInt32 Data { get; private set; }
@@ -76,7 +74,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             }
         }
 
-        public class DrateViaProgrammerRailUpdateCvBlockReceivedArgs : EventArgs
+        public class DrateViaProgrammerRailUpdateCvBlockReceivedArgs : System.EventArgs
         {
             public byte BlockId { get; private set; }
             public byte[] Parameter { get; private set; }
@@ -88,7 +86,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             }
         }
 
-        public class DrateViaProgrammerAutomaticModeActiveStateChangedArgs : EventArgs
+        public class DrateViaProgrammerAutomaticModeActiveStateChangedArgs : System.EventArgs
         {
             public ushort ActiveStateId { get; private set; }
             public DrateViaProgrammerAutomaticModeActiveStateChangedArgs(ushort activeStateId)
@@ -97,7 +95,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             }
         }
 
-        public class DrateViaTesterMotorChangedArgs : EventArgs
+        public class DrateViaTesterMotorChangedArgs : System.EventArgs
         {
             public ushort Speed { get; private set; }
             public eDirections Direction { get; private set; }
@@ -112,7 +110,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             }
         }
 
-        public class DrateViaTesterSusiDataArgs : EventArgs
+        public class DrateViaTesterSusiDataArgs : System.EventArgs
         {
             public byte[] Data { get; private set; }
 
@@ -122,7 +120,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             }
         }
 
-        public class DrateViaProgrammerButtonPressedEventArgs : EventArgs
+        public class DrateViaProgrammerButtonPressedEventArgs : System.EventArgs
         {
             public byte LedStates { get; private set; }
 
@@ -151,7 +149,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             }
         }
 
-        public class DrateViaProgrammerSensorStateChangedEventArgs : EventArgs
+        public class DrateViaProgrammerSensorStateChangedEventArgs : System.EventArgs
         {
             public bool State { get; private set; }
             public eDrateViaProgrammerSensor Sensor { get; private set; }
@@ -545,7 +543,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         {
                             state.Current = state.Total;
                             state.Message = Translation.Translation.GetTranslation("process.finishing");
-                            state.OnFinish(this, new EventArgs());
+                            state.OnFinish(this, new System.EventArgs());
                         }
 
                         // finished is set here but is not read after the wait.
@@ -556,7 +554,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         if (state != null)
                         {
                             state.Message = Translation.Translation.GetTranslation("process.error");
-                            state.OnError(this, new EventArgs());
+                            state.OnError(this, new System.EventArgs());
                         }
 
                         cts.Cancel();
@@ -660,7 +658,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         if (state != null)
                         {
                             state.Message = Translation.Translation.GetTranslation("process.error");
-                            state.OnError(this, new EventArgs());
+                            state.OnError(this, new System.EventArgs());
                         }
 
                         // The handler throws instead of cancelling cts, so the wait below is never

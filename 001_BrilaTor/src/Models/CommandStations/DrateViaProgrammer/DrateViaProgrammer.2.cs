@@ -1,4 +1,3 @@
-using BrilaTor.Exceptions.CommandStationExceptions;
 using BrilaTor.Helpers;
 using BrilaTor.Interfaces;
 using BrilaTor.Models.Abstracts;
@@ -11,10 +10,7 @@ using System.Threading.Tasks;
 using BrilaTor.Models.Decoders.DecoderModels;
 using System.Collections.Generic;
 using static BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer;
-using static BrilaTor.Models.CommandStations.DrateViaProgrammer.ImageReader;
 using BrilaTor.Models.Accessories;
-using BrilaTor.Connections.Base;
-using BrilaTor.Models.Trains;
 using BrilaTor.Models.Cars;
 using BrilaTor.EventArgs;
 using System.Text;
@@ -28,7 +24,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
         /// update state or raise events, then hands the message to the pending command if it
         /// matches. Exceptions are swallowed so a bad frame never ends the receive path.
         /// </summary>
-        private async void Connection_ReceiveData(object sender, Connections.Common.DrateViaProgrammerReceiveDataEventArgs e)
+        private async void Connection_ReceiveData(object sender, DrateViaProgrammerReceiveDataEventArgs e)
         {
             // Any received data, even data that fails to parse, counts as a sign of life and
             // resets the watchdog counter.
@@ -116,7 +112,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             OnPropertyChanged(nameof(Mode));
                             OnPropertyChanged(nameof(SusiDevice));
                             OnPropertyChanged(nameof(PowerMode));
-                            OnPowerModeChanged(new EventArgs.CommandStationPowerModeChangedEventArgs(PowerMode));
+                            OnPowerModeChanged(new BrilaTor.EventArgs.CommandStationPowerModeChangedEventArgs(PowerMode));
                             break;
 
                         // A power mode response changes state only when the response code is
@@ -146,7 +142,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 OnPropertyChanged(nameof(Mode));
                                 OnPropertyChanged(nameof(SusiDevice));
                                 OnPropertyChanged(nameof(PowerMode));
-                                OnPowerModeChanged(new EventArgs.CommandStationPowerModeChangedEventArgs(PowerMode));
+                                OnPowerModeChanged(new BrilaTor.EventArgs.CommandStationPowerModeChangedEventArgs(PowerMode));
                             }
                             break;
 
@@ -659,7 +655,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             Connect();
         }
 
-        protected override void Accessory_StateChanged(object sender, EventArgs.AccessoryStateChangedEventArgs e)
+        protected override void Accessory_StateChanged(object sender, BrilaTor.EventArgs.AccessoryStateChangedEventArgs e)
         {
             AsyncHelpers.RunSync(async () =>
             {
@@ -667,7 +663,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             });
         }
 
-        protected override async void Car_SetFunctionState(object sender, EventArgs.CarFunctionStateChangedEventArgs e)
+        protected override async void Car_SetFunctionState(object sender, BrilaTor.EventArgs.CarFunctionStateChangedEventArgs e)
         {
             // The full state of all 69 functions is sent each time. The changed function takes its
             // new value from the event, because the car may not have applied it yet.
@@ -722,9 +718,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             }
         }
 
-        public event EventHandler<EventArgs.SolderaProgrammerBoardHasUsingRailcomChangedEventArgs> HasUsingRailcomChanged;
+        public event EventHandler<BrilaTor.EventArgs.SolderaProgrammerBoardHasUsingRailcomChangedEventArgs> HasUsingRailcomChanged;
 
-        protected virtual void OnHasUsingRailcomChanged(EventArgs.SolderaProgrammerBoardHasUsingRailcomChangedEventArgs e)
+        protected virtual void OnHasUsingRailcomChanged(BrilaTor.EventArgs.SolderaProgrammerBoardHasUsingRailcomChangedEventArgs e)
         {
             HasUsingRailcomChanged?.Invoke(this, e);
         }

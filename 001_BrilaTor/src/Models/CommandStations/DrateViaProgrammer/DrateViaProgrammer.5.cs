@@ -1,4 +1,3 @@
-using BrilaTor.Events;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums;
 using System;

@@ -11,7 +11,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using static BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer;
-using static BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums;
+using BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums;
 
 namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 {

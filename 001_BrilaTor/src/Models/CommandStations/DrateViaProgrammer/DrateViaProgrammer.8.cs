@@ -1,5 +1,4 @@
 using BrilaTor.Enums;
-using BrilaTor.Events;
 using BrilaTor.Exceptions;
 using BrilaTor.Extensions;
 using BrilaTor.Helpers;
@@ -7,7 +6,6 @@ using BrilaTor.Interfaces;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.Cars;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums;
-using BrilaTor.Models.Configs;
 using BrilaTor.Translation;
 using System;
 using System.Collections;

@@ -161,7 +161,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 				// callers are not left hanging.
 				if (!programmer.IsConnected)
 				{
-					OnCompleted(new EventArgs());
+					OnCompleted(new System.EventArgs());
 
 					return result;
 				}
@@ -175,20 +175,20 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 						cancellationTokenSource.CancelAfter(new TimeSpan(0, 0, 10));
 						System.Threading.WaitHandle.WaitAny(new[] { cancellationTokenSource.Token.WaitHandle });
 
-						OnCompleted(new EventArgs());
+						OnCompleted(new System.EventArgs());
 
 						return result;
 					}
 					catch (Exception)
 					{
-						OnCompleted(new EventArgs());
+						OnCompleted(new System.EventArgs());
 
 						return result;
 					}
 				}
 				else
 				{
-					OnCompleted(new EventArgs());
+					OnCompleted(new System.EventArgs());
 
 					return result;
 				}
@@ -240,15 +240,15 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 					cancellationTokenSource.Cancel();
 			}
 
-			public event EventHandler<EventArgs> Completed;
+			public event EventHandler<System.EventArgs> Completed;
 			/// <summary>
 			/// Completion can be reached more than once, for example after a timeout and a late
 			/// reply; SetResult then throws and the exception is ignored, so the first result
 			/// stands.
 			/// </summary>
-			protected virtual void OnCompleted(EventArgs e)
+			protected virtual void OnCompleted(System.EventArgs e)
 			{
-				EventHandler<EventArgs> handler = Completed;
+				EventHandler<System.EventArgs> handler = Completed;
 				if (handler != null)
 					handler(this, e);
 
@@ -268,9 +268,6 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 		public static string DrateViaProgrammerSerialVendorId = "0403";
 		public static string DrateViaProgrammerSerialDeviceId = "6015";
 
-		static Dictionary<string, DrateViaProgrammer> DrateViaProgrammers = new Dictionary<string, DrateViaProgrammer>();
-		static System.Threading.Timer stopDiscoverDrateViaProgrammerTimer = null;
-		static System.Threading.Mutex getInstanceMutex = new System.Threading.Mutex();
 
 		static IDrateViaProgrammerDiscover usbDiscover = null;
 
@@ -437,7 +434,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 					state.Current = 0;
 					state.Total = 4;
 					state.Message = Translation.Translation.GetTranslation("process.preparing");
-					state.OnStart(this, new EventArgs());
+					state.OnStart(this, new System.EventArgs());
 				}
 
 				// Stop watchdog
@@ -501,7 +498,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 				if (state != null)
 				{
 					state.Current = 4;
-					state.OnFinish(this, new EventArgs());
+					state.OnFinish(this, new System.EventArgs());
 				}
 
 				// Clearing the rate before reconnecting returns the link to its normal speed.

@@ -44,9 +44,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 lastCV32 = null;
                 lastCV1021 = null;
             }
-            public event EventHandler<EventArgs> Completed;
+            public event EventHandler<System.EventArgs> Completed;
 
-            public virtual void OnCompleted(EventArgs e)
+            public virtual void OnCompleted(System.EventArgs e)
             {
                 Completed?.Invoke(this, e);
             }
@@ -145,7 +145,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             // after the decoder's echo has been applied.
                             TaskCompletionValue.SetResult(ConfigurationVariable.GetFullByteCV(this.Cv));
                             TaskCompletionCode.SetResult(true);
-                            this.OnCompleted(new EventArgs());
+                            this.OnCompleted(new System.EventArgs());
                             return true;
                         }
                         catch (Exception)
@@ -224,7 +224,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             this.Cv.SetValueFromRead(fullcv, true);
                             TaskCompletionValue.SetResult(fullcv);
                             TaskCompletionCode.SetResult(true);
-                            this.OnCompleted(new EventArgs());
+                            this.OnCompleted(new System.EventArgs());
                             return true;
                         }
                         catch (DrateViaProgrammerException exc)
@@ -242,7 +242,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                         this.Cv.SetValueFromRead(fullcvv, true);
                                         TaskCompletionValue.SetResult(fullcvv);
                                         TaskCompletionCode.SetResult(true);
-                                        this.OnCompleted(new EventArgs());
+                                        this.OnCompleted(new System.EventArgs());
                                         return true;
                                     }
                                 }
@@ -260,7 +260,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 // All attempts failed: callers get null and false.
                 TaskCompletionValue.SetResult(null);
                 TaskCompletionCode.SetResult(false);
-                this.OnCompleted(new EventArgs());
+                this.OnCompleted(new System.EventArgs());
                 return false;
             }
 
@@ -334,7 +334,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 this.SusiCv.SetValueFromRead(response.Value);
                                 TaskCompletionValue.SetResult(response.Value);
                                 TaskCompletionCode.SetResult(true);
-                                this.OnCompleted(new EventArgs());
+                                this.OnCompleted(new System.EventArgs());
                                 return true;
                             }
                             catch (DrateViaProgrammerException exc)
@@ -347,7 +347,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             this.SusiCv.SetValueFromRead(0);
                             TaskCompletionValue.SetResult(0);
                             TaskCompletionCode.SetResult(false);
-                            this.OnCompleted(new EventArgs());
+                            this.OnCompleted(new System.EventArgs());
                             return false;
                         }
                     }
@@ -418,7 +418,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 this.SusiCv.SetValueFromRead(response.Value);
                                 TaskCompletionValue.SetResult(response.Value);
                                 TaskCompletionCode.SetResult(true);
-                                this.OnCompleted(new EventArgs());
+                                this.OnCompleted(new System.EventArgs());
                                 return true;
                             }
                             catch (DrateViaProgrammerException exc)
@@ -480,7 +480,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                     this.SusiCv.SetValueFromRead(response.Value);
                                     TaskCompletionValue.SetResult(response.Value);
                                     TaskCompletionCode.SetResult(true);
-                                    this.OnCompleted(new EventArgs());
+                                    this.OnCompleted(new System.EventArgs());
                                     return true;
                                 }
                                 catch (DrateViaProgrammerException exc)
@@ -493,7 +493,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
                         TaskCompletionValue.SetResult(null);
                         TaskCompletionCode.SetResult(false);
-                        this.OnCompleted(new EventArgs());
+                        this.OnCompleted(new System.EventArgs());
                     }
                 }
                 else
@@ -551,7 +551,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             this.SusiCv.SetValueFromRead(response.Value);
                             this.TaskCompletionValue.SetResult(response.Value);
                             this.TaskCompletionCode.SetResult(true);
-                            this.OnCompleted(new EventArgs());
+                            this.OnCompleted(new System.EventArgs());
                             return true;
                         }
                         catch (DrateViaProgrammerException exc)
@@ -562,7 +562,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     }
                     TaskCompletionValue.SetResult(null);
                     TaskCompletionCode.SetResult(false);
-                    this.OnCompleted(new EventArgs());
+                    this.OnCompleted(new System.EventArgs());
                 }
                 return false;
             }
@@ -777,7 +777,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 // slot 3.
                                 TaskCompletionValue.SetResult(xpomResponse.Value[(this.Cv.Index - 1) % 4]);
                                 TaskCompletionCode.SetResult(true);
-                                this.OnCompleted(new EventArgs());
+                                this.OnCompleted(new System.EventArgs());
                                 return true;
                             }
                             else
@@ -787,7 +787,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 this.Cv.SetValueFromRead(readResponse.Value, true);
                                 TaskCompletionValue.SetResult(readResponse.Value);
                                 TaskCompletionCode.SetResult(true);
-                                this.OnCompleted(new EventArgs());
+                                this.OnCompleted(new System.EventArgs());
                                 return true;
                             }
                         }
@@ -802,7 +802,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             this.Cv.SetValueFromRead(response.Value, true);
                             TaskCompletionValue.SetResult(response.Value);
                             TaskCompletionCode.SetResult(true);
-                            this.OnCompleted(new EventArgs());
+                            this.OnCompleted(new System.EventArgs());
                             return true;
                         }
                     }
@@ -817,7 +817,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 // All attempts failed: callers get null and false.
                 TaskCompletionValue.SetResult(null);
                 TaskCompletionCode.SetResult(false);
-                this.OnCompleted(new EventArgs());
+                this.OnCompleted(new System.EventArgs());
                 return false;
             }
 
@@ -886,7 +886,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 this.SusiCv.SetValueFromRead(response.Value);
                                 TaskCompletionValue.SetResult(response.Value);
                                 TaskCompletionCode.SetResult(true);
-                                this.OnCompleted(new EventArgs());
+                                this.OnCompleted(new System.EventArgs());
                                 return true;
                             }
                             catch (DrateViaProgrammerException exc)
@@ -897,7 +897,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             this.SusiCv.SetValueFromRead(0);
                             TaskCompletionValue.SetResult(0);
                             TaskCompletionCode.SetResult(false);
-                            this.OnCompleted(new EventArgs());
+                            this.OnCompleted(new System.EventArgs());
                             return false;
 
                         }
@@ -956,7 +956,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             this.SusiCv.SetValueFromRead(response.Value);
                             this.TaskCompletionValue.SetResult(response.Value);
                             this.TaskCompletionCode.SetResult(true);
-                            this.OnCompleted(new EventArgs());
+                            this.OnCompleted(new System.EventArgs());
                             return true;
                         }
                         catch (DrateViaProgrammerException exc)
@@ -968,7 +968,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     // All attempts failed: callers get null and false.
                     TaskCompletionValue.SetResult(null);
                     TaskCompletionCode.SetResult(false);
-                    this.OnCompleted(new EventArgs());
+                    this.OnCompleted(new System.EventArgs());
                     return false;
                 }
                 // Reached when there is no SUSI module and the decoder does not support SUSI over

@@ -3,11 +3,8 @@ using BrilaTor.Exceptions;
 using BrilaTor.Helpers;
 using BrilaTor.Interfaces;
 using BrilaTor.Models.Abstracts;
-using BrilaTor.Models.Csv;
-using BrilaTor.Models.CvSets;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums;
-using BrilaTor.Models.Loggers;
 using HtmlAgilityPack;
 using Newtonsoft.Json;
 using System;
@@ -159,7 +156,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             App.Sleep -= App_Sleep_Static;
         }
 
-        private static void App_Sleep_Static(object sender, EventArgs e)
+        private static void App_Sleep_Static(object sender, System.EventArgs e)
         {
             try
             {

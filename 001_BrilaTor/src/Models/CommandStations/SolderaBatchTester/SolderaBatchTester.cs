@@ -113,7 +113,7 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
       App.Sleep -= App_Sleep_Static;
     }
 
-    static void App_Sleep_Static(object sender, EventArgs e)
+    static void App_Sleep_Static(object sender, System.EventArgs e)
     {
       try
       {
@@ -147,7 +147,7 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
       // connection cannot be constructed directly; GetInstance returns the registered one instead.
       SolderaBatchTesters.Add(connection.Identifier, this);
       // Every instance disconnects when the app goes to sleep.
-      App.Sleep += (object sender, EventArgs e) => { Disconnect(); };
+      App.Sleep += (object sender, System.EventArgs e) => { Disconnect(); };
     }
 
     string name = string.Empty;
@@ -319,7 +319,7 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
         try
         {
           currentCommand = commands.Dequeue();
-          currentCommand.Completed += (object sender, EventArgs e) =>
+          currentCommand.Completed += (object sender, System.EventArgs e) =>
           {
             currentCommand = null;
             if (commands.Count > 0)
@@ -440,7 +440,7 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
               else
               {
                 watchdog.Dispose();
-                OnConnectionLost(new EventArgs());
+                OnConnectionLost(new System.EventArgs());
               }
             }, null, 3000, 3000);
           }
@@ -508,7 +508,7 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
       });
     }
 
-    private void Board_Connected(object sender, EventArgs e)
+    private void Board_Connected(object sender, System.EventArgs e)
     {
       IsConnected = true;
       // Subscribed on each connect and removed on disconnect, so the link is closed if the app
@@ -516,7 +516,7 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
       App.Sleep += App_Sleep;
     }
 
-    private void Board_Disconnected(object sender, EventArgs e)
+    private void Board_Disconnected(object sender, System.EventArgs e)
     {
       try
       {
@@ -529,7 +529,7 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
       IsConnected = false;
     }
 
-    private void App_Sleep(object sender, EventArgs e)
+    private void App_Sleep(object sender, System.EventArgs e)
     {
       Connection.Disconnect();
     }
@@ -538,11 +538,11 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
 
     #region Event Handlers
 
-    public event EventHandler<EventArgs> ConnectionLost;
+    public event EventHandler<System.EventArgs> ConnectionLost;
 
-    protected virtual void OnConnectionLost(EventArgs e)
+    protected virtual void OnConnectionLost(System.EventArgs e)
     {
-      EventHandler<EventArgs> handler = ConnectionLost;
+      EventHandler<System.EventArgs> handler = ConnectionLost;
 
       handler?.Invoke(this, e);
     }
@@ -921,15 +921,15 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
       }
       #endregion
 
-      public event EventHandler<EventArgs> Completed;
+      public event EventHandler<System.EventArgs> Completed;
 
       /// <summary>
       /// Completed is raised before the task result is set. The queue therefore clears
       /// currentCommand and starts the next command before an awaiting caller resumes.
       /// </summary>
-      protected virtual void OnCompleted(EventArgs e)
+      protected virtual void OnCompleted(System.EventArgs e)
       {
-        EventHandler<EventArgs> handler = Completed;
+        EventHandler<System.EventArgs> handler = Completed;
 
         handler?.Invoke(this, e);
         try

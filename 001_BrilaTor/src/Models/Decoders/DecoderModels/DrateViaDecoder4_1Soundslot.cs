@@ -559,14 +559,14 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 }
             }
 
-            public event EventHandler<EventArgs> Deleted;
+            public event EventHandler<System.EventArgs> Deleted;
 
             protected void OnDeleted()
             {
                 var handler = this.Deleted;
                 if (handler != null)
                 {
-                    handler(this, new EventArgs());
+                    handler(this, new System.EventArgs());
                 }
             }
 
@@ -870,14 +870,14 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 }
             }
 
-            public event EventHandler<EventArgs> Deleted;
+            public event EventHandler<System.EventArgs> Deleted;
 
             protected void OnDeleted()
             {
                 var handler = this.Deleted;
                 if (handler != null)
                 {
-                    handler(this, new EventArgs());
+                    handler(this, new System.EventArgs());
                 }
             }
 
@@ -1421,14 +1421,14 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 }
             }
 
-            public event EventHandler<EventArgs> Deleted;
+            public event EventHandler<System.EventArgs> Deleted;
 
             protected void OnDeleted()
             {
                 var handler = this.Deleted;
                 if (handler != null)
                 {
-                    handler(this, new EventArgs());
+                    handler(this, new System.EventArgs());
                 }
             }
 

@@ -2,7 +2,6 @@ using BrilaTor.Enums;
 using BrilaTor.Files;
 using BrilaTor.Helpers;
 using BrilaTor.Interfaces.Decoder;
-using BrilaTor.Interfaces.Decoder.Features;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.SolderaProductDatabase;
 using BrilaTor.Translation;
@@ -995,10 +994,10 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
             }
 
-            public event EventHandler<EventArgs> Deleted;
+            public event EventHandler<System.EventArgs> Deleted;
             protected void OnDeleted()
             {
-                Deleted?.Invoke(this, new EventArgs());
+                Deleted?.Invoke(this, new System.EventArgs());
             }
 
             //Soundslot
@@ -1885,10 +1884,10 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
             }
 
-            public event EventHandler<EventArgs> Deleted;
+            public event EventHandler<System.EventArgs> Deleted;
             protected void OnDeleted()
             {
-                Deleted?.Invoke(this, new EventArgs());
+                Deleted?.Invoke(this, new System.EventArgs());
             }
 
             public DrateViaDecoderXP5_1Soundslot Soundslot

@@ -20,6 +20,7 @@ using BrilaTor.Services;
 using BrilaTor.Translation;
 using BrilaTor.Models.SolderaProductDatabase;
 
+using IShare = BrilaTor.Interfaces.Decoder.IShare;
 namespace BrilaTor.Models.Decoders.DecoderModels
 {
     /// <summary>

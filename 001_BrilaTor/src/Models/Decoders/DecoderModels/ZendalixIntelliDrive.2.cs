@@ -120,15 +120,15 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                             SetConfigurationVariableStorage(8, (byte)6, (ushort)(x - (256 * 8) + 1), data[x], dataDefault[x]);
                     }
                     // Raised only after every stored value has been written, and only on success.
-                    OnBlockCvsReaded(this, new EventArgs());
+                    OnBlockCvsReaded(this, new System.EventArgs());
                     return true;
                 }
             }
             return false;
         }
 
-        public event EventHandler<EventArgs> BlockCvsReaded;
-        private void OnBlockCvsReaded(object sender, EventArgs e)
+        public event EventHandler<System.EventArgs> BlockCvsReaded;
+        private void OnBlockCvsReaded(object sender, System.EventArgs e)
         {
             BlockCvsReaded?.Invoke(sender, e);
         }

@@ -1,11 +1,10 @@
-using BrilaTor.Communication;
 using BrilaTor.Enums;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Translation;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static BrilaTor.Models.ConfigurationVariable;
+using static BrilaTor.Models.Decoders.ConfigurationVariable;
 
 namespace BrilaTor.Models.Decoders.DecoderModels
 {

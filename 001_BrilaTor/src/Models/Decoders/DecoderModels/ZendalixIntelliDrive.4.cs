@@ -15,10 +15,8 @@ namespace BrilaTor.Models.Decoders.DecoderModels
     /// <summary>
     /// Abstract description of the driving decoder for the Zendalix iDecoder.
     /// </summary>
-    public class ZendalixIntelliDrive : iDecoder
+    public partial class ZendalixIntelliDrive : iDecoder
     {
-        private CancellationTokenSource simulationToken;
-        private Models.DataStore.SoftwareVersion availableFirmware;
 
         /// <summary>
         /// Method that is executed at the start of the simulation.

@@ -1,7 +1,5 @@
 using BrilaTor.Models.Abstracts;
-using BrilaTor.Models.Complexity;
 using BrilaTor.Models.DataStore;
-using BrilaTor.Models.Exceptions;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading;
