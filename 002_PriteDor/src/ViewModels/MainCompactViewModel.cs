@@ -1,7 +1,5 @@
 using System;
 using System.ComponentModel;
-using Plugin.CurrentActivity;
-using Plugin.SimpleAudioPlayer;
 using System.Windows.Input;
 using System.Threading.Tasks;
 using BrilaTor;

@@ -1,5 +1,4 @@
 using PriteDor.Interfaces.Common;
-using PriteDor.Interfaces.Settings;
 using PriteDor.Views;
 using System;
 using System.Threading.Tasks;
@@ -10,15 +9,11 @@ using PriteDor.Models;
 using BrilaTor.EventArgs;
 using PriteDor.Models.Implementions;
 using PriteDor.Views.Common;
-using PriteDor.Views.CommandStation.DrateViaProgrammer;
 using BrilaTor.Models;
-using PriteDor.Models.Cars;
 using PriteDor.Enums;
-using PriteDor.Interfaces.Managers;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.CommandStation;
-using PriteDor.Interfaces.Adapters;
 
 namespace PriteDor.ViewModels
 {

@@ -1,17 +1,14 @@
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.Enums;
 using BrilaTor.Translation;
 using PriteDor.Interfaces.Project;
 using PriteDor.Models;
-using PriteDor.Services;
-using PriteDor.Services.Decoders;
-using PriteDor.Views.Project;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Windows.Input;
 using Xamarin.Forms;
+using ConfigurationVariable = PriteDor.Models.ConfigurationVariable;
 
 namespace PriteDor.ViewModels.CV
 {

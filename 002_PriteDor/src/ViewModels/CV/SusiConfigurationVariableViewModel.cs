@@ -1,4 +1,3 @@
-using BrilaTor.Devices.CommandStations;
 using BrilaTor.Translation;
 using PriteDor.Interfaces.CommandStation;
 using System;

@@ -14,12 +14,9 @@ using BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums;
 using BrilaTor.Resources;
 using PriteDor.Interfaces.Project;
 using PriteDor.Models.Implementions;
-using BrilaTor.Models.Decoders.TaMo;
 using PriteDor.Models;
 using Newtonsoft.Json.Linq;
-using BrilaTor.Models.Cars.Abstracts;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.CommandStations.Abstracts;
 using BrilaTor.Translation;
 
 namespace PriteDor.ViewModels.CommandStation

@@ -12,7 +12,7 @@ namespace PriteDor.ViewModels.CommandStation
     /// Writes the loco processor settings of the open project to the decoder. It uses PoM or
     /// programming-track mode, depending on whether the decoder supports SUSI over PoM.
     /// </summary>
-    public class WriteProjectToDecoderViewModel : BaseViewModel
+    public partial class WriteProjectToDecoderViewModel : BaseViewModel
     {
         public override async Task<bool> Start()
         {

@@ -27,7 +27,7 @@ namespace PriteDor.ViewModels.CommandStation
     /// Drives the whole copy-to-decoder flow: find the device on the track, identify it, check it
     /// against the project, optionally update firmware, then write settings and sound data.
     /// </summary>
-    public class WriteProjectToDecoderViewModel : BaseViewModel
+    public partial class WriteProjectToDecoderViewModel : BaseViewModel
     {
 
 

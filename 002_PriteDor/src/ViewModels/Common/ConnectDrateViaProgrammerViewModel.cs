@@ -1,9 +1,6 @@
 using Newtonsoft.Json;
-using BrilaTor.DataORM.CommandStation;
 using BrilaTor.Enums;
-using BrilaTor.RailroadTypes.LocomotiveTypes;
 using BrilaTor.Translation;
-using PriteDor.Interface;
 using PriteDor.Views;
 using System.Collections.ObjectModel;
 using System.Threading;
@@ -11,13 +8,10 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
 using BrilaTor.EventArgs;
-using PriteDor.CommandStationConnection;
 using BrilaTor.Models;
 using static BrilaTor.EventArgs.ShowHudEventArgs;
 using System;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer;
-using PriteDor.PopUp;
-using Rg.Plugins.Popup.Services;
 
 namespace PriteDor.ViewModels.Common
 {

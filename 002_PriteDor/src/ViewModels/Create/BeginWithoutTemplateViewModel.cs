@@ -1,10 +1,7 @@
-using BrilaTor.Action;
 using BrilaTor.Models;
-using BrilaTor.RailroadTypes.LocomotiveTypes;
 using BrilaTor.Translation;
 using PriteDor.Models.Implementions;
 using PriteDor.Views;
-using Rg.Plugins.Popup.Services;
 using System;
 
 using System.Collections.Generic;
@@ -13,7 +10,6 @@ using System.Globalization;
 using System.Windows.Input;
 using BrilaTor.Files;
 using Xamarin.Forms;
-using BrilaTor.DecoderConfig;
 using BrilaTor.Enums;
 
 namespace PriteDor.ViewModels.Create

@@ -4,9 +4,7 @@ using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using BrilaTor.EventArgs;
 using Xamarin.Essentials;
-using BrilaTor.Manager;
 using Newtonsoft.Json;
-using BrilaTor.Models.Responses;
 using System.Net.Http;
 
 namespace PriteDor.ViewModels.Debugger

@@ -8,7 +8,6 @@ using Xamarin.Forms;
 
 using BrilaTor.Models.Cars;
 using BrilaTor.Models.Cars.SolderaMeasureCar;
-using BrilaTor.Manager;
 using BrilaTor.EventArgs;
 using BrilaTor.Translation;
 

@@ -169,12 +169,12 @@ namespace PriteDor.ViewModels.Engine
         /// <summary>
         /// CV für #EngineVoltageMinimum
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel EngineVoltageMinimumCv
+        public ConfigurationVariableViewModel EngineVoltageMinimumCv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.EngineVoltageMinimumCv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.EngineVoltageMinimumCv);
             }
         }
 
@@ -226,12 +226,12 @@ namespace PriteDor.ViewModels.Engine
         /// <summary>
         /// CV für  #EngineVoltageMedium
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel EngineVoltageMediumCv
+        public ConfigurationVariableViewModel EngineVoltageMediumCv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.EngineVoltageMediumCv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.EngineVoltageMediumCv);
             }
         }
 
@@ -272,12 +272,12 @@ namespace PriteDor.ViewModels.Engine
         /// <summary>
         /// CV für #EngineVoltageMaximum
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel EngineVoltageMaximumCv
+        public ConfigurationVariableViewModel EngineVoltageMaximumCv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.EngineVoltageMaximumCv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.EngineVoltageMaximumCv);
             }
         }
 
@@ -319,12 +319,12 @@ namespace PriteDor.ViewModels.Engine
         /// <summary>
         /// CV für #EngineVoltageMaximumAlternativeForward
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel EngineVoltageMaximumAlternativeForwardCv
+        public ConfigurationVariableViewModel EngineVoltageMaximumAlternativeForwardCv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.EngineVoltageMaximumAlternativeForwardCv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.EngineVoltageMaximumAlternativeForwardCv);
             }
         }
 
@@ -347,12 +347,12 @@ namespace PriteDor.ViewModels.Engine
         /// <summary>
         /// CV für #EngineVoltageMaximumAlternativeBackward
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel EngineVoltageMaximumAlternativeBackwardCv
+        public ConfigurationVariableViewModel EngineVoltageMaximumAlternativeBackwardCv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.EngineVoltageMaximumAlternativeBackwardCv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.EngineVoltageMaximumAlternativeBackwardCv);
             }
         }
 
@@ -386,12 +386,12 @@ namespace PriteDor.ViewModels.Engine
         /// <summary>
         /// CV für #UsedInternalSpeedCharacteristics
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel UsedInternalSpeedCharacteristicsCv
+        public ConfigurationVariableViewModel UsedInternalSpeedCharacteristicsCv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.UsedInternalSpeedCharacteristicsCv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.UsedInternalSpeedCharacteristicsCv);
             }
         }
 
@@ -467,12 +467,12 @@ namespace PriteDor.ViewModels.Engine
         /// <summary>
         /// CV für #IsSpeedConfigurationAdvanced und #IsSpeedConfigurationSimple
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel IsSpeedConfigurationSimpleCv
+        public ConfigurationVariableViewModel IsSpeedConfigurationSimpleCv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.UseExtendedSpeedCharacteristicsCv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.UseExtendedSpeedCharacteristicsCv);
             }
         }
 
@@ -1475,338 +1475,338 @@ namespace PriteDor.ViewModels.Engine
         /// <summary>
         /// CV für #SpeedStep01
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep01Cv
+        public ConfigurationVariableViewModel SpeedStep01Cv
         {
             // A new wrapper is created on every read, so bindings never share one instance. With
             // no engine model, the wrapper is built around null.
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep1Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep1Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep02
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep02Cv
+        public ConfigurationVariableViewModel SpeedStep02Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep2Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep2Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep03
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep03Cv
+        public ConfigurationVariableViewModel SpeedStep03Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep3Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep3Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep04
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep04Cv
+        public ConfigurationVariableViewModel SpeedStep04Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep4Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep4Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep05
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep05Cv
+        public ConfigurationVariableViewModel SpeedStep05Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep5Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep5Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep06
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep06Cv
+        public ConfigurationVariableViewModel SpeedStep06Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep6Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep6Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep07
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep07Cv
+        public ConfigurationVariableViewModel SpeedStep07Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep7Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep7Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep08
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep08Cv
+        public ConfigurationVariableViewModel SpeedStep08Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep8Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep8Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep09
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep09Cv
+        public ConfigurationVariableViewModel SpeedStep09Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep9Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep9Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep10
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep10Cv
+        public ConfigurationVariableViewModel SpeedStep10Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep10Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep10Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep11
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep11Cv
+        public ConfigurationVariableViewModel SpeedStep11Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep11Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep11Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep12
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep12Cv
+        public ConfigurationVariableViewModel SpeedStep12Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep12Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep12Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep13
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep13Cv
+        public ConfigurationVariableViewModel SpeedStep13Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep13Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep13Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep14
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep14Cv
+        public ConfigurationVariableViewModel SpeedStep14Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep14Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep14Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep15
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep15Cv
+        public ConfigurationVariableViewModel SpeedStep15Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep15Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep15Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep16
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep16Cv
+        public ConfigurationVariableViewModel SpeedStep16Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep16Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep16Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep17
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep17Cv
+        public ConfigurationVariableViewModel SpeedStep17Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep17Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep17Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep18
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep18Cv
+        public ConfigurationVariableViewModel SpeedStep18Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep18Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep18Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep19
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep19Cv
+        public ConfigurationVariableViewModel SpeedStep19Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep19Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep19Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep20
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep20Cv
+        public ConfigurationVariableViewModel SpeedStep20Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep20Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep20Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep21
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep21Cv
+        public ConfigurationVariableViewModel SpeedStep21Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep21Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep21Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep22
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep22Cv
+        public ConfigurationVariableViewModel SpeedStep22Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep22Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep22Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep23
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep23Cv
+        public ConfigurationVariableViewModel SpeedStep23Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep23Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep23Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep24
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep24Cv
+        public ConfigurationVariableViewModel SpeedStep24Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep24Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep24Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep25
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep25Cv
+        public ConfigurationVariableViewModel SpeedStep25Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep25Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep25Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep26
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep26Cv
+        public ConfigurationVariableViewModel SpeedStep26Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep26Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep26Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep27
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep27Cv
+        public ConfigurationVariableViewModel SpeedStep27Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep27Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep27Cv);
             }
         }
 
         /// <summary>
         /// CV für #SpeedStep28
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel SpeedStep28Cv
+        public ConfigurationVariableViewModel SpeedStep28Cv
         {
             get
             {
-                return EngineBaseModel == null ? new Project.Configuration.ConfigurationVariableViewModel(null) :
-                    new Project.Configuration.ConfigurationVariableViewModel(EngineBaseModel.SpeedStep28Cv);
+                return EngineBaseModel == null ? new ConfigurationVariableViewModel(null) :
+                    new ConfigurationVariableViewModel(EngineBaseModel.SpeedStep28Cv);
             }
         }
 
@@ -1837,14 +1837,14 @@ namespace PriteDor.ViewModels.Engine
         /// <summary>
         /// CV für #RailcomRealSpeedFactor
         /// </summary>
-        public Project.Configuration.ConfigurationVariableViewModel RailcomRealSpeedFactorCv
+        public ConfigurationVariableViewModel RailcomRealSpeedFactorCv
         {
             get
             {
                 // The CV wrapper is created only when the factor is supported. Otherwise the
                 // wrapper is built around null, the same as for the engine CVs.
-                return HasRailcomRealSpeedFactor ? new Project.Configuration.ConfigurationVariableViewModel((CurrentObject as Interfaces.Project.Protocol.IRailcom).RailcomRealSpeedFactorCv) :
-                    new Project.Configuration.ConfigurationVariableViewModel(null);
+                return HasRailcomRealSpeedFactor ? new ConfigurationVariableViewModel((CurrentObject as Interfaces.Project.Protocol.IRailcom).RailcomRealSpeedFactorCv) :
+                    new ConfigurationVariableViewModel(null);
             }
         }
 

@@ -1,8 +1,6 @@
 using BrilaTor.Models.Abstracts;
 using PriteDor.Models;
-using PriteDor.Models.Communication;
 using PriteDor.Models.Implementions;
-using PriteDor.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,8 +5,6 @@ using BrilaTor.Translation;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.Effects;
-using PriteDor.Interfaces.RailCom;
-using PriteDor.UDID;
 
 namespace PriteDor.ViewModels.Equipment
 {

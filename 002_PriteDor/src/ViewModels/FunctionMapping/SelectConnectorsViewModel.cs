@@ -1,8 +1,6 @@
 using BrilaTor.Translation;
-using PriteDor.Converter;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Models.Implementions.ZendalixIntelliDrive;
 using PriteDor.Views.FunctionMapping;
 using System;
 using System.Collections.Generic;

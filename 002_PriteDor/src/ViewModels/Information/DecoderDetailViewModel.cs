@@ -1,13 +1,11 @@
 using BrilaTor.EventArgs;
 using BrilaTor.Files;
 using BrilaTor.Interfaces;
-using BrilaTor.Logic;
 using BrilaTor.Models;
 using BrilaTor.Models.DataStore;
 using BrilaTor.Translation;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Models.Implementions;
-using PriteDor.Models.Resources;
 using System;
 using System.Threading;
 using System.Threading.Tasks;

@@ -3,7 +3,6 @@ using BrilaTor.Files;
 using BrilaTor.Models;
 using BrilaTor.Translation;
 using PriteDor.Interfaces.Project;
-using PriteDor.Models.Resources;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

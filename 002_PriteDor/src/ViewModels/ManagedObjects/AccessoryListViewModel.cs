@@ -4,8 +4,6 @@ using BrilaTor.Files;
 using BrilaTor.Models;
 using BrilaTor.Translation;
 using PriteDor.Interfaces.CommandStation;
-using PriteDor.Models.EventArgs;
-using PriteDor.Views.CommandStations;
 using PriteDor.Views.ManagedObjects;
 using System;
 using System.Collections.Generic;

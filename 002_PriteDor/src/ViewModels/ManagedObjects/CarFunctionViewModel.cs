@@ -1,11 +1,7 @@
-using Org.Json;
 using BrilaTor;
 using BrilaTor.Enums.RailCom;
 using BrilaTor.Translation;
 using PriteDor.Interfaces.CommandStation;
-using PriteDor.Models.EventArgs;
-using PriteDor.Services;
-using PriteDor.Views.CommandStations;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;

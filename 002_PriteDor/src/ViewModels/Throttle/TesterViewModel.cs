@@ -23,7 +23,6 @@ using PriteDor.Interfaces.CommandStation;
 using PriteDor.Models;
 using PriteDor.Models.Implementions;
 using PriteDor.ViewModels;
-using PriteDor.ViewModels.Simulation;
 using PriteDor.Views;
 using PriteDor.Views.CV;
 using Xamarin.Forms;
