@@ -1,6 +1,5 @@
 #pragma warning disable 1591
 namespace PriteDor.Droid {
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.0.99")]
     public partial class Resource {
         static Resource() {
             global::Android.Runtime.ResourceIdManager.UpdateIdValues();

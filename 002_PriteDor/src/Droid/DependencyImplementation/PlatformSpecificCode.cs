@@ -179,7 +179,7 @@ namespace PriteDor.Droid.DependencyImplementation
             return false;
         }
 
-        public async Task<Stream> GetFileStream(string name, FileAccess fileAccess = FileAccess.Read)
+        public async Task<Stream> GetFileStream(string name, System.IO.FileAccess fileAccess = System.IO.FileAccess.Read)
         {
             try
             {
@@ -190,7 +190,7 @@ namespace PriteDor.Droid.DependencyImplementation
 
                 // Write access creates a missing file; read-only access returns null for a missing
                 // file because the open failure is caught.
-                if (fileAccess.HasFlag(FileAccess.Write))
+                if (fileAccess.HasFlag(System.IO.FileAccess.Write))
                 {
                     return File.Open(Path.Combine(SolderaProgramDataPath, name), FileMode.OpenOrCreate, fileAccess);
                 }

@@ -1,0 +1,431 @@
+// Stand-in for Xamarin.Forms.Platform.Android (the Android backend of Xamarin.Forms): Forms.Init with the
+// platform services Xamarin.Forms asks for, FormsAppCompatActivity.LoadApplication, and the renderer bases the
+// app derives from. The "screen" is the element tree itself; AndroidScreen writes the current page as text.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Xamarin.Forms.Internals;
+
+namespace Xamarin.Forms
+{
+    /// <summary>Stand-in: Xamarin.Forms' Android start (Forms.Init).</summary>
+    public static class Forms
+    {
+        public static bool IsInitialized { get; private set; }
+
+        [Obsolete("Context is obsolete as of version 2.5. Please use a local context instead.")]
+        public static Context Context { get; private set; }
+
+        public static void Init(Context activity, Bundle bundle)
+        {
+            Context = activity;
+            if (IsInitialized)
+                return;
+            Device.PlatformServices = new Xamarin.Forms.Platform.Android.AndroidPlatformServices();
+            Device.Info = new Xamarin.Forms.Platform.Android.AndroidDeviceInfo();
+            Device.SetIdiom(TargetIdiom.Phone);
+            DependencyService.Register<ISystemResourcesProvider, Xamarin.Forms.Platform.Android.ResourcesProvider>();
+            Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
+            IsInitialized = true;
+        }
+    }
+}
+
+namespace Xamarin.Forms
+{
+    /// <summary>Stand-in: names the renderer of an element type (assembly attribute).</summary>
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class ExportRendererAttribute : HandlerAttribute
+    {
+        public ExportRendererAttribute(Type handler, Type target) : base(handler, target) { }
+    }
+}
+
+namespace Xamarin.Forms.Platform.Android
+{
+    /// <summary>Stand-in: the Android activity that hosts a Xamarin.Forms application.</summary>
+    public class FormsAppCompatActivity : AndroidX.AppCompat.App.AppCompatActivity
+    {
+        Application application;
+        bool started, paused;
+
+        public static int TabLayoutResource { get; set; }
+        public static int ToolbarResource { get; set; }
+
+        /// <summary>Shows the application's main page on this activity and follows it as it changes.</summary>
+        protected void LoadApplication(Application application)
+        {
+            this.application = application ?? throw new ArgumentNullException(nameof(application));
+            Xamarin.Forms.Application.SetCurrentApplication(application);
+            AndroidScreen.Show(application);
+        }
+
+        protected override void OnStart()
+        {
+            base.OnStart();
+            if (!started && application != null)
+            {
+                started = true;
+                application.SendStart();
+            }
+        }
+
+        protected override void OnPause()
+        {
+            base.OnPause();
+            paused = true;
+            application?.SendSleep();
+        }
+
+        protected override void OnResume()
+        {
+            base.OnResume();
+            if (paused)
+            {
+                paused = false;
+                application?.SendResume();
+            }
+        }
+    }
+
+    /// <summary>Stand-in: the screen of the device. It shows the application's page (appearing, renderers) and writes it as text.</summary>
+    public static class AndroidScreen
+    {
+        static Application shown;
+
+        public static Application Application => shown;
+
+        /// <summary>The page in front: the top modal page, else the main page's current page.</summary>
+        public static Page CurrentPage
+        {
+            get
+            {
+                var page = shown?.MainPage;
+                if (page == null)
+                    return null;
+                var modal = page.Navigation.ModalStack.LastOrDefault();
+                return Front(modal ?? page);
+            }
+        }
+
+        static Page Front(Page page)
+        {
+            while (true)
+            {
+                switch (page)
+                {
+                    case NavigationPage nav when nav.CurrentPage != null: page = nav.CurrentPage; break;
+                    case FlyoutPage flyout when flyout.Detail != null: page = flyout.Detail; break;
+                    case TabbedPage tabs when tabs.CurrentPage != null: page = tabs.CurrentPage; break;
+                    default: return page;
+                }
+            }
+        }
+
+        internal static void Show(Application application)
+        {
+            if (shown != application)
+            {
+                shown = application;
+                application.PropertyChanging += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) Detach(application.MainPage); };
+                application.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) Attach(application.MainPage); };
+                application.ModalPushed += (s, e) => Attach(e.Modal);
+                application.ModalPopped += (s, e) => Detach(e.Modal);
+            }
+            Attach(application.MainPage);
+        }
+
+        static void Attach(Page page)
+        {
+            if (page == null)
+                return;
+            if (page is NavigationPage nav)
+            {
+                nav.Pushed += (s, e) => Realize(e.Page);
+                nav.Popped += (s, e) => e.Page.SendDisappearing();
+                nav.PoppedToRoot += (s, e) => { foreach (var p in ((PoppedToRootEventArgs)e).PoppedPages) p.SendDisappearing(); };
+            }
+            Realize(page);
+        }
+
+        static void Detach(Page page) => page?.SendDisappearing();
+
+        static void Realize(Page page)
+        {
+            foreach (var element in Descendants(page))
+                Renderers.Create(element);
+            page.SendAppearing();
+        }
+
+        static IEnumerable<Element> Descendants(Element element)
+        {
+            yield return element;
+            foreach (var child in ((IElementController)element).LogicalChildren)
+                foreach (var e in Descendants(child))
+                    yield return e;
+        }
+
+        /// <summary>The current page as text: its title, then the text of its labels, buttons and entries, one a line.</summary>
+        public static string Render()
+        {
+            var page = CurrentPage;
+            if (page == null)
+                return "(no page)";
+            var text = new StringBuilder();
+            var container = shown.MainPage is NavigationPage ? "NavigationPage > " : "";
+            text.AppendLine($"[{container}{page.GetType().Name}] {page.Title}");
+            foreach (var element in Descendants(page).OfType<VisualElement>())
+            {
+                if (!IsShown(element))
+                    continue;
+                switch (element)
+                {
+                    case Label label when !string.IsNullOrWhiteSpace(label.Text ?? label.FormattedText?.ToString()):
+                        text.AppendLine("  " + (label.Text ?? label.FormattedText.ToString()).Trim());
+                        break;
+                    case Button button when !string.IsNullOrWhiteSpace(button.Text):
+                        text.AppendLine($"  [{button.Text.Trim()}]");
+                        break;
+                    case Entry entry:
+                        text.AppendLine($"  [{entry.Text ?? ""}{(string.IsNullOrEmpty(entry.Text) ? entry.Placeholder : "")}___]");
+                        break;
+                    case Editor editor:
+                        text.AppendLine($"  [{editor.Text ?? editor.Placeholder}___]");
+                        break;
+                }
+            }
+            foreach (var item in page.ToolbarItems)
+                text.AppendLine($"  (toolbar) {item.Text}");
+            return text.ToString().TrimEnd();
+        }
+
+        static bool IsShown(Element element)
+        {
+            for (var e = element; e != null; e = e.Parent)
+                if (e is VisualElement v && !v.IsVisible)
+                    return false;
+            return true;
+        }
+    }
+
+    /// <summary>Creates the renderers that the app exported for its elements, as the Android platform does when it shows them.</summary>
+    static class Renderers
+    {
+        public static void Create(Element element)
+        {
+            if (element is not VisualElement visual || visual.IsPlatformEnabled)
+                return;
+            var type = Registrar.Registered.GetHandlerTypeForObject(element);
+            if (type != null && typeof(IVisualElementRenderer).IsAssignableFrom(type))
+            {
+                var ctor = type.GetConstructor(new[] { typeof(Context) });
+                var renderer = (IVisualElementRenderer)(ctor != null ? ctor.Invoke(new object[] { Forms.Context }) : Activator.CreateInstance(type));
+                renderer.SetElement(visual);
+            }
+            visual.IsPlatformEnabled = true;
+        }
+    }
+
+    public interface IVisualElementRenderer : IRegisterable
+    {
+        VisualElement Element { get; }
+        void SetElement(VisualElement element);
+    }
+
+    public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
+    {
+        public ElementChangedEventArgs(TElement oldElement, TElement newElement) { OldElement = oldElement; NewElement = newElement; }
+        public TElement OldElement { get; }
+        public TElement NewElement { get; }
+    }
+
+    /// <summary>Stand-in: the base of renderers of a Forms element.</summary>
+    public abstract class VisualElementRenderer<TElement> : IVisualElementRenderer where TElement : VisualElement
+    {
+        protected VisualElementRenderer(Context context) { }
+
+        public TElement Element { get; private set; }
+        VisualElement IVisualElementRenderer.Element => Element;
+
+        public void SetElement(VisualElement element)
+        {
+            var old = Element;
+            Element = (TElement)element;
+            OnElementChanged(new ElementChangedEventArgs<TElement>(old, Element));
+        }
+
+        protected virtual void OnElementChanged(ElementChangedEventArgs<TElement> e) { }
+    }
+
+    /// <summary>Stand-in: a renderer that puts a native control behind its element.</summary>
+    public abstract class ViewRenderer<TView, TNativeView> : VisualElementRenderer<TView> where TView : View where TNativeView : Java.Lang.Object
+    {
+        protected ViewRenderer(Context context) : base(context) { }
+
+        public TNativeView Control { get; private set; }
+        protected void SetNativeControl(TNativeView control) => Control = control;
+    }
+
+    /// <summary>Stand-in: the renderer of a Forms WebView; its control is Android's WebView.</summary>
+    public class WebViewRenderer : ViewRenderer<WebView, global::Android.Webkit.WebView>
+    {
+        public WebViewRenderer(Context context) : base(context) { }
+
+        public bool AutoPackage { get; set; } = true;
+
+        protected override void OnElementChanged(ElementChangedEventArgs<WebView> e)
+        {
+            base.OnElementChanged(e);
+            if (Control == null && e.NewElement != null)
+                SetNativeControl(new global::Android.Webkit.WebView(Forms.Context));
+        }
+    }
+
+    /// <summary>Stand-in: the renderer of a FlyoutPage.</summary>
+    public class FlyoutPageRenderer : VisualElementRenderer<FlyoutPage>
+    {
+        public FlyoutPageRenderer(Context context) : base(context) { }
+
+        [Obsolete("This constructor is obsolete as of version 2.5. Please use FlyoutPageRenderer(Context) instead.")]
+        public FlyoutPageRenderer() : base(Forms.Context) { }
+    }
+
+    /// <summary>Stand-in: Xamarin.Forms' platform services on Android, with the app's main thread as the UI thread.</summary>
+    public class AndroidPlatformServices : IPlatformServices
+    {
+        static readonly HttpClient http = new HttpClient();
+
+        public bool IsInvokeRequired => Thread.CurrentThread != AndroidSystem.MainThread;
+        public OSAppTheme RequestedTheme => OSAppTheme.Light;
+        public string RuntimePlatform => Device.Android;
+
+        public void BeginInvokeOnMainThread(Action action) => AndroidSystem.Post(action);
+
+        public Ticker CreateTicker() => new AndroidTicker();
+
+        public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
+
+        public string GetHash(string input) => Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(input))).ToLowerInvariant();
+
+        public string GetMD5Hash(string input) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(input))).ToLowerInvariant();
+
+        /// <summary>Android's text sizes in dp.</summary>
+        public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+        {
+            NamedSize.Micro => 10,
+            NamedSize.Small => 14,
+            NamedSize.Medium => 17,
+            NamedSize.Large => 22,
+            NamedSize.Body => 16,
+            NamedSize.Caption => 12,
+            NamedSize.Header => 96,
+            NamedSize.Subtitle => 16,
+            NamedSize.Title => 24,
+            _ => 14,
+        };
+
+        public Color GetNamedColor(string name) => Color.Default;
+
+        public async Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken)
+        {
+            var response = await http.GetAsync(uri, cancellationToken);
+            return response.IsSuccessStatusCode ? await response.Content.ReadAsStreamAsync(cancellationToken) : null;
+        }
+
+        public IIsolatedStorageFile GetUserStoreForApplication() => new AppStorage();
+
+        /// <summary>Opening a link starts the app that views it; this device has none.</summary>
+        public void OpenUriAction(Uri uri) => Forms.Context.StartActivity(new Intent(Intent.ActionView, global::Android.Net.Uri.Parse(uri.ToString())));
+
+        /// <summary>Runs the callback on the main thread every interval while it returns true.</summary>
+        public void StartTimer(TimeSpan interval, Func<bool> callback)
+        {
+            Timer timer = null;
+            timer = new Timer(_ => AndroidSystem.Post(() =>
+            {
+                if (!callback())
+                    timer.Dispose();
+            }), null, interval, interval);
+        }
+
+        public void QuitApplication() => AndroidSystem.CurrentActivity?.Finish();
+
+        /// <summary>Measures a view as the Android views would: text by its length and font size, others empty.</summary>
+        public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
+        {
+            string text = (view as Label)?.Text ?? (view as Button)?.Text ?? (view as Entry)?.Text;
+            double fontSize = (view as Label)?.FontSize ?? (view as Button)?.FontSize ?? 14;
+            double width = Math.Min(widthConstraint, (text?.Length ?? 0) * fontSize * 0.55 + ((view is Button) ? 32 : 0));
+            double height = fontSize * 1.4 + ((view is Button || view is Entry) ? 24 : 0);
+            return new SizeRequest(new Size(width, height));
+        }
+
+        /// <summary>The app's own storage (image cache): a folder in the app's files.</summary>
+        class AppStorage : IIsolatedStorageFile
+        {
+            static string Full(string path) => Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData), ".config", path);
+
+            public Task CreateDirectoryAsync(string path) { Directory.CreateDirectory(Full(path)); return Task.CompletedTask; }
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(File.Open(Full(path), mode, access));
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(File.Open(Full(path), mode, access, share));
+        }
+    }
+
+    /// <summary>The animation ticker: a 60 Hz timer whose signals run on the main thread.</summary>
+    class AndroidTicker : Ticker
+    {
+        Timer timer;
+
+        protected override void EnableTimer() => timer = new Timer(_ => AndroidSystem.Post(() => SendSignals()), null, 0, 16);
+
+        protected override void DisableTimer()
+        {
+            timer?.Dispose();
+            timer = null;
+        }
+    }
+
+    /// <summary>The screen of the stand-in device: a 1080x1920 phone at 2.625 pixels per dp.</summary>
+    class AndroidDeviceInfo : DeviceInfo
+    {
+        public AndroidDeviceInfo() { CurrentOrientation = DeviceOrientation.Portrait; }
+
+        public override Size PixelScreenSize => new Size(1080, 1920);
+        public override Size ScaledScreenSize => new Size(1080 / ScalingFactor, 1920 / ScalingFactor);
+        public override double ScalingFactor => 2.625;
+    }
+
+    /// <summary>The system resources of Android: the Device.Styles styles.</summary>
+    public class ResourcesProvider : ISystemResourcesProvider
+    {
+        public IResourceDictionary GetSystemResources()
+        {
+            var resources = new ResourceDictionary();
+            resources[Device.Styles.TitleStyleKey] = TextStyle(NamedSize.Title);
+            resources[Device.Styles.SubtitleStyleKey] = TextStyle(NamedSize.Subtitle);
+            resources[Device.Styles.BodyStyleKey] = TextStyle(NamedSize.Body);
+            resources[Device.Styles.CaptionStyleKey] = TextStyle(NamedSize.Caption);
+            resources[Device.Styles.ListItemTextStyleKey] = TextStyle(NamedSize.Medium);
+            resources[Device.Styles.ListItemDetailTextStyleKey] = TextStyle(NamedSize.Small);
+            return resources;
+        }
+
+        static Style TextStyle(NamedSize size) => new Style(typeof(Label))
+        {
+            Setters = { new Setter { Property = Label.FontSizeProperty, Value = Device.GetNamedSize(size, typeof(Label)) } }
+        };
+    }
+}
