@@ -1,6 +1,5 @@
 using System;
 using Android.Runtime;
-using Com.Arthenica.Mobileffmpeg;
 using Java.Interop;
 using Java.Lang;
 using Java.Util;
@@ -52,7 +51,7 @@ namespace Zalrevel.FFmpeg.Android
 
 		// Metadata.xml XPath constructor reference: path="/api/package[@name='com.arthenica.mobileffmpeg']/class[@name='AsyncFFmpegExecuteTask']/constructor[@name='AsyncFFmpegExecuteTask' and count(parameter)=2 and parameter[1][@type='java.lang.String'] and parameter[2][@type='com.arthenica.mobileffmpeg.ExecuteCallback']]"
 		[Register (".ctor", "(Ljava/lang/String;Lcom/arthenica/mobileffmpeg/ExecuteCallback;)V", "")]
-		public unsafe AsyncFFmpegExecuteTask (string command, global::Com.Arthenica.Mobileffmpeg.IExecuteCallback executeCallback) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe AsyncFFmpegExecuteTask (string command, global::Zalrevel.FFmpeg.Android.IExecuteCallback executeCallback) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			// A non-zero handle means the Java object already exists, as when Java constructs the
 			// instance. Going on would make a second Java object.
@@ -83,7 +82,7 @@ namespace Zalrevel.FFmpeg.Android
 
 		// Metadata.xml XPath constructor reference: path="/api/package[@name='com.arthenica.mobileffmpeg']/class[@name='AsyncFFmpegExecuteTask']/constructor[@name='AsyncFFmpegExecuteTask' and count(parameter)=2 and parameter[1][@type='java.lang.String[]'] and parameter[2][@type='com.arthenica.mobileffmpeg.ExecuteCallback']]"
 		[Register (".ctor", "([Ljava/lang/String;Lcom/arthenica/mobileffmpeg/ExecuteCallback;)V", "")]
-		public unsafe AsyncFFmpegExecuteTask (string [] arguments, global::Com.Arthenica.Mobileffmpeg.IExecuteCallback executeCallback) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe AsyncFFmpegExecuteTask (string [] arguments, global::Zalrevel.FFmpeg.Android.IExecuteCallback executeCallback) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			if (((global::Java.Lang.Object) this).Handle != global::System.IntPtr.Zero)
 				return;
@@ -114,7 +113,7 @@ namespace Zalrevel.FFmpeg.Android
 
 		// Metadata.xml XPath constructor reference: path="/api/package[@name='com.arthenica.mobileffmpeg']/class[@name='AsyncFFmpegExecuteTask']/constructor[@name='AsyncFFmpegExecuteTask' and count(parameter)=3 and parameter[1][@type='long'] and parameter[2][@type='java.lang.String'] and parameter[3][@type='com.arthenica.mobileffmpeg.ExecuteCallback']]"
 		[Register (".ctor", "(JLjava/lang/String;Lcom/arthenica/mobileffmpeg/ExecuteCallback;)V", "")]
-		public unsafe AsyncFFmpegExecuteTask (long executionId, string command, global::Com.Arthenica.Mobileffmpeg.IExecuteCallback executeCallback) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe AsyncFFmpegExecuteTask (long executionId, string command, global::Zalrevel.FFmpeg.Android.IExecuteCallback executeCallback) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			if (((global::Java.Lang.Object) this).Handle != global::System.IntPtr.Zero)
 				return;
@@ -138,7 +137,7 @@ namespace Zalrevel.FFmpeg.Android
 
 		// Metadata.xml XPath constructor reference: path="/api/package[@name='com.arthenica.mobileffmpeg']/class[@name='AsyncFFmpegExecuteTask']/constructor[@name='AsyncFFmpegExecuteTask' and count(parameter)=3 and parameter[1][@type='long'] and parameter[2][@type='java.lang.String[]'] and parameter[3][@type='com.arthenica.mobileffmpeg.ExecuteCallback']]"
 		[Register (".ctor", "(J[Ljava/lang/String;Lcom/arthenica/mobileffmpeg/ExecuteCallback;)V", "")]
-		public unsafe AsyncFFmpegExecuteTask (long executionId, string [] arguments, global::Com.Arthenica.Mobileffmpeg.IExecuteCallback executeCallback) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe AsyncFFmpegExecuteTask (long executionId, string [] arguments, global::Zalrevel.FFmpeg.Android.IExecuteCallback executeCallback) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			if (((global::Java.Lang.Object) this).Handle != global::System.IntPtr.Zero)
 				return;

@@ -1,6 +1,5 @@
 using System;
 using Android.Runtime;
-using Com.Arthenica.Mobileffmpeg;
 using Java.Interop;
 using Java.Lang;
 using Java.Util;
@@ -41,7 +40,7 @@ namespace Zalrevel.FFmpeg.Android
 
 		// Metadata.xml XPath constructor reference: path="/api/package[@name='com.arthenica.mobileffmpeg']/class[@name='AsyncFFprobeExecuteTask']/constructor[@name='AsyncFFprobeExecuteTask' and count(parameter)=2 and parameter[1][@type='java.lang.String'] and parameter[2][@type='com.arthenica.mobileffmpeg.ExecuteCallback']]"
 		[Register (".ctor", "(Ljava/lang/String;Lcom/arthenica/mobileffmpeg/ExecuteCallback;)V", "")]
-		public unsafe AsyncFFprobeExecuteTask (string command, global::Com.Arthenica.Mobileffmpeg.IExecuteCallback executeCallback) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe AsyncFFprobeExecuteTask (string command, global::Zalrevel.FFmpeg.Android.IExecuteCallback executeCallback) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			// A non-zero handle means the Java object already exists. Creating another would leave
 			// two Java objects.
@@ -69,7 +68,7 @@ namespace Zalrevel.FFmpeg.Android
 
 		// Metadata.xml XPath constructor reference: path="/api/package[@name='com.arthenica.mobileffmpeg']/class[@name='AsyncFFprobeExecuteTask']/constructor[@name='AsyncFFprobeExecuteTask' and count(parameter)=2 and parameter[1][@type='java.lang.String[]'] and parameter[2][@type='com.arthenica.mobileffmpeg.ExecuteCallback']]"
 		[Register (".ctor", "([Ljava/lang/String;Lcom/arthenica/mobileffmpeg/ExecuteCallback;)V", "")]
-		public unsafe AsyncFFprobeExecuteTask (string [] arguments, global::Com.Arthenica.Mobileffmpeg.IExecuteCallback executeCallback) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe AsyncFFprobeExecuteTask (string [] arguments, global::Zalrevel.FFmpeg.Android.IExecuteCallback executeCallback) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			if (((global::Java.Lang.Object) this).Handle != global::System.IntPtr.Zero)
 				return;

@@ -1,6 +1,5 @@
 using System;
 using Android.Runtime;
-using Com.Arthenica.Mobileffmpeg;
 using Java.Interop;
 using Java.Util;
 using Object = Java.Lang.Object;
@@ -40,7 +39,7 @@ namespace Zalrevel.FFmpeg.Android
 
 		// Metadata.xml XPath constructor reference: path="/api/package[@name='com.arthenica.mobileffmpeg']/class[@name='AsyncGetMediaInformationTask']/constructor[@name='AsyncGetMediaInformationTask' and count(parameter)=2 and parameter[1][@type='java.lang.String'] and parameter[2][@type='com.arthenica.mobileffmpeg.GetMediaInformationCallback']]"
 		[Register (".ctor", "(Ljava/lang/String;Lcom/arthenica/mobileffmpeg/GetMediaInformationCallback;)V", "")]
-		public unsafe AsyncGetMediaInformationTask (string path, global::Com.Arthenica.Mobileffmpeg.IGetMediaInformationCallback getMediaInformationCallback) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe AsyncGetMediaInformationTask (string path, global::Zalrevel.FFmpeg.Android.IGetMediaInformationCallback getMediaInformationCallback) : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			// A non-zero handle means the Java object already exists. Going on would create a
 			// second one.
@@ -96,7 +95,7 @@ namespace Zalrevel.FFmpeg.Android
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.arthenica.mobileffmpeg']/class[@name='AsyncGetMediaInformationTask']/method[@name='doInBackground' and count(parameter)=1 and parameter[1][@type='java.lang.String...']]"
 		[Register ("doInBackground", "([Ljava/lang/String;)Lcom/arthenica/mobileffmpeg/MediaInformation;", "GetDoInBackground_arrayLjava_lang_String_Handler")]
-		protected virtual unsafe global::Com.Arthenica.Mobileffmpeg.MediaInformation? DoInBackground (params string []? arguments)
+		protected virtual unsafe global::Zalrevel.FFmpeg.Android.MediaInformation? DoInBackground (params string []? arguments)
 		{
 			// Java String[] built from the varargs.
 			var native_arguments = JNIEnv.NewArray (arguments);
@@ -106,7 +105,7 @@ namespace Zalrevel.FFmpeg.Android
 				// For a subclass this reaches this class's Java method non-virtually, so an
 				// override calling base does not recurse.
 				var __rm = _members.InstanceMethods.InvokeVirtualObjectMethod ("doInBackground.([Ljava/lang/String;)Lcom/arthenica/mobileffmpeg/MediaInformation;", this, __args);
-				return global::Java.Lang.Object.GetObject<global::Com.Arthenica.Mobileffmpeg.MediaInformation> (__rm.Handle, JniHandleOwnership.TransferLocalRef);
+				return global::Java.Lang.Object.GetObject<global::Zalrevel.FFmpeg.Android.MediaInformation> (__rm.Handle, JniHandleOwnership.TransferLocalRef);
 			} finally {
 				// Copies back changes Java made, then frees the local array. This is skipped for a
 				// null array.
@@ -133,14 +132,14 @@ namespace Zalrevel.FFmpeg.Android
 		static void n_OnPostExecute_Lcom_arthenica_mobileffmpeg_MediaInformation_ (IntPtr jnienv, IntPtr native__this, IntPtr native_mediaInformation)
 		{
 			var __this = global::Java.Lang.Object.GetObject<Zalrevel.FFmpeg.Android.AsyncGetMediaInformationTask> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
-			var mediaInformation = global::Java.Lang.Object.GetObject<global::Com.Arthenica.Mobileffmpeg.MediaInformation> (native_mediaInformation, JniHandleOwnership.DoNotTransfer);
+			var mediaInformation = global::Java.Lang.Object.GetObject<global::Zalrevel.FFmpeg.Android.MediaInformation> (native_mediaInformation, JniHandleOwnership.DoNotTransfer);
 			__this.OnPostExecute (mediaInformation);
 		}
 #pragma warning restore 0169
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.arthenica.mobileffmpeg']/class[@name='AsyncGetMediaInformationTask']/method[@name='onPostExecute' and count(parameter)=1 and parameter[1][@type='com.arthenica.mobileffmpeg.MediaInformation']]"
 		[Register ("onPostExecute", "(Lcom/arthenica/mobileffmpeg/MediaInformation;)V", "GetOnPostExecute_Lcom_arthenica_mobileffmpeg_MediaInformation_Handler")]
-		protected virtual unsafe void OnPostExecute (global::Com.Arthenica.Mobileffmpeg.MediaInformation? mediaInformation)
+		protected virtual unsafe void OnPostExecute (global::Zalrevel.FFmpeg.Android.MediaInformation? mediaInformation)
 		{
 			try {
 				JniArgumentValue* __args = stackalloc JniArgumentValue [1];

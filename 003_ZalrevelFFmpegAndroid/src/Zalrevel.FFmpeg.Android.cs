@@ -58,7 +58,7 @@ namespace Zalrevel.FFmpeg.Android {
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.arthenica.mobileffmpeg']/class[@name='FFmpeg']/method[@name='cancel' and count(parameter)=0]"
 		[Register ("cancel", "()V", "")]
-		public static void Cancel ()
+		public static unsafe void Cancel ()
 		{
 			// The overload with no arguments cancels through cancel(); the long overload passes a
 			// single execution id.
