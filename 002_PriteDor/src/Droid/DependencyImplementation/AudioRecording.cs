@@ -25,6 +25,17 @@ namespace PriteDor.Droid.DependencyImplementation
             return false;
         }
 
+        // Nothing is recorded from a microphone on Android (see CheckMicrophonePermission).
+        public async Task<string[]> GetRecordAudioDevices()
+        {
+            return new string[0];
+        }
+
+        public async Task<byte[]> RecordAudioData(string device, System.Threading.CancellationTokenSource cancellationTokenSource, uint maxLenght)
+        {
+            return null;
+        }
+
         /// <summary>
         /// Starts the permission request but returns the current state. The user's answer arrives
         /// later, so the first call can return false even if the user then grants it.
