@@ -1,7 +1,6 @@
 using BrilaTor.Enums;
 using PriteDor.Models;
 using System.ComponentModel;
-using static BrilaTor.Functions.Constants.AudioFilenames;
 
 namespace PriteDor.Interfaces.Project
 {

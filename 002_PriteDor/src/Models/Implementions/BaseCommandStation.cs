@@ -1,7 +1,5 @@
 using BrilaTor;
 using BrilaTor.Interfaces;
-using BrilaTor.Interfaces.BiDib.Address;
-using BrilaTor.Messages;
 using BrilaTor.Translation;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.CommandStation;

@@ -4,9 +4,6 @@ using BrilaTor.Enums.RailCom;
 using BrilaTor.Files;
 using BrilaTor.Models.Decoders;
 using BrilaTor.Translation;
-using BrilaTor.Utils;
-using PriteDor.Models.Common;
-using PriteDor.Resources.Languages;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -52,11 +49,11 @@ namespace PriteDor.Models.Implementions
             set => SpeedStep25ConfigurationVariable.Value = value;
         }
 
-        public virtual Models.Common.ConfigurationVariable[] SpeedStep25Cv
+        public virtual Models.ConfigurationVariable[] SpeedStep25Cv
         {
             get => new[]
             {
-                new Models.Common.ConfigurationVariable(SpeedStep25ConfigurationVariable, true)
+                new Models.ConfigurationVariable(SpeedStep25ConfigurationVariable, true)
             };
         }
 
@@ -68,11 +65,11 @@ namespace PriteDor.Models.Implementions
             set => SpeedStep26ConfigurationVariable.Value = value;
         }
 
-        public virtual Models.Common.ConfigurationVariable[] SpeedStep26Cv
+        public virtual Models.ConfigurationVariable[] SpeedStep26Cv
         {
             get => new[]
             {
-                new Models.Common.ConfigurationVariable(SpeedStep26ConfigurationVariable, true)
+                new Models.ConfigurationVariable(SpeedStep26ConfigurationVariable, true)
             };
         }
 
@@ -83,11 +80,11 @@ namespace PriteDor.Models.Implementions
             set => SpeedStep27ConfigurationVariable.Value = value;
         }
 
-        public virtual Models.Common.ConfigurationVariable[] SpeedStep27Cv
+        public virtual Models.ConfigurationVariable[] SpeedStep27Cv
         {
             get => new[]
             {
-                new Models.Common.ConfigurationVariable(SpeedStep27ConfigurationVariable, true)
+                new Models.ConfigurationVariable(SpeedStep27ConfigurationVariable, true)
             };
         }
 
@@ -98,11 +95,11 @@ namespace PriteDor.Models.Implementions
             set => SpeedStep28ConfigurationVariable.Value = value;
         }
 
-        public virtual Models.Common.ConfigurationVariable[] SpeedStep28Cv
+        public virtual Models.ConfigurationVariable[] SpeedStep28Cv
         {
             get => new[]
             {
-                new Models.Common.ConfigurationVariable(SpeedStep28ConfigurationVariable, true)
+                new Models.ConfigurationVariable(SpeedStep28ConfigurationVariable, true)
             };
         }
 
@@ -286,11 +283,11 @@ namespace PriteDor.Models.Implementions
             set => IsComplexMappingEnabledConfigurationVariable.Value = (byte)(value ? 0x01 : 0x00);
         }
 
-        public virtual Models.Common.ConfigurationVariable[] IsComplexMappingEnabledCv
+        public virtual Models.ConfigurationVariable[] IsComplexMappingEnabledCv
         {
             get => new[]
             {
-                new Models.Common.ConfigurationVariable(IsComplexMappingEnabledConfigurationVariable, true)
+                new Models.ConfigurationVariable(IsComplexMappingEnabledConfigurationVariable, true)
             };
         }
 
@@ -360,7 +357,7 @@ namespace PriteDor.Models.Implementions
             get => string.Empty;
         }
 
-        public virtual Models.Common.ConfigurationVariable[] UseHighPwmFrequencyCv
+        public virtual Models.ConfigurationVariable[] UseHighPwmFrequencyCv
         {
             get => null;
         }
@@ -382,7 +379,7 @@ namespace PriteDor.Models.Implementions
             set => value = false;
         }
 
-        public virtual Models.Common.ConfigurationVariable[] AreFrontRearLightsInterchangedCv
+        public virtual Models.ConfigurationVariable[] AreFrontRearLightsInterchangedCv
         {
             get => null;
         }
@@ -433,7 +430,7 @@ namespace PriteDor.Models.Implementions
             set => value = false;
         }
 
-        public virtual Models.Common.ConfigurationVariable[] UseSusiConnectorsAsLogicOutputsCv
+        public virtual Models.ConfigurationVariable[] UseSusiConnectorsAsLogicOutputsCv
         {
             get => null;
         }
@@ -452,7 +449,7 @@ namespace PriteDor.Models.Implementions
             set => value = false;
         }
 
-        public virtual Models.Common.ConfigurationVariable[] SusiConnectorsAsLogicInputsCv
+        public virtual Models.ConfigurationVariable[] SusiConnectorsAsLogicInputsCv
         {
             get => null;
         }
@@ -471,7 +468,7 @@ namespace PriteDor.Models.Implementions
             set => value = false;
         }
 
-        public virtual Models.Common.ConfigurationVariable[] UseSusiConnectorsAsServosCv
+        public virtual Models.ConfigurationVariable[] UseSusiConnectorsAsServosCv
         {
             get => null;
         }
@@ -498,7 +495,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public virtual uint SmokeUnitCalibrationWheelTriggerMaximum { get; }
 
-        public virtual Models.Common.ConfigurationVariable[] SmokeUnitCalibrationWheelTriggerCv { get; }
+        public virtual Models.ConfigurationVariable[] SmokeUnitCalibrationWheelTriggerCv { get; }
 
         /// <summary>
         /// Einkreisdampfgenerator Regelparameter auf Standardwert zurücksetzen
@@ -913,18 +910,18 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// Gibt die geänderten Configurationsvariable an
         /// </summary>
-        public virtual Models.Common.ConfigurationVariable[] ChangedConfigurationVariables
+        public virtual Models.ConfigurationVariable[] ChangedConfigurationVariables
         {
             get
             {
-                List<Models.Common.ConfigurationVariable> configurationVariables = new List<Models.Common.ConfigurationVariable>();
+                List<Models.ConfigurationVariable> configurationVariables = new List<Models.ConfigurationVariable>();
                 // Collects the CVs changed in this session, with main CVs first and then SUSI CVs
                 // when the decoder supports them. The result is empty if nothing has changed.
                 for (int i = 0; i < Decoder.ConfigurationVariables.Count; ++i)
                 {
                     if (Decoder.ConfigurationVariables[i].IsValueChangedInSession)
                     {
-                        configurationVariables.Add(new Models.Common.ConfigurationVariable(Decoder.ConfigurationVariables[i], true));
+                        configurationVariables.Add(new Models.ConfigurationVariable(Decoder.ConfigurationVariables[i], true));
                     }
                 }
                 if (Decoder is BrilaTor.Interfaces.Decoder.ISusi susi)
@@ -933,7 +930,7 @@ namespace PriteDor.Models.Implementions
                     {
                         if (susi.SusiConfigurationVariables[i].IsValueChangedInSession)
                         {
-                            configurationVariables.Add(new Models.Common.ConfigurationVariable(susi.SusiConfigurationVariables[i], true));
+                            configurationVariables.Add(new Models.ConfigurationVariable(susi.SusiConfigurationVariables[i], true));
                         }
                     }
                 }

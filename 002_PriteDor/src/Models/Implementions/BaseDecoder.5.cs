@@ -6,23 +6,18 @@ using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 using BrilaTor;
 using BrilaTor.Enums;
-using BrilaTor.Enums.Decoders;
 using BrilaTor.Enums.RailCom;
 using BrilaTor.Files;
 using BrilaTor.Helpers;
 using BrilaTor.Interfaces.Decoder;
 using BrilaTor.Models.DataStore;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Properties;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Localization.Texts;
-using PriteDor.Models.Protocols;
-using PriteDor.Models.Settings;
-using PriteDor.Services;
 using Xamarin.Essentials;
+using IDecoder = PriteDor.Interfaces.Project.IDecoder;
 
 
 namespace PriteDor.Models.Implementions

@@ -10,7 +10,6 @@ using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project;
 
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Models.LocomotiveProgramming;
 
 using Xamarin.Forms;
 

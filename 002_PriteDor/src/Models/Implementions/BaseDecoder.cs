@@ -1,9 +1,7 @@
 using BrilaTor.Models.DataStore;
 using BrilaTor.Models.Decoders;
-using PriteDor.Models.Implementions.Constants;
 using System;
 using System.Threading.Tasks;
-using PriteDor.Models.Implementions.File;
 using BrilaTor.Models.Decoders.DecoderModels;
 
 namespace PriteDor.Models.Implementions

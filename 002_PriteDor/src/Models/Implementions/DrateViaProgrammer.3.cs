@@ -11,13 +11,10 @@ using BrilaTor.Interfaces;
 using BrilaTor.Models;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.CommandStations.Esu;
-using BrilaTor.Models.CommandStations.Soldera;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.Decoders.Abstracts;
 using BrilaTor.Translation;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project;
-using PriteDor.Views.Hud;
 
 namespace PriteDor.Models.Implementions
 {

@@ -4,9 +4,6 @@ using System.ComponentModel;
 using System.Text;
 using System.Threading.Tasks;
 using BrilaTor.Enums;
-using BrilaTor.Files.LocomotiveProgrammingFile;
-using BrilaTor.Files.LocomotiveProgrammingFile.Extensions;
-using BrilaTor.Files.LocomotiveProgrammingFile.Extensions.DecoderExtensions;
 using BrilaTor.Interfaces.Decoder;
 using BrilaTor.Models.Cars;
 using BrilaTor.Models.CommandStations;
@@ -20,6 +17,7 @@ using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
 using Xamarin.Forms;
+using IDecoder = PriteDor.Interfaces.Project.IDecoder;
 
 namespace PriteDor.Models.Implementions;
 

@@ -1,9 +1,6 @@
 using Newtonsoft.Json;
 using BrilaTor.Enums;
-using PriteDor.Effects;
 using PriteDor.Interfaces.Project;
-using PriteDor.Services;
-using Plugin.SimpleAudioPlayer;
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;

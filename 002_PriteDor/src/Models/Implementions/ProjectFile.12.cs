@@ -1,15 +1,7 @@
-using SolderaChangeLogApp.ConsoleApp.Models.Files.LocomotiveProgrammingFileHistory;
-using SolderaChangeLogApp.ConsoleApp.Models.Library.LogEntry;
-using BrilaTor.Models.Library;
-using PriteDor.Interfaces.CommonResource.ApplicationSettings;
-using PriteDor.Interfaces.CommonResource.LayoutDesign;
-using PriteDor.Interfaces.Handler;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Interfaces.Scene.Protocoll;
-using PriteDor.Models.Implementions.XXPRG;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -18,20 +10,10 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 
-using SolderaChangeLogApp.ConsoleApp.Models.Library;
 using BrilaTor.Models.DataStore;
-using BrilaTor.Models.Files;
-using BrilaTor.Models.Library.DigitalCodes;
-using BrilaTor.Models.Protocols;
-using BrilaTor.Models.Scene.Vehicle.SoundSpeedSteps;
-using PriteDor.Extensions;
-using PriteDor.Extensions.String;
 using PriteDor.Interfaces;
-using PriteDor.Interfaces.Files;
 using PriteDor.Interfaces.Project;
-using PriteDor.Interfaces.Project.FunctionKeys;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Interfaces.Project.Sound.Processing;
 
 namespace PriteDor.Models.Implementions
 {

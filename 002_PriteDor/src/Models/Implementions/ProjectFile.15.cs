@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using PriteDor.Functions;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
@@ -7,7 +6,6 @@ using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Models.Helper;
 using System;
 using Xamarin.Forms;
 

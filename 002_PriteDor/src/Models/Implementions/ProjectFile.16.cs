@@ -1,4 +1,3 @@
-using Soldera.ClassLibrary.Models.CVs.Base;
 using PriteDor.Interfaces.Project;
 using System;
 using System.ComponentModel;

@@ -1,7 +1,6 @@
 namespace PriteDor.Models.Implementions
 {
     using BrilaTor;
-    using BrilaTor.DataBase;
     using BrilaTor.Enums;
     using PriteDor.Interfaces;
     using PriteDor.Interfaces.Project;
@@ -10,10 +9,6 @@ namespace PriteDor.Models.Implementions
     using PriteDor.Interfaces.Project.MotorControlTheory;
     using PriteDor.Interfaces.Project.Protocol;
     using PriteDor.Interfaces.Project.Sound;
-    using PriteDor.Localization;
-    using PriteDor.Localization.Decoders;
-    using PriteDor.Models.PluginAndUsbDriver;
-    using Plugin.CurrentActivity;
     using System;
     using System.ComponentModel;
     using System.IO;

@@ -3,17 +3,11 @@ using System.ComponentModel;
 using System.IO;
 using Newtonsoft.Json;
 using BrilaTor.Enums;
-using BrilaTor.Playback.Sound;
-using BrilaTor.Project.Decoder;
-using BrilaTor.Project.Decoder.Attributes;
-using BrilaTor.Project.ProjectFile;
-using BrilaTor.Project.ProjectFile.ProjectFileBase;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Services;
 using Xamarin.Essentials;
 
 namespace PriteDor.Models.Implementions

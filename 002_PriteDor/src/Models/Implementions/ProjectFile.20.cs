@@ -7,16 +7,11 @@ using BrilaTor;
 using BrilaTor.Enums;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.Project;
-using PriteDor.Interfaces.Project.Automation;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Models.Implementions.Project;
-using PriteDor.Models.Implementions.Project.Automation;
-using PriteDor.Models.Implementions.Project.MotorControlTheory;
-using PriteDor.Models.Implementions.Project.Protocol;
 
 namespace PriteDor.Models.Implementions
 {

@@ -1,34 +1,18 @@
 using System;
 using System.Xml.Serialization;
 using System.ComponentModel;
-using PriteDor.Models.Persister;
-using PriteDor.Models.Decoders;
-using PriteDor.Models.Properties;
 using PriteDor.Interfaces.Project;
 using Xamarin.Essentials;
 using BrilaTor.Enums;
-using BrilaTor.Constants;
-using PriteDor.Interfaces.Project.IPackage;
 using System.Linq.Expressions;
 using System.IO;
-using PriteDor.Fields;
 using Xamarin.Forms;
 using PriteDor.Enums;
-using PriteDor.Models.Properties.BackgroundLights;
-using PriteDor.Resources;
-using BrilaTor.Shared.M4.Enum;
-using PriteDor.Implementions;
-using PriteDor.Services.Debugging;
-using static PriteDor.Models.Properties.BackgroundLights.BackgroundLight;
-using PriteDor.BaseClasses;
-using PriteDor.Models.Properties.Specials;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Services.AppCenterProviderCrash;
 using PriteDor.Interfaces.Project.Effects;
-using Plugin.CurrentActivity;
 
 namespace PriteDor.Models.Implementions
 {

@@ -186,7 +186,7 @@ namespace PriteDor.Models.Implementions
         /// The Has flag is checked before the call, so a decoder that implements the interface but
         /// reports no support is never asked and null is returned instead.
         /// </summary>
-        public ConfigurationVariable? GetConfigurationVariable(byte? page = null, byte? bank = null, ushort? index = null) => DecoderInternal is IConfigurationVariables && ((IConfigurationVariables)DecoderInternal).HasConfigurationVariables ? ((IConfigurationVariables)DecoderInternal).GetConfigurationVariable(page, bank, index) : null;
+        public BrilaTor.Models.Decoders.ConfigurationVariable? GetConfigurationVariable(byte? page = null, byte? bank = null, ushort? index = null) => DecoderInternal is IConfigurationVariables && ((IConfigurationVariables)DecoderInternal).HasConfigurationVariables ? ((IConfigurationVariables)DecoderInternal).GetConfigurationVariable(page, bank, index) : null;
         public bool HasSusiConfigurationVariables => DecoderInternal is IConfigurationVariables ? ((IConfigurationVariables)DecoderInternal).HasSusiConfigurationVariables : false;
         /// <summary>
         /// Same guard as above. SUSI variables are requested only when the decoder reports having

@@ -4,7 +4,6 @@ using PriteDor.Interfaces;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using PriteDor.Interfaces.Project;
-using BrilaTor.Loksound;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.BrakeControl;

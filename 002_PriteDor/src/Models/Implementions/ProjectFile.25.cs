@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
 using BrilaTor.Interfaces;
-using PriteDor.Data;
-using PriteDor.Extension;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
@@ -9,13 +7,6 @@ using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Models.Interfaces;
-using PriteDor.Services;
-using PriteDor.Views.Decoder3x;
-using PriteDor.Views.DecoderXP4_1;
-using PriteDor.Views.DecoderXP4_0;
-using PriteDor.Views.DecoderXP4_SX;
-using PriteDor.Views.DecoderXP5_1;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -23,7 +14,6 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using Xamarin.Forms;
-using static PriteDor.Extension.HelperExtension;
 
 namespace PriteDor.Models.Implementions
 {

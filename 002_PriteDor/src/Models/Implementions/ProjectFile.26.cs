@@ -11,7 +11,6 @@ namespace PriteDor.Models.Implementions
     using PriteDor.Interfaces.Project.Protocol;
     using PriteDor.Interfaces.Project.Sound;
     using PriteDor.Models;
-    using PriteDor.Models.Enums;
 
     /// <summary>
     /// Characterizes the project file.

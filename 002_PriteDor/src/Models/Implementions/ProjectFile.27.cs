@@ -6,9 +6,6 @@ using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Models.Enums;
-using PriteDor.Services;
-using Rg.Plugins.Popup.Services;
 using System.ComponentModel;
 using PriteDor.ViewModels;
 

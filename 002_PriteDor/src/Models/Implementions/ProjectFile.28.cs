@@ -1,6 +1,5 @@
 using BrilaTor;
 using BrilaTor.Files;
-using BrilaTor.SmartPrinting;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
@@ -8,10 +7,7 @@ using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Languages.Interfaces;
-using PriteDor.Tools;
 using PriteDor.Views;
-using PriteDor.Views.Project;
 using System;
 using System.ComponentModel;
 

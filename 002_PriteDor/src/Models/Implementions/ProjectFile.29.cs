@@ -1,12 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.IO;
-using BrilaTor.Constants;
 using BrilaTor.Enums;
 using BrilaTor.Helpers;
-using PriteDor.Constants;
-using PriteDor.Constants.ConfigurationVariables;
-using PriteDor.Helpers;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;

@@ -1,35 +1,7 @@
 using System;
-using BrilaTor.Enums.Document;
-using BrilaTor.Enums.CommunicationCenter.CrossPlatformProcedureCall;
-using BrilaTor.File;
-using BrilaTor.File.Implementions;
-using BrilaTor.File.MethodImprovements.Project.Library;
-using PriteDor.Components;
-using PriteDor.Controls.ProjectTab.TrainBus.DistantControl;
-using PriteDor.Enums.Communication.TransparentMode;
-using PriteDor.Enums.Document;
-using PriteDor.Interfaces.Busses;
-using PriteDor.Models.Communication;
-using PriteDor.Models.Communication.Arguments;
-using PriteDor.Models.TransparentMode.Implementions;
 using BrilaTor.Enums.Mfx;
-using PriteDor.Services;
 using PriteDor.Interfaces.Project;
-using BrilaTor.File.EqualityComparers;
-using PriteDor.Controls.ProjectTab.TrainBus.Effects;
-using BrilaTor.File.EqualityComparers.Improvements.Classes;
-using PriteDor.Interfaces.Busses.Communication;
-using PriteDor.Interfaces.Things.Project.BrakeControl;
-using PriteDor.Interfaces.Things.Project.MotorControlTheory;
-using PriteDor.Models.Busses;
-using PriteDor.Models.TransparentMode;
-using PriteDor.Models.Busses.Locomotive;
 using BrilaTor.Enums.RailCom;
-using PriteDor.Models.Communication.DummyDevice.Implementions;
-using PriteDor.Models.Communication.DummyDevice;
-using PriteDor.Interfaces.File;
-using PriteDor.Interfaces.File.Soldera;
-using BrilaTor.File.Implementions.Product;
 
 namespace PriteDor.Models.Implementions;
 

@@ -2,7 +2,6 @@ using BrilaTor.Interfaces;
 using BrilaTor.Models;
 using BrilaTor.Models.Cars;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer;
-using BrilaTor.Models.Common;
 using BrilaTor.Models.Decoders;
 using BrilaTor.Translation;
 using PriteDor.Interfaces.Common;
@@ -21,6 +20,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using IPrint = PriteDor.Interfaces.Project.IPrint;
 
 namespace PriteDor.Models.Implementions
 {

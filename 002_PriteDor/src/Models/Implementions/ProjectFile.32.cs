@@ -1,35 +1,13 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using BrilaTor.Files;
-using BrilaTor.Files.ConfigurationVariable;
-using BrilaTor.Files.ControlBase;
-using BrilaTor.Files.LocomotiveProgrammingFile;
-using BrilaTor.Files.LocomotiveProgrammingFile.Behavior;
-using BrilaTor.Files.LocomotiveProgrammingFile.DccCommandStationImprovements;
-using BrilaTor.Files.LocomotiveProgrammingFile.Decoder;
-using BrilaTor.Files.LocomotiveProgrammingFile.Effects;
-using BrilaTor.Files.LocomotiveProgrammingFile.MotorControlTheory;
-using BrilaTor.Files.LocomotiveProgrammingFile.Protocol;
-using BrilaTor.Files.LocomotiveProgrammingFile.Sound;
-using BrilaTor.Files.LocomotiveProgrammingFile.Equipment;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.Project;
-using PriteDor.Interfaces.Project.Behavior;
 using PriteDor.Interfaces.Project.BrakeControl;
-using PriteDor.Interfaces.Project.ConfigurationVariable;
 using PriteDor.Interfaces.Project.Effects;
-using PriteDor.Interfaces.Project.Equipment;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Interfaces.StartupView;
-using PriteDor.Localization;
-using PriteDor.Models.Implementions.Projects;
-using PriteDor.Models.Implementions.Projects.Decoder;
-using PriteDor.Resx;
-using PriteDor.Tools;
-using PriteDor.Views.StartupView;
-using Rg.Plugins.Popup.Pages;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -37,7 +15,6 @@ using System.IO;
 using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static PriteDor.Tools.AssetHandler;
 
 namespace PriteDor.Models.Implementions
 {

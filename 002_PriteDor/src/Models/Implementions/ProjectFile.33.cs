@@ -6,8 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using BrilaTor.Enums;
 using BrilaTor.Files;
-using BrilaTor.Files.LocomotiveProgrammingFile;
-using BrilaTor.Files.MemoryDump;
 using BrilaTor.Models.SolderaProductDatabase;
 using BrilaTor.Translation;
 using PriteDor.Interfaces.Project;

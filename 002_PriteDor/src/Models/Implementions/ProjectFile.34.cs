@@ -6,16 +6,12 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using BrilaTor.Enums;
 using BrilaTor.Extensions;
-using BrilaTor.Packets.Implementations.ReceivablePackets;
-using PriteDor.Exceptions;
-using PriteDor.Exceptions.Project;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Resources;
 
 #endregion
 

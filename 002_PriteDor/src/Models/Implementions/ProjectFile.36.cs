@@ -7,7 +7,6 @@ using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using BrilaTor.Files.LocomotiveProgrammingFile;
 using BrilaTor.Models.Decoders.DecoderModels;
 using BrilaTor.Translation;
 using BrilaTor.Models.SolderaProductDatabase;
@@ -77,6 +76,21 @@ namespace PriteDor.Models.Implementions
                 }
 
                 return return_.ToArray();
+            }
+
+            public void RemoveRedirectCondition(ISoundslotRedirectCondition soundslotRedirectCondition)
+            {
+                throw new NotSupportedException();
+            }
+
+            public ISoundslotPart AddSubPart(ushort? id)
+            {
+                throw new NotSupportedException();
+            }
+
+            public void RemoveSubPart(ISoundslotPart subPart)
+            {
+                throw new NotSupportedException();
             }
         }
 
@@ -243,6 +257,36 @@ namespace PriteDor.Models.Implementions
                 }
 
                 return redirectConditionLines.ToArray();
+            }
+
+            public bool IsImmediate
+            {
+                get => this.SoundslotTransition.IsImmediate;
+                set => this.SoundslotTransition.IsImmediate = value;
+            }
+
+            /// <summary>
+            /// Like the other editing calls on project sound slots, lines and actions cannot be
+            /// added or removed here.
+            /// </summary>
+            public ISoundslotRedirectConditionLine AddRedirectConditionLine()
+            {
+                throw new NotSupportedException();
+            }
+
+            public void RemoveRedirectConditionLine(ISoundslotRedirectConditionLine redirectConditionLine)
+            {
+                throw new NotSupportedException();
+            }
+
+            public ISoundslotRedirectConditionAction AddRedirectConditionAction()
+            {
+                throw new NotSupportedException();
+            }
+
+            public void RemoveRedirectConditionAction(ISoundslotRedirectConditionAction redirectConditionAction)
+            {
+                throw new NotSupportedException();
             }
         }
 

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using BrilaTor.Interfaces;
+using Xamarin.Forms;
 using PriteDor.Interfaces.Project;
-using Plugin.SimpleAudioPlayer;
-using BrilaTor.Files.LocomotiveProgrammingFile;
 using PriteDor.Interfaces.Project.Sound;
 using System.Xml.Serialization;
 using BrilaTor.Translation;
@@ -413,6 +415,67 @@ namespace PriteDor.Models.Implementions
                     // Renaming writes straight into the wrapped sample, so the change is visible
                     // wherever that sample is used.
                     this.Soundsample.Name = value;
+                }
+            }
+
+            public byte[] Data
+            {
+                get => this.Soundsample.Data;
+                set => this.Soundsample.Data = value;
+            }
+
+            /// <summary>
+            /// Seconds of audio in the sample's WAV data, 0 when the data is no WAV file.
+            /// </summary>
+            public double Duration
+            {
+                get
+                {
+                    if (this.Soundsample.Data is null)
+                        return 0;
+                    var wave = BrilaTor.Files.RiffWaveAudio.CreateFromData(this.Soundsample.Data).Result;
+                    var format = wave?.Chunks.OfType<BrilaTor.Files.RiffWaveAudio.FormatChunk>().FirstOrDefault();
+                    var data = wave?.Chunks.OfType<BrilaTor.Files.RiffWaveAudio.DataChunk>().FirstOrDefault();
+                    if (format is null || data is null || format.BytesPersecond == 0)
+                        return 0;
+                    return (double)data.Length / format.BytesPersecond;
+                }
+            }
+
+            public byte Volume
+            {
+                get => this.volume;
+                set => this.volume = value;
+            }
+
+            /// <summary>
+            /// Plays the sample with the platform player at the chosen volume until it ends or the
+            /// token is cancelled.
+            /// </summary>
+            public async Task Play(CancellationToken cancellationToken)
+            {
+                if (this.Soundsample.Data is null)
+                    return;
+                if (this.player is null)
+                    this.player = DependencyService.Get<ISimpleAudioPlayer>();
+                if (this.player is null)
+                    return;
+
+                var ended = new TaskCompletionSource<bool>();
+                EventHandler onEnded = (sender, e) => ended.TrySetResult(true);
+                this.player.PlaybackEnded += onEnded;
+                try
+                {
+                    this.player.Load(new System.IO.MemoryStream(this.Soundsample.Data));
+                    this.player.Volume = this.volume / 255d;
+                    this.player.Play();
+                    using (cancellationToken.Register(() => ended.TrySetResult(false)))
+                        await ended.Task;
+                    this.player.Stop();
+                }
+                finally
+                {
+                    this.player.PlaybackEnded -= onEnded;
                 }
             }
         }

@@ -1,13 +1,10 @@
 using Newtonsoft.Json.Linq;
-using BrilaTor.Cv;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Interfaces.Translation;
-using PriteDor.Resources.JsonSchema;
 using System;
 using System.ComponentModel;
 using System.Linq;

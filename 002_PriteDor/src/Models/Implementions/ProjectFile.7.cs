@@ -2,8 +2,6 @@ using Newtonsoft.Json;
 using PriteDor;
 using PriteDor.Models;
 using PriteDor.Models.Implementions;
-using PriteDor.Models.ProjectFileRoot;
-using PriteDor.Resources;
 using System;
 using System.ComponentModel;
 using System.IO;

@@ -5,8 +5,6 @@ using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
 using BrilaTor;
-using BrilaTor.Files.LocomotiveProgrammingFile.Configurations.NameSpace;
-using BrilaTor.Messages;
 using System.Collections.Generic;
 using BrilaTor.Files;
 

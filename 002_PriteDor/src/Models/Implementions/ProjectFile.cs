@@ -9,14 +9,12 @@ using BrilaTor.Files;
 using BrilaTor.Helpers;
 using BrilaTor.Models.DataStore;
 
-using PriteDor.Controls.PageFunctionTabs;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Services;
 
 using Xamarin.Forms;
 
