@@ -1,0 +1,248 @@
+using System;
+using System.Collections.Generic;
+using BrilaTor.Enums;
+using BrilaTor.Helpers;
+using Newtonsoft.Json;
+using BrilaTor.Models.SolderaProductDatabase;
+using BrilaTor.Translation;
+
+namespace BrilaTor.Files
+{
+    public partial class LocomotiveProgrammingFile
+    {
+        public class Soundsample
+        {
+            public byte[] Data { get; set; }
+            public uint Id { get; set; }
+            public string Name { get; set; }
+
+            /// <summary>
+            /// A sample of the file under the given id, with the catalogue sample's name and data.
+            /// </summary>
+            public static Soundsample FromSolderaProductDatabaseSoundsample(uint id, BrilaTor.Models.SolderaProductDatabase.Soundsample soundsample)
+            {
+                return new Soundsample() { Id = id, Name = soundsample.Name, Data = soundsample.DataBytes };
+            }
+        }
+
+        public partial class Soundslot
+        {
+            public List<SoundslotAction> AbortActions { get; set; } = new List<SoundslotAction>();
+            public byte DuckSourceOffset { get; set; }
+            public byte Groups { get; set; }
+            public byte Id { get; set; }
+            public bool IsDriveNoise { get; set; }
+            public bool IsDuckSource { get; set; }
+            public bool IsDucking { get; set; }
+            public bool IsGlobalAbort { get; set; }
+            public bool IsRandomAtDrive { get; set; }
+            public bool IsRandomAtDriveNoise { get; set; }
+            public bool IsRandomAtStand { get; set; }
+            public bool IsUnlimited { get; set; }
+            public List<SoundslotMacro> Macros { get; set; } = new List<SoundslotMacro>();
+            public TranslationDictionary Name { get; set; } = new TranslationDictionary();
+            public byte PitchMax { get; set; }
+            public sbyte PitchMaximum { get; set; }
+            public byte PitchMin { get; set; }
+            public sbyte PitchMinimum { get; set; }
+            public byte PitchSpeedMaximum { get; set; }
+            public byte PitchSpeedMinimum { get; set; }
+            public bool PlayIfDriveNoise { get; set; }
+            public byte RandomOffMaximum { get; set; }
+            public byte RandomOffMinimum { get; set; }
+            public byte RandomOnMaximum { get; set; }
+            public byte RandomOnMinimum { get; set; }
+            public bool SetVolumeAcceleration { get; set; }
+            public bool SetVolumeLoad { get; set; }
+            public bool SetVolumeSpeed { get; set; }
+            public List<SoundslotStage> Stages { get; set; } = new List<SoundslotStage>();
+            public int StartStateIndex { get; set; }
+            public bool UsePitch { get; set; }
+            public List<SoundslotVariable> Variables { get; set; } = new List<SoundslotVariable>();
+            public sbyte VolumeAccelerationTuneMaximum { get; set; }
+            public sbyte VolumeAccelerationTuneMinimum { get; set; }
+            public byte VolumeDefault { get; set; }
+            public sbyte VolumeLoadTuneMaximum { get; set; }
+            public sbyte VolumeLoadTuneMinimum { get; set; }
+            public byte VolumeMax { get; set; }
+            public byte VolumeMin { get; set; }
+            public byte VolumeSpeedMaximum { get; set; }
+            public byte VolumeSpeedMinimum { get; set; }
+            public sbyte VolumeSpeedTuneMaximum { get; set; }
+            public sbyte VolumeSpeedTuneMinimum { get; set; }
+        }
+
+        public class SoundslotVariable
+        {
+            public byte Id { get; set; }
+            public string Name { get; set; }
+            public byte Value { get; set; }
+
+            public static SoundslotVariable FromSolderaProductDatabaseVariable(Soundtemplate.SoundslotVariable variable, Soundslot soundslot)
+            {
+                return new SoundslotVariable() { Id = (byte)variable.Id, Name = variable.Name, Value = variable.Value };
+            }
+        }
+
+        public class SoundslotStage
+        {
+            public int AutoRepeatCount { get; set; }
+            [JsonProperty(ItemConverterType = typeof(StringConnectorNameConverter))]
+            public List<eConnectorName> Auxiliaries { get; set; } = new List<eConnectorName>();
+            public byte AuxiliaryDimStep { get; set; }
+            public ushort Id { get; set; }
+            public bool IsAbort { get; set; }
+            public bool IsAutoRepeat { get; set; }
+            public bool IsAuxiliaryDimRandom { get; set; }
+            public bool IsDriveHold { get; set; }
+            public bool IsDriveLock { get; set; }
+            public bool IsDriveStop { get; set; }
+            public bool IsNoGate { get; set; }
+            public bool IsPitchable { get; set; }
+            public int[] MacroIndexes { get; set; }
+            public string MacroType { get; set; }
+            public List<SoundslotMacro> Macros { get; set; } = new List<SoundslotMacro>();
+            public string Name { get; set; }
+            public byte? Priority { get; set; }
+            public int? SoundsampleId { get; set; }
+            public int[] SoundsampleIds { get; set; }
+            public List<SoundslotTransition> Transitions { get; set; } = new List<SoundslotTransition>();
+
+            public static SoundslotStage FromSolderaProductDatabaseStage(Soundtemplate.SoundslotStage stage, Soundslot soundslot)
+            {
+                SoundslotStage result = new SoundslotStage();
+                result.Id = (ushort)stage.Id;
+                result.Name = stage.Name;
+                result.IsPitchable = stage.IsPitchable;
+                result.IsDriveLock = stage.IsDriveLock;
+                result.IsDriveHold = stage.IsDriveHold;
+                result.IsDriveStop = stage.IsDriveStop;
+                result.IsAutoRepeat = stage.IsAutoRepeat;
+                result.IsAbort = stage.IsAbort;
+                result.IsNoGate = stage.IsNoGate;
+                result.SoundsampleId = stage.SoundsampleId;
+                result.SoundsampleIds = stage.SoundsampleIds;
+                result.Priority = stage.Priority == null ? (byte?)null : (byte)stage.Priority;
+                result.AuxiliaryDimStep = stage.AuxiliaryDimStep;
+                result.IsAuxiliaryDimRandom = stage.IsAuxiliaryDimRandom;
+                result.MacroType = stage.MacroType;
+                result.MacroIndexes = stage.MacroIndexes;
+                if (stage.Auxiliaries != null)
+                {
+                    result.Auxiliaries.AddRange(stage.Auxiliaries);
+                }
+                if (stage.Transitions != null)
+                {
+                    foreach (Soundtemplate.SoundslotTransition transition in stage.Transitions)
+                    {
+                        result.Transitions.Add(SoundslotTransition.FromSolderaProductDatabaseTransition(transition, soundslot));
+                    }
+                }
+                return result;
+            }
+        }
+
+        public class SoundslotMacro
+        {
+            public ushort Id { get; set; }
+            public bool IsAbort { get; set; }
+            public bool IsDriveLock { get; set; }
+            public bool IsPitchable { get; set; }
+            public string Name { get; set; }
+            public List<SoundslotStage> Stages { get; set; } = new List<SoundslotStage>();
+            public List<SoundslotTransition> Transitions { get; set; } = new List<SoundslotTransition>();
+            public string Type { get; set; }
+
+            public static SoundslotMacro FromSolderaProductDatabaseMacro(Soundtemplate.SoundslotMacro macro, Soundslot soundslot)
+            {
+                SoundslotMacro result = new SoundslotMacro();
+                result.Id = (ushort)macro.Id;
+                result.Name = macro.Name;
+                result.Type = macro.Type;
+                result.IsPitchable = macro.IsPitchable;
+                result.IsDriveLock = macro.IsDriveLock;
+                result.IsAbort = macro.IsAbort;
+                if (macro.States != null)
+                {
+                    foreach (Soundtemplate.SoundslotStage stage in macro.States)
+                    {
+                        result.Stages.Add(SoundslotStage.FromSolderaProductDatabaseStage(stage, soundslot));
+                    }
+                }
+                if (macro.Transitions != null)
+                {
+                    foreach (Soundtemplate.SoundslotTransition transition in macro.Transitions)
+                    {
+                        result.Transitions.Add(SoundslotTransition.FromSolderaProductDatabaseTransition(transition, soundslot));
+                    }
+                }
+                return result;
+            }
+        }
+
+        public class SoundslotTransition
+        {
+            public List<SoundslotAction> Actions { get; set; } = new List<SoundslotAction>();
+            public List<SoundslotCondition> Conditions { get; set; } = new List<SoundslotCondition>();
+            public bool IsImmediate { get; set; }
+            public string Name { get; set; }
+            public ushort Priority { get; set; }
+            public ushort TargetMacroId { get; set; }
+            public ushort TargetStageId { get; set; }
+
+            /// <summary>
+            /// The destination is "state:&lt;id&gt;" or "macro:&lt;id&gt;"; any other text leaves
+            /// both target ids at 0.
+            /// </summary>
+            public static SoundslotTransition FromSolderaProductDatabaseTransition(Soundtemplate.SoundslotTransition transition, Soundslot soundslot)
+            {
+                SoundslotTransition result = new SoundslotTransition();
+                result.IsImmediate = transition.IsImmediate;
+                result.Priority = transition.Priority;
+                if (transition.Destination != null && transition.Destination.StartsWith("state"))
+                {
+                    result.TargetStageId = ushort.Parse(transition.Destination.Substring(6));
+                }
+                else if (transition.Destination != null && transition.Destination.StartsWith("macro"))
+                {
+                    result.TargetMacroId = ushort.Parse(transition.Destination.Substring(6));
+                }
+                if (transition.Conditions != null)
+                {
+                    foreach (Soundtemplate.SoundslotCondition condition in transition.Conditions)
+                    {
+                        result.Conditions.Add(new SoundslotCondition() { Glue = condition.Glue, LeftSide = condition.LeftSide, Comparer = condition.Comparer, RightSide = condition.RightSide });
+                    }
+                }
+                if (transition.Actions != null)
+                {
+                    foreach (Soundtemplate.SoundslotAction action in transition.Actions)
+                    {
+                        result.Actions.Add(SoundslotAction.FromSolderaProductDatabaseAction(action, soundslot));
+                    }
+                }
+                return result;
+            }
+        }
+
+        public class SoundslotCondition
+        {
+            public string Comparer { get; set; }
+            public string Glue { get; set; }
+            public string LeftSide { get; set; }
+            public string RightSide { get; set; }
+        }
+
+        public class SoundslotAction
+        {
+            public string LeftSide { get; set; }
+            public string Operator { get; set; }
+            public string RightSide { get; set; }
+
+            public static SoundslotAction FromSolderaProductDatabaseAction(Soundtemplate.SoundslotAction action, Soundslot soundslot)
+            {
+                return new SoundslotAction() { LeftSide = action.LeftSide, Operator = action.Operator, RightSide = action.RightSide };
+            }
+        }
+    }
+}

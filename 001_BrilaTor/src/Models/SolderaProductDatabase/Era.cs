@@ -1,0 +1,13 @@
+using Newtonsoft.Json;
+using BrilaTor.Translation;
+
+namespace BrilaTor.Models.SolderaProductDatabase
+{
+    public class Era
+    {
+        [JsonProperty(PropertyName = "id")]
+        public int Id { get; private set; }
+        [JsonProperty(PropertyName = "name")]
+        public TranslationDictionary Name { get; private set; }
+    }
+}
