@@ -1,6 +1,5 @@
 using BrilaTor.Enums;
 using BrilaTor.Models.Decoders;
-using PriteDor.Models.Utils;
 using Xamarin.Forms;
 
 namespace PriteDor.Models.Implementions
@@ -10,11 +9,6 @@ namespace PriteDor.Models.Implementions
         #region XP5.1
 
         #region DirectCurrentMaximumVoltage
-
-        /// <summary>
-        /// Gets UI data for direct current maximum voltage configuration variable.
-        /// </summary>
-        public ConfigurationVariable DirectCurrentMaximumVoltageConfigurationVariable { get; }
 
         /// <summary>
         /// Gets or sets direct current maximum voltage.
@@ -58,12 +52,12 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// Stays null until the property below is first read.
         /// </summary>
-        private ConfigurationVariable directCurrentHystereseConfigurationVariable;
+        private BrilaTor.Models.Decoders.ConfigurationVariable directCurrentHystereseConfigurationVariable;
 
         /// <summary>
         /// Gets UI data for Direct current Hysterese configuration variable.
         /// </summary>
-        public ConfigurationVariable DirectCurrentHystereseConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable DirectCurrentHystereseConfigurationVariable
         {
             // Built on first access and then cached in the field, so every later read returns the
             // same instance and a Value written through the setter is still there on the next

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using BrilaTor.Enums;
-using SolderaLocoProcessor;
 using PriteDor.Enums;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.CommandStation;
@@ -9,26 +8,11 @@ using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Languages;
-using PriteDor.Models.CommandStation;
-using PriteDor.Models.CommandStationAgent.SolderaBasic;
-using PriteDor.Models.Implementions.Cab;
-using PriteDor.Models.Implementions.Cab.Selectrix;
-using PriteDor.Models.Implementions.Command;
-using PriteDor.Models.Implementions.DecoderDriveAssist.Conf;
-using PriteDor.Models.Implementions.DecoderDriveAssist.uLocMotor;
-using PriteDor.Models.Implementions.DecoderErrorLog;
-using PriteDor.Models.Implementions.DecoderIntellimatic;
-using PriteDor.Models.Implementions.Message.DecoderReader.Cab;
-using PriteDor.Models.Implementions.Message.DecoderReader.System;
-using PriteDor.Models.Implementions.TreeNodeImplementions;
-using PriteDor.Models.Implementions.TreeNodeImplementions.Cab.Mfx;
-using PriteDor.Models.Static;
-using PriteDor.Models.WorkerAgent;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 
+using static PriteDor.Models.Implementions.SolderaLocoProcessor;
 namespace PriteDor.Models.Implementions
 {
     /// <summary>
