@@ -177,11 +177,19 @@ namespace PriteDor.Interfaces.Project
     /// </summary>
     public interface IFunctionMappingOutsPhysical : System.Collections.Specialized.INotifyCollectionChanged, System.Collections.Generic.IList<eConnectorName>, System.Collections.Generic.IReadOnlyCollection<eConnectorName>
     {
+        /// <summary>
+        /// One Count for both base collections, so callers can read it without a cast.
+        /// </summary>
+        new int Count { get; }
         eConnectorName[] GetList();
     }
 
     public interface IFunctionMappingOutsLogical : System.Collections.Specialized.INotifyCollectionChanged, System.Collections.Generic.IList<eConnectorName>, System.Collections.Generic.IReadOnlyCollection<eConnectorName>
     {
+        /// <summary>
+        /// One Count for both base collections, so callers can read it without a cast.
+        /// </summary>
+        new int Count { get; }
         eConnectorName[] GetList();
     }
 
@@ -190,6 +198,10 @@ namespace PriteDor.Interfaces.Project
     /// </summary>
     public interface IFunctionMappingOutsSound : System.Collections.Specialized.INotifyCollectionChanged, System.Collections.Generic.IList<Sound.ISoundslot>, System.Collections.Generic.IReadOnlyCollection<Sound.ISoundslot>
     {
+        /// <summary>
+        /// One Count for both base collections, so callers can read it without a cast.
+        /// </summary>
+        new int Count { get; }
         byte[] GetList();
     }
      

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Dynamic;
 using System.Runtime.CompilerServices;
+using AsyncHelpers = BrilaTor.Helpers.AsyncHelpers;
 using Newtonsoft.Json;
 using BrilaTor;
 using BrilaTor.Enums;

@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using AsyncHelpers = BrilaTor.Helpers.AsyncHelpers;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 

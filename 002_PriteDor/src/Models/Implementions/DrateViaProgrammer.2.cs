@@ -1,4 +1,5 @@
 using PriteDor.Interfaces;
+using PriteDor.Interfaces.Common;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project;
 using BrilaTor.Helpers;

@@ -13,6 +13,7 @@ using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.CommandStations.Esu;
 using BrilaTor.Models.Decoders;
 using BrilaTor.Translation;
+using PriteDor.Interfaces.Common;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project;
 

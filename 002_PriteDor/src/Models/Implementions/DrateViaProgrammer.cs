@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using AsyncHelpers = BrilaTor.Helpers.AsyncHelpers;
 using System.Threading;
 using System.Threading.Tasks;
 using BrilaTor.Enums;
@@ -13,6 +14,7 @@ using BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums;
 using BrilaTor.Models.DataStore;
 using BrilaTor.Models.Decoders;
 using BrilaTor.Models.Decoders.DecoderModels;
+using PriteDor.Interfaces.Common;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project;
 using eDrateViaProgrammerExtensions = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerExtensions;

@@ -1,3 +1,4 @@
+using static BrilaTor.Files.LocomotiveProgrammingFile;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -18,6 +19,7 @@ using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
 using Xamarin.Forms;
 using IDecoder = PriteDor.Interfaces.Project.IDecoder;
+using ISusi = PriteDor.Interfaces.Project.Protocol.ISusi;
 
 namespace PriteDor.Models.Implementions;
 

@@ -1,3 +1,4 @@
+using static BrilaTor.Files.LocomotiveProgrammingFile;
 using Newtonsoft.Json;
 using BrilaTor.Enums;
 using BrilaTor.Files;

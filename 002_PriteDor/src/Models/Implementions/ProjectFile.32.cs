@@ -1,3 +1,4 @@
+using static BrilaTor.Files.LocomotiveProgrammingFile;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using BrilaTor.Files;

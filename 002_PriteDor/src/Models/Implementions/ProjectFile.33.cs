@@ -1,3 +1,4 @@
+using static BrilaTor.Files.LocomotiveProgrammingFile;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using AsyncHelpers = BrilaTor.Helpers.AsyncHelpers;
 
 using BrilaTor.Enums;
 using BrilaTor.Extensions;
