@@ -1,3 +1,4 @@
+using static BrilaTor.Files.LocomotiveProgrammingFile;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -6,8 +7,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using BrilaTor.Enums;
 using BrilaTor.Files;
-using BrilaTor.Files.LocomotiveProgrammingFile;
-using BrilaTor.Files.MemoryDump;
 using BrilaTor.Models.SolderaProductDatabase;
 using BrilaTor.Translation;
 using PriteDor.Interfaces.Project;

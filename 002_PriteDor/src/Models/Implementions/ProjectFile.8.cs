@@ -1,3 +1,4 @@
+using static BrilaTor.Files.LocomotiveProgrammingFile;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
@@ -5,8 +6,6 @@ using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
 using BrilaTor;
-using BrilaTor.Files.LocomotiveProgrammingFile.Configurations.NameSpace;
-using BrilaTor.Messages;
 using System.Collections.Generic;
 using BrilaTor.Files;
 
