@@ -1,3 +1,4 @@
+using BrilaTor.Models.DataStore;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.Sound;
 

@@ -1,0 +1,131 @@
+using System.Collections.Generic;
+using PriteDor.Interfaces.Project;
+
+namespace PriteDor.Models.Implementions
+{
+    // Backing fields that the pieces of this class read and write but none of them declares.
+    public partial class ZendalixIntelliDrive
+    {
+        private BrilaTor.Models.Decoders.ConfigurationVariable abcBrakeControlInDirectionConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable abcBrakeSpeedConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable abcBrakeVoltageDifferenceConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable areFrontRearLightsInterchangedConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable blinkGenerator1OffTimeConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable blinkGenerator1OnTimeConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable blinkGeneratorSpeedConfigurationVariable = null;
+        private IConnector[] connectors;
+        private BrilaTor.Models.Decoders.ConfigurationVariable constantBrakingDistanceAlternativeStoppingDistanceConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable constantBrakingDistanceEnabledConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable constantBrakingDistanceMaxSpeedDistance141ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable constantBrakingDistanceMaxSpeedDistance142ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable constantBrakingDistanceSpeedThresholdConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable constantBrakingDistanceStoppingDistanceConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable controlTheoryDynamicPeriodeDurationConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable controlTheoryDynamicPeriodeMaximumDurationConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable controlTheoryDynamicPeriodeMaximumSpeedConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable controlTheoryDynamicPeriodeMinimumSpeedConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable controlTheoryMeasurementGapEMFConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable controlTheoryOffsetConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable controlTheoryPIDConstantDConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable controlTheoryPIDConstantIConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable controlTheoryPIDConstantPConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable couplingPwmHoldingConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable couplingRepeatConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable couplingTimeActivatingConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable couplingTimeBreakConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable couplingTimeHoldingConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable directCurrentUsePIDConfigurationVariable = null;
+        private ConfigurationVariable[] directCurrentUsePIDCv;
+        private BrilaTor.Models.Decoders.ConfigurationVariable energySavingLampEffectBrightnessConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable energySavingLampEffectOnTimeConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable fadeEffectTimeConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable hasMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable = null;
+        private List<IntellimaticProgram> intellimaticPrograms;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isAbcLeftTrackPositivConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isAbcRightTrackPositivConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isConstantBrakingDistanceActivatingAbcConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isConstantBrakingDistanceActivatingDcConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isConstantBrakingDistanceActivatingDccConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isConstantBrakingDistanceActivatingSpeed0ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isControlTheoryDynamicPeriodeEnabledConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isControlTheoryEnabledConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isControlTheorySXEnabledConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isDirectCurrentIsEngineControlUnitEnabledConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isFireboxesFlickerMaxBrightnessConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isIntellimaticEnabledConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isManipulateSusiFunction22ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isManipulateSusiFunction23ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isManipulateSusiFunction24ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isManipulateSusiFunction25ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isManipulateSusiFunction26ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isManipulateSusiFunction27ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isManipulateSusiFunction28ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isMfxEnabledConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isMotorolaEnabled12_3ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isRailcomEnabledConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isRailcomPlusEnabledConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isSelectrixEnabledConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable lissyCategoryConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable mfxLocomotiveIcon347ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable mfxLocomotiveIcon348ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable mfxLocomotiveIcon349ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable mfxLocomotiveIcon350ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable motorolaAddress2ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable motorolaAddress3ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable motorolaAddress4ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable neonLightFlashCountConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable neonLightFlashTimeConfigurationVariable = null;
+        private string projectName;
+        private BrilaTor.Models.Decoders.ConfigurationVariable railComLocomotiveIcon257ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable railComLocomotiveIcon258ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable railComLocomotiveIcon259ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable railComLocomotiveIcon260ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable[] railComLocomotiveNameConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable servo1PositionAConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable servo1PositionBConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable servo1SpeedConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable servo2PositionAConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable servo2PositionBConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable servo2SpeedConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable servoConnectorConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable shuntingTangoSpeedConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable shuntingTangoTimePullConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable shuntingTangoTimePushConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitLoadThresholdConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitPwmDrivingModeConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitPwmIdleModeconfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitStartingTimeConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitWaitingTime130_0TimeConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitWaitingTime130_1TimeConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitWaitingTime130_2TimeConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitWaitingTime130_3TimeConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitWaitingTime130_4TimeConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitWaitingTime130_5TimeConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitWaitingTime130_6TimeConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitWaitingTime130_7TimeConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable[] solderaArticleNumberConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable[] solderaArticleVersionConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable speedRateAcceleration2ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable speedRateAcceleration3ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable speedRateDeceleration2ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable speedRateDeceleration3ConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable susiConnectorsAsLogicInputsConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable useDirectCurrentIsEngineControlUnitDynamicRepeatRateConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable useHighPwmFrequencyConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable useSusiConnectorsAsLogicOutputsConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable useSusiConnectorsAsServosConfigurationVariable = null;
+
+        public partial class Connector
+        {
+            private BrilaTor.Models.Decoders.ConfigurationVariable blinkGenerator1ConfigurationVariable = null;
+            private BrilaTor.Models.Decoders.ConfigurationVariable blinkGenerator2ConfigurationVariable = null;
+            private BrilaTor.Models.Decoders.ConfigurationVariable blinkGeneratorExtendedConfigurationVariable = null;
+            private BrilaTor.Models.Decoders.ConfigurationVariable couplingConfigurationVariable = null;
+            private BrilaTor.Models.Decoders.ConfigurationVariable fireboxFlickerConfigurationVariable = null;
+            private BrilaTor.Models.Decoders.ConfigurationVariable isExtendedBlinkGeneratorCrossConfigurationVariable = null;
+            private BrilaTor.Models.Decoders.ConfigurationVariable servoConfigurationVariable = null;
+            private BrilaTor.Models.Decoders.ConfigurationVariable servoOverSusiConfigurationVariable = null;
+            private BrilaTor.Models.Decoders.ConfigurationVariable steamConfigurationVariable = null;
+        }
+    }
+}
