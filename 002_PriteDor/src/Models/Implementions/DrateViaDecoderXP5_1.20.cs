@@ -51,7 +51,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 return new ConfigurationVariable[] {
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlZeroHysteresisConfigurationVariable, true),
+                    new ConfigurationVariable(LoadControlZeroHysteresisConfigurationVariable, true),
                 };
             }
         }
@@ -102,7 +102,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 return new ConfigurationVariable[] {
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlSensitivityGradientConfigurationVariable, true),
+                    new ConfigurationVariable(LoadControlSensitivityGradientConfigurationVariable, true),
                 };
             }
         }
@@ -147,7 +147,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 return new ConfigurationVariable[] {
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlPeakLoadThresholdConfigurationVariable, true),
+                    new ConfigurationVariable(LoadControlPeakLoadThresholdConfigurationVariable, true),
                 };
             }
         }
@@ -186,7 +186,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 return new ConfigurationVariable[] {
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlPeakLoadTimeConfigurationVariable, true),
+                    new ConfigurationVariable(LoadControlPeakLoadTimeConfigurationVariable, true),
                 };
             }
         }
@@ -574,22 +574,22 @@ namespace PriteDor.Models.Implementions
                 // The wrappers follow the same index order as the cached variables, so element i
                 // matches byte i of LoadControlConfiguration.
                 return new ConfigurationVariable[] {
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[0], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[1], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[2], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[3], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[4], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[5], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[6], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[7], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[8], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[9], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[10], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[11], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[12], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[13], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[14], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[15], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[0], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[1], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[2], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[3], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[4], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[5], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[6], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[7], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[8], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[9], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[10], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[11], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[12], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[13], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[14], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[15], true),
                 };
             }
         }

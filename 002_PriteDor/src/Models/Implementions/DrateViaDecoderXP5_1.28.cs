@@ -310,14 +310,14 @@ namespace PriteDor.Models.Implementions
         public class SmartDecoderXP5_1FunctionMappingSlot
         {
             SmartDecoderXP5_1FunctionMappingComplexBlock connectedFunctionMapping;
-            ConfigurationVariable configurationVariable0;
-            ConfigurationVariable configurationVariable1;
-            ConfigurationVariable configurationVariable2;
-            ConfigurationVariable configurationVariable3;
-            ConfigurationVariable configurationVariable4;
-            ConfigurationVariable configurationVariable5;
-            ConfigurationVariable configurationVariable6;
-            ConfigurationVariable configurationVariable7;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable0;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable1;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable2;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable3;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable4;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable5;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable6;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable7;
             public DrateViaDecoderXP5_1 Decoder { get; }
             public byte Index { get; }
 
@@ -445,7 +445,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable0
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable0
             {
                 get
                 {
@@ -459,7 +459,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable1
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable1
             {
                 get
                 {
@@ -471,7 +471,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable2
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable2
             {
                 get
                 {
@@ -483,7 +483,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable3
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable3
             {
                 get
                 {
@@ -495,7 +495,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable4
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable4
             {
                 get
                 {
@@ -507,7 +507,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable5
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable5
             {
                 get
                 {
@@ -519,7 +519,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable6
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable6
             {
                 get
                 {
@@ -531,7 +531,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable7
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable7
             {
                 get
                 {

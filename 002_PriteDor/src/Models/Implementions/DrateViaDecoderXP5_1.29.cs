@@ -266,7 +266,7 @@ namespace PriteDor.Models.Implementions
 
             #region Private
 
-            private bool InitFunctionKey(ConfigurationVariable configurationVariable)
+            private bool InitFunctionKey(BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable)
             {
                 if (configurationVariable != null)
                 {

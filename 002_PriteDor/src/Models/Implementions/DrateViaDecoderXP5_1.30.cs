@@ -26,7 +26,7 @@ namespace PriteDor.Models.Implementions
             /// changed unless all four values are non-null. The shown code returns false on both
             /// paths.
             /// </summary>
-            private bool InitAux(ConfigurationVariable aux0FrontBottom, ConfigurationVariable aux0RearTop, ConfigurationVariable aux1Aux2, ConfigurationVariable avOutputsHitachi)
+            private bool InitAux(BrilaTor.Models.Decoders.ConfigurationVariable aux0FrontBottom, BrilaTor.Models.Decoders.ConfigurationVariable aux0RearTop, BrilaTor.Models.Decoders.ConfigurationVariable aux1Aux2, BrilaTor.Models.Decoders.ConfigurationVariable avOutputsHitachi)
             {
                 if (aux0FrontBottom != null && aux0RearTop != null && aux1Aux2 != null && avOutputsHitachi != null)
                 {
@@ -193,7 +193,7 @@ namespace PriteDor.Models.Implementions
             /// one is decoded here, into ExtendedIO1-3 and ExtendedAUX1-5. Nothing happens unless
             /// all four are non-null. The shown code always returns false.
             /// </summary>
-            private bool InitExtendedAux(ConfigurationVariable extendedOutsEffects, ConfigurationVariable extendedOutsLighting, ConfigurationVariable extendedOutsLightingAssign, ConfigurationVariable motorDriver)
+            private bool InitExtendedAux(BrilaTor.Models.Decoders.ConfigurationVariable extendedOutsEffects, BrilaTor.Models.Decoders.ConfigurationVariable extendedOutsLighting, BrilaTor.Models.Decoders.ConfigurationVariable extendedOutsLightingAssign, BrilaTor.Models.Decoders.ConfigurationVariable motorDriver)
             {
                 if (extendedOutsEffects != null && extendedOutsLighting != null && extendedOutsLightingAssign != null && motorDriver != null)
                 {
@@ -250,7 +250,7 @@ namespace PriteDor.Models.Implementions
             /// slot 2 + 17 = 19. Unlike the other init methods, there is no null check on the
             /// arguments.
             /// </summary>
-            private void InitSound(ConfigurationVariable extendedOutsSoundForwardA, ConfigurationVariable extendedOutsSoundForwardB, ConfigurationVariable extendedOutsSoundReverseA, ConfigurationVariable extendedOutsSoundReverseB)
+            private void InitSound(BrilaTor.Models.Decoders.ConfigurationVariable extendedOutsSoundForwardA, BrilaTor.Models.Decoders.ConfigurationVariable extendedOutsSoundForwardB, BrilaTor.Models.Decoders.ConfigurationVariable extendedOutsSoundReverseA, BrilaTor.Models.Decoders.ConfigurationVariable extendedOutsSoundReverseB)
             {
                 for (byte i = 0; i < 8; i++)
                 {

@@ -29,7 +29,7 @@ namespace PriteDor.Models.Implementions
             /// Builds the condition-and-type byte. Bits 0 to 1 hold the driving condition, bits 2
             /// to 3 the direction, and bits 4 to 7 the block type.
             /// </summary>
-            private bool SetInformationConfigurationVariable(ConfigurationVariable configurationVariable)
+            private bool SetInformationConfigurationVariable(BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable)
             {
                 byte value = 0;
 
@@ -82,17 +82,17 @@ namespace PriteDor.Models.Implementions
             /// of the key list.
             /// </summary>
             private bool SetFunctionKeysConfigurationVariables(
-                ConfigurationVariable configurationVariable1 = null,
-                ConfigurationVariable configurationVariable2 = null,
-                ConfigurationVariable configurationVariable3 = null,
-                ConfigurationVariable configurationVariable4 = null,
-                ConfigurationVariable configurationVariable5 = null,
-                ConfigurationVariable configurationVariable6 = null,
-                ConfigurationVariable configurationVariable7 = null,
-                ConfigurationVariable configurationVariable8 = null,
-                ConfigurationVariable configurationVariable9 = null,
-                ConfigurationVariable configurationVariable10 = null,
-                ConfigurationVariable configurationVariable11 = null)
+                BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable1 = null,
+                BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable2 = null,
+                BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable3 = null,
+                BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable4 = null,
+                BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable5 = null,
+                BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable6 = null,
+                BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable7 = null,
+                BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable8 = null,
+                BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable9 = null,
+                BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable10 = null,
+                BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable11 = null)
             {
                 // Switching keys are sent as one ordered list: "on" keys first, then "off" keys
                 // with bit 7 set. For example, key 5 as an off key becomes 5 | 128 = 133. Key
@@ -207,8 +207,8 @@ namespace PriteDor.Models.Implementions
             /// outputs, then the second-set outputs, then the special logical functions. The byte
             /// and bit positions of each output must not be reordered. This method always succeeds.
             /// </summary>
-            private bool SetAuxConfigurationVariables(ConfigurationVariable configurationVariable0, ConfigurationVariable configurationVariable1,
-                ConfigurationVariable configurationVariable2, ConfigurationVariable configurationVariable3)
+            private bool SetAuxConfigurationVariables(BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable0, BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable1,
+                BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable2, BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable3)
             {
                 byte value = 0;
 
@@ -315,8 +315,8 @@ namespace PriteDor.Models.Implementions
                 configurationVariable0.Value = value;
                 return true;
             }
-            private bool SetSoundConfigurationVariables(ConfigurationVariable configurationVariable0, ConfigurationVariable configurationVariable1,
-                ConfigurationVariable configurationVariable2, ConfigurationVariable configurationVariable3)
+            private bool SetSoundConfigurationVariables(BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable0, BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable1,
+                BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable2, BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable3)
             {
                 byte value0 = 0;
                 byte value1 = 0;
