@@ -289,7 +289,7 @@ namespace PriteDor.Models.Implementions
 
             public override eConnectorTurnOnEffect[] PossibleTurnOnEffects => new[]
             {
-                eConnectorTurnOnEffect.Off,
+                eConnectorTurnOnEffect.None,
                 eConnectorTurnOnEffect.UnbalancedRg,
                 eConnectorTurnOnEffect.UnbalancedGr,
                 eConnectorTurnOnEffect.Alternating,
@@ -335,14 +335,14 @@ namespace PriteDor.Models.Implementions
                         return eConnectorTurnOnEffect.Alternating;
                     }
 
-                    return eConnectorTurnOnEffect.Off;
+                    return eConnectorTurnOnEffect.None;
                 }
                 set
                 {
                     auxiliaryEffects = null;
                     switch (value)
                     {
-                        case eConnectorTurnOnEffect.Off:
+                        case eConnectorTurnOnEffect.None:
                             // The effect byte is reset only if it currently holds a switch-on
                             // code, so turning switch-on off never erases a real light effect.
                             if (Array.IndexOf(new[] { eConnectorTurnOnEffect.Power, eConnectorTurnOnEffect.Slowly, eConnectorTurnOnEffect.Immediately, eConnectorTurnOnEffect.Immediately30 }, TurnOnEffect) > -1)

@@ -226,9 +226,9 @@ namespace PriteDor.Models.Implementions
 
             public bool HasTurnOnEffect { get { return false; } }
 
-            public eConnectorTurnOnEffect TurnOnEffect {get { return eConnectorTurnOnEffect.OFF; } set { OnPropertyChanged(); }}
+            public eConnectorTurnOnEffect TurnOnEffect {get { return eConnectorTurnOnEffect.None; } set { OnPropertyChanged(); }}
 
-            public eConnectorTurnOnEffect[] PossibleTurnOnEffects { get { return new eConnectorTurnOnEffect[] { eConnectorTurnOnEffect.OFF }; } }
+            public eConnectorTurnOnEffect[] PossibleTurnOnEffects { get { return new eConnectorTurnOnEffect[] { eConnectorTurnOnEffect.None }; } }
 
             public ConfigurationVariable[] TurnOnEffectCv { get { return null; } }
 
@@ -276,17 +276,17 @@ namespace PriteDor.Models.Implementions
             {
                 // Blinking is on only when the output's bit reads exactly 1; any other value,
                 // including a null Value, is reported as off.
-                get { return LightEffectBlinkGenerator1ConfigurationVariable == null ? eConnectorEffect.Off : (LightEffectBlinkGenerator1ConfigurationVariable.Value == 1 ? eConnectorEffect.BLINK : eConnectorEffect.Off); }
+                get { return LightEffectBlinkGenerator1ConfigurationVariable == null ? eConnectorEffect.Off : (LightEffectBlinkGenerator1ConfigurationVariable.Value == 1 ? eConnectorEffect.BlinkGenerator1 : eConnectorEffect.Off); }
                 set
                 {
                     // This setter has no null check, so it fails for outputs that are not AUX1 to
                     // AUX4.
-                    LightEffectBlinkGenerator1ConfigurationVariable.Value = (byte)(value == eConnectorEffect.BLINK ? 1 : 0);
+                    LightEffectBlinkGenerator1ConfigurationVariable.Value = (byte)(value == eConnectorEffect.BlinkGenerator1 ? 1 : 0);
                     OnPropertyChanged();
                 }
             }
 
-            public eConnectorEffect[] PossibleLightEffects { get { return new eConnectorEffect[] { eConnectorEffect.Off, eConnectorEffect.BLINK }; } }
+            public eConnectorEffect[] PossibleLightEffects { get { return new eConnectorEffect[] { eConnectorEffect.Off, eConnectorEffect.BlinkGenerator1 }; } }
 
             public ConfigurationVariable[] LightEffectCv
             {
@@ -486,7 +486,7 @@ namespace PriteDor.Models.Implementions
 
             public bool HasTurnOnEffect2 { get { return false; } }
 
-            public eConnectorTurnOnEffect TurnOnEffect2 { get { return eConnectorTurnOnEffect.OFF; } set { OnPropertyChanged(); } }
+            public eConnectorTurnOnEffect TurnOnEffect2 { get { return eConnectorTurnOnEffect.None; } set { OnPropertyChanged(); } }
 
             public eConnectorTurnOnEffect[] PossibleTurnOnEffects2 { get { return new eConnectorTurnOnEffect[] { }; } }
 
@@ -1932,7 +1932,7 @@ namespace PriteDor.Models.Implementions
                                 break;
 
                             con.Dim1 = connector.Dim1;
-                            con.TurnOnEffect = eConnectorTurnOnEffect.OFF;
+                            con.TurnOnEffect = eConnectorTurnOnEffect.None;
                             con.Effect = connector.LightEffect;
                             
                             break;
@@ -1951,7 +1951,7 @@ namespace PriteDor.Models.Implementions
                         {
                             con.Dim1 = connector.Dim1;
                             con.Dim2 = connector.Dim2;
-                            con.TurnOnEffect = eConnectorTurnOnEffect.OFF;
+                            con.TurnOnEffect = eConnectorTurnOnEffect.None;
                             con.Effect = connector.LightEffect;
                         }
 

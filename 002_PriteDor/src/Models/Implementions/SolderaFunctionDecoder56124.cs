@@ -1458,7 +1458,7 @@ namespace PriteDor.Models.Implementions
                     {
                         if (LightEffectBlinkGenerator1ConfigurationVariable.Value == 1)
                         {
-                            return eConnectorEffect.BLINK;
+                            return eConnectorEffect.BlinkGenerator1;
                         }
                     }
 
@@ -1468,12 +1468,12 @@ namespace PriteDor.Models.Implementions
                 // as HasLightEffect indicates.
                 set
                 {
-                    LightEffectBlinkGenerator1ConfigurationVariable.Value = ((byte)(value == eConnectorEffect.BLINK ? 0x01 : 0x00));
+                    LightEffectBlinkGenerator1ConfigurationVariable.Value = ((byte)(value == eConnectorEffect.BlinkGenerator1 ? 0x01 : 0x00));
 
                     OnPropertyChanged();
                 }
             }
-            public eConnectorEffect[] PossibleLightEffects { get { return new eConnectorEffect[] { eConnectorEffect.None, eConnectorEffect.BLINK }; } }
+            public eConnectorEffect[] PossibleLightEffects { get { return new eConnectorEffect[] { eConnectorEffect.None, eConnectorEffect.BlinkGenerator1 }; } }
             public ConfigurationVariable[] LightEffectCv
             {
                 get
