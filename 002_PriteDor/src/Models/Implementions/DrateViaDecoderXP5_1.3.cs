@@ -784,21 +784,21 @@ namespace PriteDor.Models.Implementions
 				// read.
 				if (HasControlTheoryDisableMotor && IsControlTheoryDisableMotor)
 				{
-					return eControlTheoryMotorType.Disable;
+					return eControlTheoryMotorType.MotorDisabled;
 				}
 				// Bit 0 set to 1 means LowVoltage. A value of 0, or a default of 0, means
 				// HighFrequency.
 				return ((IsControlTheoryMotorTypeConfigurationVariable.Value
 					?? IsControlTheoryMotorTypeConfigurationVariable.DefaultValue) == 1) ?
-					eControlTheoryMotorType.LowVoltage : eControlTheoryMotorType.HighFrequency;
+					eControlTheoryMotorType.BellShapedRotorMotor : eControlTheoryMotorType.DcMotor;
 			}
 			set
 			{
 				// The disable flag is written before the type bit. Choosing Disable also writes 0
 				// to bit 0, so HighFrequency is stored underneath.
-				IsControlTheoryDisableMotor = (value == eControlTheoryMotorType.Disable);
+				IsControlTheoryDisableMotor = (value == eControlTheoryMotorType.MotorDisabled);
 				IsControlTheoryMotorTypeConfigurationVariable.Value = (byte)(
-					   value == eControlTheoryMotorType.LowVoltage ? 1 : 0);
+					   value == eControlTheoryMotorType.BellShapedRotorMotor ? 1 : 0);
 				OnPropertyChanged();
 			}
 		}
@@ -815,15 +815,15 @@ namespace PriteDor.Models.Implementions
 				{
 					return new eControlTheoryMotorType[]
 					{
-						eControlTheoryMotorType.HighFrequency, eControlTheoryMotorType.LowVoltage
+						eControlTheoryMotorType.DcMotor, eControlTheoryMotorType.BellShapedRotorMotor
 					};
 				}
 				else
 				{
 					return new eControlTheoryMotorType[]
 					{
-						eControlTheoryMotorType.HighFrequency, eControlTheoryMotorType.LowVoltage,
-						eControlTheoryMotorType.Disable
+						eControlTheoryMotorType.DcMotor, eControlTheoryMotorType.BellShapedRotorMotor,
+						eControlTheoryMotorType.MotorDisabled
 					};
 				}
 			}
@@ -861,8 +861,8 @@ namespace PriteDor.Models.Implementions
 			// That second step goes through the setter above.
 			IsControlTheoryDisableMotor = (IsControlTheoryDisableMotorConfigurationVariable.DefaultValue == 1);
 			ControlTheoryMotorType = (IsControlTheoryMotorTypeConfigurationVariable.DefaultValue == 1)
-				? eControlTheoryMotorType.LowVoltage
-				: eControlTheoryMotorType.HighFrequency;
+				? eControlTheoryMotorType.BellShapedRotorMotor
+				: eControlTheoryMotorType.DcMotor;
 		}
 		#endregion
 

@@ -1636,13 +1636,13 @@ namespace PriteDor.Models.Implementions
                                 // 3.0.0.0. An unread value is treated as 0xff, which matches no
                                 // slot.
                                 if (((firmware_cv.Value ?? 0xff) & 0xc0) == 0)
-                                    response.Add(eTrainBusFirmwareIdentifier.Primary, new Version((firmware_cv.Value ?? 0xff) & 0x0f, 0, 0, 0));
+                                    response.Add(eTrainBusFirmwareIdentifier.MainController, new Version((firmware_cv.Value ?? 0xff) & 0x0f, 0, 0, 0));
 
                                 if (((firmware_cv.Value ?? 0xff) & 0xc0) == 0x40)
-                                    response.Add(eTrainBusFirmwareIdentifier.Secondary, new Version((firmware_cv.Value ?? 0xff) & 0x0f, 0, 0, 0));
+                                    response.Add(eTrainBusFirmwareIdentifier.Head1Controller, new Version((firmware_cv.Value ?? 0xff) & 0x0f, 0, 0, 0));
 
                                 if (((firmware_cv.Value ?? 0xff) & 0xc0) == 0x80)
-                                    response.Add(eTrainBusFirmwareIdentifier.Tertiary, new Version((firmware_cv.Value ?? 0xff) & 0x0f, 0, 0, 0));
+                                    response.Add(eTrainBusFirmwareIdentifier.Head2Controller, new Version((firmware_cv.Value ?? 0xff) & 0x0f, 0, 0, 0));
                             }
                             catch (Exception ex) { }
 
@@ -1690,9 +1690,9 @@ namespace PriteDor.Models.Implementions
                 if (softwareVersion != null)
                     return new Dictionary<eTrainBusFirmwareIdentifier, SoftwareVersion>()
                     {
-                        { eTrainBusFirmwareIdentifier.Secondary, softwareVersion },
-                        { eTrainBusFirmwareIdentifier.Tertiary, softwareVersion },
-                        { eTrainBusFirmwareIdentifier.Primary, null }
+                        { eTrainBusFirmwareIdentifier.Head1Controller, softwareVersion },
+                        { eTrainBusFirmwareIdentifier.Head2Controller, softwareVersion },
+                        { eTrainBusFirmwareIdentifier.MainController, null }
                     };
 
                 return null;

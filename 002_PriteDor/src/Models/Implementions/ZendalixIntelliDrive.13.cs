@@ -295,11 +295,11 @@ namespace PriteDor.Models.Implementions
             {
                 // Only these physical outputs are written to the file. Any other connector the
                 // decoder reports is left out, and no entry is created for it.
-                eConnectorName[] connectors = { eConnectorName.AUX0_FRONT, eConnectorName.AUX0_REAR
-                    , eConnectorName.AUX1, eConnectorName.AUX2, eConnectorName.AUX3, eConnectorName.AUX4, eConnectorName.AUX5
-                    , eConnectorName.AUX6, eConnectorName.AUX7, eConnectorName.AUX8
-                    , eConnectorName.LocoA1, eConnectorName.LocoA2, eConnectorName.LocoA3, eConnectorName.LocoA4, eConnectorName.LocoA5
-                    , eConnectorName.LocoA6
+                eConnectorName[] connectors = { eConnectorPhysical.AUX0_FRONT, eConnectorPhysical.AUX0_REAR
+                    , eConnectorPhysical.AUX1, eConnectorPhysical.AUX2, eConnectorPhysical.AUX3, eConnectorPhysical.AUX4, eConnectorPhysical.AUX5
+                    , eConnectorPhysical.AUX6, eConnectorPhysical.AUX7, eConnectorPhysical.AUX8
+                    , eConnectorPhysical.LocoA1, eConnectorPhysical.LocoA2, eConnectorPhysical.LocoA3, eConnectorPhysical.LocoA4, eConnectorPhysical.LocoA5
+                    , eConnectorPhysical.LocoA6
                 };
 
                 if (Array.IndexOf(connectors, connector1.Name) >= 0)
@@ -326,7 +326,7 @@ namespace PriteDor.Models.Implementions
                             // An AUX8 entry only ever carries its translated name. Leaving the
                             // loop here skips every dimming, servo and effect value, and the
                             // new-entry branch below keeps the same rule.
-                            if (connector1.Name == eConnectorName.AUX8)
+                            if (connector1.Name == eConnectorPhysical.AUX8)
                                 break;
 
                             connector2.Dim1 = connector1.Dim1;
@@ -341,7 +341,7 @@ namespace PriteDor.Models.Implementions
 
                             // AUX0_FRONT never takes the cross flag. The file keeps whatever value
                             // it already held or its default for that output.
-                            if (connector1.Name != eConnectorName.AUX0_FRONT)
+                            if (connector1.Name != eConnectorPhysical.AUX0_FRONT)
                             {
                                 connector2.IsExtendedBlinkGeneratorCross = connector1.IsExtendedBlinkGeneratorCross;
                             }
@@ -360,7 +360,7 @@ namespace PriteDor.Models.Implementions
                         connector.NamePhysical = connector1.Name;
                         connector.Name.Add(Translation.Translation.Language.TwoLetterISOLanguageName.ToLower(), connector1.Description);
 
-                        if (connector1.Name != eConnectorName.AUX8)
+                        if (connector1.Name != eConnectorPhysical.AUX8)
                         {
                             connector.Dim1 = connector1.Dim1;
                             connector.Dim2 = connector1.Dim2;
@@ -372,7 +372,7 @@ namespace PriteDor.Models.Implementions
                             connector.TurnOnEffect = connector1.TurnOnEffect;
                             connector.Effect = connector1.LightEffect;
 
-                            if (connector1.Name != eConnectorName.AUX0_FRONT)
+                            if (connector1.Name != eConnectorPhysical.AUX0_FRONT)
                             {
                                 connector.IsExtendedBlinkGeneratorCross = connector1.IsExtendedBlinkGeneratorCross;
                             }

@@ -194,8 +194,8 @@ namespace PriteDor.Models.Implementions
                 // clears both labels, and through SetConnectorDescription that also clears the
                 // empty label on other connectors. The input and servo setters overwrite the same
                 // two pins, so whichever setter runs last decides the labels.
-                SetConnectorDescription(eConnectorPhysical.SUSICLK, value ? Translation.GetTranslation("eConnectorName.AUX3", false) : string.Empty);
-                SetConnectorDescription(eConnectorPhysical.SUSIDATA, value ? Translation.GetTranslation("eConnectorName.AUX4", false) : string.Empty);
+                SetConnectorDescription(eConnectorPhysical.SUSICLK, value ? Translation.GetTranslation("eConnectorPhysical.AUX3", false) : string.Empty);
+                SetConnectorDescription(eConnectorPhysical.SUSIDATA, value ? Translation.GetTranslation("eConnectorPhysical.AUX4", false) : string.Empty);
             }
         }
 
