@@ -204,7 +204,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public virtual async Task<bool> ResetBasicSettings()
         {
-            if (Decoder.Car.CommandStation is DrateViaProgrammer commandStation)
+            if (Decoder.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer commandStation)
             {
                 // The token is only used as a signal. The worker cancels it when the sequence is
                 // done, and the calling thread waits on its handle.
@@ -496,7 +496,7 @@ namespace PriteDor.Models.Implementions
 
             _ = Task.Run(async() =>
             {
-                if (Decoder.Car.CommandStation is DrateViaProgrammer drateViaProgrammer)
+                if (Decoder.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer drateViaProgrammer)
                 {
                     // The technology bits are set before switching to the programming track, so
                     // the CV writes below are not the first step after that switch.

@@ -201,7 +201,7 @@ namespace PriteDor.Models.Implementions
         /// command station, so it is offered only when the command station is a
         /// DrateViaProgrammer.
         /// </summary>
-        public virtual bool HasLoadControlTestDrive => Decoder.Car.CommandStation is DrateViaProgrammer;
+        public virtual bool HasLoadControlTestDrive => Decoder.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer;
 
         /// <summary>
         /// Starts the guided test drive in the background and returns right away. The returned task

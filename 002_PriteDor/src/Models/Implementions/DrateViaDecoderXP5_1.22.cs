@@ -601,7 +601,7 @@ namespace PriteDor.Models.Implementions
         {
             // Writing and checking are only done through the DrateViaProgrammer. With any
             // other command station the method returns false and writes nothing.
-            if (!(this.DecoderInternal.Car.CommandStation is DrateViaProgrammer))
+            if (!(this.DecoderInternal.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer))
             {
                 return false;
             }

@@ -445,9 +445,9 @@ namespace PriteDor.Models.Implementions
 
                 // PowerMode is set on the smart programmer before any function state changes.
                 // Other command stations are driven without this step.
-                if ((car.CommandStation is DrateViaProgrammer))
+                if ((car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer))
                 {
-                    (car.CommandStation as DrateViaProgrammer).PowerMode = 2;
+                    (car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).PowerMode = 2;
                 }
 
                 // This is looked up a second time rather than reused from HasTriggerFunctionKey.

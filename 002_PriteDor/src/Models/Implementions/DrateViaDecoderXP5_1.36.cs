@@ -34,7 +34,7 @@ namespace PriteDor.Models.Implementions
         // or by the caller.
         public async Task<bool> WriteDefaultConfigurationVariablesOnlyProcessAsync(System.Threading.CancellationTokenSource cancellationToken, IProgressState progressState, uint testWaitTime)
         {
-            DrateViaProgrammer commandStation = Decoder.Car.CommandStation as DrateViaProgrammer;
+            BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer commandStation = Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer;
 
             TaskCompletionSource<bool> response = new();
             // A short circuit cancels the shared token, which ends the wait loop early and makes
@@ -45,7 +45,7 @@ namespace PriteDor.Models.Implementions
             }
 
             // Without this programmer type the test cannot run and reports false.
-            if (commandStation != default(DrateViaProgrammer))
+            if (commandStation != default(BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer))
             {
                 commandStation.ShortCircuitOccurred += ShortCircuitEvent;
                 commandStation.Mode = eDrateViaProgrammerPowerMode.XPOM_SIGNAL;
@@ -111,12 +111,12 @@ namespace PriteDor.Models.Implementions
         // as the default block. Returns true only if a write succeeded.
         public async Task<bool> WriteDefaultConfigurationVariablesOnlyAsync()
         {
-            DrateViaProgrammer commandStation = Decoder.Car.CommandStation as DrateViaProgrammer;
+            BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer commandStation = Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer;
 
             TaskCompletionSource<bool> response = new();
 
             bool writeOk = false;
-            if (commandStation != default(DrateViaProgrammer))
+            if (commandStation != default(BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer))
             {
                 BrilaTor.Models.ProgressStateInfo progressState = new()
                 {

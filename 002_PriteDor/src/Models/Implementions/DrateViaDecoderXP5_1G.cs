@@ -242,7 +242,7 @@ namespace PriteDor.Models.Implementions
             // bound views refresh. The handler keeps this instance reachable from the decoder.
             this.Decoder.LocomotiveSpeedChanged += (object sender, BrilaTor.EventArgs.DecoderSpeedChangedEventArgs e) => { this.OnPropertyChanged("SimulationSpeedCurrent"); };
 
-            if (this.Decoder.Car.CommandStation is DrateViaProgrammer)
+            if (this.Decoder.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)
             {
                 string firmwareVersion = this.Decoder.FirmwareVersionString;
             }

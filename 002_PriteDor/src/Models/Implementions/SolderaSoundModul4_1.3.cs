@@ -38,7 +38,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public async Task<bool> OnStoreChangesCommand()
         {
-            if(!(DecoderInternal.Car.CommandStation is DrateViaProgrammer))
+            if(!(DecoderInternal.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer))
                 return false;
             
             ShowHudEventArgs e = new ShowHudEventArgs();
@@ -78,9 +78,9 @@ namespace PriteDor.Models.Implementions
                     cvs.AddRange(DecoderInternal.GetConfigurationVariablesWithChange());
                     byte cv1021 = 0x00;
 
-                    ((DecoderInternal.Car.CommandStation as DrateViaProgrammer)).Mode = eDrateViaProgrammerPowerMode.Control;
+                    ((DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)).Mode = eDrateViaProgrammerPowerMode.Control;
                     await Task.Delay(300);
-                    ((DecoderInternal.Car.CommandStation as DrateViaProgrammer)).SusiDevice = DecoderInternal.SusiDevice.GetValueOrDefault();
+                    ((DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)).SusiDevice = DecoderInternal.SusiDevice.GetValueOrDefault();
                     await Task.Delay(2000);
 
                     foreach (KeyValuePair<ulong, byte> cv in cvs)
@@ -116,10 +116,10 @@ namespace PriteDor.Models.Implementions
                                     if (cv1021 != i)
                                     {
                                         cv1021 = i;
-                                        await ((DecoderInternal.Car.CommandStation as DrateViaProgrammer)).SusiConfigurationVariableWrite(124, cv1021);
+                                        await ((DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)).SusiConfigurationVariableWrite(124, cv1021);
                                     }
 
-                                    await ((DecoderInternal.Car.CommandStation as DrateViaProgrammer)).SusiConfigurationVariableWrite((byte)(cv_index - 897), cv.Value);
+                                    await ((DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)).SusiConfigurationVariableWrite((byte)(cv_index - 897), cv.Value);
                                 }
                             }
                             catch (Exception)
@@ -138,24 +138,24 @@ namespace PriteDor.Models.Implementions
                 {
                     Device.BeginInvokeOnMainThread(() => e.Message = Translation.GetTranslation("process.preparing", false));
                     byte[] data = DecoderInternal.GetSoundData().DataFull;
-                    (DecoderInternal.Car.CommandStation as DrateViaProgrammer).PowerMode = (UInt16)eDrateViaProgrammerPowerMode.PowerOff;
+                    (DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).PowerMode = (UInt16)eDrateViaProgrammerPowerMode.PowerOff;
                     await Task.Delay(5000);
                     Device.BeginInvokeOnMainThread(() => { e.HudType = ShowHudEventArgs.eHudType.PowerStationAndProgressBar; BrilaTor.Models.App.OnShowHud(this, e);  });
                     await Task.Delay(300);
                         
-                    bool noerror = await WriteProjectToDecoderViewModel.UpdateSoundFirmware(DecoderInternal.Car.CommandStation as DrateViaProgrammer, e, DecoderInternal.SusiDevice);
+                    bool noerror = await WriteProjectToDecoderViewModel.UpdateSoundFirmware(DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer, e, DecoderInternal.SusiDevice);
                     error = !noerror;
 
                     // Sound data is copied only if the firmware update succeeded. A failed update
                     // skips the copy and leaves error set.
                     if (!error)
                     {
-                        noerror = await WriteProjectToDecoderViewModel.CopySoundData(DecoderInternal.Car.CommandStation as DrateViaProgrammer, data, e, DecoderInternal.SusiDevice);
+                        noerror = await WriteProjectToDecoderViewModel.CopySoundData(DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer, data, e, DecoderInternal.SusiDevice);
                         error = !noerror;
                     }
 
                     await Task.Delay(2500);
-                    (DecoderInternal.Car.CommandStation as DrateViaProgrammer).Mode = eDrateViaProgrammerPowerMode.PowerOff;
+                    (DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).Mode = eDrateViaProgrammerPowerMode.PowerOff;
 
                     // The replaced flags are cleared only after a fully successful transfer, so a
                     // failed run is offered again next time.
@@ -171,7 +171,7 @@ namespace PriteDor.Models.Implementions
             }).Start();
                 
 
-            ((DecoderInternal.Car.CommandStation as DrateViaProgrammer)).Mode = eDrateViaProgrammerPowerMode.PowerOff;
+            ((DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)).Mode = eDrateViaProgrammerPowerMode.PowerOff;
            
 
             // This blocks the calling thread until the worker cancels the token. Nothing else

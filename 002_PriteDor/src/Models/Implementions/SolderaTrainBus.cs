@@ -57,7 +57,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Only the smart programmer can read SUSI values. Any other command station
                     // falls back to the product catalogue flag.
-                    if (Decoder.Decoder.Car.CommandStation is DrateViaProgrammer)
+                    if (Decoder.Decoder.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)
                     {
                         if (Decoder.DecoderInternal is ISusi)
                         {
@@ -1605,7 +1605,7 @@ namespace PriteDor.Models.Implementions
 
         #region FirmwareUpdate
 
-        public bool HasTrainBusFirmwareUpdate => Decoder.Decoder.Car.CommandStation is DrateViaProgrammer;
+        public bool HasTrainBusFirmwareUpdate => Decoder.Decoder.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer;
 
         /// <summary>
         /// This blocks the caller while 1005 is read four times, 250 ms apart. It returns null when
@@ -1615,7 +1615,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (HasTrainBus && Decoder.Decoder.Car.CommandStation is DrateViaProgrammer)
+                if (HasTrainBus && Decoder.Decoder.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)
                 {
                     var response = new Dictionary<eTrainBusFirmwareIdentifier, Version>();
 
@@ -1943,7 +1943,7 @@ namespace PriteDor.Models.Implementions
                 if (connector is eConnectorLogical)
                     OutsLogical.Add(connector);
 
-                if (Decoder.Decoder.Decoder.Car.CommandStation is DrateViaProgrammer)
+                if (Decoder.Decoder.Decoder.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)
                 {
                     // Touching ConfigurationVariable here triggers a synchronous read when no
                     // decoder value is present yet.
@@ -2029,7 +2029,7 @@ namespace PriteDor.Models.Implementions
                     }
 
                     if (configurationVariable != null)
-                        if (Decoder.Decoder.Decoder.Car.CommandStation is DrateViaProgrammer)
+                        if (Decoder.Decoder.Decoder.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)
                             if (configurationVariable.DecoderValue == null)
                                 AsyncHelpers.RunSync(() => configurationVariable.Read());
 
@@ -2256,7 +2256,7 @@ namespace PriteDor.Models.Implementions
         {
             if (HasTrainBus && Decoder.Decoder is ISusi)
             {
-                var commandStation = Decoder.Decoder.Car.CommandStation as DrateViaProgrammer;
+                var commandStation = Decoder.Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer;
 
                 if (commandStation != null)
                 {

@@ -69,9 +69,9 @@ namespace PriteDor.Models.Implementions
         {
             // Only this programmer type can write CVs in programming mode here, so any other
             // station makes the reset a no-op that reports false.
-            if ((Decoder.Car.CommandStation is DrateViaProgrammer))
+            if ((Decoder.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer))
             {
-                var commandStation = (Decoder.Car.CommandStation as DrateViaProgrammer);
+                var commandStation = (Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer);
 
                 // Switches to PROG only when needed, and the 500 ms wait gives the track time to
                 // settle before the first CV write.
@@ -99,7 +99,7 @@ namespace PriteDor.Models.Implementions
                             try
                             {
                                 await Task.Delay(500);
-                                await (Decoder.Car.CommandStation as DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 1);
+                                await (Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 1);
                             }
                             catch (Exception)
                             {
@@ -107,7 +107,7 @@ namespace PriteDor.Models.Implementions
                             try
                             {
                                 await Task.Delay(500);
-                                await (Decoder.Car.CommandStation as DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 1);
+                                await (Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 1);
                             }
                             catch (Exception)
                             {
@@ -123,7 +123,7 @@ namespace PriteDor.Models.Implementions
                             try
                             {
                                 await Task.Delay(500);
-                                await (Decoder.Car.CommandStation as DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 2);
+                                await (Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 2);
                             }
                             catch (Exception)
                             {
@@ -131,7 +131,7 @@ namespace PriteDor.Models.Implementions
                             try
                             {
                                 await Task.Delay(500);
-                                await (Decoder.Car.CommandStation as DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 2);
+                                await (Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 2);
                             }
                             catch (Exception)
                             {
@@ -147,7 +147,7 @@ namespace PriteDor.Models.Implementions
                             try
                             {
                                 await Task.Delay(500);
-                                await (Decoder.Car.CommandStation as DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 3);
+                                await (Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 3);
                             }
                             catch (Exception)
                             {
@@ -155,7 +155,7 @@ namespace PriteDor.Models.Implementions
                             try
                             {
                                 await Task.Delay(500);
-                                await (Decoder.Car.CommandStation as DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 3);
+                                await (Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 3);
                             }
                             catch (Exception)
                             {
@@ -169,7 +169,7 @@ namespace PriteDor.Models.Implementions
                             try
                             {
                                 await Task.Delay(500);
-                                await (Decoder.Car.CommandStation as DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 4);
+                                await (Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 4);
                             }
                             catch (Exception)
                             {
@@ -177,7 +177,7 @@ namespace PriteDor.Models.Implementions
                             try
                             {
                                 await Task.Delay(500);
-                                await (Decoder.Car.CommandStation as DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 4);
+                                await (Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).DccConfigurationVariableProgModeWrite(59, 4);
                             }
                             catch (Exception)
                             {

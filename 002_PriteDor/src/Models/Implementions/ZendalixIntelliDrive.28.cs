@@ -65,7 +65,7 @@ namespace PriteDor.Models.Implementions
             {
                 bool writeOk = false;
 
-                DrateViaProgrammer commandStation = Decoder.Car.CommandStation as DrateViaProgrammer;
+                BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer commandStation = Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer;
 
                 // Raised by the progress state on failure: switches the programmer back to the
                 // configuration mode and marks the write as failed, so a later success flag can be
