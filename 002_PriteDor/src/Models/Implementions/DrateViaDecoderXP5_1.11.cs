@@ -284,7 +284,7 @@ namespace PriteDor.Models.Implementions
 			{
 				// This is a fresh wrapper for each call, marked as the decoder default. The cached
 				// variable itself is not handed out.
-				return new ConfigurationVariable[1] { new ConfigurationVariable(WatchdogTemperatureConfigurationVariable, isDecoderDefault: true) };
+				return new ConfigurationVariable[1] { new ConfigurationVariable(WatchdogTemperatureConfigurationVariable, withValue: true) };
 			}
 		}
 
@@ -373,7 +373,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return new ConfigurationVariable[1] { new ConfigurationVariable(WatchdogEngineCurrentConfigurationVariable, isDecoderDefault: true) };
+				return new ConfigurationVariable[1] { new ConfigurationVariable(WatchdogEngineCurrentConfigurationVariable, withValue: true) };
 			}
 		}
 
@@ -417,7 +417,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return new ConfigurationVariable[1] { new ConfigurationVariable(WaitTimeOnDirectionChangeConfigurationVariable, isDecoderDefault: true) };
+				return new ConfigurationVariable[1] { new ConfigurationVariable(WaitTimeOnDirectionChangeConfigurationVariable, withValue: true) };
 			}
 		}
 
@@ -477,7 +477,7 @@ namespace PriteDor.Models.Implementions
 
 		public uint SoundNoiseGateAttackMaximum => 255;
 
-		public ConfigurationVariable[] SoundNoiseGateAttackCv => !HasSoundNoiseGate ? null : new ConfigurationVariable[1] { new ConfigurationVariable(SoundNoiseGateAttackConfigurationVariable, isDecoderDefault: true) };
+		public ConfigurationVariable[] SoundNoiseGateAttackCv => !HasSoundNoiseGate ? null : new ConfigurationVariable[1] { new ConfigurationVariable(SoundNoiseGateAttackConfigurationVariable, withValue: true) };
 
 		// Release Threshold open
 		public bool HasSoundNoiseGateRelease => HasSoundNoiseGate;
@@ -513,7 +513,7 @@ namespace PriteDor.Models.Implementions
 
 		public uint SoundNoiseGateReleaseMaximum => 255;
 
-		public ConfigurationVariable[] SoundNoiseGateReleaseCv => !HasSoundDucking ? null : new ConfigurationVariable[1] { new ConfigurationVariable(SoundNoiseGateReleaseConfigurationVariable, isDecoderDefault: true) };
+		public ConfigurationVariable[] SoundNoiseGateReleaseCv => !HasSoundDucking ? null : new ConfigurationVariable[1] { new ConfigurationVariable(SoundNoiseGateReleaseConfigurationVariable, withValue: true) };
 
 		// Threshold Close
 		public bool HasSoundNoiseGateThresholdClose => HasSoundNoiseGate;
@@ -549,7 +549,7 @@ namespace PriteDor.Models.Implementions
 
 		public uint SoundNoiseGateThresholdCloseMaximum => 255;
 
-		public ConfigurationVariable[] SoundNoiseGateThresholdCloseCv => !HasSoundDucking ? null : new ConfigurationVariable[1] { new ConfigurationVariable(SoundNoiseGateThresholdCloseConfigurationVariable, isDecoderDefault: true) };
+		public ConfigurationVariable[] SoundNoiseGateThresholdCloseCv => !HasSoundDucking ? null : new ConfigurationVariable[1] { new ConfigurationVariable(SoundNoiseGateThresholdCloseConfigurationVariable, withValue: true) };
 
 		// Threshold Open
 		public bool HasSoundNoiseGateThresholdOpen => HasSoundNoiseGate;
@@ -585,7 +585,7 @@ namespace PriteDor.Models.Implementions
 
 		public uint SoundNoiseGateThresholdOpenMaximum => 255;
 
-		public ConfigurationVariable[] SoundNoiseGateThresholdOpenCv => !HasSoundDucking ? null : new ConfigurationVariable[1] { new ConfigurationVariable(SoundNoiseGateThresholdOpenConfigurationVariable, isDecoderDefault: true) };
+		public ConfigurationVariable[] SoundNoiseGateThresholdOpenCv => !HasSoundDucking ? null : new ConfigurationVariable[1] { new ConfigurationVariable(SoundNoiseGateThresholdOpenConfigurationVariable, withValue: true) };
 
 		// Ducking
 		public bool HasSoundDucking => Decoder.Model.HasFeatureSolderaSound;
@@ -624,7 +624,7 @@ namespace PriteDor.Models.Implementions
 
 		public ushort SoundDuckingAttackMaximum => 255;
 
-		public ConfigurationVariable[] SoundDuckingAttackCv => !HasSoundDucking ? null : new ConfigurationVariable[1] { new ConfigurationVariable(SoundDuckingAttackConfigurationVariable, isDecoderDefault: true) };
+		public ConfigurationVariable[] SoundDuckingAttackCv => !HasSoundDucking ? null : new ConfigurationVariable[1] { new ConfigurationVariable(SoundDuckingAttackConfigurationVariable, withValue: true) };
 
 		// Release-Wert
 		public BrilaTor.Models.Decoders.ConfigurationVariable SoundDuckingReleaseConfigurationVariable
@@ -658,7 +658,7 @@ namespace PriteDor.Models.Implementions
 
 		public ushort SoundDuckingReleaseMaximum => 255;
 
-		public ConfigurationVariable[] SoundDuckingReleaseCv => !HasSoundDucking ? null : new ConfigurationVariable[1] { new ConfigurationVariable(SoundDuckingReleaseConfigurationVariable, isDecoderDefault: true) };
+		public ConfigurationVariable[] SoundDuckingReleaseCv => !HasSoundDucking ? null : new ConfigurationVariable[1] { new ConfigurationVariable(SoundDuckingReleaseConfigurationVariable, withValue: true) };
 
 		// Firmware
 		public override bool HasFirmwareUpdate => true;

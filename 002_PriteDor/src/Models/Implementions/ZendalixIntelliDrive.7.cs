@@ -37,7 +37,7 @@ namespace PriteDor.Models.Implementions
         if (smokeUnitWaitingTime130_4TimeConfigurationVariable is null)
         {
           // The description gives the weight of this bit, 1, within the packed waiting time.
-          smokeUnitWaitingTime130_4TimeConfigurationVariable = Decoder.GetConfigurationVariable(iD: 130, e: eConfigurationVariableType.Bit4, name: "Dynamische Rauchgeneratoransteuerung Anfahrzeit", description: "Wert 1 : Wert * 200ms");
+          smokeUnitWaitingTime130_4TimeConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 130, type: eConfigurationVariableType.Bit4, name: "Dynamische Rauchgeneratoransteuerung Anfahrzeit", description: "Wert 1 : Wert * 200ms");
         }
         return smokeUnitWaitingTime130_4TimeConfigurationVariable;
       }
@@ -48,7 +48,7 @@ namespace PriteDor.Models.Implementions
       {
         if (smokeUnitWaitingTime130_5TimeConfigurationVariable is null)
         {
-          smokeUnitWaitingTime130_5TimeConfigurationVariable = Decoder.GetConfigurationVariable(iD: 130, e: eConfigurationVariableType.Bit5, name: "Dynamische Rauchgeneratoransteuerung Anfahrzeit", description: "Wert 2 : Wert * 200ms");
+          smokeUnitWaitingTime130_5TimeConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 130, type: eConfigurationVariableType.Bit5, name: "Dynamische Rauchgeneratoransteuerung Anfahrzeit", description: "Wert 2 : Wert * 200ms");
         }
         return smokeUnitWaitingTime130_5TimeConfigurationVariable;
       }
@@ -59,7 +59,7 @@ namespace PriteDor.Models.Implementions
       {
         if (smokeUnitWaitingTime130_6TimeConfigurationVariable is null)
         {
-          smokeUnitWaitingTime130_6TimeConfigurationVariable = Decoder.GetConfigurationVariable(iD: 130, e: eConfigurationVariableType.Bit6, name: "Dynamische Rauchgeneratoransteuerung Anfahrzeit", description: "Wert 3 : Wert * 200ms");
+          smokeUnitWaitingTime130_6TimeConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 130, type: eConfigurationVariableType.Bit6, name: "Dynamische Rauchgeneratoransteuerung Anfahrzeit", description: "Wert 3 : Wert * 200ms");
         }
         return smokeUnitWaitingTime130_6TimeConfigurationVariable;
       }
@@ -70,7 +70,7 @@ namespace PriteDor.Models.Implementions
       {
         if (smokeUnitWaitingTime130_7TimeConfigurationVariable is null)
         {
-          smokeUnitWaitingTime130_7TimeConfigurationVariable = Decoder.GetConfigurationVariable(iD: 130, e: eConfigurationVariableType.Bit7, name: "Dynamische Rauchgeneratoransteuerung Anfahrzeit", description: "Wert 4 : Wert * 200ms");
+          smokeUnitWaitingTime130_7TimeConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 130, type: eConfigurationVariableType.Bit7, name: "Dynamische Rauchgeneratoransteuerung Anfahrzeit", description: "Wert 4 : Wert * 200ms");
         }
         return smokeUnitWaitingTime130_7TimeConfigurationVariable;
       }
@@ -118,7 +118,7 @@ namespace PriteDor.Models.Implementions
         {
           // Configuration value 134 counts in 100 ms steps and holds 30 when unset. At the 0.1
           // multiplier that shows as 3.0.
-          smokeUnitStartingTimeConfigurationVariable = Decoder.GetConfigurationVariable(iD: 134, e: eConfigurationVariableType.Byte8, name: "Dynamische Rauchgeneratoransteuerung", description: "Anfahrzeit in 100ms Schritten", defaultValue: 30);
+          smokeUnitStartingTimeConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 134, type: eConfigurationVariableType.Byte8, name: "Dynamische Rauchgeneratoransteuerung", description: "Anfahrzeit in 100ms Schritten", defaultValue: 30);
         }
         return smokeUnitStartingTimeConfigurationVariable;
       }
@@ -147,7 +147,7 @@ namespace PriteDor.Models.Implementions
       {
         if (smokeUnitLoadThresholdConfigurationVariable is null)
         {
-          smokeUnitLoadThresholdConfigurationVariable = Decoder.GetConfigurationVariable(iD: 131, e: eConfigurationVariableType.Byte8, name: "Blinkgenerator Ausschaltzeit", description: "In 100ms Schritten", defaultValue: 5);
+          smokeUnitLoadThresholdConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 131, type: eConfigurationVariableType.Byte8, name: "Blinkgenerator Ausschaltzeit", description: "In 100ms Schritten", defaultValue: 5);
         }
         return smokeUnitLoadThresholdConfigurationVariable;
       }
@@ -175,7 +175,7 @@ namespace PriteDor.Models.Implementions
       {
         if (smokeUnitPwmDrivingModeConfigurationVariable is null)
         {
-          smokeUnitPwmDrivingModeConfigurationVariable = Decoder.GetConfigurationVariable(iD: 132, e: eConfigurationVariableType.Byte8, name: "Blinkgenerator Ausschaltzeit", description: "In 100ms Schritten", defaultValue: 5);
+          smokeUnitPwmDrivingModeConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 132, type: eConfigurationVariableType.Byte8, name: "Blinkgenerator Ausschaltzeit", description: "In 100ms Schritten", defaultValue: 5);
         }
         return smokeUnitPwmDrivingModeConfigurationVariable;
       }
@@ -203,7 +203,7 @@ namespace PriteDor.Models.Implementions
       {
         if (smokeUnitPwmIdleModeconfigurationVariable is null)
         {
-          smokeUnitPwmIdleModeconfigurationVariable = Decoder.GetConfigurationVariable(iD: 133, e: eConfigurationVariableType.Byte8, name: "Blinkgenerator Ausschaltzeit", description: "In 100ms Schritten", defaultValue: 5);
+          smokeUnitPwmIdleModeconfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 133, type: eConfigurationVariableType.Byte8, name: "Blinkgenerator Ausschaltzeit", description: "In 100ms Schritten", defaultValue: 5);
         }
         return smokeUnitPwmIdleModeconfigurationVariable;
       }
@@ -230,7 +230,7 @@ namespace PriteDor.Models.Implementions
       {
         if (smokeUnitWaitingTime130_0TimeConfigurationVariable is null)
         {
-          smokeUnitWaitingTime130_0TimeConfigurationVariable = Decoder.GetConfigurationVariable(iD: 130, e: eConfigurationVariableType.Bit0, name: "Dynamische Rauchgeneratoransteuerung Anschluss", description: "Wert 1");
+          smokeUnitWaitingTime130_0TimeConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 130, type: eConfigurationVariableType.Bit0, name: "Dynamische Rauchgeneratoransteuerung Anschluss", description: "Wert 1");
         }
         return smokeUnitWaitingTime130_0TimeConfigurationVariable;
       }
@@ -241,7 +241,7 @@ namespace PriteDor.Models.Implementions
       {
         if (smokeUnitWaitingTime130_1TimeConfigurationVariable is null)
         {
-          smokeUnitWaitingTime130_1TimeConfigurationVariable = Decoder.GetConfigurationVariable(iD: 130, e: eConfigurationVariableType.Bit1, name: "Dynamische Rauchgeneratoransteuerung Anschluss", description: "Wert 2");
+          smokeUnitWaitingTime130_1TimeConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 130, type: eConfigurationVariableType.Bit1, name: "Dynamische Rauchgeneratoransteuerung Anschluss", description: "Wert 2");
         }
         return smokeUnitWaitingTime130_1TimeConfigurationVariable;
       }
@@ -252,7 +252,7 @@ namespace PriteDor.Models.Implementions
       {
         if (smokeUnitWaitingTime130_2TimeConfigurationVariable is null)
         {
-          smokeUnitWaitingTime130_2TimeConfigurationVariable = Decoder.GetConfigurationVariable(iD: 130, e: eConfigurationVariableType.Bit2, name: "Dynamische Rauchgeneratoransteuerung Anschluss", description: "Wert 3");
+          smokeUnitWaitingTime130_2TimeConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 130, type: eConfigurationVariableType.Bit2, name: "Dynamische Rauchgeneratoransteuerung Anschluss", description: "Wert 3");
         }
         return smokeUnitWaitingTime130_2TimeConfigurationVariable;
       }
@@ -263,7 +263,7 @@ namespace PriteDor.Models.Implementions
       {
         if (smokeUnitWaitingTime130_3TimeConfigurationVariable is null)
         {
-          smokeUnitWaitingTime130_3TimeConfigurationVariable = Decoder.GetConfigurationVariable(iD: 130, e: eConfigurationVariableType.Bit3, name: "Dynamische Rauchgeneratoransteuerung Anschluss", description: "Wert 4");
+          smokeUnitWaitingTime130_3TimeConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 130, type: eConfigurationVariableType.Bit3, name: "Dynamische Rauchgeneratoransteuerung Anschluss", description: "Wert 4");
         }
         return smokeUnitWaitingTime130_3TimeConfigurationVariable;
       }
@@ -372,7 +372,7 @@ namespace PriteDor.Models.Implementions
         if (servo1PositionAConfigurationVariable is null)
         {
           // Configuration value 160 holds the position taken while the function key is off.
-          servo1PositionAConfigurationVariable = Decoder.GetConfigurationVariable(iD: 160, e: eConfigurationVariableType.Byte8, name: "Servosteuerung, Servo 1 Stellung 1", description: "Funktionstaste aus", defaultValue: 5);
+          servo1PositionAConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 160, type: eConfigurationVariableType.Byte8, name: "Servosteuerung, Servo 1 Stellung 1", description: "Funktionstaste aus", defaultValue: 5);
         }
         return servo1PositionAConfigurationVariable;
       }
@@ -400,7 +400,7 @@ namespace PriteDor.Models.Implementions
         if (servo1PositionBConfigurationVariable is null)
         {
           // Configuration value 161 holds the position taken while the function key is on.
-          servo1PositionBConfigurationVariable = Decoder.GetConfigurationVariable(iD: 161, e: eConfigurationVariableType.Byte8, name: "Servosteuerung, Servo 1 Stellung 2", description: "Funktionstaste ein", defaultValue: 5);
+          servo1PositionBConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 161, type: eConfigurationVariableType.Byte8, name: "Servosteuerung, Servo 1 Stellung 2", description: "Funktionstaste ein", defaultValue: 5);
         }
         return servo1PositionBConfigurationVariable;
       }
@@ -426,7 +426,7 @@ namespace PriteDor.Models.Implementions
         {
           // Configuration value 162 holds the travel time in 100 ms steps. With the 0.1
           // multiplier, 5 shows as 0.5.
-          servo1SpeedConfigurationVariable = Decoder.GetConfigurationVariable(iD: 162, e: eConfigurationVariableType.Byte8, name: "Servosteuerung, Servo 1 Umlaufzeit", description: "In 100ms Schritten", defaultValue: 5);
+          servo1SpeedConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 162, type: eConfigurationVariableType.Byte8, name: "Servosteuerung, Servo 1 Umlaufzeit", description: "In 100ms Schritten", defaultValue: 5);
         }
         return servo1SpeedConfigurationVariable;
       }
@@ -465,7 +465,7 @@ namespace PriteDor.Models.Implementions
         {
           // Configuration value 166 picks the servo output as a flag value: 1 for SUSI, 64 for A6,
           // 128 for A7. The default of 0 picks none of them.
-          servoConnectorConfigurationVariable = Decoder.GetConfigurationVariable(iD: 166, e: eConfigurationVariableType.Byte8, name: "Servosteuerung über", description: "SUSI = 1, A6 = 64, A7 = 128", defaultValue: 0);
+          servoConnectorConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 166, type: eConfigurationVariableType.Byte8, name: "Servosteuerung über", description: "SUSI = 1, A6 = 64, A7 = 128", defaultValue: 0);
         }
         return servoConnectorConfigurationVariable;
       }
