@@ -507,55 +507,55 @@ namespace PriteDor.Models.Implementions
                     drateViaProgrammer.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
 
                     //Servo1////////////////////////
-                    await DccWrite(Decoder.Servo1PositionAConfigurationVariable);
+                    await DccWrite(Servo1PositionAConfigurationVariable);
                     // Each servo block is written in the same order: position A, settings, value
                     // from RailCom consumption, value from the DCC analog channel, position B,
                     // speed. Each write is awaited, so only one CV is on the track at a time.
-                    await DccWrite(Decoder.Servo1SettingsConfigurationVariable);
-                    await DccWrite(Decoder.Servo1ValueByRailComConsumptionConfigurationVariable);
-                    await DccWrite(Decoder.Servo1ValueByDccAnalogChannelConfigurationVariable);
-                    await DccWrite(Decoder.Servo1PositionBConfigurationVariable);
-                    await DccWrite(Decoder.Servo1SpeedConfigurationVariable);
+                    await DccWrite(Servo1SettingsConfigurationVariable);
+                    await DccWrite(Servo1ValueByRailComConsumptionConfigurationVariable);
+                    await DccWrite(Servo1ValueByDccAnalogChannelConfigurationVariable);
+                    await DccWrite(Servo1PositionBConfigurationVariable);
+                    await DccWrite(Servo1SpeedConfigurationVariable);
 
                     //Servo2////////////////////////
-                    await DccWrite(Decoder.Servo2PositionAConfigurationVariable);
-                    await DccWrite(Decoder.Servo2SettingsConfigurationVariable);
-                    await DccWrite(Decoder.Servo2ValueByRailComConsumptionConfigurationVariable);
-                    await DccWrite(Decoder.Servo2ValueByDccAnalogChannelConfigurationVariable);
-                    await DccWrite(Decoder.Servo2PositionBConfigurationVariable);
-                    await DccWrite(Decoder.Servo2SpeedConfigurationVariable);
+                    await DccWrite(Servo2PositionAConfigurationVariable);
+                    await DccWrite(Servo2SettingsConfigurationVariable);
+                    await DccWrite(Servo2ValueByRailComConsumptionConfigurationVariable);
+                    await DccWrite(Servo2ValueByDccAnalogChannelConfigurationVariable);
+                    await DccWrite(Servo2PositionBConfigurationVariable);
+                    await DccWrite(Servo2SpeedConfigurationVariable);
 
                     //Servo3////////////////////////
-                    await DccWrite(Decoder.Servo3PositionAConfigurationVariable);
-                    await DccWrite(Decoder.Servo3SettingsConfigurationVariable);
-                    await DccWrite(Decoder.Servo3ValueByRailComConsumptionConfigurationVariable);
-                    await DccWrite(Decoder.Servo3ValueByDccAnalogChannelConfigurationVariable);
-                    await DccWrite(Decoder.Servo3PositionBConfigurationVariable);
-                    await DccWrite(Decoder.Servo3SpeedConfigurationVariable);
+                    await DccWrite(Servo3PositionAConfigurationVariable);
+                    await DccWrite(Servo3SettingsConfigurationVariable);
+                    await DccWrite(Servo3ValueByRailComConsumptionConfigurationVariable);
+                    await DccWrite(Servo3ValueByDccAnalogChannelConfigurationVariable);
+                    await DccWrite(Servo3PositionBConfigurationVariable);
+                    await DccWrite(Servo3SpeedConfigurationVariable);
 
                     //Servo4///////////////////////
-                    await DccWrite(Decoder.Servo4PositionAConfigurationVariable);
-                    await DccWrite(Decoder.Servo4SettingsConfigurationVariable);
-                    await DccWrite(Decoder.Servo4ValueByRailComConsumptionConfigurationVariable);
-                    await DccWrite(Decoder.Servo4ValueByDccAnalogChannelConfigurationVariable);
-                    await DccWrite(Decoder.Servo4PositionBConfigurationVariable);
-                    await DccWrite(Decoder.Servo4SpeedConfigurationVariable);
+                    await DccWrite(Servo4PositionAConfigurationVariable);
+                    await DccWrite(Servo4SettingsConfigurationVariable);
+                    await DccWrite(Servo4ValueByRailComConsumptionConfigurationVariable);
+                    await DccWrite(Servo4ValueByDccAnalogChannelConfigurationVariable);
+                    await DccWrite(Servo4PositionBConfigurationVariable);
+                    await DccWrite(Servo4SpeedConfigurationVariable);
 
                     //Servo5////////////////////////
-                    await DccWrite(Decoder.Servo5PositionAConfigurationVariable);
-                    await DccWrite(Decoder.Servo5SettingsConfigurationVariable);
-                    await DccWrite(Decoder.Servo5ValueByRailComConsumptionConfigurationVariable);
-                    await DccWrite(Decoder.Servo5ValueByDccAnalogChannelConfigurationVariable);
-                    await DccWrite(Decoder.Servo5PositionBConfigurationVariable);
-                    await DccWrite(Decoder.Servo5SpeedConfigurationVariable);
+                    await DccWrite(Servo5PositionAConfigurationVariable);
+                    await DccWrite(Servo5SettingsConfigurationVariable);
+                    await DccWrite(Servo5ValueByRailComConsumptionConfigurationVariable);
+                    await DccWrite(Servo5ValueByDccAnalogChannelConfigurationVariable);
+                    await DccWrite(Servo5PositionBConfigurationVariable);
+                    await DccWrite(Servo5SpeedConfigurationVariable);
 
                     //Servo6//////////////////////
-                    await DccWrite(Decoder.Servo6PositionAConfigurationVariable);
-                    await DccWrite(Decoder.Servo6SettingsConfigurationVariable);
-                    await DccWrite(Decoder.Servo6ValueByRailComConsumptionConfigurationVariable);
-                    await DccWrite(Decoder.Servo6ValueByDccAnalogChannelConfigurationVariable);
-                    await DccWrite(Decoder.Servo6PositionBConfigurationVariable);
-                    await DccWrite(Decoder.Servo6SpeedConfigurationVariable);
+                    await DccWrite(Servo6PositionAConfigurationVariable);
+                    await DccWrite(Servo6SettingsConfigurationVariable);
+                    await DccWrite(Servo6ValueByRailComConsumptionConfigurationVariable);
+                    await DccWrite(Servo6ValueByDccAnalogChannelConfigurationVariable);
+                    await DccWrite(Servo6PositionBConfigurationVariable);
+                    await DccWrite(Servo6SpeedConfigurationVariable);
 
                     // Returning to the main track comes before the result is set, so a caller that
                     // continues on true already finds the programmer in MAIN_TRACK mode.

@@ -435,6 +435,15 @@ namespace PriteDor.Models.Implementions
 
         #endregion
 
+        /// <summary>
+        /// Writes one CV of this decoder through its car's command station (used by
+        /// CopyActiveSettingsToFactorySettings while the programmer is on the programming track).
+        /// </summary>
+        private System.Threading.Tasks.Task<bool> DccWrite(BrilaTor.Models.Decoders.ConfigurationVariable cv)
+        {
+            return Decoder.Car.CommandStation.WriteCV(Decoder.Car, cv);
+        }
+
         public partial class DrateViaDecoderXP5_1Connector
         {
             // The A block of an output: effect, PWM, flags and parameter 1 sit at 257 to 260, just
