@@ -118,5 +118,79 @@ namespace PriteDor.Models.Implementions
         }
 
         #endregion
+
+        #region Flags and scales the interfaces ask for
+
+        // Present wherever this decoder has the setting itself (the Is.../value members in the
+        // other pieces); scales as the XP5.1 sibling declares them.
+        public bool HasAbcBrakeControl => true;
+        public bool HasAbcBrakeSpeed => true;
+        public bool HasAbcBrakeVoltageDifference => true;
+        public bool HasAbcTrackSidePositiv => true;
+        public virtual eConnectorLogical[] AbcUseAbvPossibility { get; } = new eConnectorLogical[] { eConnectorLogical.ABV1, eConnectorLogical.ABV2, eConnectorLogical.ABV3 };
+        public virtual uint AbcWaitTimeOnDirectionChangeMaximum { get; } = 255;
+        public virtual double AbcWaitTimeOnDirectionChangeMultiplier { get; } = 1.0 / 10;
+
+        public bool HasDcBrakeControl => true;
+        public bool HasDcBrakeContrariwiseDirection => true;
+
+        public bool HasConstantBrakingDistance => true;
+        public bool HasConstantBrakingDistanceStoppingDistance => true;
+        public bool HasConstantBrakingDistanceAlternativeStoppingDistance => true;
+        public bool HasConstantBrakingDistanceMaxSpeedDistance => true;
+        public bool HasConstantBrakingDistanceSpeedThreshold => true;
+        public uint ConstantBrakingDistanceSlowSpeedDistanceMaximum => 255;
+        public double ConstantBrakingDistanceSlowSpeedDistanceMultiplier => 1;
+        public double ConstantBrakingDistanceSpeedMultiplier => 100.0 / 255;
+
+        public virtual uint ShuntingTangoSpeedMaximum => 255;
+        public virtual uint ShuntingTangoTimePullConnectMaximum => 255;
+        public virtual double ShuntingTangoTimePullConnectMultiplier => 1.0 / 10;
+        public virtual uint ShuntingTangoTimePullDisconnectMaximum => 255;
+        public virtual double ShuntingTangoTimePullDisconnectMultiplier => 1.0 / 10;
+
+        public virtual double CouplingCurrentHoldingMultiplier => 1.0 / 100;
+
+        /// <summary>
+        /// No CV backs the activating PWM here (HasCouplingPwmActivating is false): it reads 0
+        /// and a write is dropped.
+        /// </summary>
+        public byte CouplingPwmActivating { get => 0; set => OnPropertyChanged(); }
+
+        public bool HasNeonLightFlashCount => true;
+
+        public virtual eConnectorLogical[] Servo1PossibleRailComConsumption { get; } = new eConnectorLogical[]
+        {
+            eConnectorLogical.Consumption1, eConnectorLogical.Consumption2, eConnectorLogical.Consumption3, eConnectorLogical.Consumption4,
+            eConnectorLogical.Consumption5, eConnectorLogical.Consumption6, eConnectorLogical.Consumption7, eConnectorLogical.Consumption8,
+            eConnectorLogical.Consumption9, eConnectorLogical.Consumption10, eConnectorLogical.Consumption11, eConnectorLogical.Consumption12,
+        };
+        public virtual eConnectorLogical[] Servo2PossibleRailComConsumption => Servo1PossibleRailComConsumption;
+
+        public bool HasBaseControlTheory => true;
+        public uint ControlTheoryMeasurementGapEMFMaximum => 255;
+        public double ControlTheoryMeasurementGapEMFMultiplier => 1.0 / 1000;
+        public ConfigurationVariable[] ControlTheoryMeasurementGapEMFCv => new ConfigurationVariable[] { new ConfigurationVariable(ControlTheoryMeasurementGapEMFConfigurationVariable, true) };
+        public void ControlTheoryMeasurementGapEMFFactoryReset()
+        {
+            ControlTheoryMeasurementGapEMF = ControlTheoryMeasurementGapEMFConfigurationVariable.DefaultValue;
+        }
+
+        public bool HasMotorControlTheoryAnalog => true;
+        public bool HasDirectCurrentIsEngineControlUnit => true;
+        public bool HasDirectCurrentIsEngineControlUnitDynamicRepeatRate => true;
+        public bool HasDirectCurrentUsePID => true;
+        public bool HasDirectCurrentUseSX => true;
+
+        public bool HasSimulation => true;
+        public bool HasSimulationSpeed => true;
+
+        /// <summary>
+        /// Both run in the other pieces (ResetBasicSettings, CopyActiveSettingsToFactorySettings).
+        /// </summary>
+        public virtual bool CanResetBasicSettings => true;
+        public virtual bool CanCopyActiveSettingsToFactorySettings => true;
+
+        #endregion
     }
 }
