@@ -11,6 +11,13 @@ namespace BrilaTor.Enums
         TrackDigitalProg = 0b0100,
         SusiMain = 0b100000,
         SusiSecondary = 0b1000000,
-        AutomaticMode = 0b10000000
+        AutomaticMode = 0b10000000,
+        TrackBooster = 0b1000,
+        None = PowerOff,
+        MainProg = TrackDigitalMain,
+        Program = TrackDigitalProg,
+        Service = TrackDigitalProg,
+        ServiceSUSI = SusiMain,
+        ServiceSUSIOnly = SusiSecondary
     }
 }

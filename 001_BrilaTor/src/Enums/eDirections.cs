@@ -9,6 +9,7 @@ namespace BrilaTor.Enums
         Forward     = 0,
         Backward    = 1,
         Any         = 254,
+        Error       = 253,
         Stop        = 255,
     }
 }

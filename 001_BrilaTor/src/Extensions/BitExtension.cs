@@ -3,12 +3,12 @@ using System.Collections;
 
 namespace BrilaTor.Extensions
 {
-    internal class BitExtension
+    internal static class BitExtension
     {
         /// <summary>
         /// Converts a hex char to a 4-bit array
         /// </summary>
-        public static BitArray ConvertHexToBitArray(Char hexData)
+        public static BitArray ConvertHexToBitArray(this Char hexData)
         {
             BitArray ba = new BitArray(4); //4 bits per char
             // A character that is not a hex digit throws FormatException.
@@ -27,7 +27,7 @@ namespace BrilaTor.Extensions
         /// <summary>
         /// Converts back a 4bit array to its hex char
         /// </summary>
-        public static char ConvertBitArrayToHex(BitArray ba)
+        public static char ConvertBitArrayToHex(this BitArray ba)
         {
             // Inverse of the above, so index 0 carries weight 8. The result is an uppercase hex
             // digit.

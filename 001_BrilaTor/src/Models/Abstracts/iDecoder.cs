@@ -21,6 +21,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using BrilaTor.Models.Cars;
+using DecoderModel = BrilaTor.Models.DataStore.DecoderModel;
+using AsyncHelpers = BrilaTor.Helpers.AsyncHelpers;
 
 namespace BrilaTor.Models.Abstracts
 {
@@ -1568,6 +1570,11 @@ namespace BrilaTor.Models.Abstracts
             ConfigurationVariable newCv = new ConfigurationVariable(this, page, bank, index, name, description, defaultValue, type);
             ConfigurationVariables.Add(newCv);
             return newCv;
+        }
+        /// <summary>CV of page 0, bank 0.</summary>
+        public ConfigurationVariable GetConfigurationVariable(ushort index, eConfigurationVariableType type = eConfigurationVariableType.Byte8, string name = null, string description = null, byte defaultValue = 0)
+        {
+            return GetConfigurationVariable(0, 0, index, type, name, description, defaultValue);
         }
         public async Task<bool> LoadConfigurationVariableFromDataStore()
         {

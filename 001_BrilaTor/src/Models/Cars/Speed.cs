@@ -41,4 +41,14 @@ namespace BrilaTor.Models.Cars
             return $"{Step} {Direction}";
         }
     }
+
+    /// <summary>
+    /// An emergency stop: step 0, stop; the command station stops the locomotive at once.
+    /// </summary>
+    public class SpeedEmergencyStop : Speed
+    {
+        public SpeedEmergencyStop() : base(0, eDirections.Stop)
+        {
+        }
+    }
 }

@@ -17,6 +17,7 @@ namespace BrilaTor.Models.Decoders
         private TranslationDictionary name;
         private eConnectorType type;
         private eConnectorState state;
+        private eConnectorState stateSecondary;
 
         public Connector(eConnectorName name, eConnectorType type, eConnectorState state)
         {
@@ -56,6 +57,13 @@ namespace BrilaTor.Models.Decoders
                 if (SetProperty(ref state, value))
                     StateChanged?.Invoke(this, new ConnectorStateChangedEventArgs(this, oldValue, value));
             }
+        }
+
+        /// <summary>The second (dimmed) state of an output, set through its P2 logical output.</summary>
+        public eConnectorState StateSecondary
+        {
+            get { return stateSecondary; }
+            set { SetProperty(ref stateSecondary, value); }
         }
 
         public event EventHandler<ConnectorStateChangedEventArgs> StateChanged;

@@ -63,10 +63,10 @@ namespace BrilaTor.Models.Decoders
             get { return name; }
             set
             {
-                string oldValue = name?.TranslationAll;
+                string oldValue = name?.Translation;
                 name = value;
                 OnPropertyChanged();
-                NameChanged?.Invoke(this, new DecoderFunctionNameChangedEventArgs(this, oldValue, value?.TranslationAll));
+                NameChanged?.Invoke(this, new DecoderFunctionNameChangedEventArgs(this, oldValue, value?.Translation));
             }
         }
 

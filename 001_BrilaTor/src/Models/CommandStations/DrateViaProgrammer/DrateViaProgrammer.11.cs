@@ -533,7 +533,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
         {
             CancellationTokenSource cts = new CancellationTokenSource();
             bool finished = false;
-            DrateViaProgrammerSusiUpdateStateChangedEventHandler? eventHandler = null;
+            EventHandler<DrateViaProgrammerSusiUpdateStateChangedArgs> eventHandler = null;
             eventHandler = (sender, e) =>
             {
                 switch (e.SusiUpdateState)
@@ -631,7 +631,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
         private async Task SendRailV1Update(IProgressState state, byte[] firmware)
         {
             CancellationTokenSource cts = new CancellationTokenSource();
-            DrateViaProgrammerRailUpdateStateChangedEventHandler? eventHandler = null;
+            EventHandler<DrateViaProgrammerRailUpdateStateChangedArgs> eventHandler = null;
             eventHandler = (sender, e) =>
             {
                 // Parameter must hold at least five bytes here, or indexing throws inside the

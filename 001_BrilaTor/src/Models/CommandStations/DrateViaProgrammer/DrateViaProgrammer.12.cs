@@ -52,5 +52,12 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 OnError(exception);
             }
         }
+
+        /// <summary>Raised with the failure of a background request (one nobody awaits).</summary>
+        public event EventHandler<Exception> Error;
+        protected virtual void OnError(Exception exception)
+        {
+            Error?.Invoke(this, exception);
+        }
     }
 }

@@ -103,7 +103,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 if ((message.Parameter[14] & (byte)ext) != 0)
                                     availableExtensions.Add(ext);
                             }
-                            OnPropertyChanged(nameof(AvailableExtension));
+                            OnPropertyChanged(nameof(AvailableExtensions));
                             // Power mode is written before the notifications below, so PowerMode
                             // already holds the new value when they fire.
                             mode = (eDrateViaProgrammerPowerMode)message.Parameter[0];
@@ -453,7 +453,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             try
             {
                 // Track power is turned off before the connection is closed.
-                if (PowerMode != eDrateViaProgrammerPowerMode.PowerOff)
+                if (PowerMode != (ushort)eDrateViaProgrammerPowerMode.PowerOff)
                     ExecuteCommand(eDrateViaProgrammerCommands.InternalSetPowerMode, new byte[] { 0, 0 }, false);
             }
             catch (Exception exception) { }
@@ -506,6 +506,11 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
         }
 
         public override async Task<bool> ReadCV(iAccessory accessory, ConfigurationVariable cv)
+        {
+            return false;
+        }
+
+        public override async Task<bool> WriteCV(iAccessory accessory, ConfigurationVariable cv)
         {
             return false;
         }

@@ -93,7 +93,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     // so 1000 bytes gives a Total of 1002.
                     state.Total = (uint)(data.Length + 2);
                     state.Message = Translation.Translation.GetTranslation("process.preparing");
-                    state.OnStart(this, new EventArgs());
+                    state.OnStart(this, new System.EventArgs());
                 }
 
 
@@ -232,7 +232,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     state.Current = 0;
                     state.Total = (uint)(data.Length + 2);
                     state.Message = Translation.Translation.GetTranslation("process.preparing");
-                    state.OnStart(this, new EventArgs());
+                    state.OnStart(this, new System.EventArgs());
                 }
 
 
@@ -306,7 +306,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             if (state != null)
                             {
                                 state.Message = Translation.Translation.GetTranslation("process.error");
-                                state.OnError(this, new EventArgs());
+                                state.OnError(this, new System.EventArgs());
                             }
 
                             throw new Exception();
@@ -317,7 +317,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 // matter what the last partial update was.
                                 state.Current = state.Total;
                                 state.Message = Translation.Translation.GetTranslation("process.finishing");
-                                state.OnFinish(this, new EventArgs());
+                                state.OnFinish(this, new System.EventArgs());
                             }
 
                             cts.Cancel();

@@ -381,7 +381,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     // 1, so the bar never reaches Total before completion.
                     state.Total = (uint)(firmware.Length + 2);
                     state.Message = Translation.Translation.GetTranslation("process.preparing");
-                    state.OnStart(this, new EventArgs());
+                    state.OnStart(this, new System.EventArgs());
                 }
                 CancellationTokenSource _railUpdateCancellationTokenSource = new CancellationTokenSource();
 
@@ -406,7 +406,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             if (state != null)
                             {
                                 state.Message = Translation.Translation.GetTranslation("process.error");
-                                state.OnError(this, new EventArgs());
+                                state.OnError(this, new System.EventArgs());
                             }
                             break;
                         case eDrateViaProgrammerRailUpdateStates.Completed:
@@ -482,7 +482,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     state.Current = state.Total;
                     state.Message = Translation.Translation.GetTranslation("process.finishing");
-                    state.OnFinish(this, new EventArgs());
+                    state.OnFinish(this, new System.EventArgs());
                 }
                 // The handler must be detached, or it would keep updating this state object during
                 // later updates.
@@ -519,7 +519,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     state.Current = 0;
                     state.Total = (uint)(firmware.Length + 2);
                     state.Message = Translation.Translation.GetTranslation("process.preparing");
-                    state.OnStart(this, new EventArgs());
+                    state.OnStart(this, new System.EventArgs());
                 }
                 CancellationTokenSource _railUpdateCancellationTokenSource = new CancellationTokenSource();
 
@@ -541,7 +541,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             if (state != null)
                             {
                                 state.Message = Translation.Translation.GetTranslation("process.error");
-                                state.OnError(this, new EventArgs());
+                                state.OnError(this, new System.EventArgs());
                             }
                             throw new Exception();
                         case eDrateViaProgrammerRailUpdateStates.Completed:
@@ -610,7 +610,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     state.Current = state.Total;
                     state.Message = Translation.Translation.GetTranslation("process.finishing");
-                    state.OnFinish(this, new EventArgs());
+                    state.OnFinish(this, new System.EventArgs());
                 }
                 this.RailUpdateStateChanged -= railUpdateStateChanged;
                 return true;
@@ -645,7 +645,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     state.Current = 0;
                     state.Total = (uint)(susiData.Length + 2);
                     state.Message = Translation.Translation.GetTranslation("process.preparing");
-                    state.OnStart(this, new EventArgs());
+                    state.OnStart(this, new System.EventArgs());
                 }
                 CancellationTokenSource _railUpdateCancellationTokenSource = new CancellationTokenSource();
 
@@ -667,7 +667,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             if (state != null)
                             {
                                 state.Message = Translation.Translation.GetTranslation("process.error");
-                                state.OnError(this, new EventArgs());
+                                state.OnError(this, new System.EventArgs());
                             }
                             throw new Exception();
                         case eDrateViaProgrammerRailUpdateStates.Completed:
@@ -728,7 +728,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     state.Current = state.Total;
                     state.Message = Translation.Translation.GetTranslation("process.finishing");
-                    state.OnFinish(this, new EventArgs());
+                    state.OnFinish(this, new System.EventArgs());
                 }
                 this.RailUpdateStateChanged -= railUpdateStateChanged;
                 return true;
@@ -764,7 +764,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     // Total is fixed at 41, one step more than the 40 blocks.
                     state.Total = 41;
                     state.Message = Translation.Translation.GetTranslation("process.preparing");
-                    state.OnStart(this, new EventArgs());
+                    state.OnStart(this, new System.EventArgs());
                 }
                 CancellationTokenSource _railUpdateCancellationTokenSource = new CancellationTokenSource();
                 bool _isFinished = false;
@@ -777,7 +777,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             if (state != null)
                             {
                                 state.Message = Translation.Translation.GetTranslation("process.error");
-                                state.OnError(this, new EventArgs());
+                                state.OnError(this, new System.EventArgs());
                             }
                             // Aborted releases the wait at once. Since _isFinished stays false,
                             // the method returns an empty array.
@@ -840,7 +840,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     state.Current = state.Total;
                     state.Message = Translation.Translation.GetTranslation("process.finishing");
-                    state.OnFinish(this, new EventArgs());
+                    state.OnFinish(this, new System.EventArgs());
                 }
                 // Deregistriere. 
                 this.RailUpdateStateChanged -= railUpdateStateChanged;

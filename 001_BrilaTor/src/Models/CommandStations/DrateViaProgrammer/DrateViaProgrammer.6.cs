@@ -33,7 +33,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     // Matches the 40 expected blocks plus one.
                     state.Total = 41;
                     state.Message = Translation.Translation.GetTranslation("process.preparing");
-                    state.OnStart(this, new EventArgs());
+                    state.OnStart(this, new System.EventArgs());
                 }
 
                 var cts = new CancellationTokenSource();
@@ -46,7 +46,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             if (state != null)
                             {
                                 state.Message = Translation.Translation.GetTranslation("process.error");
-                                state.OnError(this, new EventArgs());
+                                state.OnError(this, new System.EventArgs());
                             }
                             cts.Cancel();
                             break;
@@ -105,7 +105,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     state.Current = state.Total;
                     state.Message = Translation.Translation.GetTranslation("process.finishing");
-                    state.OnFinish(this, new EventArgs());
+                    state.OnFinish(this, new System.EventArgs());
                 }
 
                 RailUpdateStateChanged -= railUpdateStateChanged;
@@ -148,7 +148,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     state.Current = 0;
                     state.Total = (uint)(cvArray.Length + 2);
                     state.Message = Translation.Translation.GetTranslation("process.preparing");
-                    state.OnStart(this, new EventArgs());
+                    state.OnStart(this, new System.EventArgs());
                 }
 
                 byte[] oldData = null;
@@ -254,7 +254,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             if (state != null)
                             {
                                 state.Message = Translation.Translation.GetTranslation("process.error");
-                                state.OnError(this, new EventArgs());
+                                state.OnError(this, new System.EventArgs());
                             }
                             cts.Cancel();
                             break;
@@ -283,7 +283,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     state.Current = state.Total;
                     state.Message = Translation.Translation.GetTranslation("process.finishing");
-                    state.OnFinish(this, new EventArgs());
+                    state.OnFinish(this, new System.EventArgs());
                 }
 
                 RailUpdateStateChanged -= railUpdateStateChanged;
@@ -310,7 +310,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     state.Current = 0;
                     state.Total = (uint)(cvArray.Length + 2);
                     state.Message = Translation.Translation.GetTranslation("process.preparing");
-                    state.OnStart(this, new EventArgs());
+                    state.OnStart(this, new System.EventArgs());
                 }
 
                 byte[] oldData = null;
@@ -377,7 +377,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             if (state != null)
                             {
                                 state.Message = Translation.Translation.GetTranslation("process.error");
-                                state.OnError(this, new EventArgs());
+                                state.OnError(this, new System.EventArgs());
                             }
                            cts.Cancel();
                             break;
@@ -404,7 +404,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     state.Current = state.Total;
                     state.Message = Translation.Translation.GetTranslation("process.finishing");
-                    state.OnFinish(this, new EventArgs());
+                    state.OnFinish(this, new System.EventArgs());
                 }
 
                 RailUpdateStateChanged -= railUpdateStateChanged;
@@ -461,7 +461,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     state.Current = 0;
                     state.Total = (uint)(firmware.Length + 2);
                     state.Message = Translation.Translation.GetTranslation("process.preparing");
-                    state.OnStart(this, new EventArgs());
+                    state.OnStart(this, new System.EventArgs());
                 }
 
                 var cts = new CancellationTokenSource();
@@ -483,7 +483,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         if (state != null)
                         {
                             state.Message = Translation.Translation.GetTranslation("process.error");
-                            state.OnError(this, new EventArgs());
+                            state.OnError(this, new System.EventArgs());
                         }
                         cts.Cancel();
                     }
@@ -544,7 +544,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     state.Current = state.Total;
                     state.Message = Translation.Translation.GetTranslation("process.finishing");
-                    state.OnFinish(this, new EventArgs());
+                    state.OnFinish(this, new System.EventArgs());
                 }
                 RailUpdateV2StateChanged -= railUpdateStateChanged;
 
@@ -571,7 +571,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     state.Current = 0;
                     state.Total = (uint)(flashData.Length + 2);
                     state.Message = Translation.Translation.GetTranslation("process.preparing");
-                    state.OnStart(this, new EventArgs());
+                    state.OnStart(this, new System.EventArgs());
                 }
 
                 var cts = new CancellationTokenSource();
@@ -594,7 +594,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         if (state != null)
                         {
                             state.Message = Translation.Translation.GetTranslation("process.error");
-                            state.OnError(this, new EventArgs());
+                            state.OnError(this, new System.EventArgs());
                         }
                         cts.Cancel();
                     }
@@ -648,7 +648,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     state.Current = state.Total;
                     state.Message = Translation.Translation.GetTranslation("process.finishing");
-                    state.OnFinish(this, new EventArgs());
+                    state.OnFinish(this, new System.EventArgs());
                 }
                 RailUpdateV2StateChanged -= railUpdateStateChanged;
 

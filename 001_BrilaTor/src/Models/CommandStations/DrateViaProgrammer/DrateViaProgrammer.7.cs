@@ -38,7 +38,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     state.Current = 0;
                     state.Total = (uint)soundData.Length + 2;
                     state.Message = Translation.Translation.GetTranslation("process.preparing");
-                    state.OnStart(this, new EventArgs());
+                    state.OnStart(this, new System.EventArgs());
                 }
 
                 await Task.Delay(50);
@@ -97,7 +97,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 if (state != null)
                                 {
                                     state.Message = Translation.Translation.GetTranslation("process.error");
-                                    state.OnError(this, new EventArgs());
+                                    state.OnError(this, new System.EventArgs());
                                 }
                                 cts.Cancel();
                                 throw new Exception();
@@ -208,7 +208,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     state.Current = state.Total;
                     state.Message = Translation.Translation.GetTranslation("process.finishing");
-                    state.OnFinish(this, new EventArgs());
+                    state.OnFinish(this, new System.EventArgs());
                 }
 
                 RailUpdateV2StateChanged -= railUpdateStateChanged;
@@ -248,7 +248,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     state.Current = 0;
                     state.Total = (uint)soundData.Length + 2;
                     state.Message = Translation.Translation.GetTranslation("process.preparing");
-                    state.OnStart(this, new EventArgs());
+                    state.OnStart(this, new System.EventArgs());
                 }
 
                 await Task.Delay(50);
@@ -307,7 +307,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 if (state != null)
                                 {
                                     state.Message = Translation.Translation.GetTranslation("process.error");
-                                    state.OnError(this, new EventArgs());
+                                    state.OnError(this, new System.EventArgs());
                                 }
                                 cts.Cancel();
                                 throw new Exception();
@@ -398,7 +398,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     state.Current = state.Total;
                     state.Message = Translation.Translation.GetTranslation("process.finishing");
-                    state.OnFinish(this, new EventArgs());
+                    state.OnFinish(this, new System.EventArgs());
                 }
 
                 RailUpdateV2StateChanged -= railUpdateStateChanged;
@@ -437,7 +437,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     // reset writes of 100 each.
                     state.Total = (uint)(cvArray.Length * 2 + 200);
                     state.Message = Translation.Translation.GetTranslation("process.preparing");
-                    state.OnStart(this, new EventArgs());
+                    state.OnStart(this, new System.EventArgs());
                 }
 
                 await AsyncHelpers.Delay(50);
@@ -517,7 +517,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             if (state != null)
                             {
                                 state.Message = Translation.Translation.GetTranslation("process.error");
-                                state.OnError(this, new EventArgs());
+                                state.OnError(this, new System.EventArgs());
                             }
                             cts.Cancel();
                             break;
@@ -614,7 +614,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     state.Current = state.Total;
                     state.Message = Translation.Translation.GetTranslation("process.finishing");
-                    state.OnFinish(this, new EventArgs());
+                    state.OnFinish(this, new System.EventArgs());
                 }
 
                 RailUpdateV2StateChanged -= railUpdateStateChanged;

@@ -583,7 +583,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         // 1 after the header, 1001 after the last byte, and 1002 at the end.
                         state.Total = (uint)data.Length + 2;
                         state.Message = Translation.Translation.GetTranslation("process.preparing");
-                        state.OnStart(this, new EventArgs());
+                        state.OnStart(this, new System.EventArgs());
                     }
                     // The total length is announced first as four bytes, big endian. For example,
                     // 33024 is sent as 0x00 0x00 0x81 0x00.
@@ -624,7 +624,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     {
                         state.Current = state.Total;
                         state.Message = Translation.Translation.GetTranslation("process.finishing");
-                        state.OnFinish(this, new EventArgs());
+                        state.OnFinish(this, new System.EventArgs());
                     }
                     response.SetResult(true);
                 }

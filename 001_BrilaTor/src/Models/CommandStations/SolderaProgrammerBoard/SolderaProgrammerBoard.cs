@@ -337,6 +337,42 @@ namespace BrilaTor.Models.CommandStations.SolderaProgrammerBoard
             return false;
         }
 
+        public override async Task<bool> WriteCV(iCar car, ConfigurationVariable cv)
+        {
+            // Same page/bank selection as ReadCV; command 21 writes the whole byte at index - 1.
+            if (!this.lastCV31CV32.Equals(car.Decoder.Address.ToString() + "#" + cv.Page.ToString() + "#" + cv.Bank.ToString()))
+            {
+                await this.Board.Send("21", string.Format("001e{0:x2}", cv.Page).ToUpper(), 10000);
+                await this.Board.Send("21", string.Format("001f{0:x2}", cv.Bank).ToUpper(), 10000);
+                this.lastCV31CV32 = car.Decoder.Address.ToString() + "#" + cv.Page.ToString() + "#" + cv.Bank.ToString();
+            }
+            byte value = ConfigurationVariable.GetFullByteCV(cv);
+            string answer = await this.Board.Send("21", string.Format("{0:x4}{1:x2}", cv.Index - 1, value).ToUpper(), 10000);
+            if (string.IsNullOrEmpty(answer))
+                return false;
+            cv.SetValueFromRead(value, true);
+            return true;
+        }
+
+        public override async Task<bool> WriteSusiCV(iCar car, ConfigurationVariableSusi cv)
+        {
+            return false;
+        }
+
+        public override async Task<bool> ReadCV(iAccessory accessory, ConfigurationVariable cv)
+        {
+            return false;
+        }
+
+        public override async Task<bool> WriteCV(iAccessory accessory, ConfigurationVariable cv)
+        {
+            return false;
+        }
+
+        protected override void Accessory_StateChanged(object sender, AccessoryStateChangedEventArgs e)
+        {
+        }
+
         public async Task<Locomotive> DetectLocomotive()
         {
             // Reads CV 1, which holds the short address, through a temporary decoder and builds a

@@ -5,6 +5,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
     /// </summary>
     public enum eDrateViaProgrammerExtensions : byte
     {
-        DrateViaTester = 0x01
+        DrateViaTester = 0x01,
+        SmartTesterPlus = 0x02
     }
 }

@@ -16,5 +16,14 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
         ButtonUp          = 0x06,  // 0x06
         ButtonDown        = 0x07,  // 0x07
         ButtonStatus      = 0x08,  // 0x08
+        // Leds of the button/led state byte
+        CurrentLimitSwitch = 0x10,
+        LongAddress       = 0x11,
+        Prog              = 0x12,
+        Led1              = 0x13,
+        Led2              = 0x14,
+        Led3              = 0x15,
+        Led4              = 0x16,
+        Led5              = 0x17,
     }
 }

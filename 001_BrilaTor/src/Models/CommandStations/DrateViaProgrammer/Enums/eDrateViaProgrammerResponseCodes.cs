@@ -45,6 +45,10 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
         /// </summary>
         WrongResponse           = 0xFE,
         UnknownCommand          = 0xFF,
+        ResponseTimeout         = 0xF0,
+        errorTimeout            = ResponseTimeout,
+        NotResponding           = 0xF1,
+        Unknown                 = 0xF2,
 
     }
 }

@@ -7,5 +7,6 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
     {
         DrateViaProgrammer = 0x00,
         DrateViaTester = 0x01,
+        EnergyStorage = 0x02,
     }
 }

@@ -8,6 +8,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
         FlashErased             = 0x01,     // 0x01
         BinaryModeActive        = 0x02,     // 0x02
         UpdateComplete          = 0x03,     // 0x03
+        BootloaderUpdateFinished = 0x04,
         UpdateAborted           = 0xFF,     // 0xFF
     }
 }

@@ -10,5 +10,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
 
         ZendalixIntelliDrive64LowVoltage      = 0x02,         // 0x02
         ZendalixIntelliDrive32LowVoltage      = 0x03,         // 0x03
+        DRATEVIA_DECODER_4_0_BLOCK                   = ZendalixIntelliDrive64HighVoltage,
+        DRATEVIA_DECODER_4_0_LOW_VOLTAGE_BLOCK       = ZendalixIntelliDrive64LowVoltage,
+        DRATEVIA_DECODER_4_0_16BIT_BLOCK             = ZendalixIntelliDrive32HighVoltage,
+        DRATEVIA_DECODER_4_0_16BIT_LOW_VOLTAGE_BLOCK = ZendalixIntelliDrive32LowVoltage,
     }
 }

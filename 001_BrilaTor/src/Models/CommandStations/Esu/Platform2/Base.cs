@@ -896,6 +896,57 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
         }
 
         /// <summary>
+        /// Accessory CV write, the counterpart of ReadCV(iAccessory): interface "5" on the
+        /// programming track, "7" (PoM) otherwise; true when the next event reports the CV "ok".
+        /// </summary>
+        public override async Task<bool> WriteCV(iAccessory accessory, ConfigurationVariable cv)
+        {
+            bool response = false;
+            String referenz = DateTime.Now.ToLongTimeString().GetHashCode().ToString("X8");
+            string interfaceId = ProgrammingInterface == eCommandStationPowerMode.TrackDigitalProg ? "5" : "7";
+
+            TaskCompletionSource<iResponseMessage> responseEvent = new TaskCompletionSource<iResponseMessage>();
+            if (responseWaitingEvents.ContainsKey(interfaceId))
+            {
+                List<TaskCompletionSource<iResponseMessage>> storage = new List<TaskCompletionSource<iResponseMessage>>();
+                storage.AddRange(responseWaitingEvents[interfaceId]);
+                storage.Add(responseEvent);
+                responseWaitingEvents[interfaceId] = storage.ToArray();
+            }
+            else
+            {
+                responseWaitingEvents.Add(interfaceId, new TaskCompletionSource<iResponseMessage>[] { responseEvent });
+            }
+
+            await SendCommand(eEsuPlatform2Commands.request, interfaceId, "view");
+            if (ProgrammingInterface == eCommandStationPowerMode.TrackDigitalProg)
+            {
+                await SendCommand(eEsuPlatform2Commands.set, interfaceId, "current[normal], stayinprog[1], mode[writedccdirectaccessory], cv[" + cv.Index + ", " + ConfigurationVariable.GetFullByteCV(cv) + "], reference[\"" + referenz + "\"]");
+            }
+            else
+            {
+                await SendCommand(eEsuPlatform2Commands.set, interfaceId, "readback[0], mode[writedccpomaccessory], addr[" + accessory.Address + "], cv[" + cv.Index + ", " + ConfigurationVariable.GetFullByteCV(cv) + "], reference[\"" + referenz + "\"]");
+            }
+            iResponseMessage cmm = await responseEvent.Task;
+            foreach (Dictionary<string, string[]> element in cmm.parseMessage())
+            {
+                foreach (string key in element.Keys)
+                {
+                    if (key.Equals("cv") && element[key].Length > 2 && element[key][2].Equals("ok"))
+                    {
+                        response = true;
+                    }
+                }
+            }
+            await SendCommand(eEsuPlatform2Commands.release, interfaceId, "view");
+            if (ProgrammingInterface == eCommandStationPowerMode.TrackDigitalProg)
+            {
+                await SendCommand(eEsuPlatform2Commands.set, interfaceId, "mode[none]");
+            }
+            return response;
+        }
+
+        /// <summary>
         /// Locomotive CV write. It uses the same page and bank caching as ReadCV, but the result
         /// comes from the next event on the interface rather than from the C reference.
         /// </summary>
