@@ -6,18 +6,15 @@ using System.ComponentModel;
 using System.Threading;
 using BrilaTor.Enums;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.Decoders.Bank0200.CVs;
-using BrilaTor.Models.Decoders.Bank112.CVs;
-using BrilaTor.Models.MarketDecoders.LaisDcc.XP5_1.Bank0200.CVs;
-using SolderaLocoProcessor;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using SolderaTrainBus;
 
+using static PriteDor.Models.Implementions.SolderaLocoProcessor;
+using static PriteDor.Models.Implementions.SolderaTrainBus;
 namespace PriteDor.Models.Implementions
 {
     public partial class DrateViaDecoderXP5_1

@@ -1,25 +1,13 @@
 using Newtonsoft.Json;
 using BrilaTor.Enums;
 using BrilaTor.Models.Abstracts;
-using BrilaTor.Models.ActionLists;
-using BrilaTor.Models.CvLists;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.Decoders.Connectors;
-using BrilaTor.Models.Decoders.ErrorLogs;
-using BrilaTor.Models.KeyValue;
-using BrilaTor.Models.NameDictionaries;
-using BrilaTor.Models.Persistences.Decoders;
-using BrilaTor.StaticClasses;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
-using PriteDor.Interfaces.Project.Decoder;
 using PriteDor.Interfaces.Project.Effects;
-using PriteDor.Interfaces.Project.Management;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Messages;
-using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -40,7 +28,7 @@ namespace PriteDor.Models.Implementions
             /// <summary>
             /// Built on first use, then kept for later calls.
             /// </summary>
-            public ConfigurationVariable BlinkGenerator1ConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable BlinkGenerator1ConfigurationVariable
             {
                 get
                 {
@@ -99,7 +87,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable BlinkGenerator2ConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable BlinkGenerator2ConfigurationVariable
             {
                 get
                 {
@@ -164,7 +152,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable IsExtendedBlinkGeneratorCrossConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable IsExtendedBlinkGeneratorCrossConfigurationVariable
             {
                 get
                 {
@@ -241,7 +229,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable BlinkGeneratorExtendedConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable BlinkGeneratorExtendedConfigurationVariable
             {
                 get
                 {
@@ -298,7 +286,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable FireboxFlickerConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable FireboxFlickerConfigurationVariable
             {
                 get
                 {
@@ -460,7 +448,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable CouplingConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable CouplingConfigurationVariable
             {
                 get
                 {
@@ -645,7 +633,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable SteamConfigurationVariable
+            public BrilaTor.Models.Decoders.ConfigurationVariable SteamConfigurationVariable
             {
                 get
                 {
