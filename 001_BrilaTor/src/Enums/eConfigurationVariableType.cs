@@ -62,6 +62,7 @@ namespace BrilaTor.Enums
         AdvancedConfiguration1UseRailcom = 47,
         AdvancedConfiguration1AlternativeSpeedCurveInUse = 48,
         AdvancedConfiguration1LongAddressInUse = 49,
+        slu8 = 50,
         /// <summary>
         /// 254 sits far above the field codes, so new field kinds can be added after HighNib
         /// without clashing with it.

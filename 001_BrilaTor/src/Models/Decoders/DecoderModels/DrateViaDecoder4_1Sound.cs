@@ -12,9 +12,10 @@ using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums;
 
+using eSoundIcon = BrilaTor.Enums.RailCom.eFunctionIcon;
 namespace BrilaTor.Models.Decoders.DecoderModels
 {
-	public class DrateViaDecoder4_1Sound : DrateViaDecoder4_1, ISoundDecoder
+	public class DrateViaDecoder4_1Sound : DrateViaDecoder4_1, ISoundDecoder, ISusi
 	{
 
 		// ALL CV ADDRESS ON THIS DECODER STARTS WITH 900 INSTEAD OF 257 ON SOLDERA SMARTDECODER 4.0 FOR SOME REASON...

@@ -11,6 +11,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Threading;
 
+using ByteConverter = BrilaTor.Helpers.ByteConverter;
+using IShare = BrilaTor.Interfaces.Decoder.IShare;
 namespace BrilaTor.Models.Decoders.DecoderModels
 {
     /// <summary>

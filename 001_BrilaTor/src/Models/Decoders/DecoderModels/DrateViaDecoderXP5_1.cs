@@ -605,6 +605,11 @@ namespace BrilaTor.Models.Decoders.DecoderModels
             }
         }
 
+        public void RemoveSoundslot(iSoundSlot soundSlot)
+        {
+            soundslots.Remove((DrateViaDecoderXP5_1Soundslot)soundSlot);
+        }
+
         public iSoundSlot AddSoundslot(iSoundSlot soundSlot)
         {
             bool alreadyExists = false;

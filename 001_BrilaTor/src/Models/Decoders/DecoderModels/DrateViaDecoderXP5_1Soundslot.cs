@@ -13,6 +13,8 @@ using System.Linq;
 using System.Threading;
 using Xamarin.Essentials;
 
+using ByteConverter = BrilaTor.Helpers.ByteConverter;
+using IShare = BrilaTor.Interfaces.Decoder.IShare;
 namespace BrilaTor.Models.Decoders.DecoderModels
 {
     /// <summary>
@@ -593,6 +595,53 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 startStateIndex = value;
                 OnPropertyChanged("StartStateIndex");
             }
+        }
+
+        /// <summary>
+        /// Runs the state machine from the start state: a state with sound is played to its end,
+        /// then its transitions are polled (by priority) every 50 ms; the first whose conditions
+        /// hold moves to its target. An auto-repeat state without a firing transition plays again.
+        /// </summary>
+        public override CancellationTokenSource StartSimulation()
+        {
+            if (playCancellationToken != null)
+                playCancellationToken.Cancel();
+            playCancellationToken = new CancellationTokenSource();
+            CancellationToken token = playCancellationToken.Token;
+
+            for (int i = 0; i < States.Count; i++)
+                States[i].PlayerInitialize();
+
+            Thread simulationThread = new Thread(new ThreadStart(() =>
+            {
+                IPlayAble current = GetInitState();
+                while (!token.IsCancellationRequested && current != null)
+                {
+                    if (current.HasSound)
+                        current.Play(token);
+                    IPlayAble next = null;
+                    while (!token.IsCancellationRequested && next == null)
+                    {
+                        foreach (Transition transition in current.Transitions.OrderBy(t => t.Priority))
+                        {
+                            if (transition.IsConditionsTrue && transition.Target != null)
+                            {
+                                next = transition.Target;
+                                break;
+                            }
+                        }
+                        if (next == null && current is State state && state.IsAutoRepeat)
+                            next = current;
+                        if (next == null)
+                            Thread.Sleep(50);
+                    }
+                    current = next;
+                }
+            }));
+            simulationThread.IsBackground = true;
+            simulationThread.Start();
+
+            return playCancellationToken;
         }
 
         /// <summary>
