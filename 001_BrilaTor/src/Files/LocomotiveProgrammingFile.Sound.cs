@@ -10,19 +10,11 @@ namespace BrilaTor.Files
 {
     public partial class LocomotiveProgrammingFile
     {
-        public class Soundsample
+        public partial class Soundsample
         {
             public byte[] Data { get; set; }
             public uint Id { get; set; }
             public string Name { get; set; }
-
-            /// <summary>
-            /// A sample of the file under the given id, with the catalogue sample's name and data.
-            /// </summary>
-            public static Soundsample FromSolderaProductDatabaseSoundsample(uint id, BrilaTor.Models.SolderaProductDatabase.Soundsample soundsample)
-            {
-                return new Soundsample() { Id = id, Name = soundsample.Name, Data = soundsample.DataBytes };
-            }
         }
 
         public partial class Soundslot
@@ -72,19 +64,14 @@ namespace BrilaTor.Files
             public sbyte VolumeSpeedTuneMinimum { get; set; }
         }
 
-        public class SoundslotVariable
+        public partial class SoundslotVariable
         {
             public byte Id { get; set; }
             public string Name { get; set; }
             public byte Value { get; set; }
-
-            public static SoundslotVariable FromSolderaProductDatabaseVariable(Soundtemplate.SoundslotVariable variable, Soundslot soundslot)
-            {
-                return new SoundslotVariable() { Id = (byte)variable.Id, Name = variable.Name, Value = variable.Value };
-            }
         }
 
-        public class SoundslotStage
+        public partial class SoundslotStage
         {
             public int AutoRepeatCount { get; set; }
             [JsonProperty(ItemConverterType = typeof(StringConnectorNameConverter))]
@@ -107,42 +94,9 @@ namespace BrilaTor.Files
             public int? SoundsampleId { get; set; }
             public int[] SoundsampleIds { get; set; }
             public List<SoundslotTransition> Transitions { get; set; } = new List<SoundslotTransition>();
-
-            public static SoundslotStage FromSolderaProductDatabaseStage(Soundtemplate.SoundslotStage stage, Soundslot soundslot)
-            {
-                SoundslotStage result = new SoundslotStage();
-                result.Id = (ushort)stage.Id;
-                result.Name = stage.Name;
-                result.IsPitchable = stage.IsPitchable;
-                result.IsDriveLock = stage.IsDriveLock;
-                result.IsDriveHold = stage.IsDriveHold;
-                result.IsDriveStop = stage.IsDriveStop;
-                result.IsAutoRepeat = stage.IsAutoRepeat;
-                result.IsAbort = stage.IsAbort;
-                result.IsNoGate = stage.IsNoGate;
-                result.SoundsampleId = stage.SoundsampleId;
-                result.SoundsampleIds = stage.SoundsampleIds;
-                result.Priority = stage.Priority == null ? (byte?)null : (byte)stage.Priority;
-                result.AuxiliaryDimStep = stage.AuxiliaryDimStep;
-                result.IsAuxiliaryDimRandom = stage.IsAuxiliaryDimRandom;
-                result.MacroType = stage.MacroType;
-                result.MacroIndexes = stage.MacroIndexes;
-                if (stage.Auxiliaries != null)
-                {
-                    result.Auxiliaries.AddRange(stage.Auxiliaries);
-                }
-                if (stage.Transitions != null)
-                {
-                    foreach (Soundtemplate.SoundslotTransition transition in stage.Transitions)
-                    {
-                        result.Transitions.Add(SoundslotTransition.FromSolderaProductDatabaseTransition(transition, soundslot));
-                    }
-                }
-                return result;
-            }
         }
 
-        public class SoundslotMacro
+        public partial class SoundslotMacro
         {
             public ushort Id { get; set; }
             public bool IsAbort { get; set; }
@@ -152,35 +106,9 @@ namespace BrilaTor.Files
             public List<SoundslotStage> Stages { get; set; } = new List<SoundslotStage>();
             public List<SoundslotTransition> Transitions { get; set; } = new List<SoundslotTransition>();
             public string Type { get; set; }
-
-            public static SoundslotMacro FromSolderaProductDatabaseMacro(Soundtemplate.SoundslotMacro macro, Soundslot soundslot)
-            {
-                SoundslotMacro result = new SoundslotMacro();
-                result.Id = (ushort)macro.Id;
-                result.Name = macro.Name;
-                result.Type = macro.Type;
-                result.IsPitchable = macro.IsPitchable;
-                result.IsDriveLock = macro.IsDriveLock;
-                result.IsAbort = macro.IsAbort;
-                if (macro.States != null)
-                {
-                    foreach (Soundtemplate.SoundslotStage stage in macro.States)
-                    {
-                        result.Stages.Add(SoundslotStage.FromSolderaProductDatabaseStage(stage, soundslot));
-                    }
-                }
-                if (macro.Transitions != null)
-                {
-                    foreach (Soundtemplate.SoundslotTransition transition in macro.Transitions)
-                    {
-                        result.Transitions.Add(SoundslotTransition.FromSolderaProductDatabaseTransition(transition, soundslot));
-                    }
-                }
-                return result;
-            }
         }
 
-        public class SoundslotTransition
+        public partial class SoundslotTransition
         {
             public List<SoundslotAction> Actions { get; set; } = new List<SoundslotAction>();
             public List<SoundslotCondition> Conditions { get; set; } = new List<SoundslotCondition>();
@@ -189,43 +117,9 @@ namespace BrilaTor.Files
             public ushort Priority { get; set; }
             public ushort TargetMacroId { get; set; }
             public ushort TargetStageId { get; set; }
-
-            /// <summary>
-            /// The destination is "state:&lt;id&gt;" or "macro:&lt;id&gt;"; any other text leaves
-            /// both target ids at 0.
-            /// </summary>
-            public static SoundslotTransition FromSolderaProductDatabaseTransition(Soundtemplate.SoundslotTransition transition, Soundslot soundslot)
-            {
-                SoundslotTransition result = new SoundslotTransition();
-                result.IsImmediate = transition.IsImmediate;
-                result.Priority = transition.Priority;
-                if (transition.Destination != null && transition.Destination.StartsWith("state"))
-                {
-                    result.TargetStageId = ushort.Parse(transition.Destination.Substring(6));
-                }
-                else if (transition.Destination != null && transition.Destination.StartsWith("macro"))
-                {
-                    result.TargetMacroId = ushort.Parse(transition.Destination.Substring(6));
-                }
-                if (transition.Conditions != null)
-                {
-                    foreach (Soundtemplate.SoundslotCondition condition in transition.Conditions)
-                    {
-                        result.Conditions.Add(new SoundslotCondition() { Glue = condition.Glue, LeftSide = condition.LeftSide, Comparer = condition.Comparer, RightSide = condition.RightSide });
-                    }
-                }
-                if (transition.Actions != null)
-                {
-                    foreach (Soundtemplate.SoundslotAction action in transition.Actions)
-                    {
-                        result.Actions.Add(SoundslotAction.FromSolderaProductDatabaseAction(action, soundslot));
-                    }
-                }
-                return result;
-            }
         }
 
-        public class SoundslotCondition
+        public partial class SoundslotCondition
         {
             public string Comparer { get; set; }
             public string Glue { get; set; }
@@ -233,16 +127,11 @@ namespace BrilaTor.Files
             public string RightSide { get; set; }
         }
 
-        public class SoundslotAction
+        public partial class SoundslotAction
         {
             public string LeftSide { get; set; }
             public string Operator { get; set; }
             public string RightSide { get; set; }
-
-            public static SoundslotAction FromSolderaProductDatabaseAction(Soundtemplate.SoundslotAction action, Soundslot soundslot)
-            {
-                return new SoundslotAction() { LeftSide = action.LeftSide, Operator = action.Operator, RightSide = action.RightSide };
-            }
         }
     }
 }

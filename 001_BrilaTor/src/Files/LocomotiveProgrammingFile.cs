@@ -4,7 +4,6 @@ using System.IO;
 using System.Text;
 using BrilaTor.Enums;
 using BrilaTor.Helpers;
-using BrilaTor.Models.SolderaProductDatabase;
 using BrilaTor.Translation;
 using Newtonsoft.Json;
 
@@ -25,12 +24,6 @@ namespace BrilaTor.Files
         public List<IntellimaticProgram> Intellimatic { get; set; } = new List<IntellimaticProgram>();
         public Dictionary<uint, Soundsample> Soundsamples { get; set; } = new Dictionary<uint, Soundsample>();
         public Dictionary<byte, Soundslot> Soundslots { get; set; } = new Dictionary<byte, Soundslot>();
-
-        /// <summary>
-        /// The catalogue product the file was made from, while it is open; it is not saved.
-        /// </summary>
-        [JsonIgnore]
-        public Product SolderaProduct { get; set; }
 
         private static readonly JsonSerializerSettings serializerSettings = new JsonSerializerSettings()
         {

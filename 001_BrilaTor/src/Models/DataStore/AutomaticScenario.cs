@@ -12,6 +12,8 @@ using System.Threading.Tasks;
 
 namespace BrilaTor.Models.DataStore
 {
+    using EventArgs = System.EventArgs;
+
     /// <summary>
     /// Local copy of a scenario from the product service. Nested structures are kept as JSON text
     /// columns and converted in both directions below.

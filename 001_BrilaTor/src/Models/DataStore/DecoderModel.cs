@@ -16,6 +16,8 @@ using System.Linq;
 
 namespace BrilaTor.Models.DataStore
 {
+	using EventArgs = System.EventArgs;
+
 	[Table("decoder_models")]
 	public class DecoderModel
 	{

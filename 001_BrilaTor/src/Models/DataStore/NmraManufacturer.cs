@@ -15,6 +15,9 @@ using BrilaTor.Helpers;
 
 namespace BrilaTor.Models.DataStore
 {
+    using EventArgs = System.EventArgs;
+    using AsyncHelpers = BrilaTor.Helpers.AsyncHelpers;
+
     /// <summary>
     /// Manufacturer list mirrored from the web service. Rows are written during import and cached
     /// in memory on lookup.

@@ -13,6 +13,8 @@ using BrilaTor.Translation;
 
 namespace BrilaTor.Models.DataStore
 {
+    using EventArgs = System.EventArgs;
+
     /// <summary>
     /// Id is unique but is not the primary key.
     /// </summary>

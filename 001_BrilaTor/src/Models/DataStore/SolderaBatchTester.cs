@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using BrilaTor.Models.SolderaProductDatabase;
-using BrilaTor.WiFi.ObservableNetworkTasks;
 using SQLite;
 using System;
 using System.Collections.Generic;

@@ -23,6 +23,8 @@ using Information = BrilaTor.Models.SolderaProductDatabase.Information;
 
 namespace BrilaTor.Models.DataStore
 {
+	using EventArgs = System.EventArgs;
+
 	[Table("soldera_product_informations")]
 	public class SolderaProductInformation : INotifyPropertyChanged, IDisposable
 	{

@@ -21,7 +21,7 @@ namespace BrilaTor.Models.SolderaProductDatabase
         public string Description { get; set; }
 
 
-        public static string Url { get; } = string.Format("{0}notification", BrilaTor.WebService.Url);
+        public static string Url { get; } = string.Format("{0}notification", WebService.Url);
 
 
         /// <summary>
