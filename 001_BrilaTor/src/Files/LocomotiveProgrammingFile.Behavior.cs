@@ -55,14 +55,14 @@ namespace BrilaTor.Files
             public byte? Consumption1EmptySpeed { get; set; }
             public byte? Consumption1Time { get; set; }
             public byte? CouplingCurrentHolding { get; set; }
-            public bool CouplingInterchanged { get; set; }
+            public bool? CouplingInterchanged { get; set; }
             public byte? CouplingPwmActivating { get; set; }
             public byte? CouplingPwmHolding { get; set; }
             public byte? CouplingRepeat { get; set; }
             public byte? CouplingTimeActivating { get; set; }
             public byte? CouplingTimeBreak { get; set; }
             public byte? CouplingTimeHolding { get; set; }
-            public short DirectCurrentDirectVoltageSpeedAdjust { get; set; }
+            public short? DirectCurrentDirectVoltageSpeedAdjust { get; set; }
             public string DirectCurrentEngineControlUnit { get; set; }
             public short? DirectCurrentHysterese { get; set; }
             public short? DirectCurrentMaximumSpeed { get; set; }
@@ -97,7 +97,7 @@ namespace BrilaTor.Files
             public bool? IsConstantBrakingDistanceActivatingDc { get; set; }
             public bool? IsConstantBrakingDistanceActivatingDcc { get; set; }
             public bool? IsConstantBrakingDistanceActivatingDccAddress { get; set; }
-            public bool IsConstantBrakingDistanceActivatingSpeed0 { get; set; }
+            public bool? IsConstantBrakingDistanceActivatingSpeed0 { get; set; }
             public bool? IsDcBrakeContrariwiseDirection { get; set; }
             public bool? IsDcBrakeInDirection { get; set; }
             public bool? IsDccEnabled { get; set; }
@@ -105,8 +105,8 @@ namespace BrilaTor.Files
             public bool? IsDirectCurrentEnabled { get; set; }
             public bool? IsEngineDirectionToggled { get; set; }
             public bool? IsFireboxesFlickerMaxBrightness { get; set; }
-            public bool IsFunctionKeyEventTrigger1Enabled { get; set; }
-            public bool IsFunctionKeyEventTrigger2Enabled { get; set; }
+            public bool? IsFunctionKeyEventTrigger1Enabled { get; set; }
+            public bool? IsFunctionKeyEventTrigger2Enabled { get; set; }
             public bool? IsHluBrake { get; set; }
             public bool? IsHluEnabled { get; set; }
             public bool? IsMfxEnabled { get; set; }
@@ -138,12 +138,12 @@ namespace BrilaTor.Files
             public uint? MfxLocomotiveIcon { get; set; }
             public MotorControlTheory MotorControlTheory { get; set; } = new MotorControlTheory();
             public string MotorControlTheoryAnalog { get; set; }
-            public byte MotorolaAddress2 { get; set; }
+            public byte? MotorolaAddress2 { get; set; }
             public bool? MotorolaAddress2On { get; set; }
-            public byte MotorolaAddress3 { get; set; }
+            public byte? MotorolaAddress3 { get; set; }
             public bool? MotorolaAddress3On { get; set; }
-            public byte MotorolaAddress4 { get; set; }
-            public bool MotorolaAddress4On { get; set; }
+            public byte? MotorolaAddress4 { get; set; }
+            public bool? MotorolaAddress4On { get; set; }
             public bool? NceAcceptDcc28StopAtDcc128Mode { get; set; }
             public bool? NceDccLegacyCommandRegistrymodeAndPagedMode { get; set; }
             public byte? NeonLightFlashCount { get; set; }
@@ -341,7 +341,7 @@ namespace BrilaTor.Files
             public byte? VolumeDefault { get; set; }
             public byte? VolumeMaximum { get; set; }
             public byte? VolumeMinimum { get; set; }
-            public byte VolumeMute { get; set; }
+            public byte? VolumeMute { get; set; }
         }
 
         /// <summary>

@@ -86,13 +86,13 @@ namespace BrilaTor.Files
         public class Connector
         {
             public int? AutoOff2Time { get; set; }
-            public eDirections AutoOff2TimeDirectional { get; set; }
+            public eDirections? AutoOff2TimeDirectional { get; set; }
             public bool? AutoOff2TimeReOn { get; set; }
             public bool AutoOff2TimeSpeedDependentFastEnabled { get; set; }
             public bool AutoOff2TimeSpeedDependentSlowEnabled { get; set; }
             public bool AutoOff2TimeSpeedDependentStopEnabled { get; set; }
             public int? AutoOffTime { get; set; }
-            public eDirections AutoOffTimeDirectional { get; set; }
+            public eDirections? AutoOffTimeDirectional { get; set; }
             public bool? AutoOffTimeReOn { get; set; }
             public bool AutoOffTimeSpeedDependentFastEnabled { get; set; }
             public bool AutoOffTimeSpeedDependentSlowEnabled { get; set; }
@@ -104,17 +104,17 @@ namespace BrilaTor.Files
             public byte? DecoderParameterB2 { get; set; }
             public byte? Dim1 { get; set; }
             public byte? Dim2 { get; set; }
-            public eConnectorEffect Effect { get; set; }
-            public eConnectorEffect Effect2 { get; set; }
+            public eConnectorEffect? Effect { get; set; }
+            public eConnectorEffect? Effect2 { get; set; }
             public byte? ExtendedBlinkGenerator2Index { get; set; }
             public byte? ExtendedBlinkGeneratorIndex { get; set; }
-            public bool IsAnalog { get; set; }
+            public bool? IsAnalog { get; set; }
             public bool IsAutoOff2TimeEnabled { get; set; }
             public bool IsAutoOffTimeEnabled { get; set; }
-            public bool IsExtendedBlinkGenerator2Cross { get; set; }
+            public bool? IsExtendedBlinkGenerator2Cross { get; set; }
             public bool? IsExtendedBlinkGeneratorCross { get; set; }
-            public bool IsSteamActivityRegulated { get; set; }
-            public bool IsSteamPwmBasedOnLoad { get; set; }
+            public bool? IsSteamActivityRegulated { get; set; }
+            public bool? IsSteamPwmBasedOnLoad { get; set; }
             public byte MotorPwm { get; set; }
             public byte MotorStartUpTime { get; set; }
             public byte MotorStoppingTime { get; set; }
@@ -123,9 +123,9 @@ namespace BrilaTor.Files
             public eConnectorName NamePhysical { get; set; }
             public byte? ServoConfiguration2Index { get; set; }
             public byte? ServoConfigurationIndex { get; set; }
-            public byte ServoPositionA { get; set; }
-            public byte ServoPositionB { get; set; }
-            public byte ServoSpeed { get; set; }
+            public byte? ServoPositionA { get; set; }
+            public byte? ServoPositionB { get; set; }
+            public byte? ServoSpeed { get; set; }
             public byte? SteamLoad { get; set; }
             public byte? SteamLoadThreshold { get; set; }
             public byte? SteamLoadThreshold2 { get; set; }
@@ -146,7 +146,7 @@ namespace BrilaTor.Files
             public bool? IsFixed { get; set; }
             public bool IsInverted { get; set; }
             public bool IsMoment { get; set; }
-            public bool ManipulateByFunctionMapping { get; set; }
+            public bool? ManipulateByFunctionMapping { get; set; }
             public int MfxIcon { get; set; }
             public TranslationDictionary Name { get; set; } = new TranslationDictionary();
             public byte No { get; set; }
