@@ -38,7 +38,6 @@ namespace BrilaTor.Files
         public LocomotiveProgrammingFile(eDecoderModel type)
         {
             Information.Type = type;
-            Information.Date = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
         }
 
         /// <summary>
