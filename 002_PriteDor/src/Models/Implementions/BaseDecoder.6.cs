@@ -31,7 +31,7 @@ namespace PriteDor.Models.Implementions
                     case 0:
                         // Only an explicit FORWARD selects variable 33. A null direction falls
                         // through to the reverse variable 34 and keeps Index at 1.
-                        if (direction == eDirections.FORWARD)
+                        if (direction == eDirections.Forward)
                         {
                             NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 33, eConfigurationVariableType.BitIndex, "Einfaches Function Mapping F0 Vorwärtsfahrt", "", 0b_0000_0001);
                             Index = 0;
@@ -222,11 +222,11 @@ namespace PriteDor.Models.Implementions
                 {
                     otherValue |= 0b_0000_0001;
                 }
-                if (HasDirection && Direction == eDirections.REVERSE)
+                if (HasDirection && Direction == eDirections.Backward)
                 {
                     thisValue |= 0b_0000_0010;
                 }
-                if (other.HasDirection && other.Direction == eDirections.REVERSE)
+                if (other.HasDirection && other.Direction == eDirections.Backward)
                 {
                     otherValue |= 0b_0000_0010;
                 }
@@ -361,11 +361,11 @@ namespace PriteDor.Models.Implementions
             public virtual ConfigurationVariable[] ExtendedBlinkGenertatorPickerCv => null;
             public virtual bool HasTurnOnEffect => false;
             public virtual eConnectorTurnOnEffect[] PossibleTurnOnEffects => new eConnectorTurnOnEffect[1];
-            public virtual eConnectorTurnOnEffect TurnOnEffect { get { return eConnectorTurnOnEffect.NONE; } set { value = eConnectorTurnOnEffect.NONE; } }
+            public virtual eConnectorTurnOnEffect TurnOnEffect { get { return eConnectorTurnOnEffect.None; } set { value = eConnectorTurnOnEffect.None; } }
             public virtual ConfigurationVariable[] TurnOnEffectCv => null;
             public virtual bool HasLightEffect => false;
             public virtual eConnectorEffect[] PossibleLightEffects => new eConnectorEffect[1];
-            public virtual eConnectorEffect LightEffect { get { return eConnectorEffect.NONE; } set { value = eConnectorEffect.NONE; } }
+            public virtual eConnectorEffect LightEffect { get { return eConnectorEffect.None; } set { value = eConnectorEffect.None; } }
             public virtual ConfigurationVariable[] LightEffectCv => null;
             public virtual bool HasCurrentLightEffectParameter1 => false;
             public virtual string CurrentLightEffectParameter1Translation => string.Empty;

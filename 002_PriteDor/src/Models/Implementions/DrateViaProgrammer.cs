@@ -235,7 +235,7 @@ namespace PriteDor.Models.Implementions
                 else
                 {
                     // The track is switched off before voltage auto-send is stopped.
-                    CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackOff;
+                    CommandStation.PowerMode = (int)eCommandStationPowerMode.PowerOff;
                     Task.Delay(100);
                     CommandStation.IsAutoSendVoltage = false;
                 }
@@ -309,7 +309,7 @@ namespace PriteDor.Models.Implementions
         {
             // Same retry rule as the main-track read: 4 attempts, 300 ms apart, with 0 returned
             // once all of them fail.
-            CommandStation.PowerMode = (int)eCommandStationPowerMode.ProgrammingTrack;
+            CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackDigitalProg;
             var errorCounter = 0;
             while (errorCounter < 4)
             {
@@ -381,7 +381,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public async Task<byte> WriteConfigurationVariableProgMode(byte cv31, byte cv32, ushort index, byte value)
         {
-            CommandStation.PowerMode = (int)eCommandStationPowerMode.ProgrammingTrack;
+            CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackDigitalProg;
             var errorCounter = 0;
             while (errorCounter < 4)
             {
@@ -494,7 +494,7 @@ namespace PriteDor.Models.Implementions
                 }
                 else
                 {
-                    CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackOff;
+                    CommandStation.PowerMode = (int)eCommandStationPowerMode.PowerOff;
                     CommandStation.IsAutoSendTester = false;
                 }
             }
@@ -641,7 +641,7 @@ namespace PriteDor.Models.Implementions
             {
                 await Task.Delay(500);
                 await newCar.DetectDecoder();
-                CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackOff;
+                CommandStation.PowerMode = (int)eCommandStationPowerMode.PowerOff;
                 await Task.Delay(1500);
                 // IntelliDrive decoders read their CVs while the track is off, then switch to
                 // analog. All other decoders are read on the programming track.
@@ -654,7 +654,7 @@ namespace PriteDor.Models.Implementions
                 }
                 else
                 {
-                    CommandStation.PowerMode = (int)eCommandStationPowerMode.ProgrammingTrack;
+                    CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackDigitalProg;
                     await Task.Delay(1500);
                     newCar.Decoder.AutomaticReadConfigurationVariable = true;
                 }
@@ -795,7 +795,7 @@ namespace PriteDor.Models.Implementions
             {
                 // A null value clears the selection. Any key other than SmartTester selects the
                 // programmer.
-                susiSelectedDevice = eCommandStationPowerMode.TrackOff;
+                susiSelectedDevice = eCommandStationPowerMode.PowerOff;
                 if (value.HasValue)
                 {
                     if ((eDrateViaProgrammerSusiPowerDevice)value.Value.Key == eDrateViaProgrammerSusiPowerDevice.SmartTester)

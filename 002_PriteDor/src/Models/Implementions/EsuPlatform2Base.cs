@@ -147,7 +147,7 @@ namespace PriteDor.Models.Implementions
                 // read succeeds or fails.
                 if (data == null) // programming track
                 {
-                    CommandStation.ProgrammingInterface = BrilaTor.Enums.eCommandStationPowerMode.ProgrammingTrack;
+                    CommandStation.ProgrammingInterface = BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg;
                     // This is a temporary locomotive with id "3" and a null third argument. It is
                     // not added to CommandStation.Cars.
                     car = new Locomotive(CommandStation, "3", null);
@@ -247,12 +247,12 @@ namespace PriteDor.Models.Implementions
         #region Programming Track
         public bool IsProgramingTrackEnabled 
         {
-            get => CommandStation.ProgrammingInterface == BrilaTor.Enums.eCommandStationPowerMode.ProgrammingTrack;
+            get => CommandStation.ProgrammingInterface == BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg;
             set
             {
                 // Disabling selects PT50 rather than restoring the interface that was active
                 // before.
-                CommandStation.ProgrammingInterface = value ? BrilaTor.Enums.eCommandStationPowerMode.ProgrammingTrack : BrilaTor.Enums.eCommandStationPowerMode.PT50;
+                CommandStation.ProgrammingInterface = value ? BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg : BrilaTor.Enums.eCommandStationPowerMode.PT50;
             }
         }
 

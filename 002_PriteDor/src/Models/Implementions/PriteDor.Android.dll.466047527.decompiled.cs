@@ -36,7 +36,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 		IsInitDecoder = true;
 		// Clearing the field first lets the later null test tell whether any branch chose a model.
 		decoderInternal = null;
-		if (DecoderType == eDecoderModel.XP3_FunctionDecoder_56124)
+		if (DecoderType == eDecoderModel.Soldera56126)
 		{
 			// A project with more than four connectors gets the 56124 wrapper. Otherwise the 46212
 			// wrapper is used over the same model class, and the last constructor argument is
@@ -71,12 +71,12 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 				// sound or no-sound variant.
 				if (ConnectorPlug == eConnectorPlug.COMMON_MOTOTOLA_NMRA_DCC || (int)ConnectorPlug == 999 || (int)ConnectorPlug == 36511)
 				{
-					if (DecoderType == eDecoderModel.XP5_1 && d.Class.Equals("XP5_1") && d.Socket.Equals("36511") && d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.SolderaXP5_1S && d.Class.Equals("XP5_1") && d.Socket.Equals("36511") && d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoderXP5_1G(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1G(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType == eDecoderModel.XP5_1_No_Sound && d.Class.Equals("XP5_1") && d.Socket.Equals("36511") && !d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.SolderaXP5_1 && d.Class.Equals("XP5_1") && d.Socket.Equals("36511") && !d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoderXP5_1G(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1G(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
@@ -86,7 +86,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 					// alone, not from the catalogue entry.
 					if (d.Model.Equals("240C3229") || d.Model.Equals("25170A29") || d.Model.Equals("25180A29"))
 					{
-						decoderInternal = new DrateViaDecoder4_1G(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1_G(new Locomotive(new VirtualCommandStation(), "3"), d, null, DecoderType == eDecoderModel.SolderaSound_4_1));
+						decoderInternal = new DrateViaDecoder4_1G(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1_G(new Locomotive(new VirtualCommandStation(), "3"), d, null, DecoderType == eDecoderModel.Soldera4_1S));
 						break;
 					}
 					// An entry that fails every test in the common-plug branch is skipped, so the
@@ -97,14 +97,14 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 				// have to agree. For example, plug 651 only matches entries whose socket is "651".
 				if ((int)ConnectorPlug == 651 && d.Socket.Equals("651"))
 				{
-					if (DecoderType == eDecoderModel.SolderaSound_4_1)
+					if (DecoderType == eDecoderModel.Soldera4_1S)
 					{
 						decoderInternal = new DrateViaDecoder4_1Sound(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Sound(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
 					// On socket 651, no class or sound-flag test is made. DecoderType alone picks
 					// between the sound variant and the plain variant.
-					if (DecoderType != eDecoderModel.DrateVia_4_1)
+					if (DecoderType != eDecoderModel.Soldera4_1)
 					{
 						continue;
 					}
@@ -113,17 +113,17 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 				}
 				if ((int)ConnectorPlug == 652 && d.Socket.Equals("652"))
 				{
-					if (DecoderType == eDecoderModel.XP5_1 && d.Class.Equals("XP5_1") && d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.SolderaXP5_1S && d.Class.Equals("XP5_1") && d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoderXP5_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType == eDecoderModel.XP5_1_No_Sound && d.Class.Equals("XP5_1") && !d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.SolderaXP5_1 && d.Class.Equals("XP5_1") && !d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoderXP5_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType == eDecoderModel.SolderaSound_4_1 && d.Class.StartsWith("IntelliDrive2") && d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.Soldera4_1S && d.Class.StartsWith("IntelliDrive2") && d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoder4_1Sound(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Sound(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
@@ -131,7 +131,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 					// This is the inverse of the plain 4_1 match: a DrateVia_4_1 type with an
 					// IntelliDrive2 class and no sound flag. Anything else moves on to the next
 					// entry.
-					if (DecoderType != eDecoderModel.DrateVia_4_1 || !d.Class.StartsWith("IntelliDrive2") || d.HasFeatureSolderaSound)
+					if (DecoderType != eDecoderModel.Soldera4_1 || !d.Class.StartsWith("IntelliDrive2") || d.HasFeatureSolderaSound)
 					{
 						continue;
 					}
@@ -140,22 +140,22 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 				}
 				if ((int)ConnectorPlug == 65812 && d.Socket.Equals("65812"))
 				{
-					if (DecoderType == eDecoderModel.XP5_1 && d.Class.Equals("XP5_1") && d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.SolderaXP5_1S && d.Class.Equals("XP5_1") && d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoderXP5_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType == eDecoderModel.XP5_1_No_Sound && d.Class.Equals("XP5_1") && !d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.SolderaXP5_1 && d.Class.Equals("XP5_1") && !d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoderXP5_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType == eDecoderModel.SolderaSound_4_1 && d.Class.StartsWith("IntelliDrive2") && d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.Soldera4_1S && d.Class.StartsWith("IntelliDrive2") && d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoder4_1Sound(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Sound(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType != eDecoderModel.DrateVia_4_1 || !d.Class.StartsWith("IntelliDrive2") || d.HasFeatureSolderaSound)
+					if (DecoderType != eDecoderModel.Soldera4_1 || !d.Class.StartsWith("IntelliDrive2") || d.HasFeatureSolderaSound)
 					{
 						continue;
 					}
@@ -164,22 +164,22 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 				}
 				if ((int)ConnectorPlug == 65816 && d.Socket.Equals("65816"))
 				{
-					if (DecoderType == eDecoderModel.XP5_1 && d.Class.Equals("XP5_1") && d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.SolderaXP5_1S && d.Class.Equals("XP5_1") && d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoderXP5_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType == eDecoderModel.XP5_1_No_Sound && d.Class.Equals("XP5_1") && !d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.SolderaXP5_1 && d.Class.Equals("XP5_1") && !d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoderXP5_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType == eDecoderModel.SolderaSound_4_1 && d.Class.StartsWith("IntelliDrive2") && d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.Soldera4_1S && d.Class.StartsWith("IntelliDrive2") && d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoder4_1Sound(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Sound(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType != eDecoderModel.DrateVia_4_1 || !d.Class.StartsWith("IntelliDrive2") || d.HasFeatureSolderaSound)
+					if (DecoderType != eDecoderModel.Soldera4_1 || !d.Class.StartsWith("IntelliDrive2") || d.HasFeatureSolderaSound)
 					{
 						continue;
 					}
@@ -188,22 +188,22 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 				}
 				if ((int)ConnectorPlug == 65822 && d.Socket.Equals("65822"))
 				{
-					if (DecoderType == eDecoderModel.XP5_1 && d.Class.Equals("XP5_1") && d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.SolderaXP5_1S && d.Class.Equals("XP5_1") && d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoderXP5_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType == eDecoderModel.XP5_1_No_Sound && d.Class.Equals("XP5_1") && !d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.SolderaXP5_1 && d.Class.Equals("XP5_1") && !d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoderXP5_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType == eDecoderModel.SolderaSound_4_1 && d.Class.StartsWith("IntelliDrive2") && d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.Soldera4_1S && d.Class.StartsWith("IntelliDrive2") && d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoder4_1Sound(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Sound(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType != eDecoderModel.DrateVia_4_1 || !d.Class.StartsWith("IntelliDrive2") || d.HasFeatureSolderaSound)
+					if (DecoderType != eDecoderModel.Soldera4_1 || !d.Class.StartsWith("IntelliDrive2") || d.HasFeatureSolderaSound)
 					{
 						continue;
 					}
@@ -218,22 +218,22 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 					{
 						continue;
 					}
-					if (DecoderType == eDecoderModel.XP5_1 && d.Class.Equals("XP5_1") && d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.SolderaXP5_1S && d.Class.Equals("XP5_1") && d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoderXP5_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType == eDecoderModel.XP5_1_No_Sound && d.Class.Equals("XP5_1") && !d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.SolderaXP5_1 && d.Class.Equals("XP5_1") && !d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoderXP5_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType == eDecoderModel.SolderaSound_4_1 && d.Class.StartsWith("IntelliDrive2") && d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.Soldera4_1S && d.Class.StartsWith("IntelliDrive2") && d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoder4_1Sound(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Sound(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
 					}
-					if (DecoderType == eDecoderModel.DrateVia_4_1 && d.Class.StartsWith("IntelliDrive2") && !d.HasFeatureSolderaSound)
+					if (DecoderType == eDecoderModel.Soldera4_1 && d.Class.StartsWith("IntelliDrive2") && !d.HasFeatureSolderaSound)
 					{
 						decoderInternal = new DrateViaDecoder4_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 						break;
@@ -1067,7 +1067,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 							{
 								IFunctionMapping functionMapping = functionMappings[j];
 								direction = mapping.Direction;
-								functionMapping.Direction = (direction.Value ? eDirections.forward : eDirections.backwards);
+								functionMapping.Direction = (direction.Value ? eDirections.Forward : eDirections.Backward);
 							}
 							else
 							{
@@ -1128,7 +1128,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 						bool? direction = mapping2.Direction;
 						if (direction.HasValue)
 						{
-							functionMapping2.Direction = (direction.Value ? eDirections.forward : eDirections.backwards);
+							functionMapping2.Direction = (direction.Value ? eDirections.Forward : eDirections.Backward);
 						}
 					}
 					if (functionMapping2.HasDriving)

@@ -729,7 +729,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // True only while the shared SUSI type is LogicOutput.
-                return File.Behavior.UseSusiAsType == eConnectorSusiUseType.LogicOutput;
+                return File.Behavior.UseSusiAsType == eConnectorSusiUseType.LogicOutputs;
             }
             set
             {
@@ -739,7 +739,7 @@ namespace PriteDor.Models.Implementions
                 // them to false always stores Deactivated, even when a different mode was active.
                 // For example, if the type is LogicOutput and UseSusiConnectorsAsServos is set to
                 // false, the type becomes Deactivated.
-                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.LogicOutput : eConnectorSusiUseType.Deactivated;
+                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.LogicOutputs : eConnectorSusiUseType.Deactivated;
                 if (DecoderInternal is IConnectors)
                 {
                     ((IConnectors)DecoderInternal).UseSusiConnectorsAsLogicOutputs = value;
@@ -773,13 +773,13 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // True only while the shared SUSI type is LogicInput.
-                return File.Behavior.UseSusiAsType == eConnectorSusiUseType.LogicInput;
+                return File.Behavior.UseSusiAsType == eConnectorSusiUseType.LogicInputs;
             }
             set
             {
                 // Same shared SUSI value: true selects LogicInput and false clears every SUSI
                 // mode, not just this one.
-                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.LogicInput : eConnectorSusiUseType.Deactivated;
+                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.LogicInputs : eConnectorSusiUseType.Deactivated;
                 if (DecoderInternal is IConnectors)
                 {
                     ((IConnectors)DecoderInternal).UseSusiConnectorsAsLogicInputs = value;
@@ -813,13 +813,13 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // True only while the shared SUSI type is Servo.
-                return File.Behavior.UseSusiAsType == eConnectorSusiUseType.Servo;
+                return File.Behavior.UseSusiAsType == eConnectorSusiUseType.Servos;
             }
             set
             {
                 // Same shared SUSI value: true selects Servo and false clears every SUSI mode, not
                 // just this one.
-                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.Servo : eConnectorSusiUseType.Deactivated;
+                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.Servos : eConnectorSusiUseType.Deactivated;
                 if (DecoderInternal is IConnectors)
                 {
                     ((IConnectors)DecoderInternal).UseSusiConnectorsAsServos = value;

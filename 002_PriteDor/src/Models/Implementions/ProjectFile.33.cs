@@ -769,7 +769,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (DecoderConnector == null || ProjectFile.IsInitDecoder)
                     {
-                        return Connector.Class == eEquipmentClass.Off;
+                        return Connector.Class == eEquipmentClass.None;
                     }
                     else
                         return DecoderConnector.IsConnectorTypeOff;
@@ -777,7 +777,7 @@ namespace PriteDor.Models.Implementions
                 set
                 {
                     if (value == true)
-                        Connector.Class = eEquipmentClass.Off;
+                        Connector.Class = eEquipmentClass.None;
                     if (DecoderConnector != null)
                         DecoderConnector.IsConnectorTypeOff = value;
                 }

@@ -519,11 +519,11 @@ namespace PriteDor.Models.Implementions
             {
                 switch (Register)
                 {
-                    case DrateViaDecoder4_1Soundslot.eRegister.Requisite:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Requested_Speed:
                         return "register:req";
-                    case DrateViaDecoder4_1Soundslot.eRegister.Telegram_1:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Timer_1:
                         return "register:t1";
-                    case DrateViaDecoder4_1Soundslot.eRegister.Telegram_2:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Timer_2:
                         return "register:t2";
                     case DrateViaDecoder4_1Soundslot.eRegister.User_1:
                         return "register:u1";
@@ -541,17 +541,17 @@ namespace PriteDor.Models.Implementions
                         return "register:s3";
                     case DrateViaDecoder4_1Soundslot.eRegister.Share_4:
                         return "register:s4";
-                    case DrateViaDecoder4_1Soundslot.eRegister.Rng:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Regulation:
                         return "register:reg";
-                    case DrateViaDecoder4_1Soundslot.eRegister.Acc:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Acceleration:
                         return "register:acc";
-                    case DrateViaDecoder4_1Soundslot.eRegister.F_Status:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Function:
                         return "register:F";
-                    case DrateViaDecoder4_1Soundslot.eRegister.Rev:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Reverse:
                         return "register:rev";
                     case DrateViaDecoder4_1Soundslot.eRegister.Trigger:
                         return "register:Trg";
-                    case DrateViaDecoder4_1Soundslot.eRegister.TriggerCounter:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Trigger_Counter:
                         return "register:Tcnt";
                     case DrateViaDecoder4_1Soundslot.eRegister.True:
                         return "register:True";
@@ -559,7 +559,7 @@ namespace PriteDor.Models.Implementions
                         return "register:False";
                     case DrateViaDecoder4_1Soundslot.eRegister.Random:
                         return "register:Rnd";
-                    case DrateViaDecoder4_1Soundslot.eRegister.Accumulator2:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Acceleration2:
                         return "register:acc2";
                     case DrateViaDecoder4_1Soundslot.eRegister.AlternativeCV:
                         return "register:altCV";

@@ -36,22 +36,22 @@ namespace PriteDor.Models.Implementions
 
                 switch (key)
                 {
-                    case "register:req": register = eRegister.REQ; break;
-                    case "register:t1": register = eRegister.T1; break;
-                    case "register:t2": register = eRegister.T2; break;
-                    case "register:u1": register = eRegister.U1; break;
-                    case "register:u2": register = eRegister.U2; break;
-                    case "register:u3": register = eRegister.U3; break;
-                    case "register:u4": register = eRegister.U4; break;
-                    case "register:s1": register = eRegister.S1; break;
-                    case "register:s2": register = eRegister.S2; break;
-                    case "register:s3": register = eRegister.S3; break;
-                    case "register:s4": register = eRegister.S4; break;
+                    case "register:req": register = eRegister.Requested_Speed; break;
+                    case "register:t1": register = eRegister.Timer_1; break;
+                    case "register:t2": register = eRegister.Timer_2; break;
+                    case "register:u1": register = eRegister.User_1; break;
+                    case "register:u2": register = eRegister.User_2; break;
+                    case "register:u3": register = eRegister.User_3; break;
+                    case "register:u4": register = eRegister.User_4; break;
+                    case "register:s1": register = eRegister.Share_1; break;
+                    case "register:s2": register = eRegister.Share_2; break;
+                    case "register:s3": register = eRegister.Share_3; break;
+                    case "register:s4": register = eRegister.Share_4; break;
                     // Trg is compared against fixed bit patterns, so only equality tests make
                     // sense and the result list is its labelled trigger values instead of 0..255.
-                    case "register:Trg": register = eRegister.Trg;
-                        comparators.Add(eSoundslotRedirectConditionLineComparator.Equals);
-                        comparators.Add(eSoundslotRedirectConditionLineComparator.NotEquals);
+                    case "register:Trg": register = eRegister.Trigger;
+                        comparators.Add(eSoundslotRedirectConditionLineComparator.Equal);
+                        comparators.Add(eSoundslotRedirectConditionLineComparator.NotEqual);
                         results.Add("0000 0001 Dampfstoß Phase 1");
                         results.Add("0000 0010 Dampfstoß Phase 2");
                         results.Add("0000 0011 Dampfstoß Phase 3");
@@ -60,28 +60,28 @@ namespace PriteDor.Models.Implementions
                         results.Add("0000 1100 Geschwindigkeitsänderung 3");
                         results.Add("0001 0000 Zufallsgeräusch");
                         break;
-                    case "register:Tcnt": register = eRegister.Tcnt; break;
-                    case "register:reg": register = eRegister.Reg; break;
-                    case "register:acc": register = eRegister.Acc; break;
+                    case "register:Tcnt": register = eRegister.Trigger_Counter; break;
+                    case "register:reg": register = eRegister.Regulation; break;
+                    case "register:acc": register = eRegister.Acceleration; break;
                     // F and Rev are flags, so they allow only equality tests against True or
                     // False.
-                    case "register:F": register = eRegister.F;
-                        comparators.Add(eSoundslotRedirectConditionLineComparator.Equals);
-                        comparators.Add(eSoundslotRedirectConditionLineComparator.NotEquals);
+                    case "register:F": register = eRegister.Function;
+                        comparators.Add(eSoundslotRedirectConditionLineComparator.Equal);
+                        comparators.Add(eSoundslotRedirectConditionLineComparator.NotEqual);
                         results.Add("True");
                         results.Add("False");
                         break;
-                    case "register:rev": register = eRegister.Rev;
-                        comparators.Add(eSoundslotRedirectConditionLineComparator.Equals);
-                        comparators.Add(eSoundslotRedirectConditionLineComparator.NotEquals);
+                    case "register:rev": register = eRegister.Reverse;
+                        comparators.Add(eSoundslotRedirectConditionLineComparator.Equal);
+                        comparators.Add(eSoundslotRedirectConditionLineComparator.NotEqual);
                         results.Add("True");
                         results.Add("False");
                         break;
                     case "register:True": register = eRegister.True; break;
                     case "register:False": register = eRegister.False; break;
-                    case "register:Rnd": register = eRegister.Rnd; break;
-                    case "register:acc2": register = eRegister.Acc2; break;
-                    case "register:altCV": register = eRegister.AltCV; break;
+                    case "register:Rnd": register = eRegister.Random; break;
+                    case "register:acc2": register = eRegister.Acceleration2; break;
+                    case "register:altCV": register = eRegister.AlternativeCV; break;
                     default: register = eRegister.Speed; break;
                 }
 
@@ -89,12 +89,12 @@ namespace PriteDor.Models.Implementions
                 // comparisons.
                 if (comparators.Count == 0)
                 {
-                    comparators.Add(eSoundslotRedirectConditionLineComparator.Equals);
-                    comparators.Add(eSoundslotRedirectConditionLineComparator.NotEquals);
-                    comparators.Add(eSoundslotRedirectConditionLineComparator.GreaterThan);
-                    comparators.Add(eSoundslotRedirectConditionLineComparator.LessThan);
-                    comparators.Add(eSoundslotRedirectConditionLineComparator.GreaterThanEqualTo);
-                    comparators.Add(eSoundslotRedirectConditionLineComparator.LessThanEqualTo);
+                    comparators.Add(eSoundslotRedirectConditionLineComparator.Equal);
+                    comparators.Add(eSoundslotRedirectConditionLineComparator.NotEqual);
+                    comparators.Add(eSoundslotRedirectConditionLineComparator.Greater);
+                    comparators.Add(eSoundslotRedirectConditionLineComparator.Lesser);
+                    comparators.Add(eSoundslotRedirectConditionLineComparator.GreaterOrEqual);
+                    comparators.Add(eSoundslotRedirectConditionLineComparator.LesserOrEqual);
                 }
 
                 // Registers without their own result list accept any byte value; 256 entries cover
@@ -271,28 +271,28 @@ namespace PriteDor.Models.Implementions
             {
                 switch (this.Register)
                 {
-                    case eRegister.REQ: return "register:req";
-                    case eRegister.T1: return "register:t1";
-                    case eRegister.T2: return "register:t2";
-                    case eRegister.U1: return "register:u1";
-                    case eRegister.U2: return "register:u2";
-                    case eRegister.U3: return "register:u3";
-                    case eRegister.U4: return "register:u4";
-                    case eRegister.S1: return "register:s1";
-                    case eRegister.S2: return "register:s2";
-                    case eRegister.S3: return "register:s3";
-                    case eRegister.S4: return "register:s4";
-                    case eRegister.Trg: return "register:Trg";
-                    case eRegister.Tcnt: return "register:Tcnt";
-                    case eRegister.Reg: return "register:reg";
-                    case eRegister.Acc: return "register:acc";
-                    case eRegister.F: return "register:F";
-                    case eRegister.Rev: return "register:rev";
+                    case eRegister.Requested_Speed: return "register:req";
+                    case eRegister.Timer_1: return "register:t1";
+                    case eRegister.Timer_2: return "register:t2";
+                    case eRegister.User_1: return "register:u1";
+                    case eRegister.User_2: return "register:u2";
+                    case eRegister.User_3: return "register:u3";
+                    case eRegister.User_4: return "register:u4";
+                    case eRegister.Share_1: return "register:s1";
+                    case eRegister.Share_2: return "register:s2";
+                    case eRegister.Share_3: return "register:s3";
+                    case eRegister.Share_4: return "register:s4";
+                    case eRegister.Trigger: return "register:Trg";
+                    case eRegister.Trigger_Counter: return "register:Tcnt";
+                    case eRegister.Regulation: return "register:reg";
+                    case eRegister.Acceleration: return "register:acc";
+                    case eRegister.Function: return "register:F";
+                    case eRegister.Reverse: return "register:rev";
                     case eRegister.True: return "register:True";
                     case eRegister.False: return "register:False";
-                    case eRegister.Rnd: return "register:Rnd";
-                    case eRegister.Acc2: return "register:acc2";
-                    case eRegister.AltCV: return "register:altCV";
+                    case eRegister.Random: return "register:Rnd";
+                    case eRegister.Acceleration2: return "register:acc2";
+                    case eRegister.AlternativeCV: return "register:altCV";
                     // Speed and any unlisted register are written as "register:speed", which
                     // FromKey also reads back as Speed through its default branch.
                     default: return "register:speed";
@@ -312,33 +312,33 @@ namespace PriteDor.Models.Implementions
 
                 switch (key)
                 {
-                    case "register:req": register = eRegister.REQ; break;
-                    case "register:t1": register = eRegister.T1; break;
-                    case "register:t2": register = eRegister.T2; break;
-                    case "register:u1": register = eRegister.U1; break;
-                    case "register:u2": register = eRegister.U2; break;
-                    case "register:u3": register = eRegister.U3; break;
-                    case "register:u4": register = eRegister.U4; break;
-                    case "register:s1": register = eRegister.S1; break;
-                    case "register:s2": register = eRegister.S2; break;
-                    case "register:s3": register = eRegister.S3; break;
-                    case "register:s4": register = eRegister.S4; break;
+                    case "register:req": register = eRegister.Requested_Speed; break;
+                    case "register:t1": register = eRegister.Timer_1; break;
+                    case "register:t2": register = eRegister.Timer_2; break;
+                    case "register:u1": register = eRegister.User_1; break;
+                    case "register:u2": register = eRegister.User_2; break;
+                    case "register:u3": register = eRegister.User_3; break;
+                    case "register:u4": register = eRegister.User_4; break;
+                    case "register:s1": register = eRegister.Share_1; break;
+                    case "register:s2": register = eRegister.Share_2; break;
+                    case "register:s3": register = eRegister.Share_3; break;
+                    case "register:s4": register = eRegister.Share_4; break;
                     // Trg is a bit field, so actions on it only mask or set bits; Set, Add and
                     // Subtract are not offered.
-                    case "register:Trg": register = eRegister.Trg;
+                    case "register:Trg": register = eRegister.Trigger;
                         operators.Add(eSoundslotRedirectConditionLineOperator.BitAnd);
                         operators.Add(eSoundslotRedirectConditionLineOperator.BitOr);
                         break;
-                    case "register:Tcnt": register = eRegister.Tcnt; break;
-                    case "register:reg": register = eRegister.Reg; break;
-                    case "register:acc": register = eRegister.Acc; break;
-                    case "register:F": register = eRegister.F; break;
-                    case "register:rev": register = eRegister.Rev; break;
+                    case "register:Tcnt": register = eRegister.Trigger_Counter; break;
+                    case "register:reg": register = eRegister.Regulation; break;
+                    case "register:acc": register = eRegister.Acceleration; break;
+                    case "register:F": register = eRegister.Function; break;
+                    case "register:rev": register = eRegister.Reverse; break;
                     case "register:True": register = eRegister.True; break;
                     case "register:False": register = eRegister.False; break;
-                    case "register:Rnd": register = eRegister.Rnd; break;
-                    case "register:acc2": register = eRegister.Acc2; break;
-                    case "register:altCV": register = eRegister.AltCV; break;
+                    case "register:Rnd": register = eRegister.Random; break;
+                    case "register:acc2": register = eRegister.Acceleration2; break;
+                    case "register:altCV": register = eRegister.AlternativeCV; break;
                     default: register = eRegister.Speed; break;
                 }
 
