@@ -210,7 +210,7 @@ namespace PriteDor.Models.Implementions
     /// </summary>
     public virtual double EngineVoltageMinimumMultiplier => 1.5873;
 
-    public virtual ConfigurationVariable[] EngineVoltageMinimumCv => new ConfigurationVariable[] { new ConfigurationVariable( this.EngineVoltageMinimumConfigurationVariable, canShowDialog: true ) };
+    public virtual ConfigurationVariable[] EngineVoltageMinimumCv => new ConfigurationVariable[] { new ConfigurationVariable( this.EngineVoltageMinimumConfigurationVariable, true ) };
 
     public virtual void EngineVoltageMinimumFactoryReset()
     {
@@ -231,7 +231,7 @@ namespace PriteDor.Models.Implementions
 
     public virtual double EngineVoltageMediumMultiplier => 1.5873;
 
-    public virtual ConfigurationVariable[] EngineVoltageMediumCv => new ConfigurationVariable[] { new ConfigurationVariable( this.EngineVoltageMediumConfigurationVariable, canShowDialog: true ) };
+    public virtual ConfigurationVariable[] EngineVoltageMediumCv => new ConfigurationVariable[] { new ConfigurationVariable( this.EngineVoltageMediumConfigurationVariable, true ) };
 
     public virtual void EngineVoltageMediumFactoryReset()
     {
@@ -249,7 +249,7 @@ namespace PriteDor.Models.Implementions
 
     public virtual double EngineVoltageMaximumMultiplier => 1.5873;
 
-    public virtual ConfigurationVariable[] EngineVoltageMaximumCv => new ConfigurationVariable[] { new ConfigurationVariable( this.EngineVoltageMaximumConfigurationVariable, canShowDialog: true ) };
+    public virtual ConfigurationVariable[] EngineVoltageMaximumCv => new ConfigurationVariable[] { new ConfigurationVariable( this.EngineVoltageMaximumConfigurationVariable, true ) };
 
     public virtual void EngineVoltageMaximumFactoryReset()
     {
@@ -297,7 +297,7 @@ namespace PriteDor.Models.Implementions
     /// </summary>
     public virtual double SpeedRateAccelerationMultiplier => 1.0 / 200;
 
-    public virtual ConfigurationVariable[] SpeedRateAccelerationCv => new ConfigurationVariable[] { new ConfigurationVariable( this.SpeedRateAccelerationConfigurationVariable, canShowDialog: true ) };
+    public virtual ConfigurationVariable[] SpeedRateAccelerationCv => new ConfigurationVariable[] { new ConfigurationVariable( this.SpeedRateAccelerationConfigurationVariable, true ) };
 
     public virtual void SpeedRateAccelerationFactoryReset()
     {
@@ -319,7 +319,7 @@ namespace PriteDor.Models.Implementions
 
     public virtual double SpeedRateDecelerationMultiplier => 1.0 / 200;
 
-    public virtual ConfigurationVariable[] SpeedRateDecelerationCv => new ConfigurationVariable[] { new ConfigurationVariable( this.SpeedRateDecelerationConfigurationVariable, canShowDialog: true ) };
+    public virtual ConfigurationVariable[] SpeedRateDecelerationCv => new ConfigurationVariable[] { new ConfigurationVariable( this.SpeedRateDecelerationConfigurationVariable, true ) };
 
     public virtual void SpeedRateDecelerationFactoryReset()
     {
@@ -364,7 +364,7 @@ namespace PriteDor.Models.Implementions
     /// </summary>
     public virtual double SpeedTrimForwardMultiplier => 0.3922;
 
-    public virtual ConfigurationVariable[] SpeedTrimForwardCv => new ConfigurationVariable[] { new ConfigurationVariable( this.SpeedTrimForwardConfigurationVariable, canShowDialog: true ) };
+    public virtual ConfigurationVariable[] SpeedTrimForwardCv => new ConfigurationVariable[] { new ConfigurationVariable( this.SpeedTrimForwardConfigurationVariable, true ) };
 
     public virtual void SpeedTrimForwardFactoryReset()
     {
@@ -384,7 +384,7 @@ namespace PriteDor.Models.Implementions
 
     public virtual double SpeedTrimReverseMultiplier => 0.3922;
 
-    public virtual ConfigurationVariable[] SpeedTrimReverseCv => new ConfigurationVariable[] { new ConfigurationVariable( this.SpeedTrimReverseConfigurationVariable, canShowDialog: true ) };
+    public virtual ConfigurationVariable[] SpeedTrimReverseCv => new ConfigurationVariable[] { new ConfigurationVariable( this.SpeedTrimReverseConfigurationVariable, true ) };
 
     public virtual void SpeedTrimReverseFactoryReset()
     {
@@ -450,7 +450,7 @@ namespace PriteDor.Models.Implementions
       }
     }
 
-    public virtual ConfigurationVariable[] IsSpeedSteps28EnabledCv => new ConfigurationVariable[] { new ConfigurationVariable( this.IsSpeedSteps28EnabledConfigurationVariable, canShowDialog: true ) };
+    public virtual ConfigurationVariable[] IsSpeedSteps28EnabledCv => new ConfigurationVariable[] { new ConfigurationVariable( this.IsSpeedSteps28EnabledConfigurationVariable, true ) };
 
     public virtual void IsSpeedSteps28EnabledFactoryReset()
     {
@@ -596,7 +596,7 @@ namespace PriteDor.Models.Implementions
       }
     }
 
-    public virtual ConfigurationVariable[] UseExtendedSpeedCharacteristicsCv => new ConfigurationVariable[] { new ConfigurationVariable( this.UseExtendedSpeedCharacteristicsConfigurationVariable, canShowDialog: true ) };
+    public virtual ConfigurationVariable[] UseExtendedSpeedCharacteristicsCv => new ConfigurationVariable[] { new ConfigurationVariable( this.UseExtendedSpeedCharacteristicsConfigurationVariable, true ) };
 
     public virtual void UseExtendedSpeedCharacteristicsFactoryReset()
     {

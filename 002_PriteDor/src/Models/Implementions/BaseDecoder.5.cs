@@ -508,7 +508,7 @@ namespace PriteDor.Models.Implementions
 
             public IFunctionKey FunctionKey { get; private set; }
 
-            public ConfigurationVariable NmraFunctionMappingConfigurationVariable { get; private set; }
+            public BrilaTor.Models.Decoders.ConfigurationVariable NmraFunctionMappingConfigurationVariable { get; private set; }
         }
         #endregion
 

@@ -14,6 +14,11 @@ namespace PriteDor.Models.Implementions
 
         #region Warteschlange
 
+        /// <summary>
+        /// Outcome of the last queued write and the token that ends the wait for it.
+        /// </summary>
+        private bool response;
+        private System.Threading.CancellationTokenSource cancellationTokenSource = new System.Threading.CancellationTokenSource();
 
         /// <summary>
         /// Writes every changed configuration variable to the decoder, on the main track (POM) when
@@ -96,11 +101,11 @@ namespace PriteDor.Models.Implementions
                                 cvMsbOld = cvMsb;
                                 cvLsbOld = cvLsb;
                                 await
-                                (DecoderInternal.Car.CommandStation as DrateViaProgrammer)
+                                (DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)
                                      .DccConfigurationVariablePomModeWrite(DecoderInternal.Address, 31, cvMsbOld)
                                      ;
                                 await
-                                    (DecoderInternal.Car.CommandStation as DrateViaProgrammer)
+                                    (DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)
                                         .DccConfigurationVariablePomModeWrite(DecoderInternal.Address, 32, cvLsbOld)
                                         ;
 
@@ -108,7 +113,7 @@ namespace PriteDor.Models.Implementions
 
 
                             await
-                             (DecoderInternal.Car.CommandStation as DrateViaProgrammer)
+                             (DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)
                                    .DccConfigurationVariablePomModeWrite(DecoderInternal.Address, variableNumber, dataRow.Value)
                                    ;
                             break;
@@ -180,18 +185,18 @@ namespace PriteDor.Models.Implementions
                                     cvMsbOld = cvMsb;
                                     cvLsbOld = cvLsb;
                                     await
-                                    (DecoderInternal.Car.CommandStation as DrateViaProgrammer)
+                                    (DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)
                                          .DccConfigurationVariableProgModeWrite(31, cvMsbOld)
                                          ;
                                     await
-                                        (DecoderInternal.Car.CommandStation as DrateViaProgrammer)
+                                        (DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)
                                             .DccConfigurationVariableProgModeWrite(32, cvLsbOld)
                                             ;
 
                                 }
 
                                 await
-                                (DecoderInternal.Car.CommandStation as DrateViaProgrammer)
+                                (DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)
                                      .DccConfigurationVariableProgModeWrite(variableNumber, dataRow.Value)
                                      ;
 
@@ -203,14 +208,14 @@ namespace PriteDor.Models.Implementions
                                 {
                                     cvIdx = index;
                                     await
-                                      (DecoderInternal.Car.CommandStation as DrateViaProgrammer)
+                                      (DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)
                                            .DccConfigurationVariableProgModeWrite(1021, cvIdx)
                                                  ;
 
                                 }
 
                                 await
-                                (DecoderInternal.Car.CommandStation as DrateViaProgrammer)
+                                (DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)
                                      .DccConfigurationVariableProgModeWrite(variableNumber, dataRow.Value)
                                      ;
                                 break;

@@ -1,5 +1,6 @@
 using BrilaTor.Models.DataStore;
 using BrilaTor.Models.Decoders;
+using PriteDor.Models.Implementions.Constants;
 using System;
 using System.Threading.Tasks;
 using BrilaTor.Models.Decoders.DecoderModels;
