@@ -3,7 +3,6 @@ using BrilaTor.Models.Decoders;
 using PriteDor.Models.Implementions.Constants;
 using System;
 using System.Threading.Tasks;
-using PriteDor.Models.Implementions.File;
 using BrilaTor.Models.Decoders.DecoderModels;
 
 namespace PriteDor.Models.Implementions

@@ -1,3 +1,4 @@
+using static BrilaTor.Files.LocomotiveProgrammingFile;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -7,7 +8,6 @@ using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using BrilaTor.Files.LocomotiveProgrammingFile;
 using BrilaTor.Models.Decoders.DecoderModels;
 using BrilaTor.Translation;
 using BrilaTor.Models.SolderaProductDatabase;
@@ -77,6 +77,21 @@ namespace PriteDor.Models.Implementions
                 }
 
                 return return_.ToArray();
+            }
+
+            public void RemoveRedirectCondition(ISoundslotRedirectCondition soundslotRedirectCondition)
+            {
+                throw new NotSupportedException();
+            }
+
+            public ISoundslotPart AddSubPart(ushort? id)
+            {
+                throw new NotSupportedException();
+            }
+
+            public void RemoveSubPart(ISoundslotPart subPart)
+            {
+                throw new NotSupportedException();
             }
         }
 
@@ -243,6 +258,36 @@ namespace PriteDor.Models.Implementions
                 }
 
                 return redirectConditionLines.ToArray();
+            }
+
+            public bool IsImmediate
+            {
+                get => this.SoundslotTransition.IsImmediate;
+                set => this.SoundslotTransition.IsImmediate = value;
+            }
+
+            /// <summary>
+            /// Like the other editing calls on project sound slots, lines and actions cannot be
+            /// added or removed here.
+            /// </summary>
+            public ISoundslotRedirectConditionLine AddRedirectConditionLine()
+            {
+                throw new NotSupportedException();
+            }
+
+            public void RemoveRedirectConditionLine(ISoundslotRedirectConditionLine redirectConditionLine)
+            {
+                throw new NotSupportedException();
+            }
+
+            public ISoundslotRedirectConditionAction AddRedirectConditionAction()
+            {
+                throw new NotSupportedException();
+            }
+
+            public void RemoveRedirectConditionAction(ISoundslotRedirectConditionAction redirectConditionAction)
+            {
+                throw new NotSupportedException();
             }
         }
 
@@ -474,11 +519,11 @@ namespace PriteDor.Models.Implementions
             {
                 switch (Register)
                 {
-                    case DrateViaDecoder4_1Soundslot.eRegister.Requisite:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Requested_Speed:
                         return "register:req";
-                    case DrateViaDecoder4_1Soundslot.eRegister.Telegram_1:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Timer_1:
                         return "register:t1";
-                    case DrateViaDecoder4_1Soundslot.eRegister.Telegram_2:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Timer_2:
                         return "register:t2";
                     case DrateViaDecoder4_1Soundslot.eRegister.User_1:
                         return "register:u1";
@@ -496,17 +541,17 @@ namespace PriteDor.Models.Implementions
                         return "register:s3";
                     case DrateViaDecoder4_1Soundslot.eRegister.Share_4:
                         return "register:s4";
-                    case DrateViaDecoder4_1Soundslot.eRegister.Rng:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Regulation:
                         return "register:reg";
-                    case DrateViaDecoder4_1Soundslot.eRegister.Acc:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Acceleration:
                         return "register:acc";
-                    case DrateViaDecoder4_1Soundslot.eRegister.F_Status:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Function:
                         return "register:F";
-                    case DrateViaDecoder4_1Soundslot.eRegister.Rev:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Reverse:
                         return "register:rev";
                     case DrateViaDecoder4_1Soundslot.eRegister.Trigger:
                         return "register:Trg";
-                    case DrateViaDecoder4_1Soundslot.eRegister.TriggerCounter:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Trigger_Counter:
                         return "register:Tcnt";
                     case DrateViaDecoder4_1Soundslot.eRegister.True:
                         return "register:True";
@@ -514,7 +559,7 @@ namespace PriteDor.Models.Implementions
                         return "register:False";
                     case DrateViaDecoder4_1Soundslot.eRegister.Random:
                         return "register:Rnd";
-                    case DrateViaDecoder4_1Soundslot.eRegister.Accumulator2:
+                    case DrateViaDecoder4_1Soundslot.eRegister.Acceleration2:
                         return "register:acc2";
                     case DrateViaDecoder4_1Soundslot.eRegister.AlternativeCV:
                         return "register:altCV";
