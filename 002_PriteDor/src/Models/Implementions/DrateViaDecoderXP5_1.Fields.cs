@@ -1,3 +1,4 @@
+using BrilaTor.Models.DataStore;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.Sound;
 
@@ -101,6 +102,7 @@ namespace PriteDor.Models.Implementions
         private BrilaTor.Models.Decoders.ConfigurationVariable isServo3PositionsSwappedConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isServo4PositionsSwappedConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isServo5PositionsSwappedConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isServo6PositionsSwappedConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isSoundSettingCouplingEnabledConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isSoundSettingDriveHoldEnabledConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isSoundSettingDriveLockAnalogEnabledConfigurationVariable = null;
