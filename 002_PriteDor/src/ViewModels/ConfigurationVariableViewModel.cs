@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using Xamarin.Forms;
 using ConfigurationVariable = PriteDor.Models.ConfigurationVariable;
 
@@ -8,10 +9,12 @@ namespace PriteDor.ViewModels
     /// Info line under a Property*Control: the configuration variables behind one setting, as the
     /// text each ConfigurationVariable gives (empty while the CV info box is switched off).
     /// isName: the setting spreads over whole bytes (a name or a key list), so each CV shows its
-    /// full byte.
+    /// full byte. IsHide lets a page hide the line while the setting it belongs to is off.
     /// </summary>
-    public class ConfigurationVariableViewModel
+    public class ConfigurationVariableViewModel : INotifyPropertyChanged
     {
+        private bool isHide = false;
+
         public ConfigurationVariable[] ConfigurationVariables { get; private set; }
 
         public bool IsName { get; private set; }
@@ -40,7 +43,20 @@ namespace PriteDor.ViewModels
             }
         }
 
-        public bool IsVisible => !string.IsNullOrEmpty(Title);
+        public bool IsHide
+        {
+            get => isHide;
+            set
+            {
+                isHide = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsHide)));
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsVisible)));
+            }
+        }
+
+        public bool IsVisible => !IsHide && !string.IsNullOrEmpty(Title);
+
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public LineBreakMode LineBreakMode => IsName ? LineBreakMode.WordWrap : LineBreakMode.TailTruncation;
     }

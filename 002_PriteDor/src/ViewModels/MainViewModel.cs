@@ -14,6 +14,8 @@ using PriteDor.Enums;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.CommandStation;
+using IPrint = PriteDor.Interfaces.Project.IPrint;
+using ISusi = PriteDor.Interfaces.CommandStation.ISusi;
 
 namespace PriteDor.ViewModels
 {

@@ -33,6 +33,8 @@ using System.ComponentModel;
 using BrilaTor.Models.CommandStations.Esu;
 using PriteDor.Views.CV;
 using PriteDor.Views.Debugger;
+using DrateViaBox = PriteDor.Models.Implementions.DrateViaBox;
+using Log = PriteDor.Views.Debugger.Log;
 
 namespace PriteDor.ViewModels
 {

@@ -34,6 +34,9 @@ using static BrilaTor.Files.MaterialDesignIcon;
 using BrilaTor.Extensions;
 using BrilaTor.Models.CommandStations;
 using ConnectDrateViaProgrammerViewModel = PriteDor.ViewModels.Common.ConnectDrateViaProgrammerViewModel;
+using ConfigurationVariable = BrilaTor.Models.Decoders.ConfigurationVariable;
+using ZendalixIntelliDrive = BrilaTor.Models.Decoders.DecoderModels.ZendalixIntelliDrive;
+using DrateViaDecoderXP5_1 = BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1;
 
 namespace PriteDor.ViewModels
 {

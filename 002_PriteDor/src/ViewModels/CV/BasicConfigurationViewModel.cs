@@ -13,6 +13,7 @@ namespace PriteDor.ViewModels.CV
 	using PriteDor.Models;
 	using PriteDor.Models.Implementions;
 	using Xamarin.Forms;
+	using DrateViaProgrammer = BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer;
 
 	/// <summary>
 	/// View model for the basic decoder settings screen. Every property reads and writes through

@@ -20,6 +20,7 @@ using PriteDor.Models;
 using PriteDor.Models.Implementions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using DrateViaProgrammer = BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer;
 
 namespace PriteDor.ViewModels.CommandStation
 {

@@ -896,7 +896,7 @@ namespace PriteDor.ViewModels.Engine
 			get
 			{
 				// The fallback of 30 applies only when the object has no ABC interface.
-				return CurrentObject is Interfaces.Project.BrakeControl.IABC ? (CurrentObject as Interfaces.Project.BrakeControl.IABC).AbcBrakeSpeed : 30;
+				return CurrentObject is Interfaces.Project.BrakeControl.IABC ? (CurrentObject as Interfaces.Project.BrakeControl.IABC).AbcBrakeSpeed : 30u;
 			}
 
 			set
@@ -1632,7 +1632,7 @@ namespace PriteDor.ViewModels.Engine
 		{
 			get
 			{
-				return CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance ? (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceAlternativeStoppingDistance : 0;
+				return CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance ? (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceAlternativeStoppingDistance : 0u;
 			}
 
 			set
@@ -1686,7 +1686,7 @@ namespace PriteDor.ViewModels.Engine
 		{
 			get
 			{
-				return CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance ? (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceSlowSpeedDistance : 0;
+				return CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance ? (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceSlowSpeedDistance : 0u;
 			}
 
 			set
@@ -1740,7 +1740,7 @@ namespace PriteDor.ViewModels.Engine
 		{
 			get
 			{
-				return CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance ? (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceMaxSpeedDistance : 0;
+				return CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance ? (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceMaxSpeedDistance : 0u;
 			}
 
 			set
@@ -1794,7 +1794,7 @@ namespace PriteDor.ViewModels.Engine
 		{
 			get
 			{
-				return CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance ? (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceCalibrationHighSpeed : 0;
+				return CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance ? (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceCalibrationHighSpeed : 0u;
 			}
 
 			set
@@ -1840,7 +1840,7 @@ namespace PriteDor.ViewModels.Engine
 		{
 			get
 			{
-				return CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance ? (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceCalibrationSlowSpeed : 0;
+				return CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance ? (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceCalibrationSlowSpeed : 0u;
 			}
 
 			set
@@ -1960,7 +1960,7 @@ namespace PriteDor.ViewModels.Engine
 		{
 			get
 			{
-				return CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance ? (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceTestFunctionKey : 0;
+				return CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance ? (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceTestFunctionKey : 0u;
 			}
 
 			set
@@ -2017,7 +2017,7 @@ namespace PriteDor.ViewModels.Engine
 		{
 			get
 			{
-				return CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance ? (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceTestFunctionKeyMaximum : 1;
+				return CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance ? (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceTestFunctionKeyMaximum : 1u;
 			}
 		}
 

@@ -175,7 +175,7 @@ namespace PriteDor.ViewModels.Equipment
         {
             // Zero is shown when the object has no fourth servo, paired with a maximum of 1 below
             // so a slider bound to both still has a valid, non-empty range.
-            get => (CurrentObject is IServo4) ? (CurrentObject as IServo4).Servo4PositionA : 0;
+            get => (CurrentObject is IServo4) ? (CurrentObject as IServo4).Servo4PositionA : 0u;
             set
             {
                 if (IsLoaded)
@@ -208,7 +208,7 @@ namespace PriteDor.ViewModels.Equipment
         /// </summary>
         public uint Servo4PositionB
         {
-            get => (CurrentObject is IServo4) ? (CurrentObject as IServo4).Servo4PositionB : 0;
+            get => (CurrentObject is IServo4) ? (CurrentObject as IServo4).Servo4PositionB : 0u;
             set
             {
                 if (IsLoaded)
@@ -239,7 +239,7 @@ namespace PriteDor.ViewModels.Equipment
         /// </summary>
         public uint Servo4Speed
         {
-            get => (CurrentObject is IServo4) ? (CurrentObject as IServo4).Servo4Speed : 0;
+            get => (CurrentObject is IServo4) ? (CurrentObject as IServo4).Servo4Speed : 0u;
             set
             {
                 if (IsLoaded)
@@ -789,7 +789,7 @@ namespace PriteDor.ViewModels.Equipment
         {
             // Same zero value and fallback maximum of 1 as for servo 4, keeping an empty but valid
             // range when no fifth servo exists.
-            get => (CurrentObject is IServo5) ? (CurrentObject as IServo5).Servo5PositionA : 0;
+            get => (CurrentObject is IServo5) ? (CurrentObject as IServo5).Servo5PositionA : 0u;
             set
             {
                 if (IsLoaded)
@@ -820,7 +820,7 @@ namespace PriteDor.ViewModels.Equipment
         /// </summary>
         public uint Servo5PositionB
         {
-            get => (CurrentObject is IServo5) ? (CurrentObject as IServo5).Servo5PositionB : 0;
+            get => (CurrentObject is IServo5) ? (CurrentObject as IServo5).Servo5PositionB : 0u;
             set
             {
                 if (IsLoaded)
@@ -851,7 +851,7 @@ namespace PriteDor.ViewModels.Equipment
         /// </summary>
         public uint Servo5Speed
         {
-            get => (CurrentObject is IServo5) ? (CurrentObject as IServo5).Servo5Speed : 0;
+            get => (CurrentObject is IServo5) ? (CurrentObject as IServo5).Servo5Speed : 0u;
             set
             {
                 if (IsLoaded)

@@ -374,7 +374,7 @@ namespace PriteDor.ViewModels.Equipment
             get
             {
                 var x = CurrentObject as IServo6;
-                return x != null ? x.Servo6PositionA : 0;
+                return x != null ? x.Servo6PositionA : 0u;
             }
             set
             {
@@ -409,7 +409,7 @@ namespace PriteDor.ViewModels.Equipment
             get
             {
                 var x = CurrentObject as IServo6;
-                return x != null ? x.Servo6PositionB : 0;
+                return x != null ? x.Servo6PositionB : 0u;
             }
             set
             {
@@ -440,7 +440,7 @@ namespace PriteDor.ViewModels.Equipment
             get
             {
                 var x = CurrentObject as IServo6;
-                return x != null ? x.Servo6Speed : 0;
+                return x != null ? x.Servo6Speed : 0u;
             }
             set
             {

@@ -258,7 +258,7 @@ namespace PriteDor.ViewModels.Equipment
 
         public UInt32 BlinkGeneratorsSpeed
         {
-            get { return CurrentObject is IExtendedBlinkGenerators ? (CurrentObject as IExtendedBlinkGenerators).BlinkGeneratorSpeed : 0; }
+            get { return CurrentObject is IExtendedBlinkGenerators ? (CurrentObject as IExtendedBlinkGenerators).BlinkGeneratorSpeed : 0u; }
             set
             {
                 if (IsLoaded && CurrentObject is IExtendedBlinkGenerators)
@@ -497,7 +497,7 @@ namespace PriteDor.ViewModels.Equipment
 
         public UInt32 AutoOffEffectTime
         {
-            get { return CurrentObject is IAutoOff ? (CurrentObject as IAutoOff).AutoOffEffectTime : 0; }
+            get { return CurrentObject is IAutoOff ? (CurrentObject as IAutoOff).AutoOffEffectTime : 0u; }
             set
             {
                 if (IsLoaded && CurrentObject is IAutoOff)

@@ -240,7 +240,7 @@ namespace PriteDor.ViewModels.Equipment
         /// </summary>
         public uint BlinkGenerator1OnTime
         {
-            get => (this.CurrentObject as IBlinkGenerator1) != null ? (this.CurrentObject as IBlinkGenerator1).BlinkGenerator1OnTime : 0;
+            get => (this.CurrentObject as IBlinkGenerator1) != null ? (this.CurrentObject as IBlinkGenerator1).BlinkGenerator1OnTime : 0u;
             set
             {
                 // Before loading, a write from the bound control only raises PropertyChanged. The
@@ -271,7 +271,7 @@ namespace PriteDor.ViewModels.Equipment
 
         public uint BlinkGenerator1OffTime
         {
-            get => (this.CurrentObject as IBlinkGenerator1) != null ? (this.CurrentObject as IBlinkGenerator1).BlinkGenerator1OffTime : 0;
+            get => (this.CurrentObject as IBlinkGenerator1) != null ? (this.CurrentObject as IBlinkGenerator1).BlinkGenerator1OffTime : 0u;
             set
             {
                 if (this.IsLoaded)
@@ -320,7 +320,7 @@ namespace PriteDor.ViewModels.Equipment
         /// </summary>
         public uint BlinkGenerator2OnTime
         {
-            get => (this.CurrentObject as IBlinkGenerator2) != null ? (this.CurrentObject as IBlinkGenerator2).BlinkGenerator2OnTime : 0;
+            get => (this.CurrentObject as IBlinkGenerator2) != null ? (this.CurrentObject as IBlinkGenerator2).BlinkGenerator2OnTime : 0u;
             set
             {
                 if (this.IsLoaded)
@@ -339,7 +339,7 @@ namespace PriteDor.ViewModels.Equipment
 
         public uint BlinkGenerator2OffTime
         {
-            get => (this.CurrentObject as IBlinkGenerator2) != null ? (this.CurrentObject as IBlinkGenerator2).BlinkGenerator2OffTime : 0;
+            get => (this.CurrentObject as IBlinkGenerator2) != null ? (this.CurrentObject as IBlinkGenerator2).BlinkGenerator2OffTime : 0u;
             set
             {
                 if (this.IsLoaded)
@@ -382,7 +382,7 @@ namespace PriteDor.ViewModels.Equipment
         /// </summary>
         public uint BlinkGenerator3OnTime
         {
-            get => (this.CurrentObject as IBlinkGenerator3) != null ? (this.CurrentObject as IBlinkGenerator3).BlinkGenerator3OnTime : 0;
+            get => (this.CurrentObject as IBlinkGenerator3) != null ? (this.CurrentObject as IBlinkGenerator3).BlinkGenerator3OnTime : 0u;
             set
             {
                 if (this.IsLoaded)
@@ -401,7 +401,7 @@ namespace PriteDor.ViewModels.Equipment
 
         public uint BlinkGenerator3OffTime
         {
-            get => (this.CurrentObject as IBlinkGenerator3) != null ? (this.CurrentObject as IBlinkGenerator3).BlinkGenerator3OffTime : 0;
+            get => (this.CurrentObject as IBlinkGenerator3) != null ? (this.CurrentObject as IBlinkGenerator3).BlinkGenerator3OffTime : 0u;
             set
             {
                 if (this.IsLoaded)
@@ -443,7 +443,7 @@ namespace PriteDor.ViewModels.Equipment
         /// </summary>
         public uint BlinkGenerator4OnTime
         {
-            get => (this.CurrentObject as IBlinkGenerator4) != null ? (this.CurrentObject as IBlinkGenerator4).BlinkGenerator4OnTime : 0;
+            get => (this.CurrentObject as IBlinkGenerator4) != null ? (this.CurrentObject as IBlinkGenerator4).BlinkGenerator4OnTime : 0u;
             set
             {
                 if (this.IsLoaded)
@@ -462,7 +462,7 @@ namespace PriteDor.ViewModels.Equipment
 
         public uint BlinkGenerator4OffTime
         {
-            get => (this.CurrentObject as IBlinkGenerator4) != null ? (this.CurrentObject as IBlinkGenerator4).BlinkGenerator4OffTime : 0;
+            get => (this.CurrentObject as IBlinkGenerator4) != null ? (this.CurrentObject as IBlinkGenerator4).BlinkGenerator4OffTime : 0u;
             set
             {
                 if (this.IsLoaded)
@@ -507,7 +507,7 @@ namespace PriteDor.ViewModels.Equipment
         /// </summary>
         public uint FadeEffectTime
         {
-            get => (this.CurrentObject as IFade) != null ? (this.CurrentObject as IFade).FadeEffectTime : 0;
+            get => (this.CurrentObject as IFade) != null ? (this.CurrentObject as IFade).FadeEffectTime : 0u;
             set
             {
                 if (this.IsLoaded)
@@ -541,7 +541,7 @@ namespace PriteDor.ViewModels.Equipment
         /// </summary>
         public uint FadeEffectOutTime
         {
-            get => (this.CurrentObject as IFade) != null ? (this.CurrentObject as IFade).FadeEffectOutTime : 0;
+            get => (this.CurrentObject as IFade) != null ? (this.CurrentObject as IFade).FadeEffectOutTime : 0u;
             set
             {
                 if (this.IsLoaded)
@@ -577,7 +577,7 @@ namespace PriteDor.ViewModels.Equipment
         /// </summary>
         public uint EnergySavingLampEffectBrightness
         {
-            get => (this.CurrentObject as IEnergySavingLamp) != null ? (this.CurrentObject as IEnergySavingLamp).EnergySavingLampEffectBrightness : 0;
+            get => (this.CurrentObject as IEnergySavingLamp) != null ? (this.CurrentObject as IEnergySavingLamp).EnergySavingLampEffectBrightness : 0u;
             set
             {
                 if (this.IsLoaded)

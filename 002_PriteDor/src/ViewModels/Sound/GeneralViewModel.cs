@@ -1271,7 +1271,7 @@ namespace PriteDor.ViewModels.Sound
             {
                 // Falls back to 1, not 0, when the interface is missing. All eight stage values
                 // follow this rule.
-                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing1 : 1;
+                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing1 : 1u;
             }
             set
             {
@@ -1334,7 +1334,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing2 : 1;
+                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing2 : 1u;
             }
             set
             {
@@ -1395,7 +1395,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing3 : 1;
+                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing3 : 1u;
             }
             set
             {
@@ -1456,7 +1456,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing4 : 1;
+                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing4 : 1u;
             }
             set
             {
@@ -1517,7 +1517,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing5 : 1;
+                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing5 : 1u;
             }
             set
             {
@@ -1578,7 +1578,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing6 : 1;
+                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing6 : 1u;
             }
             set
             {
@@ -1639,7 +1639,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing7 : 1;
+                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing7 : 1u;
             }
             set
             {
@@ -1700,7 +1700,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing8 : 1;
+                return (CurrentObject is ISoundStageAlternativeProcessing) ? (CurrentObject as ISoundStageAlternativeProcessing).SoundStageAlternativeProcessing8 : 1u;
             }
             set
             {

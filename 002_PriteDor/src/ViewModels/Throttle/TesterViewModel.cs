@@ -27,6 +27,7 @@ using PriteDor.Views;
 using PriteDor.Views.CV;
 using Xamarin.Forms;
 using static BrilaTor.EventArgs.ShowHudEventArgs;
+using ZendalixIntelliDrive = BrilaTor.Models.Decoders.DecoderModels.ZendalixIntelliDrive;
 
 namespace PriteDor.ViewModels.Throttle
 {

@@ -23,6 +23,7 @@ using BrilaTor.Resources;
 using System.Resources;
 using System.Globalization;
 using BrilaTor.Translation;
+using DrateViaProgrammer = BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer;
 
 namespace PriteDor.ViewModels.Throttle
 {

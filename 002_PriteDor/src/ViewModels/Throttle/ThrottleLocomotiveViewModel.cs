@@ -29,6 +29,9 @@ using PriteDor.Views;
 using PriteDor.Views.CV;
 using PriteDor.Views.Throttle;
 using Xamarin.Forms;
+using ISusi = PriteDor.Interfaces.CommandStation.ISusi;
+using ZendalixIntelliDrive = BrilaTor.Models.Decoders.DecoderModels.ZendalixIntelliDrive;
+using DrateViaDecoderXP5_1 = BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1;
 
 namespace PriteDor.ViewModels.Throttle
 {
