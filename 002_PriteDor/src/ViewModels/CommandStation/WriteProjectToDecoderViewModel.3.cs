@@ -17,6 +17,7 @@ using PriteDor.Models.Implementions;
 using PriteDor.Models;
 using Newtonsoft.Json.Linq;
 using BrilaTor.Models.Decoders;
+using BrilaTor.Models.CommandStations.Abstracts;
 using BrilaTor.Translation;
 
 namespace PriteDor.ViewModels.CommandStation

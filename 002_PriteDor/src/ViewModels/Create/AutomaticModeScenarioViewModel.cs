@@ -8,6 +8,7 @@ using PriteDor.Interfaces.CommandStation;
 using BrilaTor.Translation;
 using BrilaTor.Models;
 using BrilaTor.Models.SolderaProductDatabase;
+using DataStore = BrilaTor.Models.DataStore;
 
 namespace PriteDor.ViewModels.Create
 {

@@ -486,7 +486,7 @@ namespace PriteDor.ViewModels.Engine
                 // The text and CV views are derived from the offset, so they are refreshed with
                 // it.
                 OnPropertyChanged(nameof(MotorControlOffset));
-                OnPropertyChanged(nameof(MotorControlOffsetText));
+                OnPropertyChanged("MotorControlOffsetText");
                 OnPropertyChanged(nameof(MotorControlOffsetCv));
 
             }
@@ -609,7 +609,7 @@ namespace PriteDor.ViewModels.Engine
                     }
                 }
                 OnPropertyChanged(nameof(MotorControlPidConstP));
-                OnPropertyChanged(nameof(MotorControlPidConstPText));
+                OnPropertyChanged("MotorControlPidConstPText");
                 OnPropertyChanged(nameof(MotorControlPidConstPCv));
 
             }
@@ -631,7 +631,7 @@ namespace PriteDor.ViewModels.Engine
                     }
                 }
                 OnPropertyChanged(nameof(MotorControlPidConstI));
-                OnPropertyChanged(nameof(MotorControlPidConstIText));
+                OnPropertyChanged("MotorControlPidConstIText");
                 OnPropertyChanged(nameof(MotorControlPidConstICv));
 
             }
@@ -653,7 +653,7 @@ namespace PriteDor.ViewModels.Engine
                     }
                 }
                 OnPropertyChanged(nameof(MotorControlPidConstD));
-                OnPropertyChanged(nameof(MotorControlPidConstDText));
+                OnPropertyChanged("MotorControlPidConstDText");
                 OnPropertyChanged(nameof(MotorControlPidConstDCv));
 
             }
@@ -730,7 +730,7 @@ namespace PriteDor.ViewModels.Engine
                     }
                 }
                 OnPropertyChanged(nameof(MotorControlSxConstPlus));
-                OnPropertyChanged(nameof(MotorControlSxConstPlusText));
+                OnPropertyChanged("MotorControlSxConstPlusText");
                 OnPropertyChanged(nameof(MotorControlSxConstPlusCv));
 
             }
@@ -752,7 +752,7 @@ namespace PriteDor.ViewModels.Engine
                     }
                 }
                 OnPropertyChanged(nameof(MotorControlSxConstMinus));
-                OnPropertyChanged(nameof(MotorControlSxConstMinusText));
+                OnPropertyChanged("MotorControlSxConstMinusText");
                 OnPropertyChanged(nameof(MotorControlSxConstMinusCv));
 
             }

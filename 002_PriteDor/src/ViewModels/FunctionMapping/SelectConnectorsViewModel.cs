@@ -1,6 +1,7 @@
 using BrilaTor.Translation;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.Sound;
+using static PriteDor.Models.Implementions.ZendalixIntelliDrive;
 using PriteDor.Views.FunctionMapping;
 using System;
 using System.Collections.Generic;

@@ -18,6 +18,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
 using PlatformDatastore = BrilaTor.Models.DataStore;
+using static BrilaTor.Models.App;
 
 namespace PriteDor.ViewModels.Throttle
 {

@@ -357,7 +357,7 @@ namespace PriteDor.ViewModels.Throttle
         /// </summary>
         public string VoltageText => HasVoltageText && (CurrentObject as Interfaces.CommandStation.ICommandStation).TrackPowerState ? $"{Voltage:0.00} V\n{Current:0.000} A" : Translation.GetTranslation("label.off");
 
-        public bool HasVoltageText => Datastore.ApplicationUserInterfaceMode != ApplicationUserInterfaceMode.BasicMode;
+        public bool HasVoltageText => Datastore.ApplicationUserInterfaceMode != PriteDor.Enums.eUserInterfaceMode.Basic;
 
         private void CommandStation_ShortCircuitOccurred(object sender, System.EventArgs e)
         {
@@ -586,9 +586,9 @@ namespace PriteDor.ViewModels.Throttle
                     (App.Current as App).TemporaryCar.Decoder.Speed = new Speed((byte)CurrentSpeed, TargetDirection);
                     CarAddressHasChanged = false;
                     Car = (App.Current as App).TemporaryCar;
-                    OnPropertyChanged(nameof(CarName));
+                    OnPropertyChanged("CarName");
                     OnPropertyChanged(nameof(HasCar));
-                    OnPropertyChanged(nameof(HasCarName));
+                    OnPropertyChanged("HasCarName");
                     OnPropertyChanged(nameof(Functions));
                     OnPropertyChanged(nameof(CarAddressHasChanged));
                 });
@@ -653,8 +653,8 @@ namespace PriteDor.ViewModels.Throttle
                             // takes the re-address path instead of creating yet another car.
                             CarAddressHasChanged = true;
                             Car = (App.Current as App).TemporaryCar;
-                            OnPropertyChanged(nameof(CarName));
-                            OnPropertyChanged(nameof(HasCarName));
+                            OnPropertyChanged("CarName");
+                            OnPropertyChanged("HasCarName");
                             OnPropertyChanged(nameof(HasCar));
                             OnPropertyChanged(nameof(Car));
                             OnPropertyChanged(nameof(CarAddressHasChanged));
@@ -820,7 +820,7 @@ namespace PriteDor.ViewModels.Throttle
                 (App.Current as App).TemporaryCar.Decoder.AutomaticWriteConfigurationVariable = Datastore.IsWriteCvDirectEnabled;
 
                 Page page = null;
-                if (Datastore.ApplicationUserInterfaceMode == ApplicationUserInterfaceMode.BasicMode)
+                if (Datastore.ApplicationUserInterfaceMode == PriteDor.Enums.eUserInterfaceMode.Basic)
                 {
                     page = new BasicConfigurationPage(curenttDecoder);
                 }
