@@ -138,7 +138,7 @@ namespace PriteDor.ViewModels.CV
 		/// form was used so that CarAddress can re-announce this property only when the form
 		/// changes.
 		/// </summary>
-		public ConfigurationVariableViewModel CarAddressCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel CarAddressCv
 		{
 			get
 			{
@@ -161,11 +161,11 @@ namespace PriteDor.ViewModels.CV
 
 					cv.AddRange(dcc.HasLongDccAddressCv);
 
-					return new ConfigurationVariableViewModel(cv.ToArray());
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(cv.ToArray());
 				}
 				else
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 			}
 		}
@@ -275,11 +275,11 @@ namespace PriteDor.ViewModels.CV
 		/// <summary>
 		/// No CV is linked to the name field.
 		/// </summary>
-		public ConfigurationVariableViewModel CarNameCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel CarNameCv
 		{
 			get
 			{
-				return new ConfigurationVariableViewModel(null);
+				return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 			}
 		}
 
@@ -489,17 +489,17 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel EngineVoltageMinimumCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel EngineVoltageMinimumCv
 		{
 			get
 			{
 				if ((this.HasSpeedSetting == true) && (this.CurrentObject is IEngineBase))
 				{
-					return new ConfigurationVariableViewModel((this.CurrentObject as IEngineBase).EngineVoltageMinimumCv);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel((this.CurrentObject as IEngineBase).EngineVoltageMinimumCv);
 				}
 				else
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 			}
 		}
@@ -554,17 +554,17 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel EngineVoltageMediumCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel EngineVoltageMediumCv
 		{
 			get
 			{
 				if ((this.HasSpeedSetting == true) && (this.CurrentObject is IEngineBase))
 				{
-					return new ConfigurationVariableViewModel((this.CurrentObject as IEngineBase).EngineVoltageMediumCv);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel((this.CurrentObject as IEngineBase).EngineVoltageMediumCv);
 				}
 				else
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 			}
 		}
@@ -659,17 +659,17 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel EngineVoltageMaximumCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel EngineVoltageMaximumCv
 		{
 			get
 			{
 				if ((this.HasSpeedSetting == true) && (this.CurrentObject is IEngineBase))
 				{
-					return new ConfigurationVariableViewModel((this.CurrentObject as IEngineBase).EngineVoltageMaximumCv);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel((this.CurrentObject as IEngineBase).EngineVoltageMaximumCv);
 				}
 				else
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 			}
 		}
@@ -798,7 +798,7 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel SpeedFactorAccelerationCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel SpeedFactorAccelerationCv
 		{
 			get
 			{
@@ -806,10 +806,10 @@ namespace PriteDor.ViewModels.CV
 
 				if ((this.HasSpeedSetting == false) || (o == null))
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 
-				return new ConfigurationVariableViewModel(o.SpeedRateAccelerationCv);
+				return new PriteDor.ViewModels.ConfigurationVariableViewModel(o.SpeedRateAccelerationCv);
 			}
 		}
 
@@ -898,7 +898,7 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel SpeedFactorDecelerationCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel SpeedFactorDecelerationCv
 		{
 			get
 			{
@@ -906,10 +906,10 @@ namespace PriteDor.ViewModels.CV
 
 				if ((this.HasSpeedSetting == false) || (o == null))
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 
-				return new ConfigurationVariableViewModel(o.SpeedRateDecelerationCv);
+				return new PriteDor.ViewModels.ConfigurationVariableViewModel(o.SpeedRateDecelerationCv);
 			}
 		}
 
@@ -1003,17 +1003,17 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel IsEngineDirectionToggledCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel IsEngineDirectionToggledCv
 		{
 			get
 			{
 				if ((this.HasSpeedSetting == true) && (this.CurrentObject is IEngineBase))
 				{
-					return new ConfigurationVariableViewModel((this.CurrentObject as IEngineBase).IsEngineDirectionToggledCv);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel((this.CurrentObject as IEngineBase).IsEngineDirectionToggledCv);
 				}
 				else
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 			}
 		}
@@ -1109,7 +1109,7 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel IsBrakeAbcEnabledCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel IsBrakeAbcEnabledCv
 		{
 			get
 			{
@@ -1117,10 +1117,10 @@ namespace PriteDor.ViewModels.CV
 
 				if (o == null)
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 
-				return new ConfigurationVariableViewModel(o.IsAbcEnabledCv);
+				return new PriteDor.ViewModels.ConfigurationVariableViewModel(o.IsAbcEnabledCv);
 			}
 		}
 
@@ -1185,7 +1185,7 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel IsBrakeDcEnabledCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel IsBrakeDcEnabledCv
 		{
 			get
 			{
@@ -1193,10 +1193,10 @@ namespace PriteDor.ViewModels.CV
 
 				if (o == null)
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 
-				return new ConfigurationVariableViewModel(o.IsDcBrakeEnabledCv);
+				return new PriteDor.ViewModels.ConfigurationVariableViewModel(o.IsDcBrakeEnabledCv);
 			}
 		}
 
@@ -1262,17 +1262,17 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel DecoderProtocolsACCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel DecoderProtocolsACCv
 		{
 			get
 			{
 				if (this.CurrentObject is IDirectCurrent)
 				{
-					return new ConfigurationVariableViewModel((this.CurrentObject as IDirectCurrent).IsAlternatingCurrentEnabledCv);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel((this.CurrentObject as IDirectCurrent).IsAlternatingCurrentEnabledCv);
 				}
 				else
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 			}
 		}
@@ -1328,17 +1328,17 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel DecoderProtocolsDCCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel DecoderProtocolsDCCv
 		{
 			get
 			{
 				if (this.CurrentObject is IDirectCurrent)
 				{
-					return new ConfigurationVariableViewModel((this.CurrentObject as IDirectCurrent).IsDirectCurrentEnabledCv);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel((this.CurrentObject as IDirectCurrent).IsDirectCurrentEnabledCv);
 				}
 				else
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 			}
 		}
@@ -1439,7 +1439,7 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel IsDccEnabledCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel IsDccEnabledCv
 		{
 			get
 			{
@@ -1447,10 +1447,10 @@ namespace PriteDor.ViewModels.CV
 
 				if (o == null)
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 
-				return new ConfigurationVariableViewModel(o.IsDccEnabledCv);
+				return new PriteDor.ViewModels.ConfigurationVariableViewModel(o.IsDccEnabledCv);
 			}
 		}
 
@@ -1458,7 +1458,7 @@ namespace PriteDor.ViewModels.CV
 		/// The 14-step entry is linked to the general DCC-enable CV, since 14 steps means DCC is on
 		/// without 28 steps.
 		/// </summary>
-		public ConfigurationVariableViewModel DecoderProtocolsDcc14Cv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel DecoderProtocolsDcc14Cv
 		{
 			get
 			{
@@ -1466,10 +1466,10 @@ namespace PriteDor.ViewModels.CV
 
 				if (o == null)
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 
-				return new ConfigurationVariableViewModel(o.IsDccEnabledCv);
+				return new PriteDor.ViewModels.ConfigurationVariableViewModel(o.IsDccEnabledCv);
 			}
 		}
 
@@ -1528,7 +1528,7 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel DecoderProtocolsDcc28Cv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel DecoderProtocolsDcc28Cv
 		{
 			get
 			{
@@ -1536,10 +1536,10 @@ namespace PriteDor.ViewModels.CV
 
 				if (o == null)
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 
-				return new ConfigurationVariableViewModel(o.IsSpeedSteps28EnabledCv);
+				return new PriteDor.ViewModels.ConfigurationVariableViewModel(o.IsSpeedSteps28EnabledCv);
 			}
 		}
 
@@ -1615,17 +1615,17 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel DecoderProtocolsRailcomCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel DecoderProtocolsRailcomCv
 		{
 			get
 			{
 				if (this.CurrentObject is Interfaces.Project.Protocol.IRailcom)
 				{
-					return new ConfigurationVariableViewModel((this.CurrentObject as Interfaces.Project.Protocol.IRailcom).IsRailcomEnabledCv);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel((this.CurrentObject as Interfaces.Project.Protocol.IRailcom).IsRailcomEnabledCv);
 				}
 				else
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 			}
 		}
@@ -1683,17 +1683,17 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel DecoderProtocolsMMCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel DecoderProtocolsMMCv
 		{
 			get
 			{
 				if (this.CurrentObject is IMM)
 				{
-					return new ConfigurationVariableViewModel((this.CurrentObject as IMM).IsMotorolaEnabledCv);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel((this.CurrentObject as IMM).IsMotorolaEnabledCv);
 				}
 				else
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 			}
 		}
@@ -1751,17 +1751,17 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel DecoderProtocolsMfxCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel DecoderProtocolsMfxCv
 		{
 			get
 			{
 				if (this.CurrentObject is IMfx)
 				{
-					return new ConfigurationVariableViewModel((this.CurrentObject as IMfx).IsMfxEnabledCv);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel((this.CurrentObject as IMfx).IsMfxEnabledCv);
 				}
 				else
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 			}
 		}
@@ -1819,17 +1819,17 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel DecoderProtocolsSelectrixCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel DecoderProtocolsSelectrixCv
 		{
 			get
 			{
 				if (this.CurrentObject is ISelectrix)
 				{
-					return new ConfigurationVariableViewModel((this.CurrentObject as ISelectrix).IsSelectrixEnabledCv);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel((this.CurrentObject as ISelectrix).IsSelectrixEnabledCv);
 				}
 				else
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 			}
 		}
@@ -1892,17 +1892,17 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel DecoderProtocolsAnalogSwitchCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel DecoderProtocolsAnalogSwitchCv
 		{
 			get
 			{
 				if (this.CurrentObject is IDirectCurrent)
 				{
-					return new ConfigurationVariableViewModel((this.CurrentObject as IDirectCurrent).IsDirectCurrentAutomaticSwitchEnabledCv);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel((this.CurrentObject as IDirectCurrent).IsDirectCurrentAutomaticSwitchEnabledCv);
 				}
 				else
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 			}
 		}
@@ -1942,17 +1942,17 @@ namespace PriteDor.ViewModels.CV
 			}
 		}
 
-		public ConfigurationVariableViewModel SoundGlobalVolumeCv
+		public PriteDor.ViewModels.ConfigurationVariableViewModel SoundGlobalVolumeCv
 		{
 			get
 			{
 				if (this.CurrentObject is ISounds)
 				{
-					return new ConfigurationVariableViewModel(((ISounds)(this.CurrentObject)).VolumeDefaultCv);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(((ISounds)(this.CurrentObject)).VolumeDefaultCv);
 				}
 				else
 				{
-					return new ConfigurationVariableViewModel(null);
+					return new PriteDor.ViewModels.ConfigurationVariableViewModel(null);
 				}
 			}
 		}
