@@ -7,25 +7,20 @@ using System.Threading;
 using System.Threading.Tasks;
 using BrilaTor.Enums;
 using BrilaTor.EventArgs;
-using BrilaTor.Exceptions.HardwareInterface;
 using BrilaTor.Helpers;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.Util;
 using BrilaTor.Translation;
-using SolderaLocoProcessor;
-using PriteDor.Enums.Enums;
-using PriteDor.Events;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Plugin;
 using Xamarin.Forms;
 
+using static PriteDor.Models.Implementions.SolderaLocoProcessor;
 namespace PriteDor.Models.Implementions
 {
     public partial class DrateViaDecoderXP5_1 : BaseDecoder, IBaseControlTheory, IControlTheoryXP5_1,
@@ -831,7 +826,7 @@ namespace PriteDor.Models.Implementions
         {
         }
 
-        public ConfigurationVariable UseMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable UseMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable
         {
             get
             {
@@ -871,7 +866,7 @@ namespace PriteDor.Models.Implementions
 
         #region DirectCurrentMinimumVoltage
 
-        public ConfigurationVariable DirectCurrentMinimumVoltageConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable DirectCurrentMinimumVoltageConfigurationVariable
         {
             get
             {
@@ -920,7 +915,7 @@ namespace PriteDor.Models.Implementions
 
         #region DirectCurrentMinimumVoltageSound
 
-        public ConfigurationVariable DirectCurrentMinimumVoltageSoundConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable DirectCurrentMinimumVoltageSoundConfigurationVariable
         {
             get
             {
@@ -967,7 +962,7 @@ namespace PriteDor.Models.Implementions
 
         #region DirectCurrentMaximumVoltage
 
-        public ConfigurationVariable DirectCurrentMaximumVoltageConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable DirectCurrentMaximumVoltageConfigurationVariable
         {
             get
             {

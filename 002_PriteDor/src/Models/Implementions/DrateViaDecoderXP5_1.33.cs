@@ -3,7 +3,6 @@ using BrilaTor.Enums;
 using BrilaTor.Models;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.CommandStations;
-using SolderaLocoProcessor;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
@@ -12,16 +11,7 @@ using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
 using PriteDor.Models;
 using PriteDor.Models.Implementions;
-using PriteDor.Models.Opcodes;
-using PriteDor.Models.Other;
-using PriteDor.Struct;
 using PriteDor.Views;
-using PriteDor.Views.Popups.Decoder;
-using PriteDor.Views.Popups.Decoder.ExpertView;
-using PriteDor.Views.Popups.Decoder.ExpertView.EditDetailsSoundView;
-using PriteDor.Views.Popups.Decoder.ExpertView.ExpertConfigTableView;
-using PriteDor.Views.Popups.Decoder.ExpertView.MainExpertView;
-using SolderaTrainBus;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -29,21 +19,9 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
-using static BrilaTor.Enums.DecoderGroups;
-using static BrilaTor.Enums.Designations;
-using static BrilaTor.Enums.ExtensionCard;
-using static BrilaTor.Enums.HornPressingTypes;
-using static BrilaTor.Enums.IBlinkGeneratorApplication;
-using static BrilaTor.Enums.Lighting;
-using static BrilaTor.Enums.Signal;
-using static BrilaTor.Enums.SoundRelayTypes;
-using static BrilaTor.Enums.SoundSpeakerLocation;
-using static BrilaTor.Enums.SpeakerSoundChannel;
-using static BrilaTor.Enums.SpeakerTypes;
-using static BrilaTor.Enums.UltraSound;
-using static BrilaTor.Enums.ValueGroups;
 using Enums = BrilaTor.Enums;
 
+using static PriteDor.Models.Implementions.SolderaLocoProcessor;
 namespace PriteDor.Models.Implementions
 {
     public partial class DrateViaDecoderXP5_1 : BaseDecoder, IBaseControlTheory, IControlTheoryXP5_1, IRailcom, IDccCommandStationImprovments, IMfx, ISelectrix, IMM, IRadio, ISusi, IExtendedBlinkGenerators, ISoundDucking, INotifyPropertyChanged, ISoundNoiseGate, IFirmware, IReset, IDC, IABC, IHLU, IConstantBrakingDistance,

@@ -1,12 +1,11 @@
 using BrilaTor.Enums;
-using SolderaLocoProcessor;
-using PriteDor.Extensions;
 using PriteDor.Interfaces.Project;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 
+using static PriteDor.Models.Implementions.SolderaLocoProcessor;
 namespace PriteDor.Models.Implementions
 {
     public partial class DrateViaDecoderXP5_1
