@@ -1,7 +1,6 @@
 using BrilaTor.EventArgs;
 using BrilaTor.Files;
 using BrilaTor.Models.DataStore;
-using BrilaTor.Models.Decoders.ConfigurationVariable;
 using BrilaTor.Translation;
 using PriteDor.ViewModels;
 using System;

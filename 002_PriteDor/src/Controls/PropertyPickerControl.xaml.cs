@@ -1,9 +1,7 @@
 using BrilaTor;
 using BrilaTor.EventArgs;
 using BrilaTor.Files;
-using BrilaTor.Files.MaterialDesignIcon;
 using BrilaTor.Translation;
-using PriteDor.Helpers;
 using PriteDor.ViewModels;
 using System;
 using System.Runtime.CompilerServices;

@@ -1,11 +1,7 @@
 using BrilaTor;
 using BrilaTor.Files;
-using BrilaTor.Log;
-using BrilaTor.Mutex;
 using BrilaTor.Translation;
 using PriteDor.Layouts;
-using PriteDor.Managers;
-using PriteDor.Managers.Theme;
 using PriteDor.ViewModels;
 using System;
 using System.Threading;

@@ -1,6 +1,5 @@
 using BrilaTor.Models;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer;
-using BrilaTor.Models.DriveStacks;
 using BrilaTor.Services;
 using BrilaTor.Translation;
 using PriteDor.Interfaces.CommandStation;

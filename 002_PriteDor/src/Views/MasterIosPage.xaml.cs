@@ -1,5 +1,3 @@
-using Android.Graphics.Drawables;
-using BrilaTor.Log;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.ViewModels;
 using System;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using PriteDor.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using PriteDor.Services;
 using BrilaTor.Files;
 using PriteDor.Interfaces.CommandStation;
 

@@ -1,8 +1,5 @@
 using BrilaTor.Translation;
-using BrilaTor.Utilities;
 using PriteDor.Interfaces.Project;
-using PriteDor.Settings;
-using PriteDor.Utilities.Project;
 using System.Collections.Generic;
 using Xamarin.Essentials;
 using Xamarin.Forms;

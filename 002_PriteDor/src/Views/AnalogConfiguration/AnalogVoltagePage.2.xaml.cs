@@ -1,9 +1,6 @@
-using BrilaTor.Resx;
 using BrilaTor.Translation;
 using PriteDor.Controls;
 using PriteDor.Layouts;
-using PriteDor.Resx;
-using PriteDor.Wrapper;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Essentials;
 using Xamarin.Forms;

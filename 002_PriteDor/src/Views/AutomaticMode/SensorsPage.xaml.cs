@@ -1,7 +1,6 @@
 using BrilaTor.Enums;
 using PriteDor.ViewModels;
 using PriteDor.ViewModels.AutomaticMode;
-using PriteDor.Views.ManualControlMode;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

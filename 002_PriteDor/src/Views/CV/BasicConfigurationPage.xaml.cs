@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 using PriteDor.Models;
 using PriteDor.Models.Implementions;
-using PriteDor.Models.Interfaces;
 using PriteDor.ViewModels;
 using PriteDor.ViewModels.CV;
 using BrilaTor.Enums;

@@ -1,4 +1,3 @@
-using BrilaTor.Communication_Interface;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

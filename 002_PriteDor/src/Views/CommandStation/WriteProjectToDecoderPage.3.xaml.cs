@@ -1,8 +1,5 @@
 using BrilaTor.Enums;
 using BrilaTor.Files;
-using BrilaTor.ProgrammingProgram.CommandStationProgramming;
-using BrilaTor.ProgrammingProgram.Projekte;
-using PriteDor.Variables;
 using PriteDor.ViewModels;
 using PriteDor.ViewModels.CommandStation;
 using System;

@@ -1,4 +1,3 @@
-using BrilaTor.Constrants;
 using BrilaTor.Enums;
 using BrilaTor.Files;
 using PriteDor.Interfaces.CommandStation;

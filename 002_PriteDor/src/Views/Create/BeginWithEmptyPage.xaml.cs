@@ -1,6 +1,5 @@
 using BrilaTor.Enums;
 using BrilaTor.Files;
-using BrilaTor.Projects;
 using PriteDor.ViewModels;
 using PriteDor.ViewModels.Create;
 using Xamarin.Essentials;

@@ -1,5 +1,4 @@
 using PriteDor.ViewModels;
-using PriteDor.Xamarin.Control;
 using System;
 using System.ComponentModel;
 using Xamarin.Essentials;

@@ -1,5 +1,4 @@
 using System;
-using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;

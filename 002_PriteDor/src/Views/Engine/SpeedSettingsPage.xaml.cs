@@ -1,7 +1,6 @@
 using BrilaTor.Enums;
 using BrilaTor.Files;
 using BrilaTor.Translation;
-using PriteDor.Helpers;
 using PriteDor.ViewModels.Engine;
 using PriteDor.ViewModels;
 using Xamarin.Essentials;

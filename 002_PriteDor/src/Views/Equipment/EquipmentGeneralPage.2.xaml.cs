@@ -1,8 +1,4 @@
-using BrilaTor.Equipment;
-using BrilaTor.Equipment.Internal;
 using BrilaTor.Files;
-using PriteDor.Dialogs;
-using PriteDor.Utils;
 using PriteDor.ViewModels.Equipment;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

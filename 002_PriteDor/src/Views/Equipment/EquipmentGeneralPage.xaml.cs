@@ -1,5 +1,3 @@
-using PriteDor.EAS;
-using PriteDor.Helpers;
 using PriteDor.ViewModels.Equipment;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

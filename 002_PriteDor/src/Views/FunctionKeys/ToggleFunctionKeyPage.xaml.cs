@@ -1,7 +1,6 @@
 using Android.Content.Res;
 using BrilaTor.Enums;
 using BrilaTor.Files;
-using BrilaTor.Functions;
 using BrilaTor.Translation;
 using PriteDor.Enums;
 using PriteDor.Interfaces.Project;

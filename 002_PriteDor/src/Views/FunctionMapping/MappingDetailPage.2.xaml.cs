@@ -1,6 +1,4 @@
-using PriteDor.Models.FunctionMapping;
 using PriteDor.ViewModels;
-using PriteDor.ViewModels.Facilities.FunctionMapping;
 using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Net.Http;

@@ -1,4 +1,3 @@
-using BrilaTor.Communication.CIUSB;
 using BrilaTor.Files;
 using BrilaTor.Translation;
 using PriteDor.Controls;

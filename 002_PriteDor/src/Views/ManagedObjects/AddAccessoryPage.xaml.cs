@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BrilaTor.Enums;
 using BrilaTor.Files;
-using BrilaTor.Log;
 using PriteDor.ViewModels.ManagedObjects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

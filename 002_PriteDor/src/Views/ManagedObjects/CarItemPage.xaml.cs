@@ -1,7 +1,6 @@
 using BrilaTor.Files;
 using PriteDor.ViewModels;
 using PriteDor.ViewModels.ManagedObjects;
-using Plugin.SimpleAudioPlayer;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,9 +1,5 @@
 using BrilaTor;
 using BrilaTor.Translation;
-using PriteDor.Services;
-using PriteDor.ViewModels.SoundSlot;
-using PriteDor.Views.CCI_Grid;
-using PriteDor.Views.Popups;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

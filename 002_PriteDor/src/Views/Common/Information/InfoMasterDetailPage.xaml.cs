@@ -1,4 +1,3 @@
-using PriteDor.GlobalResources;
 using PriteDor.ViewModels;
 using System;
 using System.ComponentModel;
