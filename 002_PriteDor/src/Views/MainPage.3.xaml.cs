@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteDor.Views
 {
-    [XamlCompilation( XamlCompilationOptions.Compile )]
     public partial class MainPage : ContentPage
     {
         /// <summary>

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteDor.Views.AnalogConfiguration
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AnalogVoltagePage : ContentPage
     {
         /// <summary>

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteDor.Views.CV
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConfigurationVariablePage : ContentPage
     {
         /// <summary>

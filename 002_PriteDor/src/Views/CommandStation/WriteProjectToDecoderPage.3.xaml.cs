@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteDor.Views.CommandStation
 { 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class WriteProjectToDecoderPage : ContentPage
 	{
 		public WriteProjectToDecoderPage()

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteDor.Views.Debugger
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FirmwarePage : ContentPage
     {
         public FirmwarePage()

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteDor.Views.DrateViaMeasureCar
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CurrentDataPage : ContentPage
     {
        

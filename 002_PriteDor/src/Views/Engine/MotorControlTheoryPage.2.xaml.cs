@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteDor.Views.Engine
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MotorControlTheoryPage : ContentPage
     {
 

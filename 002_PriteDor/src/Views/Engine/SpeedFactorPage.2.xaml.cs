@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteDor.Views.Engine
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SpeedFactorPage : ContentPage
     {
         /// <summary>

@@ -6,7 +6,6 @@ using PriteDor.ViewModels.Equipment;
 
 namespace PriteDor.Views.Equipment
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExtendedBlinkGeneratorPage : ContentPage
     {
         public ExtendedBlinkGeneratorViewModel ViewModel;

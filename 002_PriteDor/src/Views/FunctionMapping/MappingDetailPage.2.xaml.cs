@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteDor.Views.FunctionMapping
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MappingDetailPage : ContentPage
     {
         /// <summary>

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteDor.Views.Information
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddressPage : ContentPage
     {
     }

@@ -3,7 +3,6 @@
 namespace PriteDor.Views.Sound {
     
     
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("Views\\Sound\\SoundGeneralPage.xaml")]
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class SoundGeneralPage : global::Xamarin.Forms.ContentPage {
 

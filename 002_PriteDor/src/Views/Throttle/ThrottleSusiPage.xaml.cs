@@ -1,5 +1,6 @@
 using System;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using PriteDor.Interfaces.CommandStation;
 using BrilaTor.Files;

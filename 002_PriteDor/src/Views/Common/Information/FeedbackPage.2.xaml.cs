@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteDor.Views.Common.Information
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FeedbackPage : ContentPage
     {
         /// <summary>
