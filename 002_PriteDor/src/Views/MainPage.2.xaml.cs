@@ -13,6 +13,8 @@ namespace PriteDor.Views
 {
     public partial class MainPage : ContentPage
     {
+        private Xamarin.Forms.ContentPage page;
+
         private void InitializeComponent()
         {
             page = this;

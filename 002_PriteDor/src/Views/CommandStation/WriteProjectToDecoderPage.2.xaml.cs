@@ -15,6 +15,8 @@ namespace PriteDor.Views.CommandStation {
         /// source: this go through the page's own ViewModel property, so both must expose the named
         /// paths.
         /// </summary>
+        private Xamarin.Forms.ContentPage page;
+
         private void InitializeComponent() {
             page = this;
             SetBinding(Page.TitleProperty, new Binding("Title"));

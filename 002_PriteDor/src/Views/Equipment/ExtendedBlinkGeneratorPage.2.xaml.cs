@@ -8,12 +8,6 @@ namespace PriteDor.Views.Equipment
 {
     public partial class ExtendedBlinkGeneratorPage : ContentPage
     {
-        public ExtendedBlinkGeneratorViewModel ViewModel;
-        public ExtendedBlinkGeneratorPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         ///  Handles the toolbar items
         /// </summary>

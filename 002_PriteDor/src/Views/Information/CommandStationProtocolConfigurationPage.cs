@@ -6,6 +6,8 @@ namespace PriteDor.Views.Information
 {
 	public partial class CommandStationProtocolConfigurationPage : ContentPage
 	{
+		private Xamarin.Forms.ContentPage page;
+
 		private void InitializeComponent ()
 		{
 			// Reuses a name scope already attached to the page so names registered elsewhere are
