@@ -11,6 +11,7 @@ using Xamarin.Essentials;
 using System.Linq;
 using BrilaTor.Files;
 
+[assembly: Xamarin.Forms.Dependency(typeof(PriteDor.Droid.DependencyImplementation.AudioRecording))]
 namespace PriteDor.Droid.DependencyImplementation
 {
     internal class AudioRecording : IAudioRecording

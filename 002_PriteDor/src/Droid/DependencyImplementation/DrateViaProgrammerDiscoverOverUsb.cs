@@ -12,6 +12,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 
+[assembly: Xamarin.Forms.Dependency(typeof(PriteDor.Droid.DependencyImplementation.DrateViaProgrammerDiscoverOverUsb))]
 namespace PriteDor.Droid.DependencyImplementation
 {
     /// <summary>

@@ -8,6 +8,7 @@ using System.IO;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 
+[assembly: Xamarin.Forms.Dependency(typeof(PriteDor.Droid.DependencyImplementation.FileAccess))]
 namespace PriteDor.Droid.DependencyImplementation
 {
     internal class FileAccess : IFileAccess

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(PriteDor.Droid.DependencyImplementation.PlatformSpecificCode))]
 namespace PriteDor.Droid.DependencyImplementation
 {
     /// <summary>

@@ -6,6 +6,7 @@ using Android.Print;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(PriteDor.Droid.DependencyImplementation.Print))]
 namespace PriteDor.Droid.DependencyImplementation
 {
     public class Print : IPrint

@@ -5,6 +5,7 @@ using BrilaTor.Interfaces;
 using BrilaTor.Models.CommandStations.SolderaProgrammerBoard;
 using Hoho.Android.UsbSerial.Driver;
 
+[assembly: Xamarin.Forms.Dependency(typeof(PriteDor.Droid.DependencyImplementation.SolderaProgrammerBoardDiscoverOverUsb))]
 namespace PriteDor.Droid.DependencyImplementation
 {
     public class SolderaProgrammerBoardDiscoverOverUsb : ISolderaProgrammerBoardDiscoverOverUsb

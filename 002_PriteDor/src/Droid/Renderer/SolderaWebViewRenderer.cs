@@ -2,6 +2,7 @@ using Android.Content;
 using PriteDor.Controls;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(WebViewControl), typeof(PriteDor.Droid.Renderer.SolderaWebViewRenderer))]
 namespace PriteDor.Droid.Renderer
 {
     public class SolderaWebViewRenderer : WebViewRenderer
