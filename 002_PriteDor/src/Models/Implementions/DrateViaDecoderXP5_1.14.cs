@@ -8,11 +8,6 @@ using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Models.Abstracts;
-using PriteDor.Models.Abstracts.Base;
-using PriteDor.Models.Extensions.BrilaTorExtensions;
-using PriteDor.Models.Point;
-using PriteDor.Resources;
 using Xamarin.Forms;
 
 namespace PriteDor.Models.Implementions
@@ -44,7 +39,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public ConfigurationVariable Servo2ValueByDccAnalogChannelConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo2ValueByDccAnalogChannelConfigurationVariable
         {
             get
             {
@@ -75,7 +70,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public virtual ConfigurationVariable[] Servo2ValueByDccAnalogChannelCv => new[] { new ConfigurationVariable(Servo2ValueByDccAnalogChannelConfigurationVariable, true) };
 
-        public ConfigurationVariable Servo2PositionBConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo2PositionBConfigurationVariable
         {
             get
             {
@@ -98,7 +93,7 @@ namespace PriteDor.Models.Implementions
 
         public uint Servo2PositionBMaximum => 255;
 
-        public ConfigurationVariable Servo2SpeedConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo2SpeedConfigurationVariable
         {
             get
             {
@@ -124,7 +119,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public double Servo2SpeedMultiplier => 0.1;
 
-        public ConfigurationVariable IsServo2PositionsSwappedConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsServo2PositionsSwappedConfigurationVariable
         {
             get
             {
@@ -221,7 +216,7 @@ namespace PriteDor.Models.Implementions
 
         public virtual ConfigurationVariable[] Servo2MappedToFunctionKeyCv { get; }
 
-        public ConfigurationVariable Servo3PositionAConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3PositionAConfigurationVariable
         {
             get
             {
@@ -242,7 +237,7 @@ namespace PriteDor.Models.Implementions
 
         public uint Servo3PositionAMaximum => 255;
 
-        public ConfigurationVariable Servo3SettingsConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3SettingsConfigurationVariable
         {
             get
             {
@@ -297,7 +292,7 @@ namespace PriteDor.Models.Implementions
 
         public virtual ConfigurationVariable[] IsServo3ValueByRailComConsumptionEnabledCv { get; }
 
-        public ConfigurationVariable Servo3ValueByRailComConsumptionConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3ValueByRailComConsumptionConfigurationVariable
         {
             get
             {
@@ -429,7 +424,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public ConfigurationVariable Servo3ValueByDccAnalogChannelConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3ValueByDccAnalogChannelConfigurationVariable
         {
             get
             {
@@ -453,7 +448,7 @@ namespace PriteDor.Models.Implementions
 
         public virtual ConfigurationVariable[] Servo3ValueByDccAnalogChannelCv => new[] { new ConfigurationVariable(Servo3ValueByDccAnalogChannelConfigurationVariable, true) };
 
-        public ConfigurationVariable Servo3PositionBConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3PositionBConfigurationVariable
         {
             get
             {
@@ -474,7 +469,7 @@ namespace PriteDor.Models.Implementions
 
         public uint Servo3PositionBMaximum => 255;
 
-        public ConfigurationVariable Servo3SpeedConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo3SpeedConfigurationVariable
         {
             get
             {
@@ -497,7 +492,7 @@ namespace PriteDor.Models.Implementions
 
         public double Servo3SpeedMultiplier => 0.1;
 
-        public ConfigurationVariable IsServo3PositionsSwappedConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsServo3PositionsSwappedConfigurationVariable
         {
             get
             {

@@ -11,7 +11,6 @@ using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Models.Decoders;
 
 namespace PriteDor.Models.Implementions
 {
@@ -239,7 +238,7 @@ namespace PriteDor.Models.Implementions
             get => true;
         }
 
-        public ConfigurationVariable SpeedRateAcceleration2ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateAcceleration2ConfigurationVariable
         {
             get
             {
@@ -291,7 +290,7 @@ namespace PriteDor.Models.Implementions
             get => true;
         }
 
-        public ConfigurationVariable SpeedRateDeceleration2ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateDeceleration2ConfigurationVariable
         {
             get
             {
@@ -338,7 +337,7 @@ namespace PriteDor.Models.Implementions
             get => true;
         }
 
-        public ConfigurationVariable SpeedRateAcceleration3ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateAcceleration3ConfigurationVariable
         {
             get
             {
@@ -383,7 +382,7 @@ namespace PriteDor.Models.Implementions
             get => true;
         }
 
-        public ConfigurationVariable SpeedRateDeceleration3ConfigurationVariable
+        public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateDeceleration3ConfigurationVariable
         {
             get
             {
