@@ -107,12 +107,15 @@ namespace Android.Runtime
             StartActivity(intent);
         }
 
+        /// <summary>Whether an activity on this device handles the intent: only the app's own, named explicitly.</summary>
+        public static bool CanHandle(Intent intent) => intent.ComponentType != null;
+
         /// <summary>The activity manager: creates the activity the intent names and takes it through its start.</summary>
         internal static void StartActivity(Intent intent)
         {
             var type = intent.ComponentType;
             // An implicit intent (a web page, the store, a mail): no app on this device handles it.
-            if (type == null)
+            if (!CanHandle(intent))
                 throw new ActivityNotFoundException("No Activity found to handle " + intent);
             Post(() =>
             {

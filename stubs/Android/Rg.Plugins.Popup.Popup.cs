@@ -1,0 +1,13 @@
+// Stand-in for the Android part of Rg.Plugins.Popup (Popup.Init with the activity), which the shared stand-in in
+// stubs/RgPopup does not hold: its popups go on the app's own navigation, so Init only keeps the context.
+using Android.Content;
+
+namespace Rg.Plugins.Popup
+{
+    public static class Popup
+    {
+        public static Context Context { get; private set; }
+
+        public static void Init(Context context) => Context = context;
+    }
+}
