@@ -1,6 +1,5 @@
 using BrilaTor.Translation;
 using PriteDor.Adapter;
-using PriteDor.Droid.CustomRenderer;
 using PriteDor.Droid.CustomRenderiers;
 using PriteDor.Layouts;
 using PriteDor.Resx;
