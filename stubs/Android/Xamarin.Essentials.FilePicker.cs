@@ -1,7 +1,6 @@
 // Stand-in for Android's document picker behind Xamarin.Essentials' FilePicker, whose served (reference) build throws:
-// the user's pick is the file that the setting ANDROID_HOST_PICK_FILE names (a path); with no file named, the pick is cancelled.
+// the user's pick is the file that the device setting ANDROID_PICK_FILE names (a path); with no file named, the pick is cancelled.
 // The host puts these answers into Xamarin.Essentials' platform hooks (PlatformPickAsync, PlatformOpenReadAsync) when it loads.
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
@@ -23,7 +22,7 @@ namespace Android.Runtime
 
         static bool Pick(ref Task<IEnumerable<FileResult>> __result)
         {
-            string path = Environment.GetEnvironmentVariable("ANDROID_HOST_PICK_FILE");
+            string path = AndroidSystem.GetSetting("ANDROID_PICK_FILE");
             __result = Task.FromResult<IEnumerable<FileResult>>(string.IsNullOrEmpty(path) ? null : new[] { new FileResult(path) });
             return false;
         }
