@@ -1,5 +1,4 @@
 using PriteDor.ViewModels;
-using PriteDor.Xamarin.Control;
 using System;
 using System.ComponentModel;
 using Xamarin.Essentials;
@@ -8,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteDor.Views.Debugger
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FirmwarePage : ContentPage
     {
         public FirmwarePage()

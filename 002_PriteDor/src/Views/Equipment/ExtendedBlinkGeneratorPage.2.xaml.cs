@@ -6,15 +6,8 @@ using PriteDor.ViewModels.Equipment;
 
 namespace PriteDor.Views.Equipment
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ExtendedBlinkGeneratorPage : ContentPage
     {
-        public ExtendedBlinkGeneratorViewModel ViewModel;
-        public ExtendedBlinkGeneratorPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         ///  Handles the toolbar items
         /// </summary>
