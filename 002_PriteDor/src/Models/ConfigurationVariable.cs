@@ -23,7 +23,7 @@ namespace PriteDor.Models
 
         public ConfigurationVariable() { }
 
-        public ConfigurationVariable(byte cv31, byte cv32, ushort index, BrilaTor.Enums.eConfigurationVariableType type = BrilaTor.Enums.eConfigurationVariableType.DefaultDavse, byte? value = null, byte? valueFull = null, byte? valueOriginal = null)
+        public ConfigurationVariable(byte cv31, byte cv32, ushort index, BrilaTor.Enums.eConfigurationVariableType type = BrilaTor.Enums.eConfigurationVariableType.Byte8, byte? value = null, byte? valueFull = null, byte? valueOriginal = null)
         {
             Cv31 = cv31;
             Cv32 = cv32;
@@ -62,7 +62,7 @@ namespace PriteDor.Models
                 {
                     var response = cv.Decoder.GetConfigurationVariableStorage(cv.Page, cv.Bank, cv.Index);
                     Value = cv.Value ?? cv.DefaultValue;
-                    if (cv.Type == BrilaTor.Enums.eConfigurationVariableType.DefaultDavse || cv.Type == BrilaTor.Enums.eConfigurationVariableType.DefaultSolderaSpecific)
+                    if (cv.Type == BrilaTor.Enums.eConfigurationVariableType.Byte8)
                         ValueFull = Value;
                     else
                         ValueFull = response?.Temporary ?? response?.Decoder ?? response?.Default ?? (byte)0;
@@ -83,7 +83,7 @@ namespace PriteDor.Models
                     {
                         var c = sender as ConfigurationVariableElement;
                         Value = cv.Value ?? cv.DefaultValue;
-                        if (cv.Type == BrilaTor.Enums.eConfigurationVariableType.DefaultDavse || cv.Type == BrilaTor.Enums.eConfigurationVariableType.DefaultSolderaSpecific)
+                        if (cv.Type == BrilaTor.Enums.eConfigurationVariableType.Byte8)
                             ValueFull = Value;
                         else
                             ValueFull = ConfigurationVariableElement.GetFullByteCV(c);
@@ -129,12 +129,12 @@ namespace PriteDor.Models
             if (cv != null)
             {
                 Index = cv.Index;
-                IndexBit = (byte)cv.Type;
+                IndexBit = (byte)BrilaTor.Enums.eConfigurationVariableType.Byte8;
                 IndexString = $"{Index}";
 
                 if (withValue)
                 {
-                    var response = cv.Decoder.GetConfigurationVariableStorage(cv.Page, cv.Bank, cv.Index);
+                    var response = cv.Decoder.GetConfigurationVariableStorage(cv.Bank, cv.Index);
                     Value = cv.Value ?? cv.DefaultValue;
                     ValueFull = Value;
 
