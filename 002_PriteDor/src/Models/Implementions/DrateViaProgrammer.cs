@@ -1,3 +1,4 @@
+using BrilaTor.Models.Accessories;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

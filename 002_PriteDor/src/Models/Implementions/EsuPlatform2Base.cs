@@ -1,3 +1,4 @@
+using BrilaTor.Models.Accessories;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -123,6 +124,27 @@ namespace PriteDor.Models.Implementions
             }
             return managedCars.ToArray();
         }
+
+        /// <summary>
+        /// Adds a car with the given address to the station's car list, as new accessories are
+        /// added in GetManagedAccessories.
+        /// </summary>
+        public IManagedCar AddManagedCar(ushort address)
+        {
+            var car = new Locomotive(CommandStation, address.ToString());
+            if (car.Decoder != null)
+                car.Decoder.Address = address;
+            CommandStation.AddCar(car);
+            managedCars = null;
+            NewCarDetected?.Invoke(this, new System.EventArgs());
+            return new EsuPlatform2ManagedCar(car);
+        }
+
+        public void RemoveManagedCar(IManagedCar managedCar)
+        {
+            CommandStation.Cars.Remove(((EsuPlatform2ManagedCar)managedCar).Car);
+            managedCars = null;
+        }
         #endregion
 
         #region Read Decoder Details
@@ -184,32 +206,32 @@ namespace PriteDor.Models.Implementions
                     DecoderDetail decoderDetails = new DecoderDetail()
                     {
                         ManufacturerId = car.Decoder.GetConfigurationVariable(0, 0, 8,
-                            BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString(),
+                            BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString(),
                         Model = car.Decoder.GetConfigurationVariable(0, 0, 7,
-                            BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString(),
+                            BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString(),
                         ManufacturerName = car.Decoder.GetConfigurationVariable(0, 255, 257,
-                            BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString("X2"),
+                            BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString("X2"),
                     };
 
                     // read product
                     decoderDetails.Product = car.Decoder.GetConfigurationVariable(0, 255, 261,
-                        BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString()
+                        BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString()
                         + car.Decoder.GetConfigurationVariable(0, 255, 262,
-                            BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString()
+                            BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString()
                         + car.Decoder.GetConfigurationVariable(0, 255, 263,
-                            BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString()
+                            BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString()
                         + car.Decoder.GetConfigurationVariable(0, 255, 264,
-                            BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString()
+                            BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString()
                             ;
                     // read serial nummer
                     decoderDetails.Serial = car.Decoder.GetConfigurationVariable(0, 255, 268,
-                        BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString("X2")
+                        BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString("X2")
                         + car.Decoder.GetConfigurationVariable(0, 255, 267,
-                            BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString("X2")
+                            BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString("X2")
                         + car.Decoder.GetConfigurationVariable(0, 255, 266,
-                            BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString("X2")
+                            BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString("X2")
                         + car.Decoder.GetConfigurationVariable(0, 255, 265,
-                            BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString("X2")
+                            BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString("X2")
                             ;
                     // read assembly time
                     DateTime assemblyTime = new DateTime(2000, 1, 1, 0, 0, 0);
@@ -219,13 +241,13 @@ namespace PriteDor.Models.Implementions
                     assemblyTime = assemblyTime.AddSeconds(
                         int.Parse(
                             car.Decoder.GetConfigurationVariable(0, 255, 272,
-                            BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString("X2")
+                            BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString("X2")
                         + car.Decoder.GetConfigurationVariable(0, 255, 271,
-                            BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString("X2")
+                            BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString("X2")
                         + car.Decoder.GetConfigurationVariable(0, 255, 270,
-                            BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString("X2")
+                            BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString("X2")
                         + car.Decoder.GetConfigurationVariable(0, 255, 269,
-                            BrilaTor.Enums.eConfigurationVariableType.Value).Value.GetValueOrDefault().ToString("X2"),
+                            BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString("X2"),
                             System.Globalization.NumberStyles.HexNumber));
                     // ToLongDateString formats the date using the current culture, so the text
                     // varies with the device language.
@@ -312,6 +334,20 @@ namespace PriteDor.Models.Implementions
             }
 
             public bool ShowSaveIcon => false;
+
+            /// <summary>
+            /// The car on the programming track is only read, so it offers no function keys and
+            /// keeps no changes to store or dismiss.
+            /// </summary>
+            public IManagedCarFunctionKey[] Functions => new IManagedCarFunctionKey[] { };
+
+            public void StoreChanges()
+            {
+            }
+
+            public void DismissChanges()
+            {
+            }
         }
 
         #endregion
@@ -450,7 +486,7 @@ namespace PriteDor.Models.Implementions
             /// <value>
             /// The database entry.
             /// </value>
-            public DecoderModel DatabaseEntry { get; set; } = null;
+            public BrilaTor.Models.DataStore.DecoderModel DatabaseEntry { get; set; } = null;
         }
         #endregion
 
@@ -505,6 +541,23 @@ namespace PriteDor.Models.Implementions
             // trigger the handler.
             return managedAccessories.ToArray();
         }
+
+        /// <summary>
+        /// Adds a switch with the given address to the station's accessory list.
+        /// </summary>
+        public IManagedAccessory AddManagedAccessory(ushort address)
+        {
+            iAccessory accessory = new Switch(CommandStation, address: address);
+            CommandStation.AddAccessory(accessory);
+            managedAccessories = null;
+            return new EsuPlatform2ManagedAccessory(this, accessory);
+        }
+
+        public void RemoveManagedAccessory(IManagedAccessory managedAccessory)
+        {
+            CommandStation.Accessories.Remove(((EsuPlatform2ManagedAccessory)managedAccessory).Accessory);
+            managedAccessories = null;
+        }
         ObservableCollection<IManagedAccessory> managedAccessories;
         #endregion
 
@@ -548,7 +601,7 @@ namespace PriteDor.Models.Implementions
             ushort? address;
             string name = string.Empty;
             string nameOriginal;
-            BrilaTor.Enums.RailCom.eEsuLocoType locomotiveTypeOriginal = BrilaTor.Enums.RailCom.eEsuLocoType.FunktionSpecial;
+            BrilaTor.Enums.RailCom.eEsuLocoType locomotiveTypeOriginal = BrilaTor.Enums.RailCom.eEsuLocoType.LOCO_TYPE_MISC;
             BrilaTor.Enums.RailCom.eEsuLocoType locomotiveType;
             int imageIndexOriginal = 3;
             int? imageIndex;
@@ -564,6 +617,14 @@ namespace PriteDor.Models.Implementions
             public iCar Car { get; private set; }
 
             /// <summary>
+            /// Removes the car from its station's car list.
+            /// </summary>
+            public void Delete()
+            {
+                Car.CommandStation.Cars.Remove(Car);
+            }
+
+            /// <summary>
             /// Initializes a new instance of the <see cref="EsuPlatform2ManagedCar" /> class.
             /// </summary>
             /// <param name="car">The car.</param>
@@ -577,18 +638,18 @@ namespace PriteDor.Models.Implementions
                 // This blocks on the "locodesc" reply with .Result. The reply is expected to look
                 // like "<id> locodesc[<type>,<image>,<number>]"; groups 2 and 3 match non-digit
                 // text and group 4 matches digits.
-                Match importExport = Regex.Match(((this.Car.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.Get, this.Car.Id, "locodesc").Result.Message), @"([\d]*) locodesc\[([\D]*),([\D]*),([\d]*)?\]", RegexOptions.IgnoreCase);
+                Match importExport = Regex.Match(((this.Car.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.get, this.Car.Id, "locodesc").Result.Message), @"([\d]*) locodesc\[([\D]*),([\D]*),([\d]*)?\]", RegexOptions.IgnoreCase);
                 if (importExport.Success)
                 {                    
                     // Only "LOCO_TYPE_E" maps to Analog. Every other type, and the case where the
                     // reply fails to match, keeps FunktionSpecial.
                     if(importExport.Groups[2].Value == "LOCO_TYPE_E")
                     {
-                        locomotiveTypeOriginal = BrilaTor.Enums.RailCom.eEsuLocoType.Analog;
+                        locomotiveTypeOriginal = BrilaTor.Enums.RailCom.eEsuLocoType.LOCO_TYPE_ELECTRIC;
                     }
                     else
                     {
-                        locomotiveTypeOriginal = BrilaTor.Enums.RailCom.eEsuLocoType.FunktionSpecial;
+                        locomotiveTypeOriginal = BrilaTor.Enums.RailCom.eEsuLocoType.LOCO_TYPE_MISC;
                     }
                     // Group 4 is optional and can be empty, in which case int.Parse throws inside
                     // the constructor. When the reply does not match, the image index stays at the
@@ -706,7 +767,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // undefined works as the "no pending edit" marker for the type. It is also
                     // what DismissChanges resets the field to.
-                    if (locomotiveType == BrilaTor.Enums.RailCom.eEsuLocoType.undefined)
+                    if (locomotiveType == BrilaTor.Enums.RailCom.eEsuLocoType.NONE)
                     {
                         return this.locomotiveTypeOriginal;
                     }
@@ -729,7 +790,7 @@ namespace PriteDor.Models.Implementions
             {
                 get
                 {
-                    if (this.locomotiveType != BrilaTor.Enums.RailCom.eEsuLocoType.undefined)
+                    if (this.locomotiveType != BrilaTor.Enums.RailCom.eEsuLocoType.NONE)
                     {
                         if(this.locomotiveType != this.locomotiveTypeOriginal)
                         {
@@ -853,7 +914,7 @@ namespace PriteDor.Models.Implementions
                         // a blocking "funcicon" request.
                         for (int i = 0; i < 29; i++)
                         {
-                            var responseCodes = (this.Car.CommandStation as BrilaTor.Models.CommandStations.Esu.Platform2.Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.Get, this.Car.Id, "funcicon[" + i.ToString() + "]").Result;
+                            var responseCodes = (this.Car.CommandStation as BrilaTor.Models.CommandStations.Esu.Platform2.Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.get, this.Car.Id, "funcicon[" + i.ToString() + "]").Result;
 
                             int iconId = 1;
                             bool moment = false;
@@ -917,7 +978,7 @@ namespace PriteDor.Models.Implementions
                 // the originals. It also drops every Is*Changed flag to false.
                 this.address = default;
                 this.imageIndex = default;
-                this.locomotiveType = BrilaTor.Enums.RailCom.eEsuLocoType.undefined;
+                this.locomotiveType = BrilaTor.Enums.RailCom.eEsuLocoType.NONE;
                 foreach(var f in Functions) 
                 { 
                     f.DismissChanges();
@@ -934,7 +995,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (this.Car.CommandStation is Base)
                     {
-                        (this.Car.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.Set, this.Car.Id, "addr[" + this.Address + "]");
+                        (this.Car.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.set, this.Car.Id, "addr[" + this.Address + "]");
                     }
                     // The local decoder address is updated even when the station is not a Base and
                     // no command was sent.
@@ -945,7 +1006,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (this.Car.CommandStation is Base)
                     {
-                        (this.Car.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.Set, this.Car.Id, "name[\"" + this.Name.Trim().Replace("\"", "\"\"") + "\"]");
+                        (this.Car.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.set, this.Car.Id, "name[\"" + this.Name.Trim().Replace("\"", "\"\"") + "\"]");
                     }
                     this.Car.Name = this.Name.Trim();
                     // The untrimmed name is kept as the baseline while the trimmed one goes to the
@@ -963,7 +1024,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (this.Car.CommandStation is Base)
                     {
-                        (this.Car.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.Set, this.Car.Id, "locodesc[IMAGE_TYPE_INT, " + this.ImageIndex + "]");
+                        (this.Car.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.set, this.Car.Id, "locodesc[IMAGE_TYPE_INT, " + this.ImageIndex + "]");
                     }
                     this.imageIndexOriginal = this.ImageIndex;
                 }
@@ -1367,7 +1428,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (this.Accessory.CommandStation is Base)
                     {
-                        (this.Accessory.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.Set, this.Accessory.Id, "name1[\"" + this.Name1.Trim().Replace("\"", "\"\"") + "\"]");
+                        (this.Accessory.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.set, this.Accessory.Id, "name1[\"" + this.Name1.Trim().Replace("\"", "\"\"") + "\"]");
                     }                    
                     // Only Name1 is copied back to the accessory object. Name2 and Name3 are sent
                     // to the station but leave the local accessory properties unchanged.
@@ -1378,7 +1439,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (this.Accessory.CommandStation is Base)
                     {
-                        (this.Accessory.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.Set, this.Accessory.Id, "name2[\"" + this.Name2.Trim().Replace("\"", "\"\"") + "\"]");
+                        (this.Accessory.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.set, this.Accessory.Id, "name2[\"" + this.Name2.Trim().Replace("\"", "\"\"") + "\"]");
                     }                    
                     this.name2Original = this.Name2;
                 }
@@ -1386,7 +1447,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (this.Accessory.CommandStation is Base)
                     {
-                        (this.Accessory.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.Set, this.Accessory.Id, "name3[\"" + this.Name3.Trim().Replace("\"", "\"\"") + "\"]");
+                        (this.Accessory.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.set, this.Accessory.Id, "name3[\"" + this.Name3.Trim().Replace("\"", "\"\"") + "\"]");
                     }                    
                     this.name3Original = this.Name3;
                 }
@@ -1394,7 +1455,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (this.Accessory.CommandStation is Base)
                     {
-                        (this.Accessory.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.Set, this.Accessory.Id, "locodesc[IMAGE_TYPE_INT, " + this.SymbolIndex + "]");
+                        (this.Accessory.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.set, this.Accessory.Id, "locodesc[IMAGE_TYPE_INT, " + this.SymbolIndex + "]");
                     }
                     this.symbolIndexOriginal = this.SymbolIndex;
                 }
@@ -1685,11 +1746,11 @@ namespace PriteDor.Models.Implementions
                         // the Functions getter treating values of 1 or below as unused.
                         if(IsActive == false || (byte)Icon < 2)
                         {
-                            (Car.Car.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.Set, Car.Id, "funcicon[" + Index + ", 1]");
+                            (Car.Car.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.set, Car.Id, "funcicon[" + Index + ", 1]");
                         }
                         else
                         {
-                            (Car.Car.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.Set, Car.Id, "funcicon[" + Index + ", " + ((byte)Icon).ToString()
+                            (Car.Car.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.set, Car.Id, "funcicon[" + Index + ", " + ((byte)Icon).ToString()
                                 + (IsMoment?", moment":"")
                                 + (IsInverted ? ", inverted" : "")
                                 + "]");
