@@ -562,9 +562,9 @@ namespace PriteDor.Models.Implementions
                 // loop ends it even when all retries fail.
                 do
                 {
-                    // When the car is the programmer itself, one refresh is done with no band
+                    // When the car sits on the programmer, one refresh is done with no band
                     // check, no stop and no retries.
-                    if (DecoderInternal.Car is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer soldera)
+                    if (DecoderInternal.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer soldera)
                     {
                         await DecoderInternal.RefreshDecoderDetail(progressState: progressOverlay);
                         break;
