@@ -1,11 +1,9 @@
-using BrilaTor.Communication_Interface;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PriteDor.Views.CV
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ConfigurationVariablePage : ContentPage
     {
         /// <summary>

@@ -1,6 +1,4 @@
-using PriteDor.Models.FunctionMapping;
 using PriteDor.ViewModels;
-using PriteDor.ViewModels.Facilities.FunctionMapping;
 using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Net.Http;
@@ -10,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PriteDor.Views.FunctionMapping
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MappingDetailPage : ContentPage
     {
         /// <summary>
