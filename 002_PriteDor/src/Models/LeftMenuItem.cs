@@ -134,11 +134,11 @@ namespace PriteDor.Models
                 {
                     // Same icon in both branches; only the colour follows the active state, to
                     // match the active background.
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "lock_open", eIconColor.BackgroundSecondary);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "lock_open", eIconColor.white);
                 }
                 else
                 {
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "lock_open", eIconColor.LabelInactive);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "lock_open", eIconColor.grey);
                 }
             }
         }
@@ -306,7 +306,7 @@ namespace PriteDor.Models
                 this.informationIsShown = true;
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = this.Information });
+                    BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = this.Information });
                     this.informationIsShown = false;
                 });
             }
@@ -368,11 +368,11 @@ namespace PriteDor.Models
             {
                 if (this.IsActive)
                 {
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "info", eIconColor.BackgroundSecondary);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "info", eIconColor.white);
                 }
                 else
                 {
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "info", eIconColor.LabelInactive);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "info", eIconColor.grey);
                 }
             }
         }
