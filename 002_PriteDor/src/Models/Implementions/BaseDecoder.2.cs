@@ -36,8 +36,8 @@ namespace PriteDor.Models.Implementions
     /// </summary>
     public virtual eLocoIcon MfxLocomotiveIcon
     {
-      get => eLocoIcon.Unknown;
-      set => value = eLocoIcon.Unknown;
+      get => eLocoIcon.None;
+      set => value = eLocoIcon.None;
     }
 
     public virtual ConfigurationVariable[] MfxLocomotiveIconCv => null;
@@ -57,7 +57,7 @@ namespace PriteDor.Models.Implementions
     /// </summary>
     public virtual void MfxLocomotiveIconFactoryReset()
     {
-      this.MfxLocomotiveIcon = eLocoIcon.Unknown;
+      this.MfxLocomotiveIcon = eLocoIcon.None;
     }
 
     #endregion Mfx

@@ -57,7 +57,7 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.ConstantBrakingDistanceSlowSpeedDistance.HasValue ?
                     File.Behavior.ConstantBrakingDistanceSlowSpeedDistance.GetValueOrDefault()
                     :
-                    10;
+                    (ushort)10;
 
             // Every setter follows the same order: write the project file first, then push the
             // value to the decoder. The file keeps the value even when no decoder is connected or
@@ -146,7 +146,7 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.ConstantBrakingDistanceCalibrationSlowSpeed.HasValue ?
                     File.Behavior.ConstantBrakingDistanceCalibrationSlowSpeed.GetValueOrDefault()
                     :
-                    10;
+                    (ushort)10;
 
             // The file is written first, then the decoder if it supports constant braking
             // distance.
@@ -218,7 +218,7 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.ConstantBrakingDistanceCalibrationHighSpeed.HasValue ?
                     File.Behavior.ConstantBrakingDistanceCalibrationHighSpeed.GetValueOrDefault()
                     :
-                    10;
+                    (ushort)10;
 
             // The file is written first, then the decoder if it supports constant braking
             // distance.

@@ -319,7 +319,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // An unset timeout reads as 0.
-                return File.Behavior.TrainBusPowerLostTimeout == null ? 0x00 : File.Behavior.TrainBusPowerLostTimeout.Value;
+                return File.Behavior.TrainBusPowerLostTimeout == null ? (uint)0x00 : File.Behavior.TrainBusPowerLostTimeout.Value;
             }
             set
             {
@@ -736,10 +736,10 @@ namespace PriteDor.Models.Implementions
                 // UseSusiAsType is one shared value behind the three SUSI properties (logic
                 // output, logic input, servo), so only one mode can be active at a time. Setting
                 // any of them to true replaces whichever mode was stored before. Setting any of
-                // them to false always stores Deactivated, even when a different mode was active.
+                // them to false always stores Susi, even when a different mode was active.
                 // For example, if the type is LogicOutput and UseSusiConnectorsAsServos is set to
-                // false, the type becomes Deactivated.
-                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.LogicOutputs : eConnectorSusiUseType.Deactivated;
+                // false, the type becomes Susi.
+                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.LogicOutputs : eConnectorSusiUseType.Susi;
                 if (DecoderInternal is IConnectors)
                 {
                     ((IConnectors)DecoderInternal).UseSusiConnectorsAsLogicOutputs = value;
@@ -779,7 +779,7 @@ namespace PriteDor.Models.Implementions
             {
                 // Same shared SUSI value: true selects LogicInput and false clears every SUSI
                 // mode, not just this one.
-                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.LogicInputs : eConnectorSusiUseType.Deactivated;
+                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.LogicInputs : eConnectorSusiUseType.Susi;
                 if (DecoderInternal is IConnectors)
                 {
                     ((IConnectors)DecoderInternal).UseSusiConnectorsAsLogicInputs = value;
@@ -819,7 +819,7 @@ namespace PriteDor.Models.Implementions
             {
                 // Same shared SUSI value: true selects Servo and false clears every SUSI mode, not
                 // just this one.
-                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.Servos : eConnectorSusiUseType.Deactivated;
+                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.Servos : eConnectorSusiUseType.Susi;
                 if (DecoderInternal is IConnectors)
                 {
                     ((IConnectors)DecoderInternal).UseSusiConnectorsAsServos = value;

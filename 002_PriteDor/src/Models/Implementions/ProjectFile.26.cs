@@ -97,7 +97,7 @@ namespace PriteDor.Models.Implementions
             // a list too short to reach the index, or a null entry at that index all yield the
             // default instead of throwing. The Count check guards the indexer because ?. only
             // covers a null list, not a short one.
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 7 ? File.Behavior.Sound.SoundSpeedSteps[7] ?? 64 : 64;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 7 ? File.Behavior.Sound.SoundSpeedSteps[7] ?? 64 : (byte)64;
             set
             {
                 // The project file is written first and the decoder second, so the stored value is
@@ -122,7 +122,7 @@ namespace PriteDor.Models.Implementions
             // The defaults rise by 9 per step from 64 at step 8: step 9 is 73, step 10 is 82. A
             // default changed here should keep this getter in step with its neighbours, since the
             // series is spread across the properties.
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 8 ? File.Behavior.Sound.SoundSpeedSteps[8] ?? 73 : 73;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 8 ? File.Behavior.Sound.SoundSpeedSteps[8] ?? 73 : (byte)73;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(8, value);
@@ -138,7 +138,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep10
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 9 ? File.Behavior.Sound.SoundSpeedSteps[9] ?? 82 : 82;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 9 ? File.Behavior.Sound.SoundSpeedSteps[9] ?? 82 : (byte)82;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(9, value);
@@ -154,7 +154,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep11
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 10 ? File.Behavior.Sound.SoundSpeedSteps[10] ?? 91 : 91;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 10 ? File.Behavior.Sound.SoundSpeedSteps[10] ?? 91 : (byte)91;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(10, value);
@@ -170,7 +170,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep12
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 11 ? File.Behavior.Sound.SoundSpeedSteps[11] ?? 100 : 100;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 11 ? File.Behavior.Sound.SoundSpeedSteps[11] ?? 100 : (byte)100;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(11, value);
@@ -186,7 +186,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep13
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 12 ? File.Behavior.Sound.SoundSpeedSteps[12] ?? 109 : 109;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 12 ? File.Behavior.Sound.SoundSpeedSteps[12] ?? 109 : (byte)109;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(12, value);
@@ -202,7 +202,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep14
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 13 ? File.Behavior.Sound.SoundSpeedSteps[13] ?? 118 : 118;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 13 ? File.Behavior.Sound.SoundSpeedSteps[13] ?? 118 : (byte)118;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(13, value);
@@ -220,7 +220,7 @@ namespace PriteDor.Models.Implementions
         {
             // The spacing here is 10, not 9: step 14 defaults to 118 and step 15 to 128. From step
             // 15 on, the 9-per-step series restarts from 128.
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 14 ? File.Behavior.Sound.SoundSpeedSteps[14] ?? 128 : 128;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 14 ? File.Behavior.Sound.SoundSpeedSteps[14] ?? 128 : (byte)128;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(14, value);
@@ -236,7 +236,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep16
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 15 ? File.Behavior.Sound.SoundSpeedSteps[15] ?? 137 : 137;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 15 ? File.Behavior.Sound.SoundSpeedSteps[15] ?? 137 : (byte)137;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(15, value);
@@ -252,7 +252,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep17
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 16 ? File.Behavior.Sound.SoundSpeedSteps[16] ?? 146 : 146;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 16 ? File.Behavior.Sound.SoundSpeedSteps[16] ?? 146 : (byte)146;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(16, value);
@@ -268,7 +268,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep18
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 17 ? File.Behavior.Sound.SoundSpeedSteps[17] ?? 155 : 155;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 17 ? File.Behavior.Sound.SoundSpeedSteps[17] ?? 155 : (byte)155;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(17, value);
@@ -284,7 +284,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep19
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 18 ? File.Behavior.Sound.SoundSpeedSteps[18] ?? 164 : 164;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 18 ? File.Behavior.Sound.SoundSpeedSteps[18] ?? 164 : (byte)164;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(18, value);
@@ -300,7 +300,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep20
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 19 ? File.Behavior.Sound.SoundSpeedSteps[19] ?? 173 : 173;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 19 ? File.Behavior.Sound.SoundSpeedSteps[19] ?? 173 : (byte)173;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(19, value);
@@ -316,7 +316,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep21
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 20 ? File.Behavior.Sound.SoundSpeedSteps[20] ?? 182 : 182;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 20 ? File.Behavior.Sound.SoundSpeedSteps[20] ?? 182 : (byte)182;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(20, value);
@@ -332,7 +332,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep22
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 21 ? File.Behavior.Sound.SoundSpeedSteps[21] ?? 191 : 191;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 21 ? File.Behavior.Sound.SoundSpeedSteps[21] ?? 191 : (byte)191;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(21, value);
@@ -348,7 +348,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep23
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 22 ? File.Behavior.Sound.SoundSpeedSteps[22] ?? 200 : 200;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 22 ? File.Behavior.Sound.SoundSpeedSteps[22] ?? 200 : (byte)200;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(22, value);
@@ -364,7 +364,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep24
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 23 ? File.Behavior.Sound.SoundSpeedSteps[23] ?? 209 : 209;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 23 ? File.Behavior.Sound.SoundSpeedSteps[23] ?? 209 : (byte)209;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(23, value);
@@ -382,7 +382,7 @@ namespace PriteDor.Models.Implementions
         {
             // The spacing is 10 again: step 24 defaults to 209 and step 25 to 219. From step 25
             // the series runs 228, 237, 246.
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 24 ? File.Behavior.Sound.SoundSpeedSteps[24] ?? 219 : 219;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 24 ? File.Behavior.Sound.SoundSpeedSteps[24] ?? 219 : (byte)219;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(24, value);
@@ -398,7 +398,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep26
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 25 ? File.Behavior.Sound.SoundSpeedSteps[25] ?? 228 : 228;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 25 ? File.Behavior.Sound.SoundSpeedSteps[25] ?? 228 : (byte)228;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(25, value);
@@ -414,7 +414,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep27
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 26 ? File.Behavior.Sound.SoundSpeedSteps[26] ?? 237 : 237;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 26 ? File.Behavior.Sound.SoundSpeedSteps[26] ?? 237 : (byte)237;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(26, value);
@@ -430,7 +430,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep28
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 27 ? File.Behavior.Sound.SoundSpeedSteps[27] ?? 246 : 246;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 27 ? File.Behavior.Sound.SoundSpeedSteps[27] ?? 246 : (byte)246;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(27, value);
@@ -448,7 +448,7 @@ namespace PriteDor.Models.Implementions
         {
             // Step 29 and every step after it default to 255, the largest value a byte holds.
             // Steps 29 to 34 therefore share one default rather than continuing the rising series.
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 28 ? File.Behavior.Sound.SoundSpeedSteps[28] ?? 255 : 255;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 28 ? File.Behavior.Sound.SoundSpeedSteps[28] ?? 255 : (byte)255;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(28, value);
@@ -464,7 +464,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep30
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 29 ? File.Behavior.Sound.SoundSpeedSteps[29] ?? 255 : 255;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 29 ? File.Behavior.Sound.SoundSpeedSteps[29] ?? 255 : (byte)255;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(29, value);
@@ -480,7 +480,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep31
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 30 ? File.Behavior.Sound.SoundSpeedSteps[30] ?? 255 : 255;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 30 ? File.Behavior.Sound.SoundSpeedSteps[30] ?? 255 : (byte)255;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(30, value);
@@ -496,7 +496,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep32
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 31 ? File.Behavior.Sound.SoundSpeedSteps[31] ?? 255 : 255;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 31 ? File.Behavior.Sound.SoundSpeedSteps[31] ?? 255 : (byte)255;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(31, value);
@@ -512,7 +512,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public byte SoundSpeedStep33
         {
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 32 ? File.Behavior.Sound.SoundSpeedSteps[32] ?? 255 : 255;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 32 ? File.Behavior.Sound.SoundSpeedSteps[32] ?? 255 : (byte)255;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(32, value);
@@ -530,7 +530,7 @@ namespace PriteDor.Models.Implementions
         {
             // Step 34 reads index 33, so its stored value is present only when the list holds at
             // least 34 entries. A shorter list gives 255 here even when lower steps are stored.
-            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 33 ? File.Behavior.Sound.SoundSpeedSteps[33] ?? 255 : 255;
+            get => File.Behavior.Sound.SoundSpeedSteps?.Count > 33 ? File.Behavior.Sound.SoundSpeedSteps[33] ?? 255 : (byte)255;
             set
             {
                 this.SetFileBehaviorSoundSpeedStep(33, value);

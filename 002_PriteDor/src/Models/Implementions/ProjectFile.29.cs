@@ -181,7 +181,7 @@ namespace PriteDor.Models.Implementions
 					return result;
 				}
 
-				return eControlTheoryMotorType.Normal;
+				return eControlTheoryMotorType.DcMotor;
 			}
 			set
 			{
@@ -212,7 +212,7 @@ namespace PriteDor.Models.Implementions
 
 				// One element, the same value the getter and factory reset use when nothing else
 				// applies.
-				return new eControlTheoryMotorType[1] { eControlTheoryMotorType.Normal };
+				return new eControlTheoryMotorType[1] { eControlTheoryMotorType.DcMotor };
 			}
 		}
 		public ConfigurationVariable[] ControlTheoryMotorTypeCv
@@ -233,7 +233,7 @@ namespace PriteDor.Models.Implementions
 		/// </summary>
 		public void ControlTheoryMotorTypeFactoryReset()
 		{
-			ControlTheoryMotorType = eControlTheoryMotorType.Normal;
+			ControlTheoryMotorType = eControlTheoryMotorType.DcMotor;
 		}
 
 		public bool HasControlTheoryControlPackageWidth

@@ -411,9 +411,9 @@ public partial class ProjectFile : object, System.ComponentModel.INotifyProperty
 	};
 	public eLocoIcon MfxLocomotiveIcon
 	{
-		// An unset icon reads as NoIconExist rather than as the enum's zero value. This matches
+		// An unset icon reads as None rather than as the enum's zero value. This matches
 		// the reset value below.
-		get => (eLocoIcon?)File.Behavior.MfxLocomotiveIcon ?? eLocoIcon.NoIconExist;
+		get => (eLocoIcon?)File.Behavior.MfxLocomotiveIcon ?? eLocoIcon.None;
 		set
 		{
 			// The enum is stored as uint, so the getter's cast back must stay in step with this
@@ -446,7 +446,7 @@ public partial class ProjectFile : object, System.ComponentModel.INotifyProperty
 	}
 	public virtual void MfxLocomotiveIconFactoryReset()
 	{
-		MfxLocomotiveIcon = eLocoIcon.NoIconExist;
+		MfxLocomotiveIcon = eLocoIcon.None;
 	}
 
 	public virtual bool HasDirectCurrent => DecoderInternal switch

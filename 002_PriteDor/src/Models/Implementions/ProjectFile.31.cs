@@ -55,7 +55,7 @@ namespace PriteDor.Models.Implementions
                     funcArticle.IsMoment = (functionKeys[i] as IRailcomFunction).IsFunctionMoment;
                     funcArticle.IsInverse = (functionKeys[i] as IRailcomFunction).IsFunctionInverse;
                     // The RailCom icon is narrowed to a byte to look up its symbol path.
-                    funcArticle.IconPath = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)(functionKeys[i] as IRailcomFunction).FunctionRailComIcon, true, eIconColor.Appearance);
+                    funcArticle.IconPath = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)(functionKeys[i] as IRailcomFunction).FunctionRailComIcon, true, eIconColor.black);
                 }
 
                 up.Functions.Add(funcArticle);

@@ -147,7 +147,7 @@ namespace PriteDor.Models.Implementions
                 }
                 catch (Exception ex)
                 {
-                    FunctionRailComIcon = BrilaTor.Enums.RailCom.eFunctionIcon.Nothing;
+                    FunctionRailComIcon = BrilaTor.Enums.RailCom.eFunctionIcon.NoSet;
                 }
             }
 

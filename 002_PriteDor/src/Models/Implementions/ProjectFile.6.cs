@@ -21,7 +21,7 @@ namespace PriteDor.Models.Implementions
             // store it, so reading never grows the list or marks the project changed.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 5 ? File.Behavior.SpeedSteps[5].Value : 14;
+                return File.Behavior.SpeedSteps.Count > 5 ? File.Behavior.SpeedSteps[5].Value : (byte)14;
             }
             // Writing first grows the list to at least 7 entries, then stores at index 5, then
             // passes the value to the decoder if there is one; the project keeps the value even
@@ -58,7 +58,7 @@ namespace PriteDor.Models.Implementions
             // step has been set, the padded 0 is returned instead.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 6 ? File.Behavior.SpeedSteps[6].Value : 18;
+                return File.Behavior.SpeedSteps.Count > 6 ? File.Behavior.SpeedSteps[6].Value : (byte)18;
             }
             // The list is grown to 8 entries before index 6 is written. The decoder is updated
             // only after the project copy, so both hold the same value.
@@ -90,7 +90,7 @@ namespace PriteDor.Models.Implementions
             // The default 23 applies only while the list has fewer than 8 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 7 ? File.Behavior.SpeedSteps[7].Value : 23;
+                return File.Behavior.SpeedSteps.Count > 7 ? File.Behavior.SpeedSteps[7].Value : (byte)23;
             }
             // This grows the list to at least 9 entries before writing index 7. A decoder that is
             // not an IEngineBase never receives the value.
@@ -122,7 +122,7 @@ namespace PriteDor.Models.Implementions
             // The default 28 applies only while the list has fewer than 9 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 8 ? File.Behavior.SpeedSteps[8].Value : 28;
+                return File.Behavior.SpeedSteps.Count > 8 ? File.Behavior.SpeedSteps[8].Value : (byte)28;
             }
             // This grows the list to at least 10 entries before writing index 8. Earlier missing
             // steps become 0.
@@ -154,7 +154,7 @@ namespace PriteDor.Models.Implementions
             // The default 35 applies only while the list has fewer than 10 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 9 ? File.Behavior.SpeedSteps[9].Value : 35;
+                return File.Behavior.SpeedSteps.Count > 9 ? File.Behavior.SpeedSteps[9].Value : (byte)35;
             }
             // This grows the list to at least 11 entries before writing index 9. Earlier missing
             // steps become 0.
@@ -186,7 +186,7 @@ namespace PriteDor.Models.Implementions
             // The default 40 applies only while the list has fewer than 11 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 10 ? File.Behavior.SpeedSteps[10].Value : 40;
+                return File.Behavior.SpeedSteps.Count > 10 ? File.Behavior.SpeedSteps[10].Value : (byte)40;
             }
             // This grows the list to at least 12 entries before writing index 10. Earlier missing
             // steps become 0.
@@ -218,7 +218,7 @@ namespace PriteDor.Models.Implementions
             // The default 47 applies only while the list has fewer than 12 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 11 ? File.Behavior.SpeedSteps[11].Value : 47;
+                return File.Behavior.SpeedSteps.Count > 11 ? File.Behavior.SpeedSteps[11].Value : (byte)47;
             }
             // This grows the list to at least 13 entries before writing index 11. Earlier missing
             // steps become 0.
@@ -250,7 +250,7 @@ namespace PriteDor.Models.Implementions
             // The default 54 applies only while the list has fewer than 13 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 12 ? File.Behavior.SpeedSteps[12].Value : 54;
+                return File.Behavior.SpeedSteps.Count > 12 ? File.Behavior.SpeedSteps[12].Value : (byte)54;
             }
             // This grows the list to at least 14 entries before writing index 12. Earlier missing
             // steps become 0.
@@ -282,7 +282,7 @@ namespace PriteDor.Models.Implementions
             // The default 63 applies only while the list has fewer than 14 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 13 ? File.Behavior.SpeedSteps[13].Value : 63;
+                return File.Behavior.SpeedSteps.Count > 13 ? File.Behavior.SpeedSteps[13].Value : (byte)63;
             }
             // This grows the list to at least 15 entries before writing index 13. Earlier missing
             // steps become 0.
@@ -314,7 +314,7 @@ namespace PriteDor.Models.Implementions
             // The default 71 applies only while the list has fewer than 15 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 14 ? File.Behavior.SpeedSteps[14].Value : 71;
+                return File.Behavior.SpeedSteps.Count > 14 ? File.Behavior.SpeedSteps[14].Value : (byte)71;
             }
             // This grows the list to at least 16 entries before writing index 14. Earlier missing
             // steps become 0.
@@ -346,7 +346,7 @@ namespace PriteDor.Models.Implementions
             // The default 79 applies only while the list has fewer than 16 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 15 ? File.Behavior.SpeedSteps[15].Value : 79;
+                return File.Behavior.SpeedSteps.Count > 15 ? File.Behavior.SpeedSteps[15].Value : (byte)79;
             }
             // This grows the list to at least 17 entries before writing index 15. Earlier missing
             // steps become 0.
@@ -378,7 +378,7 @@ namespace PriteDor.Models.Implementions
             // The default 86 applies only while the list has fewer than 17 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 16 ? File.Behavior.SpeedSteps[16].Value : 86;
+                return File.Behavior.SpeedSteps.Count > 16 ? File.Behavior.SpeedSteps[16].Value : (byte)86;
             }
             // This grows the list to at least 18 entries before writing index 16. Earlier missing
             // steps become 0.
@@ -410,7 +410,7 @@ namespace PriteDor.Models.Implementions
             // The default 98 applies only while the list has fewer than 18 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 17 ? File.Behavior.SpeedSteps[17].Value : 98;
+                return File.Behavior.SpeedSteps.Count > 17 ? File.Behavior.SpeedSteps[17].Value : (byte)98;
             }
             // This grows the list to at least 19 entries before writing index 17. Earlier missing
             // steps become 0.
@@ -442,7 +442,7 @@ namespace PriteDor.Models.Implementions
             // The default 108 applies only while the list has fewer than 19 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 18 ? File.Behavior.SpeedSteps[18].Value : 108;
+                return File.Behavior.SpeedSteps.Count > 18 ? File.Behavior.SpeedSteps[18].Value : (byte)108;
             }
             // This grows the list to at least 20 entries before writing index 18. Earlier missing
             // steps become 0.
@@ -474,7 +474,7 @@ namespace PriteDor.Models.Implementions
             // The default 120 applies only while the list has fewer than 20 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 19 ? File.Behavior.SpeedSteps[19].Value : 120;
+                return File.Behavior.SpeedSteps.Count > 19 ? File.Behavior.SpeedSteps[19].Value : (byte)120;
             }
             // This grows the list to at least 21 entries before writing index 19. Earlier missing
             // steps become 0.
@@ -506,7 +506,7 @@ namespace PriteDor.Models.Implementions
             // The default 132 applies only while the list has fewer than 21 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 20 ? File.Behavior.SpeedSteps[20].Value : 132;
+                return File.Behavior.SpeedSteps.Count > 20 ? File.Behavior.SpeedSteps[20].Value : (byte)132;
             }
             // This grows the list to at least 22 entries before writing index 20. Earlier missing
             // steps become 0.
@@ -538,7 +538,7 @@ namespace PriteDor.Models.Implementions
             // The default 147 applies only while the list has fewer than 22 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 21 ? File.Behavior.SpeedSteps[21].Value : 147;
+                return File.Behavior.SpeedSteps.Count > 21 ? File.Behavior.SpeedSteps[21].Value : (byte)147;
             }
             // This grows the list to at least 23 entries before writing index 21. Earlier missing
             // steps become 0.
@@ -570,7 +570,7 @@ namespace PriteDor.Models.Implementions
             // The default 162 applies only while the list has fewer than 23 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 22 ? File.Behavior.SpeedSteps[22].Value : 162;
+                return File.Behavior.SpeedSteps.Count > 22 ? File.Behavior.SpeedSteps[22].Value : (byte)162;
             }
             // This grows the list to at least 24 entries before writing index 22. Earlier missing
             // steps become 0.
@@ -602,7 +602,7 @@ namespace PriteDor.Models.Implementions
             // The default 178 applies only while the list has fewer than 24 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 23 ? File.Behavior.SpeedSteps[23].Value : 178;
+                return File.Behavior.SpeedSteps.Count > 23 ? File.Behavior.SpeedSteps[23].Value : (byte)178;
             }
             // This grows the list to at least 25 entries before writing index 23. Earlier missing
             // steps become 0.
@@ -634,7 +634,7 @@ namespace PriteDor.Models.Implementions
             // The default 195 applies only while the list has fewer than 25 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 24 ? File.Behavior.SpeedSteps[24].Value : 195;
+                return File.Behavior.SpeedSteps.Count > 24 ? File.Behavior.SpeedSteps[24].Value : (byte)195;
             }
             // This grows the list to at least 26 entries before writing index 24. Earlier missing
             // steps become 0.
@@ -666,7 +666,7 @@ namespace PriteDor.Models.Implementions
             // The default 213 applies only while the list has fewer than 26 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 25 ? File.Behavior.SpeedSteps[25].Value : 213;
+                return File.Behavior.SpeedSteps.Count > 25 ? File.Behavior.SpeedSteps[25].Value : (byte)213;
             }
             // This grows the list to at least 27 entries before writing index 25. Earlier missing
             // steps become 0.
@@ -698,7 +698,7 @@ namespace PriteDor.Models.Implementions
             // The default 233 applies only while the list has fewer than 27 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 26 ? File.Behavior.SpeedSteps[26].Value : 233;
+                return File.Behavior.SpeedSteps.Count > 26 ? File.Behavior.SpeedSteps[26].Value : (byte)233;
             }
             // This grows the list to at least 28 entries before writing index 26. Earlier missing
             // steps become 0.
@@ -731,7 +731,7 @@ namespace PriteDor.Models.Implementions
             // fewer than 28 entries.
             get
             {
-                return File.Behavior.SpeedSteps.Count > 27 ? File.Behavior.SpeedSteps[27].Value : 255;
+                return File.Behavior.SpeedSteps.Count > 27 ? File.Behavior.SpeedSteps[27].Value : (byte)255;
             }
             // This grows the list to at least 29 entries before writing index 27. Setting only
             // this step on an empty project stores 0 for steps 1 to 27, so their getters no longer

@@ -129,19 +129,19 @@ namespace PriteDor.Models.Implementions {
             if (connector == null) {
                 for (int i = 0; i < Decoder.Car.Connectors.Count; i++) {
                     if (Decoder.Car.Connectors[i].NamePhysical != null) {
-                        Decoder.Car.GetConnectorByName(Decoder.Car.Connectors[i].NamePhysical).State = eConnectorState.Unknown;
+                        Decoder.Car.GetConnectorByName(Decoder.Car.Connectors[i].NamePhysical).State = eConnectorState.Off;
                     }
                     if (Decoder.Car.Connectors[i].NameLogical != null) {
-                        Decoder.Car.GetConnectorByName(Decoder.Car.Connectors[i].NameLogical).State = eConnectorState.Unknown;
+                        Decoder.Car.GetConnectorByName(Decoder.Car.Connectors[i].NameLogical).State = eConnectorState.Off;
                     }
                 }
             } else {
                 for (int i = 0; i < Decoder.Car.Connectors.Count; i++) {
                     if (Decoder.Car.Connectors[i].NamePhysical != null && Decoder.Car.Connectors[i].NamePhysical.Equals(connector)) {
-                        Decoder.Car.GetConnectorByName(Decoder.Car.Connectors[i].NamePhysical).State = eConnectorState.Unknown;
+                        Decoder.Car.GetConnectorByName(Decoder.Car.Connectors[i].NamePhysical).State = eConnectorState.Off;
                     }
                     if (Decoder.Car.Connectors[i].NameLogical != null && Decoder.Car.Connectors[i].NameLogical.Equals(connector)) {
-                        Decoder.Car.GetConnectorByName(Decoder.Car.Connectors[i].NameLogical).State = eConnectorState.Unknown;
+                        Decoder.Car.GetConnectorByName(Decoder.Car.Connectors[i].NameLogical).State = eConnectorState.Off;
                     }
                 }
             }
