@@ -488,7 +488,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // CV29 also backs the long-address, direction, speed-step and complex-mapping
                     // helpers. Each one reaches it through its own type and labels.
-                    isDirectCurrentAutomaticSwitchConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 29, BrilaTor.Enums.eConfigurationVariableType.Boolean, "Automatic Switch", "Digital / Analog");
+                    isDirectCurrentAutomaticSwitchConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 29, BrilaTor.Enums.eConfigurationVariableType.Bit2, "Automatic Switch", "Digital / Analog");
                 }
                 return isDirectCurrentAutomaticSwitchConfigurationVariable;
             }
@@ -585,7 +585,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Read as 1 for a long address in CV17/CV18 and anything else for the short
                     // address in CV1, as the label states.
-                    hasLongDccAddressConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 29, BrilaTor.Enums.eConfigurationVariableType.Enumeration, "Use Long Address", "0: kurze Adresse in CV1, 1: lange Adresse in CV17-CV18");
+                    hasLongDccAddressConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 29, BrilaTor.Enums.eConfigurationVariableType.Bit5, "Use Long Address", "0: kurze Adresse in CV1, 1: lange Adresse in CV17-CV18");
                 }
                 return hasLongDccAddressConfigurationVariable;
             }
@@ -628,7 +628,7 @@ namespace PriteDor.Models.Implementions
                 if (shortDccAddressConfigurationVariable == null)
                 {
                     // Short address helper for CV1. It passes 3 as the trailing argument.
-                    shortDccAddressConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 1, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Short Address", "Short Address", 3);
+                    shortDccAddressConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 1, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Short Address", "Short Address", 3);
                 }
                 return shortDccAddressConfigurationVariable;
             }
@@ -671,7 +671,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (longDccAddress17ConfigurationVariable == null)
                 {
-                    longDccAddress17ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 17, BrilaTor.Enums.eConfigurationVariableType.WordCommaSeperatedInt1Byte, "Long Address", "Part 1/2"); ;
+                    longDccAddress17ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 17, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Long Address", "Part 1/2"); ;
                 }
                 return longDccAddress17ConfigurationVariable;
             }
@@ -687,7 +687,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (longDccAddress18ConfigurationVariable == null)
                 {
-                    longDccAddress18ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 18, BrilaTor.Enums.eConfigurationVariableType.WordCommaSeperatedInt1Byte, "Long Address", "Part 2/2"); ;
+                    longDccAddress18ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 18, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Long Address", "Part 2/2"); ;
                 }
                 return longDccAddress18ConfigurationVariable;
             }
@@ -764,7 +764,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // CV19 is shared by the consist direction flag and the consist address. They
                     // are told apart by variable type.
-                    isConsistDirectionToggledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 19, BrilaTor.Enums.eConfigurationVariableType.Flag, "Consist", "Direction Toggled");
+                    isConsistDirectionToggledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 19, BrilaTor.Enums.eConfigurationVariableType.Bit7, "Consist", "Direction Toggled");
                 }
                 return isConsistDirectionToggledConfigurationVariable;
             }
@@ -808,7 +808,7 @@ namespace PriteDor.Models.Implementions
                 if (consistAddressConfigurationVariable == null)
                 {
                     // Same CV19 as the direction flag, but read as an unsigned byte.
-                    consistAddressConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 19, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Consist", "Address");
+                    consistAddressConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 19, BrilaTor.Enums.eConfigurationVariableType.Byte7, "Consist", "Address");
                 }
                 return consistAddressConfigurationVariable;
             }
@@ -853,7 +853,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (programingLockConfigurationVariable == null)
                 {
-                    programingLockConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 16, BrilaTor.Enums.eConfigurationVariableType.WordCommaSeperatedInt1Byte, "Programing Lock", "Check");
+                    programingLockConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 16, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Programing Lock", "Check");
                 }
                 return programingLockConfigurationVariable;
             }
@@ -890,7 +890,7 @@ namespace PriteDor.Models.Implementions
         /// Looks up CV15 on every call rather than caching a helper like the other CVs do. The
         /// returned variable gets the key as its Value.
         /// </summary>
-        public virtual void SetProgramingLockKey(byte key) => DecoderInternal.GetConfigurationVariable(0, 0, 15, BrilaTor.Enums.eConfigurationVariableType.WordCommaSeperatedInt1Byte, "Programing Lock", "Key").Value = key;
+        public virtual void SetProgramingLockKey(byte key) => DecoderInternal.GetConfigurationVariable(0, 0, 15, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Programing Lock", "Key").Value = key;
 
         #endregion
 
@@ -1057,7 +1057,7 @@ namespace PriteDor.Models.Implementions
                 if (isEngineDirectionToggledConfigurationVariable == null)
                 {
                     // Also reads CV29, with 1 as the trailing argument.
-                    isEngineDirectionToggledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 29, BrilaTor.Enums.eConfigurationVariableType.ABBitwiseFlag, "Direction Toggled", "Digital / Analog", 1); ;
+                    isEngineDirectionToggledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 29, BrilaTor.Enums.eConfigurationVariableType.Bit0, "Direction Toggled", "Digital / Analog", 1); ;
                 }
                 return isEngineDirectionToggledConfigurationVariable;
             }
@@ -1091,7 +1091,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Engine voltage points use CV60 for the minimum, CV61 for the medium and CV62
                     // for the maximum.
-                    engineVoltageMinimumConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 60, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Engine Voltage", "Minimum");
+                    engineVoltageMinimumConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 60, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Engine Voltage", "Minimum");
                 }
                 return engineVoltageMinimumConfigurationVariable;
             }
@@ -1108,7 +1108,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (engineVoltageMediumConfigurationVariable == null)
                 {
-                    engineVoltageMediumConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 61, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Engine Voltage", "Medium");
+                    engineVoltageMediumConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 61, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Engine Voltage", "Medium");
                 }
                 return engineVoltageMediumConfigurationVariable;
             }
@@ -1125,7 +1125,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (engineVoltageMaximumConfigurationVariable == null)
                 {
-                    engineVoltageMaximumConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 62, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Engine Voltage", "Maximum");
+                    engineVoltageMaximumConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 62, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Engine Voltage", "Maximum");
                 }
                 return engineVoltageMaximumConfigurationVariable;
             }
@@ -1141,7 +1141,7 @@ namespace PriteDor.Models.Implementions
                 if (speedRateAccelerationConfigurationVariable == null)
                 {
                     // Acceleration rate helper for CV3.
-                    speedRateAccelerationConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 3, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Rate Deceleration");
+                    speedRateAccelerationConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 3, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Rate Deceleration");
                 }
                 return speedRateAccelerationConfigurationVariable;
             }
@@ -1155,7 +1155,7 @@ namespace PriteDor.Models.Implementions
                 if (speedRateDecelerationConfigurationVariable == null)
                 {
                     // Deceleration rate helper for CV4.
-                    speedRateDecelerationConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 4, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Rate Deceleration");
+                    speedRateDecelerationConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 4, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Rate Deceleration");
                 }
                 return speedRateDecelerationConfigurationVariable;
             }
@@ -1171,7 +1171,7 @@ namespace PriteDor.Models.Implementions
                 if (speedTrimForwardConfigurationVariable == null)
                 {
                     // Forward trim uses CV66 and reverse trim uses CV95.
-                    speedTrimForwardConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 66, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Trim Forward");
+                    speedTrimForwardConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 66, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Trim Forward");
                 }
                 return speedTrimForwardConfigurationVariable;
             }
@@ -1184,7 +1184,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedTrimReverseConfigurationVariable == null)
                 {
-                    speedTrimReverseConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 95, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Trim Reverse");
+                    speedTrimReverseConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 95, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Trim Reverse");
                 }
                 return speedTrimReverseConfigurationVariable;
             }
@@ -1202,7 +1202,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Both speed-step helpers read CV29. The variable type chooses which part of
                     // it each one uses.
-                    isSpeedSteps28EnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 29, BrilaTor.Enums.eConfigurationVariableType.DDABitwiseFlag, "Speed Steps");
+                    isSpeedSteps28EnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 29, BrilaTor.Enums.eConfigurationVariableType.Bit1, "Speed Steps");
                 }
                 return isSpeedSteps28EnabledConfigurationVariable;
             }
@@ -1215,7 +1215,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (useExtendedSpeedCharacteristicsConfigurationVariable == null)
                 {
-                    useExtendedSpeedCharacteristicsConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 29, BrilaTor.Enums.eConfigurationVariableType.Both2BitFlag, "Speed Steps");
+                    useExtendedSpeedCharacteristicsConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 29, BrilaTor.Enums.eConfigurationVariableType.Bit4, "Speed Steps");
                 }
                 return useExtendedSpeedCharacteristicsConfigurationVariable;
             }
@@ -1233,7 +1233,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Speed steps 1 to 28 map to CV110 to CV137, one CV per step. Step n sits at
                     // CV 109 + n, so step 28 is at CV137.
-                    speedStep1ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 110, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "1");
+                    speedStep1ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 110, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "1");
                 }
                 return speedStep1ConfigurationVariable;
             }
@@ -1246,7 +1246,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep2ConfigurationVariable == null)
                 {
-                    speedStep2ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 111, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "2");
+                    speedStep2ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 111, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "2");
                 }
                 return speedStep2ConfigurationVariable;
             }
@@ -1259,7 +1259,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep3ConfigurationVariable == null)
                 {
-                    speedStep3ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 112, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "3");
+                    speedStep3ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 112, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "3");
                 }
                 return speedStep3ConfigurationVariable;
             }
@@ -1272,7 +1272,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep4ConfigurationVariable == null)
                 {
-                    speedStep4ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 113, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "4");
+                    speedStep4ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 113, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "4");
                 }
                 return speedStep4ConfigurationVariable;
             }
@@ -1285,7 +1285,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep5ConfigurationVariable == null)
                 {
-                    speedStep5ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 114, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "5");
+                    speedStep5ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 114, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "5");
                 }
                 return speedStep5ConfigurationVariable;
             }
@@ -1298,7 +1298,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep6ConfigurationVariable == null)
                 {
-                    speedStep6ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 115, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "6");
+                    speedStep6ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 115, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "6");
                 }
                 return speedStep6ConfigurationVariable;
             }
@@ -1311,7 +1311,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep7ConfigurationVariable == null)
                 {
-                    speedStep7ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "7");
+                    speedStep7ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "7");
                 }
                 return speedStep7ConfigurationVariable;
             }
@@ -1324,7 +1324,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep8ConfigurationVariable == null)
                 {
-                    speedStep8ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 117, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "8");
+                    speedStep8ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 117, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "8");
                 }
                 return speedStep8ConfigurationVariable;
             }
@@ -1337,7 +1337,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep9ConfigurationVariable == null)
                 {
-                    speedStep9ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 118, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "9");
+                    speedStep9ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 118, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "9");
                 }
                 return speedStep9ConfigurationVariable;
             }
@@ -1350,7 +1350,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep10ConfigurationVariable == null)
                 {
-                    speedStep10ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 119, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "10");
+                    speedStep10ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 119, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "10");
                 }
                 return speedStep10ConfigurationVariable;
             }
@@ -1363,7 +1363,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep11ConfigurationVariable == null)
                 {
-                    speedStep11ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 120, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "11");
+                    speedStep11ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 120, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "11");
                 }
                 return speedStep11ConfigurationVariable;
             }
@@ -1376,7 +1376,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep12ConfigurationVariable == null)
                 {
-                    speedStep12ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 121, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "12");
+                    speedStep12ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 121, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "12");
                 }
                 return speedStep12ConfigurationVariable;
             }
@@ -1389,7 +1389,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep13ConfigurationVariable == null)
                 {
-                    speedStep13ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 122, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "13");
+                    speedStep13ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 122, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "13");
                 }
                 return speedStep13ConfigurationVariable;
             }
@@ -1402,7 +1402,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep14ConfigurationVariable == null)
                 {
-                    speedStep14ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 123, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "14");
+                    speedStep14ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 123, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "14");
                 }
                 return speedStep14ConfigurationVariable;
             }
@@ -1415,7 +1415,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep15ConfigurationVariable == null)
                 {
-                    speedStep15ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 124, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "15");
+                    speedStep15ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 124, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "15");
                 }
                 return speedStep15ConfigurationVariable;
             }
@@ -1428,7 +1428,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep16ConfigurationVariable == null)
                 {
-                    speedStep16ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 125, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "16");
+                    speedStep16ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 125, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "16");
                 }
                 return speedStep16ConfigurationVariable;
             }
@@ -1441,7 +1441,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep17ConfigurationVariable == null)
                 {
-                    speedStep17ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 126, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "17");
+                    speedStep17ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 126, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "17");
                 }
                 return speedStep17ConfigurationVariable;
             }
@@ -1454,7 +1454,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep18ConfigurationVariable == null)
                 {
-                    speedStep18ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 127, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "18");
+                    speedStep18ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 127, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "18");
                 }
                 return speedStep18ConfigurationVariable;
             }
@@ -1467,7 +1467,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep19ConfigurationVariable == null)
                 {
-                    speedStep19ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 128, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "19");
+                    speedStep19ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 128, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "19");
                 }
                 return speedStep19ConfigurationVariable;
             }
@@ -1480,7 +1480,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep20ConfigurationVariable == null)
                 {
-                    speedStep20ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 129, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "20");
+                    speedStep20ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 129, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "20");
                 }
                 return speedStep20ConfigurationVariable;
             }
@@ -1493,7 +1493,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep21ConfigurationVariable == null)
                 {
-                    speedStep21ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 130, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "21");
+                    speedStep21ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 130, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "21");
                 }
                 return speedStep21ConfigurationVariable;
             }
@@ -1506,7 +1506,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep22ConfigurationVariable == null)
                 {
-                    speedStep22ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 131, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "22");
+                    speedStep22ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 131, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "22");
                 }
                 return speedStep22ConfigurationVariable;
             }
@@ -1519,7 +1519,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep23ConfigurationVariable == null)
                 {
-                    speedStep23ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 132, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "23");
+                    speedStep23ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 132, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "23");
                 }
                 return speedStep23ConfigurationVariable;
             }
@@ -1532,7 +1532,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep24ConfigurationVariable == null)
                 {
-                    speedStep24ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 133, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "24");
+                    speedStep24ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 133, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "24");
                 }
                 return speedStep24ConfigurationVariable;
             }
@@ -1545,7 +1545,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep25ConfigurationVariable == null)
                 {
-                    speedStep25ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 134, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "25");
+                    speedStep25ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 134, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "25");
                 }
                 return speedStep25ConfigurationVariable;
             }
@@ -1558,7 +1558,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep26ConfigurationVariable == null)
                 {
-                    speedStep26ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 135, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "26");
+                    speedStep26ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 135, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "26");
                 }
                 return speedStep26ConfigurationVariable;
             }
@@ -1571,7 +1571,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep27ConfigurationVariable == null)
                 {
-                    speedStep27ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 136, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "27");
+                    speedStep27ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 136, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "27");
                 }
                 return speedStep27ConfigurationVariable;
             }
@@ -1584,7 +1584,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep28ConfigurationVariable == null)
                 {
-                    speedStep28ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 137, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Speed Steps", "28");
+                    speedStep28ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 137, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "28");
                 }
                 return speedStep28ConfigurationVariable;
             }
@@ -1626,7 +1626,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // The CV number comes from DecoderConstants, so every model reads the firmware
                     // version from the same place.
-                    firmwareConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, DecoderConstants.FIRMWARE_VERSION_CV, BrilaTor.Enums.eConfigurationVariableType.UnsignedInt1byte, "Firmware", "Version");
+                    firmwareConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, DecoderConstants.FIRMWARE_VERSION_CV, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Firmware", "Version");
                 }
                 return firmwareConfigurationVariable;
             }
