@@ -852,7 +852,7 @@ namespace PriteDor.Models.Implementions
         /// <param name="bank">Bank innerhalb der Seite</param>
         /// <param name="index">Index in der Bank</param>
         public virtual BrilaTor.Models.Decoders.ConfigurationVariable GetConfigurationVariable(byte? page = null, byte? bank = null, ushort? index = null)
-            => DecoderInternal.GetConfigurationVariable(page ?? 0, bank ?? 0, index ?? 1, eConfigurationVariableType.LookupTable);
+            => DecoderInternal.GetConfigurationVariable(page ?? 0, bank ?? 0, index ?? 1, eConfigurationVariableType.Byte8);
 
         /// <summary>
         /// Gibt an ob der Decoder die Verwaltung von SUSI-Configurationsvariabeln unterstützt

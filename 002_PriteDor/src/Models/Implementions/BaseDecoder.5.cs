@@ -174,22 +174,22 @@ namespace PriteDor.Models.Implementions
                     // of CV 8, so 0x0D gives "0D". Otherwise it is eight hex digits taken from
                     // indices 257 to 260 in that order. An unset value counts as 00.
                     String manufacturerIdOne =
-                        DecoderInternal.GetConfigurationVariable(0, 255, 257, eConfigurationVariableType.SingleByte).Value
+                        DecoderInternal.GetConfigurationVariable(0, 255, 257, eConfigurationVariableType.Byte8).Value
                             .GetValueOrDefault().ToString("X2");
                     if (manufacturerIdOne.Equals("00"))
                         manufacturerId =
-                            DecoderInternal.GetConfigurationVariable(0, 0, 8, eConfigurationVariableType.SingleByte).Value
+                            DecoderInternal.GetConfigurationVariable(0, 0, 8, eConfigurationVariableType.Byte8).Value
                                 .GetValueOrDefault().ToString("X2");
                     else
                         manufacturerId = manufacturerIdOne +
                                          DecoderInternal
-                                             .GetConfigurationVariable(0, 255, 258, eConfigurationVariableType.SingleByte).Value
+                                             .GetConfigurationVariable(0, 255, 258, eConfigurationVariableType.Byte8).Value
                                              .GetValueOrDefault().ToString("X2") +
                                          DecoderInternal
-                                             .GetConfigurationVariable(0, 255, 259, eConfigurationVariableType.SingleByte).Value
+                                             .GetConfigurationVariable(0, 255, 259, eConfigurationVariableType.Byte8).Value
                                              .GetValueOrDefault().ToString("X2") +
                                          DecoderInternal
-                                             .GetConfigurationVariable(0, 255, 260, eConfigurationVariableType.SingleByte).Value
+                                             .GetConfigurationVariable(0, 255, 260, eConfigurationVariableType.Byte8).Value
                                              .GetValueOrDefault().ToString("X2");
                 }
 
@@ -264,18 +264,18 @@ namespace PriteDor.Models.Implementions
                     // is zero, CV 7 is used as two hex digits. Otherwise eight hex digits come
                     // from indices 261 to 264.
                     String modelOne = 
-                        DecoderInternal.GetConfigurationVariable(0, 255, 261, eConfigurationVariableType.SingleByte).Value
+                        DecoderInternal.GetConfigurationVariable(0, 255, 261, eConfigurationVariableType.Byte8).Value
                             .GetValueOrDefault().ToString("X2");
                     if (modelOne.Equals("00"))
-                        model = DecoderInternal.GetConfigurationVariable(0, 0, 7, eConfigurationVariableType.SingleByte).Value
+                        model = DecoderInternal.GetConfigurationVariable(0, 0, 7, eConfigurationVariableType.Byte8).Value
                             .GetValueOrDefault().ToString("X2");
                     else
                         model = modelOne +
-                                DecoderInternal.GetConfigurationVariable(0, 255, 262, eConfigurationVariableType.SingleByte)
+                                DecoderInternal.GetConfigurationVariable(0, 255, 262, eConfigurationVariableType.Byte8)
                                     .Value.GetValueOrDefault().ToString("X2") +
-                                DecoderInternal.GetConfigurationVariable(0, 255, 263, eConfigurationVariableType.SingleByte)
+                                DecoderInternal.GetConfigurationVariable(0, 255, 263, eConfigurationVariableType.Byte8)
                                     .Value.GetValueOrDefault().ToString("X2") +
-                                DecoderInternal.GetConfigurationVariable(0, 255, 264, eConfigurationVariableType.SingleByte)
+                                DecoderInternal.GetConfigurationVariable(0, 255, 264, eConfigurationVariableType.Byte8)
                                     .Value.GetValueOrDefault().ToString("X2");
                 }
 
@@ -300,7 +300,7 @@ namespace PriteDor.Models.Implementions
                 // read.
                 if (String.IsNullOrEmpty(firmware))
                     firmware = DecoderInternal
-                        .GetConfigurationVariable(0, 0, 7, eConfigurationVariableType.SingleByte).Value.GetValueOrDefault().ToString("X2");
+                        .GetConfigurationVariable(0, 0, 7, eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString("X2");
                 return firmware;
             }
         }
@@ -317,13 +317,13 @@ namespace PriteDor.Models.Implementions
                     // The result is a count of seconds after 2000-01-01 00:00. For example, bytes
                     // 00 00 0E 10 give 0x00000E10 = 3600 seconds, which is 1 January 2000 01:00.
                     String assembledDateString =
-                        DecoderInternal.GetConfigurationVariable(0, 255, 272, eConfigurationVariableType.SingleByte).Value
+                        DecoderInternal.GetConfigurationVariable(0, 255, 272, eConfigurationVariableType.Byte8).Value
                                        .GetValueOrDefault().ToString("X2") +
-                        DecoderInternal.GetConfigurationVariable(0, 255, 271, eConfigurationVariableType.SingleByte).Value
+                        DecoderInternal.GetConfigurationVariable(0, 255, 271, eConfigurationVariableType.Byte8).Value
                                        .GetValueOrDefault().ToString("X2") +
-                        DecoderInternal.GetConfigurationVariable(0, 255, 270, eConfigurationVariableType.SingleByte).Value
+                        DecoderInternal.GetConfigurationVariable(0, 255, 270, eConfigurationVariableType.Byte8).Value
                                        .GetValueOrDefault().ToString("X2") +
-                        DecoderInternal.GetConfigurationVariable(0, 255, 269, eConfigurationVariableType.SingleByte).Value
+                        DecoderInternal.GetConfigurationVariable(0, 255, 269, eConfigurationVariableType.Byte8).Value
                                        .GetValueOrDefault().ToString("X2");
                     assembledDate = assembledDate.Value.AddSeconds(Int32.Parse(assembledDateString,
                         System.Globalization.NumberStyles.HexNumber));

@@ -33,48 +33,48 @@ namespace PriteDor.Models.Implementions
                         // through to the reverse variable 34 and keeps Index at 1.
                         if (direction == eDirections.Forward)
                         {
-                            NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 33, eConfigurationVariableType.BitIndex, "Einfaches Function Mapping F0 Vorwärtsfahrt", "", 0b_0000_0001);
+                            NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 33, eConfigurationVariableType.Byte8, "Einfaches Function Mapping F0 Vorwärtsfahrt", "", 0b_0000_0001);
                             Index = 0;
                         }
-                        else NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 34, eConfigurationVariableType.BitIndex, "Einfaches Function Mapping F0 Rückwärtsfahrt", "", 0b_0000_0010);
+                        else NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 34, eConfigurationVariableType.Byte8, "Einfaches Function Mapping F0 Rückwärtsfahrt", "", 0b_0000_0010);
                         // The direction is stored only for F0, so Direction is null for every
                         // other key.
                         this.direction = direction;
                         PossibleOutsPhysical = new[] { eConnectorPhysical.AUX0_FRONT, eConnectorPhysical.AUX0_REAR, eConnectorPhysical.AUX1, eConnectorPhysical.AUX2, eConnectorPhysical.AUX3, eConnectorPhysical.AUX4, eConnectorPhysical.AUX5, eConnectorPhysical.AUX6 };
                         break;
                     case 1:
-                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 35, eConfigurationVariableType.BitIndex, "Einfaches Function Mapping F1", "", 0b_0000_0100);
+                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 35, eConfigurationVariableType.Byte8, "Einfaches Function Mapping F1", "", 0b_0000_0100);
                         PossibleOutsPhysical = new[] { eConnectorPhysical.AUX0_FRONT, eConnectorPhysical.AUX0_REAR, eConnectorPhysical.AUX1, eConnectorPhysical.AUX2, eConnectorPhysical.AUX3, eConnectorPhysical.AUX4, eConnectorPhysical.AUX5, eConnectorPhysical.AUX6 };
                         break;
                     case 2:
-                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 36, eConfigurationVariableType.BitIndex, "Einfaches Function Mapping F2", "", 0b_0000_1000);
+                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 36, eConfigurationVariableType.Byte8, "Einfaches Function Mapping F2", "", 0b_0000_1000);
                         PossibleOutsPhysical = new[] { eConnectorPhysical.AUX0_FRONT, eConnectorPhysical.AUX0_REAR, eConnectorPhysical.AUX1, eConnectorPhysical.AUX2, eConnectorPhysical.AUX3, eConnectorPhysical.AUX4, eConnectorPhysical.AUX5, eConnectorPhysical.AUX6 };
                         break;
                     case 3:
-                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 37, eConfigurationVariableType.BitIndex, "Einfaches Function Mapping F3", "", 0b_0001_0000);
+                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 37, eConfigurationVariableType.Byte8, "Einfaches Function Mapping F3", "", 0b_0001_0000);
                         PossibleOutsPhysical = new[] { eConnectorPhysical.AUX0_FRONT, eConnectorPhysical.AUX0_REAR, eConnectorPhysical.AUX1, eConnectorPhysical.AUX2, eConnectorPhysical.AUX3, eConnectorPhysical.AUX4, eConnectorPhysical.AUX5, eConnectorPhysical.AUX6 };
                         break;
                     case 4:
-                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 38, eConfigurationVariableType.BitIndex, "Einfaches Function Mapping F4", "", 0b_0000_1000);
+                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 38, eConfigurationVariableType.Byte8, "Einfaches Function Mapping F4", "", 0b_0000_1000);
                         // From F4 on, the selectable outputs shift up by one block: AUX1 to AUX8,
                         // without AUX0 front or rear. F0 to F3 offer AUX0 front, AUX0 rear and
                         // AUX1 to AUX6.
                         PossibleOutsPhysical = new[] { eConnectorPhysical.AUX1, eConnectorPhysical.AUX2, eConnectorPhysical.AUX3, eConnectorPhysical.AUX4, eConnectorPhysical.AUX5, eConnectorPhysical.AUX6, eConnectorPhysical.AUX7, eConnectorPhysical.AUX8 };
                         break;
                     case 5:
-                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 39, eConfigurationVariableType.BitIndex, "Einfaches Function Mapping F5", "", 0b_0001_0000);
+                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 39, eConfigurationVariableType.Byte8, "Einfaches Function Mapping F5", "", 0b_0001_0000);
                         PossibleOutsPhysical = new[] { eConnectorPhysical.AUX1, eConnectorPhysical.AUX2, eConnectorPhysical.AUX3, eConnectorPhysical.AUX4, eConnectorPhysical.AUX5, eConnectorPhysical.AUX6, eConnectorPhysical.AUX7, eConnectorPhysical.AUX8 };
                         break;
                     case 6:
-                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 40, eConfigurationVariableType.BitIndex, "Einfaches Function Mapping F6", "", 0b_0010_0000);
+                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 40, eConfigurationVariableType.Byte8, "Einfaches Function Mapping F6", "", 0b_0010_0000);
                         PossibleOutsPhysical = new[] { eConnectorPhysical.AUX1, eConnectorPhysical.AUX2, eConnectorPhysical.AUX3, eConnectorPhysical.AUX4, eConnectorPhysical.AUX5, eConnectorPhysical.AUX6, eConnectorPhysical.AUX7, eConnectorPhysical.AUX8 };
                         break;
                     case 7:
-                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 41, eConfigurationVariableType.BitIndex, "Einfaches Function Mapping F7", "", 0b_0100_0000);
+                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 41, eConfigurationVariableType.Byte8, "Einfaches Function Mapping F7", "", 0b_0100_0000);
                         PossibleOutsPhysical = new[] { eConnectorPhysical.AUX1, eConnectorPhysical.AUX2, eConnectorPhysical.AUX3, eConnectorPhysical.AUX4, eConnectorPhysical.AUX5, eConnectorPhysical.AUX6, eConnectorPhysical.AUX7, eConnectorPhysical.AUX8 };
                         break;
                     case 8:
-                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 42, eConfigurationVariableType.BitIndex, "Einfaches Function Mapping F8", "", 0b_1000_0000);
+                        NmraFunctionMappingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 42, eConfigurationVariableType.Byte8, "Einfaches Function Mapping F8", "", 0b_1000_0000);
                         PossibleOutsPhysical = new[] { eConnectorPhysical.AUX1, eConnectorPhysical.AUX2, eConnectorPhysical.AUX3, eConnectorPhysical.AUX4, eConnectorPhysical.AUX5, eConnectorPhysical.AUX6, eConnectorPhysical.AUX7, eConnectorPhysical.AUX8 };
                         break;
                 }

@@ -270,7 +270,7 @@ namespace PriteDor.Models.Implementions
             {
                 BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs
                 {
-                    HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.IndeterminateProgress,
+                    HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Activity,
                     Message = BrilaTor.Translation.Translation.GetTranslation("process.loading", false)
                 });
             });
@@ -340,7 +340,7 @@ namespace PriteDor.Models.Implementions
             {
                 BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs
                 {
-                    HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.IndeterminateProgress,
+                    HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Activity,
                     Message = BrilaTor.Translation.Translation.GetTranslation("process.writingCV", false)
                 });
             });
