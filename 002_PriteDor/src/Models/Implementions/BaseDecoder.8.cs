@@ -21,6 +21,24 @@ namespace PriteDor.Models.Implementions
         private System.Threading.CancellationTokenSource cancellationTokenSource = new System.Threading.CancellationTokenSource();
 
         /// <summary>
+        /// Decoders that hold a storage image of their CVs set it back to the defaults; the base
+        /// decoder holds none and reports false.
+        /// </summary>
+        protected virtual Task<bool> ResetConfigurationVariableStorageToDefault()
+        {
+            return Task.FromResult(false);
+        }
+
+        /// <summary>
+        /// Decoders that can be tested for a short circuit on the programming track run the test;
+        /// the base decoder offers none and reports false.
+        /// </summary>
+        public virtual Task<bool> ProgrammingTrackShortCircuitTestAsync(uint testWaitTime)
+        {
+            return Task.FromResult(false);
+        }
+
+        /// <summary>
         /// Writes every changed configuration variable to the decoder, on the main track (POM) when
         /// all of them allow it, otherwise on the programming track, and signals the waiting
         /// operation through response and cancellationTokenSource.
