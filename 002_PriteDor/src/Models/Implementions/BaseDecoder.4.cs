@@ -562,9 +562,9 @@ namespace PriteDor.Models.Implementions
                 // loop ends it even when all retries fail.
                 do
                 {
-                    // When the car is the programmer itself, one refresh is done with no band
+                    // When the car sits on the programmer, one refresh is done with no band
                     // check, no stop and no retries.
-                    if (DecoderInternal.Car is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer soldera)
+                    if (DecoderInternal.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer soldera)
                     {
                         await DecoderInternal.RefreshDecoderDetail(progressState: progressOverlay);
                         break;
@@ -852,7 +852,7 @@ namespace PriteDor.Models.Implementions
         /// <param name="bank">Bank innerhalb der Seite</param>
         /// <param name="index">Index in der Bank</param>
         public virtual BrilaTor.Models.Decoders.ConfigurationVariable GetConfigurationVariable(byte? page = null, byte? bank = null, ushort? index = null)
-            => DecoderInternal.GetConfigurationVariable(page ?? 0, bank ?? 0, index ?? 1, eConfigurationVariableType.LookupTable);
+            => DecoderInternal.GetConfigurationVariable(page ?? 0, bank ?? 0, index ?? 1, eConfigurationVariableType.Byte8);
 
         /// <summary>
         /// Gibt an ob der Decoder die Verwaltung von SUSI-Configurationsvariabeln unterstützt
