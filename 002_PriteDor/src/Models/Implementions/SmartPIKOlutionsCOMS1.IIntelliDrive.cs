@@ -155,7 +155,7 @@ namespace PriteDor.Models.Implementions
                         {
                             if (!Direction.HasValue)
                             {
-                                var tmp = new List<Sound.ISoundslot>();
+                                var tmp = new List<Interfaces.Project.Sound.ISoundslot>();
 
                                 foreach (var soundslot in (Decoder as DrateViaDecoder4_1Sound).GetSoundslots())
                                 {

@@ -767,7 +767,7 @@ namespace PriteDor.Models.Implementions
 
             public virtual bool HasConnectorInputTrigger { get { return false; } }
 
-            public virtual eConnectorInputTrigger ConnectorInputTrigger { get { return eConnectorInputTrigger.OFF; } set { OnPropertyChanged(); } }
+            public virtual eConnectorInputTrigger ConnectorInputTrigger { get { return default(eConnectorInputTrigger); } set { OnPropertyChanged(); } }
 
             public virtual eConnectorInputTrigger[] ConnectorInputTriggers { get { return new eConnectorInputTrigger[] { }; } }
 
@@ -977,7 +977,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (directionForwards == null)
                     {
-                        eConfigurationVariableType type = eConfigurationVariableType.Unknown;
+                        eConfigurationVariableType? type = null;
 
                         if (ConnectorName.Equals(eConnectorPhysical.AUX1))
                             type = eConfigurationVariableType.Bit0;
@@ -988,8 +988,8 @@ namespace PriteDor.Models.Implementions
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX4))
                             type = eConfigurationVariableType.Bit3;
 
-                        if (type != eConfigurationVariableType.Unknown)
-                            directionForwards = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, 52, type, "FunctionMapping Direction Backward", ConnectorName.ToString());
+                        if (type != null)
+                            directionForwards = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, 52, type.Value, "FunctionMapping Direction Backward", ConnectorName.ToString());
                     }
 
                     return directionForwards;
@@ -1008,7 +1008,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (directionBackwards == null)
                     {
-                        eConfigurationVariableType type = eConfigurationVariableType.Unknown;
+                        eConfigurationVariableType? type = null;
 
                         if (ConnectorName.Equals(eConnectorPhysical.AUX1))
                             type = eConfigurationVariableType.Bit0;
@@ -1019,8 +1019,8 @@ namespace PriteDor.Models.Implementions
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX4))
                             type = eConfigurationVariableType.Bit3;
 
-                        if (type != eConfigurationVariableType.Unknown)
-                            directionBackwards = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, 53, type, "FunctionMapping Direction Forward", ConnectorName.ToString());
+                        if (type != null)
+                            directionBackwards = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, 53, type.Value, "FunctionMapping Direction Forward", ConnectorName.ToString());
                     }
 
                     return directionBackwards;
@@ -1571,7 +1571,7 @@ namespace PriteDor.Models.Implementions
                     return new SolderaFunctionDecoder46212FunctionKey(function);
             }
 
-            Function newFunction = new Function(Decoder, number, null, eFunctionIcon.OFF, false, false);
+            Function newFunction = new Function(Decoder, number, null, eFunctionIcon.Light, false, false);
             Decoder.Functions.Add(newFunction);
 
             return new SolderaFunctionDecoder46212FunctionKey(newFunction);
@@ -1879,7 +1879,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         protected override LocomotiveProgrammingFile GetLocomotiveProgrammingFile()
         {
-            LocomotiveProgrammingFile locomotiveProgrammingFile = new LocomotiveProgrammingFile(eDecoderModel._46212);
+            LocomotiveProgrammingFile locomotiveProgrammingFile = new LocomotiveProgrammingFile(eDecoderModel.Soldera56126);
             // The date string uses the current culture's default format.
             locomotiveProgrammingFile.Information.Date = DateTime.Now.ToString();
             locomotiveProgrammingFile.Information.Project = string.Empty;

@@ -311,7 +311,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            var f = new BrilaTor.Models.Decoders.Function(this.Decoder, number, null, BrilaTor.Enums.RailCom.eFunctionIcon.LED, false, false);
+            var f = new BrilaTor.Models.Decoders.Function(this.Decoder, number, null, BrilaTor.Enums.RailCom.eFunctionIcon.Light, false, false);
             Decoder.Functions.Add(f);
             return new SolderaFunctionDecoder56124FunctionKey(f);
         }
@@ -397,7 +397,7 @@ namespace PriteDor.Models.Implementions
 
                 // Changed CVs are sent to the decoder only when direct writing is enabled. The
                 // details are stored in either case.
-                if (this.Datastore.IsWriteCvDirectEnabled)
+                if (Datastore.IsWriteCvDirectEnabled)
                 {
                     await this.DecoderInternal.WriteChangedConfigurationVariables();
                     this.Decoder.AutomaticWriteConfigurationVariable = true;
@@ -772,7 +772,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         protected override BrilaTor.Files.LocomotiveProgrammingFile GetLocomotiveProgrammingFile()
         {
-            var locomotiveProgrammingFile = new BrilaTor.Files.LocomotiveProgrammingFile(eDecoderModel.FUNCTION_DECODER);
+            var locomotiveProgrammingFile = new BrilaTor.Files.LocomotiveProgrammingFile(eDecoderModel.Soldera56126);
 
             locomotiveProgrammingFile.Information.Date = DateTime.Now.ToString();
             locomotiveProgrammingFile.Information.Project = String.Empty;
@@ -1895,7 +1895,7 @@ namespace PriteDor.Models.Implementions
 
 
             public virtual bool HasConnectorInputUsing { get { return false; } }
-            public virtual eConnectorInputUsing ConnectorInputUsing { get { return eConnectorInputUsing.CLOSED_UNANSWERED; } set { OnPropertyChanged(); } }
+            public virtual eConnectorInputUsing ConnectorInputUsing { get { return eConnectorInputUsing.None; } set { OnPropertyChanged(); } }
             public virtual eConnectorInputUsing[] ConnectorInputUsings { get { return new eConnectorInputUsing[] { }; } }
             public virtual ConfigurationVariable[] ConnectorInputUsingCv { get; } = null;
 
@@ -1915,7 +1915,7 @@ namespace PriteDor.Models.Implementions
 
 
             public virtual bool HasConnectorInputTrigger { get { return false; } }
-            public virtual eConnectorInputTrigger ConnectorInputTrigger { get { return eConnectorInputTrigger.NORMAL; } set { OnPropertyChanged(); } }
+            public virtual eConnectorInputTrigger ConnectorInputTrigger { get { return default(eConnectorInputTrigger); } set { OnPropertyChanged(); } }
             public virtual eConnectorInputTrigger[] ConnectorInputTriggers { get { return new eConnectorInputTrigger[] { }; } }
             public virtual ConfigurationVariable[] ConnectorInputTriggerCv { get; } = null;
 
@@ -2144,6 +2144,17 @@ namespace PriteDor.Models.Implementions
             /// index.
             /// </summary>
             public int Index { get { return this.ConnectorName.InternalValue; } }
+
+            /// <summary>
+            /// Mappings sort by connector order, as the 46212 mappings do.
+            /// </summary>
+            public int CompareTo(PriteDor.Interfaces.Project.IFunctionMapping other)
+            {
+                if (other == null)
+                    return 1;
+
+                return Index.CompareTo(other.Index);
+            }
             public string Name { get { return this.ConnectorName.ToString(); } set { OnPropertyChanged(); } }
 
             public bool CanRemove { get { return false; } }
@@ -2485,6 +2496,17 @@ namespace PriteDor.Models.Implementions
 
 
             public int Index { get { return this.ConnectorName.InternalValue; } }
+
+            /// <summary>
+            /// Mappings sort by connector order, as the 46212 mappings do.
+            /// </summary>
+            public int CompareTo(PriteDor.Interfaces.Project.IFunctionMapping other)
+            {
+                if (other == null)
+                    return 1;
+
+                return Index.CompareTo(other.Index);
+            }
             public string Name { get { return this.ConnectorName.ToString(); } set { OnPropertyChanged(); } }
 
             public bool CanRemove { get { return false; } }

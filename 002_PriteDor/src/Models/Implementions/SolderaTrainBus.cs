@@ -20,6 +20,7 @@ using BrilaTor.Translation;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.Sound;
 
+using AsyncHelpers = BrilaTor.Helpers.AsyncHelpers;
 namespace PriteDor.Models.Implementions
 {
     /// <summary>
@@ -1166,17 +1167,17 @@ namespace PriteDor.Models.Implementions
 			#region InputConfiguration
 
 			public virtual bool HasConnectorInputUsing { get => false; }
-            public virtual eConnectorInputUsing ConnectorInputUsing { get => eConnectorInputUsing.LogicInput; set { OnPropertyChanged(); } }
+            public virtual eConnectorInputUsing ConnectorInputUsing { get => eConnectorInputUsing.None; set { OnPropertyChanged(); } }
             public virtual eConnectorInputUsing[] ConnectorInputUsings { get => new eConnectorInputUsing[] {  }; }
             public virtual ConfigurationVariable[] ConnectorInputUsingCv { get; }
 
             public virtual bool HasConnectorInputPullUpPullDown { get => false; }
-            public virtual eConnectorInputPullUpPullDown ConnectorInputPullUpPullDown { get => eConnectorInputPullUpPullDown.Automatic; set { OnPropertyChanged(); } }
+            public virtual eConnectorInputPullUpPullDown ConnectorInputPullUpPullDown { get => eConnectorInputPullUpPullDown.None; set { OnPropertyChanged(); } }
             public virtual eConnectorInputPullUpPullDown[] ConnectorInputPullUpPullDowns { get => new eConnectorInputPullUpPullDown[] { }; }
             public virtual ConfigurationVariable[] ConnectorInputPullUpPullDownCv { get; }
 
             public virtual bool HasConnectorInputTrigger { get => false; }
-            public virtual eConnectorInputTrigger ConnectorInputTrigger { get => eConnectorInputTrigger.NewState; set { OnPropertyChanged(); } }
+            public virtual eConnectorInputTrigger ConnectorInputTrigger { get => default(eConnectorInputTrigger); set { OnPropertyChanged(); } }
             public virtual eConnectorInputTrigger[] ConnectorInputTriggers { get => new eConnectorInputTrigger[] {  }; }
             public virtual ConfigurationVariable[] ConnectorInputTriggerCv { get; }
 
