@@ -214,7 +214,7 @@ namespace PriteDor.Models.Implementions
 				List<string> strings = new List<string>();
 
 				// Error memory
-				ConfigurationVariable errorMemoryConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 30, eConfigurationVariableType.Byte8, $"Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", $"Bit-0 = Fehler Motor, Bit-1 = Temperaturüberschreitung, Bit-2 = Fehler Fkt.- Ausgänge");
+				BrilaTor.Models.Decoders.ConfigurationVariable errorMemoryConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 30, eConfigurationVariableType.Byte8, $"Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", $"Bit-0 = Fehler Motor, Bit-1 = Temperaturüberschreitung, Bit-2 = Fehler Fkt.- Ausgänge");
 
 				// Check if flag is set
 				if ((errorMemoryConfigurationVariable.Value & 0x01) > 0)
@@ -242,7 +242,7 @@ namespace PriteDor.Models.Implementions
 		public void ResetErrorLog()
 		{
 			// Error memory
-			ConfigurationVariable errorMemoryConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 30, eConfigurationVariableType.Byte8, $"Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", $"Bit-0 = Fehler Motor, Bit-1 = Temperaturüberschreitung, Bit-2 = Fehler Fkt.- Ausgänge");
+			BrilaTor.Models.Decoders.ConfigurationVariable errorMemoryConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 30, eConfigurationVariableType.Byte8, $"Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", $"Bit-0 = Fehler Motor, Bit-1 = Temperaturüberschreitung, Bit-2 = Fehler Fkt.- Ausgänge");
 			// Writing 0 clears all three fault bits at once.
 			errorMemoryConfigurationVariable.Value = 0;
 		}

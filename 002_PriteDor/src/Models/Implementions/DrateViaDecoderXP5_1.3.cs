@@ -267,7 +267,7 @@ namespace PriteDor.Models.Implementions
 				if (solderaArticleNumberConfigurationVariable == null)
 				{
 					solderaArticleNumberConfigurationVariable
-					= new ConfigurationVariable[]
+					= new BrilaTor.Models.Decoders.ConfigurationVariable[]
 						{
 							DecoderInternal.GetConfigurationVariable(0, 255, 314, eConfigurationVariableType.Byte8, "Soldera Article Number #1", ""),
 							DecoderInternal.GetConfigurationVariable(0, 255, 315, eConfigurationVariableType.Byte8, "Soldera Article Number #2", ""),
@@ -286,7 +286,7 @@ namespace PriteDor.Models.Implementions
 				if (solderaArticleNumberMfxConfigurationVariable == null)
 				{
 					solderaArticleNumberMfxConfigurationVariable
-					= new ConfigurationVariable[]
+					= new BrilaTor.Models.Decoders.ConfigurationVariable[]
 						{
 							DecoderInternal.GetConfigurationVariable(254, 0, 273, eConfigurationVariableType.Byte8, "Mfx Hersteller", ""),
 							DecoderInternal.GetConfigurationVariable(254, 0, 274, eConfigurationVariableType.Byte8, "Soldera Article Number #1", ""),
@@ -355,7 +355,7 @@ namespace PriteDor.Models.Implementions
 				if (solderaArticleVersionConfigurationVariable == null)
 				{
 					solderaArticleVersionConfigurationVariable
-					= new ConfigurationVariable[]
+					= new BrilaTor.Models.Decoders.ConfigurationVariable[]
 						{
 							DecoderInternal.GetConfigurationVariable(0, 255, 318, eConfigurationVariableType.Byte8, "Soldera Article Version #1", ""),
 							DecoderInternal.GetConfigurationVariable(0, 255, 319, eConfigurationVariableType.Byte8, "Soldera Article Version #2", "")

@@ -179,7 +179,7 @@ namespace PriteDor.Models.Implementions
                 // CV 30 is a bit field for the error memory. Bit 0 means an output fault, bit 1 a
                 // motor fault and bit 2 overtemperature. Several bits can be set at once, and each
                 // set bit adds one message. A value of 0 gives an empty array.
-                ConfigurationVariable cv = Decoder.GetConfigurationVariable(0x00, 0x00, 30, eConfigurationVariableType.Byte8, "Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", "1 = Fehler Fkt.- Ausgänge, 2 = Fehler Motor, 4 = Temperaturüberschreitung");
+                BrilaTor.Models.Decoders.ConfigurationVariable cv = Decoder.GetConfigurationVariable(0x00, 0x00, 30, eConfigurationVariableType.Byte8, "Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", "1 = Fehler Fkt.- Ausgänge, 2 = Fehler Motor, 4 = Temperaturüberschreitung");
                 if ((cv.Value & 0b000000001) != 0)
                 {
                     result.Add(Translation.GetTranslation("label.errorMemoryEntryOutput"));
@@ -198,7 +198,7 @@ namespace PriteDor.Models.Implementions
         }
         public void ResetErrorLog()
         {
-            ConfigurationVariable cv = Decoder.GetConfigurationVariable(0x00, 0x00, 30, eConfigurationVariableType.Byte8, "Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", "1 = Fehler Fkt.- Ausgänge, 2 = Fehler Motor, 4 = Temperaturüberschreitung");
+            BrilaTor.Models.Decoders.ConfigurationVariable cv = Decoder.GetConfigurationVariable(0x00, 0x00, 30, eConfigurationVariableType.Byte8, "Fehlerspeicher für Funktionsausgänge, Motor und Temperaturüberwachung", "1 = Fehler Fkt.- Ausgänge, 2 = Fehler Motor, 4 = Temperaturüberschreitung");
             // Writing 0 clears all three error bits at once.
             cv.Value = 0x00;
         }
@@ -492,7 +492,7 @@ namespace PriteDor.Models.Implementions
         {
             // A 1 is written to CV 59 twice, with 300 ms pauses around it, before the extra
             // processor is reset.
-            ConfigurationVariable resetCv = Decoder.GetConfigurationVariable(0x00, 0x00, 59, eConfigurationVariableType.Byte8, "Reset");
+            BrilaTor.Models.Decoders.ConfigurationVariable resetCv = Decoder.GetConfigurationVariable(0x00, 0x00, 59, eConfigurationVariableType.Byte8, "Reset");
             resetCv.Value = 0x01;
             await resetCv.Write();
             await Task.Delay(300);

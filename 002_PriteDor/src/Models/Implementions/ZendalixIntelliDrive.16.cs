@@ -321,7 +321,7 @@ namespace PriteDor.Models.Implementions
             /// cvHigh always 8. Each generator starts at a base 64 apart: 257, 321, 385, 449. For
             /// example, Id 5 with index 10 gives bank 4, CV 331.
             /// </summary>
-            private ConfigurationVariable GetValueConfigurationVariable(int index)
+            private BrilaTor.Models.Decoders.ConfigurationVariable GetValueConfigurationVariable(int index)
             {
                 byte cvHigh = 8;
                 byte cvLow = 0;

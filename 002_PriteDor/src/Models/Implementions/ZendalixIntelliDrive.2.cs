@@ -48,7 +48,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
             // the line number one-based.
             for (ushort i = 257; i < 256 + 256; i++)
             {
-                ConfigurationVariable configurationVariable = Decoder.GetConfigurationVariable(8, 5, i, eConfigurationVariableType.Byte8, "Intellimatic Program", $"Line {i - 256}", 255);
+                BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable = Decoder.GetConfigurationVariable(8, 5, i, eConfigurationVariableType.Byte8, "Intellimatic Program", $"Line {i - 256}", 255);
                 // A CV that has not been read yet has a null Value. It is reported as 255, the
                 // same value passed as the default to GetConfigurationVariable. So unread lines
                 // cannot be told apart from lines that really hold 255.
@@ -70,7 +70,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
                 {
                     // The CV is looked up with the same parameters and labels as in the getter, so
                     // both sides address the same variable.
-                    ConfigurationVariable configurationVariable = Decoder.GetConfigurationVariable(8, 5, i, eConfigurationVariableType.Byte8, "Intellimatic Program", $"Line {i - 256}", 255);
+                    BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable = Decoder.GetConfigurationVariable(8, 5, i, eConfigurationVariableType.Byte8, "Intellimatic Program", $"Line {i - 256}", 255);
                     configurationVariable.Value = value[i - 257];
                 }
             }
