@@ -453,6 +453,28 @@ namespace PriteDor.Models.Implementions
             private BrilaTor.Models.Decoders.ConfigurationVariable flagsAConfigurationVariable = null;
             private BrilaTor.Models.Decoders.ConfigurationVariable param1AConfigurationVariable = null;
 
+            /// <summary>
+            /// Each output owns ten CVs on index 18 (A block 257 to 261, B block 262 to 266, plus
+            /// the offset): AUX0 front and rear first, then AUX1 to AUX9, then the inputs IN1 and
+            /// IN2 (IN1's A effect is CV 367, as the volume potentiometer setting writes it), then
+            /// the extended outputs of the G variant. The high byte (bank) stays 0.
+            /// </summary>
+            public ushort ConfigurationVariableOffset
+            {
+                get
+                {
+                    int physical = DecoderConnector.NamePhysical.InternalValue;
+                    int slot;
+                    if (physical == eConnectorPhysical.AUX0_FRONT.InternalValue) slot = 0;
+                    else if (physical == eConnectorPhysical.AUX0_REAR.InternalValue) slot = 1;
+                    else if (physical >= eConnectorPhysical.AUX1.InternalValue && physical <= eConnectorPhysical.AUX9.InternalValue) slot = physical - eConnectorPhysical.AUX1.InternalValue + 2;
+                    else if (physical == eConnectorPhysical.IN1.InternalValue) slot = 11;
+                    else if (physical == eConnectorPhysical.IN2.InternalValue) slot = 12;
+                    else slot = physical - eConnectorPhysical.ExtendedAUX1.InternalValue + 13;
+                    return (ushort)(slot * 10);
+                }
+            }
+
             public BrilaTor.Models.Decoders.ConfigurationVariable EffectAConfigurationVariable => this.effectAConfigurationVariable ?? (this.effectAConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(257 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte8, this.Name.ToString(), "A Effect", 0));
 
             public BrilaTor.Models.Decoders.ConfigurationVariable PwmAConfigurationVariable => this.pwmAConfigurationVariable ?? (this.pwmAConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(258 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte8, this.Name.ToString(), "A PWM", 0));
