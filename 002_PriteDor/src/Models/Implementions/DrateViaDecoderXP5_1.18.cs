@@ -328,7 +328,7 @@ namespace PriteDor.Models.Implementions
                 // variable 270. Each one uses its own bit type, so GetConfigurationVariable
                 // decides how its 1/0 maps onto that shared variable. Changing one of these
                 // definitions can therefore affect how the others are stored.
-                isSoundSettingDriveLockEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 270, eConfigurationVariableType.BitSetClear, "Sound Options", "Drive Lock", 1);
+                isSoundSettingDriveLockEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 270, eConfigurationVariableType.Bit0, "Sound Options", "Drive Lock", 1);
                 return isSoundSettingDriveLockEnabledConfigurationVariable;
             }
         }
@@ -356,7 +356,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                isSoundSettingDriveStopEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 270, eConfigurationVariableType.BitNone, "Sound Options", "Drive Stop", 1);
+                isSoundSettingDriveStopEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 270, eConfigurationVariableType.Bit1, "Sound Options", "Drive Stop", 1);
                 return isSoundSettingDriveStopEnabledConfigurationVariable;
             }
         }
@@ -381,7 +381,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                isSoundSettingDriveHoldEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 270, eConfigurationVariableType.BitClear, "Sound Options", "Drive Hold", 1);
+                isSoundSettingDriveHoldEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 270, eConfigurationVariableType.Bit2, "Sound Options", "Drive Hold", 1);
                 return isSoundSettingDriveHoldEnabledConfigurationVariable;
             }
         }
@@ -406,7 +406,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                isSoundSettingDriveSlowEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 270, eConfigurationVariableType.BitReset, "Sound Options", "Drive Slow", 1);
+                isSoundSettingDriveSlowEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 270, eConfigurationVariableType.Bit3, "Sound Options", "Drive Slow", 1);
                 return isSoundSettingDriveSlowEnabledConfigurationVariable;
             }
         }
@@ -431,7 +431,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                isSoundSettingDriveLockAnalogEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 270, eConfigurationVariableType.BitWithValue, "Sound Options", "Drive Lock Analog aus", 0);
+                isSoundSettingDriveLockAnalogEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 270, eConfigurationVariableType.Bit4, "Sound Options", "Drive Lock Analog aus", 0);
                 return isSoundSettingDriveLockAnalogEnabledConfigurationVariable;
             }
         }
@@ -456,7 +456,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                isSoundSettingCouplingEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 270, eConfigurationVariableType.BitMax, "Sound Options", "Sound -> Kupplung", 0);
+                isSoundSettingCouplingEnabledConfigurationVariable ??= this.DecoderInternal.GetConfigurationVariable(16, 0, 270, eConfigurationVariableType.Bit5, "Sound Options", "Sound -> Kupplung", 0);
                 return isSoundSettingCouplingEnabledConfigurationVariable;
             }
         }

@@ -96,7 +96,7 @@ namespace PriteDor.Models.Implementions
         /// same CV number.
         /// </summary>
         public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceEnabledConfigurationVariable =>
-            constantBrakingDistanceEnabledConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 145, eConfigurationVariableType.Bits, "Konstanter Bremsweg", "", 0);
+            constantBrakingDistanceEnabledConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 145, eConfigurationVariableType.Byte8, "Konstanter Bremsweg", "", 0);
         public ConfigurationVariable[] IsConstantBrakingDistanceEnabledCv
         {
             get
@@ -253,7 +253,7 @@ namespace PriteDor.Models.Implementions
         }
 
         public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceStoppingDistanceConfigurationVariable =>
-            constantBrakingDistanceStoppingDistanceConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 141, eConfigurationVariableType.Bits, "Constant Braking Distance", "Stopping Distance", 50);
+            constantBrakingDistanceStoppingDistanceConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 141, eConfigurationVariableType.Byte8, "Constant Braking Distance", "Stopping Distance", 50);
         /// <summary>
         /// Stopping distance as one CV byte, default 50. The range is 0 to 255, and with a
         /// multiplier of 1 the shown value equals the stored byte.
@@ -299,7 +299,7 @@ namespace PriteDor.Models.Implementions
         }
 
         public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceSpeedConfigurationVariable =>
-            constantBrakingDistanceSpeedConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 140, eConfigurationVariableType.Bits, "Constant Braking Distance", "Drving Speed", 128);
+            constantBrakingDistanceSpeedConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 140, eConfigurationVariableType.Byte8, "Constant Braking Distance", "Drving Speed", 128);
         /// <summary>
         /// Default 128. Unlike the other values, the setter raises no change event.
         /// </summary>
@@ -351,7 +351,7 @@ namespace PriteDor.Models.Implementions
         }
 
         public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceCalibrationSlowSpeedConfigurationVariable =>
-            constantBrakingDistanceCalibrationSlowSpeedConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 144, eConfigurationVariableType.Bits, "Constant Braking Distance Slow Speed", "", 40);
+            constantBrakingDistanceCalibrationSlowSpeedConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 144, eConfigurationVariableType.Byte8, "Constant Braking Distance Slow Speed", "", 40);
         /// <summary>
         /// Exposed as ushort but stored as one byte. The setter casts with (byte), so values above
         /// 255 wrap: 300 is stored as 44. The maximum of 255 keeps editors within range.
@@ -377,7 +377,7 @@ namespace PriteDor.Models.Implementions
         }
 
         public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceCalibrationHighSpeedConfigurationVariable =>
-            constantBrakingDistanceCalibrationHighSpeedConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 143, eConfigurationVariableType.Bits, "Constant Braking Distance", "", 40);
+            constantBrakingDistanceCalibrationHighSpeedConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 143, eConfigurationVariableType.Byte8, "Constant Braking Distance", "", 40);
         /// <summary>
         /// Same byte storage and wrap as the slow calibration speed. Both default to 40.
         /// </summary>
@@ -402,7 +402,7 @@ namespace PriteDor.Models.Implementions
         }
 
         public BrilaTor.Models.Decoders.ConfigurationVariable ConstantBrakingDistanceTestFunctionKeyConfigurationVariable =>
-            constantBrakingDistanceTestFunctionKeyConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 142, eConfigurationVariableType.Bits, "Constant Braking Test", "Function Key", 255);
+            constantBrakingDistanceTestFunctionKeyConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 142, eConfigurationVariableType.Byte8, "Constant Braking Test", "Function Key", 255);
         /// <summary>
         /// Default 255. 0 is read as "no key" by the test, which then sets a temporary key.
         /// </summary>
