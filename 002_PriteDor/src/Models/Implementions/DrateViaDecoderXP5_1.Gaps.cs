@@ -475,6 +475,14 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
+            /// <summary>
+            /// Wraps one of the library model's connectors, as GetConnectors and
+            /// GetInputConnector1 create them.
+            /// </summary>
+            public DrateViaDecoderXP5_1Connector(DrateViaDecoderXP5_1 decoder, BrilaTor.Models.Decoders.Connector connector) : base(decoder, connector)
+            {
+            }
+
             public BrilaTor.Models.Decoders.ConfigurationVariable EffectAConfigurationVariable => this.effectAConfigurationVariable ?? (this.effectAConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(257 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte8, this.Name.ToString(), "A Effect", 0));
 
             public BrilaTor.Models.Decoders.ConfigurationVariable PwmAConfigurationVariable => this.pwmAConfigurationVariable ?? (this.pwmAConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(258 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte8, this.Name.ToString(), "A PWM", 0));

@@ -432,7 +432,7 @@ namespace PriteDor.Models.Implementions
 
                     // Only used lines become mappings, so empty slots never reach the caller.
                     if (functionComplexMappingLine.IsUsed == true)
-                        functionsMappings.Add(new ZendalixIntelliDriveFunctionComplexMapping(this, functionComplexMappingLine));
+                        functionsMappings.Add(new ZendalixIntelliDriveFunctionComplexMapping(this, functionComplexMappingLine, null, null));
                 }
             }
 
@@ -583,7 +583,7 @@ namespace PriteDor.Models.Implementions
         {
             // In simple mode no mapping is created and the caller gets null.
             if (this.IsComplexMappingEnabled)
-                return new ZendalixIntelliDriveFunctionComplexMapping(this);
+                return new ZendalixIntelliDriveFunctionComplexMapping(this, null, null, null);
             else
                 return null;
         }

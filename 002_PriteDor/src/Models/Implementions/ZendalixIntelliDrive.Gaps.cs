@@ -192,5 +192,15 @@ namespace PriteDor.Models.Implementions
         public virtual bool CanCopyActiveSettingsToFactorySettings => true;
 
         #endregion
+
+        public partial class Connector
+        {
+            /// <summary>
+            /// Wraps one of the library model's connectors, as GetConnectors creates them.
+            /// </summary>
+            public Connector(ZendalixIntelliDrive decoder, BrilaTor.Models.Decoders.Connector connector) : base(decoder, connector)
+            {
+            }
+        }
     }
 }
