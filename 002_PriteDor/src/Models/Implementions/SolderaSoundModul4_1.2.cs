@@ -751,7 +751,7 @@ namespace PriteDor.Models.Implementions
                 }
                 if (!App.WaitPopup.IsVisible)
                 {
-                    App.WaitPopup.Show(Helpers.Translation.GetTranslation("label.projectCreation"));
+                    App.WaitPopup.Show(BrilaTor.Translation.Translation.GetTranslation("label.projectCreation"));
                 }
             });
             // The popup is shown through the main-thread queue. This delay gives it time to appear

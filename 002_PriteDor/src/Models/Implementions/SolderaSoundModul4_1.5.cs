@@ -172,7 +172,7 @@ namespace PriteDor.Models.Implementions
             {
                 get
                 {
-                    return new ConfigurationVariable[] { new Interfaces.Project.ConfigurationVariable(DecoderSoundSlot.VolumeDefaultConfigurationVariable, true) };
+                    return new ConfigurationVariable[] { new ConfigurationVariable(DecoderSoundSlot.VolumeDefaultConfigurationVariable, true) };
                 }
             }
             public ushort VolumeDefault

@@ -318,10 +318,10 @@ namespace PriteDor.Models.Implementions
                             // The name dictionary is keyed by the lowercase two-letter code of the
                             // translation language, not of the UI culture used for the project
                             // name. Other languages already stored in the entry stay as they are.
-                            if (connector2.Name.ContainsKey(Translation.Translation.Language.TwoLetterISOLanguageName.ToLower()))
-                                connector2.Name[Translation.Translation.Language.TwoLetterISOLanguageName.ToLower()] = connector1.Description;
+                            if (connector2.Name.ContainsKey(BrilaTor.Translation.Translation.Language.TwoLetterISOLanguageName.ToLower()))
+                                connector2.Name[BrilaTor.Translation.Translation.Language.TwoLetterISOLanguageName.ToLower()] = connector1.Description;
                             else
-                                connector2.Name.Add(Translation.Translation.Language.TwoLetterISOLanguageName.ToLower(), connector1.Description);
+                                connector2.Name.Add(BrilaTor.Translation.Translation.Language.TwoLetterISOLanguageName.ToLower(), connector1.Description);
 
                             // An AUX8 entry only ever carries its translated name. Leaving the
                             // loop here skips every dimming, servo and effect value, and the
@@ -358,7 +358,7 @@ namespace PriteDor.Models.Implementions
                         var connector = new LocomotiveProgrammingFile.Connector();
 
                         connector.NamePhysical = connector1.Name;
-                        connector.Name.Add(Translation.Translation.Language.TwoLetterISOLanguageName.ToLower(), connector1.Description);
+                        connector.Name.Add(BrilaTor.Translation.Translation.Language.TwoLetterISOLanguageName.ToLower(), connector1.Description);
 
                         if (connector1.Name != eConnectorPhysical.AUX8)
                         {
@@ -464,7 +464,7 @@ namespace PriteDor.Models.Implementions
 
                 // Each mapping gets a new name dictionary, holding only the mapping's current
                 // name.
-                mapping2.Name = new Translation.TranslationDictionary();
+                mapping2.Name = new BrilaTor.Translation.TranslationDictionary();
                 mapping2.Name.Translation = mapping1.Name;
 
                 file.Mappings.Add(mapping2);

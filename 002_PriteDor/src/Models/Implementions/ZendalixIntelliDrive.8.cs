@@ -347,7 +347,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return new Interfaces.Project.ConfigurationVariable[] { new Interfaces.Project.ConfigurationVariable(Servo2PositionAConfigurationVariable, true) };
+                return new ConfigurationVariable[] { new ConfigurationVariable(Servo2PositionAConfigurationVariable, true) };
             }
         }
 
@@ -395,7 +395,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return new Interfaces.Project.ConfigurationVariable[] { new Interfaces.Project.ConfigurationVariable(Servo2PositionBConfigurationVariable, true) };
+                return new ConfigurationVariable[] { new ConfigurationVariable(Servo2PositionBConfigurationVariable, true) };
             }
         }
 
@@ -441,7 +441,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return new Interfaces.Project.ConfigurationVariable[] { new Interfaces.Project.ConfigurationVariable(Servo2SpeedConfigurationVariable, true) };
+                return new ConfigurationVariable[] { new ConfigurationVariable(Servo2SpeedConfigurationVariable, true) };
             }
         }
 
