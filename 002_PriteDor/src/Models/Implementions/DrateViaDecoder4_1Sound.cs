@@ -804,7 +804,7 @@ namespace PriteDor.Models.Implementions
                 return false;
             var hudEventArgs = new ShowHudEventArgs()
             {
-                HudType = ShowHudEventArgs.eHudType.Loading,
+                HudType = ShowHudEventArgs.eHudType.Activity,
                 Message = BrilaTor.Translation.Translation.GetTranslation("process.writingCV", false)
             };
             Device.BeginInvokeOnMainThread(() => { BrilaTor.Models.App.OnShowHud(this, hudEventArgs); });
@@ -1271,7 +1271,7 @@ namespace PriteDor.Models.Implementions
             var loaded = false;
             var eventArgs = new ShowHudEventArgs()
             {
-                HudType = ShowHudEventArgs.eHudType.Loading,
+                HudType = ShowHudEventArgs.eHudType.Activity,
                 Message = BrilaTor.Translation.Translation.GetTranslation("process.loading", false)
             };
             var progressState = new ProgressStateInfo() { Message = eventArgs.Message };
@@ -1377,7 +1377,7 @@ namespace PriteDor.Models.Implementions
                 {
                     BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs()
                     {
-                        HudType = ShowHudEventArgs.eHudType.Loading,
+                        HudType = ShowHudEventArgs.eHudType.Activity,
                         Message = BrilaTor.Translation.Translation.GetTranslation("process.loading", false)
                     });
                 });

@@ -609,7 +609,7 @@ namespace PriteDor.Models.Implementions
             // Show waiting dialog
             ShowHudEventArgs hudEventArgs = new ShowHudEventArgs
             {
-                HudType = ShowHudEventArgs.eHudType.IndicatorDeterminate,
+                HudType = ShowHudEventArgs.eHudType.Progress,
                 Message = Translation.GetTranslation("process.writingCV")
             };
 

@@ -450,7 +450,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
                             c.Class = eEquipmentClass.Coupling;
 
                         else if (connector.IsConnectorTypeOff)
-                            c.Class = eEquipmentClass.Off;
+                            c.Class = eEquipmentClass.None;
 
                         else if (connector.IsConnectorTypeSteam)
                             c.Class = eEquipmentClass.Steam;
@@ -526,7 +526,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
                         c.Class = eEquipmentClass.Coupling;
 
                     else if (connector.IsConnectorTypeOff)
-                        c.Class = eEquipmentClass.Off;
+                        c.Class = eEquipmentClass.None;
 
                     else if (connector.IsConnectorTypeSteam)
                         c.Class = eEquipmentClass.Steam;

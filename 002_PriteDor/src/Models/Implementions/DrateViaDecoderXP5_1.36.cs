@@ -124,7 +124,7 @@ namespace PriteDor.Models.Implementions
                 };
                 ShowHudEventArgs eventArgs = new()
                 {
-                    HudType = ShowHudEventArgs.eHudType.PROGRESS_INDETERMINATE,
+                    HudType = ShowHudEventArgs.eHudType.Activity,
                     Message = progressState.Message,
                     CanCancel = false
                 };
@@ -270,7 +270,7 @@ namespace PriteDor.Models.Implementions
 
             ShowHudEventArgs eventArgs = new()
             {
-                HudType = ShowHudEventArgs.eHudType.PROGRESS_INDETERMINATE,
+                HudType = ShowHudEventArgs.eHudType.Activity,
                 Message = progressState.Message
             };
             PropertyChangedEventHandler ProgressStateChangeHandler = new((sender, e) =>
@@ -303,7 +303,7 @@ namespace PriteDor.Models.Implementions
             {
                 BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs()
                 {
-                    HudType = ShowHudEventArgs.eHudType.PROGRESS_INDETERMINATE,
+                    HudType = ShowHudEventArgs.eHudType.Activity,
                     Message = Translation.GetTranslation("process.loading")
                 });
             });

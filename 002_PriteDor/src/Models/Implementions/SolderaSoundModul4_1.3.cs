@@ -42,7 +42,7 @@ namespace PriteDor.Models.Implementions
                 return false;
             
             ShowHudEventArgs e = new ShowHudEventArgs();
-            e.HudType = ShowHudEventArgs.eHudType.TextOnly;
+            e.HudType = ShowHudEventArgs.eHudType.Default;
             e.Message = Translation.GetTranslation("process.writingCV", false);
             // The HUD is shown on the UI thread. The same event-args object is later changed from
             // the worker to update the message and HUD type.
@@ -140,7 +140,7 @@ namespace PriteDor.Models.Implementions
                     byte[] data = DecoderInternal.GetSoundData().DataFull;
                     (DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).PowerMode = (UInt16)eDrateViaProgrammerPowerMode.PowerOff;
                     await Task.Delay(5000);
-                    Device.BeginInvokeOnMainThread(() => { e.HudType = ShowHudEventArgs.eHudType.PowerStationAndProgressBar; BrilaTor.Models.App.OnShowHud(this, e);  });
+                    Device.BeginInvokeOnMainThread(() => { e.HudType = ShowHudEventArgs.eHudType.Progress; BrilaTor.Models.App.OnShowHud(this, e);  });
                     await Task.Delay(300);
                         
                     bool noerror = await WriteProjectToDecoderViewModel.UpdateSoundFirmware(DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer, e, DecoderInternal.SusiDevice);
