@@ -1,4 +1,7 @@
 using System;
+using System.Threading;
+using System.Threading.Tasks;
+using PriteDor.Interfaces.Project.Sound;
 using BrilaTor.Enums;
 using BrilaTor.Models.Decoders;
 using PriteDor.Interfaces.Project;
@@ -490,6 +493,32 @@ namespace PriteDor.Models.Implementions
             public BrilaTor.Models.Decoders.ConfigurationVariable FlagsAConfigurationVariable => this.flagsAConfigurationVariable ?? (this.flagsAConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(259 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte8, this.Name.ToString(), "A Flags", 0));
 
             public BrilaTor.Models.Decoders.ConfigurationVariable Param1AConfigurationVariable => this.param1AConfigurationVariable ?? (this.param1AConfigurationVariable = this.Decoder.Decoder.GetConfigurationVariable(18, (byte)(this.ConfigurationVariableOffset >> 8), (ushort)(260 + (this.ConfigurationVariableOffset & 255)), eConfigurationVariableType.Byte8, this.Name.ToString(), "A Parameter 1", 0));
+        }
+
+        public partial class SmartDecoderXP5_1Soundslot
+        {
+            /// <summary>
+            /// As the 4.1 sound decoder's slots: the app does not play a slot itself, and the
+            /// slot has no parts or redirect keys to list or remove here.
+            /// </summary>
+            public Task<bool> Play(CancellationToken cancellationToken)
+            {
+                return Task.FromResult(false);
+            }
+
+            public void RemoveSoundslotParts(ISoundslotPart soundslotPart)
+            {
+            }
+
+            public ISoundslotRedirectConditionActionKey[] GetConditionActionKeys()
+            {
+                return new ISoundslotRedirectConditionActionKey[0];
+            }
+
+            public ISoundslotRedirectConditionLineKey[] GetConditionLineKeys()
+            {
+                return new ISoundslotRedirectConditionLineKey[0];
+            }
         }
     }
 }

@@ -474,6 +474,29 @@ namespace PriteDor.Models.Implementions
             {
                 PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
             }
+
+            /// <summary>
+            /// As the 4.1 sound decoder's slots: the app does not play a slot itself, and the
+            /// slot has no parts or redirect keys to list or remove here.
+            /// </summary>
+            public System.Threading.Tasks.Task<bool> Play(System.Threading.CancellationToken cancellationToken)
+            {
+                return System.Threading.Tasks.Task.FromResult(false);
+            }
+
+            public void RemoveSoundslotParts(Interfaces.Project.Sound.ISoundslotPart soundslotPart)
+            {
+            }
+
+            public Interfaces.Project.Sound.ISoundslotRedirectConditionActionKey[] GetConditionActionKeys()
+            {
+                return new Interfaces.Project.Sound.ISoundslotRedirectConditionActionKey[0];
+            }
+
+            public Interfaces.Project.Sound.ISoundslotRedirectConditionLineKey[] GetConditionLineKeys()
+            {
+                return new Interfaces.Project.Sound.ISoundslotRedirectConditionLineKey[0];
+            }
         }
         public partial class SoundslotPart: Interfaces.Project.Sound.ISoundslotPart
         {

@@ -306,7 +306,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (this.lissyCategoryConfigurationVariable == null)
                     this.lissyCategoryConfigurationVariable =
-                        this.Decoder.GetConfigurationVariable(0, 0, 115, BrilaTor.Enums.eConfigurationVariableType.None, "Lissy Zugkategorie", "1-4", 1);
+                        this.Decoder.GetConfigurationVariable(0, 0, 115, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Lissy Zugkategorie", "1-4", 1);
 
                 return this.lissyCategoryConfigurationVariable;
             }
@@ -607,7 +607,7 @@ namespace PriteDor.Models.Implementions
         // other connector returns null without reading anything.
         public bool? IsConnectorDisabledInDirection(BrilaTor.Enums.eConnectorName connector)
         {
-            BrilaTor.Enums.eConfigurationVariableType eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.None;
+            BrilaTor.Enums.eConfigurationVariableType? eConfigurationVariableType = null;
 
             if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX1))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit1;
@@ -624,14 +624,14 @@ namespace PriteDor.Models.Implementions
             else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX7))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit7;
 
-            if (eConfigurationVariableType != BrilaTor.Enums.eConfigurationVariableType.None)
+            if (eConfigurationVariableType != null)
             {
                 //DirectionForwardDisabled = false;  = 113  FXf_f
-                if ((byte?)this.Decoder.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType, null, null, 0).Value == 1)
+                if ((byte?)this.Decoder.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType.Value, null, null, 0).Value == 1)
                     return false;
 
                 //DirectionBackwardDisabled = true; 114  FXf_b
-                if ((byte?)this.Decoder.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType, null, null, 0).Value == 1)
+                if ((byte?)this.Decoder.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType.Value, null, null, 0).Value == 1)
                     return true;
             }
 
@@ -642,7 +642,7 @@ namespace PriteDor.Models.Implementions
         // so at most one of 113 and 114 is left at 1. Connectors outside AUX1 to AUX7 are ignored.
         public void SetConnectorDisabledInDirection(BrilaTor.Enums.eConnectorName connector, bool? value)
         {
-            BrilaTor.Enums.eConfigurationVariableType eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.None;
+            BrilaTor.Enums.eConfigurationVariableType? eConfigurationVariableType = null;
 
             if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX1))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit1;
@@ -659,23 +659,23 @@ namespace PriteDor.Models.Implementions
             else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX7))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit7;
 
-            if (eConfigurationVariableType != BrilaTor.Enums.eConfigurationVariableType.None)
+            if (eConfigurationVariableType != null)
             {
                 // Null clears both direction restrictions.
                 if (value == null)
                 {
-                    this.Decoder.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType, null, null, 0).Value = 0;
-                    this.Decoder.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType, null, null, 0).Value = 0;
+                    this.Decoder.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType.Value, null, null, 0).Value = 0;
+                    this.Decoder.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType.Value, null, null, 0).Value = 0;
                 }
                 else if (value == true)
                 {
-                    this.Decoder.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType, null, null, 0).Value = 0;
-                    this.Decoder.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType, null, null, 0).Value = 1;
+                    this.Decoder.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType.Value, null, null, 0).Value = 0;
+                    this.Decoder.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType.Value, null, null, 0).Value = 1;
                 }
                 else
                 {
-                    this.Decoder.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType, null, null, 0).Value = 1;
-                    this.Decoder.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType, null, null, 0).Value = 0;
+                    this.Decoder.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType.Value, null, null, 0).Value = 1;
+                    this.Decoder.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType.Value, null, null, 0).Value = 0;
                 }
             }
         }
