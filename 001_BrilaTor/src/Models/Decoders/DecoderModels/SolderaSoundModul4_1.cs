@@ -21,6 +21,7 @@ using BrilaTor.Translation;
 using BrilaTor.Models.SolderaProductDatabase;
 
 using IShare = BrilaTor.Interfaces.Decoder.IShare;
+using DecoderModel = BrilaTor.Models.DataStore.DecoderModel;
 namespace BrilaTor.Models.Decoders.DecoderModels
 {
     /// <summary>
