@@ -51,7 +51,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 return new ConfigurationVariable[] {
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlZeroHysteresisConfigurationVariable, true),
+                    new ConfigurationVariable(LoadControlZeroHysteresisConfigurationVariable, true),
                 };
             }
         }
@@ -77,7 +77,7 @@ namespace PriteDor.Models.Implementions
                 // write goes to the same object.
                 if (loadControlSensitivityGradientConfigurationVariable == null)
                     loadControlSensitivityGradientConfigurationVariable = DecoderInternal.GetConfigurationVariable(
-                        0, 0, 56, eConfigurationVariableType.OtherByte1_1_255,
+                        0, 0, 56, eConfigurationVariableType.Byte8,
                         "Lastregelung", "Maximum ");
                 return loadControlSensitivityGradientConfigurationVariable;
             }
@@ -102,7 +102,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 return new ConfigurationVariable[] {
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlSensitivityGradientConfigurationVariable, true),
+                    new ConfigurationVariable(LoadControlSensitivityGradientConfigurationVariable, true),
                 };
             }
         }
@@ -120,7 +120,7 @@ namespace PriteDor.Models.Implementions
                 // GetConfigurationVariable for this variable.
                 if (loadControlPeakLoadThresholdConfigurationVariable == null)
                     loadControlPeakLoadThresholdConfigurationVariable = DecoderInternal.GetConfigurationVariable(
-                        0, 0, 57, eConfigurationVariableType.OtherByte1_1_255,
+                        0, 0, 57, eConfigurationVariableType.Byte8,
                         "Lastregelung", "Spitzenlast", 100);
                 return loadControlPeakLoadThresholdConfigurationVariable;
             }
@@ -147,7 +147,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 return new ConfigurationVariable[] {
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlPeakLoadThresholdConfigurationVariable, true),
+                    new ConfigurationVariable(LoadControlPeakLoadThresholdConfigurationVariable, true),
                 };
             }
         }
@@ -165,7 +165,7 @@ namespace PriteDor.Models.Implementions
                 // variable number 58.
                 if (loadControlPeakLoadTimeConfigurationVariable == null)
                     loadControlPeakLoadTimeConfigurationVariable = DecoderInternal.GetConfigurationVariable(
-                        0, 0, 58, eConfigurationVariableType.OtherByte1_1_255,
+                        0, 0, 58, eConfigurationVariableType.Byte8,
                         "Lastregelung", "Spitzenlast", 100);
                 return loadControlPeakLoadTimeConfigurationVariable;
             }
@@ -186,7 +186,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 return new ConfigurationVariable[] {
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlPeakLoadTimeConfigurationVariable, true),
+                    new ConfigurationVariable(LoadControlPeakLoadTimeConfigurationVariable, true),
                 };
             }
         }
@@ -457,52 +457,52 @@ namespace PriteDor.Models.Implementions
                     loadControlConfigurationConfigurationVariables = new BrilaTor.Models.Decoders.ConfigurationVariable[]
                     {
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 274, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 274, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 1"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 275, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 275, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 2"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 276, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 276, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 3"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 277, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 277, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 4"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 278, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 278, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 5"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 279, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 279, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 6"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 280, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 280, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 7"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 281, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 281, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 8"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 282, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 282, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 9"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 283, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 283, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 10"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 284, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 284, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 11"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 285, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 285, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 12"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 286, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 286, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 13"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 287, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 287, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 14"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 288, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 288, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 15"),
                     DecoderInternal.GetConfigurationVariable(
-                        255, 8, 289, eConfigurationVariableType.OtherByte1_1_255,
+                        255, 8, 289, eConfigurationVariableType.Byte8,
                         "Lastabhängigkeit", "Nullwert 16")
                     };
                 }
@@ -574,22 +574,22 @@ namespace PriteDor.Models.Implementions
                 // The wrappers follow the same index order as the cached variables, so element i
                 // matches byte i of LoadControlConfiguration.
                 return new ConfigurationVariable[] {
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[0], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[1], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[2], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[3], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[4], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[5], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[6], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[7], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[8], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[9], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[10], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[11], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[12], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[13], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[14], true),
-                    new PriteDor.Models.Implementions.CV.ConfigurationVariable(LoadControlConfigurationConfigurationVariables[15], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[0], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[1], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[2], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[3], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[4], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[5], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[6], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[7], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[8], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[9], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[10], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[11], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[12], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[13], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[14], true),
+                    new ConfigurationVariable(LoadControlConfigurationConfigurationVariables[15], true),
                 };
             }
         }

@@ -310,14 +310,14 @@ namespace PriteDor.Models.Implementions
         public class SmartDecoderXP5_1FunctionMappingSlot
         {
             SmartDecoderXP5_1FunctionMappingComplexBlock connectedFunctionMapping;
-            ConfigurationVariable configurationVariable0;
-            ConfigurationVariable configurationVariable1;
-            ConfigurationVariable configurationVariable2;
-            ConfigurationVariable configurationVariable3;
-            ConfigurationVariable configurationVariable4;
-            ConfigurationVariable configurationVariable5;
-            ConfigurationVariable configurationVariable6;
-            ConfigurationVariable configurationVariable7;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable0;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable1;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable2;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable3;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable4;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable5;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable6;
+            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable7;
             public DrateViaDecoderXP5_1 Decoder { get; }
             public byte Index { get; }
 
@@ -445,7 +445,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable0
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable0
             {
                 get
                 {
@@ -453,91 +453,91 @@ namespace PriteDor.Models.Implementions
                     {
                         // Each variable is created lazily and cached per slot. Byte n sits at
                         // ConfigurationVariableOffset + n.
-                        configurationVariable0 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, ConfigurationVariableOffset, eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".0");
+                        configurationVariable0 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, ConfigurationVariableOffset, eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".0");
                     }
                     return configurationVariable0;
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable1
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable1
             {
                 get
                 {
                     if (configurationVariable1 == null)
                     {
-                        configurationVariable1 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x01), eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".1");
+                        configurationVariable1 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x01), eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".1");
                     }
                     return configurationVariable1;
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable2
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable2
             {
                 get
                 {
                     if (configurationVariable2 == null)
                     {
-                        configurationVariable2 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x02), eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".2");
+                        configurationVariable2 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x02), eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".2");
                     }
                     return configurationVariable2;
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable3
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable3
             {
                 get
                 {
                     if (configurationVariable3 == null)
                     {
-                        configurationVariable3 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x03), eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".3");
+                        configurationVariable3 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x03), eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".3");
                     }
                     return configurationVariable3;
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable4
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable4
             {
                 get
                 {
                     if (configurationVariable4 == null)
                     {
-                        configurationVariable4 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x04), eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".4");
+                        configurationVariable4 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x04), eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".4");
                     }
                     return configurationVariable4;
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable5
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable5
             {
                 get
                 {
                     if (configurationVariable5 == null)
                     {
-                        configurationVariable5 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x05), eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".5");
+                        configurationVariable5 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x05), eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".5");
                     }
                     return configurationVariable5;
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable6
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable6
             {
                 get
                 {
                     if (configurationVariable6 == null)
                     {
-                        configurationVariable6 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x06), eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".6");
+                        configurationVariable6 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x06), eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".6");
                     }
                     return configurationVariable6;
                 }
             }
 
-            public ConfigurationVariable ConfigurationVariable7
+            public BrilaTor.Models.Decoders.ConfigurationVariable ConfigurationVariable7
             {
                 get
                 {
                     if (configurationVariable7 == null)
                     {
-                        configurationVariable7 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x07), eConfigurationVariableType.ByteHexadecimal, "Function Mapping", "Slot" + Index + ".7");
+                        configurationVariable7 = Decoder.DecoderInternal.GetConfigurationVariable(Page, Bank, (UInt16)(ConfigurationVariableOffset + 0x07), eConfigurationVariableType.Byte8, "Function Mapping", "Slot" + Index + ".7");
                     }
                     return configurationVariable7;
                 }

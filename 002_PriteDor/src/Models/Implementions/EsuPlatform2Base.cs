@@ -11,14 +11,11 @@ using System.Threading.Tasks;
 using BrilaTor;
 using BrilaTor.EventArgs;
 using BrilaTor.Models.Abstracts;
-using BrilaTor.Models.Accessories;
 using BrilaTor.Models.Cars;
 using BrilaTor.Models.CommandStations;
 using BrilaTor.Models.CommandStations.Esu.Platform2;
 using BrilaTor.Models.DataStore;
 using BrilaTor.Models.SolderaProductDatabase;
-using BrilaTor.SolderaWiFiLink;
-using BrilaTor.SolderaWiFiLink.DataStore.Download;
 using BrilaTor.Translation;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.CommandStation;
@@ -150,7 +147,7 @@ namespace PriteDor.Models.Implementions
                 // read succeeds or fails.
                 if (data == null) // programming track
                 {
-                    CommandStation.ProgrammingInterface = BrilaTor.Enums.eCommandStationPowerMode.ProgrammingTrack;
+                    CommandStation.ProgrammingInterface = BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg;
                     // This is a temporary locomotive with id "3" and a null third argument. It is
                     // not added to CommandStation.Cars.
                     car = new Locomotive(CommandStation, "3", null);
@@ -250,12 +247,12 @@ namespace PriteDor.Models.Implementions
         #region Programming Track
         public bool IsProgramingTrackEnabled 
         {
-            get => CommandStation.ProgrammingInterface == BrilaTor.Enums.eCommandStationPowerMode.ProgrammingTrack;
+            get => CommandStation.ProgrammingInterface == BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg;
             set
             {
                 // Disabling selects PT50 rather than restoring the interface that was active
                 // before.
-                CommandStation.ProgrammingInterface = value ? BrilaTor.Enums.eCommandStationPowerMode.ProgrammingTrack : BrilaTor.Enums.eCommandStationPowerMode.PT50;
+                CommandStation.ProgrammingInterface = value ? BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg : BrilaTor.Enums.eCommandStationPowerMode.PT50;
             }
         }
 

@@ -1,35 +1,18 @@
-using Db.Array.Extensions.Implementation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using BrilaTor.Constants;
 using BrilaTor.Enums;
 using BrilaTor.Files;
-using BrilaTor.Files.Commands;
-using BrilaTor.Files.Commands.EightyTwo;
-using BrilaTor.Files.FunctionKeyEvents;
-using BrilaTor.Helper;
 using BrilaTor.Interfaces.Decoder;
 using BrilaTor.Models;
 using BrilaTor.Models.DataStore;
 using BrilaTor.Models.Decoders;
 using BrilaTor.Models.SolderaProductDatabase;
-using BrilaTor.SolderaEngine;
-using BrilaTor.Utilities;
-using PriteDor.Constants;
 using PriteDor.Enums;
-using PriteDor.Interfaces.Language;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
-using PriteDor.Models.Implementions.Cvs;
-using PriteDor.Models.Implementions.Decoders;
-using PriteDor.Models.TrackPowerSoftware;
-using PriteDor.Services;
-using PriteDor.Services.AdditionalConnection;
-using PriteDor.Services.Language;
-using PriteDor.Utilities;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -230,7 +213,7 @@ namespace PriteDor.Models.Implementions {
                     if (mappings[i].HasDirection) {
                         // Direction is stored as true for forwards and false for any other value.
                         // A mapping with no direction is stored as null.
-                        newMapping.Direction = mappings[i].Direction.HasValue ? (bool?)(mappings[i].Direction.Value == eDirections.Forwards) : null;
+                        newMapping.Direction = mappings[i].Direction.HasValue ? (bool?)(mappings[i].Direction.Value == eDirections.Forward) : null;
                     }
                     if (mappings[i].HasDriving) {
                         newMapping.Driving = mappings[i].Driving;

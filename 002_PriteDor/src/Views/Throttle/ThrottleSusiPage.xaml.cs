@@ -1,13 +1,12 @@
 using System;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using PriteDor.Interfaces.CommandStation;
-using PriteDor.Models.CommandStation.Enums;
 using BrilaTor.Files;
 using System.Collections.Generic;
 using BrilaTor.Enums;
 using BrilaTor.Translation;
-using PriteDor.Comparer;
 using PriteDor.ViewModels.Throttle;
 using PriteDor.ViewModels;
 using PriteDor.Layouts;
