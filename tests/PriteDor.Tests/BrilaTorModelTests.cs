@@ -1,0 +1,46 @@
+using BrilaTor.Enums;
+using BrilaTor.Models.Cars;
+using BrilaTor.Models.CommandStations;
+using BrilaTor.Models.Decoders;
+using System.Globalization;
+using Xunit;
+
+namespace PriteDor.Tests
+{
+    public class BrilaTorModelTests
+    {
+        [Fact]
+        public void WritingANibbleOfACvKeepsTheOtherBitsAndMarksTheChangeAsPending()
+        {
+            // The app reads the language from its database at start; here it is set directly.
+            BrilaTor.Translation.Translation.Language = new CultureInfo("de");
+            // A locomotive as the project file builds it, offline on the virtual command station.
+            var locomotive = new Locomotive(new VirtualCommandStation(), "3");
+            var decoder = locomotive.Decoder;
+            decoder.SetConfigurationVariableStorage(0, 0, 49, 0x35);
+
+            var highNibble = decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.HighNib);
+            highNibble.Value = 0xA;
+
+            var storage = decoder.GetConfigurationVariableStorage(0, 0, 49);
+            Assert.Equal((byte?)0xA5, storage.Temporary);
+            Assert.Equal((byte?)0x35, storage.Decoder);
+            Assert.Equal((byte?)0x5, decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.LowNib).Value);
+            Assert.True(highNibble.IsValueChanged);
+
+            // Saving the value the decoder already holds drops the pending change.
+            decoder.SaveConfigurationVariableStorage(0, 0, 49, 0x35);
+            Assert.False(highNibble.IsValueChanged);
+        }
+
+        [Fact]
+        public void SpeedByteCarriesTheDirectionInBitSeven()
+        {
+            var forward = new Speed(0x85);
+            Assert.Equal(5, forward.Step);
+            Assert.Equal(eDirections.Forward, forward.Direction);
+            Assert.Equal(0x05, new Speed(5, eDirections.Backward).ToByte());
+            Assert.Equal(0x85, forward.ToByte());
+        }
+    }
+}
