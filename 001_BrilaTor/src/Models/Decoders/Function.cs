@@ -24,12 +24,14 @@ namespace BrilaTor.Models.Decoders
         private bool isMoment;
         private bool isInverted;
 
-        public Function(IDecoder decoder, byte number, TranslationDictionary name = null, eFunctionIcon railcomIcon = default)
+        public Function(IDecoder decoder, byte number, TranslationDictionary name = null, eFunctionIcon railcomIcon = default, bool isMoment = false, bool isInverted = false)
         {
             Decoder = decoder;
             Number = number;
             this.name = name ?? new TranslationDictionary("F" + number);
             this.railcomIcon = railcomIcon;
+            this.isMoment = isMoment;
+            this.isInverted = isInverted;
         }
 
         public IDecoder Decoder { get; }
