@@ -1,27 +1,30 @@
 using BrilaTor.Enums;
 using BrilaTor.Interfaces.Decoder;
+using BrilaTor.Models.Abstracts;
 using BrilaTor.Translation;
 using System.Linq;
 
 namespace BrilaTor.Models.Decoders
 {
     /// <summary>
-    /// One line of a decoder's function mapping: the outputs it switches and the conditions
-    /// (function keys, driving, direction) that must all hold for it.
+    /// One line of a decoder's function mapping: the outputs and sound slots it switches and the
+    /// conditions (function keys, driving, direction) that must all hold for it.
     /// </summary>
     public class FunctionMapping
     {
-        public FunctionMapping(Condition[] conditions, Connector[] connectors, Connector[] connectorsPhysical, TranslationDictionary name)
+        public FunctionMapping(Condition[] conditions, Connector[] connectors, Connector[] connectorsPhysical, iSoundSlot[] soundslots)
         {
             Conditions = conditions ?? new Condition[0];
             Connectors = (connectors ?? new Connector[0]).Where(c => c != null).ToArray();
             ConnectorsPhysical = (connectorsPhysical ?? new Connector[0]).Where(c => c != null).ToArray();
-            Name = name ?? new TranslationDictionary(string.Join(" ", Conditions.Select(c => c.ToString())));
+            Soundslots = (soundslots ?? new iSoundSlot[0]).Where(s => s != null).ToArray();
+            Name = new TranslationDictionary(string.Join(" ", Conditions.Select(c => c.ToString())));
         }
 
         public Condition[] Conditions { get; }
         public Connector[] Connectors { get; }
         public Connector[] ConnectorsPhysical { get; }
+        public iSoundSlot[] Soundslots { get; }
         public TranslationDictionary Name { get; set; }
 
         public bool IsActive => Conditions.All(c => c.IsFulfilled);
