@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.ComponentModel;
+using BrilaTor.Enums;
+using PriteDor.Interfaces.Project;
 
 namespace PriteDor.Models.Implementions
 {
@@ -24,5 +27,170 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public virtual uint PowerLostBatteryTimeoutMaximum => 255;
         public virtual double PowerLostBatteryTimeoutMultiplier => 1;
+
+        #region RailCom (the IRailcom members the pieces lack; CV 28 and CV 29 as the sibling XP5.1 reads them)
+
+        private BrilaTor.Models.Decoders.ConfigurationVariable isRailcomChannel1EnabledConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isRailcomChannel1AutoOffEnabledConfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable isRailcomChannel2EnabledConfigurationVariable = null;
+
+        public bool HasRailcom => IsDccEnabled;
+        public bool HasRailcomChannel1 => true;
+        public bool HasRailcomChannel1AutoOff => true;
+        public bool HasRailcomChannel2 => true;
+        public bool HasRailcomPlus => true;
+
+        /// <summary>
+        /// CV 29 bit 3 switches RailCom on.
+        /// </summary>
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsRailcomEnabledConfigurationVariable =>
+            isRailcomEnabledConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 29, eConfigurationVariableType.Bit3, "Use Railcom", "", 0);
+
+        public bool IsRailcomEnabled
+        {
+            get => (IsRailcomEnabledConfigurationVariable.Value ?? IsRailcomEnabledConfigurationVariable.DefaultValue) == 1;
+            set => IsRailcomEnabledConfigurationVariable.Value = (byte)(value ? 1 : 0);
+        }
+
+        public ConfigurationVariable[] IsRailcomEnabledCv => new ConfigurationVariable[] { new ConfigurationVariable(IsRailcomEnabledConfigurationVariable, true) };
+
+        public void IsRailcomEnabledFactoryReset()
+        {
+            IsRailcomEnabledConfigurationVariable.Value = IsRailcomEnabledConfigurationVariable.DefaultValue;
+        }
+
+        /// <summary>
+        /// Channel 1, channel 2, channel 1 auto-off and RailCom Plus share CV 28 at bits 0, 1, 2
+        /// and 7.
+        /// </summary>
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsRailcomChannel1EnabledConfigurationVariable =>
+            isRailcomChannel1EnabledConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 28, eConfigurationVariableType.Bit0, "Railcom", "Channel 1", 1);
+
+        public bool IsRailcomChannel1Enabled
+        {
+            get => (IsRailcomChannel1EnabledConfigurationVariable.Value ?? IsRailcomChannel1EnabledConfigurationVariable.DefaultValue) == 1;
+            set => IsRailcomChannel1EnabledConfigurationVariable.Value = (byte)(value ? 1 : 0);
+        }
+
+        public ConfigurationVariable[] IsRailcomChannel1EnabledCv => new ConfigurationVariable[] { new ConfigurationVariable(IsRailcomChannel1EnabledConfigurationVariable, true) };
+
+        public void IsRailcomChannel1EnabledFactoryReset()
+        {
+            IsRailcomChannel1EnabledConfigurationVariable.Value = IsRailcomChannel1EnabledConfigurationVariable.DefaultValue;
+        }
+
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsRailcomChannel1AutoOffEnabledConfigurationVariable =>
+            isRailcomChannel1AutoOffEnabledConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 28, eConfigurationVariableType.Bit2, "Railcom", "Channel 1 AutoOff", 0);
+
+        public bool IsRailcomChannel1AutoOffEnabled
+        {
+            get => (IsRailcomChannel1AutoOffEnabledConfigurationVariable.Value ?? IsRailcomChannel1AutoOffEnabledConfigurationVariable.DefaultValue) == 1;
+            set => IsRailcomChannel1AutoOffEnabledConfigurationVariable.Value = (byte)(value ? 1 : 0);
+        }
+
+        public ConfigurationVariable[] IsRailcomChannel1AutoOffEnabledCv => new ConfigurationVariable[] { new ConfigurationVariable(IsRailcomChannel1AutoOffEnabledConfigurationVariable, true) };
+
+        public void IsRailcomChannel1AutoOffEnabledFactoryReset()
+        {
+            IsRailcomChannel1AutoOffEnabledConfigurationVariable.Value = IsRailcomChannel1AutoOffEnabledConfigurationVariable.DefaultValue;
+        }
+
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsRailcomChannel2EnabledConfigurationVariable =>
+            isRailcomChannel2EnabledConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 28, eConfigurationVariableType.Bit1, "Railcom", "Channel 2", 1);
+
+        /// <summary>
+        /// The RailCom Plus name: 28 characters, one per CV, from CV 261 on index 1, 0, as the
+        /// locomotive icon CVs 257 to 260 before it.
+        /// </summary>
+        private BrilaTor.Models.Decoders.ConfigurationVariable[] RailComLocomotiveNameConfigurationVariable
+        {
+            get
+            {
+                if (railComLocomotiveNameConfigurationVariable == null)
+                {
+                    List<BrilaTor.Models.Decoders.ConfigurationVariable> result = new List<BrilaTor.Models.Decoders.ConfigurationVariable>();
+                    for (ushort aIndex = 0x105; aIndex < 0x105 + 28; aIndex++)
+                        result.Add(Decoder.GetConfigurationVariable(1, 0, aIndex, eConfigurationVariableType.Byte8, "RailCom Plus", "Lok Name", 0));
+                    railComLocomotiveNameConfigurationVariable = result.ToArray();
+                }
+                return railComLocomotiveNameConfigurationVariable;
+            }
+        }
+
+        #endregion
+
+        #region Flags and scales the interfaces ask for
+
+        // Present wherever this decoder has the setting itself (the Is.../value members in the
+        // other pieces); scales as the XP5.1 sibling declares them.
+        public bool HasAbcBrakeControl => true;
+        public bool HasAbcBrakeSpeed => true;
+        public bool HasAbcBrakeVoltageDifference => true;
+        public bool HasAbcTrackSidePositiv => true;
+        public virtual eConnectorLogical[] AbcUseAbvPossibility { get; } = new eConnectorLogical[] { eConnectorLogical.ABV1, eConnectorLogical.ABV2, eConnectorLogical.ABV3 };
+        public virtual uint AbcWaitTimeOnDirectionChangeMaximum { get; } = 255;
+        public virtual double AbcWaitTimeOnDirectionChangeMultiplier { get; } = 1.0 / 10;
+
+        public bool HasDcBrakeControl => true;
+        public bool HasDcBrakeContrariwiseDirection => true;
+
+        public bool HasConstantBrakingDistance => true;
+        public bool HasConstantBrakingDistanceStoppingDistance => true;
+        public bool HasConstantBrakingDistanceAlternativeStoppingDistance => true;
+        public bool HasConstantBrakingDistanceMaxSpeedDistance => true;
+        public bool HasConstantBrakingDistanceSpeedThreshold => true;
+        public uint ConstantBrakingDistanceSlowSpeedDistanceMaximum => 255;
+        public double ConstantBrakingDistanceSlowSpeedDistanceMultiplier => 1;
+        public double ConstantBrakingDistanceSpeedMultiplier => 100.0 / 255;
+
+        public virtual uint ShuntingTangoSpeedMaximum => 255;
+        public virtual uint ShuntingTangoTimePullConnectMaximum => 255;
+        public virtual double ShuntingTangoTimePullConnectMultiplier => 1.0 / 10;
+        public virtual uint ShuntingTangoTimePullDisconnectMaximum => 255;
+        public virtual double ShuntingTangoTimePullDisconnectMultiplier => 1.0 / 10;
+
+        public virtual double CouplingCurrentHoldingMultiplier => 1.0 / 100;
+
+        /// <summary>
+        /// No CV backs the activating PWM here (HasCouplingPwmActivating is false): it reads 0
+        /// and a write is dropped.
+        /// </summary>
+        public byte CouplingPwmActivating { get => 0; set => OnPropertyChanged(); }
+
+        public bool HasNeonLightFlashCount => true;
+
+        public virtual eConnectorLogical[] Servo1PossibleRailComConsumption { get; } = new eConnectorLogical[]
+        {
+            eConnectorLogical.Consumption1, eConnectorLogical.Consumption2, eConnectorLogical.Consumption3, eConnectorLogical.Consumption4,
+            eConnectorLogical.Consumption5, eConnectorLogical.Consumption6, eConnectorLogical.Consumption7, eConnectorLogical.Consumption8,
+            eConnectorLogical.Consumption9, eConnectorLogical.Consumption10, eConnectorLogical.Consumption11, eConnectorLogical.Consumption12,
+        };
+        public virtual eConnectorLogical[] Servo2PossibleRailComConsumption => Servo1PossibleRailComConsumption;
+
+        public bool HasBaseControlTheory => true;
+        public uint ControlTheoryMeasurementGapEMFMaximum => 255;
+        public double ControlTheoryMeasurementGapEMFMultiplier => 1.0 / 1000;
+        public ConfigurationVariable[] ControlTheoryMeasurementGapEMFCv => new ConfigurationVariable[] { new ConfigurationVariable(ControlTheoryMeasurementGapEMFConfigurationVariable, true) };
+        public void ControlTheoryMeasurementGapEMFFactoryReset()
+        {
+            ControlTheoryMeasurementGapEMF = ControlTheoryMeasurementGapEMFConfigurationVariable.DefaultValue;
+        }
+
+        public bool HasMotorControlTheoryAnalog => true;
+        public bool HasDirectCurrentIsEngineControlUnit => true;
+        public bool HasDirectCurrentIsEngineControlUnitDynamicRepeatRate => true;
+        public bool HasDirectCurrentUsePID => true;
+        public bool HasDirectCurrentUseSX => true;
+
+        public bool HasSimulation => true;
+        public bool HasSimulationSpeed => true;
+
+        /// <summary>
+        /// Both run in the other pieces (ResetBasicSettings, CopyActiveSettingsToFactorySettings).
+        /// </summary>
+        public virtual bool CanResetBasicSettings => true;
+        public virtual bool CanCopyActiveSettingsToFactorySettings => true;
+
+        #endregion
     }
 }
