@@ -35,7 +35,7 @@ namespace PriteDor.Controls
         {
             Function = function;
             Number = function.Number.ToString();
-            Text = function.Name;
+            Text = function.Name?.Translation;
             State = function.State;
         }
 

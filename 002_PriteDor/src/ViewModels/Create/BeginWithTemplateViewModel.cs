@@ -317,11 +317,12 @@ namespace PriteDor.ViewModels.Create
             public bool HasAdministration => !string.IsNullOrEmpty(Model.Administration?.Icon);
             public ImageSource Administration => HasAdministration ? Symbol(SolderaInformationSymbol.SolderaInformationSymbolCategory.administration, Model.Administration.Icon) : null;
 
-            public bool HasEra => !string.IsNullOrEmpty(Model.Era?.Icon);
-            public ImageSource Era => HasEra ? Symbol(SolderaInformationSymbol.SolderaInformationSymbolCategory.era, Model.Era.Icon) : null;
+            // Era and electrical system carry no icon name; their symbols are named by id.
+            public bool HasEra => Model.Era != null;
+            public ImageSource Era => HasEra ? Symbol(SolderaInformationSymbol.SolderaInformationSymbolCategory.era, Model.Era.Id.ToString()) : null;
 
-            public bool HasElectricalSystem => !string.IsNullOrEmpty(Model.ElectricalSystem?.Icon);
-            public ImageSource ElectricalSystem => HasElectricalSystem ? Symbol(SolderaInformationSymbol.SolderaInformationSymbolCategory.feature, Model.ElectricalSystem.Icon) : null;
+            public bool HasElectricalSystem => Model.ElectricalSystem != null;
+            public ImageSource ElectricalSystem => HasElectricalSystem ? Symbol(SolderaInformationSymbol.SolderaInformationSymbolCategory.feature, Model.ElectricalSystem.Id.ToString()) : null;
 
             public bool HasSocket => !string.IsNullOrEmpty(Model.Socket?.Icon);
             public ImageSource Socket => HasSocket ? Symbol(SolderaInformationSymbol.SolderaInformationSymbolCategory.socket, Model.Socket.Icon) : null;
