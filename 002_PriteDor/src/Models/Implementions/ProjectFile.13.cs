@@ -1,26 +1,15 @@
+using static BrilaTor.Files.LocomotiveProgrammingFile;
 using Newtonsoft.Json;
-using BrilaTor.Commands;
-using BrilaTor.Data;
-using BrilaTor.Data.DataStore;
 using BrilaTor.Enums;
 using BrilaTor.Files;
-using BrilaTor.Files.LocomotiveConfigurationFile;
-using BrilaTor.Files.LocomotiveProgrammingFile;
-using BrilaTor.Files.LocomotiveProgrammingFile.FunctionMappings;
 using BrilaTor.Interfaces;
 using BrilaTor.Models.DataStore;
-using BrilaTor.Services.Decoders;
-using BrilaTor.Services.EquipmentPool;
 using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
 using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
-using PriteDor.Interfaces.Train;
-using PriteDor.Localization;
-using PriteDor.Models.Implementions.FunctionSymbols;
-using PriteDor.Properties;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -740,7 +729,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // True only while the shared SUSI type is LogicOutput.
-                return File.Behavior.UseSusiAsType == eConnectorSusiUseType.LogicOutput;
+                return File.Behavior.UseSusiAsType == eConnectorSusiUseType.LogicOutputs;
             }
             set
             {
@@ -750,7 +739,7 @@ namespace PriteDor.Models.Implementions
                 // them to false always stores Deactivated, even when a different mode was active.
                 // For example, if the type is LogicOutput and UseSusiConnectorsAsServos is set to
                 // false, the type becomes Deactivated.
-                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.LogicOutput : eConnectorSusiUseType.Deactivated;
+                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.LogicOutputs : eConnectorSusiUseType.Deactivated;
                 if (DecoderInternal is IConnectors)
                 {
                     ((IConnectors)DecoderInternal).UseSusiConnectorsAsLogicOutputs = value;
@@ -784,13 +773,13 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // True only while the shared SUSI type is LogicInput.
-                return File.Behavior.UseSusiAsType == eConnectorSusiUseType.LogicInput;
+                return File.Behavior.UseSusiAsType == eConnectorSusiUseType.LogicInputs;
             }
             set
             {
                 // Same shared SUSI value: true selects LogicInput and false clears every SUSI
                 // mode, not just this one.
-                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.LogicInput : eConnectorSusiUseType.Deactivated;
+                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.LogicInputs : eConnectorSusiUseType.Deactivated;
                 if (DecoderInternal is IConnectors)
                 {
                     ((IConnectors)DecoderInternal).UseSusiConnectorsAsLogicInputs = value;
@@ -824,13 +813,13 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // True only while the shared SUSI type is Servo.
-                return File.Behavior.UseSusiAsType == eConnectorSusiUseType.Servo;
+                return File.Behavior.UseSusiAsType == eConnectorSusiUseType.Servos;
             }
             set
             {
                 // Same shared SUSI value: true selects Servo and false clears every SUSI mode, not
                 // just this one.
-                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.Servo : eConnectorSusiUseType.Deactivated;
+                File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.Servos : eConnectorSusiUseType.Deactivated;
                 if (DecoderInternal is IConnectors)
                 {
                     ((IConnectors)DecoderInternal).UseSusiConnectorsAsServos = value;

@@ -1,3 +1,4 @@
+using static BrilaTor.Files.LocomotiveProgrammingFile;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -6,8 +7,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using BrilaTor.Enums;
 using BrilaTor.Files;
-using BrilaTor.Files.LocomotiveProgrammingFile;
-using BrilaTor.Files.MemoryDump;
 using BrilaTor.Models.SolderaProductDatabase;
 using BrilaTor.Translation;
 using PriteDor.Interfaces.Project;
@@ -770,7 +769,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (DecoderConnector == null || ProjectFile.IsInitDecoder)
                     {
-                        return Connector.Class == eEquipmentClass.Off;
+                        return Connector.Class == eEquipmentClass.None;
                     }
                     else
                         return DecoderConnector.IsConnectorTypeOff;
@@ -778,7 +777,7 @@ namespace PriteDor.Models.Implementions
                 set
                 {
                     if (value == true)
-                        Connector.Class = eEquipmentClass.Off;
+                        Connector.Class = eEquipmentClass.None;
                     if (DecoderConnector != null)
                         DecoderConnector.IsConnectorTypeOff = value;
                 }
