@@ -2,6 +2,7 @@ using BrilaTor.EventArgs;
 using BrilaTor.Files;
 using BrilaTor.Models.DataStore;
 using BrilaTor.Translation;
+using static BrilaTor.Models.Decoders.ConfigurationVariable;
 using PriteDor.ViewModels;
 using System;
 using System.Collections.Generic;

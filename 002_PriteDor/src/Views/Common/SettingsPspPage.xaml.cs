@@ -2,7 +2,6 @@ using Xamarin.Forms;
 
 namespace PriteDor.Views.Common
 {
-    [global::Xamarin.Forms.Xaml.XamlFilePathAttribute("D:\\source\\repos\\PriteDor\\PriteDor\\PriteDor\\Views\\Common\\SettingsPspPage.xaml")]
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class SettingsPspPage : global::Xamarin.Forms.ContentPage
     {

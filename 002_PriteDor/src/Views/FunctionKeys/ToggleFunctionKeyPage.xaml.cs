@@ -1,4 +1,3 @@
-using Android.Content.Res;
 using BrilaTor.Enums;
 using BrilaTor.Files;
 using BrilaTor.Translation;

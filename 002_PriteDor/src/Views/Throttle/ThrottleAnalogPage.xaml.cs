@@ -1,10 +1,4 @@
-using Android.App;
-using Android.Content.PM;
-using Android.OS;
-using Android.Runtime;
-using Android.Graphics;
 using Xamarin.Forms;
-using PriteDor.Droid;
 using System;
 using System.ComponentModel;
 using System.Threading.Tasks;
