@@ -160,10 +160,12 @@ namespace Xamarin.Forms.Platform.Android
 
         static void Detach(Page page) => page?.SendDisappearing();
 
+        /// <summary>Creates the page's renderers, lays it out on the whole screen and lets it appear.</summary>
         static void Realize(Page page)
         {
             foreach (var element in Descendants(page))
                 Renderers.Create(element);
+            page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
             page.SendAppearing();
         }
 

@@ -17,21 +17,30 @@ namespace AndroidHost
         public static int Main(string[] args)
         {
             string dataRoot = args.Length > 0 ? args[0] : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "PriteDor.Android");
+            string screen = Start(dataRoot);
+            if (screen == null)
+            {
+                Console.Error.WriteLine("The app showed no page.");
+                return 1;
+            }
+            Console.WriteLine(screen);
+            return 0;
+        }
+
+        /// <summary>Opens the app on the device and returns its screen as text once the first page has settled (null: no page).</summary>
+        public static string Start(string dataRoot)
+        {
             var app = Assembly.Load("PriteDor.Android");
             AndroidSystem.Install(app, AppContext.BaseDirectory, dataRoot);
             AndroidSystem.Post(AndroidSystem.LaunchApp);
 
             // The main thread runs until the app shows a page, then a little longer so the page's own start
-            // (appearing, data it loads on the main thread) is done before the screen is read.
+            // (appearing, data it loads and posts to the main thread) is done before the screen is read.
             AndroidSystem.Loop(() => AndroidScreen.CurrentPage != null, TimeSpan.FromSeconds(60));
             if (AndroidScreen.CurrentPage == null)
-            {
-                Console.Error.WriteLine("The app showed no page.");
-                return 1;
-            }
+                return null;
             AndroidSystem.RunPending(TimeSpan.FromSeconds(2));
-            Console.WriteLine(AndroidScreen.Render());
-            return 0;
+            return AndroidScreen.Render();
         }
     }
 }
