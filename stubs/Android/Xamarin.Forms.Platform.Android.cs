@@ -132,10 +132,20 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
+        /// <summary>The dialogs the app has open (AlertArguments, ActionSheetArguments, PromptArguments), the latest last;
+        /// one is answered with its SetResult, as a tap on the dialog does.</summary>
+        public static List<object> Dialogs { get; } = new List<object>();
+
         internal static void Show(Application application)
         {
             if (shown != application)
             {
+                if (shown == null)
+                {
+                    MessagingCenter.Subscribe<Page, AlertArguments>(Dialogs, Page.AlertSignalName, (p, a) => Open(a, a.Result.Task));
+                    MessagingCenter.Subscribe<Page, ActionSheetArguments>(Dialogs, Page.ActionSheetSignalName, (p, a) => Open(a, a.Result.Task));
+                    MessagingCenter.Subscribe<Page, PromptArguments>(Dialogs, Page.PromptSignalName, (p, a) => Open(a, a.Result.Task));
+                }
                 shown = application;
                 application.PropertyChanging += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) Detach(application.MainPage); };
                 application.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(Application.MainPage)) Attach(application.MainPage); };
@@ -143,6 +153,13 @@ namespace Xamarin.Forms.Platform.Android
                 application.ModalPopped += (s, e) => Detach(e.Modal);
             }
             Attach(application.MainPage);
+        }
+
+        static void Open(object dialog, Task answered)
+        {
+            lock (Dialogs)
+                Dialogs.Add(dialog);
+            answered.ContinueWith(_ => { lock (Dialogs) Dialogs.Remove(dialog); });
         }
 
         static void Attach(Page page)
@@ -208,6 +225,15 @@ namespace Xamarin.Forms.Platform.Android
             }
             foreach (var item in page.ToolbarItems)
                 text.AppendLine($"  (toolbar) {item.Text}");
+            lock (Dialogs)
+                foreach (var dialog in Dialogs)
+                    text.AppendLine(dialog switch
+                    {
+                        AlertArguments a => $"  (dialog) {a.Title}: {a.Message} [{a.Accept}] [{a.Cancel}]",
+                        ActionSheetArguments a => $"  (dialog) {a.Title}: [{string.Join("] [", a.Buttons)}] [{a.Cancel}]",
+                        PromptArguments a => $"  (dialog) {a.Title}: {a.Message} [{a.InitialValue}___] [{a.Accept}] [{a.Cancel}]",
+                        _ => "",
+                    });
             return text.ToString().TrimEnd();
         }
 
