@@ -44,12 +44,13 @@ namespace Android.Runtime
         public static string GetSetting(string name) => System.Environment.GetEnvironmentVariable(name) ?? "";
 
         /// <summary>
-        /// Installs the app: reads its manifest, points the process's app-data and temp folders into
+        /// Installs the app (the calling thread becomes its main thread): reads its manifest, points the process's app-data and temp folders into
         /// <paramref name="dataRoot"/> as Android gives each app its own.
         /// </summary>
         public static void Install(Assembly appAssembly, string appFolder, string dataRoot)
         {
             AppAssembly = appAssembly;
+            MainThread = Thread.CurrentThread;
             DataRoot = Path.GetFullPath(dataRoot);
             AppResourcesPath = Path.Combine(appFolder, "Resources");
             foreach (var dir in new[] { "files", "cache", "sdcard" })
