@@ -7,14 +7,20 @@ using System.Threading.Tasks;
 namespace PriteDor.Droid.DependencyImplementation
 {
     /// <summary>
-    /// Android side of the recent project files: the project files (.spp) stored in the app's data folder,
-    /// the most recently written first.
+    /// Android side of the recent project files: the project files (.spp) in Downloads, where FileAccess saves
+    /// them, the most recently written first.
     /// </summary>
     internal class LocomotiveProgrammingFileManager : ILocomotiveProgrammingFileManager
     {
         public Task<string[]> LastOpenFiles()
         {
-            var files = new DirectoryInfo(PlatformSpecificCode.SolderaProgramDataPath).GetFiles("*.spp")
+            var downloads = new DirectoryInfo(Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, Android.OS.Environment.DirectoryDownloads));
+            if (!downloads.Exists)
+            {
+                return Task.FromResult(new string[0]);
+            }
+
+            var files = downloads.GetFiles("*." + BrilaTor.Models.FilePickerOptions.ProjectFileSave.FileExtension)
                 .OrderByDescending(file => file.LastWriteTimeUtc)
                 .Select(file => file.FullName)
                 .ToArray();
