@@ -31,7 +31,7 @@ namespace BrilaTor.Files
             public bool? AreFrontRearCouplingsInterchanged { get; set; }
             public bool? AreFrontRearLightsInterchanged { get; set; }
             public byte? AutoOffSpeed { get; set; }
-            public int? AutoOffTime { get; set; }
+            public byte? AutoOffTime { get; set; }
             public byte? BlinkGenerator2OffTime { get; set; }
             public byte? BlinkGenerator2OnTime { get; set; }
             public byte? BlinkGenerator3OffTime { get; set; }

@@ -87,15 +87,15 @@ namespace BrilaTor.Files
             public int? AutoOff2Time { get; set; }
             public eDirections? AutoOff2TimeDirectional { get; set; }
             public bool? AutoOff2TimeReOn { get; set; }
-            public bool AutoOff2TimeSpeedDependentFastEnabled { get; set; }
-            public bool AutoOff2TimeSpeedDependentSlowEnabled { get; set; }
-            public bool AutoOff2TimeSpeedDependentStopEnabled { get; set; }
+            public bool? AutoOff2TimeSpeedDependentFastEnabled { get; set; }
+            public bool? AutoOff2TimeSpeedDependentSlowEnabled { get; set; }
+            public bool? AutoOff2TimeSpeedDependentStopEnabled { get; set; }
             public int? AutoOffTime { get; set; }
             public eDirections? AutoOffTimeDirectional { get; set; }
             public bool? AutoOffTimeReOn { get; set; }
-            public bool AutoOffTimeSpeedDependentFastEnabled { get; set; }
-            public bool AutoOffTimeSpeedDependentSlowEnabled { get; set; }
-            public bool AutoOffTimeSpeedDependentStopEnabled { get; set; }
+            public bool? AutoOffTimeSpeedDependentFastEnabled { get; set; }
+            public bool? AutoOffTimeSpeedDependentSlowEnabled { get; set; }
+            public bool? AutoOffTimeSpeedDependentStopEnabled { get; set; }
             public eEquipmentClass Class { get; set; }
             public byte? DecoderParameterA1 { get; set; }
             public byte? DecoderParameterA2 { get; set; }
