@@ -694,6 +694,10 @@ namespace BrilaTor.Models.SolderaProductDatabase
 
             if (programmingFile != null)
             {
+                // The file keeps this product while it is open, for the factory values ProjectFile
+                // reads from it.
+                programmingFile.SolderaProduct = this;
+
                 // A product without a socket is treated as cable-wired. Otherwise the socket id is
                 // cast straight to the plug enum, so the two numbering schemes must match.
                 if (Socket == null)
