@@ -355,7 +355,7 @@ namespace PriteDor.Models.Implementions
 
                 // Undefined is returned when no model is available, or when any step above throws,
                 // such as a non-numeric Socket.
-                return eConnectorPlug.Undefined;
+                return eConnectorPlug.Special;
             }
         }
         #endregion

@@ -272,9 +272,9 @@ namespace PriteDor.Models.Implementions
             get => CommandStation.ProgrammingInterface == BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg;
             set
             {
-                // Disabling selects PT50 rather than restoring the interface that was active
+                // Disabling selects the main-track interface rather than restoring the interface that was active
                 // before.
-                CommandStation.ProgrammingInterface = value ? BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg : BrilaTor.Enums.eCommandStationPowerMode.PT50;
+                CommandStation.ProgrammingInterface = value ? BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg : BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalMain;
             }
         }
 
@@ -470,7 +470,7 @@ namespace PriteDor.Models.Implementions
             /// <value>
             /// The connector plug.
             /// </value>
-            public BrilaTor.Enums.eConnectorPlug ConnectorPlug { get; set; } = BrilaTor.Enums.eConnectorPlug.TypeUnknown;
+            public BrilaTor.Enums.eConnectorPlug ConnectorPlug { get; set; } = BrilaTor.Enums.eConnectorPlug.Special;
 
             /// <summary>
             /// Gets or sets a value indicating whether this instance is sound.
