@@ -761,9 +761,9 @@ namespace PriteDor.Models.Implementions
             #endregion
 
             LocomotiveProgrammingFile file = null;
-            // CreateLmpFile runs on a worker thread, so the UI keeps drawing the popup while the
+            // GetLocomotiveProgrammingFile runs on a worker thread, so the UI keeps drawing the popup while the
             // file is created.
-            await Task.Run(() => file = CreateLmpFile());
+            await Task.Run(() => file = GetLocomotiveProgrammingFile());
 
             #region close waiting window
 

@@ -25,6 +25,7 @@ using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
 using PriteDor.ViewModels.CommandStation;
 
+using AsyncHelpers = BrilaTor.Helpers.AsyncHelpers;
 namespace PriteDor.Models.Implementions
 {
     public partial class SolderaSoundModul4_1 : INotifyPropertyChanged, IProject, IDecoder, IDecoderDetail, IProjectInformation, IRailcom, IFunctionKeys,

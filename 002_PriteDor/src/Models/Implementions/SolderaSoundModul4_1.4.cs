@@ -15,6 +15,7 @@ using BrilaTor.Enums;
 using BrilaTor.Helpers;
 using BrilaTor.Translation;
 
+using AsyncHelpers = BrilaTor.Helpers.AsyncHelpers;
 namespace PriteDor.Models.Implementions
 {
     public partial class SolderaSoundModul4_1 : INotifyPropertyChanged, IProject, IDecoder, IDecoderDetail, IProjectInformation, IRailcom, IFunctionKeys, IFunctionMappings, ISoundStageAlternativeProcessing, IConfigurationVariables, ISounds, ISoundVolumeControl, ISoundFader, ISoundSpeedStep, ISoundTrigger, ISoundRandomizer
