@@ -520,5 +520,39 @@ namespace PriteDor.Models.Implementions
                 return new ISoundslotRedirectConditionLineKey[0];
             }
         }
+
+        #region Coupling and extended blink generator settings without a CV in this decoder
+
+        // No piece of this class names the CVs of the decoder-wide coupling values (the coupling
+        // outputs are set per connector, AUX4/AUX5 in CV 47) or of the extended blink generators, so
+        // these read 0 and keep no write, and the extended blink generators report absent.
+        public virtual bool HasCouplingRepeat => false;
+        public virtual byte CouplingRepeat { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] CouplingRepeatCv => null;
+        public virtual byte CouplingTimeActivating { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] CouplingTimeActivatingCv => null;
+        public virtual bool HasCouplingTimeHolding => false;
+        public virtual byte CouplingTimeHolding { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] CouplingTimeHoldingCv => null;
+        public virtual byte CouplingCurrentHolding { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] CouplingCurrentHoldingCv => null;
+        public virtual bool HasCouplingTimeBreak => false;
+        public virtual byte CouplingTimeBreak { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] CouplingTimeBreakCv => null;
+        public virtual bool HasCouplingPwmHolding => false;
+        public virtual byte CouplingPwmHolding { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] CouplingPwmHoldingCv => null;
+        public virtual bool HasCouplingPwmActivating => false;
+        public virtual byte CouplingPwmActivating { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] CouplingPwmActivatingCv => null;
+        public virtual bool IsCouplingInterchanged { get => false; set => OnPropertyChanged(); }
+        public virtual bool HasExtendedBlinkGenerators => false;
+        public virtual bool HasBlinkGeneratorSpeed => false;
+        public virtual byte BlinkGeneratorSpeed { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] BlinkGeneratorSpeedCv => null;
+        public virtual void BlinkGeneratorSpeedFactoryReset() { }
+        public virtual PriteDor.Interfaces.Project.Effects.IExtendedBlinkGenerator[] GetBlinkGenerators() => new PriteDor.Interfaces.Project.Effects.IExtendedBlinkGenerator[0];
+
+        #endregion
     }
 }

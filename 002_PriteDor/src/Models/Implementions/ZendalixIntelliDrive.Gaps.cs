@@ -202,5 +202,103 @@ namespace PriteDor.Models.Implementions
             {
             }
         }
+
+        #region Motor control settings without a CV in this decoder (PID, SX, dynamic periode, DC voltages)
+
+        // No piece of this class names a CV for these settings, so they report absent (Has... is
+        // false), read 0 and keep no write, as the pieces do for the settings this decoder lacks.
+        public virtual bool HasControlTheoryPID => false;
+        public virtual bool IsControlTheoryPIDEnabled { get => false; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] IsControlTheoryPIDEnabledCv => null;
+        public virtual byte ControlTheoryPIDConstantP { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] ControlTheoryPIDConstantPCv => null;
+        public virtual uint ControlTheoryPIDConstantPMaximum => 1;
+        public virtual byte ControlTheoryPIDConstantI { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] ControlTheoryPIDConstantICv => null;
+        public virtual uint ControlTheoryPIDConstantIMaximum => 1;
+        public virtual byte ControlTheoryPIDConstantD { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] ControlTheoryPIDConstantDCv => null;
+        public virtual uint ControlTheoryPIDConstantDMaximum => 1;
+        public virtual void IsControlTheoryPIDEnabledFactoryReset() { }
+        public virtual void ControlTheoryPIDConstantPFactoryReset() { }
+        public virtual void ControlTheoryPIDConstantIFactoryReset() { }
+        public virtual void ControlTheoryPIDConstantDFactoryReset() { }
+        public virtual bool HasControlTheorySX => false;
+        public virtual bool IsControlTheorySXEnabled { get => false; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] IsControlTheorySXEnabledCv => null;
+        public virtual byte ControlTheorySXConstantPlus { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] ControlTheorySXConstantPlusCv => null;
+        public virtual uint ControlTheorySXConstantPlusMaximum => 1;
+        public virtual byte ControlTheorySXConstantMinus { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] ControlTheorySXConstantMinusCv => null;
+        public virtual uint ControlTheorySXConstantMinusMaximum => 1;
+        public virtual void IsControlTheorySXEnabledFactoryReset() { }
+        public virtual void ControlTheorySXConstantPlusFactoryReset() { }
+        public virtual void ControlTheorySXConstantMinusFactoryReset() { }
+        public virtual bool HasControlTheoryDynamicPeriodeSpeedDependent => false;
+        public virtual bool IsControlTheoryDynamicPeriodeSpeedDependentEnabled { get => false; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] IsControlTheoryDynamicPeriodeSpeedDependentEnabledCv => null;
+        public virtual byte ControlTheoryDynamicPeriodeMinimumSpeed { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] ControlTheoryDynamicPeriodeMinimumSpeedCv => null;
+        public virtual uint ControlTheoryDynamicPeriodeMinimumSpeedMaximum => 1;
+        public virtual double ControlTheoryDynamicPeriodeMinimumSpeedMultiplier => 1;
+        public virtual byte ControlTheoryDynamicPeriodeMaximumSpeed { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] ControlTheoryDynamicPeriodeMaximumSpeedCv => null;
+        public virtual uint ControlTheoryDynamicPeriodeMaximumSpeedMaximum => 1;
+        public virtual double ControlTheoryDynamicPeriodeMaximumSpeedMultiplier => 1;
+        public virtual byte ControlTheoryDynamicPeriodeMaximumDuration { get => 0; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] ControlTheoryDynamicPeriodeMaximumDurationCv => null;
+        public virtual uint ControlTheoryDynamicPeriodeMaximumDurationMaximum => 1;
+        public virtual double ControlTheoryDynamicPeriodeMaximumDurationMultiplier => 1;
+        public virtual void IsControlTheoryDynamicPeriodeSpeedDependentEnabledFactoryReset() { }
+        public virtual void ControlTheoryDynamicPeriodeMinimumSpeedFactoryReset() { }
+        public virtual void ControlTheoryDynamicPeriodeMaximumSpeedFactoryReset() { }
+        public virtual void ControlTheoryDynamicPeriodeMaximumDurationFactoryReset() { }
+        public virtual bool HasEngineDirectCurrent => false;
+        public virtual bool HasMotorControlTheoryAnalogNoSpeedCheck => false;
+        public virtual bool UseMotorControlTheoryAnalogNoSpeedCheck { get => false; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] UseMotorControlTheoryAnalogNoSpeedCheckCv => null;
+        public virtual bool HasDirectCurrentDirectVoltageSpeedAdjust => false;
+        public virtual short DirectCurrentDirectVoltageSpeedAdjust { get => 0; set => OnPropertyChanged(); }
+        public virtual short DirectCurrentDirectVoltageSpeedAdjustMaximum => 1;
+        public virtual ConfigurationVariable[] DirectCurrentDirectVoltageSpeedAdjustCv => null;
+        public virtual bool HasMotorControlTheoryAnalogMaxSpeedCheck => false;
+        public virtual bool UseMotorControlTheoryAnalogMaxSpeedCheck { get => false; set => OnPropertyChanged(); }
+        public virtual ConfigurationVariable[] UseMotorControlTheoryAnalogMaxSpeedCheckCv => null;
+        public virtual bool HasMotorControlTheoryAnalogMaxSpeedCheckVoltage => false;
+        public virtual bool HasDirectCurrentMinimumVoltage => false;
+        public virtual short DirectCurrentMinimumVoltage { get => 0; set => OnPropertyChanged(); }
+        public virtual short DirectCurrentMinimumVoltageMaximum => 1;
+        public virtual double DirectCurrentMinimumVoltageMultiplier => 1;
+        public virtual ConfigurationVariable[] DirectCurrentMinimumVoltageCv => null;
+        public virtual bool HasDirectCurrentMinimumVoltageSound => false;
+        public virtual short DirectCurrentMinimumVoltageSound { get => 0; set => OnPropertyChanged(); }
+        public virtual short DirectCurrentMinimumVoltageSoundMaximum => 1;
+        public virtual double DirectCurrentMinimumVoltageSoundMultiplier => 1;
+        public virtual ConfigurationVariable[] DirectCurrentMinimumVoltageSoundCv => null;
+        public virtual bool HasDirectCurrentMaximumVoltage => false;
+        public virtual short DirectCurrentMaximumVoltage { get => 0; set => OnPropertyChanged(); }
+        public virtual short DirectCurrentMaximumVoltageMaximum => 1;
+        public virtual double DirectCurrentMaximumVoltageMultiplier => 1;
+        public virtual ConfigurationVariable[] DirectCurrentMaximumVoltageCv => null;
+        public virtual bool HasDirectCurrentHysterese => false;
+        public virtual short DirectCurrentHysterese { get => 0; set => OnPropertyChanged(); }
+        public virtual short DirectCurrentHystereseMaximum => 1;
+        public virtual ConfigurationVariable[] DirectCurrentHystereseCv => null;
+        public virtual bool HasDirectCurrentMaximumSpeed => false;
+        public virtual short DirectCurrentMaximumSpeed { get => 0; set => OnPropertyChanged(); }
+        public virtual short DirectCurrentMaximumSpeedMaximum => 1;
+        public virtual double DirectCurrentMaximumSpeedMultiplier => 1;
+        public virtual ConfigurationVariable[] DirectCurrentMaximumSpeedCv => null;
+        public virtual void UseMotorControlTheoryAnalogNoSpeedFactoryReset() { }
+        public virtual void DirectCurrentDirectVoltageSpeedAdjustFactoryReset() { }
+        public virtual void UseMotorControlTheoryAnalogMaxSpeedCheckFactoryReset() { }
+        public virtual void DirectCurrentMinimumVoltageFactoryReset() { }
+        public virtual void DirectCurrentMinimumVoltageSoundFactoryReset() { }
+        public virtual void DirectCurrentMaximumVoltageFactoryReset() { }
+        public virtual void DirectCurrentHystereseFactoryReset() { }
+        public virtual void DirectCurrentMaximumSpeedFactoryReset() { }
+
+        #endregion
     }
 }
