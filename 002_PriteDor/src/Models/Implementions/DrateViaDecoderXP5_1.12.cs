@@ -338,7 +338,7 @@ namespace PriteDor.Models.Implementions
 					// The connector list depends on this mode, so the cache is dropped and
 					// GetConnectors rebuilds it on the next call.
 					connectors = null;
-					OnPropertyChanged(nameof(Connectors));
+					OnPropertyChanged("Connectors");
 				}
 
 				// Both mode properties are raised, even when nothing changed, because they are
@@ -374,7 +374,7 @@ namespace PriteDor.Models.Implementions
 					}
 
 					connectors = null;
-					OnPropertyChanged(nameof(Connectors));
+					OnPropertyChanged("Connectors");
 				}
 
 				OnPropertyChanged(nameof(UseSusiConnectorsAsLogicOutputs));

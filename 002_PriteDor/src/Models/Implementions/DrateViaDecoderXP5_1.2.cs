@@ -1049,7 +1049,7 @@ namespace PriteDor.Models.Implementions
             {
                 // Only SimulationSpeedCurrent is raised here. Other bindings that depend on the
                 // locomotive speed are not notified by this handler.
-                OnPropertyChanged(nameof(SimulationSpeedCurrent));
+                OnPropertyChanged("SimulationSpeedCurrent");
             };
         }
 

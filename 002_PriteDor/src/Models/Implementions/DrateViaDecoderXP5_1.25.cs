@@ -106,7 +106,7 @@ namespace PriteDor.Models.Implementions
                         // Both leading index arguments are 0, so this is addressed by the plain
                         // offset alone; the connector name and the label travel with the variable
                         // for display.
-                        autoOffTimeConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, offset, eConfigurationVariableType.Undefined, Name.ToString(), "Auto Off Time", 6);
+                        autoOffTimeConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, offset, eConfigurationVariableType.Byte8, Name.ToString(), "Auto Off Time", 6);
                     }
 
                     return autoOffTimeConfigurationVariable;

@@ -379,7 +379,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Shares CV 122 with the stop function implementation, which sits in the high
                     // nibble.
-                    susiStateReadIntervalConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 122, eConfigurationVariableType.Time0, "SUSI Stopp und Abfrageintervall", "Abfrageintervall", 0);
+                    susiStateReadIntervalConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 122, eConfigurationVariableType.LowNib, "SUSI Stopp und Abfrageintervall", "Abfrageintervall", 0);
                 }
 
                 return susiStateReadIntervalConfigurationVariable;

@@ -84,7 +84,7 @@ namespace PriteDor.Models.Implementions
         private BrilaTor.Models.Decoders.ConfigurationVariable isCouplingInterchangedConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isDcBrakeContrariwiseDirectionConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isDcBrakeInDirectionConfigurationVariable = null;
-        private bool isFirmwareUpdateAvailable;
+        private bool? isFirmwareUpdateAvailable;
         private BrilaTor.Models.Decoders.ConfigurationVariable isHluBrakeEnabledConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isLoadControlEnabledConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isMfxEnabledConfigurationVariable = null;

@@ -439,6 +439,11 @@ namespace PriteDor.Models.Implementions
         #endregion
 
         /// <summary>
+        /// Milliseconds since the Unix epoch; the load-control test measures its durations with it.
+        /// </summary>
+        private static long CurrentTimeMillis() => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
+        /// <summary>
         /// Writes one CV of this decoder through its car's command station (used by
         /// CopyActiveSettingsToFactorySettings while the programmer is on the programming track).
         /// </summary>

@@ -16,7 +16,7 @@ namespace PriteDor.Models.Implementions
         private ConfigurationVariableSusi firmwareSoundConfigurationVariable;
         private ConfigurationVariableSusi firmwareSoundSubConfigurationVariable;
         private string[] firmwareUpdateAvailable = new string[0];
-        private bool isFirmwareUpdateAvailable;
+        private bool? isFirmwareUpdateAvailable;
         private string projectName;
         private ConfigurationVariableSusi randomMaximumConfigurationVariable;
         private ConfigurationVariableSusi randomMinimumConfigurationVariable;
