@@ -80,7 +80,7 @@ namespace PriteDor.Models.Implementions
             {
                 // Only keys of this decoder's own key type whose RailCom icon is set are printed.
                 // Keys with no icon are left out, and so are the mappings that point at them.
-                if (fnkeys[i] is ZendalixIntelliDriveFunctionKey && (fnkeys[i] as ZendalixIntelliDriveFunctionKey).FunctionRailComIcon != eFunctionIcon.None)
+                if (fnkeys[i] is ZendalixIntelliDriveFunctionKey && (fnkeys[i] as ZendalixIntelliDriveFunctionKey).FunctionRailComIcon != eFunctionIcon.NoSet)
                 {
                     DecoderInformationDocument.DocumentFunction function = new DecoderInformationDocument.DocumentFunction();
 

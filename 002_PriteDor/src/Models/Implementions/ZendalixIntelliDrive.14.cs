@@ -117,7 +117,7 @@ namespace PriteDor.Models.Implementions
                 railCoimFunctionIndex = (ushort)(257 + (function.Number * 2));
                 // The name is replaced by the translated icon name only while it is still the
                 // default "F<number>" and an icon is set, so a user-given name is kept.
-                if (Name.Equals($"F{function.Number}") && FunctionRailComIcon != eFunctionIcon.NONE)
+                if (Name.Equals($"F{function.Number}") && FunctionRailComIcon != eFunctionIcon.NoSet)
                 {
                     Name = BrilaTor.Translation.Translation.GetTranslation($"eFunctionIconRailCom.{(FunctionRailComIcon).ToString()}");
                 }

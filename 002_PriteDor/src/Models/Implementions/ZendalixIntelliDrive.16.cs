@@ -276,7 +276,7 @@ namespace PriteDor.Models.Implementions
                         // an Id above 7 gives an empty array.
                         for (int i = 0; i < 64; i++)
                         {
-                            ConfigurationVariable configurationVariable = GetValueConfigurationVariable(i);
+                            BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable = GetValueConfigurationVariable(i);
                             if (configurationVariable == null)
                             {
                                 break;
@@ -300,7 +300,7 @@ namespace PriteDor.Models.Implementions
                             // and the later entries are not written.
                             if (value[i] != Values[i])
                             {
-                                ConfigurationVariable valueConfigurationVariable = GetValueConfigurationVariable(i);
+                                BrilaTor.Models.Decoders.ConfigurationVariable valueConfigurationVariable = GetValueConfigurationVariable(i);
                                 if (valueConfigurationVariable != null)
                                 {
                                     valueConfigurationVariable.Value = value[i];
@@ -371,7 +371,7 @@ namespace PriteDor.Models.Implementions
                     // here loads the cache first if it is empty.
                     for (int i = 0; i < Values.Length; i++)
                     {
-                        ConfigurationVariable valueConfigurationVariable = GetValueConfigurationVariable(i);
+                        BrilaTor.Models.Decoders.ConfigurationVariable valueConfigurationVariable = GetValueConfigurationVariable(i);
                         if (valueConfigurationVariable != null)
                         {
                             valueConfigurationVariable.Value = valueConfigurationVariable.DefaultValue;

@@ -150,10 +150,10 @@ namespace PriteDor.Models.Implementions
                     // GetProperty returns null, and the chained call throws. The catch below
                     // swallows that, so this column stays untouched and the Off column is still
                     // tried.
-                    ConfigurationVariable functionKey1ConfigurationVariable = GetType().GetProperty(string.Format("OnF{0}ConfigurationVariable", functionKey1.Number)).GetValue(this) as ConfigurationVariable;
+                    BrilaTor.Models.Decoders.ConfigurationVariable functionKey1ConfigurationVariable = GetType().GetProperty(string.Format("OnF{0}ConfigurationVariable", functionKey1.Number)).GetValue(this) as BrilaTor.Models.Decoders.ConfigurationVariable;
                     if ((functionKey1ConfigurationVariable.Value ?? functionKey1ConfigurationVariable.DefaultValue) == 1)
                         isFunctionKey1 = true;
-                    ConfigurationVariable functionKey2ConfigurationVariable = GetType().GetProperty(string.Format("OnF{0}ConfigurationVariable", functionKey2.Number)).GetValue(this) as ConfigurationVariable;
+                    BrilaTor.Models.Decoders.ConfigurationVariable functionKey2ConfigurationVariable = GetType().GetProperty(string.Format("OnF{0}ConfigurationVariable", functionKey2.Number)).GetValue(this) as BrilaTor.Models.Decoders.ConfigurationVariable;
                     if ((functionKey2ConfigurationVariable.Value ?? functionKey2ConfigurationVariable.DefaultValue) == 1)
                         isFunctionKey2 = true;
                     if (isFunctionKey1 && !isFunctionKey2)
@@ -184,10 +184,10 @@ namespace PriteDor.Models.Implementions
                     // before reassigning them.
                     isFunctionKey1 = false;
                     isFunctionKey2 = false;
-                    ConfigurationVariable functionKey1ConfigurationVariable = GetType().GetProperty(string.Format("OffF{0}ConfigurationVariable", functionKey1.Number)).GetValue(this) as ConfigurationVariable;
+                    BrilaTor.Models.Decoders.ConfigurationVariable functionKey1ConfigurationVariable = GetType().GetProperty(string.Format("OffF{0}ConfigurationVariable", functionKey1.Number)).GetValue(this) as BrilaTor.Models.Decoders.ConfigurationVariable;
                     if ((functionKey1ConfigurationVariable.Value ?? functionKey1ConfigurationVariable.DefaultValue )== 1)
                         isFunctionKey1 = true;
-                    ConfigurationVariable functionKey2ConfigurationVariable = GetType().GetProperty(string.Format("OffF{0}ConfigurationVariable", functionKey2.Number)).GetValue(this) as ConfigurationVariable;
+                    BrilaTor.Models.Decoders.ConfigurationVariable functionKey2ConfigurationVariable = GetType().GetProperty(string.Format("OffF{0}ConfigurationVariable", functionKey2.Number)).GetValue(this) as BrilaTor.Models.Decoders.ConfigurationVariable;
                     if ((functionKey2ConfigurationVariable.Value ?? functionKey2ConfigurationVariable.DefaultValue )== 1)
                         isFunctionKey2 = true;
                     // This mirrors the On column exactly. A value other than 0 or 1 counts as not
