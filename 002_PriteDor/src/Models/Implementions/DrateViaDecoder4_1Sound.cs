@@ -1999,7 +1999,7 @@ namespace PriteDor.Models.Implementions
             var file = base.GetLocomotiveProgrammingFile();
             // Not awaited, so the export can run before the web data has finished loading.
             LoadSoundslotWebData();
-            file.Information.Type = BrilaTor.Enums.eDecoderModel.DrateViaDecoder4_1Sound;
+            file.Information.Type = BrilaTor.Enums.eDecoderModel.Soldera4_1S;
             file.Behavior.Sound.FunctionKeyForSoundFader = FunctionKeyForSoundFader == null ? null : (ushort?)FunctionKeyForSoundFader.Number;
             file.Behavior.Sound.FunctionKeyForVolumeControl = FunctionKeyForVolumeControl == null ? null : (ushort?)FunctionKeyForVolumeControl.Number;
             file.Behavior.Sound.VolumeControlViaPotentiometerEnabled = IsVolumeControlByPotentiometer;

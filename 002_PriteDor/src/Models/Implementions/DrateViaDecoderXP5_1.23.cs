@@ -77,7 +77,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
         LocomotiveProgrammingFile file;
         if (HasSound)
         {
-            file = new LocomotiveProgrammingFile(eDecoderModel.DrateViaDecoderXP5_1_HALfA);
+            file = new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S);
             // This method is not async, so the slot web data is loaded synchronously and the call
             // blocks until it finishes. It completes before the sound slot loop at the end of the
             // method runs.
@@ -85,7 +85,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
         }
         else
         {
-            file = new LocomotiveProgrammingFile(eDecoderModel.DrateViaDecoderXP5_1_NoSoundA);
+            file = new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1);
         }
         // The date uses the device's current culture format, so the text differs between locales.
         file.Information.Date = DateTime.Now.ToString();
@@ -413,7 +413,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
             file.Behavior.LocoPicInvertedFunctionKeys = invertedStrings.ToArray();
         }
 
-        foreach (var connector in ((IEquipments)this).GetConnectors())
+        foreach (var connector in GetConnectors())
         {
             // Only the AUX and LocoA connectors listed here are exported; every other connector
             // from GetConnectors is skipped. A match means Array.IndexOf returned an index of 0 or
@@ -592,7 +592,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
 
         // Function entries are keyed by number. An entry is created the first time a number is
         // seen and reused after that, so the name assigned below replaces any earlier one.
-        foreach (var function in ((IEquipments)this).GetFunctionKeys())
+        foreach (var function in GetFunctionKeys())
         {
             if (!file.Functions.ContainsKey((int)function.Number))
             {
@@ -626,7 +626,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
             }
         }
 
-        foreach (var fMapping in ((IEquipments)this).GetFunctionMappings())
+        foreach (var fMapping in GetFunctionMappings())
         {
             LocomotiveProgrammingFile.Mapping mapping = new LocomotiveProgrammingFile.Mapping
             {
