@@ -40,7 +40,7 @@ namespace PriteDor.Models.Implementions
                  while (Decoder.Decoder.FunctionMappings.Count < FunctionComplexMappingLine.Index)
                  {
                      //Add new one
-                     Decoder.Decoder.FunctionMappings.Add(new FunctionMapping(new FunctionMapping.Condition[0], new Connector[0] ,new Connector[0], new iSoundSlot[0]));
+                     Decoder.Decoder.FunctionMappings.Add(new FunctionMapping(new FunctionMapping.Condition[0], new BrilaTor.Models.Decoders.Connector[0] ,new BrilaTor.Models.Decoders.Connector[0], new iSoundSlot[0]));
                      Task.Delay(50);
                  }
 

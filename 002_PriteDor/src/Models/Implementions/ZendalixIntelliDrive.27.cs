@@ -11,6 +11,7 @@ using BrilaTor.Enums;
 using BrilaTor.Translation;
 
 using static PriteDor.Models.Implementions.SolderaLocoProcessor;
+using static PriteDor.Models.Implementions.DrateViaDecoder4_1Sound;
 namespace PriteDor.Models.Implementions
 {
     public partial class ZendalixIntelliDrive
@@ -200,7 +201,7 @@ namespace PriteDor.Models.Implementions
                 }
                 // This is raised on every collection change, including when no sound line could be
                 // created, so bound views always refresh.
-                OnPropertyChanged(nameof(Sounds));
+                OnPropertyChanged("Sounds");
             }
             #endregion
             public virtual bool CanRemove
