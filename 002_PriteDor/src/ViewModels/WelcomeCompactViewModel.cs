@@ -1126,7 +1126,7 @@ namespace PriteDor.ViewModels
             {
                 Task.Run(async () =>
                 {
-                    Telemetry.CreateEntry("app.openFile");
+                    Telemetry.CreateEntry("app.openFile", null);
                     var stream = await dependencyInstance.OpenFileAndGetStream(FilePickerOptions.ProjectFileOpen);
                     GC.Collect();
                     // The guard is cleared once the picker returns, even when it was cancelled and

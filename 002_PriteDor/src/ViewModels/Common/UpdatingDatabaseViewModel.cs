@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using DecoderModel = BrilaTor.Models.DataStore.DecoderModel;
 
 namespace PriteDor.ViewModels.Common
 {

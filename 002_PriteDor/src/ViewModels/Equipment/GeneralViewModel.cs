@@ -26,8 +26,8 @@ namespace PriteDor.ViewModels.Equipment
             this.Title = string.Format
             (
                 "{0} - {1}",
-                Translation.GetTranslation(textCode: "title.equipment"),
-                Translation.GetTranslation(textCode: "title.general")
+                Translation.GetTranslation(key: "title.equipment"),
+                Translation.GetTranslation(key: "title.general")
             );
         }
 

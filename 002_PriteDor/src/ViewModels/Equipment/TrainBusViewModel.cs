@@ -354,7 +354,7 @@ namespace PriteDor.ViewModels.Equipment
                 {
                     Task.Run(async () =>
                     {
-                        Telemetry.CreateEntry("app.firmwareTrainBusFile");
+                        Telemetry.CreateEntry("app.firmwareTrainBusFile", null);
                         // Set to -1 before awaiting the file picker, so taps made while the picker
                         // or the confirm dialog is open do not start a second install.
                         firmwareLabelClickCounter = -1;

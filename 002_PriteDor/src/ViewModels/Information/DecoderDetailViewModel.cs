@@ -304,7 +304,7 @@ namespace PriteDor.ViewModels.Information
             {
                 Task.Run(async () =>
                 {
-                    Telemetry.CreateEntry("app.firmwareXp51File");
+                    Telemetry.CreateEntry("app.firmwareXp51File", null);
                     // Blocks re-entry as soon as the background task starts, before the file
                     // dialog opens.
                     firmwareXP5_1ClickCounter = -1;
@@ -451,7 +451,7 @@ namespace PriteDor.ViewModels.Information
         /// </summary>
         public string SolderaArticleNumberWithName
         {
-            get => SolderaProductInformation.FormatString(SolderaArticleNumber);
+            get => SolderaProductInformation.FormatString(SolderaArticleNumber, 0);
         }
 
         #endregion

@@ -397,7 +397,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return Soundslot.VolumeDefaultMaximum;
+                return (int)Soundslot.VolumeDefaultMaximum;
             }
         }
 
