@@ -351,7 +351,7 @@ namespace PriteDor.ViewModels
         /// <param name="text">Text</param>
         private void OnInformationButtonClicked(string text)
         {
-           App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Information, Message = text });
+           App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Default, Message = text });
         }
 
         public void Dispose()

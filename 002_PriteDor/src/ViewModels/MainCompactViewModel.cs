@@ -91,7 +91,7 @@ namespace PriteDor.ViewModels
         {
             Device.BeginInvokeOnMainThread(() =>
             {
-                App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Loading, Message = Translation.GetTranslation("process.loading", false) });
+                App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.loading", false) });
             });
 
             // The short delay gives the main thread a chance to show the HUD before the heavy page
@@ -281,7 +281,7 @@ namespace PriteDor.ViewModels
         {
             Device.BeginInvokeOnMainThread(() =>
             {
-                App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Loading, Message = Translation.GetTranslation("process.loading", false) });
+                App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.loading", false) });
             });
 
             await Task.Delay(100);
@@ -326,7 +326,7 @@ namespace PriteDor.ViewModels
         {
             Device.BeginInvokeOnMainThread(() =>
             {
-                App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Loading, Message = Translation.GetTranslation("process.loading", false) });
+                App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.loading", false) });
             });
 
             await Task.Delay(100);
@@ -419,7 +419,7 @@ namespace PriteDor.ViewModels
         {
             // Unlike the other commands, the HUD is shown directly, so this must be called on the
             // main thread.
-            App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Loading, Message = Translation.GetTranslation("process.loading", false) });
+            App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.loading", false) });
 
             await Task.Delay(100);
 

@@ -303,7 +303,7 @@ namespace PriteDor.ViewModels
         {
             // Every command follows the same order. It shows the loading HUD, waits briefly so the
             // HUD can appear, builds the page, then opens it.
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             await Task.Delay(250);
 
             Page openPage = null;
@@ -360,7 +360,7 @@ namespace PriteDor.ViewModels
         public ICommand ShowInformationCommand { get; private set; }
         private async void OnShowInformationCommand()
         {
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             await Task.Delay(250);
 
             Page page = null;
@@ -392,7 +392,7 @@ namespace PriteDor.ViewModels
         public ICommand EditEquipmentCommand { get; private set; }
         private async void OnEditEquipmentCommand()
         {
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             // The key string picks which section MasterViewModel opens. The same key is used on
             // both page types.
             await Task.Delay(250);
@@ -424,7 +424,7 @@ namespace PriteDor.ViewModels
         public ICommand EditEngineParameterCommand { get; private set; }
         private async void OnEditEngineParameterCommand()
         {
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             await Task.Delay(250);
 
             Page page = null;
@@ -454,7 +454,7 @@ namespace PriteDor.ViewModels
         public ICommand EditFunctionKeysCommand { get; private set; }
         private async void OnEditFunctionKeysCommand()
         {
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             await Task.Delay(250);
 
             Page page = null;
@@ -484,7 +484,7 @@ namespace PriteDor.ViewModels
         public ICommand EditFunctionMappingsCommand { get; private set; }
         private async void OnEditFunctionMappingsCommand()
         {
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             await Task.Delay(250);
 
             Page page = null;
@@ -525,7 +525,7 @@ namespace PriteDor.ViewModels
         public ICommand EditSoundCommand { get; private set; }
         private async void OnEditSoundCommand()
         {
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             await Task.Delay(250);
 
             Page page = null;
@@ -555,7 +555,7 @@ namespace PriteDor.ViewModels
         public ICommand ShowConfigurationVariableCommand { get; private set; }
         private async void OnShowConfigurationVariableCommand()
         {
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             await Task.Delay(250);
 
             Page page = null;
@@ -585,7 +585,7 @@ namespace PriteDor.ViewModels
         public ICommand ShowManagedObjectsCommand { get; private set; }
         private async void OnShowManagedObjectsCommand()
         {
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             await Task.Delay(250);
 
             Page page = null;
@@ -615,7 +615,7 @@ namespace PriteDor.ViewModels
         public ICommand OpenAutomaticModeCommand { get; private set; }
         private async void OnOpenAutomaticModeCommand()
         {
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             await Task.Delay(250);
 
             Page page = null;
@@ -645,7 +645,7 @@ namespace PriteDor.ViewModels
         public ICommand ShowDebuggerCommand { get; private set; }
         private async void OnShowDebuggerCommand()
         {
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             await Task.Delay(250);
 
             Page page = null;
@@ -675,7 +675,7 @@ namespace PriteDor.ViewModels
         public ICommand ShowDrateViaMeasureCarCommand { get; private set; }
         private async void OnShowDrateViaMeasureCarCommand()
         {
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             await Task.Delay(250);
 
             Page page = null;
@@ -705,7 +705,7 @@ namespace PriteDor.ViewModels
         public ICommand EditIntellimaticCommand { get; private set; }
         private async void OnEditIntellimaticCommand()
         {
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             await Task.Delay(250);
 
             Page page = null;
@@ -735,7 +735,7 @@ namespace PriteDor.ViewModels
         public ICommand PrintCommand { get; private set; }
         private async void OnPrintCommand() 
         {
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             // This wait is shorter than the 250 ms used by the other commands.
             await Task.Delay(100);
 
@@ -810,7 +810,7 @@ namespace PriteDor.ViewModels
         /// </summary>
         public async void OnEditAnalogConfigurationCommand()
         {
-            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Message = Translation.GetTranslation("process.loading") });
+            App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.loading") });
             await Task.Delay(250);
 
             Page page = null;

@@ -545,7 +545,7 @@ namespace PriteDor.ViewModels
                             e.DrateViaProgrammer.UseManagedCars = false;
                             // This HUD can be cancelled. Its Canceled event cancels cts, and every
                             // later step checks that.
-                            var showHudEventArgs = new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Circe, Message = Translation.GetTranslation("process.discoverDecoder", false), CanCancel = true };
+                            var showHudEventArgs = new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.discoverDecoder", false), CanCancel = true };
                             showHudEventArgs.Canceled += (sender1, e1) =>
                             {
                                 cts.Cancel();
@@ -971,7 +971,7 @@ namespace PriteDor.ViewModels
 
                                             // Basic mode opens MainCompactPage. Every other mode
                                             // opens MainPage.
-                                            if (Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Basic)
+                                            if (Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Default)
                                             {
                                                 contentPage = new MainCompactPage(decoderModel);
                                             } else
@@ -1144,7 +1144,7 @@ namespace PriteDor.ViewModels
                         {
                             Device.BeginInvokeOnMainThread(() =>
                             {
-                                BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { Message = Translation.GetTranslation("process.loading", false), HudType = ShowHudEventArgs.eHudType.Circe });
+                                BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { Message = Translation.GetTranslation("process.loading", false), HudType = ShowHudEventArgs.eHudType.Activity });
                             });
                             await Task.Delay(300);
                             Page page = null;
@@ -1196,7 +1196,7 @@ namespace PriteDor.ViewModels
             {
                 // The Connect result is not checked on this path.
                 await e.DrateViaProgrammer.Connect();
-                var showHudEventArgs = new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Circe, Message = Translation.GetTranslation("process.discoverDecoder", false), CanCancel = true };
+                var showHudEventArgs = new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.discoverDecoder", false), CanCancel = true };
                 showHudEventArgs.Canceled += (sender1, e1) =>
                 {
                     cts.Cancel();
@@ -1361,7 +1361,7 @@ namespace PriteDor.ViewModels
 
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                if (Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Basic)
+                                if (Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Default)
                                 {
                                     await ((App)Application.Current).MainPage.Navigation.PushAsync(new MainCompactPage(decoderModel));
                                 }
@@ -1413,8 +1413,8 @@ namespace PriteDor.ViewModels
             }
             else
             {
-                Datastore.ApplicationUserInterfaceMode = eUserInterfaceMode.Basic;
-                Datastore.ApplicationUserInterfaceMode = eUserInterfaceMode.Basic;
+                Datastore.ApplicationUserInterfaceMode = eUserInterfaceMode.Default;
+                Datastore.ApplicationUserInterfaceMode = eUserInterfaceMode.Default;
                 OnPropertyChanged("ApplicationMode");
                 OnPropertyChanged("ApplicationModeText");
                 OnPropertyChanged("ApplicationModeIcon");
@@ -1444,11 +1444,11 @@ namespace PriteDor.ViewModels
                 // An open lock is shown in expert mode and a closed lock otherwise.
                 if (ApplicationMode == eUserInterfaceMode.Expert)
                 {
-                    return GetMaterialDesignIconPath(MaterialDesignIconCategory.Action, "lock_open", eIconColor.Dark);
+                    return GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "lock_open", eIconColor.Dark);
                 }
                 else
                 {
-                    return GetMaterialDesignIconPath(MaterialDesignIconCategory.Action, "lock", eIconColor.Dark);
+                    return GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "lock", eIconColor.Dark);
                 }
             }
         }
@@ -1481,7 +1481,7 @@ namespace PriteDor.ViewModels
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Circe, Message = Translation.GetTranslation("process.loading", false) });
+                        BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.loading", false) });
                     });
                     Page page = null;
                     // This runs on the pool so the WaitAll below blocks a background thread and

@@ -107,7 +107,7 @@ namespace PriteDor.ViewModels.CV
 				// other object leaves the command without effect.
 				if ((this.CurrentObject is BaseDecoder) && ((this.CurrentObject as BaseDecoder).Decoder is BrilaTor.Models.Abstracts.iDecoder) && ((this.CurrentObject as BaseDecoder).Decoder.Car.CommandStation is DrateViaProgrammer))
 				{
-					Device.BeginInvokeOnMainThread(() => { App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.WithText, Message = Translation.GetTranslation("process.writingCV") }); });
+					Device.BeginInvokeOnMainThread(() => { App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.writingCV") }); });
 					// The short pause gives the HUD time to appear before the write starts.
 					await Task.Delay(300).ConfigureAwait(true);
 
@@ -326,7 +326,7 @@ namespace PriteDor.ViewModels.CV
 						{
 							if ((this.CurrentObject is BaseDecoder) && ((this.CurrentObject as BaseDecoder).Decoder is BrilaTor.Models.Abstracts.iDecoder) && ((this.CurrentObject as BaseDecoder).Decoder.Car.CommandStation is DrateViaProgrammer))
 							{
-								Device.BeginInvokeOnMainThread(() => { App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.WithText, Message = Translation.GetTranslation("process.writingCV") }); });
+								Device.BeginInvokeOnMainThread(() => { App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.writingCV") }); });
 								await Task.Delay(300).ConfigureAwait(true);
 
 								// The name is assigned after the HUD delay, so

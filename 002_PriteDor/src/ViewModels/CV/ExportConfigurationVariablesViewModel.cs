@@ -43,7 +43,7 @@ namespace PriteDor.ViewModels.CV
                 // no file access service is registered.
                 if (CurrentObject.HasExportConfigurationVariables && fileAccess != null)
                 {
-                    BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.WithCancelButton, Message = Translation.GetTranslation("process.preparing", false) });
+                    BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.preparing", false) });
                     // The short pause gives the UI thread time to draw the overlay before the
                     // export starts.
                     await System.Threading.Tasks.Task.Delay(100);

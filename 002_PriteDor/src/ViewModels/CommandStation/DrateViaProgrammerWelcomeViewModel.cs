@@ -77,7 +77,7 @@ namespace PriteDor.ViewModels.CommandStation {
 		/// </summary>
 		private async void OnConnectToWiFiCommand() {
 			if (this.CanConnectToWiFi) {
-				App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Status, Message = Translation.GetTranslation("process.drateViaProgrammerStoreWiFi") });
+				App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.drateViaProgrammerStoreWiFi") });
 
 				// The client is first stored as disabled, and only after the pause are the new
 				// name, password and enable flag written in a second store.

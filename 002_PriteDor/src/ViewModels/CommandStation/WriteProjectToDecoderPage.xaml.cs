@@ -60,7 +60,7 @@ namespace PriteDor.ViewModels.CommandStation
                 {
                     Task.Run(async () =>
                     {
-                        Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.IndeterminateWithText, Message = Translation.GetTranslation("process.connecting") }); });
+                        Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.connecting") }); });
                         await Task.Delay(250);
 
                         // Connect is run to completion before the read starts, because the reread
@@ -131,7 +131,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                     BrilaTor.EventArgs.ShowHudEventArgs showHudEventArgs = new BrilaTor.EventArgs.ShowHudEventArgs()
                     {
-                        HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.IndeterminateWithText,
+                        HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Activity,
                         Message = Translation.GetTranslation("process.initializeDecoder"),
                         CanCancel = true
                     };
@@ -494,7 +494,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                         showHudEventArgs = new BrilaTor.EventArgs.ShowHudEventArgs()
                         {
-                            HudType = ShowHudEventArgs.eHudType.IndeterminateWithText,
+                            HudType = ShowHudEventArgs.eHudType.Activity,
                             Message = Translation.GetTranslation("process.initializeDecoder"),
                             CanCancel = true
                         };

@@ -34,7 +34,7 @@ namespace PriteDor.ViewModels.CommandStation
         {
             ShowHudEventArgs showHudEventArgs = new ShowHudEventArgs()
             {
-                HudType = ShowHudEventArgs.eHudType.DIALOG_PROGRESS_CANCEL,
+                HudType = ShowHudEventArgs.eHudType.Progress,
                 Progress = 1,
                 Message = Translation.GetTranslation("process.preparing")
             };

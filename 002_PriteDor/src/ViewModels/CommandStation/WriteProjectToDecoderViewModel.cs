@@ -57,7 +57,7 @@ namespace PriteDor.ViewModels.CommandStation
                         // the same HUD.
                         ShowHudEventArgs hudEventArgs = new ShowHudEventArgs
                         {
-                            HudType = ShowHudEventArgs.eHudType.ProgressFill,
+                            HudType = ShowHudEventArgs.eHudType.Progress,
                             Message = Translation.GetTranslation("process.findingDecoder"),
                             Progress = 0
                         };

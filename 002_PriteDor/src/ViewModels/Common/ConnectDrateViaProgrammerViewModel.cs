@@ -121,7 +121,7 @@ namespace PriteDor.ViewModels.Common
         {
             var showHudEventArgs = new ShowHudEventArgs()
             {
-                HudType = eHudType.ActivityIndicator,
+                HudType = eHudType.Activity,
                 Message = Translation.GetTranslation("process.discoverSmartProgrammer"),
                 CanCancel = true
             };
@@ -198,7 +198,7 @@ namespace PriteDor.ViewModels.Common
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        App.OnShowHud(this, new ShowHudEventArgs() { HudType = eHudType.ActivityIndicator, Message = Translation.GetTranslation("process.commandStationConnecting") });
+                        App.OnShowHud(this, new ShowHudEventArgs() { HudType = eHudType.Activity, Message = Translation.GetTranslation("process.commandStationConnecting") });
                     });
 
                     try

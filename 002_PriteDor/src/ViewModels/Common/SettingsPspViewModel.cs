@@ -311,7 +311,7 @@ namespace PriteDor.ViewModels.Common
 
             ShowHudEventArgs showHudEventArgs = new ShowHudEventArgs()
             {
-                HudType = ShowHudEventArgs.eHudType.Infinitly,
+                HudType = ShowHudEventArgs.eHudType.Activity,
                 Message = Translation.GetTranslation("process.discoverSmartProgrammer"),
                 CanCancel = true
             };

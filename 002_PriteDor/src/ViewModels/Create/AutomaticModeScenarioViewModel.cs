@@ -68,7 +68,7 @@ namespace PriteDor.ViewModels.Create
                 AutomaticModeScenario scenario = SelectedItem.Model;
 
                 // Display the HUD
-                App.OnShowHud(this, new ShowHudEventArgs { HudType = ShowHudEventArgs.eHudType.Spinner, Message = Translation.GetTranslation("process.solderaTemplateProcessing") });
+                App.OnShowHud(this, new ShowHudEventArgs { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.solderaTemplateProcessing") });
 
                 // Populate all the details of the scenario items
                 await scenario.Load();
@@ -99,7 +99,7 @@ namespace PriteDor.ViewModels.Create
         private async Task ExecuteLoadScenariosCommand()
         {
             // Show the hud to initiate operation
-            App.OnShowHud(this, new ShowHudEventArgs { HudType = ShowHudEventArgs.eHudType.Spinner, Message = Translation.GetTranslation("process.solderaTemplateProcessing") });
+            App.OnShowHud(this, new ShowHudEventArgs { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.solderaTemplateProcessing") });
 
             // Wait while loading
             DataStore.AutomaticScenario[] scenarios = await DataStore.AutomaticScenario.GetAutomaticScenarios();

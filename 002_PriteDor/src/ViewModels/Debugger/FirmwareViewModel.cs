@@ -179,7 +179,7 @@ namespace PriteDor.ViewModels.Debugger
                 // handler below.
                 ShowHudEventArgs progressHud = new ShowHudEventArgs()
                 {
-                    HudType = ShowHudEventArgs.eHudType.progress,
+                    HudType = ShowHudEventArgs.eHudType.Progress,
                     Progress = 1f,
                     Message = progressState.Message,
                 };

@@ -684,7 +684,7 @@ namespace PriteDor.ViewModels.Engine
                                 {
                                     BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs()
                                     {
-                                        HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.showhudWithActivityIndicator,
+                                        HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Activity,
                                         Message = Translation.Translation.GetTranslation("process.writing")
                                     });
                                 });

@@ -408,7 +408,7 @@ namespace PriteDor.ViewModels.Equipment
                                 };
                                 ShowHudEventArgs hudEventArgs = new()
                                 {
-                                    HudType = ShowHudEventArgs.eHudType.BAR_HORIZONTAL,
+                                    HudType = ShowHudEventArgs.eHudType.Progress,
                                     Progress = 1,
                                     Message = progressState.Message
                                 };

@@ -580,7 +580,7 @@ namespace PriteDor.ViewModels.FunctionKeys
                 {
                     // The RailCom icon is passed on as a byte, so only its low 8 bits reach the
                     // symbol lookup.
-                    return SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)((IRailcomFunction)this.Function).FunctionRailComIcon, true, eIconColor.Black);
+                    return SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)((IRailcomFunction)this.Function).FunctionRailComIcon, true, eIconColor.black);
                 }
 
                 return null;
@@ -797,7 +797,7 @@ namespace PriteDor.ViewModels.FunctionKeys
                     // The token is cancelled only after the swap and a short pause, and its wait
                     // handle is what the wait below blocks on.
                     CancellationTokenSource cts = new CancellationTokenSource();
-                    BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Loading, Message = Translation.GetTranslation("process.writing") });
+                    BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.writing") });
 
                     // We need to use Task.Delay here to delay swap function to let the HUD time to show correctly
                     await Task.Delay(300);

@@ -147,22 +147,22 @@ namespace PriteDor.ViewModels.FunctionMapping
                         // The icon number is chosen by connector type and falls back to 3 for any
                         // other type; the icon turns white when the output is on so it shows
                         // against the darker background.
-                        return ImageSource.FromFile(SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(11, state, state ? eIconColor.White : eIconColor.Black));
+                        return ImageSource.FromFile(SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(11, state, state ? eIconColor.white : eIconColor.black));
                     }
                     else if (Auxiliary.IsConnectorTypeMotor)
                     {
-                        return ImageSource.FromFile(SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(19, state, state ? eIconColor.White : eIconColor.Black));
+                        return ImageSource.FromFile(SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(19, state, state ? eIconColor.white : eIconColor.black));
                     }
                     else if (Auxiliary.IsConnectorTypeServo)
                     {
-                        return ImageSource.FromFile(SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(13, state, state ? eIconColor.White : eIconColor.Black));
+                        return ImageSource.FromFile(SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(13, state, state ? eIconColor.white : eIconColor.black));
                     }
                     else if (Auxiliary.IsConnectorTypeSteam)
                     {
-                        return ImageSource.FromFile(SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(12, state, state ? eIconColor.White : eIconColor.Black));
+                        return ImageSource.FromFile(SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(12, state, state ? eIconColor.white : eIconColor.black));
                     }
 
-                    return ImageSource.FromFile(SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(3, state, state ? eIconColor.White : eIconColor.Black));
+                    return ImageSource.FromFile(SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(3, state, state ? eIconColor.white : eIconColor.black));
                 }
             }
 

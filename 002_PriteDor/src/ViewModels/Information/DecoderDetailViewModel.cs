@@ -355,7 +355,7 @@ namespace PriteDor.ViewModels.Information
 
                             ShowHudEventArgs hudEventArgs = new ShowHudEventArgs
                             {
-                                HudType = ShowHudEventArgs.eHudType.DeterminateProgress,
+                                HudType = ShowHudEventArgs.eHudType.Progress,
                                 Progress = 1,
                                 Message = progressState.Message
                             };
@@ -481,7 +481,7 @@ namespace PriteDor.ViewModels.Information
 
             ShowHudEventArgs hudEventArgs = new ShowHudEventArgs
             {
-                HudType = ShowHudEventArgs.eHudType.DeterminateProgress,
+                HudType = ShowHudEventArgs.eHudType.Progress,
                 Progress = 1,
                 Message = progressState.Message
             };

@@ -107,7 +107,7 @@ namespace PriteDor.ViewModels.Information
                         }
 
                         // hud aktivieren
-                        App.OnShowHud(this, new ShowHudEventArgs() { Message = Translation.GetTranslation("process.reseting"), HudType = ShowHudEventArgs.eHudType.IndeterminateProgress });
+                        App.OnShowHud(this, new ShowHudEventArgs() { Message = Translation.GetTranslation("process.reseting"), HudType = ShowHudEventArgs.eHudType.Activity });
                         // Short delay so the HUD is drawn before the reset work begins.
                         await Task.Delay(100);
 
@@ -139,7 +139,7 @@ namespace PriteDor.ViewModels.Information
                     if (await Application.Current.MainPage.DisplayAlert(Translation.GetTranslation("dialog.resetBasicCvTitle"), Translation.GetTranslation("dialog.resetBasicCvQuestion"), Translation.GetTranslation("dialog.yes"), Translation.GetTranslation("dialog.no")))
                     {
                         // hud aktivieren
-                        App.OnShowHud(this, new ShowHudEventArgs() { Message = Translation.GetTranslation("process.reseting"), HudType = ShowHudEventArgs.eHudType.IndeterminateProgress });
+                        App.OnShowHud(this, new ShowHudEventArgs() { Message = Translation.GetTranslation("process.reseting"), HudType = ShowHudEventArgs.eHudType.Activity });
                         await Task.Delay(100);
 
                         // reset auf seperaten task starten

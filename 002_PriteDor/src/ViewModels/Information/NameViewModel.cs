@@ -97,7 +97,7 @@ namespace PriteDor.ViewModels.Information
                             {
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
-                                    BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.singleProgress, Message = PT.GetTranslation("process.writingCV") });
+                                    BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Progress, Message = PT.GetTranslation("process.writingCV") });
                                 });
                                 await Task.Delay(300);
 

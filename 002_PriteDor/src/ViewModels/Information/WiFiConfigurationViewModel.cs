@@ -46,7 +46,7 @@ namespace PriteDor.ViewModels.Information
                     {
                         BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs
                         {
-                            HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Modal,
+                            HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Default,
                             Message = BrilaTor.Translation.Translation.GetTranslation("dialog.save")
                         });
                         // The pause gives the modal HUD time to appear before the store and
@@ -77,7 +77,7 @@ namespace PriteDor.ViewModels.Information
                 {
                     BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs
                     {
-                        HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Modal,
+                        HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Default,
                         Message = BrilaTor.Translation.Translation.GetTranslation("dialog.save")
                     });
                     await Task.Delay(500);

@@ -107,7 +107,7 @@ namespace PriteDor.ViewModels.ManagedObjects
 
                     App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs()
                     {
-                        HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.progress,
+                        HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Progress,
                         Message = Translation.GetTranslation("process.initializeDecoder")
                     });
                     // Waits about 300 ms off the UI thread after the progress HUD is raised,

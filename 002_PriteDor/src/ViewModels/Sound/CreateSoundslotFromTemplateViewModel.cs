@@ -46,7 +46,7 @@ namespace PriteDor.ViewModels.Sound
             {
                 Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                 {
-                    BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Normal, Message = Translation.GetTranslation("process.preparing") });
+                    BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.preparing") });
                     // The template's data is loaded off the UI thread before Preview is read; the
                     // HUD stays visible until then.
                     await System.Threading.Tasks.Task.Run(async () => await Model.Load());
@@ -131,7 +131,7 @@ namespace PriteDor.ViewModels.Sound
         {
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
-                BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Normal, Message = Translation.GetTranslation("process.solderaTemplateLoading") });
+                BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.solderaTemplateLoading") });
             });
             // The short delay gives the HUD time to appear before the download starts.
             await Task.Delay(250);

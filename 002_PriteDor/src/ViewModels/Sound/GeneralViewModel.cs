@@ -218,7 +218,7 @@ namespace PriteDor.ViewModels.Sound
             get
             {
                 // Not in normal mode
-                if (Models.Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Normal)
+                if (Models.Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Default)
                 {
                     return false;
                 }
@@ -397,7 +397,7 @@ namespace PriteDor.ViewModels.Sound
             get
             {
                 // Not in normal mode
-                if (Models.Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Normal)
+                if (Models.Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Default)
                 {
                     return false;
                 }
@@ -712,7 +712,7 @@ namespace PriteDor.ViewModels.Sound
             get
             {
                 // Not in normal mode
-                if (Models.Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Normal)
+                if (Models.Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Default)
                 {
                     return false;
                 }
@@ -791,7 +791,7 @@ namespace PriteDor.ViewModels.Sound
             get
             {
                 // Not in normal mode
-                if (Models.Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Normal)
+                if (Models.Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Default)
                 {
                     return false;
                 }
@@ -864,7 +864,7 @@ namespace PriteDor.ViewModels.Sound
             get
             {
                 // Not in normal mode
-                if (Models.Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Normal)
+                if (Models.Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Default)
                 {
                     return false;
                 }
@@ -939,7 +939,7 @@ namespace PriteDor.ViewModels.Sound
             get
             {
                 // Not in normal mode
-                if (Models.Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Normal)
+                if (Models.Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Default)
                 {
                     return false;
                 }
@@ -1016,7 +1016,7 @@ namespace PriteDor.ViewModels.Sound
             get
             {
                 // Not in normal mode
-                if (Models.Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Normal)
+                if (Models.Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Default)
                 {
                     return false;
                 }

@@ -88,11 +88,11 @@ namespace PriteDor.ViewModels.Sound
             {
                 if (Soundslot.TriggerFunctionState == true)
                 {
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.Av, "stop", eIconColor.Dark);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.av, "stop", eIconColor.Dark);
                 }
                 else
                 {
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.Action, "touch_app", eIconColor.Dark);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "touch_app", eIconColor.Dark);
                 }
             }
         }

@@ -212,7 +212,7 @@ namespace PriteDor.ViewModels.Throttle
             IsBusy = true;
             var progressEvent = new ShowHudEventArgs()
             {
-                HudType = ShowHudEventArgs.eHudType.LoadingSpinner,
+                HudType = ShowHudEventArgs.eHudType.Activity,
                 Message = BrilaTor.Translation.Translation.GetTranslation("process.readingCV"),
                 CanCancel = true
             };
@@ -287,7 +287,7 @@ namespace PriteDor.ViewModels.Throttle
                 // programmer only, tries a SUSI read.
                 progressEvent = new ShowHudEventArgs()
                 {
-                    HudType = ShowHudEventArgs.eHudType.LoadingSpinner,
+                    HudType = ShowHudEventArgs.eHudType.Activity,
                     Message = BrilaTor.Translation.Translation.GetTranslation("process.initializeDecoder"),
                     CanCancel = true
                 };
@@ -513,7 +513,7 @@ namespace PriteDor.ViewModels.Throttle
             {
                 App.OnShowHud(this, new ShowHudEventArgs()
                 {
-                    HudType = ShowHudEventArgs.eHudType.LoadingSpinner,
+                    HudType = ShowHudEventArgs.eHudType.Activity,
                     Message = BrilaTor.Translation.Translation.GetTranslation("process.readingCV"),
                 });
             });
@@ -573,7 +573,7 @@ namespace PriteDor.ViewModels.Throttle
                 };
                 var hudEventArgs = new ShowHudEventArgs
                 {
-                    HudType = ShowHudEventArgs.eHudType.LoadingProgress,
+                    HudType = ShowHudEventArgs.eHudType.Progress,
                     Progress = 1,
                     Message = progressState.Message
                 };

@@ -237,7 +237,7 @@ namespace PriteDor.ViewModels.Throttle
 
 						foreach (byte state in PossibleStates)
 						{
-							symbols.Add(state, ImageSource.FromFile(SolderaAccessorySymbol.GetSolderaAccessorySymbolIconPath(Accessory.SymbolIndex, state, eIconColor.White)));
+							symbols.Add(state, ImageSource.FromFile(SolderaAccessorySymbol.GetSolderaAccessorySymbolIconPath(Accessory.SymbolIndex, state, eIconColor.white)));
 						}
 					}
 

@@ -57,9 +57,9 @@ namespace PriteDor.ViewModels.Throttle
 
         #region FS Tester
 
-        public string CurrentSpeedIconBackward = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Editor, "vertical_align_top");
-        public string CurrentSpeedIconForward = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Editor, "vertical_align_bottom");
-        public string CurrentSpeedIconStop = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Content, "remove");
+        public string CurrentSpeedIconBackward = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.editor, "vertical_align_top");
+        public string CurrentSpeedIconForward = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.editor, "vertical_align_bottom");
+        public string CurrentSpeedIconStop = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.content, "remove");
 
         private Color currentSpeedTopTextColor = (Color)Application.Current.Resources["LabelInactive"];
         private Color currentSpeedButtomTextColor = (Color)Application.Current.Resources["LabelInactive"];
@@ -357,7 +357,7 @@ namespace PriteDor.ViewModels.Throttle
         /// </summary>
         public string VoltageText => HasVoltageText && (CurrentObject as Interfaces.CommandStation.ICommandStation).TrackPowerState ? $"{Voltage:0.00} V\n{Current:0.000} A" : Translation.GetTranslation("label.off");
 
-        public bool HasVoltageText => Datastore.ApplicationUserInterfaceMode != PriteDor.Enums.eUserInterfaceMode.Basic;
+        public bool HasVoltageText => Datastore.ApplicationUserInterfaceMode != PriteDor.Enums.eUserInterfaceMode.Default;
 
         private void CommandStation_ShortCircuitOccurred(object sender, System.EventArgs e)
         {
@@ -402,7 +402,7 @@ namespace PriteDor.ViewModels.Throttle
                 {
                     BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs()
                     {
-                        HudType = eHudType.CommandWithoutButtons,
+                        HudType = eHudType.Default,
                         Message = Translation.GetTranslation("process.discoverDecoder")
                     });
                 });
@@ -474,7 +474,7 @@ namespace PriteDor.ViewModels.Throttle
             {
                 BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs()
                 {
-                    HudType = eHudType.CommandWithoutButtons,
+                    HudType = eHudType.Default,
                     Message = Translation.GetTranslation("process.initializeDecoder")
                 });
             });
@@ -803,7 +803,7 @@ namespace PriteDor.ViewModels.Throttle
                 {
                     BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs()
                     {
-                        HudType = eHudType.CommandWithoutButtons,
+                        HudType = eHudType.Default,
                         Message = Translation.GetTranslation("process.loading")
                     });
                 });
@@ -820,7 +820,7 @@ namespace PriteDor.ViewModels.Throttle
                 (App.Current as App).TemporaryCar.Decoder.AutomaticWriteConfigurationVariable = Datastore.IsWriteCvDirectEnabled;
 
                 Page page = null;
-                if (Datastore.ApplicationUserInterfaceMode == PriteDor.Enums.eUserInterfaceMode.Basic)
+                if (Datastore.ApplicationUserInterfaceMode == PriteDor.Enums.eUserInterfaceMode.Default)
                 {
                     page = new BasicConfigurationPage(curenttDecoder);
                 }
@@ -850,8 +850,8 @@ namespace PriteDor.ViewModels.Throttle
         #region Directions
 
         public string TargetDirectionIcon => TargetDirection != eDirections.Forward ?
-                                                MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Hardware, "chevron_left") :
-                                                MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Hardware, "chevron_right");
+                                                MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.hardware, "chevron_left") :
+                                                MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.hardware, "chevron_right");
 
         /// <summary>
         /// Without a stored value the car's current direction is used, falling back to Backward.
@@ -1026,7 +1026,7 @@ namespace PriteDor.ViewModels.Throttle
             }
         }
 
-        public string StopIcon => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "stop");
+        public string StopIcon => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "stop");
 
         public int CurrentSpeed
         {

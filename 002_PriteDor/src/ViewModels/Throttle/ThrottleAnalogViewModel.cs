@@ -337,14 +337,14 @@ namespace PriteDor.ViewModels.Throttle
         /// </summary>
         public string ForwardIcon
         {
-            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_right");
+            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right");
         }
         /// <summary>
         /// Gets the Material backward icon.
         /// </summary>
         public string BackwardIcon
         {
-            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_left");
+            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left");
         }
         /// <summary>
         /// Gets the Material stop icon.

@@ -519,9 +519,9 @@ namespace PriteDor.ViewModels.Throttle
                         // Every direction except Forward, including unknown, shows the left
                         // chevron.
                         default:
-                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_left", eIconColor.Light);
+                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left", eIconColor.Light);
                         case eDirections.Forward:
-                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_right", eIconColor.Light);
+                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right", eIconColor.Light);
                     }
                 }
             }
@@ -535,9 +535,9 @@ namespace PriteDor.ViewModels.Throttle
                     switch (this.Direction)
                     {
                         default:
-                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_left", eIconColor.Dark);
+                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left", eIconColor.Dark);
                         case eDirections.Forward:
-                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_right", eIconColor.Dark);
+                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right", eIconColor.Dark);
                     }
                 }
             }

@@ -297,7 +297,7 @@ namespace PriteDor.ViewModels.Throttle
 
                     ShowHudEventArgs hudArgs = new ShowHudEventArgs()
                     {
-                        HudType = ShowHudEventArgs.eHudType.CircularActivityIndicator,
+                        HudType = ShowHudEventArgs.eHudType.Activity,
                         Message = Translation.GetTranslation("process.discoverDecoder"),
                         CanCancel = true
                     };
@@ -595,7 +595,7 @@ namespace PriteDor.ViewModels.Throttle
                 CancellationTokenSource cts = new CancellationTokenSource();
 
                 ShowHudEventArgs showHudEventArgs = new ShowHudEventArgs();
-                showHudEventArgs.HudType = ShowHudEventArgs.eHudType.CircularActivityIndicator;
+                showHudEventArgs.HudType = ShowHudEventArgs.eHudType.Activity;
                 showHudEventArgs.Message = Translation.GetTranslation("process.initializeDecoder");
                 showHudEventArgs.CanCancel = true;
                 showHudEventArgs.Canceled += (object sender, EventArgs e) => { cts.Cancel(); };
@@ -1092,7 +1092,7 @@ namespace PriteDor.ViewModels.Throttle
                     {
                         BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs()
                         {
-                            HudType = ShowHudEventArgs.eHudType.CircularActivityIndicator,
+                            HudType = ShowHudEventArgs.eHudType.Activity,
                             Message = Translation.GetTranslation("process.loading")
                         });
                     });
@@ -1156,7 +1156,7 @@ namespace PriteDor.ViewModels.Throttle
 
                                 ShowHudEventArgs hudEventArgs = new ShowHudEventArgs()
                                 {
-                                    HudType = ShowHudEventArgs.eHudType.CircularActivityIndicator,
+                                    HudType = ShowHudEventArgs.eHudType.Activity,
                                     Message = Translation.GetTranslation("process.initialize"),
                                     CanCancel = false
                                 };
@@ -1225,7 +1225,7 @@ namespace PriteDor.ViewModels.Throttle
 
         public string StopIcon
         {
-            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Av,
+            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av,
                 "stop");
         }
 
@@ -1390,12 +1390,12 @@ namespace PriteDor.ViewModels.Throttle
                 if (this.Direction != eDirections.Forwards)
                 {
                     return MaterialDesignIcon.GetMaterialDesignIconPath(
-                        MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_right");
+                        MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right");
                 }
                 else
                 {
                     return MaterialDesignIcon.GetMaterialDesignIconPath(
-                        MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_left");
+                        MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left");
                 }
             }
         }
@@ -1407,13 +1407,13 @@ namespace PriteDor.ViewModels.Throttle
                 if (this.Direction != eDirections.Forwards)
                 {
                     return MaterialDesignIcon.GetMaterialDesignIconPath(
-                        MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_right",
+                        MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right",
                         eIconColor.Dark);
                 }
                 else
                 {
                     return MaterialDesignIcon.GetMaterialDesignIconPath(
-                        MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_left",
+                        MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left",
                         eIconColor.Dark);
                 }
             }

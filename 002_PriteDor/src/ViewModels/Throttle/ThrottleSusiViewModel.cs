@@ -386,7 +386,7 @@ namespace PriteDor.ViewModels.Throttle
         /// </summary>
         public string DirectionToBeIcon
         {
-            get => this.Direction != eDirections.Forward ? MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_left") : MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_right");
+            get => this.Direction != eDirections.Forward ? MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left") : MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right");
         }
 
         /// <summary>
@@ -394,7 +394,7 @@ namespace PriteDor.ViewModels.Throttle
         /// </summary>
         public string DirectionIsIcon
         {
-            get => this.speedIs.Direction != eDirections.Forward ? MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_left") : MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_right");
+            get => this.speedIs.Direction != eDirections.Forward ? MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left") : MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right");
         }
 
         /// <summary>
