@@ -97,12 +97,12 @@ namespace PriteDor.ViewModels
             // the count is shown, for example "- 3 -" for three notices.
             if (results.Length == 0)
             {
-                ToolbarItemNotificationIcon = GetMaterialDesignIconPath(MaterialDesignIconCategory.Notifications, "notifications_none", eIconColor.Dark);
+                ToolbarItemNotificationIcon = GetMaterialDesignIconPath(MaterialDesignIconCategory.Notifications, "notifications_none", eIconColor.black);
                 ToolbarItemNotificationText = Translation.GetTranslation("toolbar.notification", false);
             }
             else
             {
-                ToolbarItemNotificationIcon = GetMaterialDesignIconPath(MaterialDesignIconCategory.Notifications, "notifications_active", eIconColor.Dark);
+                ToolbarItemNotificationIcon = GetMaterialDesignIconPath(MaterialDesignIconCategory.Notifications, "notifications_active", eIconColor.black);
                 ToolbarItemNotificationText = $"- {results.Length} -";
             }
         }
@@ -1444,11 +1444,11 @@ namespace PriteDor.ViewModels
                 // An open lock is shown in expert mode and a closed lock otherwise.
                 if (ApplicationMode == eUserInterfaceMode.Expert)
                 {
-                    return GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "lock_open", eIconColor.Dark);
+                    return GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "lock_open", eIconColor.black);
                 }
                 else
                 {
-                    return GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "lock", eIconColor.Dark);
+                    return GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "lock", eIconColor.black);
                 }
             }
         }

@@ -102,7 +102,7 @@ namespace PriteDor.ViewModels.Common
       private string news = string.Empty;
       private string description = string.Empty;
 
-      public string NavigationNextIcon { get; } = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, "navigate_next", eIconColor.Dark);
+      public string NavigationNextIcon { get; } = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, "navigate_next", eIconColor.black);
 
 
       public NotificationItemViewModel(Notification notificationItem)

@@ -450,10 +450,10 @@ namespace PriteDor.ViewModels.Common
       {
         if (!IsAppLogLevelExpanded)
         {
-          return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.hardware, "keyboard_arrow_down", eIconColor.Dark);
+          return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.hardware, "keyboard_arrow_down", eIconColor.black);
         }
 
-        return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.hardware, "keyboard_arrow_left", eIconColor.Dark);
+        return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.hardware, "keyboard_arrow_left", eIconColor.black);
       }
     }
     public bool IsAppLogLevelExpanded

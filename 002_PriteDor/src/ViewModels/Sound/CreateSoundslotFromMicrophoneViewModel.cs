@@ -128,13 +128,13 @@ namespace PriteDor.ViewModels.Sound
 
         public string RecordAudioCommandIcon
         {
-            get { return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.AVAv, isRecording == null ? "fiber_manual_record" : "stop"); }
+            get { return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, isRecording == null ? "fiber_manual_record" : "stop"); }
         }
         #endregion
 
         #region PLAY AUDIO COMMAND
         public Command PlayAudioCommand { get; set; }
-        private string playAudioCommandIcon = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.AVAv, "play_arrow");
+        private string playAudioCommandIcon = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "play_arrow");
 
         public void OnPlayAudioCommand()
         {

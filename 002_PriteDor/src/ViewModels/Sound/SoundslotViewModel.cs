@@ -88,11 +88,11 @@ namespace PriteDor.ViewModels.Sound
             {
                 if (Soundslot.TriggerFunctionState == true)
                 {
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.av, "stop", eIconColor.Dark);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.av, "stop", eIconColor.black);
                 }
                 else
                 {
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "touch_app", eIconColor.Dark);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "touch_app", eIconColor.black);
                 }
             }
         }

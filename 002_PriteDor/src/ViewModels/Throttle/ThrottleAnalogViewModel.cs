@@ -351,7 +351,7 @@ namespace PriteDor.ViewModels.Throttle
         /// </summary>
         public string StopIcon
         {
-            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.AvMedia, "stop");
+            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "stop");
         }
 
         public ICommand ToolbarItemSettingsSettingsCommand { get; }

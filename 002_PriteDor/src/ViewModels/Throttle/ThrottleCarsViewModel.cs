@@ -264,7 +264,7 @@ namespace PriteDor.ViewModels.Throttle
         #region StopIcon
         public string StopIcon
         {
-            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.AvTimer, "stop", eIconColor.Light);
+            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.AvTimer, "stop", eIconColor.white);
         }
         #endregion
 
@@ -519,9 +519,9 @@ namespace PriteDor.ViewModels.Throttle
                         // Every direction except Forward, including unknown, shows the left
                         // chevron.
                         default:
-                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left", eIconColor.Light);
+                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left", eIconColor.white);
                         case eDirections.Forward:
-                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right", eIconColor.Light);
+                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right", eIconColor.white);
                     }
                 }
             }
@@ -535,9 +535,9 @@ namespace PriteDor.ViewModels.Throttle
                     switch (this.Direction)
                     {
                         default:
-                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left", eIconColor.Dark);
+                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left", eIconColor.black);
                         case eDirections.Forward:
-                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right", eIconColor.Dark);
+                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right", eIconColor.black);
                     }
                 }
             }
@@ -745,11 +745,11 @@ namespace PriteDor.ViewModels.Throttle
 
             public string ImageOff
             {
-                get => SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)EsuSymbols.Undefined, false, eIconColor.Dark);
+                get => SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)EsuSymbols.Undefined, false, eIconColor.black);
             }
             public string ImageOn
             {
-                get => SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)EsuSymbols.Undefined, true, eIconColor.Light);
+                get => SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)EsuSymbols.Undefined, true, eIconColor.white);
             }
         }
         #endregion

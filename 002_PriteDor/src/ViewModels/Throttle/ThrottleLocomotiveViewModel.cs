@@ -1408,13 +1408,13 @@ namespace PriteDor.ViewModels.Throttle
                 {
                     return MaterialDesignIcon.GetMaterialDesignIconPath(
                         MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right",
-                        eIconColor.Dark);
+                        eIconColor.black);
                 }
                 else
                 {
                     return MaterialDesignIcon.GetMaterialDesignIconPath(
                         MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left",
-                        eIconColor.Dark);
+                        eIconColor.black);
                 }
             }
         }

@@ -49,8 +49,8 @@ namespace PriteDor.ViewModels.Throttle
                 FunctionButtonControl button = new FunctionButtonControl ()
                 {
                     Number = index.ToString(),
-                    ImageDark = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(SolderaFunctionSymbol.SolderaFunctionSymbolCategory.Standard, false, eIconColor.Dark),
-                    ImageLight = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(SolderaFunctionSymbol.SolderaFunctionSymbolCategory.Standard, false, eIconColor.Light)
+                    ImageDark = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(SolderaFunctionSymbol.SolderaFunctionSymbolCategory.Standard, false, eIconColor.black),
+                    ImageLight = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(SolderaFunctionSymbol.SolderaFunctionSymbolCategory.Standard, false, eIconColor.white)
                 };
 
                 button.PropertyChanged += (sender, e) =>
@@ -402,7 +402,7 @@ namespace PriteDor.ViewModels.Throttle
         /// </summary>
         public string StopIcon
         {
-            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.AvMedia, "stop");
+            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "stop");
         }
 
         public bool SpeedIsDriveLock
