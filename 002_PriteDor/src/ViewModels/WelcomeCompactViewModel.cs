@@ -97,12 +97,12 @@ namespace PriteDor.ViewModels
             // the count is shown, for example "- 3 -" for three notices.
             if (results.Length == 0)
             {
-                ToolbarItemNotificationIcon = GetMaterialDesignIconPath(MaterialDesignIconCategory.Notifications, "notifications_none", eIconColor.black);
+                ToolbarItemNotificationIcon = GetMaterialDesignIconPath(MaterialDesignIconCategory.notification, "notifications_none", eIconColor.black);
                 ToolbarItemNotificationText = Translation.GetTranslation("toolbar.notification", false);
             }
             else
             {
-                ToolbarItemNotificationIcon = GetMaterialDesignIconPath(MaterialDesignIconCategory.Notifications, "notifications_active", eIconColor.black);
+                ToolbarItemNotificationIcon = GetMaterialDesignIconPath(MaterialDesignIconCategory.notification, "notifications_active", eIconColor.black);
                 ToolbarItemNotificationText = $"- {results.Length} -";
             }
         }

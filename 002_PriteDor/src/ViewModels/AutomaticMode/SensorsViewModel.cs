@@ -265,10 +265,10 @@ namespace PriteDor.ViewModels.AutomaticMode
                 // ringing bell highlighted.
                 if (!Sensor1LiveState)
                 {
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_none", BrilaTor.Enums.eIconColor.Normal);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_none", BrilaTor.Enums.eIconColor.white);
                 }
 
-                return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_active", BrilaTor.Enums.eIconColor.Highlight);
+                return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_active", BrilaTor.Enums.eIconColor.red);
             }
         }
         #endregion
@@ -401,10 +401,10 @@ namespace PriteDor.ViewModels.AutomaticMode
             {
                 if (!Sensor2LiveState)
                 {
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_none", BrilaTor.Enums.eIconColor.Normal);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_none", BrilaTor.Enums.eIconColor.white);
                 }
 
-                return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_active", BrilaTor.Enums.eIconColor.Highlight);
+                return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_active", BrilaTor.Enums.eIconColor.red);
             }
         }
         #endregion
@@ -537,10 +537,10 @@ namespace PriteDor.ViewModels.AutomaticMode
             {
                 if (!Sensor3LiveState)
                 {
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_none", BrilaTor.Enums.eIconColor.Normal);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_none", BrilaTor.Enums.eIconColor.white);
                 }
 
-                return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_active", BrilaTor.Enums.eIconColor.Highlight);
+                return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_active", BrilaTor.Enums.eIconColor.red);
             }
         }
         #endregion
@@ -673,10 +673,10 @@ namespace PriteDor.ViewModels.AutomaticMode
             {
                 if (!Sensor4LiveState)
                 {
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_none", BrilaTor.Enums.eIconColor.Normal);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_none", BrilaTor.Enums.eIconColor.white);
                 }
 
-                return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_active", BrilaTor.Enums.eIconColor.Highlight);
+                return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "notifications_active", BrilaTor.Enums.eIconColor.red);
             }
         }
         #endregion

@@ -397,11 +397,11 @@ namespace PriteDor.ViewModels.CV
 			{
 				if (this.IsSpeedSettingExpanded == false)
 				{
-					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcon, "keyboard_arrow_down", BrilaTor.Enums.eIconColor.black);
+					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "keyboard_arrow_down", BrilaTor.Enums.eIconColor.black);
 				}
 				else
 				{
-					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcon, "keyboard_arrow_left", BrilaTor.Enums.eIconColor.black);
+					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "keyboard_arrow_left", BrilaTor.Enums.eIconColor.black);
 				}
 			}
 		}
@@ -748,11 +748,11 @@ namespace PriteDor.ViewModels.CV
 			{
 				if (this.IsSpeedFactorExpanded == false)
 				{
-					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcon, "keyboard_arrow_down", BrilaTor.Enums.eIconColor.black);
+					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "keyboard_arrow_down", BrilaTor.Enums.eIconColor.black);
 				}
 				else
 				{
-					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcon, "keyboard_arrow_left", BrilaTor.Enums.eIconColor.black);
+					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "keyboard_arrow_left", BrilaTor.Enums.eIconColor.black);
 				}
 			}
 		}
@@ -1207,11 +1207,11 @@ namespace PriteDor.ViewModels.CV
 			{
 				if (this.IsDecoderProtocolsExpanded == false)
 				{
-					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcon, "keyboard_arrow_down", BrilaTor.Enums.eIconColor.black);
+					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "keyboard_arrow_down", BrilaTor.Enums.eIconColor.black);
 				}
 				else
 				{
-					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcon, "keyboard_arrow_left", BrilaTor.Enums.eIconColor.black);
+					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "keyboard_arrow_left", BrilaTor.Enums.eIconColor.black);
 				}
 			}
 		}

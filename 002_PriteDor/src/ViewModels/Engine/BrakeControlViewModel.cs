@@ -2062,7 +2062,7 @@ namespace PriteDor.ViewModels.Engine
 			get
 			{
 				// MIN shows a left chevron; any other direction, including MAX, shows a right one.
-				return Direction != eDirections.MIN ? MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right", eIconColor.LIGHT) : MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left", eIconColor.LIGHT);
+				return Direction != eDirections.MIN ? MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right", eIconColor.white) : MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left", eIconColor.white);
 			}
 		}
 

@@ -260,7 +260,7 @@ namespace PriteDor.ViewModels.ManagedObjects
             {
                 get
                 {
-                    return ImageSource.FromFile(SolderaAccessorySymbol.GetSolderaAccessorySymbolIconPath(this.Accessory.SymbolIndex, 0, eIconColor.MenuColor));
+                    return ImageSource.FromFile(SolderaAccessorySymbol.GetSolderaAccessorySymbolIconPath(this.Accessory.SymbolIndex, 0, eIconColor.white));
                 }
             }
 

@@ -590,7 +590,7 @@ namespace PriteDor.ViewModels.Sound
             {
                 // Shows a timer icon when idle and a stop icon while a drive runs; it is re-read
                 // on the main thread after each start or end.
-                return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, loadControlTestDriveRunning == null ? "av_timer" : "stop", eIconColor.Accent);
+                return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, loadControlTestDriveRunning == null ? "av_timer" : "stop", eIconColor.red);
             }
         }
 

@@ -331,7 +331,7 @@ namespace PriteDor.ViewModels.Throttle
         {
             get
             {
-                return Direction == eDirections.Forwards ? BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.NavigationInactive, "chevron_right") : BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.NavigationInactive, "chevron_left");
+                return Direction == eDirections.Forwards ? BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right") : BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left");
             }
         }
 
@@ -341,7 +341,7 @@ namespace PriteDor.ViewModels.Throttle
             {
                 // Only Forwards shows the right chevron; Backwards and INVALID both show the left
                 // one.
-                return CurrentObject.SimulationSpeedCurrent.Direction == eDirections.Forwards ? BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.NavigationInactive, "chevron_right") : BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.NavigationInactive, "chevron_left");
+                return CurrentObject.SimulationSpeedCurrent.Direction == eDirections.Forwards ? BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right") : BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left");
             }
         }
 
@@ -349,7 +349,7 @@ namespace PriteDor.ViewModels.Throttle
         {
             get
             {
-                return BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.AvPlaybackInactive, "stop");
+                return BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.av, "stop");
             }
         }
 

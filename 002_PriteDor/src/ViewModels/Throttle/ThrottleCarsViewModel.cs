@@ -264,7 +264,7 @@ namespace PriteDor.ViewModels.Throttle
         #region StopIcon
         public string StopIcon
         {
-            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.AvTimer, "stop", eIconColor.white);
+            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "stop", eIconColor.white);
         }
         #endregion
 
