@@ -127,8 +127,8 @@ namespace PriteDor.ViewModels.CV
             private string index = string.Empty;
             /// <summary>
             /// Built once and cached. Bit-range types add a range suffix, for example index 29 with
-            /// Bit3to0 gives "29.0-3". Other partial types add their numeric enum value, giving for
-            /// example "29.3" when that value is 3. All and UN show the bare index.
+            /// LowNib gives "29.0-3". Other partial types add their numeric enum value, giving for
+            /// example "29.3" when that value is 3. All and Byte8 show the bare index.
             /// </summary>
             public string Index
             {
@@ -137,15 +137,15 @@ namespace PriteDor.ViewModels.CV
                     if (string.IsNullOrEmpty(index))
                     {
                         index = ConfigurationVariable.Index.ToString();
-                        if (ConfigurationVariable.Type != eConfigurationVariableType.All && ConfigurationVariable.Type != eConfigurationVariableType.UN)
+                        if (ConfigurationVariable.Type != eConfigurationVariableType.All && ConfigurationVariable.Type != eConfigurationVariableType.Byte8)
                         {
-                            if (ConfigurationVariable.Type == eConfigurationVariableType.Bit6to0)
+                            if (ConfigurationVariable.Type == eConfigurationVariableType.Byte7)
                                 index += ".0-6";
-                            else if (ConfigurationVariable.Type == eConfigurationVariableType.Bit5to0)
+                            else if (ConfigurationVariable.Type == eConfigurationVariableType.Byte6)
                                 index += ".0-5";
-                            else if (ConfigurationVariable.Type == eConfigurationVariableType.Bit3to0)
+                            else if (ConfigurationVariable.Type == eConfigurationVariableType.LowNib)
                                 index += ".0-3";
-                            else if (ConfigurationVariable.Type == eConfigurationVariableType.Bit7to4)
+                            else if (ConfigurationVariable.Type == eConfigurationVariableType.HighNib)
                                 index += ".4-7";
                             else
                                 index += "." + ((int)ConfigurationVariable.Type).ToString();
@@ -324,9 +324,9 @@ namespace PriteDor.ViewModels.CV
             {
                 get
                 {
-                    // Bits 4 and 5 are enabled only for types ordered after Bit3to0. Ranges up to
+                    // Bits 4 and 5 are enabled only for types ordered after LowNib. Ranges up to
                     // 0-3 grey them out.
-                    if (ConfigurationVariable.Type > eConfigurationVariableType.Bit3to0)
+                    if (ConfigurationVariable.Type > eConfigurationVariableType.LowNib)
                     {
                         if ((CvValue & 0x10) > 0)
                             return PriteDor.ViewModels.CV.ConfigurationVariableViewModel.CvValueBinColorTrue;
@@ -340,7 +340,7 @@ namespace PriteDor.ViewModels.CV
             }
             void ExecuteValueBin4ToggleCommand()
             {
-                if (ConfigurationVariable.Type > eConfigurationVariableType.Bit3to0)
+                if (ConfigurationVariable.Type > eConfigurationVariableType.LowNib)
                 {
                     if ((CvValue & 0x10) > 0)
                         CvValue = (byte)(CvValue & ~0x10);
@@ -353,7 +353,7 @@ namespace PriteDor.ViewModels.CV
             {
                 get
                 {
-                    if (ConfigurationVariable.Type > eConfigurationVariableType.Bit3to0)
+                    if (ConfigurationVariable.Type > eConfigurationVariableType.LowNib)
                     {
                         if ((CvValue & 0x20) > 0)
                             return PriteDor.ViewModels.CV.ConfigurationVariableViewModel.CvValueBinColorTrue;
@@ -367,7 +367,7 @@ namespace PriteDor.ViewModels.CV
             }
             void ExecuteValueBin5ToggleCommand()
             {
-                if (ConfigurationVariable.Type > eConfigurationVariableType.Bit3to0)
+                if (ConfigurationVariable.Type > eConfigurationVariableType.LowNib)
                 {
                     if ((CvValue & 0x20) > 0)
                         CvValue = (byte)(CvValue & ~0x20);
@@ -380,8 +380,8 @@ namespace PriteDor.ViewModels.CV
             {
                 get
                 {
-                    // Bit 6 needs a type after Bit5to0 in the enum order.
-                    if (ConfigurationVariable.Type > eConfigurationVariableType.Bit5to0)
+                    // Bit 6 needs a type after Byte6 in the enum order.
+                    if (ConfigurationVariable.Type > eConfigurationVariableType.Byte6)
                     {
                         if ((CvValue & 0x40) > 0)
                             return PriteDor.ViewModels.CV.ConfigurationVariableViewModel.CvValueBinColorTrue;
@@ -395,7 +395,7 @@ namespace PriteDor.ViewModels.CV
             }
             void ExecuteValueBin6ToggleCommand()
             {
-                if (ConfigurationVariable.Type > eConfigurationVariableType.Bit5to0)
+                if (ConfigurationVariable.Type > eConfigurationVariableType.Byte6)
                 {
                     if ((CvValue & 0x40) > 0)
                         CvValue = (byte)(CvValue & ~0x40);
@@ -408,8 +408,8 @@ namespace PriteDor.ViewModels.CV
             {
                 get
                 {
-                    // Bit 7 needs a type after Bit6to0, so a 0-6 range keeps the top bit fixed.
-                    if (ConfigurationVariable.Type > eConfigurationVariableType.Bit6to0)
+                    // Bit 7 needs a type after Byte7, so a 0-6 range keeps the top bit fixed.
+                    if (ConfigurationVariable.Type > eConfigurationVariableType.Byte7)
                     {
                         if ((CvValue & 0x80) > 0)
                             return PriteDor.ViewModels.CV.ConfigurationVariableViewModel.CvValueBinColorTrue;
@@ -423,7 +423,7 @@ namespace PriteDor.ViewModels.CV
             }
             void ExecuteValueBin7ToggleCommand()
             {
-                if (ConfigurationVariable.Type > eConfigurationVariableType.Bit6to0)
+                if (ConfigurationVariable.Type > eConfigurationVariableType.Byte7)
                 {
                     if ((CvValue & 0x80) > 0)
                         CvValue = (byte)(CvValue & ~0x80);
