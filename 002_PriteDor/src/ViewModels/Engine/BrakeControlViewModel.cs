@@ -153,7 +153,7 @@ namespace PriteDor.ViewModels.Engine
 							// locomotive.
 							if (((App)Application.Current).TemporaryCar is BrilaTor.Models.Cars.Locomotive)
 							{
-								((BrilaTor.Models.Cars.Locomotive)((App)Application.Current).TemporaryCar).Speed = new BrilaTor.Models.Cars.Speed(0, BrilaTor.Enums.eDirections.NONE);
+								((BrilaTor.Models.Cars.Locomotive)((App)Application.Current).TemporaryCar).Speed = new BrilaTor.Models.Cars.Speed(0, BrilaTor.Enums.eDirections.Any);
 							}
 
 							OnPropertyChanged("ConstantBrakingDistanceTestSpeed");
@@ -1923,7 +1923,7 @@ namespace PriteDor.ViewModels.Engine
 
 								if (((App)Application.Current).TemporaryCar is BrilaTor.Models.Cars.Locomotive)
 								{
-									((BrilaTor.Models.Cars.Locomotive)((App)Application.Current).TemporaryCar).Speed = new BrilaTor.Models.Cars.Speed(0, BrilaTor.Enums.eDirections.NONE);
+									((BrilaTor.Models.Cars.Locomotive)((App)Application.Current).TemporaryCar).Speed = new BrilaTor.Models.Cars.Speed(0, BrilaTor.Enums.eDirections.Any);
 								}
 
 								OnPropertyChanged("ConstantBrakingDistanceTestSpeed");
@@ -1987,7 +1987,7 @@ namespace PriteDor.ViewModels.Engine
 
 									if (((App)Application.Current).TemporaryCar is BrilaTor.Models.Cars.Locomotive)
 									{
-										((BrilaTor.Models.Cars.Locomotive)((App)Application.Current).TemporaryCar).Speed = new BrilaTor.Models.Cars.Speed(0, BrilaTor.Enums.eDirections.NONE);
+										((BrilaTor.Models.Cars.Locomotive)((App)Application.Current).TemporaryCar).Speed = new BrilaTor.Models.Cars.Speed(0, BrilaTor.Enums.eDirections.Any);
 									}
 
 									OnPropertyChanged("ConstantBrakingDistanceTestSpeed");
@@ -2037,7 +2037,7 @@ namespace PriteDor.ViewModels.Engine
 					}
 				}
 
-				return direction == null ? eDirections.MIN : (eDirections)direction;
+				return direction == null ? eDirections.Forward : (eDirections)direction;
 			}
 
 			set
@@ -2062,7 +2062,7 @@ namespace PriteDor.ViewModels.Engine
 			get
 			{
 				// MIN shows a left chevron; any other direction, including MAX, shows a right one.
-				return Direction != eDirections.MIN ? MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right", eIconColor.white) : MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left", eIconColor.white);
+				return Direction != eDirections.Forward ? MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right", eIconColor.white) : MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left", eIconColor.white);
 			}
 		}
 
@@ -2082,12 +2082,12 @@ namespace PriteDor.ViewModels.Engine
 				await Task.Delay(200);
 
 				// Release stop
-				((BrilaTor.Models.Cars.Locomotive)((App)Application.Current).TemporaryCar).Speed = new BrilaTor.Models.Cars.Speed(0, eDirections.NONE);
+				((BrilaTor.Models.Cars.Locomotive)((App)Application.Current).TemporaryCar).Speed = new BrilaTor.Models.Cars.Speed(0, eDirections.Any);
 				await Task.Delay(200);
 			}
 
 			// Toggle direction
-			Direction = Direction == eDirections.MIN ? eDirections.MAX : eDirections.MIN;
+			Direction = Direction == eDirections.Forward ? eDirections.Backward : eDirections.Forward;
 		}
 
 		public ICommand ConstantBrakingDistanceTestStopCommand { get; }
@@ -2106,7 +2106,7 @@ namespace PriteDor.ViewModels.Engine
 
 				if (((App)Application.Current).TemporaryCar is BrilaTor.Models.Cars.Locomotive)
 				{
-					((BrilaTor.Models.Cars.Locomotive)((App)Application.Current).TemporaryCar).Speed = new BrilaTor.Models.Cars.Speed(0, BrilaTor.Enums.eDirections.NONE);
+					((BrilaTor.Models.Cars.Locomotive)((App)Application.Current).TemporaryCar).Speed = new BrilaTor.Models.Cars.Speed(0, BrilaTor.Enums.eDirections.Any);
 				}
 
 				OnPropertyChanged("ConstantBrakingDistanceTestSpeed");

@@ -301,11 +301,11 @@ namespace PriteDor.ViewModels.Throttle
             {
                 CurrentObject.SimulationSpeed = new Speed(0, Direction);
                 await Task.Delay(200);
-                CurrentObject.SimulationSpeed = new Speed(0, eDirections.INVALID);
+                CurrentObject.SimulationSpeed = new Speed(0, eDirections.Error);
                 await Task.Delay(200);
             }
             // Any direction other than Forwards, INVALID included, becomes Forwards.
-            Direction = Direction == eDirections.Forwards ? eDirections.Backwards : eDirections.Forwards;
+            Direction = Direction == eDirections.Forward ? eDirections.Backward : eDirections.Forward;
         }
 
         public System.Windows.Input.ICommand SpeedStopCommand { get; private set; }
@@ -316,7 +316,7 @@ namespace PriteDor.ViewModels.Throttle
             // assigned directly.
             if (speedToBe.Step == 0)
             {
-                speedToBe = new Speed(0, eDirections.INVALID);
+                speedToBe = new Speed(0, eDirections.Error);
                 CurrentObject.SimulationSpeed = speedToBe;
                 OnPropertyChanged("SpeedToBe");
                 OnPropertyChanged("SpeedToBeText");
@@ -331,7 +331,7 @@ namespace PriteDor.ViewModels.Throttle
         {
             get
             {
-                return Direction == eDirections.Forwards ? BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right") : BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left");
+                return Direction == eDirections.Forward ? BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right") : BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left");
             }
         }
 
@@ -341,7 +341,7 @@ namespace PriteDor.ViewModels.Throttle
             {
                 // Only Forwards shows the right chevron; Backwards and INVALID both show the left
                 // one.
-                return CurrentObject.SimulationSpeedCurrent.Direction == eDirections.Forwards ? BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right") : BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left");
+                return CurrentObject.SimulationSpeedCurrent.Direction == eDirections.Forward ? BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right") : BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left");
             }
         }
 

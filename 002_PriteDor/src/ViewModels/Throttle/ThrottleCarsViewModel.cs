@@ -307,9 +307,9 @@ namespace PriteDor.ViewModels.Throttle
                     OnPropertyChanged("SpeedProgress");
 
                     // Any direction other than Reverse, including unknown, is shown as forward.
-                    if(car.Decoder.Speed.Direction == eDirections.Reverse)
+                    if(car.Decoder.Speed.Direction == eDirections.Backward)
                     {
-                        direction = eDirections.Reverse;
+                        direction = eDirections.Backward;
                     }
                     else
                     {
@@ -328,7 +328,7 @@ namespace PriteDor.ViewModels.Throttle
                         OnPropertyChanged("SpeedProgress");
 
                         // An update without a direction change keeps the last known direction.
-                        if (e.NewValue.Direction != eDirections.UnknowOrNoChanging)
+                        if (e.NewValue.Direction != eDirections.Any)
                         {
                             this.direction = e.NewValue.Direction;
                         }
@@ -425,7 +425,7 @@ namespace PriteDor.ViewModels.Throttle
 
                     if (this.Car is Locomotive)
                     {
-                        (this.Car as Locomotive).Speed = new Speed((byte)0, eDirections.UnknowOrNoChanging);
+                        (this.Car as Locomotive).Speed = new Speed((byte)0, eDirections.Any);
                     }
 
                     OnPropertyChanged(nameof(Speed));
@@ -558,13 +558,13 @@ namespace PriteDor.ViewModels.Throttle
                         // Stoppen
                         loco.Speed = new Speed(0, this.Direction);
                         await Task.Delay(200);
-                        loco.Speed = new Speed(0, eDirections.UnknowOrNoChanging);
+                        loco.Speed = new Speed(0, eDirections.Any);
                         await Task.Delay(200);
                     }
                 }
 
                 // Hacke wir drehen die Richtung
-                this.Direction = (this.Direction == eDirections.Forward ? eDirections.Reverse : eDirections.Forward);
+                this.Direction = (this.Direction == eDirections.Forward ? eDirections.Backward : eDirections.Forward);
             }
             #endregion
 

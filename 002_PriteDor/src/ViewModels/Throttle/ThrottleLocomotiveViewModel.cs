@@ -1243,7 +1243,7 @@ namespace PriteDor.ViewModels.Throttle
                 if ((Xamarin.Forms.Application.Current as App).TemporaryCar is Locomotive)
                 {
                     ((Xamarin.Forms.Application.Current as App).TemporaryCar as Locomotive).Speed =
-                        new Speed(0, eDirections.Undefined);
+                        new Speed(0, eDirections.Any);
                 }
 
                 this.OnPropertyChanged(nameof(this.Speed));
@@ -1387,7 +1387,7 @@ namespace PriteDor.ViewModels.Throttle
         {
             get
             {
-                if (this.Direction != eDirections.Forwards)
+                if (this.Direction != eDirections.Forward)
                 {
                     return MaterialDesignIcon.GetMaterialDesignIconPath(
                         MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right");
@@ -1404,7 +1404,7 @@ namespace PriteDor.ViewModels.Throttle
         {
             get
             {
-                if (this.Direction != eDirections.Forwards)
+                if (this.Direction != eDirections.Forward)
                 {
                     return MaterialDesignIcon.GetMaterialDesignIconPath(
                         MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right",
@@ -1435,12 +1435,12 @@ namespace PriteDor.ViewModels.Throttle
                 {
                     locomotive.Speed = new Speed(0, this.Direction);
                     await Task.Delay(200);
-                    locomotive.Speed = new Speed(0, eDirections.Undefined);
+                    locomotive.Speed = new Speed(0, eDirections.Any);
                     await Task.Delay(200);
                 }
             }
 
-            this.Direction = this.Direction == eDirections.Forwards ? eDirections.Backwards : eDirections.Forwards;
+            this.Direction = this.Direction == eDirections.Forward ? eDirections.Backward : eDirections.Forward;
         }
 
         public bool TrackPowerState
