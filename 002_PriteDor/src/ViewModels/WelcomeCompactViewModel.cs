@@ -625,7 +625,7 @@ namespace PriteDor.ViewModels
                                 Nullable<byte> toolwerkEgrsValue = null;
                                 Nullable<eDrateViaProgrammerSusiPowerDevice> ausgangValue = null;
                                 await Task.Delay(500);
-                                e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.ProgrammingModeDirect;
+                                e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
 
                                 await Task.Delay(300);
                                 // SUSI is probed with power device Short only when the programmer
@@ -658,7 +658,7 @@ namespace PriteDor.ViewModels
                                     }
                                 }
 
-                                e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.Off;
+                                e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
                                 // This is the second attempt, with the SUSI power device Off. It
                                 // runs when the Short probe was skipped or all three of its tries
                                 // threw.
@@ -667,7 +667,7 @@ namespace PriteDor.ViewModels
                                     e.DrateViaProgrammer.CommandStation.SusiDevice = eDrateViaProgrammerSusiPowerDevice.Off;
 
                                     await Task.Delay(300);
-                                    e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.ProgrammingModeDirect;
+                                    e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
                                     await Task.Delay(2000);
                                     errorCounter = 3;
                                     while (errorCounter > 0 && !cts.IsCancellationRequested)
@@ -698,7 +698,7 @@ namespace PriteDor.ViewModels
                                     }
                                 }
                                 // The programmer's mode is set to Off after the SUSI probes.
-                                e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.Off;
+                                e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
                                 await Task.Delay(300);
                                 // The sound module page opens only when SUSI CV 3 read back 162
                                 // and the power device that worked was recorded. The method

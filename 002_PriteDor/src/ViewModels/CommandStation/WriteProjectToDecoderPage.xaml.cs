@@ -286,7 +286,7 @@ namespace PriteDor.ViewModels.CommandStation
                             {
                                 await Task.Delay(500);
                                 // Decoderausgang aktivieren
-                                SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.MainTrack;
+                                SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigital;
                                 await Task.Delay(300);
                                 if (Array.IndexOf(SmartProgrammer.CommandStation.AvailableExtensions,
                                                   eDrateViaProgrammerExtensions.Susi1) >= 0)
@@ -325,7 +325,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     }
                                 }
                                 // Decoderausgang deaktivieren
-                                SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.NoPower;
+                                SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
 
                                 // Erster Trick war nicht 100% zielführend.
                                 if (cv_susi_900 == null)
@@ -334,7 +334,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     SmartProgrammer.CommandStation.SusiDevice = eDrateViaProgrammerSusiPowerDevice.Turnout;
                                     await Task.Delay(300);
                                     // Decoderausgang aktivieren:
-                                    SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.MainTrack;
+                                    SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigital;
                                     await Task.Delay(2000);
 
                                     // 5 Versuche unternehmen
@@ -362,7 +362,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     }
                                 }
                                 // Decoderausgang deaktivieren
-                                SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.NoPower;
+                                SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
                             }
                             await Task.Delay(300);
 

@@ -285,7 +285,7 @@ namespace PriteDor.ViewModels.CommandStation
       {
         // Configure CV-59
         await Task.Delay(500);
-        commandStation.Mode = eDrateViaProgrammerPowerMode.ProgrammingTrack;
+        commandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
         await Task.Delay(1000);
         // Values 1 to 4 are written to CV-59 in turn, one second apart. Failures are ignored so
         // every value is attempted.
@@ -319,7 +319,7 @@ namespace PriteDor.ViewModels.CommandStation
       }
       // Power is switched off whether or not the write succeeded.
       await Task.Delay(500);
-      commandStation.Mode = eDrateViaProgrammerPowerMode.Off;
+      commandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
       return cvWriteOk;
     }
 
@@ -358,7 +358,7 @@ namespace PriteDor.ViewModels.CommandStation
       
       await Task.Delay(500);
       // Configure CV-59
-      commandStation.Mode = eDrateViaProgrammerPowerMode.ProgrammingTrack;
+      commandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
       await Task.Delay(1000);
       for (byte i = 1; i < 5; i++)
       {
@@ -381,11 +381,11 @@ namespace PriteDor.ViewModels.CommandStation
       var lastCV32 = (byte)0xff;
       await commandStation.DccConfigurationVariableProgModeWrite((ushort)31, lastCV31);
       await commandStation.DccConfigurationVariableProgModeWrite((ushort)32, lastCV32);
-      commandStation.Mode = eDrateViaProgrammerPowerMode.Off;
+      commandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
 
       // Write configuration variables
       await Task.Delay(500);
-      commandStation.Mode = eDrateViaProgrammerPowerMode.Programming;
+      commandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
       progressState.Message = Translation.GetTranslation("process.writingCV");
       progressState.Total = (uint)cvs.Length;
       for (int o = 0; o < cvs.Length; o++)
@@ -439,7 +439,7 @@ namespace PriteDor.ViewModels.CommandStation
       // Finish programming
       progressState.Message = Translation.GetTranslation("process.finishing");
       await Task.Delay(500);
-      commandStation.Mode = eDrateViaProgrammerPowerMode.Off;
+      commandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
       // This returns true even when single CV writes failed, because their exceptions are
       // swallowed above.
       return true;
@@ -579,7 +579,7 @@ namespace PriteDor.ViewModels.CommandStation
         progressState.Message = Translation.GetTranslation("process.finishing");
 
         // Configure apply decoder configuration variables
-        commandStation.Mode = eDrateViaProgrammerPowerMode.Programming;
+        commandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
         await Task.Delay(1000);
         // CV-8 is written with value 8 twice via POM, one second apart, with errors ignored.
         for (byte i = 0; i < 2; i++)
@@ -615,7 +615,7 @@ namespace PriteDor.ViewModels.CommandStation
         }
       }
       await Task.Delay(500);
-      commandStation.Mode = eDrateViaProgrammerPowerMode.Off;
+      commandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
       return cvWriteOk;
     }
 

@@ -448,7 +448,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                 // With no SUSI device, the DCC programming mode is used. With a device, the
                 // program track is used and the device is selected below.
-                drateViaProgrammer.CommandStation.PowerMode = device == null ? eDrateViaProgrammerPowerMode.PROGRAM_MODE : eDrateViaProgrammerPowerMode.PROGRAM_TRACK;
+                drateViaProgrammer.CommandStation.PowerMode = device == null ? eDrateViaProgrammerPowerMode.TrackDigitalProg : eDrateViaProgrammerPowerMode.TrackDigitalProg;
 
                 await Task.Delay(500);
 
@@ -496,7 +496,7 @@ namespace PriteDor.ViewModels.CommandStation
                 }
 
                 // Track power is stopped before the firmware install starts.
-                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.STOP;
+                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.EmergencyStop;
 
                 if (baseDecoder != null)
                 {
@@ -552,7 +552,7 @@ namespace PriteDor.ViewModels.CommandStation
 
             Task.Run(async () =>
             {
-                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.STOP;
+                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.EmergencyStop;
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -569,7 +569,7 @@ namespace PriteDor.ViewModels.CommandStation
                     hudEventArgs.Message = Translation.GetTranslation("process.writing");
                 });
 
-                drateViaProgrammer.CommandStation.PowerMode = device == null ? eDrateViaProgrammerPowerMode.PROGRAM_MODE : eDrateViaProgrammerPowerMode.PROGRAM_TRACK;
+                drateViaProgrammer.CommandStation.PowerMode = device == null ? eDrateViaProgrammerPowerMode.TrackDigitalProg : eDrateViaProgrammerPowerMode.TrackDigitalProg;
 
                 await Task.Delay(500);
 
@@ -614,7 +614,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                 // Power is stopped only on success. The failure returns above leave it in
                 // programming mode.
-                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.STOP;
+                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.EmergencyStop;
 
                 response.SetResult(true);
             });
@@ -641,7 +641,7 @@ namespace PriteDor.ViewModels.CommandStation
                 {
                     if (device == null)
                     {
-                        SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.PROGRAM_MODE;
+                        SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
 
                         await Task.Delay(500);
 
@@ -722,11 +722,11 @@ namespace PriteDor.ViewModels.CommandStation
                             break;
                         }
 
-                        SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.STOP;
+                        SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.EmergencyStop;
                     }
                     else
                     {
-                        SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.PROGRAM_TRACK;
+                        SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
 
                         await Task.Delay(500);
 
@@ -808,7 +808,7 @@ namespace PriteDor.ViewModels.CommandStation
                             break;
                         }
 
-                        SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.STOP;
+                        SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.EmergencyStop;
                     }
                 }
 
@@ -829,7 +829,7 @@ namespace PriteDor.ViewModels.CommandStation
 
             Task.Run(async () =>
             {
-                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.STOP;
+                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.EmergencyStop;
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -846,7 +846,7 @@ namespace PriteDor.ViewModels.CommandStation
                     hudEventArgs.Message = Translation.GetTranslation("process.writing");
                 });
 
-                drateViaProgrammer.CommandStation.PowerMode = device == null ? eDrateViaProgrammerPowerMode.PROGRAM_MODE : eDrateViaProgrammerPowerMode.PROGRAM_TRACK;
+                drateViaProgrammer.CommandStation.PowerMode = device == null ? eDrateViaProgrammerPowerMode.TrackDigitalProg : eDrateViaProgrammerPowerMode.TrackDigitalProg;
 
                 await Task.Delay(500);
 
@@ -1219,7 +1219,7 @@ namespace PriteDor.ViewModels.CommandStation
                 });
 
                 // This path ends with power OFF, while the other copy paths end with STOP.
-                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.OFF;
+                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.PowerOff;
 
                 response.SetResult(true);
             });

@@ -35,7 +35,7 @@ progressState.PropertyChanged += async (sender, e) =>
 // fail.
 progressState.Error += (sender, e) =>
 {
-    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Stop;
+    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
     hudEventArgs.ShowPercentage = false;
     response.SetResult(false);
 };
@@ -47,7 +47,7 @@ byte versionLow = 0;
 // SUSI device is read by SUSI CV.
 if (!device.HasValue)
 {
-    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Programming;
+    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.TrackDigitalProg;
     await System.Threading.Tasks.Task.Delay(1500);
     for (int errorCounter = 0; errorCounter < 5; ++errorCounter)
     {
@@ -87,12 +87,12 @@ if (!device.HasValue)
     }
 
     // Power is stopped after the loop whether or not a read succeeded.
-    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Stop;
+    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
     await System.Threading.Tasks.Task.Delay(500);
 }
 else
 {
-    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Main;
+    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.TrackDigital;
     await System.Threading.Tasks.Task.Delay(300);
     // The mode is set before the device, each followed by a settle delay, and this order is
     // repeated in every SUSI path.
@@ -133,7 +133,7 @@ else
         }
     }
 
-    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Stop;
+    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
     await System.Threading.Tasks.Task.Delay(500);
 }
 
@@ -160,17 +160,17 @@ if (availableVersion > deviceImpletented)
                 drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.RailUpdate;
                 await System.Threading.Tasks.Task.Delay(500);
                 firmwareUpdateResponse = await drateViaProgrammer.UpdateRailUpdateSusiFirmware(firmwareData, progressState);
-                drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Stop;
+                drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
                 await System.Threading.Tasks.Task.Delay(200);
             }
             else
             {
-                drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.SusiUpdate;
+                drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.UpdateOverSusi;
                 await System.Threading.Tasks.Task.Delay(500);
                 drateViaProgrammer.SusiDevice = device.Value;
                 await System.Threading.Tasks.Task.Delay(500);
                 firmwareUpdateResponse = await drateViaProgrammer.SusiUpdateFirmware(firmwareData, progressState);
-                drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Stop;
+                drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
                 await System.Threading.Tasks.Task.Delay(200);
             }
         }
@@ -226,7 +226,7 @@ progressState.PropertyChanged += async (sender, e) =>
 };
 progressState.Error += (sender, e) =>
 {
-    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Stop;
+    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
     hudEventArgs.ShowPercentage = false;
     response.SetResult(false);
 };
@@ -242,19 +242,19 @@ try
         await System.Threading.Tasks.Task.Delay(2000);
         // The rail path returns early, so the SUSI setup below only runs when a device is set.
         firmwareInstalledResponse = await drateViaProgrammer.UpdateRailUpdateSusiData(data, progressState);
-        drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Stop;
+        drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
         await System.Threading.Tasks.Task.Delay(500);
         hudEventArgs.ShowPercentage = false;
         response.SetResult(firmwareInstalledResponse);
         return;
     }
 
-    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.SusiUpdate;
+    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.UpdateOverSusi;
     await System.Threading.Tasks.Task.Delay(500);
     drateViaProgrammer.SusiDevice = device.Value;
     await System.Threading.Tasks.Task.Delay(500);
     firmwareInstalledResponse = await drateViaProgrammer.SusiUpdateSounddata(data, progressState);
-    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Stop;
+    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
     await System.Threading.Tasks.Task.Delay(500);
     hudEventArgs.ShowPercentage = false;
     response.SetResult(firmwareInstalledResponse);
@@ -303,7 +303,7 @@ progressState.PropertyChanged += async (sender, e) =>
 };
 progressState.Error += (sender, e) =>
 {
-    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Stop;
+    drateViaProgrammer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
     hudEventArgs.ShowPercentage = false;
     response.SetResult(false);
 };
@@ -375,7 +375,7 @@ await System.Threading.Tasks.Task.Delay(100);
             /// </summary>
             internal void gck(object sender, System.EventArgs e)
             {
-commandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Stop;
+commandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
 hudEventArgs.ShowPercentage = false;
             }
         }
@@ -396,7 +396,7 @@ await System.Threading.Tasks.Task.Delay(100);
             }
             internal void gcs(object sender, System.EventArgs e)
             {
-commandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Stop;
+commandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
 hudEventArgs.ShowPercentage = false;
             }
         }
@@ -417,7 +417,7 @@ await System.Threading.Tasks.Task.Delay(100);
             }
             internal void gda(object sender, System.EventArgs e)
             {
-commandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Stop;
+commandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
 hudEventArgs.ShowPercentage = false;
             }
         }

@@ -82,7 +82,7 @@ namespace PriteDor.ViewModels.CommandStation
                         int errorCounter = 0;
 
                         // Test DCC Poewr Mode
-                        SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Main;
+                        SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.TrackDigitalMain;
 
                         // Test DCC POM
                         while (errorCounter < 5)
@@ -117,7 +117,7 @@ namespace PriteDor.ViewModels.CommandStation
                         if (!isDecoder)
                         {
                             // Switching to programming power before the service-mode read.
-                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Programming;
+                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.TrackDigitalProg;
 
                             // Reset so the fallback gets its own five attempts.
                             errorCounter = 0;
@@ -146,11 +146,11 @@ namespace PriteDor.ViewModels.CommandStation
                             // SUSI is tried only when no DCC decoder answered and the project
                             // contains sound. Power goes off first so the mode switch happens
                             // without track power.
-                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
                             await Task.Delay(500);
                             // Each mode change is followed by a short wait before the next
                             // command.
-                            SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.SUSI;
+                            SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.SusiConfigurationVariable;
                             await Task.Delay(300);
 
                             // The decoder socket is only tried when the programmer reports the
@@ -227,7 +227,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                             // The programmer is left in Programming mode whether or not SUSI
                             // answered.
-                            SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.Programming;
+                            SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
                             await Task.Delay(500);
                         }
 
@@ -366,7 +366,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 else
                                 {
                                     // Turn Off Mode
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                                     Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -395,11 +395,11 @@ namespace PriteDor.ViewModels.CommandStation
                             {
                                 // Power is cycled to Main only when it is not already Main. The
                                 // off phase lasts 500 ms.
-                                if(SmartProgrammer.CommandStation.PowerMode != (ushort)BrilaTor.eCommandStationPowerMode.Main)
+                                if(SmartProgrammer.CommandStation.PowerMode != (ushort)BrilaTor.eCommandStationPowerMode.TrackDigitalMain)
                                 {
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
                                     await Task.Delay(500);
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Main;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.TrackDigitalMain;
                                 }
 
                                 errorCounter = 0;
@@ -617,11 +617,11 @@ namespace PriteDor.ViewModels.CommandStation
                             {
                                 // Programming-track branch: the decoder did not report bit 0x08 in
                                 // CV 29.
-                                if (SmartProgrammer.CommandStation.PowerMode != (ushort)eCommandStationPowerMode.Programming)
+                                if (SmartProgrammer.CommandStation.PowerMode != (ushort)eCommandStationPowerMode.TrackDigitalProg)
                                 {
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)eCommandStationPowerMode.Off;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)eCommandStationPowerMode.PowerOff;
                                     await Task.Delay(500);
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)eCommandStationPowerMode.Programming;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)eCommandStationPowerMode.TrackDigitalProg;
                                 }
 
                                 errorCounter = 0;
@@ -815,7 +815,7 @@ namespace PriteDor.ViewModels.CommandStation
                             // extended read failed.
                             if (!manufacturerId.Equals("55000000") && !manufacturerId.Equals("A2000000"))
                             {
-                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                                 Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -912,10 +912,10 @@ namespace PriteDor.ViewModels.CommandStation
                                     {
                                         cv900 = 0;
 
-                                        SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                        SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
                                         await Task.Delay(500);
 
-                                        SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Programming;
+                                        SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.TrackDigitalProg;
 
                                         // errorCounter was reset before the manufacturer check, so
                                         // this loop starts from 0.
@@ -967,7 +967,7 @@ namespace PriteDor.ViewModels.CommandStation
                             // unsupported-decoder dialog is shown.
                             if (decoderModel is null)
                             {
-                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                                 Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -1015,7 +1015,7 @@ namespace PriteDor.ViewModels.CommandStation
                             {
                                 //soundmodule might being loaded, but loader-file is XP5 or vice versa
 
-                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                                 Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -1045,7 +1045,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     ) {
                                     //soundmodul steckverbinder-indifferent
 
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                                     Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -1119,7 +1119,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 // incomplete before anything is written to the device.
                                 if (sound_data_length == 0)
                                 {
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                                     Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -1150,7 +1150,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                                     errorCounter = 0;
 
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Programming;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.TrackDigitalProg;
 
                                     await Task.Delay(300);
 
@@ -1189,7 +1189,7 @@ namespace PriteDor.ViewModels.CommandStation
                                         break;
                                     }
 
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                                     // use with caution because cv900 might return might be a wired result
                                     if (!cv_susi_900.HasValue)
@@ -1197,7 +1197,7 @@ namespace PriteDor.ViewModels.CommandStation
                                         if (Array.IndexOf(SmartProgrammer.CommandStation.AvailableExtensions, eDrateViaProgrammerExtensions.SusiPlusToSocket) >= 0)
                                         {
                                             await Task.Delay(500);
-                                            SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.SUSI;
+                                            SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.SusiConfigurationVariable;
                                             await Task.Delay(300);
 
                                             SmartProgrammer.CommandStation.SusiDevice = eDrateViaProgrammerSusiPowerDevice.DecoderSocket;
@@ -1228,14 +1228,14 @@ namespace PriteDor.ViewModels.CommandStation
                                                 break;
                                             }
 
-                                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
                                         }
 
                                         if(!cv_susi_900.HasValue)
                                         {
                                             // XP3.6 inside
                                             await Task.Delay(500);
-                                            SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.SUSI;
+                                            SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.SusiConfigurationVariable;
                                             await Task.Delay(300);
 
                                             SmartProgrammer.CommandStation.SusiDevice = eDrateViaProgrammerSusiPowerDevice.ProgOut0;
@@ -1269,7 +1269,7 @@ namespace PriteDor.ViewModels.CommandStation
                                             }
                                         }
 
-                                        SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.Programming;
+                                        SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
                                     }
 
                                     await Task.Delay(300);
@@ -1283,7 +1283,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     CancellationTokenSource ctsDialog = new CancellationTokenSource();
                                     bool dialogResponse = false;
 
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                                     Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -1328,7 +1328,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 CancellationTokenSource ctsDialog = new CancellationTokenSource();
                                 bool dialogResponse = false;
 
-                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                                 Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -1396,14 +1396,14 @@ namespace PriteDor.ViewModels.CommandStation
 
                             // The programmer is switched off before the firmware or SUSI checks
                             // that follow.
-                            SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.Off;
+                            SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
 
                             // Start Check Firmware etc
                             if (decoder is DrateViaDecoder4_1Sound)
                             {
                                 // Wait for turn off booster
                                 await Task.Delay(10000);
-                                SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.SUSI;
+                                SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.SusiConfigurationVariable;
                                 await Task.Delay(300);
 
                                 if (Array.IndexOf(SmartProgrammer.CommandStation.AvailableExtensions, eDrateViaProgrammerExtensions.SusiPlusToSocket) >= 0)
@@ -1472,7 +1472,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     }
                                 }
 
-                                SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.Programming;
+                                SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
                             }
                             else if(decoder is DrateViaDecoderXP5_1 && !string.IsNullOrEmpty(decoderModel.FirmwareId))
                             {
@@ -1482,7 +1482,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                                 if (useRailCom)
                                 {
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)eCommandStationPowerMode.Main;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)eCommandStationPowerMode.TrackDigitalMain;
 
                                     errorCounter = 0;
 
@@ -1560,7 +1560,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                                 if (checkFirmwareVersion.Equals("0.0.0.0"))
                                 {
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)eCommandStationPowerMode.Programming;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)eCommandStationPowerMode.TrackDigitalProg;
 
                                     errorCounter = 0;
 
@@ -1637,7 +1637,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     }
                                 }
 
-                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                                 // With a connected power pack the wait is 6 s, to let it
                                 // discharge, before the update. Otherwise it is 2 s.
@@ -1798,7 +1798,7 @@ namespace PriteDor.ViewModels.CommandStation
                                                 await Task.Delay(5000);
 
                                                 SmartProgrammer.CommandStation.Mode =
-                                                    eDrateViaProgrammerPowerMode.Programming;
+                                                    eDrateViaProgrammerPowerMode.TrackDigitalProg;
 
                                                 if (functionOk)
                                                 {
@@ -1854,7 +1854,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     cts = new CancellationTokenSource();
                                     globalCancel = false;
 
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                                     Device.BeginInvokeOnMainThread(
                                         () => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
@@ -2012,7 +2012,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                             if (!cvWriteOk)
                             {
-                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                                 SmartProgrammer.BeepError();
 
@@ -2043,7 +2043,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 (decoder.Decoder as iDecoder).SetAssembledDate(new DateTime(2000, 1, 1, 0, 0, 0).AddSeconds(decoderAssemblyDate));
                             }
 
-                            SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.Programming;
+                            SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
 
                             // sound specific or not?
                             if (decoder is DrateViaDecoder4_1Sound && isSound)
@@ -2098,7 +2098,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                                 await Task.Run(async () => await Task.Delay(2500));
 
-                                SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.Off;
+                                SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
 
                                 if (!isFunction)
                                 {
@@ -2214,7 +2214,7 @@ namespace PriteDor.ViewModels.CommandStation
                                             }
 
                                             // end programming mode
-                                            SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.Programming;
+                                            SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
                                             
                                             await AsyncHelpers.Delay(2000);
                                         }
@@ -2246,7 +2246,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                                 await Task.Run(async () => await Task.Delay(2500));
 
-                                SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.Off;
+                                SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
 
                                 if (!isFunction)
                                 {
@@ -2296,7 +2296,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     await (decoder.Decoder as iDecoder).StoreDecoderDetails();
                                 }
 
-                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                                 // success
                                 SmartProgrammer.BeepSuccess();
@@ -2337,7 +2337,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 if (decoderSerial == 0u)
                                 {
                                     // read registration data
-                                    SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.SUSI;
+                                    SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.SusiConfigurationVariable;
                                     await Task.Delay(500);
 
                                     SmartProgrammer.CommandStation.SusiDevice = (eDrateViaProgrammerSusiPowerDevice)susiDevice;
@@ -2406,7 +2406,7 @@ namespace PriteDor.ViewModels.CommandStation
                                         decoderAssemblyDate = serialId | (uint)read_decoderSerial.Value;
                                     }
 
-                                    SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.Programming;
+                                    SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
                                     await Task.Delay(250);
                                 }
 
@@ -2463,7 +2463,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                             await Task.Run(async () => await Task.Delay(2500));
 
-                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                             if (!isFunction)
                             {
@@ -2507,7 +2507,7 @@ namespace PriteDor.ViewModels.CommandStation
                         {
                             // No DCC decoder answered and no SUSI sound device was found. Power
                             // goes off and the no-decoder dialog is shown.
-                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.Off;
+                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
 
                             Device.BeginInvokeOnMainThread(async () => 
                             {

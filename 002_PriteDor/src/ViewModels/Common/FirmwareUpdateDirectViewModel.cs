@@ -207,7 +207,7 @@ namespace PriteDor.ViewModels.Common
                                 // Turns track power off, then waits 8 s so the decoder's storage
                                 // capacitors drain; otherwise the decoder would not restart into
                                 // its update mode when power returns.
-                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Off;
+                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.PowerOff;
 
                                 progressState.Message = BrilaTor.Translation.Translation.GetTranslation("process.dischargeEnergyStorage");
                                 await System.Threading.Tasks.Task.Delay(8000); // wait 8 s to discharge the 2 x 1000 µF e-caps
@@ -238,7 +238,7 @@ namespace PriteDor.ViewModels.Common
                                 // the decoder time to finish writing.
                                 await System.Threading.Tasks.Task.Delay(5000); // Wait 5s                                    
 
-                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Off;
+                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.PowerOff;
 
                             }
                             catch (Exception)
@@ -311,7 +311,7 @@ namespace PriteDor.ViewModels.Common
                             {
                                 progressState.Message = BrilaTor.Translation.Translation.GetTranslation("process.updating");
 
-                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Off;
+                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.PowerOff;
 
                                 progressState.Message = BrilaTor.Translation.Translation.GetTranslation("process.dischargeEnergyStorage");
                                 // The same 8 s capacitor discharge and on/off timing as the
@@ -333,7 +333,7 @@ namespace PriteDor.ViewModels.Common
                                 
                                 await System.Threading.Tasks.Task.Delay(5000); // Wait 5s   
 
-                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Off;
+                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.PowerOff;
 
                             }
                             catch (Exception)
@@ -486,7 +486,7 @@ namespace PriteDor.ViewModels.Common
                                 // Power is switched off and the HUD is removed only inside the try
                                 // block, so after an exception the HUD stays until the error
                                 // alert.
-                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Off;
+                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.PowerOff;
 
                                 await System.Threading.Tasks.Task.Delay(200);
 
@@ -563,7 +563,7 @@ namespace PriteDor.ViewModels.Common
                                 // Turns power off for 2 s to reset the decoder, then switches to
                                 // the rail update power mode and waits 4 s for the decoder to
                                 // settle before the V1 transfer.
-                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Off;
+                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.PowerOff;
                                 
                                 await System.Threading.Tasks.Task.Delay(2000);
 
@@ -572,7 +572,7 @@ namespace PriteDor.ViewModels.Common
 
                                 response = await e.DrateViaProgrammer.CommandStation.UpdateRailUpdateDecoderFirmwareV1(firmwareFile.FirmwareData, progressState);
 
-                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Off;
+                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.PowerOff;
                             }
                             catch (Exception)
                             {

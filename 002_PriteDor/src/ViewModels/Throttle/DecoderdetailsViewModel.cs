@@ -381,7 +381,7 @@ namespace PriteDor.ViewModels.Throttle
                         {
                             // Editing a managed car programs on the main track.
                             if((CurrentObject as BaseCommandStation).CommandStation is BrilaTor.Models.CommandStations.Esu.DrateViaBox)
-                                ((BrilaTor.Models.CommandStations.Esu.DrateViaBox)(CurrentObject as BaseCommandStation).CommandStation).ProgrammingInterface = BrilaTor.Enums.eCommandStationPowerMode.MainTrack;
+                                ((BrilaTor.Models.CommandStations.Esu.DrateViaBox)(CurrentObject as BaseCommandStation).CommandStation).ProgrammingInterface = BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalMain;
 
                             locomotiv = locomotive;
                             break;
@@ -530,7 +530,7 @@ namespace PriteDor.ViewModels.Throttle
                         if (locomotive.Id == ((SelectedManagedCar as IManagedCar).Id))
                         {
                             if ((CurrentObject as BaseCommandStation).CommandStation is BrilaTor.Models.CommandStations.Esu.DrateViaBox) 
-                                    ((BrilaTor.Models.CommandStations.Esu.DrateViaBox)(CurrentObject as BaseCommandStation).CommandStation).ProgrammingInterface = BrilaTor.Enums.eCommandStationPowerMode.MainTrack;
+                                    ((BrilaTor.Models.CommandStations.Esu.DrateViaBox)(CurrentObject as BaseCommandStation).CommandStation).ProgrammingInterface = BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalMain;
 
                             locomotiv = locomotive;
                             break;
