@@ -82,7 +82,7 @@ namespace PriteDor.ViewModels.CommandStation
                         int errorCounter = 0;
 
                         // Test DCC Poewr Mode
-                        SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.TrackDigitalMain;
+                        SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalMain;
 
                         // Test DCC POM
                         while (errorCounter < 5)
@@ -117,7 +117,7 @@ namespace PriteDor.ViewModels.CommandStation
                         if (!isDecoder)
                         {
                             // Switching to programming power before the service-mode read.
-                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.TrackDigitalProg;
+                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg;
 
                             // Reset so the fallback gets its own five attempts.
                             errorCounter = 0;
@@ -146,7 +146,7 @@ namespace PriteDor.ViewModels.CommandStation
                             // SUSI is tried only when no DCC decoder answered and the project
                             // contains sound. Power goes off first so the mode switch happens
                             // without track power.
-                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
                             await Task.Delay(500);
                             // Each mode change is followed by a short wait before the next
                             // command.
@@ -366,7 +366,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 else
                                 {
                                     // Turn Off Mode
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                                     Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -395,11 +395,11 @@ namespace PriteDor.ViewModels.CommandStation
                             {
                                 // Power is cycled to Main only when it is not already Main. The
                                 // off phase lasts 500 ms.
-                                if(SmartProgrammer.CommandStation.PowerMode != (ushort)BrilaTor.eCommandStationPowerMode.TrackDigitalMain)
+                                if(SmartProgrammer.CommandStation.PowerMode != (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalMain)
                                 {
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
                                     await Task.Delay(500);
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.TrackDigitalMain;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalMain;
                                 }
 
                                 errorCounter = 0;
@@ -815,7 +815,7 @@ namespace PriteDor.ViewModels.CommandStation
                             // extended read failed.
                             if (!manufacturerId.Equals("55000000") && !manufacturerId.Equals("A2000000"))
                             {
-                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                                 Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -912,10 +912,10 @@ namespace PriteDor.ViewModels.CommandStation
                                     {
                                         cv900 = 0;
 
-                                        SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                        SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
                                         await Task.Delay(500);
 
-                                        SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.TrackDigitalProg;
+                                        SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg;
 
                                         // errorCounter was reset before the manufacturer check, so
                                         // this loop starts from 0.
@@ -967,7 +967,7 @@ namespace PriteDor.ViewModels.CommandStation
                             // unsupported-decoder dialog is shown.
                             if (decoderModel is null)
                             {
-                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                                 Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -1015,7 +1015,7 @@ namespace PriteDor.ViewModels.CommandStation
                             {
                                 //soundmodule might being loaded, but loader-file is XP5 or vice versa
 
-                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                                 Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -1045,7 +1045,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     ) {
                                     //soundmodul steckverbinder-indifferent
 
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                                     Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -1119,7 +1119,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 // incomplete before anything is written to the device.
                                 if (sound_data_length == 0)
                                 {
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                                     Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -1150,7 +1150,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                                     errorCounter = 0;
 
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.TrackDigitalProg;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg;
 
                                     await Task.Delay(300);
 
@@ -1189,7 +1189,7 @@ namespace PriteDor.ViewModels.CommandStation
                                         break;
                                     }
 
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                                     // use with caution because cv900 might return might be a wired result
                                     if (!cv_susi_900.HasValue)
@@ -1228,7 +1228,7 @@ namespace PriteDor.ViewModels.CommandStation
                                                 break;
                                             }
 
-                                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
                                         }
 
                                         if(!cv_susi_900.HasValue)
@@ -1283,7 +1283,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     CancellationTokenSource ctsDialog = new CancellationTokenSource();
                                     bool dialogResponse = false;
 
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                                     Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -1328,7 +1328,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 CancellationTokenSource ctsDialog = new CancellationTokenSource();
                                 bool dialogResponse = false;
 
-                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                                 Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
@@ -1637,7 +1637,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     }
                                 }
 
-                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                                 // With a connected power pack the wait is 6 s, to let it
                                 // discharge, before the update. Otherwise it is 2 s.
@@ -1854,7 +1854,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     cts = new CancellationTokenSource();
                                     globalCancel = false;
 
-                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                    SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                                     Device.BeginInvokeOnMainThread(
                                         () => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
@@ -2012,7 +2012,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                             if (!cvWriteOk)
                             {
-                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                                 SmartProgrammer.BeepError();
 
@@ -2296,7 +2296,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     await (decoder.Decoder as iDecoder).StoreDecoderDetails();
                                 }
 
-                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                                 // success
                                 SmartProgrammer.BeepSuccess();
@@ -2463,7 +2463,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                             await Task.Run(async () => await Task.Delay(2500));
 
-                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                             if (!isFunction)
                             {
@@ -2507,7 +2507,7 @@ namespace PriteDor.ViewModels.CommandStation
                         {
                             // No DCC decoder answered and no SUSI sound device was found. Power
                             // goes off and the no-decoder dialog is shown.
-                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.eCommandStationPowerMode.PowerOff;
+                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                             Device.BeginInvokeOnMainThread(async () => 
                             {
