@@ -97,12 +97,12 @@ namespace PriteDor.ViewModels
             // the count is shown, for example "- 3 -" for three notices.
             if (results.Length == 0)
             {
-                ToolbarItemNotificationIcon = GetMaterialDesignIconPath(MaterialDesignIconCategory.Notifications, "notifications_none", eIconColor.Dark);
+                ToolbarItemNotificationIcon = GetMaterialDesignIconPath(MaterialDesignIconCategory.notification, "notifications_none", eIconColor.black);
                 ToolbarItemNotificationText = Translation.GetTranslation("toolbar.notification", false);
             }
             else
             {
-                ToolbarItemNotificationIcon = GetMaterialDesignIconPath(MaterialDesignIconCategory.Notifications, "notifications_active", eIconColor.Dark);
+                ToolbarItemNotificationIcon = GetMaterialDesignIconPath(MaterialDesignIconCategory.notification, "notifications_active", eIconColor.black);
                 ToolbarItemNotificationText = $"- {results.Length} -";
             }
         }
@@ -545,7 +545,7 @@ namespace PriteDor.ViewModels
                             e.DrateViaProgrammer.UseManagedCars = false;
                             // This HUD can be cancelled. Its Canceled event cancels cts, and every
                             // later step checks that.
-                            var showHudEventArgs = new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Circe, Message = Translation.GetTranslation("process.discoverDecoder", false), CanCancel = true };
+                            var showHudEventArgs = new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.discoverDecoder", false), CanCancel = true };
                             showHudEventArgs.Canceled += (sender1, e1) =>
                             {
                                 cts.Cancel();
@@ -625,7 +625,7 @@ namespace PriteDor.ViewModels
                                 Nullable<byte> toolwerkEgrsValue = null;
                                 Nullable<eDrateViaProgrammerSusiPowerDevice> ausgangValue = null;
                                 await Task.Delay(500);
-                                e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.ProgrammingModeDirect;
+                                e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
 
                                 await Task.Delay(300);
                                 // SUSI is probed with power device Short only when the programmer
@@ -658,7 +658,7 @@ namespace PriteDor.ViewModels
                                     }
                                 }
 
-                                e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.Off;
+                                e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
                                 // This is the second attempt, with the SUSI power device Off. It
                                 // runs when the Short probe was skipped or all three of its tries
                                 // threw.
@@ -667,7 +667,7 @@ namespace PriteDor.ViewModels
                                     e.DrateViaProgrammer.CommandStation.SusiDevice = eDrateViaProgrammerSusiPowerDevice.Off;
 
                                     await Task.Delay(300);
-                                    e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.ProgrammingModeDirect;
+                                    e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
                                     await Task.Delay(2000);
                                     errorCounter = 3;
                                     while (errorCounter > 0 && !cts.IsCancellationRequested)
@@ -698,7 +698,7 @@ namespace PriteDor.ViewModels
                                     }
                                 }
                                 // The programmer's mode is set to Off after the SUSI probes.
-                                e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.Off;
+                                e.DrateViaProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
                                 await Task.Delay(300);
                                 // The sound module page opens only when SUSI CV 3 read back 162
                                 // and the power device that worked was recorded. The method
@@ -971,7 +971,7 @@ namespace PriteDor.ViewModels
 
                                             // Basic mode opens MainCompactPage. Every other mode
                                             // opens MainPage.
-                                            if (Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Basic)
+                                            if (Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Default)
                                             {
                                                 contentPage = new MainCompactPage(decoderModel);
                                             } else
@@ -1126,7 +1126,7 @@ namespace PriteDor.ViewModels
             {
                 Task.Run(async () =>
                 {
-                    Telemetry.CreateEntry("app.openFile");
+                    Telemetry.CreateEntry("app.openFile", null);
                     var stream = await dependencyInstance.OpenFileAndGetStream(FilePickerOptions.ProjectFileOpen);
                     GC.Collect();
                     // The guard is cleared once the picker returns, even when it was cancelled and
@@ -1144,7 +1144,7 @@ namespace PriteDor.ViewModels
                         {
                             Device.BeginInvokeOnMainThread(() =>
                             {
-                                BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { Message = Translation.GetTranslation("process.loading", false), HudType = ShowHudEventArgs.eHudType.Circe });
+                                BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { Message = Translation.GetTranslation("process.loading", false), HudType = ShowHudEventArgs.eHudType.Activity });
                             });
                             await Task.Delay(300);
                             Page page = null;
@@ -1196,7 +1196,7 @@ namespace PriteDor.ViewModels
             {
                 // The Connect result is not checked on this path.
                 await e.DrateViaProgrammer.Connect();
-                var showHudEventArgs = new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Circe, Message = Translation.GetTranslation("process.discoverDecoder", false), CanCancel = true };
+                var showHudEventArgs = new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.discoverDecoder", false), CanCancel = true };
                 showHudEventArgs.Canceled += (sender1, e1) =>
                 {
                     cts.Cancel();
@@ -1361,7 +1361,7 @@ namespace PriteDor.ViewModels
 
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                if (Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Basic)
+                                if (Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Default)
                                 {
                                     await ((App)Application.Current).MainPage.Navigation.PushAsync(new MainCompactPage(decoderModel));
                                 }
@@ -1413,8 +1413,8 @@ namespace PriteDor.ViewModels
             }
             else
             {
-                Datastore.ApplicationUserInterfaceMode = eUserInterfaceMode.Basic;
-                Datastore.ApplicationUserInterfaceMode = eUserInterfaceMode.Basic;
+                Datastore.ApplicationUserInterfaceMode = eUserInterfaceMode.Default;
+                Datastore.ApplicationUserInterfaceMode = eUserInterfaceMode.Default;
                 OnPropertyChanged("ApplicationMode");
                 OnPropertyChanged("ApplicationModeText");
                 OnPropertyChanged("ApplicationModeIcon");
@@ -1444,11 +1444,11 @@ namespace PriteDor.ViewModels
                 // An open lock is shown in expert mode and a closed lock otherwise.
                 if (ApplicationMode == eUserInterfaceMode.Expert)
                 {
-                    return GetMaterialDesignIconPath(MaterialDesignIconCategory.Action, "lock_open", eIconColor.Dark);
+                    return GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "lock_open", eIconColor.black);
                 }
                 else
                 {
-                    return GetMaterialDesignIconPath(MaterialDesignIconCategory.Action, "lock", eIconColor.Dark);
+                    return GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "lock", eIconColor.black);
                 }
             }
         }
@@ -1481,7 +1481,7 @@ namespace PriteDor.ViewModels
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Circe, Message = Translation.GetTranslation("process.loading", false) });
+                        BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.loading", false) });
                     });
                     Page page = null;
                     // This runs on the pool so the WaitAll below blocks a background thread and

@@ -107,7 +107,7 @@ namespace PriteDor.ViewModels.CV
 				// other object leaves the command without effect.
 				if ((this.CurrentObject is BaseDecoder) && ((this.CurrentObject as BaseDecoder).Decoder is BrilaTor.Models.Abstracts.iDecoder) && ((this.CurrentObject as BaseDecoder).Decoder.Car.CommandStation is DrateViaProgrammer))
 				{
-					Device.BeginInvokeOnMainThread(() => { App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.WithText, Message = Translation.GetTranslation("process.writingCV") }); });
+					Device.BeginInvokeOnMainThread(() => { App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.writingCV") }); });
 					// The short pause gives the HUD time to appear before the write starts.
 					await Task.Delay(300).ConfigureAwait(true);
 
@@ -326,7 +326,7 @@ namespace PriteDor.ViewModels.CV
 						{
 							if ((this.CurrentObject is BaseDecoder) && ((this.CurrentObject as BaseDecoder).Decoder is BrilaTor.Models.Abstracts.iDecoder) && ((this.CurrentObject as BaseDecoder).Decoder.Car.CommandStation is DrateViaProgrammer))
 							{
-								Device.BeginInvokeOnMainThread(() => { App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.WithText, Message = Translation.GetTranslation("process.writingCV") }); });
+								Device.BeginInvokeOnMainThread(() => { App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Message = Translation.GetTranslation("process.writingCV") }); });
 								await Task.Delay(300).ConfigureAwait(true);
 
 								// The name is assigned after the HUD delay, so
@@ -397,11 +397,11 @@ namespace PriteDor.ViewModels.CV
 			{
 				if (this.IsSpeedSettingExpanded == false)
 				{
-					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcon, "keyboard_arrow_down", BrilaTor.Enums.eIconColor.Dark);
+					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "keyboard_arrow_down", BrilaTor.Enums.eIconColor.black);
 				}
 				else
 				{
-					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcon, "keyboard_arrow_left", BrilaTor.Enums.eIconColor.Dark);
+					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "keyboard_arrow_left", BrilaTor.Enums.eIconColor.black);
 				}
 			}
 		}
@@ -748,11 +748,11 @@ namespace PriteDor.ViewModels.CV
 			{
 				if (this.IsSpeedFactorExpanded == false)
 				{
-					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcon, "keyboard_arrow_down", BrilaTor.Enums.eIconColor.Dark);
+					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "keyboard_arrow_down", BrilaTor.Enums.eIconColor.black);
 				}
 				else
 				{
-					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcon, "keyboard_arrow_left", BrilaTor.Enums.eIconColor.Dark);
+					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "keyboard_arrow_left", BrilaTor.Enums.eIconColor.black);
 				}
 			}
 		}
@@ -1207,11 +1207,11 @@ namespace PriteDor.ViewModels.CV
 			{
 				if (this.IsDecoderProtocolsExpanded == false)
 				{
-					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcon, "keyboard_arrow_down", BrilaTor.Enums.eIconColor.Dark);
+					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "keyboard_arrow_down", BrilaTor.Enums.eIconColor.black);
 				}
 				else
 				{
-					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcon, "keyboard_arrow_left", BrilaTor.Enums.eIconColor.Dark);
+					return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "keyboard_arrow_left", BrilaTor.Enums.eIconColor.black);
 				}
 			}
 		}

@@ -88,11 +88,11 @@ namespace PriteDor.ViewModels.Sound
             {
                 if (Soundslot.TriggerFunctionState == true)
                 {
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.Av, "stop", eIconColor.Dark);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.av, "stop", eIconColor.black);
                 }
                 else
                 {
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.Action, "touch_app", eIconColor.Dark);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "touch_app", eIconColor.black);
                 }
             }
         }
@@ -397,7 +397,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return Soundslot.VolumeDefaultMaximum;
+                return (int)Soundslot.VolumeDefaultMaximum;
             }
         }
 

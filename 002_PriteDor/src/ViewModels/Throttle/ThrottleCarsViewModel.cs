@@ -264,7 +264,7 @@ namespace PriteDor.ViewModels.Throttle
         #region StopIcon
         public string StopIcon
         {
-            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.AvTimer, "stop", eIconColor.Light);
+            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "stop", eIconColor.white);
         }
         #endregion
 
@@ -307,9 +307,9 @@ namespace PriteDor.ViewModels.Throttle
                     OnPropertyChanged("SpeedProgress");
 
                     // Any direction other than Reverse, including unknown, is shown as forward.
-                    if(car.Decoder.Speed.Direction == eDirections.Reverse)
+                    if(car.Decoder.Speed.Direction == eDirections.Backward)
                     {
-                        direction = eDirections.Reverse;
+                        direction = eDirections.Backward;
                     }
                     else
                     {
@@ -328,7 +328,7 @@ namespace PriteDor.ViewModels.Throttle
                         OnPropertyChanged("SpeedProgress");
 
                         // An update without a direction change keeps the last known direction.
-                        if (e.NewValue.Direction != eDirections.UnknowOrNoChanging)
+                        if (e.NewValue.Direction != eDirections.Any)
                         {
                             this.direction = e.NewValue.Direction;
                         }
@@ -425,7 +425,7 @@ namespace PriteDor.ViewModels.Throttle
 
                     if (this.Car is Locomotive)
                     {
-                        (this.Car as Locomotive).Speed = new Speed((byte)0, eDirections.UnknowOrNoChanging);
+                        (this.Car as Locomotive).Speed = new Speed((byte)0, eDirections.Any);
                     }
 
                     OnPropertyChanged(nameof(Speed));
@@ -519,9 +519,9 @@ namespace PriteDor.ViewModels.Throttle
                         // Every direction except Forward, including unknown, shows the left
                         // chevron.
                         default:
-                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_left", eIconColor.Light);
+                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left", eIconColor.white);
                         case eDirections.Forward:
-                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_right", eIconColor.Light);
+                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right", eIconColor.white);
                     }
                 }
             }
@@ -535,9 +535,9 @@ namespace PriteDor.ViewModels.Throttle
                     switch (this.Direction)
                     {
                         default:
-                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_left", eIconColor.Dark);
+                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left", eIconColor.black);
                         case eDirections.Forward:
-                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_right", eIconColor.Dark);
+                            return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right", eIconColor.black);
                     }
                 }
             }
@@ -558,13 +558,13 @@ namespace PriteDor.ViewModels.Throttle
                         // Stoppen
                         loco.Speed = new Speed(0, this.Direction);
                         await Task.Delay(200);
-                        loco.Speed = new Speed(0, eDirections.UnknowOrNoChanging);
+                        loco.Speed = new Speed(0, eDirections.Any);
                         await Task.Delay(200);
                     }
                 }
 
                 // Hacke wir drehen die Richtung
-                this.Direction = (this.Direction == eDirections.Forward ? eDirections.Reverse : eDirections.Forward);
+                this.Direction = (this.Direction == eDirections.Forward ? eDirections.Backward : eDirections.Forward);
             }
             #endregion
 
@@ -745,11 +745,11 @@ namespace PriteDor.ViewModels.Throttle
 
             public string ImageOff
             {
-                get => SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)EsuSymbols.Undefined, false, eIconColor.Dark);
+                get => SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)EsuSymbols.Undefined, false, eIconColor.black);
             }
             public string ImageOn
             {
-                get => SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)EsuSymbols.Undefined, true, eIconColor.Light);
+                get => SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)EsuSymbols.Undefined, true, eIconColor.white);
             }
         }
         #endregion

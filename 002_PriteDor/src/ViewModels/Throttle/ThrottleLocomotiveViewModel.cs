@@ -297,7 +297,7 @@ namespace PriteDor.ViewModels.Throttle
 
                     ShowHudEventArgs hudArgs = new ShowHudEventArgs()
                     {
-                        HudType = ShowHudEventArgs.eHudType.CircularActivityIndicator,
+                        HudType = ShowHudEventArgs.eHudType.Activity,
                         Message = Translation.GetTranslation("process.discoverDecoder"),
                         CanCancel = true
                     };
@@ -595,7 +595,7 @@ namespace PriteDor.ViewModels.Throttle
                 CancellationTokenSource cts = new CancellationTokenSource();
 
                 ShowHudEventArgs showHudEventArgs = new ShowHudEventArgs();
-                showHudEventArgs.HudType = ShowHudEventArgs.eHudType.CircularActivityIndicator;
+                showHudEventArgs.HudType = ShowHudEventArgs.eHudType.Activity;
                 showHudEventArgs.Message = Translation.GetTranslation("process.initializeDecoder");
                 showHudEventArgs.CanCancel = true;
                 showHudEventArgs.Canceled += (object sender, EventArgs e) => { cts.Cancel(); };
@@ -1092,7 +1092,7 @@ namespace PriteDor.ViewModels.Throttle
                     {
                         BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs()
                         {
-                            HudType = ShowHudEventArgs.eHudType.CircularActivityIndicator,
+                            HudType = ShowHudEventArgs.eHudType.Activity,
                             Message = Translation.GetTranslation("process.loading")
                         });
                     });
@@ -1156,7 +1156,7 @@ namespace PriteDor.ViewModels.Throttle
 
                                 ShowHudEventArgs hudEventArgs = new ShowHudEventArgs()
                                 {
-                                    HudType = ShowHudEventArgs.eHudType.CircularActivityIndicator,
+                                    HudType = ShowHudEventArgs.eHudType.Activity,
                                     Message = Translation.GetTranslation("process.initialize"),
                                     CanCancel = false
                                 };
@@ -1225,7 +1225,7 @@ namespace PriteDor.ViewModels.Throttle
 
         public string StopIcon
         {
-            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Av,
+            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av,
                 "stop");
         }
 
@@ -1243,7 +1243,7 @@ namespace PriteDor.ViewModels.Throttle
                 if ((Xamarin.Forms.Application.Current as App).TemporaryCar is Locomotive)
                 {
                     ((Xamarin.Forms.Application.Current as App).TemporaryCar as Locomotive).Speed =
-                        new Speed(0, eDirections.Undefined);
+                        new Speed(0, eDirections.Any);
                 }
 
                 this.OnPropertyChanged(nameof(this.Speed));
@@ -1387,15 +1387,15 @@ namespace PriteDor.ViewModels.Throttle
         {
             get
             {
-                if (this.Direction != eDirections.Forwards)
+                if (this.Direction != eDirections.Forward)
                 {
                     return MaterialDesignIcon.GetMaterialDesignIconPath(
-                        MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_right");
+                        MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right");
                 }
                 else
                 {
                     return MaterialDesignIcon.GetMaterialDesignIconPath(
-                        MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_left");
+                        MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left");
                 }
             }
         }
@@ -1404,17 +1404,17 @@ namespace PriteDor.ViewModels.Throttle
         {
             get
             {
-                if (this.Direction != eDirections.Forwards)
+                if (this.Direction != eDirections.Forward)
                 {
                     return MaterialDesignIcon.GetMaterialDesignIconPath(
-                        MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_right",
-                        eIconColor.Dark);
+                        MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right",
+                        eIconColor.black);
                 }
                 else
                 {
                     return MaterialDesignIcon.GetMaterialDesignIconPath(
-                        MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_left",
-                        eIconColor.Dark);
+                        MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left",
+                        eIconColor.black);
                 }
             }
         }
@@ -1435,12 +1435,12 @@ namespace PriteDor.ViewModels.Throttle
                 {
                     locomotive.Speed = new Speed(0, this.Direction);
                     await Task.Delay(200);
-                    locomotive.Speed = new Speed(0, eDirections.Undefined);
+                    locomotive.Speed = new Speed(0, eDirections.Any);
                     await Task.Delay(200);
                 }
             }
 
-            this.Direction = this.Direction == eDirections.Forwards ? eDirections.Backwards : eDirections.Forwards;
+            this.Direction = this.Direction == eDirections.Forward ? eDirections.Backward : eDirections.Forward;
         }
 
         public bool TrackPowerState

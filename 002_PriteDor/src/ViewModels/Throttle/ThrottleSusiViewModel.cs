@@ -49,8 +49,8 @@ namespace PriteDor.ViewModels.Throttle
                 FunctionButtonControl button = new FunctionButtonControl ()
                 {
                     Number = index.ToString(),
-                    ImageDark = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(SolderaFunctionSymbol.SolderaFunctionSymbolCategory.Standard, false, eIconColor.Dark),
-                    ImageLight = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(SolderaFunctionSymbol.SolderaFunctionSymbolCategory.Standard, false, eIconColor.Light)
+                    ImageDark = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(SolderaFunctionSymbol.SolderaFunctionSymbolCategory.Standard, false, eIconColor.black),
+                    ImageLight = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(SolderaFunctionSymbol.SolderaFunctionSymbolCategory.Standard, false, eIconColor.white)
                 };
 
                 button.PropertyChanged += (sender, e) =>
@@ -386,7 +386,7 @@ namespace PriteDor.ViewModels.Throttle
         /// </summary>
         public string DirectionToBeIcon
         {
-            get => this.Direction != eDirections.Forward ? MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_left") : MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_right");
+            get => this.Direction != eDirections.Forward ? MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left") : MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right");
         }
 
         /// <summary>
@@ -394,7 +394,7 @@ namespace PriteDor.ViewModels.Throttle
         /// </summary>
         public string DirectionIsIcon
         {
-            get => this.speedIs.Direction != eDirections.Forward ? MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_left") : MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "chevron_right");
+            get => this.speedIs.Direction != eDirections.Forward ? MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_left") : MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "chevron_right");
         }
 
         /// <summary>
@@ -402,7 +402,7 @@ namespace PriteDor.ViewModels.Throttle
         /// </summary>
         public string StopIcon
         {
-            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.AvMedia, "stop");
+            get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "stop");
         }
 
         public bool SpeedIsDriveLock
