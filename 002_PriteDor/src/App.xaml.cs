@@ -6,6 +6,7 @@ using BrilaTor.Interfaces;
 using BrilaTor.Models;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.DataStore;
+using SolderaProductDatabase = BrilaTor.Models.SolderaProductDatabase;
 using PriteDor.Enums;
 using Datastore = PriteDor.Models.Datastore;
 using PriteDor.Views;
@@ -421,7 +422,7 @@ namespace PriteDor
 					{
 						switch(e.HudType)
 						{
-							case ShowHudEventArgs.eHudType.Indicator:
+							case ShowHudEventArgs.eHudType.Activity:
 								popupPage = new ActivityIndicatorPopupPage(e);
 								await MainPage.Navigation.PushPopupAsync(popupPage);
 								break;
@@ -450,7 +451,7 @@ namespace PriteDor
 							if (popupPage != null)
 								switch(e.HudType)
 								{
-									case ShowHudEventArgs.eHudType.Indicator:
+									case ShowHudEventArgs.eHudType.Activity:
 										(popupPage as ActivityIndicatorPopupPage).HudEventArgs = e;
 										break;
 									case ShowHudEventArgs.eHudType.Progress:
@@ -472,7 +473,7 @@ namespace PriteDor
 							
 							switch(e.HudType)
 							{
-								case ShowHudEventArgs.eHudType.Indicator:
+								case ShowHudEventArgs.eHudType.Activity:
 									popupPage = new ActivityIndicatorPopupPage(e);
 									await MainPage.Navigation.PushPopupAsync(popupPage);
 									break;

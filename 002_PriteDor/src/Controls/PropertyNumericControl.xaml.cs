@@ -554,12 +554,12 @@ namespace PriteDor.Controls
 
             #region increase value icon
 
-            public string IncreaseValueIcon => GetMaterialDesignIconPath(MaterialDesignIconCategory.content, "add", IsEnabled == true ? BrilaTor.Enums.eIconColor.Active : BrilaTor.Enums.eIconColor.Inactive);
+            public string IncreaseValueIcon => GetMaterialDesignIconPath(MaterialDesignIconCategory.content, "add", IsEnabled == true ? BrilaTor.Enums.eIconColor.white : BrilaTor.Enums.eIconColor.grey);
             #endregion
 
             #region decrease value icon
 
-            public string DecreaseValueIcon => GetMaterialDesignIconPath(MaterialDesignIconCategory.content, "remove", IsEnabled == true ? BrilaTor.Enums.eIconColor.Active : BrilaTor.Enums.eIconColor.Inactive);
+            public string DecreaseValueIcon => GetMaterialDesignIconPath(MaterialDesignIconCategory.content, "remove", IsEnabled == true ? BrilaTor.Enums.eIconColor.white : BrilaTor.Enums.eIconColor.grey);
             #endregion
         }
 

@@ -296,8 +296,8 @@ namespace PriteDor.Controls
             /// </summary>
             public string SaveButtonIcon
             {
-                get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Content, "save",
-                    Value.Equals(TextValue) ? BrilaTor.Enums.eIconColor.Dark : BrilaTor.Enums.eIconColor.Red);
+                get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.content, "save",
+                    Value.Equals(TextValue) ? BrilaTor.Enums.eIconColor.black : BrilaTor.Enums.eIconColor.red);
             }
         }
         

@@ -313,10 +313,10 @@ namespace PriteDor.Controls
                     // Collapsed shows a down arrow and expanded shows a left arrow.
                     if (!IsExpanded)
                     {
-                        return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "keyboard_arrow_down", eIconColor.Black);
+                        return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "keyboard_arrow_down", eIconColor.black);
                     }
 
-                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "keyboard_arrow_left", eIconColor.Black);
+                    return MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "keyboard_arrow_left", eIconColor.black);
                 }
             }
 

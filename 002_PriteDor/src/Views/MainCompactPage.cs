@@ -52,7 +52,7 @@ namespace PriteDor.Views {
                 ToolbarItemSave = new Xamarin.Forms.ToolbarItem
                 {
                     Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.saveFile"),
-                    IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Content, "save", BrilaTor.Enums.eIconColor.Dark)
+                    IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.content, "save", BrilaTor.Enums.eIconColor.black)
                 };
 
                 ToolbarItemSave.Clicked += (sender1, e1) =>
@@ -62,7 +62,7 @@ namespace PriteDor.Views {
 
                 (ViewModel.CurrentObject as PriteDor.Interfaces.Project.IProject).FileSaveStateChanged += (sender, e) =>
                 {
-                    ToolbarItemSave.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Content, "save", (ViewModel.CurrentObject as PriteDor.Interfaces.Project.IProject).FileSaveState == true ? BrilaTor.Enums.eIconColor.Orange : BrilaTor.Enums.eIconColor.Dark);
+                    ToolbarItemSave.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.content, "save", (ViewModel.CurrentObject as PriteDor.Interfaces.Project.IProject).FileSaveState == true ? BrilaTor.Enums.eIconColor.white : BrilaTor.Enums.eIconColor.black);
                 };
             }
 
@@ -74,7 +74,7 @@ namespace PriteDor.Views {
                 ToolbarItemWrite = new Xamarin.Forms.ToolbarItem
                 {
                     Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.saveLoco"),
-                    IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Maps, "train", BrilaTor.Enums.eIconColor.Dark)
+                    IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.maps, "train", BrilaTor.Enums.eIconColor.black)
                 };
 
                 ToolbarItemWrite.Clicked += (sender1, e1) =>
@@ -84,7 +84,7 @@ namespace PriteDor.Views {
 
                 (ViewModel.CurrentObject as PriteDor.Interfaces.Project.IDecoder).StoreChangesStateChanged += (sender, e) =>
                 {
-                    ToolbarItemWrite.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.File, "file_download", (ViewModel.CurrentObject as PriteDor.Interfaces.Project.IDecoder).StoreChangesState == true ? BrilaTor.Enums.eIconColor.Orange : BrilaTor.Enums.eIconColor.Dark);
+                    ToolbarItemWrite.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.file, "file_download", (ViewModel.CurrentObject as PriteDor.Interfaces.Project.IDecoder).StoreChangesState == true ? BrilaTor.Enums.eIconColor.white : BrilaTor.Enums.eIconColor.black);
                 };
             }
         }

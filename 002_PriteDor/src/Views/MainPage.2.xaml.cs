@@ -63,21 +63,21 @@ namespace PriteDor.Views
             };
             wrapLayout.SetBinding(VisualElement.IsVisibleProperty, "SearchResultNotVisible");
 
-            wrapLayout.Children.Add(CreateButton("IsButtonThrottleVisible", "throttle", MaterialDesignIcon.MaterialDesignIconCategory.Notification, "network_check", "OpenThrottleCommand"));
-            wrapLayout.Children.Add(CreateButton("IsButtonInformationVisible", "information", MaterialDesignIcon.MaterialDesignIconCategory.Action, "info", "ShowInformationCommand"));
-            wrapLayout.Children.Add(CreateButton("IsButtonEngineVisible", "engine", MaterialDesignIcon.MaterialDesignIconCategory.Action, "perm_data_setting", "EditEngineParameterCommand"));
-            wrapLayout.Children.Add(CreateButton("IsButtonEquipmentVisible", "equipment", MaterialDesignIcon.MaterialDesignIconCategory.Editor, "highlight", "EditEquipmentCommand"));
-            wrapLayout.Children.Add(CreateButton("IsButtonMappingsVisible", "functionMapping", MaterialDesignIcon.MaterialDesignIconCategory.Maps, "directions", "EditFunctionMappingsCommand"));
-            wrapLayout.Children.Add(CreateButton("IsButtonFunctionKeysVisible", "functionkey", MaterialDesignIcon.MaterialDesignIconCategory.Action, "touch_app", "EditFunctionKeysCommand"));
-            wrapLayout.Children.Add(CreateButton("IsButtonSoundVisible", "sound", MaterialDesignIcon.MaterialDesignIconCategory.Av, "volume_up", "EditSoundCommand"));
-            wrapLayout.Children.Add(CreateButton("IsButtonAnalogConfigurationVisible", "analog_configuration", MaterialDesignIcon.MaterialDesignIconCategory.Action, "view_stream", "EditAnalogConfigurationCommand"));
-            wrapLayout.Children.Add(CreateButton("IsButtonConfigurationVariableVisible", "cv", MaterialDesignIcon.MaterialDesignIconCategory.Image, "tune", "ShowConfigurationVariableCommand"));
-            wrapLayout.Children.Add(CreateButton("IsButtonManagedObjectsVisible", "managedObjects", MaterialDesignIcon.MaterialDesignIconCategory.Action, "view_carousel", "ShowManagedObjectsCommand"));
-            wrapLayout.Children.Add(CreateButton("IsButtonShuttleVisible", "automaticMode", MaterialDesignIcon.MaterialDesignIconCategory.Social, "share", "OpenAutomaticModeCommand"));
-            wrapLayout.Children.Add(CreateButton("IsButtonDebuggerVisible", "debugger", MaterialDesignIcon.MaterialDesignIconCategory.Action, "assignment_late", "ShowDebuggerCommand"));
-            wrapLayout.Children.Add(CreateButton("IsButtonDrateViaMeasureCarVisible", "solderaMeasureCar", MaterialDesignIcon.MaterialDesignIconCategory.Action, "settings_overscan", "ShowDrateViaMeasureCarCommand"));
-            wrapLayout.Children.Add(CreateButton("IsButtonIntellimaticVisible", "intellimatic", MaterialDesignIcon.MaterialDesignIconCategory.Action, "view_day", "EditIntellimaticCommand"));
-            wrapLayout.Children.Add(CreateButton("IsButtonPrintVisible", "print", MaterialDesignIcon.MaterialDesignIconCategory.Action, "print", "PrintCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonThrottleVisible", "throttle", MaterialDesignIcon.MaterialDesignIconCategory.notification, "network_check", "OpenThrottleCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonInformationVisible", "information", MaterialDesignIcon.MaterialDesignIconCategory.action, "info", "ShowInformationCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonEngineVisible", "engine", MaterialDesignIcon.MaterialDesignIconCategory.action, "perm_data_setting", "EditEngineParameterCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonEquipmentVisible", "equipment", MaterialDesignIcon.MaterialDesignIconCategory.editor, "highlight", "EditEquipmentCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonMappingsVisible", "functionMapping", MaterialDesignIcon.MaterialDesignIconCategory.maps, "directions", "EditFunctionMappingsCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonFunctionKeysVisible", "functionkey", MaterialDesignIcon.MaterialDesignIconCategory.action, "touch_app", "EditFunctionKeysCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonSoundVisible", "sound", MaterialDesignIcon.MaterialDesignIconCategory.av, "volume_up", "EditSoundCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonAnalogConfigurationVisible", "analog_configuration", MaterialDesignIcon.MaterialDesignIconCategory.action, "view_stream", "EditAnalogConfigurationCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonConfigurationVariableVisible", "cv", MaterialDesignIcon.MaterialDesignIconCategory.image, "tune", "ShowConfigurationVariableCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonManagedObjectsVisible", "managedObjects", MaterialDesignIcon.MaterialDesignIconCategory.action, "view_carousel", "ShowManagedObjectsCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonShuttleVisible", "automaticMode", MaterialDesignIcon.MaterialDesignIconCategory.social, "share", "OpenAutomaticModeCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonDebuggerVisible", "debugger", MaterialDesignIcon.MaterialDesignIconCategory.action, "assignment_late", "ShowDebuggerCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonDrateViaMeasureCarVisible", "solderaMeasureCar", MaterialDesignIcon.MaterialDesignIconCategory.action, "settings_overscan", "ShowDrateViaMeasureCarCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonIntellimaticVisible", "intellimatic", MaterialDesignIcon.MaterialDesignIconCategory.action, "view_day", "EditIntellimaticCommand"));
+            wrapLayout.Children.Add(CreateButton("IsButtonPrintVisible", "print", MaterialDesignIcon.MaterialDesignIconCategory.action, "print", "PrintCommand"));
 
             stackLayout.Children.Add(wrapLayout);
             scrollView.Content = stackLayout;
@@ -96,7 +96,7 @@ namespace PriteDor.Views
             {
                 IconCategory = iconCategory,
                 IconName = iconName,
-                IconColor = eIconColor.White
+                IconColor = eIconColor.white
             };
             // ProvideValue is called with a null service provider, so the extension must not need
             // one outside XAML.

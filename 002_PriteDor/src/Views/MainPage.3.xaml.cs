@@ -30,7 +30,7 @@ namespace PriteDor.Views
         /// it null and the call throws.
         /// </summary>
         private void OnFileSaveStateEvent( object sender, EventArgs e )
-            => (ToolbarItemSave.IconImageSource ) = MaterialDesignIcon.GetMaterialDesignIconPath( MaterialDesignIcon.MaterialDesignIconCategory.Content, "save", ( ViewModel.CurrentObject as IProject ).FileSaveState ? BrilaTor.Enums.eIconColor.Black : BrilaTor.Enums.eIconColor.Red );
+            => (ToolbarItemSave.IconImageSource ) = MaterialDesignIcon.GetMaterialDesignIconPath( MaterialDesignIcon.MaterialDesignIconCategory.content, "save", ( ViewModel.CurrentObject as IProject ).FileSaveState ? BrilaTor.Enums.eIconColor.black : BrilaTor.Enums.eIconColor.red );
 
 
         private void OnStoreChangesCommandEvent( object sender, EventArgs e )
@@ -41,7 +41,7 @@ namespace PriteDor.Views
         /// changes are not yet written to the decoder. CurrentObject must be an IDecoder here.
         /// </summary>
         private void OnStoreChangesStateEvent( object sender, EventArgs e )
-            => ( ToolbarItemWrite.IconImageSource ) = MaterialDesignIcon.GetMaterialDesignIconPath( MaterialDesignIcon.MaterialDesignIconCategory.FileDownload, "file_download", ( ViewModel.CurrentObject as IDecoder ).StoreChangesState ? BrilaTor.Enums.eIconColor.Black : BrilaTor.Enums.eIconColor.Red );
+            => ( ToolbarItemWrite.IconImageSource ) = MaterialDesignIcon.GetMaterialDesignIconPath( MaterialDesignIcon.MaterialDesignIconCategory.file, "file_download", ( ViewModel.CurrentObject as IDecoder ).StoreChangesState ? BrilaTor.Enums.eIconColor.black : BrilaTor.Enums.eIconColor.red );
 
         /// <summary>
         /// The page's own "LabelActive" resource wins over the application-wide one. The

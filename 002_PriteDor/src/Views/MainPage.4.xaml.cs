@@ -65,7 +65,7 @@ namespace PriteDor.Views
             ToolbarItemNotification = new ToolbarItem()
             {
                 Text = Translation.GetTranslation("toolbar.notification"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Maps, "notifications_none", eIconColor.White)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.maps, "notifications_none", eIconColor.white)
             };
             ToolbarItemNotification.Clicked += (sender1, e1) =>
             {
@@ -79,7 +79,7 @@ namespace PriteDor.Views
             ToolbarItemSettings = new ToolbarItem()
             {
                 Text = Translation.GetTranslation("toolbar.settings"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.ActionIcons, "settings", eIconColor.White)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "settings", eIconColor.white)
             };
             ToolbarItemSettings.Clicked += (sender1, e1) =>
             {
@@ -91,7 +91,7 @@ namespace PriteDor.Views
             ToolbarItemInformation = new ToolbarItem()
             {
                 Text = Translation.GetTranslation("toolbar.information"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.ActionIcons, "info", eIconColor.White)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "info", eIconColor.white)
             };
             ToolbarItemInformation.Clicked += (sender1, e1) =>
             {

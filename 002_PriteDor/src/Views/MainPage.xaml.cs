@@ -85,7 +85,7 @@ namespace PriteDor.Views
                     ToolbarItemSave = new ToolbarItem
                     { //https://stackoverflow.com/questions/46992241/how-to-bind-a-toolbaritem-icon-changing-text-with-xamarin-forms
                         Text = Translation.GetTranslation("toolbar.saveFile"),
-                        IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.ActionIcon, "save", BrilaTor.Enums.eIconColor.Enable)
+                        IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.action, "save", BrilaTor.Enums.eIconColor.white)
                     };
                     ToolbarItemSave.Clicked += (sender1, e1) =>
                     {
@@ -95,7 +95,7 @@ namespace PriteDor.Views
                     {
                         // Icon shows disabled once the project is saved (FileSaveState true) and
                         // enabled while there are unsaved changes.
-                        ToolbarItemSave.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.ActionIcon, "save", (ViewModel.CurrentObject as IProject).FileSaveState ? BrilaTor.Enums.eIconColor.Disable : BrilaTor.Enums.eIconColor.Enable);
+                        ToolbarItemSave.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.action, "save", (ViewModel.CurrentObject as IProject).FileSaveState ? BrilaTor.Enums.eIconColor.grey : BrilaTor.Enums.eIconColor.white);
                     };
                 }
             }
@@ -107,7 +107,7 @@ namespace PriteDor.Views
                     ToolbarItemWrite = new ToolbarItem
                     { //https://stackoverflow.com/questions/46992241/how-to-bind-a-toolbaritem-icon-changing-text-with-xamarin-forms
                         Text = Translation.GetTranslation("toolbar.saveLoco"),
-                        IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.MapsIcon, "train", BrilaTor.Enums.eIconColor.Enable)
+                        IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.maps, "train", BrilaTor.Enums.eIconColor.white)
                     };
                     ToolbarItemWrite.Clicked += (sender1, e1) =>
                     {
@@ -117,7 +117,7 @@ namespace PriteDor.Views
                     {
                         // Icon shows disabled once changes are stored (StoreChangesState true) and
                         // enabled while changes are pending.
-                        ToolbarItemWrite.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.FileIcon, "file_download", (ViewModel.CurrentObject as IDecoder).StoreChangesState ? BrilaTor.Enums.eIconColor.Disable : BrilaTor.Enums.eIconColor.Enable);
+                        ToolbarItemWrite.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.file, "file_download", (ViewModel.CurrentObject as IDecoder).StoreChangesState ? BrilaTor.Enums.eIconColor.grey : BrilaTor.Enums.eIconColor.white);
                     };
                 }
             }
@@ -134,7 +134,7 @@ namespace PriteDor.Views
                     {
                         (item as LeftMenuItem).Main = "throttle";
                         (item as LeftMenuItem).Title = string.Format("{0} ► {1}", Translation.GetTranslation("button.throttle"), (item as LeftMenuItem).Title);
-                        (item as LeftMenuItem).Icon = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Unknown);
+                        (item as LeftMenuItem).Icon = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.notification, "network_check");
                         SearchViewModel.AddSearchItem(item as LeftMenuItem);
                     }
                 }

@@ -58,7 +58,7 @@ namespace PriteDor.Views
             ToolbarItemNotification = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.notification"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.social, "notifications_none", eIconColor.light),
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.social, "notifications_none", eIconColor.white),
             };
             // Each Clicked handler pushes a new page instance, so repeated taps stack several
             // copies.
@@ -68,7 +68,7 @@ namespace PriteDor.Views
             ToolbarItemSettings = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.settings"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "settings", eIconColor.light),
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "settings", eIconColor.white),
             };
             ToolbarItemSettings.Clicked += async (sender1, e1) => await Navigation.PushAsync(new SettingsPage());
 
@@ -76,7 +76,7 @@ namespace PriteDor.Views
             ToolbarItemInformation = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.information"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "info", eIconColor.light),
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "info", eIconColor.white),
             };
 
             // Toolbar - Transition based on platform

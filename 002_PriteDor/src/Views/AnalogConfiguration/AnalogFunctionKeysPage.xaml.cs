@@ -22,7 +22,7 @@ namespace PriteDor.Views.AnalogConfiguration
 			ToolbarItemReset = new ToolbarItem
 			{
 				Text = Translation.GetTranslation("toolbar.reset", false),
-				IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "replay"),
+				IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "replay"),
 			};
 			// The reset button reuses the view model's command, so resetting runs the same logic
 			// as any other caller of ResetButtonClicked.

@@ -30,7 +30,7 @@ namespace PriteDor.Views.AnalogConfiguration
             ToolbarItemReset = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.reset", false),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Content, "replay", eIconColor.Dark),
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.content, "replay", eIconColor.black),
                 Command = ViewModel.ResetButtonClicked
             };
         }

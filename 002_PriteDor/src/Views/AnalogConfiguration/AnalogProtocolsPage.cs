@@ -22,7 +22,7 @@ namespace PriteDor.Views.AnalogConfiguration
 			ToolbarItemReset = new ToolbarItem()
 			{
 				Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.reset", false),
-                IconImageSource = (ImageSource)BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "replay", BrilaTor.Enums.eIconColor.White)
+                IconImageSource = (ImageSource)BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "replay", BrilaTor.Enums.eIconColor.white)
 			};
 			// The toolbar item is created here but only added to the shared toolbar list in
 			// OnAppearing, so it shows only while this page is visible.

@@ -30,7 +30,7 @@ namespace PriteDor.Views.AnalogConfiguration
             ToolbarItemReset = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.reset", eSpeak: false),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationAction, "replay", eIconColor.Black),
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "replay", eIconColor.black),
                 Command = ViewModel.ResetButtonClicked
             };
         }

@@ -25,7 +25,7 @@ namespace PriteDor.Views.AutomaticMode
 
             ToolbarItem toolbarItemLoadScenario = new ToolbarItem();
             toolbarItemLoadScenario.Text = Translation.GetTranslation("toolbar.load");
-            toolbarItemLoadScenario.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Actions, "get_app", eIconColor.White);
+            toolbarItemLoadScenario.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "get_app", eIconColor.white);
             ToolbarItemLoadScenario = toolbarItemLoadScenario;
             ToolbarItemLoadScenario.Clicked += (sender1, e1) => { ViewModel.LoadScenarioCommand.Execute(this); };
             // The start/stop item is created only when the station reports that it has a running
@@ -36,14 +36,14 @@ namespace PriteDor.Views.AutomaticMode
                 {
                     ToolbarItem toolbarItemStatus = new ToolbarItem();
                     toolbarItemStatus.Text = Translation.GetTranslation("toolbar.stop");
-                    toolbarItemStatus.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.AV, "stop", eIconColor.White);
+                    toolbarItemStatus.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "stop", eIconColor.white);
                     ToolbarItemStatus = toolbarItemStatus;
                 }
                 else
                 {
                     ToolbarItem toolbarItemStatus = new ToolbarItem();
                     toolbarItemStatus.Text = Translation.GetTranslation("toolbar.start");
-                    toolbarItemStatus.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.AV, "play_arrow", eIconColor.White);
+                    toolbarItemStatus.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "play_arrow", eIconColor.white);
                     ToolbarItemStatus = toolbarItemStatus;
                 }
 
@@ -66,12 +66,12 @@ namespace PriteDor.Views.AutomaticMode
                         if (ViewModel.IsRunning)
                         {
                             ToolbarItemStatus.Text = Translation.GetTranslation("toolbar.stop");
-                            ToolbarItemStatus.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.AV, "stop", eIconColor.White);
+                            ToolbarItemStatus.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "stop", eIconColor.white);
                         }
                         else
                         {
                             ToolbarItemStatus.Text = Translation.GetTranslation("toolbar.start");
-                            ToolbarItemStatus.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.AV, "play_arrow", eIconColor.White);
+                            ToolbarItemStatus.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "play_arrow", eIconColor.white);
                         }
                     }
                 }

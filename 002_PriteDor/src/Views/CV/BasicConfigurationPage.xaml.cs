@@ -54,7 +54,7 @@ namespace PriteDor.Views.CV
 			ToolbarItemStoreConfiguration = new ToolbarItem()
 			{
 				Text = Translation.GetTranslation("toolbar.saveLoco", false),
-				IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Transportation, "train", eIconColor.Dark)
+				IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.maps, "train", eIconColor.black)
 			};
 			ToolbarItemStoreConfiguration.Clicked += (sender1, e1) => 
 				{

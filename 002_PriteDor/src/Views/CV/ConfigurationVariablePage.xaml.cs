@@ -35,9 +35,9 @@ namespace PriteDor.Views.CV
             {
                 Text = Translation.GetTranslation("toolbar.read"),
                 IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(
-                        MaterialDesignIcon.MaterialDesignIconCategory.File,
+                        MaterialDesignIcon.MaterialDesignIconCategory.file,
                         "file_upload",
-                        eIconColor.White
+                        eIconColor.white
                     )
             };
             // Both toolbar handlers pass null to the commands, so they must not depend on a
@@ -51,9 +51,9 @@ namespace PriteDor.Views.CV
             {
                 Text = Translation.GetTranslation("toolbar.write"),
                 IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(
-                        MaterialDesignIcon.MaterialDesignIconCategory.File,
+                        MaterialDesignIcon.MaterialDesignIconCategory.file,
                         "file_download",
-                        eIconColor.White
+                        eIconColor.white
                     )
             };
             ToolbarItemWrite.Clicked += (sender1, e1) =>

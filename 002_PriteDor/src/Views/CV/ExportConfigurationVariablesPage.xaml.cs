@@ -53,7 +53,7 @@ namespace PriteDor.Views.CV
             // Setup the toolbar items.
             ToolbarItem exportToolbarItem = new ToolbarItem();
             exportToolbarItem.Text = Translation.GetTranslation("toolbar.export", false);
-            exportToolbarItem.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.ImageNavigation, "file_upload", eIconColor.White);
+            exportToolbarItem.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, "file_upload", eIconColor.white);
             ExportToolbarItem = exportToolbarItem;
             ExportToolbarItem.Clicked += (sender1, e1) =>
             {

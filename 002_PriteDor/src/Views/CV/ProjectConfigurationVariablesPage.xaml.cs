@@ -33,9 +33,9 @@ namespace PriteDor.Views.CV
             }
 
             // The read item uses the upload icon and the write item the download icon.
-            ToolbarItemReadCvs = new ToolbarItem { Text = Translation.GetTranslation("toolbar.read"), IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.File, "file_upload") };
+            ToolbarItemReadCvs = new ToolbarItem { Text = Translation.GetTranslation("toolbar.read"), IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.file, "file_upload") };
             ToolbarItemReadCvs.Clicked += (sender1, e1) => { ViewModel.ReadCVsCommand.Execute(null); };
-            ToolbarItemWriteCvs = new ToolbarItem { Text = Translation.GetTranslation("toolbar.write"), IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.File, "file_download") };
+            ToolbarItemWriteCvs = new ToolbarItem { Text = Translation.GetTranslation("toolbar.write"), IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.file, "file_download") };
             ToolbarItemWriteCvs.Clicked += (sender1, e1) => { ViewModel.WriteCVsCommand.Execute(null); };
         }
 

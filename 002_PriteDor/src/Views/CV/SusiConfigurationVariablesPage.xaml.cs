@@ -32,7 +32,7 @@ namespace PriteDor.Views.CV {
             #region Toolbaritems
             ToolbarItemRead = new ToolbarItem() {
                 Text = Translation.GetTranslation("toolbar.read"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.File, "file_upload", eIconColor.White),
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.file, "file_upload", eIconColor.white),
             };
             ToolbarItemRead.Clicked += (sender1, e1) => {
                 ViewModel.ReadCvCommand.Execute(null);
@@ -40,7 +40,7 @@ namespace PriteDor.Views.CV {
 
             ToolbarItemWrite = new ToolbarItem() {
                 Text = Translation.GetTranslation("toolbar.write"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.File, "file_download", eIconColor.White)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.file, "file_download", eIconColor.white)
             };
             ToolbarItemWrite.Clicked += (sender1, e1) => {
                 ViewModel.WriteCvCommand.Execute(null);
@@ -55,7 +55,7 @@ namespace PriteDor.Views.CV {
                         // selectable devices. In that case the icon simply follows IsSusiEnabled.
                         if (ToolbarItemsSusiPowerState.ContainsKey(1)) { // SUSI Not available or Power not controleable
                             ToolbarItemsSusiPowerState[1].IconImageSource =
-                                MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Image, ViewModel.IsSusiEnabled ? "flash_on" : "flash_off", eIconColor.White);
+                                MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.image, ViewModel.IsSusiEnabled ? "flash_on" : "flash_off", eIconColor.white);
                         } else {
                             // Only the selected device's item can show "flash_on". When nothing is
                             // selected, every device item shows "flash_off" whatever IsSusiEnabled
@@ -65,14 +65,14 @@ namespace PriteDor.Views.CV {
                                 if (selectedDevice != null) {
                                     if ((((KeyValuePair<object, string>)selectedDevice).Key).Equals(key)) {
                                         ToolbarItemsSusiPowerState[key].IconImageSource =
-                                            MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Image, ViewModel.IsSusiEnabled ? "flash_on" : "flash_off", eIconColor.White);
+                                            MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.image, ViewModel.IsSusiEnabled ? "flash_on" : "flash_off", eIconColor.white);
                                     } else {
                                         ToolbarItemsSusiPowerState[key].IconImageSource =
-                                            MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Image, "flash_off", eIconColor.White);
+                                            MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.image, "flash_off", eIconColor.white);
                                     }
                                 } else {
                                     ToolbarItemsSusiPowerState[key].IconImageSource =
-                                    MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Image, "flash_off", eIconColor.White);
+                                    MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.image, "flash_off", eIconColor.white);
                                 }
                             }
                         }
@@ -87,7 +87,7 @@ namespace PriteDor.Views.CV {
 
                 ToolbarItem toolbarItem = new ToolbarItem() {
                     Text = Translation.GetTranslation("toolbar.power"),
-                    IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Image, ViewModel.IsSusiEnabled ? "flash_on" : "flash_off", eIconColor.White),
+                    IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.image, ViewModel.IsSusiEnabled ? "flash_on" : "flash_off", eIconColor.white),
                 };
                 toolbarItem.Clicked += (sender1, e1) => {
                     // With no device list, the page itself is passed as the command parameter
@@ -114,7 +114,7 @@ namespace PriteDor.Views.CV {
                     object commandParameter = selectableSusiDevices[i];
                     ToolbarItem toolbarItem = new ToolbarItem() {
                         Text = selectableSusiDevices[i].Value,
-                        IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Image, iconPath, eIconColor.White)
+                        IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.image, iconPath, eIconColor.white)
                     };
                     toolbarItem.Clicked += (sender1, e1) => {
                         ViewModel.ToggleSusiStateCommand.Execute(commandParameter);

@@ -65,7 +65,7 @@ namespace PriteDor.Views.CommandStation
             ToolbarItemRefresh = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.refresh"),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.ACTION, "autorenew"),
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.action, "autorenew"),
             };
             ToolbarItemRefresh.Clicked += (sender1, e1) =>
             {
@@ -75,7 +75,7 @@ namespace PriteDor.Views.CommandStation
             ToolbarItemSkip = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.skip"),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.AV, "fast_forward"),
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.av, "fast_forward"),
             };
             ToolbarItemSkip.Clicked += (sender1, e1) =>
             {
@@ -85,7 +85,7 @@ namespace PriteDor.Views.CommandStation
             ToolbarItemConnect = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.next"),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.NAVIGATION, "navigate_next", BrilaTor.Enums.eIconColor.Black),
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "navigate_next", BrilaTor.Enums.eIconColor.black),
             };
             ToolbarItemConnect.Clicked += (sender1, e1) =>
             {
@@ -101,11 +101,11 @@ namespace PriteDor.Views.CommandStation
                       // step.
                       if (ViewModel.CanConnectToWiFi == true)
                       {
-                          ToolbarItemConnect.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.NAVIGATION, "navigate_next");
+                          ToolbarItemConnect.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "navigate_next");
                       }
                       else
                       {
-                          ToolbarItemConnect.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.NAVIGATION, "navigate_next", BrilaTor.Enums.eIconColor.Black);
+                          ToolbarItemConnect.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "navigate_next", BrilaTor.Enums.eIconColor.black);
                       }
                   }
               };

@@ -66,9 +66,9 @@ namespace PriteDor.Views.CommandStation {
             var modelLabel = CreateBoundLabel("Model", "LabelInactive");
             modelLabel.HorizontalOptions = LayoutOptions.Start;
             var iconExtension = new MaterialDesignIconExtension {
-                IconCategory = MaterialDesignIcon.MaterialDesignIconCategory.Action,
+                IconCategory = MaterialDesignIcon.MaterialDesignIconCategory.action,
                 IconName = "info",
-                IconColor = eIconColor.Active
+                IconColor = eIconColor.white
             };
             var updateInfoImage = new Image {
                 Source = (ImageSource)((IMarkupExtension)iconExtension).ProvideValue(null),

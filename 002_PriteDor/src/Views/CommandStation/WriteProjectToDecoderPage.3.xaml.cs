@@ -54,9 +54,9 @@ namespace PriteDor.Views.CommandStation
                    // when writing is possible and white otherwise.
                    case nameof(ViewModel.CanWriteToDecoder):
                        if (ViewModel.CanWriteToDecoder)
-                           ToolbarItemWrite.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "navigate_next", eIconColor.Blue);
+                           ToolbarItemWrite.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "navigate_next", eIconColor.white);
                        else
-                           ToolbarItemWrite.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "navigate_next", eIconColor.White);
+                           ToolbarItemWrite.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "navigate_next", eIconColor.white);
                        break;
                }
            };

@@ -43,7 +43,7 @@ namespace PriteDor.Views.CommandStation
             ToolbarItemRefresh = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.refresh"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.ActionIcons, "autorenew", eIconColor.Black),
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "autorenew", eIconColor.black),
             };
             ToolbarItemRefresh.Clicked += delegate (object sender1, EventArgs e1)
             {
@@ -52,7 +52,7 @@ namespace PriteDor.Views.CommandStation
             ToolbarItemWrite = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.next"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcons, "navigate_next", eIconColor.DarkGray),
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "navigate_next", eIconColor.grey),
             };
             ToolbarItemWrite.Clicked += delegate (object sender1, EventArgs e1)
             {
@@ -61,7 +61,7 @@ namespace PriteDor.Views.CommandStation
             ToolbarItemUpdate = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.install"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.ActionIcons, "get_app", eIconColor.Black),
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "get_app", eIconColor.black),
             };
             ToolbarItemUpdate.Clicked += delegate (object sender1, EventArgs e1)
             {
@@ -83,9 +83,9 @@ namespace PriteDor.Views.CommandStation
                      // writing is possible and dark grey otherwise.
                      case "CanWriteToDecoder":
                          if (ViewModel.CanWriteToDecoder)
-                             ToolbarItemWrite.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcons, "navigate_next", eIconColor.Black);
+                             ToolbarItemWrite.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "navigate_next", eIconColor.black);
                          else
-                             ToolbarItemWrite.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcons, "navigate_next", eIconColor.DarkGray);
+                             ToolbarItemWrite.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "navigate_next", eIconColor.grey);
                          break;
                  }
              };

@@ -52,7 +52,7 @@ namespace PriteDor.Views.Common
             ToolbarItemMarkAsRead = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.readed", false),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Action, "done_all", BrilaTor.Enums.eIconColor.Active)
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.action, "done_all", BrilaTor.Enums.eIconColor.white)
             };
 
             ToolbarItemMarkAsRead.Clicked += ToolbarItem_Clicked;

@@ -46,7 +46,7 @@ namespace PriteDor.Views.Common
                 }
             };
 
-            this.ToolbarItemRefresh = new ToolbarItem { Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.refresh"), IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Actions, "autorenew", eIconColor.PrimaryDark) };
+            this.ToolbarItemRefresh = new ToolbarItem { Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.refresh"), IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "autorenew", eIconColor.black) };
             this.ToolbarItemRefresh.Clicked += (sender1, e1) => {
                 //Notification aktualisieren
                 this.ViewModel.RefreshNotificationsCommand.Execute(this);

@@ -50,7 +50,7 @@ namespace PriteDor.Views.Common
                 this.ToolbarItemNext = new ToolbarItem
                 {
                     Text = Translation.GetTranslation("toolbar.next"),
-                    IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Image, "navigate_next", BrilaTor.Enums.eIconColor.White),
+                    IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.image, "navigate_next", BrilaTor.Enums.eIconColor.white),
                 };
                 this.ToolbarItemNext.Clicked += (sender1, e1) =>
                 {

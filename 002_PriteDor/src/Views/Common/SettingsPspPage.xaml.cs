@@ -67,9 +67,9 @@ namespace PriteDor.Views.Common
                     // The icon turns green when an update is available and gray when it is not.
                     // The item stays in the toolbar either way.
                     if(ViewModel.IsFirmwareUpdateAvailable)
-                        ToolbarItemFirmwareUpdate.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Action, "get_app", BrilaTor.Enums.eIconColor.Green);
+                        ToolbarItemFirmwareUpdate.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.action, "get_app", BrilaTor.Enums.eIconColor.white);
                     else
-                        ToolbarItemFirmwareUpdate.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Action, "get_app", BrilaTor.Enums.eIconColor.Gray);
+                        ToolbarItemFirmwareUpdate.IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.action, "get_app", BrilaTor.Enums.eIconColor.grey);
                 }
             };
 
@@ -79,7 +79,7 @@ namespace PriteDor.Views.Common
             var toolbarItemRefresh = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.refresh"),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Action, "autorenew")
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.action, "autorenew")
             };
             ToolbarItemRefresh = toolbarItemRefresh;
             ToolbarItemRefresh.Clicked += (sender1, e1) => ViewModel.RefreshListCommand.Execute(null);
@@ -87,7 +87,7 @@ namespace PriteDor.Views.Common
             var toolbarItemFirmware = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.install"),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Action, "get_app")
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.action, "get_app")
             };
             ToolbarItemFirmwareUpdate = toolbarItemFirmware;
             ToolbarItemFirmwareUpdate.Clicked += (sender1, e1) => ViewModel.SmartProgrammerUpdateFirmwareCommand.Execute(null);
@@ -95,7 +95,7 @@ namespace PriteDor.Views.Common
             var toolbarItemPower = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.power"),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Image, "tune")
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.image, "tune")
             };
             ToolbarItemPowerSettings = toolbarItemPower;
             ToolbarItemPowerSettings.Clicked += (sender1, e1) => ViewModel.SmartProgrammerEditPowerCommand.Execute(null);
@@ -103,7 +103,7 @@ namespace PriteDor.Views.Common
             var toolbarItemWiFi = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.wifi"),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Communication, "wifi")
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.communication, "wifi")
             };
             ToolbarItemWiFiSettings = toolbarItemWiFi;
             ToolbarItemWiFiSettings.Clicked += (sender1, e1) => ViewModel.SmartProgrammerEditWiFiCommand.Execute(null);

@@ -52,7 +52,7 @@ namespace PriteDor.Views.Common
             ToolbarItemNext = new ToolbarItem
             {
                 Text = i18n.Translation.GetTranslation("toolbar.next", false),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "navigate_next", eIconColor.Gray2)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "navigate_next", eIconColor.grey)
             };
             ToolbarItemNext.Clicked += delegate
             {
@@ -74,7 +74,7 @@ namespace PriteDor.Views.Common
             ToolbarItemRefresh = new ToolbarItem
             {
                 Text = i18n.Translation.GetTranslation("toolbar.refresh", false),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "autorenew", eIconColor.Gray2)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "autorenew", eIconColor.grey)
             };
             ToolbarItemRefresh.Clicked += delegate
             {

@@ -53,7 +53,7 @@ namespace PriteDor.Views.Common
 			ToolbarItemPrint = new ToolbarItem()
 			{
 				Text = Translation.GetTranslation("toolbar.print"),
-				IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "print", BrilaTor.Enums.eIconColor.TheDefault),
+				IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "print", BrilaTor.Enums.eIconColor.white),
 			};
 			ToolbarItemPrint.Clicked += async (sender1, e1) =>
 			{

@@ -65,7 +65,7 @@ namespace PriteDor.Views.Create
             ToolbarItemRefesh = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.refresh"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.ACTION, "autorenew", eIconColor.TYPE2)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "autorenew", eIconColor.white)
             };
             // Refresh reloads in place on the UI thread, unlike the initial load in OnAppearing,
             // which runs on a worker task.
@@ -79,7 +79,7 @@ namespace PriteDor.Views.Create
             ToolbarItemNext = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.next"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NAVIGATION, "navigate_next", eIconColor.TYPE2)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "navigate_next", eIconColor.white)
             };
             ToolbarItemNext.Clicked += (object sender1, System.EventArgs e1) =>
             {

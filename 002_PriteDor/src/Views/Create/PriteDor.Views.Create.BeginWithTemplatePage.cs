@@ -72,7 +72,7 @@ namespace PriteDor.Views.Create {
             this.ToolbarItemRefesh = new ToolbarItem()
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.refresh"),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.action, "autorenew", BrilaTor.Enums.eIconColor.dark)
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.action, "autorenew", BrilaTor.Enums.eIconColor.black)
             };
             this.ToolbarItemRefesh.Clicked += (sender1, e1) => {
                 this.ViewModel.LoadProductsCommand.Execute(null);
@@ -81,7 +81,7 @@ namespace PriteDor.Views.Create {
             this.ToolbarCreateWithoutTemplate = new ToolbarItem()
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.noTemplate"),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.content, "insert_drive_file", BrilaTor.Enums.eIconColor.dark)
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.content, "insert_drive_file", BrilaTor.Enums.eIconColor.black)
             };
             this.ToolbarCreateWithoutTemplate.Clicked += (sender1, e1) => {
                 this.ViewModel.ContinueWithoutTemplateCommand.Execute(null);
@@ -90,7 +90,7 @@ namespace PriteDor.Views.Create {
             this.ToolbarItemNextLocomotive = new ToolbarItem()
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.saveLoco"),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.maps, "train", BrilaTor.Enums.eIconColor.dark)
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.maps, "train", BrilaTor.Enums.eIconColor.black)
             };
             this.ToolbarItemNextLocomotive.Clicked += (sender1, e1) => {
                 this.ViewModel.StoreTemplateCommand.Execute(null);
@@ -99,7 +99,7 @@ namespace PriteDor.Views.Create {
             this.ToolbarItemNextFile = new ToolbarItem()
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.saveFile"),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.file, "save", BrilaTor.Enums.eIconColor.dark)
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.file, "save", BrilaTor.Enums.eIconColor.black)
             };
             this.ToolbarItemNextFile.Clicked += (sender1, e1) => {
                 this.ViewModel.SaveTemplateCommand.Execute(null);
@@ -108,7 +108,7 @@ namespace PriteDor.Views.Create {
             this.ToolbarItemNextEdit = new ToolbarItem()
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.edit"),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.editor, "edit", BrilaTor.Enums.eIconColor.dark)
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.editor, "edit", BrilaTor.Enums.eIconColor.black)
             };
             this.ToolbarItemNextEdit.Clicked += (sender1, e1) => {
                 this.ViewModel.EditTemplateCommand.Execute(null);

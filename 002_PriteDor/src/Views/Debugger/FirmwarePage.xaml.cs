@@ -50,13 +50,13 @@ namespace PriteDor.Views.Debugger
                 }
             };
 
-            ToolbarCheckForUpdate = new ToolbarItem { Text = Translation.GetTranslation("toolbar.check"), IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "assignment_turned_in", eIconColor.primary) };
+            ToolbarCheckForUpdate = new ToolbarItem { Text = Translation.GetTranslation("toolbar.check"), IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "assignment_turned_in", eIconColor.white) };
             ToolbarCheckForUpdate.Clicked += delegate
             {
                 ViewModel.CheckForUpdateCommand.Execute(true);
             };
 
-            ToolbarInstallUpdate = new ToolbarItem { Text = Translation.GetTranslation("toolbar.install"), IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "assignment_returned", eIconColor.primary) };
+            ToolbarInstallUpdate = new ToolbarItem { Text = Translation.GetTranslation("toolbar.install"), IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIconCategory.action, "assignment_returned", eIconColor.white) };
             ToolbarInstallUpdate.Clicked += delegate
             {
                 ViewModel.InstallUpdateCommand.Execute(true);

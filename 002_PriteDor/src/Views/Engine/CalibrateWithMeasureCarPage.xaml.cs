@@ -31,7 +31,7 @@ namespace PriteDor.Views.Engine
             ToolbarItemStart = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.start"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "play_arrow", eIconColor.Dark),
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "play_arrow", eIconColor.black),
             };
             ToolbarItemStart.Clicked += (sender1, e1) =>
             {
@@ -42,7 +42,7 @@ namespace PriteDor.Views.Engine
             ToolbarItemStop = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.stop"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "stop", eIconColor.Dark),
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "stop", eIconColor.black),
             };
             ToolbarItemStop.Clicked += (sender1, e1) =>
             {
@@ -59,7 +59,7 @@ namespace PriteDor.Views.Engine
             ToolbarItemMeasureCarSearch = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.refresh"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "autorenew", eIconColor.Dark),
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "autorenew", eIconColor.black),
             };
             ToolbarItemMeasureCarSearch.Clicked += (sender1, e1) =>
             {

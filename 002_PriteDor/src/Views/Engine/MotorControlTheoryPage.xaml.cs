@@ -26,7 +26,7 @@ namespace PriteDor.Views.Engine
             ToolbarItem i = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.reset", false),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.AV, "replay", eIconColor.white)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "replay", eIconColor.white)
             };
 
             this.ToolbarItemReset = i;

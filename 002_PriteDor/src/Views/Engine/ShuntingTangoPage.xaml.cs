@@ -25,7 +25,7 @@ namespace PriteDor.Views.Engine
 			ToolbarItemReset = new ToolbarItem()
 			{
 				Text = Translation.GetTranslation("toolbar.reset", false),
-				IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "replay", eIconColor.Black)
+				IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "replay", eIconColor.black)
 			};
 
 			ToolbarItemReset.Clicked += (sender1, e1) =>

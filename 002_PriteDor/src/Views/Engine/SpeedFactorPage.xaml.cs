@@ -23,7 +23,7 @@ namespace PriteDor.Views.Engine
             ToolbarItemReset = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.reset"),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.NavigationIcons, "replay", BrilaTor.Enums.eIconColor.White)
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "replay", BrilaTor.Enums.eIconColor.white)
             };
             ToolbarItemReset.Clicked += (sender1, e1) =>
             {

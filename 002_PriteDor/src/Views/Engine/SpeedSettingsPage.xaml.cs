@@ -27,7 +27,7 @@ namespace PriteDor.Views.Engine
 
             ToolbarItem i = new ToolbarItem();
             i.Text = Translation.GetTranslation("toolbar.reset", isEditorencoded: false);
-            i.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NAVIGATION, "replay", eIconColor.White);
+            i.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "replay", eIconColor.white);
             ToolbarItemReset = i;
 
             ToolbarItemReset.Clicked += (sender1, e1) =>

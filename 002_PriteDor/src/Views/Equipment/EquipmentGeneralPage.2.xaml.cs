@@ -26,7 +26,7 @@ namespace PriteDor.Views.Equipment
 
                 var chevronIcon = new MaterialDesignIconExtension
                 {
-                    IconCategory = MaterialDesignIcon.MaterialDesignIconCategory.NavigationAndActions,
+                    IconCategory = MaterialDesignIcon.MaterialDesignIconCategory.navigation,
                     IconName = "chevron_right"
                 };
 

@@ -53,7 +53,7 @@ public partial class ExtendedBlinkGeneratorPage : ContentPage
         ToolbarItemReset = new()
         {
             Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.reset", false),
-            IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "replay", BrilaTor.Enums.eIconColor.White)
+            IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.navigation, "replay", BrilaTor.Enums.eIconColor.white)
         };
         ToolbarItemReset.Clicked += (sender1, e1) => { ViewModel.ResetCommand.Execute(this); };
         #endregion

@@ -30,9 +30,9 @@ namespace PriteDor.Views.FunctionKeys
             {
                 Text = Translation.GetTranslation("toolbar.swap", false),
                 IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(
-                    MaterialDesignIcon.MaterialDesignIconCategory.AvLandRailwayAirportPortAndFacility,
+                    MaterialDesignIcon.MaterialDesignIconCategory.av,
                     "shuffle",
-                    eIconColor.Primary)
+                    eIconColor.white)
             };
             this.ToolbarItemNext = tbiNext;
 
@@ -42,9 +42,9 @@ namespace PriteDor.Views.FunctionKeys
             {
                 Text = Translation.GetTranslation("toolbar.edit", false),
                 IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(
-                    MaterialDesignIcon.MaterialDesignIconCategory.ImageAndPhotoEditEdit,
+                    MaterialDesignIcon.MaterialDesignIconCategory.image,
                     "edit",
-                    eIconColor.Primary)
+                    eIconColor.white)
             };
             this.ToolbarItemEdit = tbiEdit;
 

@@ -41,7 +41,7 @@ namespace PriteDor.Views.FunctionMapping
             ToolbarItemDelete = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.delete", false),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NAVIGATION, "delete", eIconColor.RED)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "delete", eIconColor.red)
             };
             ToolbarItemDelete.Clicked += (sender1, e1) =>
             {

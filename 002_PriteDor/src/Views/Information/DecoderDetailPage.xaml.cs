@@ -31,7 +31,7 @@ namespace PriteDor.Views.Information
             }
 
             // ToolbarItem
-            ToolbarItemUpdate = new ToolbarItem { Text = Translation.GetTranslation("toolbar.install", false), IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "get_app", eIconColor.White) };
+            ToolbarItemUpdate = new ToolbarItem { Text = Translation.GetTranslation("toolbar.install", false), IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "get_app", eIconColor.white) };
             ToolbarItemUpdate.Clicked += (sender1, e1) =>
             {
                 ViewModel.UpdateDecoderCommand.Execute(null);

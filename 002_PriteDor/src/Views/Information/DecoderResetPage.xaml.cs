@@ -32,7 +32,7 @@ namespace PriteDor.Views.Information
             ToolbarItem TIReset = new ToolbarItem()
             {
                 Text = Translation.GetTranslation("toolbar.reset", false),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "replay", ViewModel.IsOptionChecked ? BrilaTor.Enums.eIconColor.Primary : BrilaTor.Enums.eIconColor.Secondary)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "replay", ViewModel.IsOptionChecked ? BrilaTor.Enums.eIconColor.white : BrilaTor.Enums.eIconColor.grey)
             };
             ToolbarItemExecuteReset = TIReset;
             ToolbarItemExecuteReset.Clicked += (sender1, e1) =>
@@ -46,7 +46,7 @@ namespace PriteDor.Views.Information
                 ToolbarItem TISetDirectly = new ToolbarItem()
                 {
                     Text = Translation.GetTranslation("toolbar.set", false),
-                    IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "system_update", BrilaTor.Enums.eIconColor.Primary)
+                    IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "system_update", BrilaTor.Enums.eIconColor.white)
                 };
                 ToolbarItemOverwriteFactorySettings = TISetDirectly;
                 ToolbarItemOverwriteFactorySettings.Clicked += (sender1, e1) =>
@@ -68,11 +68,11 @@ namespace PriteDor.Views.Information
                         // Color of the execute option (Checked / unchecked)
                         if (ViewModel.IsOptionChecked)
                         {
-                            ToolbarItemExecuteReset.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "replay", BrilaTor.Enums.eIconColor.Primary);
+                            ToolbarItemExecuteReset.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "replay", BrilaTor.Enums.eIconColor.white);
                         }
                         else
                         {
-                            ToolbarItemExecuteReset.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "replay", BrilaTor.Enums.eIconColor.Secondary);
+                            ToolbarItemExecuteReset.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "replay", BrilaTor.Enums.eIconColor.grey);
                         }
                     });
                 }

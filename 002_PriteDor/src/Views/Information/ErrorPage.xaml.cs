@@ -37,7 +37,7 @@ namespace PriteDor.Views.Information
 				NavigationPage.SetHasBackButton(this, false);
 
 			// Toolbar
-			ToolbarItemResetErrorLog = new ToolbarItem { Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.clear", false), IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Action, "delete_forever", BrilaTor.Enums.eIconColor.Primary) };
+			ToolbarItemResetErrorLog = new ToolbarItem { Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.clear", false), IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.action, "delete_forever", BrilaTor.Enums.eIconColor.white) };
 			ToolbarItemResetErrorLog.Clicked += (sender1, e1) => {
 				new Command(async () => {
 					// The clear command runs on a thread-pool thread, so the click handler returns

@@ -28,7 +28,7 @@ namespace PriteDor.Views.Information
             ToolbarItemStoreConfiguration = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.save", false),
-                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Content, "save", BrilaTor.Enums.eIconColor.White)
+                IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.content, "save", BrilaTor.Enums.eIconColor.white)
             };
             ToolbarItemStoreConfiguration.Clicked += (sender1, e1) =>
             {

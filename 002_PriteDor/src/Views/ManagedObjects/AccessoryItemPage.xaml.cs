@@ -49,7 +49,7 @@ public partial class AccessoryItemPage
             ToolbarItemNext = new() 
             {
                 Text = "toolbar.next".Translate(),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "navigate_next")
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "navigate_next")
             };
             ToolbarItemNext.Clicked += (async (sender, e) =>
             {
@@ -72,7 +72,7 @@ public partial class AccessoryItemPage
             ToolbarItemDelete = new() 
             {
                 Text = "toolbar.delete".Translate(),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "delete")
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "delete")
             };
             ToolbarItemDelete.Clicked += ((sender, e) =>
             {

@@ -43,7 +43,7 @@ namespace PriteDor.Views.ManagedObjects
             ToolbarItemAddAccessory = new ToolbarItem
             {
                 Text = GetTranslation("toolbar.add"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Content, "add")
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.content, "add")
             };
             // Handlers are attached once in the constructor, so repeated appearances reuse the
             // same items without stacking extra handlers.
@@ -58,7 +58,7 @@ namespace PriteDor.Views.ManagedObjects
             ToolbarItemClearAccessories = new ToolbarItem
             {
                 Text = GetTranslation("toolbar.clear"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.ActionBase, "delete_forever")
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "delete_forever")
             };
             ToolbarItemClearAccessories.Clicked += (sender1, e1) =>
             {

@@ -50,7 +50,7 @@ namespace PriteDor.Views.ManagedObjects
             ToolbarItemDetectLocomotive = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.detect"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.ACTION, "search", eIconColor.PRIMARY)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "search", eIconColor.white)
             };
             ToolbarItemDetectLocomotive.Clicked += (sender1, e1) =>
             {
@@ -60,7 +60,7 @@ namespace PriteDor.Views.ManagedObjects
             ToolbarItemNext = new ToolbarItem
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.next"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.NAVIGATION, "navigate_next", eIconColor.PRIMARY)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "navigate_next", eIconColor.white)
             };
             ToolbarItemNext.Clicked += (sender1, e1) =>
             {

@@ -47,7 +47,7 @@ namespace PriteDor.Views.ManagedObjects
             ToolbarItemDelete = new ToolbarItem()
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.delete", false),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "delete")
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "delete")
             };
             // The handler reads the field ViewModel at click time, which the constructor already
             // set, so it acts on the item this page was opened with.
@@ -58,7 +58,7 @@ namespace PriteDor.Views.ManagedObjects
             ToolbarItemRefresh = new ToolbarItem()
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.refresh", false),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "autorenew")
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "autorenew")
             };
             ToolbarItemRefresh.Clicked += (sender, e) => ViewModel.RefreshRailcomCommand.Execute(null);
         }

@@ -20,7 +20,7 @@ public partial class CarListPage : global::Xamarin.Forms.ContentPage
 		
 		ToolbarItemAddLocomotive = new ToolbarItem {
 		        Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.add", false) ,
-		        IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Content, "add", BrilaTor.Enums.eIconColor.White),
+		        IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.content, "add", BrilaTor.Enums.eIconColor.white),
 		    };
 		// Add and clear do nothing here themselves; they always defer to the view model commands,
 		// passing no parameter.
@@ -31,7 +31,7 @@ public partial class CarListPage : global::Xamarin.Forms.ContentPage
 		
 		ToolbarItemClearLocomotives = new ToolbarItem {
 		        Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.clear", false) ,
-		        IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.Action, "delete_forever", BrilaTor.Enums.eIconColor.White),
+		        IconImageSource = BrilaTor.Files.MaterialDesignIcon.GetMaterialDesignIconPath(BrilaTor.Files.MaterialDesignIcon.MaterialDesignIconCategory.action, "delete_forever", BrilaTor.Enums.eIconColor.white),
 		    };
 		ToolbarItemClearLocomotives.Clicked += (sender1, e1) =>
 		 {

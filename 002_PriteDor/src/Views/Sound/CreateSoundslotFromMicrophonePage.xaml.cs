@@ -60,7 +60,7 @@ namespace PriteDor.Views.Sound
 			ToolbarItemImport = new ToolbarItem()
 			{
 				Text = Translation.GetTranslation("toolbar.next", false),
-				IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "archive", eIconColor.White)
+				IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "archive", eIconColor.white)
 			};
 			this.ToolbarItemImport.Clicked += (sender1, e1) =>
 			{

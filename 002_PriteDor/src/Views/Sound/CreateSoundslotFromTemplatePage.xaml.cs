@@ -55,7 +55,7 @@ namespace PriteDor.Views.Sound
             ToolbarItemImport = new ToolbarItem()
             {
                 Text = Translation.GetTranslation("toolbar.next"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "archive", eIconColor.White)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "archive", eIconColor.white)
             };
             ToolbarItemImport.Clicked += (sender1, e1) =>
             {
@@ -65,7 +65,7 @@ namespace PriteDor.Views.Sound
             ToolbarItemPlay = new ToolbarItem()
             {
                 Text = Translation.GetTranslation("toolbar.play"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Av, "play_circle_outline", eIconColor.White)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "play_circle_outline", eIconColor.white)
             };
             ToolbarItemPlay.Clicked += (sender1, e1) =>
             {

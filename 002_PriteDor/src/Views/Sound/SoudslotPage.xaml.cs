@@ -44,7 +44,7 @@ public partial class SoudslotPage : ContentPage
     this.ToolbarItemReplaceSoundslot = new ToolbarItem()
     {
       Text = Translation.GetTranslation("toolbar.replace"),
-      IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Navigation, "transform", eIconColor.dark_grey)
+      IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "transform", eIconColor.grey)
     };
     this.ToolbarItemReplaceSoundslot.Clicked += (EventHandler) ((sender1, e1) => this.ViewModel.ReplaceSoundslotCommand.Execute((object) null));
   }

@@ -44,7 +44,7 @@ namespace PriteDor.Views.Sound
             //Toolbar items
             ToolbarItemReset = new ToolbarItem { Text = Translation.GetTranslation("toolbar.reset") };
             ToolbarItemReset.IconImageSource = (FileImageSource)MaterialDesignIcon.GetMaterialDesignIconPath(
-                MaterialDesignIcon.MaterialDesignIconCategory.ContentIcon, "replay", eIconColor.Toolbar);
+                MaterialDesignIcon.MaterialDesignIconCategory.content, "replay", eIconColor.white);
             ToolbarItemReset.Clicked += (sender1, e1) => { ViewModel.ResetLoadControlToFactorySettingsCommand.Execute(null); };
             #endregion
         }

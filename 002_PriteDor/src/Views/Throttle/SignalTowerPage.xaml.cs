@@ -65,7 +65,7 @@ namespace PriteDor.Views.Throttle
             ToolbarItemAddAccessory = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.add"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.core_action, $"add")
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, $"add")
             };
             ToolbarItemAddAccessory.Clicked += async (sender1, e1) =>
             {

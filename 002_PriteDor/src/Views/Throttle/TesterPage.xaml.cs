@@ -69,7 +69,7 @@ namespace PriteDor.Views.Throttle
                             {
                                 if (ToolbarItemTrackPowerState != null)
                                 {
-                                    ToolbarItemTrackPowerState.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, (ViewModel.TrackPowerState) ? "flash_on" : "flash_off", eIconColor.Inverted);
+                                    ToolbarItemTrackPowerState.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, (ViewModel.TrackPowerState) ? "flash_on" : "flash_off", eIconColor.black);
                                 }
                             });
                             break;
@@ -110,7 +110,7 @@ namespace PriteDor.Views.Throttle
                             {
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
-                                    ToolbarItemNem651PowerState.IconImageSource = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(3, ViewModel.IsTesterNem651Enabled, eIconColor.Inverted);
+                                    ToolbarItemNem651PowerState.IconImageSource = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(3, ViewModel.IsTesterNem651Enabled, eIconColor.black);
                                 });
                             }
                             break;
@@ -126,7 +126,7 @@ namespace PriteDor.Views.Throttle
                 ToolbarItemTrackPowerState = new ToolbarItem
                 {
                     Text = Translation.Translation.GetTranslation("toolbar.power"),
-                    IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, (ViewModel.TrackPowerState) ? "flash_on" : "flash_off", eIconColor.Inverted)
+                    IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, (ViewModel.TrackPowerState) ? "flash_on" : "flash_off", eIconColor.black)
                 };
 
                 // Switching power on also enables the tester, so the decoder in the socket is
@@ -159,7 +159,7 @@ namespace PriteDor.Views.Throttle
                 ToolbarItemDetect = new ToolbarItem
                 {
                     Text = Translation.Translation.GetTranslation("toolbar.detect"),
-                    IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "search", eIconColor.Inverted)
+                    IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "search", eIconColor.black)
                 };
 
                 ToolbarItemDetect.Clicked += delegate
@@ -184,7 +184,7 @@ namespace PriteDor.Views.Throttle
                 ToolbarItemEdit = new ToolbarItem
                 {
                     Text = Translation.Translation.GetTranslation("toolbar.edit"),
-                    IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, "edit", eIconColor.Inverted)
+                    IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, "edit", eIconColor.black)
                 };
 
                 ToolbarItemEdit.Clicked += delegate
@@ -200,7 +200,7 @@ namespace PriteDor.Views.Throttle
                 ToolbarItemNem651PowerState = new ToolbarItem
                 {
                     Text = Translation.Translation.GetTranslation("toolbar.powerNem651"),
-                    IconImageSource = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(3, ViewModel.IsTesterNem651Enabled, eIconColor.Inverted)
+                    IconImageSource = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(3, ViewModel.IsTesterNem651Enabled, eIconColor.black)
                 };
 
                 ToolbarItemNem651PowerState.Clicked += delegate (Object sender1, EventArgs e1)

@@ -37,7 +37,7 @@ namespace PriteDor.Views.Throttle
                     case "IsAnalogTrackEnabled":
                         Device.BeginInvokeOnMainThread(() =>
                         {
-                            this.ToolbarItemTrackPowerState.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Image, ViewModel.IsAnalogTrackEnabled ? "flash_on" : "flash_off", eIconColor.Dark);
+                            this.ToolbarItemTrackPowerState.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, ViewModel.IsAnalogTrackEnabled ? "flash_on" : "flash_off", eIconColor.black);
                         });
                         break;
                     case "IsTesterNem651Enabled":
@@ -47,7 +47,7 @@ namespace PriteDor.Views.Throttle
                         {
                             Device.BeginInvokeOnMainThread(() =>
                             {
-                                this.ToolbarItemNem651PowerState.IconImageSource = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)SolderaFunctionSymbol.Symbol.LightOldLokNem651, ViewModel.IsTesterNem651Enabled, eIconColor.Dark);
+                                this.ToolbarItemNem651PowerState.IconImageSource = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)SolderaFunctionSymbol.Symbol.LightOldLokNem651, ViewModel.IsTesterNem651Enabled, eIconColor.black);
                             });
                         }
                         break;
@@ -58,7 +58,7 @@ namespace PriteDor.Views.Throttle
             ToolbarItemTrackPowerState = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.power"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Image, ViewModel.IsAnalogTrackEnabled ? "flash_on" : "flash_off", eIconColor.Dark)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, ViewModel.IsAnalogTrackEnabled ? "flash_on" : "flash_off", eIconColor.black)
             };
             ToolbarItemTrackPowerState.Clicked += delegate (System.Object sender1, EventArgs e1)
             {
@@ -72,7 +72,7 @@ namespace PriteDor.Views.Throttle
                 ToolbarItemNem651PowerState = new ToolbarItem
                 {
                     Text = Translation.GetTranslation("toolbar.powerNem651"),
-                    IconImageSource = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)SolderaFunctionSymbol.Symbol.LightOldLokNem651, ViewModel.IsTesterNem651Enabled, eIconColor.Dark)
+                    IconImageSource = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)SolderaFunctionSymbol.Symbol.LightOldLokNem651, ViewModel.IsTesterNem651Enabled, eIconColor.black)
                 };
                 ToolbarItemNem651PowerState.Clicked += delegate (System.Object sender1, EventArgs e1)
                 {

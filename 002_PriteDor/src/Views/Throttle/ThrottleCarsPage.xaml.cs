@@ -91,7 +91,7 @@ namespace PriteDor.Views.Throttle
                                 // is marshalled to the main thread.
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
-                                    ToolbarItemTrackPowerState.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, ViewModel.TrackPowerState ? "flash_on" : "flash_off", eIconColor.White);
+                                    ToolbarItemTrackPowerState.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, ViewModel.TrackPowerState ? "flash_on" : "flash_off", eIconColor.white);
                                 });
                             }
                         }
@@ -105,13 +105,13 @@ namespace PriteDor.Views.Throttle
             {
                 Text = Translation.GetTranslation("toolbar.edit")
                 ,
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "edit", eIconColor.White),
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "edit", eIconColor.white),
             };
 
             ToolbarItemEdit = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.edit"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "edit", eIconColor.White)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "edit", eIconColor.white)
             };
 
             ToolbarItemEdit.Clicked += (sender1, e1) =>
@@ -127,7 +127,7 @@ namespace PriteDor.Views.Throttle
                 ToolbarItemTrackPowerState = new ToolbarItem()
                 {
                     Text = Translation.GetTranslation("toolbar.power"),
-                    IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, ViewModel.TrackPowerState ? "flash_on" : "flash_off", eIconColor.White)
+                    IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, ViewModel.TrackPowerState ? "flash_on" : "flash_off", eIconColor.white)
                 };
 
                 ToolbarItemTrackPowerState.Clicked += (sender1, e1) =>
@@ -139,7 +139,7 @@ namespace PriteDor.Views.Throttle
             ToolbarItemAddLocomotive = new ToolbarItem
             {
                 Text = Translation.GetTranslation("toolbar.add"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.ContentCreate, "add", eIconColor.White)
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.content, "add", eIconColor.white)
             };
 
             ToolbarItemAddLocomotive.Clicked += async (sender1, e1) =>

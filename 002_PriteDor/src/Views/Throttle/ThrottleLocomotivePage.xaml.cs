@@ -70,7 +70,7 @@ namespace PriteDor.Views.Throttle
                      {
                         Device.BeginInvokeOnMainThread(() =>
                         {
-                           ToolbarItemTrackPowerState.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Image, (ViewModel.TrackPowerState ? "flash_on" : "flash_off"), eIconColor.Dark);
+                           ToolbarItemTrackPowerState.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, (ViewModel.TrackPowerState ? "flash_on" : "flash_off"), eIconColor.black);
                         });
                      };
                      break;
@@ -98,7 +98,7 @@ namespace PriteDor.Views.Throttle
                      {
                         Device.BeginInvokeOnMainThread(() =>
                         {
-                           ToolbarItemNem651PowerState.IconImageSource = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(3, ViewModel.IsTesterNem651Enabled, eIconColor.Dark);
+                           ToolbarItemNem651PowerState.IconImageSource = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(3, ViewModel.IsTesterNem651Enabled, eIconColor.black);
                         });
                      }
                      break;
@@ -112,7 +112,7 @@ namespace PriteDor.Views.Throttle
             ToolbarItemDetect = new ToolbarItem()
             {
                Text = Translation.GetTranslation("toolbar.detect"),
-               IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "search", eIconColor.Dark)
+               IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "search", eIconColor.black)
             };
             ToolbarItemDetect.Clicked += (sender1, e1) =>
             {
@@ -131,7 +131,7 @@ namespace PriteDor.Views.Throttle
             ToolbarItemRefresh = new ToolbarItem()
             {
                Text = Translation.GetTranslation("toolbar.refresh"),
-               IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "autorenew", eIconColor.Dark)
+               IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "autorenew", eIconColor.black)
             };
             ToolbarItemRefresh.Clicked += (sender1, e1) => ViewModel.DetectLocoAddressCommand.Execute(this);
          }
@@ -141,7 +141,7 @@ namespace PriteDor.Views.Throttle
             ToolbarItemEdit = new ToolbarItem()
             {
                Text = Translation.GetTranslation("toolbar.edit"),
-               IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Image, "edit", eIconColor.Dark)
+               IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image, "edit", eIconColor.black)
             };
             ToolbarItemEdit.Clicked += (sender1, e1) =>
             {
@@ -159,8 +159,8 @@ namespace PriteDor.Views.Throttle
             ToolbarItemTrackPowerState = new ToolbarItem()
             {
                Text = Translation.GetTranslation("toolbar.power"),
-               IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Image,
-                                                                                             (ViewModel.TrackPowerState ? "flash_on" : "flash_off"), eIconColor.Dark)
+               IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.image,
+                                                                                             (ViewModel.TrackPowerState ? "flash_on" : "flash_off"), eIconColor.black)
             };
             ToolbarItemTrackPowerState.Clicked += (sender1, e1) => ViewModel.ToogleTrackPowerState.Execute(null);
          }
@@ -172,7 +172,7 @@ namespace PriteDor.Views.Throttle
             ToolbarItemNem651PowerState = new ToolbarItem()
             {
                Text = Translation.GetTranslation("toolbar.powerNem651"),
-               IconImageSource = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(3, ViewModel.IsTesterNem651Enabled, eIconColor.Dark)
+               IconImageSource = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath(3, ViewModel.IsTesterNem651Enabled, eIconColor.black)
             };
             ToolbarItemNem651PowerState.Clicked += (sender1, e1) => ViewModel.ToggleTesterNem651StateCommand.Execute(this);
          }

@@ -42,12 +42,12 @@ namespace PriteDor.Views.Throttle
                         // then mirrors IsSusiEnabled directly.
                         if (ToolbarItemsSusiPowerState.ContainsKey(CommandStation.Z21))
                         {
-                            ToolbarItemsSusiPowerState[CommandStation.Z21].IconImageSource =  MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Toggle, ViewModel.IsSusiEnabled ? "flash_on" : "flash_off", eIconColor.GrayDark);
+                            ToolbarItemsSusiPowerState[CommandStation.Z21].IconImageSource =  MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.toggle, ViewModel.IsSusiEnabled ? "flash_on" : "flash_off", eIconColor.grey);
                         }
                         else if (ViewModel.Susi.SusiSelectedDevice == null) {
                             foreach (var key in ToolbarItemsSusiPowerState.Keys)
                             {
-                                ToolbarItemsSusiPowerState[key].IconImageSource =  MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Toggle, "flash_off", eIconColor.GrayDark);
+                                ToolbarItemsSusiPowerState[key].IconImageSource =  MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.toggle, "flash_off", eIconColor.grey);
                             }
                         } else {
                             foreach (var key in ToolbarItemsSusiPowerState.Keys)
@@ -56,10 +56,10 @@ namespace PriteDor.Views.Throttle
                                 // others stay flash_off, so at most one item ever shows flash_on.
                                 if (ViewModel.Susi.SusiSelectedDevice.Value.Key.Equals(key))
                                 {
-                                    ToolbarItemsSusiPowerState[key].IconImageSource =  MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Toggle, ViewModel.IsSusiEnabled ? "flash_on" : "flash_off", eIconColor.GrayDark);
+                                    ToolbarItemsSusiPowerState[key].IconImageSource =  MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.toggle, ViewModel.IsSusiEnabled ? "flash_on" : "flash_off", eIconColor.grey);
                                 } else 
                                 {
-                                    ToolbarItemsSusiPowerState[key].IconImageSource =  MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Toggle, "flash_off", eIconColor.GrayDark);
+                                    ToolbarItemsSusiPowerState[key].IconImageSource =  MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.toggle, "flash_off", eIconColor.grey);
                                 }
                             }
                         }
@@ -76,7 +76,7 @@ namespace PriteDor.Views.Throttle
                 var powerItem = new ToolbarItem
                 {
                     Text = Translation.GetTranslation("toolbar.power", false),
-                    IconImageSource =  MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Toggle, ViewModel.IsSusiEnabled ? "flash_on" : "flash_off", eIconColor.GrayDark)
+                    IconImageSource =  MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.toggle, ViewModel.IsSusiEnabled ? "flash_on" : "flash_off", eIconColor.grey)
                 };
                 // The page itself is passed as the command parameter, unlike the per-device items,
                 // which pass their device entry.
@@ -105,7 +105,7 @@ namespace PriteDor.Views.Throttle
                     var deviceItem = new ToolbarItem
                     {
                         Text = devices[i].Value,
-                        IconImageSource =  MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Toggle, icon, eIconColor.GrayDark)
+                        IconImageSource =  MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.toggle, icon, eIconColor.grey)
                     };
                     deviceItem.Clicked += (sender1, e1) => ViewModel.ToggleSusiStateCommand.Execute(value);
                     // Keyed by device key so the PropertyChanged handler can match it against

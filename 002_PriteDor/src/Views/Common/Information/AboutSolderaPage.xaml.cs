@@ -165,7 +165,7 @@ namespace PriteDor.Views.Common.Information
             ToolbarItemWebsite = new ToolbarItem()
             {
                 Text = Translation.GetTranslation("toolbar.website"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Social, "public")
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.social, "public")
             };
             // Launcher is tried first. Device.OpenUri is used only if it throws, and any exception
             // from either call is swallowed so a tap never crashes the page.
@@ -196,7 +196,7 @@ namespace PriteDor.Views.Common.Information
             ToolbarItemMailToSoldera = new ToolbarItem()
             {
                 Text = Translation.GetTranslation("toolbar.send"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Content, "mail")
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.content, "mail")
             };
             ToolbarItemMailToSoldera.Clicked += async (sender1, e1) =>
             {
@@ -225,7 +225,7 @@ namespace PriteDor.Views.Common.Information
             ToolbarItemCallSoldera = new ToolbarItem()
             {
                 Text = Translation.GetTranslation("toolbar.call"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Communication, "phone")
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.communication, "phone")
             };
             ToolbarItemCallSoldera.Clicked += async (sender1, e1) =>
             {
@@ -254,7 +254,7 @@ namespace PriteDor.Views.Common.Information
             ToolbarUpdater = new ToolbarItem()
             {
                 Text = Translation.GetTranslation("toolbar.refresh"),
-                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.Action, "get_app")
+                IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.action, "get_app")
             };
             ToolbarUpdater.Clicked += async (sender1, e1) =>
             {
