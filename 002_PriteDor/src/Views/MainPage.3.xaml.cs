@@ -1,4 +1,3 @@
-using Plugin.CurrentActivity;
 using BrilaTor.Enums;
 using BrilaTor.Files;
 using PriteDor.Interfaces.Project;
