@@ -134,8 +134,23 @@ namespace Android.Hardware.Usb
             }
         }
 
-        /// <summary>The user of this device allows each USB device the app asks for.</summary>
-        public bool HasPermission(UsbDevice device) => AndroidSystem.IsGranted("usb:" + device.DeviceName);
+        /// <summary>
+        /// The user of this device allows each USB device the app asks for, and each one that the app's manifest names
+        /// to be opened with it when attached (the device filter of its USB_DEVICE_ATTACHED meta-data).
+        /// </summary>
+        public bool HasPermission(UsbDevice device) => AndroidSystem.IsGranted("usb:" + device.DeviceName) || OpensOnAttach(device);
+
+        static bool OpensOnAttach(UsbDevice device)
+        {
+            var filters = AndroidSystem.AppAssembly?.GetTypes()
+                .SelectMany(t => t.GetCustomAttributes(typeof(Android.App.MetaDataAttribute), false).Cast<Android.App.MetaDataAttribute>())
+                .Where(m => m.Name == ActionUsbDeviceAttached && m.Resource != null && m.Resource.StartsWith("@xml/"))
+                .Select(m => System.IO.Path.Combine(AndroidSystem.AppResourcesPath, "xml", m.Resource.Substring(5) + ".xml"))
+                .Where(System.IO.File.Exists) ?? Enumerable.Empty<string>();
+            return filters.SelectMany(f => System.Xml.Linq.XDocument.Load(f).Root.Elements("usb-device"))
+                .Any(d => (string)d.Attribute("vendor-id") == device.VendorId.ToString()
+                    && ((string)d.Attribute("product-id") == null || (string)d.Attribute("product-id") == device.ProductId.ToString()));
+        }
 
         public void RequestPermission(UsbDevice device, Android.App.PendingIntent pi) => AndroidSystem.Grant(new[] { "usb:" + device.DeviceName });
     }
