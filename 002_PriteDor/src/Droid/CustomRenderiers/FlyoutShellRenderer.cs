@@ -1,8 +1,6 @@
 using BrilaTor.Translation;
-using PriteDor.Adapter;
 using PriteDor.Droid.CustomRenderiers;
 using PriteDor.Layouts;
-using PriteDor.Resx;
 using SQLite;
 using Xamarin.Essentials;
 using Xamarin.Forms;
