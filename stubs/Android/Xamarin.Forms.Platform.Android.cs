@@ -106,30 +106,27 @@ namespace Xamarin.Forms.Platform.Android
         public static Application Application => shown;
 
         /// <summary>The page in front: the top modal page, else the main page's current page.</summary>
-        public static Page CurrentPage
-        {
-            get
-            {
-                var page = shown?.MainPage;
-                if (page == null)
-                    return null;
-                var modal = page.Navigation.ModalStack.LastOrDefault();
-                return Front(modal ?? page);
-            }
-        }
+        public static Page CurrentPage => Front().LastOrDefault();
 
-        static Page Front(Page page)
+        /// <summary>The pages from the shown root (main page or top modal page) down to the page in front.</summary>
+        static List<Page> Front()
         {
-            while (true)
+            var chain = new List<Page>();
+            var page = shown?.MainPage;
+            if (page != null)
+                page = page.Navigation.ModalStack.LastOrDefault() ?? page;
+            while (page != null)
             {
-                switch (page)
+                chain.Add(page);
+                page = page switch
                 {
-                    case NavigationPage nav when nav.CurrentPage != null: page = nav.CurrentPage; break;
-                    case FlyoutPage flyout when flyout.Detail != null: page = flyout.Detail; break;
-                    case TabbedPage tabs when tabs.CurrentPage != null: page = tabs.CurrentPage; break;
-                    default: return page;
-                }
+                    NavigationPage nav => nav.CurrentPage,
+                    FlyoutPage flyout => flyout.Detail,
+                    TabbedPage tabs => tabs.CurrentPage,
+                    _ => null,
+                };
             }
+            return chain;
         }
 
         /// <summary>The dialogs the app has open (AlertArguments, ActionSheetArguments, PromptArguments), the latest last;
@@ -162,6 +159,7 @@ namespace Xamarin.Forms.Platform.Android
             answered.ContinueWith(_ => { lock (Dialogs) Dialogs.Remove(dialog); });
         }
 
+        /// <summary>Shows a page and follows the pages inside it: a navigation page's pushes and pops, a flyout page's parts.</summary>
         static void Attach(Page page)
         {
             if (page == null)
@@ -173,6 +171,13 @@ namespace Xamarin.Forms.Platform.Android
                 nav.PoppedToRoot += (s, e) => { foreach (var p in ((PoppedToRootEventArgs)e).PoppedPages) p.SendDisappearing(); };
             }
             Realize(page);
+            if (page is FlyoutPage flyout)
+            {
+                flyout.PropertyChanging += (s, e) => { if (e.PropertyName == nameof(FlyoutPage.Detail)) Detach(flyout.Detail); };
+                flyout.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(FlyoutPage.Detail)) Attach(flyout.Detail); };
+                Attach(flyout.Flyout);
+                Attach(flyout.Detail);
+            }
         }
 
         static void Detach(Page page) => page?.SendDisappearing();
@@ -197,12 +202,12 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>The current page as text: its title, then the text of its labels, buttons and entries, one a line.</summary>
         public static string Render()
         {
-            var page = CurrentPage;
+            var chain = Front();
+            var page = chain.LastOrDefault();
             if (page == null)
                 return "(no page)";
             var text = new StringBuilder();
-            var container = shown.MainPage is NavigationPage ? "NavigationPage > " : "";
-            text.AppendLine($"[{container}{page.GetType().Name}] {page.Title}");
+            text.AppendLine($"[{string.Join(" > ", chain.Select(p => p.GetType().Name))}] {page.Title}");
             foreach (var element in Descendants(page).OfType<VisualElement>())
             {
                 if (!IsShown(element))
