@@ -17,7 +17,17 @@ namespace AndroidHost
         public static int Main(string[] args)
         {
             string dataRoot = args.Length > 0 ? args[0] : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "PriteDor.Android");
-            string screen = Start(dataRoot);
+            string screen;
+            try
+            {
+                screen = Start(dataRoot);
+            }
+            catch (Exception e)
+            {
+                // What Android shows when the app crashes: "<app> has stopped".
+                Console.Error.WriteLine("The app has stopped: " + e);
+                return 1;
+            }
             if (screen == null)
             {
                 Console.Error.WriteLine("The app showed no page.");
