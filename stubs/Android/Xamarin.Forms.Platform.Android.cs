@@ -187,6 +187,7 @@ namespace Xamarin.Forms.Platform.Android
         {
             foreach (var element in Descendants(page))
                 Renderers.Create(element);
+            page.DescendantAdded += (s, e) => Renderers.Create(e.Element);
             page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
             page.SendAppearing();
         }
