@@ -15,9 +15,9 @@ namespace PriteDor.Tests
     {
         const int Frequency = 1000;
         const double Seconds = 0.5;
-        // AudioRecording.cs is left out of PriteDor.Android until MainActivity (which it names) builds, and Translation
-        // (its picker title) needs BrilaTor's TranslationResource resources: drop the Skip when both are in.
-        const string Waiting = "AudioRecording waits for MainActivity and BrilaTor's translation resources";
+        // AudioRecording.cs is left out of PriteDor.Android until MainActivity (which it names) builds, and the database
+        // comes from PlatformSpecificCode: drop the Skip when both are in.
+        const string Waiting = "AudioRecording waits for MainActivity, which waits for App";
 
         class FormsActivity : FormsAppCompatActivity { }
 
