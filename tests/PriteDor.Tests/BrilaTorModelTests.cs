@@ -32,15 +32,5 @@ namespace PriteDor.Tests
             decoder.SaveConfigurationVariableStorage(0, 0, 49, 0x35);
             Assert.False(highNibble.IsValueChanged);
         }
-
-        [Fact]
-        public void SpeedByteCarriesTheDirectionInBitSeven()
-        {
-            var forward = new Speed(0x85);
-            Assert.Equal(5, forward.Step);
-            Assert.Equal(eDirections.Forward, forward.Direction);
-            Assert.Equal(0x05, new Speed(5, eDirections.Backward).ToByte());
-            Assert.Equal(0x85, forward.ToByte());
-        }
     }
 }

@@ -2017,7 +2017,7 @@ namespace BrilaTor.Models.Abstracts
                         try
                         {
                             cv = new ConfigurationVariable(this, i, 0);
-                            await Car.CommandStation.ReadCV(Accessory, cv);
+                            await Accessory.CommandStation.ReadCV(Accessory, cv);
                             ConfigurationVariables.Add(cv);
                         }
                         catch (Exception)

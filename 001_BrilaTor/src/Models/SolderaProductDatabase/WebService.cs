@@ -24,8 +24,9 @@ namespace BrilaTor.Models.SolderaProductDatabase
         }
 
         /// <summary>
-        /// Retrieves the url for the web service.
+        /// Retrieves the url for the web service. The setting PSP_WEBSERVICE_URL (an environment
+        /// variable, e.g. "http://127.0.0.1:8080/psp/") points it elsewhere.
         /// </summary>
-        public static string Url { get; } = $"http://productservice.example/psp/";
+        public static string Url { get; } = System.Environment.GetEnvironmentVariable("PSP_WEBSERVICE_URL") ?? $"http://productservice.example/psp/";
     }
 }

@@ -14,6 +14,11 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 	public partial class DrateViaProgrammer : iCommandStation
 	{
 		public static ushort DrateViaProgrammerNetworkPort { get; } = 55566;
+		/// <summary>
+		/// Where the network discover is sent: the address in the setting PSP_DISCOVER_ADDRESS (an
+		/// environment variable, e.g. 127.0.0.1), else the broadcast address.
+		/// </summary>
+		public static System.Net.IPAddress DrateViaProgrammerDiscoverAddress { get; } = System.Net.IPAddress.TryParse(Environment.GetEnvironmentVariable("PSP_DISCOVER_ADDRESS"), out System.Net.IPAddress address) ? address : System.Net.IPAddress.Broadcast;
 		public static uint DrateViaProgrammerBaudrate { get; } = 1000000;
 		public static uint DrateViaProgrammerBootloaderBaudrate { get; } = 250000;
 

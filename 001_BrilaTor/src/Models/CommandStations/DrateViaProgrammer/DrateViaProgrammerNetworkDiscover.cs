@@ -148,7 +148,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     // The payload is the sender's own IPv4 address as ASCII text.
                     byte[] sendBytes = Encoding.ASCII.GetBytes(IpAddress.ToString());
 
-                    udpClient.Send(sendBytes, sendBytes.Length, new IPEndPoint(IPAddress.Broadcast, (int)DrateViaProgrammer.DrateViaProgrammerNetworkPort));
+                    udpClient.Send(sendBytes, sendBytes.Length, new IPEndPoint(DrateViaProgrammer.DrateViaProgrammerDiscoverAddress, (int)DrateViaProgrammer.DrateViaProgrammerNetworkPort));
                 }
                 catch (Exception)
                 {

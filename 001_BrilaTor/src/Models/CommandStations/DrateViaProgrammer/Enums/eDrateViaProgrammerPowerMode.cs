@@ -22,9 +22,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
         /// select.
         /// </summary>
         EmergencyStop       = 0x14,     // 0x14,
-        ShortCircuitFault   = 0x15,
+        ShortCircuitFault   = 0x15,     // 0x15
         Idle                = PowerOff,
         PomProgram          = TrackDigitalProg,
-        PomMain             = TrackDigital      // 0x15
+        PomMain             = TrackDigital
     }
 }

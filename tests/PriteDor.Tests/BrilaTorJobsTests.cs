@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using System.Threading.Tasks;
+using BrilaTor.Enums;
+using BrilaTor.Files;
+using BrilaTor.Models.Cars;
+using BrilaTor.Models.CommandStations;
+using BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums;
+using BrilaTor.Models.DataStore;
+using ICSharpCode.SharpZipLib.Tar;
+using SQLite;
+using Xunit;
+using static BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer;
+
+namespace PriteDor.Tests
+{
+    public class BrilaTorJobsTests
+    {
+        // The app opens its SQLite database before anything else (settings, language, product data).
+        static BrilaTorJobsTests()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "brilator-" + Guid.NewGuid().ToString("N") + ".db3");
+            BrilaTor.Models.App.DatabaseConnect(new SQLiteAsyncConnection(path)).Wait();
+        }
+
+        [Fact]
+        public async Task LocomotiveOnTheVirtualStationTakesSpeedFunctionsAndCvReads()
+        {
+            var station = new VirtualCommandStation();
+            var locomotive = new Locomotive(station, "3");
+            station.Cars.Add(locomotive);
+            var decoder = locomotive.Decoder;
+            Speed reported = null;
+            decoder.LocomotiveSpeedChanged += (s, e) => reported = e.NewValue;
+            bool? lightSwitched = null;
+            locomotive.SetFunctionState += (s, e) => lightSwitched = e.Value;
+
+            locomotive.Speed = new Speed(20, eDirections.Forward);
+            decoder.GetFunction(0).State = true;
+            // The decoder holds 14 in CV 29, whose factory value is 6: the virtual station answers a read with the latter.
+            decoder.SetConfigurationVariableStorage(0, 0, 29, 14, 6);
+            var cv29 = decoder.GetConfigurationVariable(0, 0, 29);
+            bool read = await cv29.Read();
+
+            Assert.Equal(new Speed(20, eDirections.Forward), reported);
+            Assert.Equal(new Speed(20, eDirections.Forward), decoder.CurrentSpeed);
+            Assert.True(lightSwitched);
+            Assert.True(decoder.GetFunction(0).State);
+            Assert.True(read);
+            Assert.Equal((byte?)6, cv29.Value);
+        }
+
+        [Fact]
+        public async Task ManufacturerImportedFromTheWebServiceReadsBackFromTheDatabase()
+        {
+            NmraManufacturer.CreateFromWebserviceManufacturer(new BrilaTor.Models.SolderaProductDatabase.Manufacturer { Id = 151, Name = "Test", Country = "DE", UpdatedAt = "2024-01-01" });
+            var read = await NmraManufacturer.GetNmraManufacturer(151);
+            Assert.Equal("Test", read.Name);
+            Assert.Equal("DE", read.Country);
+            Assert.Null(await NmraManufacturer.GetNmraManufacturer(152));
+        }
+
+        static byte[] Firmware(byte major, byte minor, byte patch)
+        {
+            var image = new byte[700];
+            for (int i = 0; i < 0x80; i++) image[i] = (byte)(i * 7);
+            image[644] = (byte)(major ^ image[644 % 0x80]);
+            image[645] = (byte)(minor ^ image[645 % 0x80]);
+            image[646] = (byte)(patch ^ image[646 % 0x80]);
+            return image;
+        }
+
+        [Fact]
+        public void FirmwareBundleGivesEachImageWithItsVersion()
+        {
+            var bundle = new MemoryStream();
+            using (var tar = new TarOutputStream(bundle, Encoding.ASCII) { IsStreamOwner = false })
+            {
+                foreach (var (name, data) in new[] { ("MAIN.PFD", Firmware(1, 2, 3)), ("SUB.HEX", Firmware(4, 5, 6)) })
+                {
+                    var entry = TarEntry.CreateTarEntry(name);
+                    entry.Size = data.Length;
+                    tar.PutNextEntry(entry);
+                    tar.Write(data, 0, data.Length);
+                    tar.CloseEntry();
+                }
+            }
+            var files = SolderaDecoderFirmwareFile.Load(bundle.ToArray());
+            Assert.Equal(2, files.Length);
+            var versions = new Dictionary<string, string>();
+            foreach (var f in files) versions[f.Name] = f.Version;
+            Assert.Equal("1.2.3.0", versions["MAIN"]);
+            Assert.Equal("4.5.6.0", versions["SUB"]);
+        }
+
+        [Fact]
+        public void ProgrammerMessageGoesOutAsHexTextAndAReplyGivesCodeAndPayload()
+        {
+            var request = new DrateViaProgrammerMessage(eDrateViaProgrammerCommands.DccConfigurationVariablePomModeRead, new byte[] { 0x00, 0x1D });
+            Assert.Equal("011002001D", Encoding.ASCII.GetString(request.Data));
+            var reply = DrateViaProgrammerMessage.FromByteArray(request.Data);
+            Assert.Equal(eDrateViaProgrammerCommands.DccConfigurationVariablePomModeRead, reply.Command);
+            Assert.Equal((eDrateViaProgrammerResponseCodes)0, reply.ResponseCode);
+            Assert.Equal(new byte[] { 0x1D }, reply.Parameter);
+            Assert.Null(DrateViaProgrammerMessage.FromByteArray(Encoding.ASCII.GetBytes("011000")));
+        }
+    }
+}
