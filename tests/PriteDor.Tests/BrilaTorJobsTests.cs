@@ -7,6 +7,7 @@ using BrilaTor.Enums;
 using BrilaTor.Files;
 using BrilaTor.Models.Cars;
 using BrilaTor.Models.CommandStations;
+using BrilaTor.Models.CommandStations.DrateViaProgrammer;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums;
 using BrilaTor.Models.DataStore;
 using ICSharpCode.SharpZipLib.Tar;
@@ -105,6 +106,19 @@ namespace PriteDor.Tests
             Assert.Equal((eDrateViaProgrammerResponseCodes)0, reply.ResponseCode);
             Assert.Equal(new byte[] { 0x1D }, reply.Parameter);
             Assert.Null(DrateViaProgrammerMessage.FromByteArray(Encoding.ASCII.GetBytes("011000")));
+        }
+
+        [Fact]
+        public void HexFirmwareBecomesAKeyedImageOfItsContiguousBytes()
+        {
+            // Two data records, the second after a gap (dropped), then the end record.
+            byte[] hex = Encoding.ASCII.GetBytes(":0400000001020304F2\n:0200100055AA00\n:00000001FF\n");
+            byte[] pfd = DrateViaProgrammerHex2Pfd.Hex2Pfd(hex);
+
+            Assert.Equal(128 + 256, pfd.Length);
+            Assert.Equal(new byte[] { 0, 0, 4 }, pfd[4..7]);
+            for (int i = 0; i < 256; i++)
+                Assert.Equal(i < 4 ? (byte)(i + 1) : (byte)0xFF, (byte)(pfd[128 + i] ^ pfd[i % 128]));
         }
     }
 }
