@@ -551,6 +551,8 @@ namespace PriteDor.Models.Implementions
         public virtual byte CouplingPwmActivating { get => 0; set => OnPropertyChanged(); }
         public virtual ConfigurationVariable[] CouplingPwmActivatingCv => null;
         public virtual bool IsCouplingInterchanged { get => false; set => OnPropertyChanged(); }
+        // IsCouplingInterchangedCv wraps this; with no CV named it stays null (an empty CV entry).
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsCouplingInterchangedConfigurationVariable => isCouplingInterchangedConfigurationVariable;
         public virtual bool HasExtendedBlinkGenerators => false;
         public virtual bool HasBlinkGeneratorSpeed => false;
         public virtual byte BlinkGeneratorSpeed { get => 0; set => OnPropertyChanged(); }

@@ -82,7 +82,7 @@ namespace PriteDor.Models.Implementions
                 this.HasMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable.Value = (byte)(value ? 1 : 0);
                 
                 if (value)
-                    this.UseMotorControlTheoryAnalogMaxSpeedCheckConfigurationVariable.Value = (byte)0;
+                    this.UseMotorControlTheoryAnalogMaxSpeedCheckConfigurationVariable?.Value = (byte)0;
             }
         }
 
@@ -100,7 +100,7 @@ namespace PriteDor.Models.Implementions
         // Restores both variables touched by the setter, so the pair stays consistent.
         public void UseMotorControlTheoryAnalogMaxSpeedCheckVoltageFactoryReset()
         {
-            this.UseMotorControlTheoryAnalogMaxSpeedCheckConfigurationVariable.Value = this.UseMotorControlTheoryAnalogMaxSpeedCheckConfigurationVariable.DefaultValue;
+            this.UseMotorControlTheoryAnalogMaxSpeedCheckConfigurationVariable?.Value = this.UseMotorControlTheoryAnalogMaxSpeedCheckConfigurationVariable.DefaultValue;
             this.HasMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable.Value = this.HasMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable.DefaultValue;
         }
         #endregion

@@ -134,9 +134,9 @@ namespace PriteDor.Models.Implementions
 
                                 oLocoLine.Direction = Direction;
 
-                                // recalc is false because this handler raises the OnsCv/OffsCv
-                                // notifications itself once all connectors are handled.
-                                InitFromLocoMapping(oLocoLine, recalc: false);
+                                // InitFromLocoMapping raises no OnsCv/OffsCv notifications; this
+                                // handler raises them itself once all connectors are handled.
+                                InitFromLocoMapping(oLocoLine);
 
                                 onsOffsChanged = true;
                             }

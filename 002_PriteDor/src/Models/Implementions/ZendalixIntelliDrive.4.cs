@@ -39,7 +39,7 @@ namespace PriteDor.Models.Implementions
 
             GC.Collect();
 
-            ISusi susi = DecoderInternal as ISusi;
+            BrilaTor.Interfaces.Decoder.ISusi susi = DecoderInternal as BrilaTor.Interfaces.Decoder.ISusi;
 
             CsvFile file = new CsvFile();
             file.Headers.Add("CV 31");

@@ -201,9 +201,22 @@ namespace PriteDor.Models.Implementions
             public Connector(ZendalixIntelliDrive decoder, BrilaTor.Models.Decoders.Connector connector) : base(decoder, connector)
             {
             }
+
+            /// <summary>
+            /// The output's dim 1 value, which the coupling and steam power levels read. No piece
+            /// names a dim CV for this decoder's outputs, so it stays null and those levels take
+            /// their "no dim value" branch (read 0, drop writes, no CV).
+            /// </summary>
+            public BrilaTor.Models.Decoders.ConfigurationVariable Dim1ConfigurationVariable => null;
         }
 
         #region Motor control settings without a CV in this decoder (PID, SX, dynamic periode, DC voltages)
+
+        /// <summary>
+        /// The max-speed check that the check-voltage setting clears. No piece names its CV (CV 102
+        /// bits 1 to 4 hold the other analog settings), so it stays null and the check reads off.
+        /// </summary>
+        public BrilaTor.Models.Decoders.ConfigurationVariable UseMotorControlTheoryAnalogMaxSpeedCheckConfigurationVariable => null;
 
         // No piece of this class names a CV for these settings, so they report absent (Has... is
         // false), read 0 and keep no write, as the pieces do for the settings this decoder lacks.

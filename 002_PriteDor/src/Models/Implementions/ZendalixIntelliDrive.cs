@@ -199,7 +199,7 @@ namespace PriteDor.Models.Implementions
                     32 => eEsuLocoType.LOCO_TYPE_DIESEL,
                     64 => eEsuLocoType.LOCO_TYPE_STEAM,
                     128 => eEsuLocoType.LOCO_TYPE_ELECTRIC,
-                    192 => eEsuLocoType.LOCO_TYPE_STEAM,
+                    192 => eEsuLocoType.LOCO_TYPE_MISC,
                     _ => eEsuLocoType.NONE,
                 };
             }
@@ -216,7 +216,7 @@ namespace PriteDor.Models.Implementions
                     case eEsuLocoType.LOCO_TYPE_ELECTRIC:
                         RailComLocomotiveIcon257ConfigurationVariable.Value = 128;
                         break;
-                    case eEsuLocoType.LOCO_TYPE_STEAM:
+                    case eEsuLocoType.LOCO_TYPE_MISC:
                         RailComLocomotiveIcon257ConfigurationVariable.Value = 192;
                         break;
                     // Unknown and any unmapped type store 0, which the getter reads back as
