@@ -1971,7 +1971,7 @@ namespace PriteDor.Models.Implementions
                     case BrilaTor.Enums.RailCom.eEsuLocoType.LOCO_TYPE_ELECTRIC:
                         Decoder.GetSusiConfigurationVariable(5, 900, "Railcom Loco Type").Value = 128;
                         break;
-                    case BrilaTor.Enums.RailCom.eEsuLocoType.LOCO_TYPE_ELECTRIC:
+                    case BrilaTor.Enums.RailCom.eEsuLocoType.LOCO_TYPE_MISC:
                         Decoder.GetSusiConfigurationVariable(5, 900, "Railcom Loco Type").Value = 192;
                         break;
                     default:

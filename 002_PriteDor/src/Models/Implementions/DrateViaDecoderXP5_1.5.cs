@@ -293,10 +293,10 @@ namespace PriteDor.Models.Implementions
 				// other value, including an unread CV, reads as Unbekannt.
 				switch (RailComLocomotiveIcon257ConfigurationVariable.Value)
 				{
-					case 32: return eEsuLocoType.Loco;
-					case 64: return eEsuLocoType.TwoWayMu;
-					case 128: return eEsuLocoType.FourWayMu;
-					case 192: return eEsuLocoType.Railbus;
+					case 32: return eEsuLocoType.LOCO_TYPE_STEAM;
+					case 64: return eEsuLocoType.LOCO_TYPE_DIESEL;
+					case 128: return eEsuLocoType.LOCO_TYPE_ELECTRIC;
+					case 192: return eEsuLocoType.LOCO_TYPE_MISC;
 				}
 
 				return eEsuLocoType.NONE;
@@ -305,16 +305,16 @@ namespace PriteDor.Models.Implementions
 			{
 				switch (value)
 				{
-					case eEsuLocoType.Loco:
+					case eEsuLocoType.LOCO_TYPE_STEAM:
 						RailComLocomotiveIcon257ConfigurationVariable.Value = 0x20;
 						break;
-					case eEsuLocoType.TwoWayMu:
+					case eEsuLocoType.LOCO_TYPE_DIESEL:
 						RailComLocomotiveIcon257ConfigurationVariable.Value = 0x40;
 						break;
-					case eEsuLocoType.FourWayMu:
+					case eEsuLocoType.LOCO_TYPE_ELECTRIC:
 						RailComLocomotiveIcon257ConfigurationVariable.Value = 0x80;
 						break;
-					case eEsuLocoType.Railbus:
+					case eEsuLocoType.LOCO_TYPE_MISC:
 						RailComLocomotiveIcon257ConfigurationVariable.Value = 0xC0;
 						break;
 					

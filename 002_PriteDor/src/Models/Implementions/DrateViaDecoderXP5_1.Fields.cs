@@ -213,7 +213,7 @@ namespace PriteDor.Models.Implementions
         private string soundStageAlternativeProcessing7Information;
         private BrilaTor.Models.Decoders.ConfigurationVariable soundStageAlternativeProcessing8ConfigurationVariable = null;
         private string soundStageAlternativeProcessing8Information;
-        private ISoundslot[] soundslots;
+        private SmartDecoderXP5_1Soundslot[] soundslots;
         private BrilaTor.Models.Decoders.ConfigurationVariable speedAdjustAccelerationConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable speedAdjustDecelerationConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable speedRateAcceleration2ConfigurationVariable = null;

@@ -546,31 +546,31 @@ namespace PriteDor.Models.Implementions
                 switch (RailComLocomotiveTypeConfigurationVariable.Value)
                 {
                     case 0x20:
-                        return eEsuLocoType.BoundByFormat;
+                        return eEsuLocoType.LOCO_TYPE_STEAM;
                     case 0x40:
-                        return eEsuLocoType.Vehicle;
+                        return eEsuLocoType.LOCO_TYPE_DIESEL;
                     case 0x80:
-                        return eEsuLocoType.LongVehicle;
+                        return eEsuLocoType.LOCO_TYPE_ELECTRIC;
                     case 0xC0:
-                        return eEsuLocoType.MultipleUnit;
+                        return eEsuLocoType.LOCO_TYPE_MISC;
                     default:
-                        return eEsuLocoType.StandardLocomotive;
+                        return eEsuLocoType.NONE;
                 }
             }
             set
             {
                 switch (value)
                 {
-                    case eEsuLocoType.BoundByFormat:
+                    case eEsuLocoType.LOCO_TYPE_STEAM:
                         RailComLocomotiveTypeConfigurationVariable.Value = 0x20;
                         break;
-                    case eEsuLocoType.Vehicle:
+                    case eEsuLocoType.LOCO_TYPE_DIESEL:
                         RailComLocomotiveTypeConfigurationVariable.Value = 0x40;
                         break;
-                    case eEsuLocoType.LongVehicle:
+                    case eEsuLocoType.LOCO_TYPE_ELECTRIC:
                         RailComLocomotiveTypeConfigurationVariable.Value = 0x80;
                         break;
-                    case eEsuLocoType.MultipleUnit:
+                    case eEsuLocoType.LOCO_TYPE_MISC:
                         RailComLocomotiveTypeConfigurationVariable.Value = 0xC0;
                         break;
                     default:

@@ -24,7 +24,7 @@ namespace PriteDor.Models.Implementions
         private string soundStageAlternativeProcessing1Information;
         private ConfigurationVariableSusi soundTriggerGainConfigurationVariable;
         private ConfigurationVariableSusi soundTriggerOffsetConfigurationVariable;
-        private ISoundslot[] soundslots;
+        private Soundslot[] soundslots;
         private bool storeChangesState = true;
 
         /// <summary>

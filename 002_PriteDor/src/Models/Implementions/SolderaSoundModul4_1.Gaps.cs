@@ -123,6 +123,19 @@ namespace PriteDor.Models.Implementions
             set => FunctionKeyForSoundFaderConfigurationVariable.Value = value is null ? (byte)0xff : value.Number;
         }
 
+        /// <summary>
+        /// The function key of a sound slot (1 to NumberOfSupportedSoundslot): SUSI bank 8, CV 899 +
+        /// slot, the variable the library's sound slot reads its key from; 255 is no key.
+        /// </summary>
+        public ConfigurationVariableSusi GetFunctionKeyForSoundslotConfigurationVariable(byte soundslot) =>
+            DecoderInternal.GetSusiConfigurationVariable(8, (ushort)(899 + soundslot), "Funktionstaste Soundslot " + soundslot, "", 0xff);
+
+        public IFunctionKey GetFunctionKeyForSoundslot(byte soundslot)
+        {
+            var cv = GetFunctionKeyForSoundslotConfigurationVariable(soundslot);
+            return FunctionKeyByNumber(cv.Value ?? cv.DefaultValue);
+        }
+
         private IFunctionKey FunctionKeyByNumber(byte number)
         {
             foreach (var fn in GetFunctionKeys())
