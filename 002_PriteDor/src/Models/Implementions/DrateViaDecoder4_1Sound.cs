@@ -460,6 +460,8 @@ namespace PriteDor.Models.Implementions
         }
 
         private Soundslot[] soundslots;
+        // Set once the user has seen the "sound data could not be loaded" warning, so it shows once a session.
+        private static bool HasShownSounddataCouldNotLoadedWarning;
 
         /// <summary>
         /// Blocks the caller until the web data has loaded and the wrappers are built, which can

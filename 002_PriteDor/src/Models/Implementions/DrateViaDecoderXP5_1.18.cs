@@ -33,28 +33,28 @@ namespace PriteDor.Models.Implementions
         {
             if (id != null)
             {
-                if (!base.Decoder.Soundsamples.ContainsKey(id.Value))
+                if (!this.Decoder.Soundsamples.ContainsKey(id.Value))
                 {
                     // A new sample is named after its numeric id, e.g. id 7 gives the name "7".
                     Soundsample soundsample = new Soundsample(id.Value, id.ToString(), null);
-                    base.Decoder.Soundsamples.Add(id.Value, soundsample);
+                    this.Decoder.Soundsamples.Add(id.Value, soundsample);
                 }
 
                 // This runs after the add above, so the key is always present here.
-                return new Soundfile(base.Decoder.Soundsamples[id.Value]);
+                return new Soundfile(this.Decoder.Soundsamples[id.Value]);
             }
             else
             {
                 // This checks Count + 1 candidate keys, 0 to Count. At most Count of them can be
                 // taken, so a free key is always found. With keys {0, 1, 3}, Count is 3, keys 0 to
                 // 3 are checked and 2 is picked. With keys {0, 1, 2}, 3 is picked.
-                for (uint i = 0; i < base.Decoder.Soundsamples.Count + 1; i++)
+                for (uint i = 0; i < this.Decoder.Soundsamples.Count + 1; i++)
                 {
-                    if (!base.Decoder.Soundsamples.ContainsKey(i))
+                    if (!this.Decoder.Soundsamples.ContainsKey(i))
                     {
                         Soundsample soundsample = new Soundsample(i, i.ToString(), null);
-                        base.Decoder.Soundsamples.Add(i, soundsample);
-                        return new Soundfile(base.Decoder.Soundsamples[i]);
+                        this.Decoder.Soundsamples.Add(i, soundsample);
+                        return new Soundfile(this.Decoder.Soundsamples[i]);
                     }
                 }
 
@@ -87,10 +87,10 @@ namespace PriteDor.Models.Implementions
                         await LoadSoundslotWebData();
 
                         List<SmartDecoderXP5_1Soundslot> smartDecoderXP5_1Soundslots = new List<SmartDecoderXP5_1Soundslot>();
-                        // The cast requires base.Decoder.Soundslots to be a
+                        // The cast requires this.Decoder.Soundslots to be a
                         // DrateViaDecoderXP5_1Soundslot array. Any other array type throws
                         // here.
-                        foreach (DrateViaDecoderXP5_1Soundslot drateViaDecoderXP5_1Soundslot in (DrateViaDecoderXP5_1Soundslot[])base.Decoder.Soundslots)
+                        foreach (DrateViaDecoderXP5_1Soundslot drateViaDecoderXP5_1Soundslot in (DrateViaDecoderXP5_1Soundslot[])this.Decoder.Soundslots)
                         {
                             smartDecoderXP5_1Soundslots.Add(new SmartDecoderXP5_1Soundslot(this, drateViaDecoderXP5_1Soundslot));
                         }
@@ -212,12 +212,12 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            return base.Decoder.GetSoundData(castedSlots.ToArray()).DataSoundsamples.Length;
+            return this.Decoder.GetSoundData(castedSlots.ToArray()).DataSoundsamples.Length;
         }
         public virtual double SoundStorageSize
         {
             // This is the capacity that GetSoundStorageUsed is measured against.
-            get { return base.Decoder.DataSpaceSoundsamples; }
+            get { return this.Decoder.DataSpaceSoundsamples; }
         }
 
         protected BrilaTor.Models.Decoders.ConfigurationVariable IsSoundSettingUseWheelSensorConfigurationVariable

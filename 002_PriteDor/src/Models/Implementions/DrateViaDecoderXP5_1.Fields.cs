@@ -7,6 +7,8 @@ namespace PriteDor.Models.Implementions
     // Backing fields that the pieces of this class read and write but none of them declares.
     public partial class DrateViaDecoderXP5_1
     {
+        // Set once the user has confirmed the "sound data could not be loaded" warning, so it shows once a session.
+        private static bool HasShownSounddataCouldNotLoadedWarning;
         private BrilaTor.Models.Decoders.ConfigurationVariable abcBrakeSpeedConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable abcBrakeVoltageDifferenceConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable abcUseAbv1ConfigurationVariable = null;
