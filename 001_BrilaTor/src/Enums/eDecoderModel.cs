@@ -12,5 +12,8 @@ namespace BrilaTor.Enums
         Soldera36228,
         SolderaXP5_1,
         SolderaXP5_1S,
+        // The SUSI sound module 4.1 and the IntelliDrive, as the app's project files name them
+        SolderaSoundModul_4_1,
+        IntelliDrive,
     }
 }

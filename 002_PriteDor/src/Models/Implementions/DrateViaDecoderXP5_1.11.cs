@@ -87,10 +87,10 @@ namespace PriteDor.Models.Implementions
 				if (functionKeys[i] is SmartDecoderXP5_1FunctionKey)
 				{
 					// Remove all not used ones
-					if ((functionKeys[i] as SmartDecoderXP5_1FunctionKey).FunctionRailComIcon != eFunctionIcon.NotUsed)
+					if ((functionKeys[i] as SmartDecoderXP5_1FunctionKey).FunctionRailComIcon != eFunctionIcon.NoSet)
 					{
 						// Main light only up to 32
-						if ((((SmartDecoderXP5_1FunctionKey)functionKeys[i]).FunctionRailComIcon != eFunctionIcon.FunctionSymbolMainLight) || (functionKeys[i].Number <= 32))
+						if ((((SmartDecoderXP5_1FunctionKey)functionKeys[i]).FunctionRailComIcon != eFunctionIcon.HeadLight) || (functionKeys[i].Number <= 32))
 						{
 							// Show only up to 64.
 							if (functionKeys[i].Number <= 64)

@@ -606,8 +606,8 @@ namespace PriteDor.Models.Implementions
             if (functionKey != null)
                 return functionKey;
 
-            // A new function starts with a null third argument and the FunctionOn icon.
-            var function = new BrilaTor.Models.Decoders.Function(Decoder, number, null, BrilaTor.Enums.RailCom.eFunctionIcon.FunctionOn);
+            // A new function starts with a null third argument and the generic function icon.
+            var function = new BrilaTor.Models.Decoders.Function(Decoder, number, null, BrilaTor.Enums.RailCom.eFunctionIcon.Function);
             Decoder.Functions.Add(function);
             // The cached keys are dropped and rebuilt so the new function gets a key. Without
             // this, the lookup below would not find it.

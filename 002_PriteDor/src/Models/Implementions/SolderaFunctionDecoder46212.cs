@@ -1571,7 +1571,7 @@ namespace PriteDor.Models.Implementions
                     return new SolderaFunctionDecoder46212FunctionKey(function);
             }
 
-            Function newFunction = new Function(Decoder, number, null, eFunctionIcon.Light, false, false);
+            Function newFunction = new Function(Decoder, number, null, eFunctionIcon.Light1, false, false);
             Decoder.Functions.Add(newFunction);
 
             return new SolderaFunctionDecoder46212FunctionKey(newFunction);

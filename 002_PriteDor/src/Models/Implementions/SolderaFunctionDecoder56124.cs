@@ -311,7 +311,7 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-            var f = new BrilaTor.Models.Decoders.Function(this.Decoder, number, null, BrilaTor.Enums.RailCom.eFunctionIcon.Light, false, false);
+            var f = new BrilaTor.Models.Decoders.Function(this.Decoder, number, null, BrilaTor.Enums.RailCom.eFunctionIcon.Light1, false, false);
             Decoder.Functions.Add(f);
             return new SolderaFunctionDecoder56124FunctionKey(f);
         }

@@ -219,7 +219,7 @@ namespace PriteDor.Models.Implementions
             // The returned task is not awaited.
             LoadSoundslotWebData();
 
-            LocomotiveProgrammingFile programmingFile = new LocomotiveProgrammingFile(eDecoderModel.SolderaSounddecoderModul4_1);
+            LocomotiveProgrammingFile programmingFile = new LocomotiveProgrammingFile(eDecoderModel.SolderaSoundModul_4_1);
             programmingFile.Information.Date = DateTime.Now.ToString();
             programmingFile.Information.Project = SolderaArticleNumber;
             programmingFile.Information.Version = SolderaArticleVersion;
