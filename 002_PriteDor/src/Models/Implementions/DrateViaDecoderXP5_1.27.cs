@@ -240,13 +240,13 @@ namespace PriteDor.Models.Implementions
                         // overrides it.
                         if (((DrateViaDecoderXP5_1)Decoder).IsSoundSettingUseWheelSensor) return eConnectorInputUsing.WheelSensor;
                         // EffectA 255 is Disabled. Code 71 is an input, decided by the low three
-                        // bits of FlagsA: zero means address, any other value means cross figure.
+                        // bits of FlagsA: zero means the function key trigger (key number in Param1A), any other value the other input use.
                         // Any other code also reads as Disabled.
                         if ((EffectAConfigurationVariable.Value ?? EffectAConfigurationVariable.DefaultValue) != 255)
                         {
                             if ((EffectAConfigurationVariable.Value ?? EffectAConfigurationVariable.DefaultValue) == 71)
                             {
-                                if (((byte)((FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) & 0x07) == 0)) return eConnectorInputUsing.LoadInAddress;
+                                if (((byte)((FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) & 0x07) == 0)) return eConnectorInputUsing.TriggerFunctionKey;
                                 else return eConnectorInputUsing.LoadInACrossFigure;
                             }
                         }
@@ -267,10 +267,10 @@ namespace PriteDor.Models.Implementions
                             case eConnectorInputUsing.None:
                                 ((DrateViaDecoderXP5_1)Decoder).IsSoundSettingUseWheelSensor = false; EffectAConfigurationVariable.Value = 255; Param1AConfigurationVariable.Value = 0; FlagsAConfigurationVariable.Value = (byte)((FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) & 0xF8);
                                 break;
-                            case eConnectorInputUsing.LoadInAddress:
+                            case eConnectorInputUsing.TriggerFunctionKey:
                                 ((DrateViaDecoderXP5_1)Decoder).IsSoundSettingUseWheelSensor = false; EffectAConfigurationVariable.Value = 71;
                                 if ((FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) < 1 || (FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) > ((DrateViaDecoderXP5_1)Decoder).GetFunctionKeys().Length) Param1AConfigurationVariable.Value = 3;
-                                // With the low three bits cleared, the getter reads LoadInAddress.
+                                // With the low three bits cleared, the getter reads TriggerFunctionKey.
                                 FlagsAConfigurationVariable.Value = (byte)((FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) & 0xF8);
                                 ((DrateViaDecoderXP5_1)Decoder).OnPropertyChanged("FunctionKeyEventTrigger1FunctionKey");
                                 break;
@@ -289,7 +289,7 @@ namespace PriteDor.Models.Implementions
                     ((DrateViaDecoderXP5_1)Decoder).OnPropertyChanged("HasConnectorInputTriggerTimeout");
                 }
             }
-            public override eConnectorInputUsing[] ConnectorInputUsings => new eConnectorInputUsing[] { eConnectorInputUsing.None, eConnectorInputUsing.WheelSensor, eConnectorInputUsing.LoadInAddress, eConnectorInputUsing.LoadInACrossFigure };
+            public override eConnectorInputUsing[] ConnectorInputUsings => new eConnectorInputUsing[] { eConnectorInputUsing.None, eConnectorInputUsing.WheelSensor, eConnectorInputUsing.TriggerFunctionKey, eConnectorInputUsing.LoadInACrossFigure };
             /// <summary>
             /// The wheel sensor variable is listed with EffectA and FlagsA because the getter reads
             /// all three.

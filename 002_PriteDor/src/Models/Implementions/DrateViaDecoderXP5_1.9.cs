@@ -119,7 +119,7 @@ namespace PriteDor.Models.Implementions
 
         public bool HasConstantBrakingDistanceActivatingSpeed0 => true;
         public BrilaTor.Models.Decoders.ConfigurationVariable IsConstantBrakingDistanceActivatingSpeed0ConfigurationVariable =>
-            isConstantBrakingDistanceActivatingSpeed0ConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 145, eConfigurationVariableType.Speed, "Konstanter Bremsweg in cm", "0: aus, 1: Sollfahrstufe = 0", 0);
+            isConstantBrakingDistanceActivatingSpeed0ConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 145, eConfigurationVariableType.Bit0, "Konstanter Bremsweg in cm", "0: aus, 1: Sollfahrstufe = 0", 0);
         public bool IsConstantBrakingDistanceActivatingSpeed0
         {
             // Reads the default when no value has been read from the decoder yet. Any nonzero byte

@@ -233,7 +233,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
             // This CV, the right-rail CV, the brake-in-direction CV and both DC brake CVs all sit
             // on CV 27. Which part of the byte each one addresses is decided by the
             // eConfigurationVariableType passed here.
-            return isAbcLeftTrackPositivConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 27, eConfigurationVariableType.FlagBits, "Use Abc Left Track Positiv");
+            return isAbcLeftTrackPositivConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 27, eConfigurationVariableType.Bit1, "Use Abc Left Track Positiv");
         }
     }
 
@@ -975,7 +975,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
         {
             // This is the third setting that lives on CV 27. The part of the byte it addresses is
             // chosen by eConfigurationVariableType.DcBraking.
-            return isDcBrakeInDirectionConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 27, eConfigurationVariableType.DcBraking, "Use DC Brake in Direction");
+            return isDcBrakeInDirectionConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 27, eConfigurationVariableType.Bit5, "Use DC Brake in Direction");
         }
     }
 
@@ -1043,7 +1043,7 @@ public partial class ZendalixIntelliDrive : BaseDecoder,
         {
             // This setting also lives on CV 27. The part of the byte it addresses is chosen by the
             // type passed here.
-            return isDcBrakeContrariwiseDirectionConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 27, eConfigurationVariableType.AbcBraking, "Use DC Brake in Contrariwise Direction");
+            return isDcBrakeContrariwiseDirectionConfigurationVariable ??= Decoder.GetConfigurationVariable(0, 0, 27, eConfigurationVariableType.Bit4, "Use DC Brake in Contrariwise Direction");
         }
     }
 
