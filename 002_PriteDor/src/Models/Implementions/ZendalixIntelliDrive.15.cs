@@ -278,7 +278,7 @@ namespace PriteDor.Models.Implementions
                         {
                             // Unlike the other effects, the type here is the same for every
                             // output, and the number is what picks the output.
-                            blinkGeneratorExtendedConfigurationVariable = ((iDecoder)((ZendalixIntelliDrive)Decoder).Decoder).GetConfigurationVariable(0, 0, cvNummer, eConfigurationVariableType.BLINK_GENERATOR_EXTENDED1, $"Zuordnung {Name.ToString()} Blink Generator Extended", "0 = aus, 1 = aktiv", (byte)0);
+                            blinkGeneratorExtendedConfigurationVariable = ((iDecoder)((ZendalixIntelliDrive)Decoder).Decoder).GetConfigurationVariable(0, 0, cvNummer, eConfigurationVariableType.Byte8, $"Zuordnung {Name.ToString()} Blink Generator Extended", "0 = aus, 1 = aktiv", (byte)0);
                         }
                     }
 
@@ -643,10 +643,10 @@ namespace PriteDor.Models.Implementions
                     {
                         if (Name.Equals(eConnectorPhysical.AUX1) || Name.Equals(eConnectorPhysical.AUX2) || Name.Equals(eConnectorPhysical.AUX3) || Name.Equals(eConnectorPhysical.AUX4) || Name.Equals(eConnectorPhysical.AUX5) || Name.Equals(eConnectorPhysical.AUX6) || Name.Equals(eConnectorPhysical.AUX7))
                         {
-                            // All these outputs share number 130 and the STEAM type, so they all
+                            // All these outputs share number 130 as one whole byte (the low three bits pick the output), so they all
                             // get the same value, and a change made through one output shows up in
                             // all of them.
-                            steamConfigurationVariable = ((iDecoder)((ZendalixIntelliDrive)Decoder).Decoder).GetConfigurationVariable(0, 0, 130, eConfigurationVariableType.STEAM, "Zuordnung Ausgang Dynamische Rauchgeneratoransteuerung", "", (byte)0);
+                            steamConfigurationVariable = ((iDecoder)((ZendalixIntelliDrive)Decoder).Decoder).GetConfigurationVariable(0, 0, 130, eConfigurationVariableType.Byte8, "Zuordnung Ausgang Dynamische Rauchgeneratoransteuerung", "", (byte)0);
                         }
                     }
 
