@@ -1741,19 +1741,19 @@ namespace PriteDor.Models.Implementions
 
             public bool IsSteamSynchron
             {
-                get => SoundslotMacro == null ? false : (SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.SingleRandom_SteamSync ||
-                    SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.Continuous_SteamSync);
+                get => SoundslotMacro == null ? false : (SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffSeq ||
+                    SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffLoop);
                 set
                 {
                     if (SoundslotMacro != null)
                     {
                         // Toggles steam sync while keeping the single-random or continuous kind;
                         // any other type is treated as continuous.
-                        if (SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.SingleRandom ||
-                            SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.SingleRandom_SteamSync)
-                            SoundslotMacro.Type = value ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.SingleRandom_SteamSync : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.SingleRandom;
+                        if (SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.Sequence ||
+                            SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffSeq)
+                            SoundslotMacro.Type = value ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffSeq : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.Sequence;
                         else
-                            SoundslotMacro.Type = value ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.Continuous_SteamSync : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.Continuous;
+                            SoundslotMacro.Type = value ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffLoop : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.LoopCycle;
                     }
                 }
             }

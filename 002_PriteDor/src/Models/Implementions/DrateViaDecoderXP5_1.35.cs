@@ -223,8 +223,8 @@ namespace PriteDor.Models.Implementions
                 {
                     if (SoundslotState != null)
                     {
-                        return ((SoundslotState.MacroType == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.PuffStartSynchron) ||
-                                (SoundslotState.MacroType == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.PuffLoopSynchron));
+                        return ((SoundslotState.MacroType == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.trigger_sequence) ||
+                                (SoundslotState.MacroType == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.trigger_loop));
                     }
                     return (false);
                 }
@@ -232,17 +232,17 @@ namespace PriteDor.Models.Implementions
                 {
                     if (SoundslotState != null)
                     {
-                        if ((SoundslotState.MacroType == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.PuffStartSynchron) ||
-                            (SoundslotState.MacroType == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.PuffStartASynchron))
+                        if ((SoundslotState.MacroType == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.trigger_sequence) ||
+                            (SoundslotState.MacroType == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.auto_sequence))
                         {
                             //Set the PuffStart accordingly
-                            SoundslotState.MacroType = (value == true ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.PuffStartSynchron : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.PuffStartASynchron);
+                            SoundslotState.MacroType = (value == true ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.trigger_sequence : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.auto_sequence);
                         }
                         else
                         {
                             // Every macro type other than the two puff-start values falls here, so
                             // setting this flag on such a state turns it into a puff-loop macro.
-                            SoundslotState.MacroType = (value == true ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.PuffLoopSynchron : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.PuffLoopASynchron);
+                            SoundslotState.MacroType = (value == true ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.trigger_loop : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.eMacroType.auto_loop);
                         }
                     }
                 }

@@ -28,8 +28,8 @@ namespace PriteDor.Models.Implementions
                     // Only a macro can be steam-synchronous; a part that wraps a stage and no
                     // macro always reports false here.
                     if (this.SoundslotMacro != null)
-                        return this.SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.steamSynchron ||
-                               this.SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.steamSynchronOnce;
+                        return this.SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffLoop ||
+                               this.SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffSeq;
                     return false;
                 }
                 // Setting the flag keeps the macro's repeat behaviour: standard and steamSynchron
@@ -42,11 +42,11 @@ namespace PriteDor.Models.Implementions
                         // A macro typed once switched on becomes steamSynchronOnce, and switched
                         // off again returns to once rather than standard, because
                         // steamSynchronOnce falls into the else branch.
-                        if (this.SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.standard ||
-                            this.SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.steamSynchron)
-                            this.SoundslotMacro.Type = value ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.steamSynchron : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.standard;
+                        if (this.SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.LoopCycle ||
+                            this.SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffLoop)
+                            this.SoundslotMacro.Type = value ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffLoop : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.LoopCycle;
                         else
-                            this.SoundslotMacro.Type = value ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.steamSynchronOnce : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.once;
+                            this.SoundslotMacro.Type = value ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffSeq : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.Sequence;
                     }
 
                 }
