@@ -340,7 +340,7 @@ namespace PriteDor.Models.Implementions
             /// argument, and the low byte is added to 259. For example, an offset of 0x0105 gives 1
             /// and 264.
             /// </summary>
-            public override ConfigurationVariable[] ConnectorInputPullUpPullDownCv => new ConfigurationVariable[] { new ConfigurationVariable(Decoder.Decoder.GetConfigurationVariable(18, (byte)(ConfigurationVariableOffset >> 8), (ushort)(259 + (ConfigurationVariableOffset & 0xFF)), eConfigurationVariableType.bPullUp, Name.ToString(), "A Flags", 0), true), new ConfigurationVariable(Decoder.Decoder.GetConfigurationVariable(18, (byte)(ConfigurationVariableOffset >> 8), (ushort)(259 + (ConfigurationVariableOffset & 0xFF)), eConfigurationVariableType.bPullDown, Name.ToString(), "A Flags", 0), true) };
+            public override ConfigurationVariable[] ConnectorInputPullUpPullDownCv => new ConfigurationVariable[] { new ConfigurationVariable(Decoder.Decoder.GetConfigurationVariable(18, (byte)(ConfigurationVariableOffset >> 8), (ushort)(259 + (ConfigurationVariableOffset & 0xFF)), eConfigurationVariableType.Bit6, Name.ToString(), "A Flags", 0), true), new ConfigurationVariable(Decoder.Decoder.GetConfigurationVariable(18, (byte)(ConfigurationVariableOffset >> 8), (ushort)(259 + (ConfigurationVariableOffset & 0xFF)), eConfigurationVariableType.Bit7, Name.ToString(), "A Flags", 0), true) };
 
             /// <summary>
             /// As with input use, only IN1 has a trigger.

@@ -242,7 +242,7 @@ namespace PriteDor.Models.Implementions
                 // The CV 12 accessor is created once on first use and then reused.
                 if (isRadioEnabledConfigurationVariable == null)
                 {
-                    isRadioEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 12, eConfigurationVariableType.VALUE60, "Active Protocols", "Radio", 1);
+                    isRadioEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 12, eConfigurationVariableType.Bit1, "Active Protocols", "Radio", 1);
                 }
 
                 return isRadioEnabledConfigurationVariable;
@@ -506,7 +506,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Several separate accessors all address CV 115, each with a different type
                     // argument. Each one covers a single option of the same CV.
-                    susiProtocolSendSpeedTargetConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 115, eConfigurationVariableType.Byte8, "SUSI Sendeoptionen 1", "V_Soll", 0x01);
+                    susiProtocolSendSpeedTargetConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 115, eConfigurationVariableType.Bit0, "SUSI Sendeoptionen 1", "V_Soll", 0x01);
                 }
 
                 return susiProtocolSendSpeedTargetConfigurationVariable;
@@ -560,7 +560,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Same CV 115 as the speed target, taken through a different type so that this
                     // option is handled on its own.
-                    susiProtocolSendSpeedActualConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 115, eConfigurationVariableType.VALUE60, "SUSI Sendeoptionen 1", "V_Ist", 0x01);
+                    susiProtocolSendSpeedActualConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 115, eConfigurationVariableType.Bit1, "SUSI Sendeoptionen 1", "V_Ist", 0x01);
                 }
 
                 return susiProtocolSendSpeedActualConfigurationVariable;
@@ -621,7 +621,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Written in hex: 0x73 is CV 115, the same CV as the other Sendeoptionen 1
                     // options, here with a default of 0.
-                    susiSettingsSendSpeedLegacyModeConfigurationVariable = DecoderInternal.GetConfigurationVariable(0x00, 0x00, 0x73, eConfigurationVariableType.VALUE18, "SUSI Sendeoptionen 1", "Regler-Geschwindigkeiten", 0x00);
+                    susiSettingsSendSpeedLegacyModeConfigurationVariable = DecoderInternal.GetConfigurationVariable(0x00, 0x00, 0x73, eConfigurationVariableType.Bit3, "SUSI Sendeoptionen 1", "Regler-Geschwindigkeiten", 0x00);
                 }
 
                 return susiSettingsSendSpeedLegacyModeConfigurationVariable;
@@ -671,7 +671,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Another view of CV 115, taken through its own type argument with a default
                     // of 0x01.
-                    susiProtocolSendLoadConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 115, eConfigurationVariableType.VALUE70, "SUSI Sendeoptionen 1", "Relative Last", 0x01);
+                    susiProtocolSendLoadConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 115, eConfigurationVariableType.Bit2, "SUSI Sendeoptionen 1", "Relative Last", 0x01);
                 }
 
                 return susiProtocolSendLoadConfigurationVariable;
@@ -721,7 +721,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // CV 115 again, this time with a default of 0x87. Any nonzero result reads as
                     // enabled.
-                    isSusiProtocolSendFunctionGroup1ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 115, eConfigurationVariableType.BIT, "SUSI Sendeoptionen 1", "Funktionsgruppe1", 0x87);
+                    isSusiProtocolSendFunctionGroup1ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 115, eConfigurationVariableType.Bit7, "SUSI Sendeoptionen 1", "Funktionsgruppe1", 0x87);
                 }
 
                 return isSusiProtocolSendFunctionGroup1ConfigurationVariable;
@@ -771,7 +771,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // The first of several accessors for CV 116, each using its own type argument.
                     // Groups 2 to 5 share the default 0x07.
-                    isSusiProtocolSendFunctionGroup2ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.Byte8, "SUSI Sendeoptionen 2", "Funktionsgruppe 2", 0x07);
+                    isSusiProtocolSendFunctionGroup2ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.Bit0, "SUSI Sendeoptionen 2", "Funktionsgruppe 2", 0x07);
                 }
 
                 return isSusiProtocolSendFunctionGroup2ConfigurationVariable;
@@ -822,7 +822,7 @@ namespace PriteDor.Models.Implementions
                 if (isSusiProtocolSendFunctionGroup3ConfigurationVariable == null)
                 {
                     // Same CV 116 as group 2, separated by its type argument.
-                    isSusiProtocolSendFunctionGroup3ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.VALUE60, "SUSI Sendeoptionen 2", "Funktionsgruppe 3", 0x07);
+                    isSusiProtocolSendFunctionGroup3ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.Bit1, "SUSI Sendeoptionen 2", "Funktionsgruppe 3", 0x07);
                 }
 
                 return isSusiProtocolSendFunctionGroup3ConfigurationVariable;
@@ -871,7 +871,7 @@ namespace PriteDor.Models.Implementions
                 if (isSusiProtocolSendFunctionGroup4ConfigurationVariable == null)
                 {
                     // CV 116 again, with the same 0x07 default as groups 2 and 3.
-                    isSusiProtocolSendFunctionGroup4ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.VALUE70, "SUSI Sendeoptionen 2", "Funktionsgruppe 4", 0x07);
+                    isSusiProtocolSendFunctionGroup4ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.Bit2, "SUSI Sendeoptionen 2", "Funktionsgruppe 4", 0x07);
                 }
 
                 return isSusiProtocolSendFunctionGroup4ConfigurationVariable;
@@ -920,7 +920,7 @@ namespace PriteDor.Models.Implementions
                 if (isSusiProtocolSendFunctionGroup5ConfigurationVariable == null)
                 {
                     // CV 116 accessor for group 5.
-                    isSusiProtocolSendFunctionGroup5ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.VALUE18, "SUSI Sendeoptionen 2", "Funktionsgruppe 5", 0x07);
+                    isSusiProtocolSendFunctionGroup5ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.Bit3, "SUSI Sendeoptionen 2", "Funktionsgruppe 5", 0x07);
                 }
 
                 return isSusiProtocolSendFunctionGroup5ConfigurationVariable;
@@ -969,7 +969,7 @@ namespace PriteDor.Models.Implementions
                 if (isSusiProtocolSendFunctionGroup6ConfigurationVariable == null)
                 {
                     // Groups 6 and 7 use 0x01 as the default instead of 0x07.
-                    isSusiProtocolSendFunctionGroup6ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.VALUE20, "SUSI Sendeoptionen 2", "Funktionsgruppe 6", 0x01);
+                    isSusiProtocolSendFunctionGroup6ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.Bit4, "SUSI Sendeoptionen 2", "Funktionsgruppe 6", 0x01);
                 }
 
                 return isSusiProtocolSendFunctionGroup6ConfigurationVariable;
@@ -1018,7 +1018,7 @@ namespace PriteDor.Models.Implementions
                 if (isSusiProtocolSendFunctionGroup7ConfigurationVariable == null)
                 {
                     // The last CV 116 accessor. Like group 6, it has the default 0x01.
-                    isSusiProtocolSendFunctionGroup7ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.VALUE23, "SUSI Sendeoptionen 2", "Funktionsgruppe 7", 0x01);
+                    isSusiProtocolSendFunctionGroup7ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.Bit5, "SUSI Sendeoptionen 2", "Funktionsgruppe 7", 0x01);
                 }
 
                 return isSusiProtocolSendFunctionGroup7ConfigurationVariable;
