@@ -440,7 +440,7 @@ namespace PriteDor.Models.Implementions
                     return;
                 }
 
-                BrilaTor.Models.CDevice.Car car = DecoderSoundSlot.Decoder.Car;
+                iCar car = DecoderSoundSlot.Decoder.Car;
 
 
                 // PowerMode is set on the smart programmer before any function state changes.

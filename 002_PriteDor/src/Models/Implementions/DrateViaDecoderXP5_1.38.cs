@@ -82,14 +82,14 @@ namespace PriteDor.Models.Implementions
 
             var args = new EventArgs.ShowHudEventArgs
             {
-                HudType = HudType.Processing,
+                HudType = HudType.Activity,
                 Message = Translation.GetTranslation("process.loading")
             };
             var progressState = new ProgressStateInfo() { Message = args.Message };
             // Forwards progress text from the product lookup into the shown indicator's message,
             // so updates from GetProduct reach the UI.
             progressState.PropertyChanged += (sender, e) => { args.Message = progressState.Message; };
-            Device.BeginInvokeOnMainThread(() => { ShowHud?.Invoke(this, args); });
+            Device.BeginInvokeOnMainThread(() => { BrilaTor.Models.App.OnShowHud(this, args); });
             // Gives the main thread a moment to show the indicator before the possibly long
             // product lookup starts.
             await Task.Delay(250);
@@ -235,13 +235,13 @@ namespace PriteDor.Models.Implementions
                     var cts = new CancellationTokenSource();
                     // The loading indicator is dismissed first and the code waits briefly, so the
                     // warning is not shown over it.
-                    Device.BeginInvokeOnMainThread(() => { HudAdvUwp.DismissHud(); });
+                    Device.BeginInvokeOnMainThread(() => { BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()); });
                     await Task.Delay(250);
-                    Device.BeginInvokeOnMainThread(() =>
+                    Device.BeginInvokeOnMainThread(async () =>
                     {
-                        // Handler is assigned on the main thread; the empty catch keeps a failing
-                        // cancel from escaping into the UI button handler.
-                        Button_ContinueMusicAdHoc.OpcAction = () =>
+                        // The warning is shown on the main thread and its OK button continues; the
+                        // empty catch keeps a failing cancel from escaping into the UI.
+                        await Application.Current.MainPage.DisplayAlert(Translation.GetTranslation("dialog.sounddataCouldNotLoadedTitle"), Translation.GetTranslation("dialog.sounddataCouldNotLoadedMessage"), Translation.GetTranslation("dialog.ok"));
                         {
                             try
                             {
@@ -254,16 +254,16 @@ namespace PriteDor.Models.Implementions
                             catch
                             {
                             }
-                        };
+                        }
                     });
                     await Task.Delay(100);
-                    // Blocks the calling thread until the continue button's action cancels the
+                    // Blocks the calling thread until the warning's OK button cancels the
                     // token; nothing else in this method sets it, so this wait has no timeout and
                     // lasts until the user confirms.
                     WaitHandle.WaitAll(new[] { cts.Token.WaitHandle });
                     // Dismisses whatever is shown once the user has confirmed; the delay gives the
                     // main thread time to run it before the method returns.
-                    Device.BeginInvokeOnMainThread(() => { HudAdvUwp.DismissHud(); });
+                    Device.BeginInvokeOnMainThread(() => { BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()); });
                     await Task.Delay(250);
                 }
             }
