@@ -48,7 +48,7 @@ namespace PriteDor.Models.Implementions
             if (commandStation != default(BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer))
             {
                 commandStation.ShortCircuitOccurred += ShortCircuitEvent;
-                commandStation.Mode = eDrateViaProgrammerPowerMode.XPOM_SIGNAL;
+                commandStation.Mode = eDrateViaProgrammerPowerMode.PomProgram;
                 // Gives the track signal a second to settle before the speed and function commands
                 // are sent.
                 await Task.Delay(1000);
@@ -153,9 +153,9 @@ namespace PriteDor.Models.Implementions
                     BrilaTor.Models.App.OnShowHud(this, eventArgs);
                 });
                 await Task.Delay(250);
-                if (commandStation.Mode != eDrateViaProgrammerPowerMode.XPOM_SIGNAL)
+                if (commandStation.Mode != eDrateViaProgrammerPowerMode.PomProgram)
                 {
-                    commandStation.Mode = eDrateViaProgrammerPowerMode.XPOM_SIGNAL;
+                    commandStation.Mode = eDrateViaProgrammerPowerMode.PomProgram;
                     await Task.Delay(1000);
                 }
                 List<byte> values = new();

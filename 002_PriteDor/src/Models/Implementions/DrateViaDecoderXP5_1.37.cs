@@ -245,11 +245,11 @@ namespace PriteDor.Models.Implementions
 
                 responseInternal = false;
 
-                // On an upload error the programmer power is set to Neutral and the result is
+                // On an upload error the programmer power is switched off and the result is
                 // forced to false, so the slot flags below are reset.
                 void ProgressState_Error(object? sender, EventArgs e)
                 {
-                    (this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!.Mode = eDrateViaProgrammerPowerMode.Neutral;
+                    (this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!.Mode = eDrateViaProgrammerPowerMode.PowerOff;
                     responseInternal = false;
                 }
 

@@ -79,7 +79,7 @@ namespace PriteDor.Models.Implementions
                     cvs.AddRange(DecoderInternal.GetConfigurationVariablesWithChange());
                     byte cv1021 = 0x00;
 
-                    ((DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)).Mode = eDrateViaProgrammerPowerMode.Control;
+                    ((DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)).Mode = eDrateViaProgrammerPowerMode.SusiConfigurationVariable;
                     await Task.Delay(300);
                     ((DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)).SusiDevice = DecoderInternal.SusiDevice.GetValueOrDefault();
                     await Task.Delay(2000);

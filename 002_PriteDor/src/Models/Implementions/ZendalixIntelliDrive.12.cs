@@ -193,11 +193,11 @@ namespace PriteDor.Models.Implementions
 
                         await Decoder.ResetDecoderDetails();
 
-                        // Waits 1000 ms after the last write before switching track power back to
-                        // ON, then 200 ms for the mode change to settle.
+                        // Waits 1000 ms after the last write before switching back to the
+                        // digital track, then 200 ms for the mode change to settle.
                         await Task.Delay(1000);
 
-                        commandStation.Mode = eDrateViaProgrammerPowerMode.ON;
+                        commandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigital;
                         await Task.Delay(200);
                     }
                     return true;
