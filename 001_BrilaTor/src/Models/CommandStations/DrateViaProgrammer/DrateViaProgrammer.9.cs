@@ -321,7 +321,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 					foreach (eDrateViaProgrammerExtensions i in Enum.GetValues(typeof(eDrateViaProgrammerExtensions)))
 						if((response[0].Parameter[14] & (byte)i) > 0)
 							availableExtensions.Add(i);
-					OnPropertyChanged("AvailableExtension");
+					OnPropertyChanged(nameof(AvailableExtensions));
 
 					return result;
 				}
