@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using BrilaTor.Enums;
@@ -119,6 +120,27 @@ namespace PriteDor.Tests
             Assert.Equal(new byte[] { 0, 0, 4 }, pfd[4..7]);
             for (int i = 0; i < 256; i++)
                 Assert.Equal(i < 4 ? (byte)(i + 1) : (byte)0xFF, (byte)(pfd[128 + i] ^ pfd[i % 128]));
+        }
+        [Fact]
+        public async Task SoundFileGivesItsFormatAndOneWithoutSamplesIsRefused()
+        {
+            // RIFF/WAVE: a 16-byte fmt chunk (PCM, mono, 22050 Hz, 8 bit) and a data chunk of 8 samples.
+            var fmt = new List<byte> { 1, 0, 1, 0 };
+            fmt.AddRange(BitConverter.GetBytes(22050));
+            fmt.AddRange(BitConverter.GetBytes(22050));
+            fmt.AddRange(new byte[] { 1, 0, 8, 0 });
+            var wave = new List<byte>(Encoding.ASCII.GetBytes("RIFF\0\0\0\0WAVEfmt \x10\0\0\0"));
+            wave.AddRange(fmt);
+            var withoutData = wave.ToArray();
+            wave.AddRange(Encoding.ASCII.GetBytes("data\x08\0\0\0"));
+            wave.AddRange(new byte[8]);
+
+            var audio = await RiffWaveAudio.CreateFromData(wave.ToArray(), "horn.wav");
+            var format = Assert.IsType<RiffWaveAudio.FormatChunk>(audio.Chunks[0]);
+            Assert.Equal(22050, format.SampleRate);
+            Assert.Equal(8, format.BitsPerSample);
+            Assert.Equal(8, audio.Chunks[1].Length);
+            Assert.Null(await RiffWaveAudio.CreateFromData(withoutData.Concat(new byte[8]).ToArray()));
         }
     }
 }
