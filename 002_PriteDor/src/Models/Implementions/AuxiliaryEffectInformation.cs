@@ -3,15 +3,19 @@ using System.Collections.Generic;
 namespace PriteDor.Models.Implementions
 {
     /// <summary>
-    /// Describes the two parameters (PWM 2 and PWM 3) of an XP5.1 output effect code: whether the
-    /// effect has them, their label, range and display factor. GetAuxiliaryEffectInformation gives
-    /// null for an effect code without a description, and the connector then shows no parameters.
+    /// Describes the two parameters (PWM 2 and PWM 3) that an output effect code of the XP 5.1
+    /// decoder takes: whether each is used, its label, its range and the factor of its raw value.
+    /// Codes without an entry take no parameters.
     /// </summary>
     public class AuxiliaryEffectInformation
     {
-        // Effect code -> description. The code names the parameters of no effect code yet, so the
-        // table holds none and every effect reads as one without parameters.
-        private static readonly Dictionary<byte, AuxiliaryEffectInformation> Descriptions = new Dictionary<byte, AuxiliaryEffectInformation>();
+        /// <summary>
+        /// The known parameter descriptions by effect code. The project ships none, so every code
+        /// reads as one without parameters until entries are added here.
+        /// </summary>
+        public static Dictionary<byte, AuxiliaryEffectInformation> Effects { get; } = new Dictionary<byte, AuxiliaryEffectInformation>();
+
+        public byte Code { get; set; }
 
         public bool HasPwm2 { get; set; }
         public string Pwm2Translation { get; set; } = string.Empty;
@@ -25,9 +29,12 @@ namespace PriteDor.Models.Implementions
         public double Pwm3Max { get; set; } = 1;
         public double Pwm3Factor { get; set; } = 1.0;
 
-        public static AuxiliaryEffectInformation GetAuxiliaryEffectInformation(byte effect)
+        /// <summary>
+        /// The description of the given effect code, or null when the code has none.
+        /// </summary>
+        public static AuxiliaryEffectInformation GetAuxiliaryEffectInformation(byte code)
         {
-            return Descriptions.TryGetValue(effect, out var information) ? information : null;
+            return Effects.TryGetValue(code, out var information) ? information : null;
         }
     }
 }
