@@ -988,7 +988,7 @@ namespace PriteDor.Models.Implementions
                     // null and the update goes over the track.
                     if (!susiDevice.HasValue)
                     {
-                        commandStation.SusiDevice = eDrateViaProgrammerSusiPowerDevice.internalPort;
+                        commandStation.SusiDevice = eDrateViaProgrammerSusiPowerDevice.DrateViaProgrammer;
                         await Task.Delay(300);
                         commandStation.Mode = eDrateViaProgrammerPowerMode.UpdateOverSusi;
                         await Task.Delay(2000);
@@ -1005,7 +1005,7 @@ namespace PriteDor.Models.Implementions
                                 await Task.Delay(100);
                                 var val = await commandStation.SusiConfigurationVariableRead(3);
                                 if (val.Value == 162)
-                                    susiDevice = eDrateViaProgrammerSusiPowerDevice.internalPort;
+                                    susiDevice = eDrateViaProgrammerSusiPowerDevice.DrateViaProgrammer;
                                 break;
                             }
                             catch (Exception) { }
