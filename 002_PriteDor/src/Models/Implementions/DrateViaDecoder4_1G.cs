@@ -1224,7 +1224,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// A bit variable in the ordinary range. Only the value 1 counts as enabled.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable IsFunctionKeyEventTrigger1EnabledConfigurationVariable => isFunctionKeyEventTrigger1EnabledConfigurationVariable ?? (isFunctionKeyEventTrigger1EnabledConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x0032, BrilaTor.Enums.eConfigurationVariableType.Bit, "Intellimatic"));
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsFunctionKeyEventTrigger1EnabledConfigurationVariable => isFunctionKeyEventTrigger1EnabledConfigurationVariable ?? (isFunctionKeyEventTrigger1EnabledConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x0032, BrilaTor.Enums.eConfigurationVariableType.Bit7, "Intellimatic"));
 
         public virtual bool IsFunctionKeyEventTrigger1Enabled
         {
