@@ -2146,11 +2146,11 @@ namespace BrilaTor.Models.Decoders.DecoderModels
         {
             get
             {
-                return (Decoder as ISusi).GetSusiConfigurationVariable(8, (ushort)(899 + this.Number), "Funktionstaste Soundslot " + Number, "128 = 100%", 0).Value ?? 255;
+                return (Decoder as ISusi).GetSusiConfigurationVariable(8, (ushort)(899 + this.Number), "Funktionstaste Soundslot " + Number, "128 = 100%", 255).Value ?? 255;
             }
             set
             {
-                (Decoder as ISusi).GetSusiConfigurationVariable(8, (ushort)(899 + this.Number), "Funktionstaste Soundslot " + Number, "128 = 100%", 0).Value = value;
+                (Decoder as ISusi).GetSusiConfigurationVariable(8, (ushort)(899 + this.Number), "Funktionstaste Soundslot " + Number, "128 = 100%", 255).Value = value;
             }
         }
 
