@@ -17,7 +17,6 @@ using PriteDor.Models.Implementions;
 using PriteDor.Models;
 using Newtonsoft.Json.Linq;
 using BrilaTor.Models.Decoders;
-using BrilaTor.Models.CommandStations.Abstracts;
 using BrilaTor.Translation;
 
 namespace PriteDor.ViewModels.CommandStation

@@ -221,7 +221,7 @@ namespace PriteDor.ViewModels.FunctionMapping
                 }
                 else
                 {
-                    _ = LightFunctionsViewModel.Model.SetTestEquipmentAuxiliary(Auxiliary.Name);
+                    LightFunctionsViewModel.Model.SetTestEquipmentAuxiliary(Auxiliary.Name);
                 }
                 state = !state;
                 OnPropertyChanged("Image");
