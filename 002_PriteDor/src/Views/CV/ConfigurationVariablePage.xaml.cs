@@ -5,6 +5,7 @@ using PriteDor.Interfaces.CommandStation;
 using PriteDor.Models.Implementions;
 using PriteDor.ViewModels;
 using PriteDor.ViewModels.CV;
+using ConfigurationVariableViewModel = PriteDor.ViewModels.CV.ConfigurationVariableViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
