@@ -117,7 +117,7 @@ namespace PriteDor.Controls
 
             private void OnInformationButtonClicked()
             {
-                BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Info, Message = Information });
+                BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Default, Message = Information });
             }
 
             private string description = string.Empty;

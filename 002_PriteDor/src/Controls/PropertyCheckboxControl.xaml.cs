@@ -114,7 +114,7 @@ namespace PriteDor.Controls
 			/// true.
 			/// </summary>
 			void OnInformationButtonClicked() {
-				Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Information, Title = Title, Message = Information });
+				BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Title = Title, Message = Information });
 			}
 
 			NamedSize fontSizeName = NamedSize.Medium;
@@ -174,7 +174,7 @@ namespace PriteDor.Controls
 					// Every write from the switch is recorded first, using the translated title
 					// rather than the key. The backing field is not set here. It changes only when
 					// the bindable property calls back through ValueProperty.
-					Models.DataStore.Telemetry.CreateEntry("controls.checkbox", new Dictionary<string, string> { { "text", Title }, { "value", value.ToString() } });
+					BrilaTor.Models.DataStore.Telemetry.CreateEntry("controls.checkbox", new Dictionary<string, string> { { "text", Title }, { "value", value.ToString() } });
 					Control.SetValue(PropertyCheckboxControl.ValueProperty, value);
 				}
 			}

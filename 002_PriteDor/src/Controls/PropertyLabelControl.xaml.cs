@@ -111,7 +111,7 @@ namespace PriteDor.Controls
             /// Tapping the info icon raises the app-wide HUD event of Info type, with the title as
             /// heading and the "info." text as the message.
             /// </summary>
-            private void OnInformationButtonClicked() => BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Info, Title = this.Title, Message = this.Information });
+            private void OnInformationButtonClicked() => BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Default, Title = this.Title, Message = this.Information });
 
             /// <summary>
             /// 8 is only a placeholder until the constructor sets the size for the named size.

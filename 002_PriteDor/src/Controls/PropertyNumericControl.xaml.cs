@@ -279,7 +279,7 @@ namespace PriteDor.Controls
                 // Information, under the title.
                 BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs()
                 {
-                    HudType = ShowHudEventArgs.eHudType.TextMessage,
+                    HudType = ShowHudEventArgs.eHudType.Default,
                     Title = Title,
                     Message = Information,
                 });
@@ -331,8 +331,8 @@ namespace PriteDor.Controls
                     // Only this setter records telemetry. It is reached by typing and the step
                     // buttons, while values pushed in through ValueProperty are not recorded.
                     Telemetry.CreateEntry(
-                        key: "controls.numberic",
-                        values: new Dictionary<string, string>
+                        name: "controls.numberic",
+                        data: new Dictionary<string, string>
                         {
                             { "text", Title },
                             { "value", value.ToString() },

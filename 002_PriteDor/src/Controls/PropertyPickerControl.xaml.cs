@@ -215,7 +215,7 @@ namespace PriteDor.Controls
 			private void OnInformationButtonClicked()
 			{
 				// Shows the info text as a tooltip HUD, using the translated title as its heading.
-				BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs { HudType = ShowHudEventArgs.eHudType.ToolTip, Title = Title, Message = Information });
+				BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs { HudType = ShowHudEventArgs.eHudType.Default, Title = Title, Message = Information });
 			}
 
 			public NamedSize FontSizeName

@@ -249,7 +249,7 @@ namespace PriteDor.Controls
             /// Shows the translated title and the info text. The icon that fires this is only
             /// visible when an info translation exists.
             /// </summary>
-            private void OnInformationButtonClicked() => BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs { HudType = ShowHudEventArgs.eHudType.TitleMessage, Title = this.Title, Message = this.Information });
+            private void OnInformationButtonClicked() => BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs { HudType = ShowHudEventArgs.eHudType.Default, Title = this.Title, Message = this.Information });
 
             public NamedSize FontSizeName
             {

@@ -75,7 +75,7 @@ namespace PriteDor.Controls
             {
                 BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs()
                 {
-                    HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.CenteredTextInformation,
+                    HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Default,
                     Title = Title,
                     Message = Information
                 });

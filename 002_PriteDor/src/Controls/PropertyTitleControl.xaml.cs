@@ -223,7 +223,7 @@ namespace PriteDor.Controls
             {
                 // The help text is shown through the app-wide HUD event with this view model as
                 // the sender.
-                BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Failed, Message = Information });
+                BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Default, Message = Information });
             }
             #endregion Information Popup
 

@@ -285,7 +285,7 @@ namespace PriteDor.Views
                 {
                     // The HUD is shown before the connection attempt. On the paths shown here,
                     // only the outdated-firmware branch removes it again.
-                    BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Indeterminate, Message = Translation.GetTranslation("process.commandStationConnecting") });
+                    BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.commandStationConnecting") });
                     // The delay waits on a pool thread, so the UI thread stays free to draw the
                     // HUD before the page push or the connection attempt starts.
                     await Task.Run(()=>

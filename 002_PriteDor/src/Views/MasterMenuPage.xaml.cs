@@ -101,7 +101,7 @@ namespace PriteDor.Views
                 return;
             }
 
-            BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Animation, Message = Translation.GetTranslation("process.loading") });
+            BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.loading") });
 
             Page page = null;
 
@@ -152,7 +152,7 @@ namespace PriteDor.Views
                 }
             }
 
-            BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Animation, Message = Translation.GetTranslation("process.loading") });
+            BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.loading") });
 
 
             ContentPage page = null;

@@ -48,7 +48,7 @@ namespace PriteDor.Views.Throttle {
                 // goes away before reading has finished.
                 BrilaTor.Models.App.OnShowHud(this, new()
                 {
-                    HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.BusyHud,
+                    HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Activity,
                     Message = BrilaTor.Translation.Translation.GetTranslation("process.readingCV"),
                 });
                 ViewModel.ReadDecoderDetailsCommand.Execute(null);

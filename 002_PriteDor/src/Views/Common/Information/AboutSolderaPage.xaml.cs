@@ -94,7 +94,7 @@ namespace PriteDor.Views.Common.Information
                 // after that.
                 if (await Application.Current.MainPage.DisplayAlert("Lokale Projekt Informationen löschen", "Soll der lokale Stand der verfügbaren Projekte gelöscht werden und beim nächsten Programmstart erneut geladen werden?", "Ja", "Nein"))
                 {
-                    BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Processing, Message = Translation.GetTranslation("process.erase") });
+                    BrilaTor.Models.App.OnShowHud(this, new BrilaTor.EventArgs.ShowHudEventArgs() { HudType = BrilaTor.EventArgs.ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.erase") });
                     // The short pause gives the HUD time to appear before the clearing steps below
                     // run.
                     await BrilaTor.Helpers.AsyncHelpers.Delay(300);
