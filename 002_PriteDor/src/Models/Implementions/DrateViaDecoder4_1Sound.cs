@@ -460,6 +460,8 @@ namespace PriteDor.Models.Implementions
         }
 
         private Soundslot[] soundslots;
+        // Set once the user has seen the "sound data could not be loaded" warning, so it shows once a session.
+        private static bool HasShownSounddataCouldNotLoadedWarning;
 
         /// <summary>
         /// Blocks the caller until the web data has loaded and the wrappers are built, which can
@@ -986,7 +988,7 @@ namespace PriteDor.Models.Implementions
                     // null and the update goes over the track.
                     if (!susiDevice.HasValue)
                     {
-                        commandStation.SusiDevice = eDrateViaProgrammerSusiPowerDevice.internalPort;
+                        commandStation.SusiDevice = eDrateViaProgrammerSusiPowerDevice.DrateViaProgrammer;
                         await Task.Delay(300);
                         commandStation.Mode = eDrateViaProgrammerPowerMode.UpdateOverSusi;
                         await Task.Delay(2000);
@@ -1003,7 +1005,7 @@ namespace PriteDor.Models.Implementions
                                 await Task.Delay(100);
                                 var val = await commandStation.SusiConfigurationVariableRead(3);
                                 if (val.Value == 162)
-                                    susiDevice = eDrateViaProgrammerSusiPowerDevice.internalPort;
+                                    susiDevice = eDrateViaProgrammerSusiPowerDevice.DrateViaProgrammer;
                                 break;
                             }
                             catch (Exception) { }
@@ -1739,19 +1741,19 @@ namespace PriteDor.Models.Implementions
 
             public bool IsSteamSynchron
             {
-                get => SoundslotMacro == null ? false : (SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.SingleRandom_SteamSync ||
-                    SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.Continuous_SteamSync);
+                get => SoundslotMacro == null ? false : (SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffSeq ||
+                    SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffLoop);
                 set
                 {
                     if (SoundslotMacro != null)
                     {
                         // Toggles steam sync while keeping the single-random or continuous kind;
                         // any other type is treated as continuous.
-                        if (SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.SingleRandom ||
-                            SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.SingleRandom_SteamSync)
-                            SoundslotMacro.Type = value ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.SingleRandom_SteamSync : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.SingleRandom;
+                        if (SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.Sequence ||
+                            SoundslotMacro.Type == BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffSeq)
+                            SoundslotMacro.Type = value ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffSeq : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.Sequence;
                         else
-                            SoundslotMacro.Type = value ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.Continuous_SteamSync : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.Continuous;
+                            SoundslotMacro.Type = value ? BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.ChuffLoop : BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.eMacroType.LoopCycle;
                     }
                 }
             }
@@ -1971,7 +1973,7 @@ namespace PriteDor.Models.Implementions
                     case BrilaTor.Enums.RailCom.eEsuLocoType.LOCO_TYPE_ELECTRIC:
                         Decoder.GetSusiConfigurationVariable(5, 900, "Railcom Loco Type").Value = 128;
                         break;
-                    case BrilaTor.Enums.RailCom.eEsuLocoType.LOCO_TYPE_ELECTRIC:
+                    case BrilaTor.Enums.RailCom.eEsuLocoType.LOCO_TYPE_MISC:
                         Decoder.GetSusiConfigurationVariable(5, 900, "Railcom Loco Type").Value = 192;
                         break;
                     default:

@@ -7,6 +7,8 @@ namespace PriteDor.Models.Implementions
     // Backing fields that the pieces of this class read and write but none of them declares.
     public partial class DrateViaDecoderXP5_1
     {
+        // Set once the user has confirmed the "sound data could not be loaded" warning, so it shows once a session.
+        private static bool HasShownSounddataCouldNotLoadedWarning;
         private BrilaTor.Models.Decoders.ConfigurationVariable abcBrakeSpeedConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable abcBrakeVoltageDifferenceConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable abcUseAbv1ConfigurationVariable = null;
@@ -213,7 +215,7 @@ namespace PriteDor.Models.Implementions
         private string soundStageAlternativeProcessing7Information;
         private BrilaTor.Models.Decoders.ConfigurationVariable soundStageAlternativeProcessing8ConfigurationVariable = null;
         private string soundStageAlternativeProcessing8Information;
-        private ISoundslot[] soundslots;
+        private SmartDecoderXP5_1Soundslot[] soundslots;
         private BrilaTor.Models.Decoders.ConfigurationVariable speedAdjustAccelerationConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable speedAdjustDecelerationConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable speedRateAcceleration2ConfigurationVariable = null;
