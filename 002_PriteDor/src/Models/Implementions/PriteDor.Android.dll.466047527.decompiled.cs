@@ -711,11 +711,11 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 						{
 							if (connectors[i].Name == eConnectorPhysical.AUX4)
 							{
-								connector.LightEffect = eConnectorEffect.Kupplung_Auxiliaries_Output_4;
+								connector.LightEffect = eConnectorEffect.DirectionMapping;
 							}
 							else if (connectors[i].Name == eConnectorPhysical.AUX5)
 							{
-								connector.LightEffect = eConnectorEffect.Kupplung_Auxiliaries_Output_5;
+								connector.LightEffect = eConnectorEffect.BlinkGeneratorExtended;
 							}
 						}
 					}
@@ -735,13 +735,13 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 							// This rewrites the project connector's steam flags before they are
 							// copied further down. Through the else branch, IsSteamPwmBasedOnLoad
 							// always ends up false here.
-							if (connector.LightEffect == eConnectorEffect.Rauch_Power)
+							if (connector.LightEffect == eConnectorEffect.SteamPwmDrive)
 							{
 								connector.IsSteamActivityRegulated = false;
 							}
 							else
 							{
-								connector.IsSteamPwmBasedOnLoad = connector.LightEffect == eConnectorEffect.Rauch_Power;
+								connector.IsSteamPwmBasedOnLoad = connector.LightEffect == eConnectorEffect.SteamPwmDrive;
 							}
 						}
 					}
@@ -881,21 +881,21 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 							connectors[i].IsConnectorTypeCoupling = true;
 							if (connectors[i].Name == eConnectorPhysical.AUX4)
 							{
-								connectors[i].LightEffect = eConnectorEffect.Kupplung_Auxiliaries_Output_4;
+								connectors[i].LightEffect = eConnectorEffect.DirectionMapping;
 							}
 							else if (connectors[i].Name == eConnectorPhysical.AUX5)
 							{
-								connectors[i].LightEffect = eConnectorEffect.Kupplung_Auxiliaries_Output_5;
+								connectors[i].LightEffect = eConnectorEffect.BlinkGeneratorExtended;
 							}
 						}
 						else if (connectors[i].HasConnectorTypeSteam && connector.IsConnectorTypeSteam)
 						{
 							connectors[i].IsConnectorTypeSteam = true;
-							if (connector.LightEffect == eConnectorEffect.Rauch_Eco)
+							if (connector.LightEffect == eConnectorEffect.SteamPwmConstant)
 							{
 								connectors[i].IsSteamActivityRegulated = false;
 							}
-							else if (connector.LightEffect == eConnectorEffect.Rauch_Power)
+							else if (connector.LightEffect == eConnectorEffect.SteamPwmDrive)
 							{
 								connectors[i].IsSteamPwmBasedOnLoad = true;
 								// A parameter of zero or below leaves the value copied earlier in
