@@ -131,7 +131,7 @@ namespace PriteDor.Models.Implementions
             // A new function gets a light icon, no name and both flags false.
             Function f = new Function(DecoderInternal, number,
                                                         null,
-                                                        eFunctionIcon.Light,
+                                                        eFunctionIcon.Light1,
                                                         false,
                                                         false);
 
