@@ -325,6 +325,10 @@ namespace PriteDor.Models.Implementions
             return await response.Task;
         }
 
+        // Left out of the build: nothing calls WriteCvToLocomotiveAsync, and the command driver it
+        // sends through (BrilaTor.Commands.Driver, BrilaTor.StatusEventArgs, eCommandResult) and the
+        // CV lists it reads (ConnectorCvs, DecoderCvs, DecoderData) are declared nowhere.
+#if BRILATOR_COMMAND_DRIVER
         /// <summary>
         /// Collects the decoder CVs for the selected device type and the function-mapping CVs, then
         /// writes them to the selected locomotive. Connector CVs go first, then decoder CVs, and
@@ -453,5 +457,6 @@ namespace PriteDor.Models.Implementions
             }
             return response;
         }
+#endif
     }
 }
