@@ -17,6 +17,14 @@ using Xunit;
 
 namespace PriteDor.Tests
 {
+    /// <summary>The stand-in device holds the process's app-data and temp folders, and the app purges its temp folder
+    /// at start: these tests run alone.</summary>
+    [CollectionDefinition("Android host", DisableParallelization = true)]
+    public class AndroidHostCollection
+    {
+    }
+
+    [Collection("Android host")]
     public class AndroidHostTests
     {
         /// <summary>An activity of the app's kind: Xamarin.Forms started on it, as MainActivity starts it.</summary>
@@ -33,6 +41,25 @@ namespace PriteDor.Tests
             var activity = new FormsActivity();
             Xamarin.Forms.Forms.Init(activity, null);
             return activity;
+        }
+
+        [Fact]
+        public void StartShowsTheFirstPageWithTheDatabaseWherePlatformSpecificCodePutsIt()
+        {
+            string device = Path.Combine(Path.GetTempPath(), "pritedor-android-" + Guid.NewGuid().ToString("N"));
+            // The start as its command runs it, in a process of its own (the app keeps one database per process).
+            var start = new System.Diagnostics.ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "AndroidHost.dll"));
+            start.ArgumentList.Add(device);
+            using var host = System.Diagnostics.Process.Start(start);
+            var error = host.StandardError.ReadToEndAsync();
+            string screen = host.StandardOutput.ReadToEnd();
+            host.WaitForExit();
+
+            Assert.True(host.ExitCode == 0, error.Result);
+            // A new device has no stored "show settings on start" = false, so App opens the settings page.
+            Assert.Matches(@"^\[NavigationPage > SettingsPage\]", screen);
+            Assert.True(File.Exists(Path.Combine(device, "files", "DataStore.db3")));
         }
 
         [Fact]
