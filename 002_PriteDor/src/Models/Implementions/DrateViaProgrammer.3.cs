@@ -38,7 +38,7 @@ namespace PriteDor.Models.Implementions
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     //Hud Anzeigen
-                    BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs { HudType = ShowHudEventArgs.eHudType.Loading, Message = Translation.GetTranslation("process.preparing") });
+                    BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.preparing") });
                     await Task.Delay(1000);
                 });
 
@@ -51,7 +51,7 @@ namespace PriteDor.Models.Implementions
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     //Aktualisiere Hud - Die Konfiguration wird vorbereitet
-                    BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs { HudType = ShowHudEventArgs.eHudType.Loading, Message = Translation.GetTranslation("process.updating") });
+                    BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.updating") });
                     await Task.Delay(1000);
                 });
 

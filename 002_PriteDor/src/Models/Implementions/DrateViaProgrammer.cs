@@ -24,6 +24,7 @@ using eDrateViaProgrammerSusiPowerDevice = BrilaTor.Models.CommandStations.Drate
 using SmartProgrammerDevice = BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer;
 using SoftwareVersion = BrilaTor.Models.DataStore.SoftwareVersion;
 using Timer = System.Threading.Timer;
+using AutomaticWriteTimerStatus = BrilaTor.Models.Decoders.ConfigurationVariable.AutomaticWriteTimerStatus;
 
 namespace PriteDor.Models.Implementions
 {
@@ -79,7 +80,7 @@ namespace PriteDor.Models.Implementions
                             // This runs on a timer thread and blocks on the async request. The
                             // device's answer replaces the optimistic SettingVoltage set above.
                             SettingVoltage = AsyncHelpers.RunSync(async () =>
-                                await CommandStation.SettingSetDirectCurrentVoltageRequest(
+                                await CommandStation.SettingSetVoltageAnalog(
                                     settingSetDirectCurrentVoltageMinimum, settingSetDirectCurrentVoltageMaximum));
                             try
                             {
@@ -478,7 +479,7 @@ namespace PriteDor.Models.Implementions
         /// Tester functions are available only when the device lists the SmartTester extension.
         /// </summary>
         public bool HasTester =>
-            Array.IndexOf(CommandStation.AvailableExtensions, eDrateViaProgrammerExtensions.SmartTester) > -1;
+            Array.IndexOf(CommandStation.AvailableExtensions, eDrateViaProgrammerExtensions.DrateViaTester) > -1;
 
         public bool IsTesterEnabled
         {
@@ -532,7 +533,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // Blocks the calling thread on a device query every time the property is read.
-                var versions = AsyncHelpers.RunSync(async () => await CommandStation.GetFirmware());
+                var versions = AsyncHelpers.RunSync(async () => await CommandStation.InternalGetFirmware());
                 return new[]
                 {
                     new KeyValuePair<string, string>("SmartProgrammer", versions.Programmer.ToString())
@@ -630,7 +631,7 @@ namespace PriteDor.Models.Implementions
                 BrilaTor.Models.App.OnShowHud(this,
                     new ShowHudEventArgs
                     {
-                        HudType = ShowHudEventArgs.eHudType.Spinner,
+                        HudType = ShowHudEventArgs.eHudType.Activity,
                         Message = BrilaTor.Translation.Translation.GetTranslation("process.initializeDecoder")
                     });
                 await Task.Delay(500);
@@ -767,11 +768,11 @@ namespace PriteDor.Models.Implementions
         {
             var devices = new List<KeyValuePair<object, string>>
             {
-                new(eDrateViaProgrammerSusiPowerDevice.SmartProgrammer, "SmartProgrammer")
+                new(eDrateViaProgrammerSusiPowerDevice.DrateViaProgrammer, "SmartProgrammer")
             };
             if (HasTester)
             {
-                devices.Add(new KeyValuePair<object, string>(eDrateViaProgrammerSusiPowerDevice.SmartTester,
+                devices.Add(new KeyValuePair<object, string>(eDrateViaProgrammerSusiPowerDevice.DrateViaTester,
                     "SmartTester"));
             }
 
@@ -785,10 +786,10 @@ namespace PriteDor.Models.Implementions
                 // Any other stored mode, including TrackOff, shows as no selection (null).
                 return susiSelectedDevice switch
                 {
-                    eCommandStationPowerMode.SusiSmartProgrammer => new KeyValuePair<object, string>(
-                        eDrateViaProgrammerSusiPowerDevice.SmartProgrammer, "SmartProgrammer"),
-                    eCommandStationPowerMode.SusiSmartTester => new KeyValuePair<object, string>(
-                        eDrateViaProgrammerSusiPowerDevice.SmartTester, "SmartTester"),
+                    eCommandStationPowerMode.SusiMain => new KeyValuePair<object, string>(
+                        eDrateViaProgrammerSusiPowerDevice.DrateViaProgrammer, "SmartProgrammer"),
+                    eCommandStationPowerMode.SusiSecondary => new KeyValuePair<object, string>(
+                        eDrateViaProgrammerSusiPowerDevice.DrateViaTester, "SmartTester"),
                     _ => null
                 };
             }
@@ -799,13 +800,13 @@ namespace PriteDor.Models.Implementions
                 susiSelectedDevice = eCommandStationPowerMode.PowerOff;
                 if (value.HasValue)
                 {
-                    if ((eDrateViaProgrammerSusiPowerDevice)value.Value.Key == eDrateViaProgrammerSusiPowerDevice.SmartTester)
+                    if ((eDrateViaProgrammerSusiPowerDevice)value.Value.Key == eDrateViaProgrammerSusiPowerDevice.DrateViaTester)
                     {
-                        susiSelectedDevice = eCommandStationPowerMode.SusiSmartTester;
+                        susiSelectedDevice = eCommandStationPowerMode.SusiSecondary;
                     }
                     else
                     {
-                        susiSelectedDevice = eCommandStationPowerMode.SusiSmartProgrammer;
+                        susiSelectedDevice = eCommandStationPowerMode.SusiMain;
                     }
                 }
             }

@@ -25,6 +25,8 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
         ShortCircuitFault   = 0x15,     // 0x15
         Idle                = PowerOff,
         PomProgram          = TrackDigitalProg,
-        PomMain             = TrackDigital
+        PomMain             = TrackDigital,
+        TrackOff            = PowerOff,
+        ProgrammingTrack    = TrackDigitalProg
     }
 }
