@@ -56,11 +56,21 @@ namespace PriteDor.Models.Implementions
         {
             CommandStation = commandStation;
             HasTrackPowerState = true;
-            commandStation.PowerModeChanged += (sender, e) => OnPowerModeChanged(e);
+            commandStation.PowerModeChanged += (sender, e) =>
+            {
+                OnPowerModeChanged(e);
+                OnPropertyChanged(nameof(AutomaticModeIsRunning));
+            };
+            commandStation.AutomaticModeActiveStateChanged += (sender, e) =>
+            {
+                automaticModeActiveStateId = e.ActiveStateId;
+                OnPropertyChanged(nameof(AutomaticModeActiveScenarioState));
+            };
             commandStation.TrackVoltageCurrentChanged += (sender, e) =>
             {
-                // The station reports millivolts and milliamperes.
-                analogTrackVoltage = e.Voltage / 1000m;
+                // Voltage in hundredths of a volt, as the station's voltage settings; current in
+                // milliamperes.
+                analogTrackVoltage = e.Voltage / 100m;
                 analogTrackCurrent = e.Current / 1000m;
                 OnPropertyChanged(nameof(AnalogTrackVoltage));
                 OnPropertyChanged(nameof(AnalogTrackCurrent));
@@ -275,23 +285,23 @@ namespace PriteDor.Models.Implementions
             set => SettingVoltage = AsyncHelpers.RunSync(async () => await CommandStation.SettingSetVoltageDcc((ushort)(TrackDigitalVoltageMinimum * 100), (ushort)(TrackDigitalVoltageMaximum * 100), value));
         }
 
-        // Direct current (analog) voltages are handed on as the station holds them.
+        // Direct current (analog) voltages travel in the same hundredths of a volt as the digital ones.
         public double TrackDirectCurrentVoltageValueMinimum => 0;
         public double TrackDirectCurrentVoltageValueMaximum => 22;
         public bool HasTrackDirectCurrentVoltageMinimum => true;
 
         public double TrackDirectCurrentVoltageMinimum
         {
-            get => SettingVoltage == null ? 0 : SettingVoltage.AnalogVoltageMinimum;
-            set => SettingSetDirectCurrentVoltage((ushort)value, (ushort)TrackDirectCurrentVoltageMaximum);
+            get => SettingVoltage == null ? 0 : SettingVoltage.AnalogVoltageMinimum / 100.0;
+            set => SettingSetDirectCurrentVoltage((ushort)(value * 100), (ushort)(TrackDirectCurrentVoltageMaximum * 100));
         }
 
         public bool HasTrackDirectCurrentVoltageMaximum => true;
 
         public double TrackDirectCurrentVoltageMaximum
         {
-            get => SettingVoltage == null ? 0 : SettingVoltage.AnalogVoltageMaximum;
-            set => SettingSetDirectCurrentVoltage((ushort)TrackDirectCurrentVoltageMinimum, (ushort)value);
+            get => SettingVoltage == null ? 0 : SettingVoltage.AnalogVoltageMaximum / 100.0;
+            set => SettingSetDirectCurrentVoltage((ushort)(TrackDirectCurrentVoltageMinimum * 100), (ushort)(value * 100));
         }
 
         // The station has no settable current limit.
@@ -319,24 +329,34 @@ namespace PriteDor.Models.Implementions
             return automaticModeActiveScenario == null ? new IAutomaticModeScenario[0] : new IAutomaticModeScenario[] { automaticModeActiveScenario };
         }
 
+        /// <summary>
+        /// The scenario runs while the station is in its automatic power mode; starting uploads
+        /// the active scenario first (AutomaticModeStart), stopping switches the track off.
+        /// </summary>
         public bool AutomaticModeIsRunning
         {
-            get => CommandStation.AutomaticModeStatus;
+            get => CommandStation.PowerMode == (int)eCommandStationPowerMode.AutomaticMode;
             set
             {
                 if (value)
                 {
                     _ = AutomaticModeStart();
                 }
-
-                AsyncHelpers.RunSync(async () => await CommandStation.AutomaticModeSetStatus(value));
-                OnPropertyChanged();
+                else
+                {
+                    CommandStation.PowerMode = (int)eCommandStationPowerMode.PowerOff;
+                }
             }
         }
 
         public IAutomaticModeScenario AutomaticModeActiveScenario => automaticModeActiveScenario;
 
-        public IAutomaticModeScenarioState AutomaticModeActiveScenarioState => null;
+        private ushort? automaticModeActiveStateId;
+
+        public IAutomaticModeScenarioState AutomaticModeActiveScenarioState =>
+            automaticModeActiveStateId.HasValue && automaticModeActiveScenario != null
+                ? automaticModeActiveScenario.GetStates().FirstOrDefault(obj => obj.Id == automaticModeActiveStateId.Value)
+                : null;
 
         public IAutomaticModeScenario AutomaticModeImportScenario(BrilaTor.Models.SolderaProductDatabase.AutomaticModeScenario automaticModeScenario)
         {
@@ -442,8 +462,8 @@ namespace PriteDor.Models.Implementions
         public bool CanEditConfigurationVariables => true;
 
         /// <summary>
-        /// CV124 selects the bank: the index is written to 900 + bank * 100 + index on the SUSI bus,
-        /// the station taking the index within the bank.
+        /// The bank value is written to SUSI CV 124 first, as the decoders' own SUSI reads and
+        /// writes do, then the index within that bank is read or written.
         /// </summary>
         public async Task<byte> SusiConfigurationVariableRead(byte cv124, byte index)
         {
@@ -485,9 +505,10 @@ namespace PriteDor.Models.Implementions
             set => wifiSignalPower = value;
         }
 
+        // The station carries the power in the low 7 bits of its byte.
         public byte WifiSignalPowerMinimum => 0;
-        public byte WifiSignalPowerMaximum => 82;
-        public double WifiSignalPowerMultiplier => 0.25;
+        public byte WifiSignalPowerMaximum => 127;
+        public double WifiSignalPowerMultiplier => 1;
 
         // The station's access point is offered as the infrastructure network.
         public bool HasWiFiInfrastructure => true;
@@ -609,15 +630,49 @@ namespace PriteDor.Models.Implementions
 
         #region IEquipmentSensors
 
-        // The station reports the states of its sensor inputs but offers no sensor settings.
-        public bool HasEquipmentSensors => false;
+        private IEquipmentSensor[] equipmentSensors;
+
+        // The four sensor inputs of the station, with their live states.
+        public bool HasEquipmentSensors => true;
 
         public IEquipmentSensor[] GetEquipmentSensors()
         {
-            return new IEquipmentSensor[0];
+            return equipmentSensors ??= Enum.GetValues(typeof(eDrateViaProgrammerSensor)).Cast<eDrateViaProgrammerSensor>()
+                .Select(obj => (IEquipmentSensor)new DrateViaProgrammerSensor(CommandStation, obj)).ToArray();
         }
 
-        public bool HasSensorsLiveState => false;
+        public bool HasSensorsLiveState => true;
+
+        public class DrateViaProgrammerSensor : IEquipmentSensor
+        {
+            private readonly SmartProgrammerDevice commandStation;
+
+            public eDrateViaProgrammerSensor Sensor { get; }
+
+            public DrateViaProgrammerSensor(SmartProgrammerDevice commandStation, eDrateViaProgrammerSensor sensor)
+            {
+                this.commandStation = commandStation;
+                Sensor = sensor;
+                Name = $"S{(int)sensor + 1}";
+                commandStation.SensorStateChanged += (sender, e) =>
+                {
+                    if (e.Sensor == Sensor)
+                    {
+                        PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(nameof(LiveState)));
+                    }
+                };
+            }
+
+            public bool HasName => true;
+            public string Name { get; set; }
+            public bool HasIsInverted => true;
+            public bool IsInverted { get; set; }
+            public PriteDor.Models.ConfigurationVariable[] IsInvertedCv => new PriteDor.Models.ConfigurationVariable[0];
+            public bool HasLiveState => true;
+            public bool LiveState => commandStation.GetSensorState(Sensor);
+
+            public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        }
 
         #endregion
 
