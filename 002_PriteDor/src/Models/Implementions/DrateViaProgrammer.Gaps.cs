@@ -375,9 +375,41 @@ namespace PriteDor.Models.Implementions
             set => CommandStation.PowerMode = (ushort)(value ? eCommandStationPowerMode.TrackDigitalProg : eCommandStationPowerMode.TrackAnalog);
         }
 
+        private IProgramingTrackCar programingTrackCar;
+
         public IProgramingTrackCar GetCar()
         {
-            return null;
+            return programingTrackCar ??= new ProgramingTrackCar(this);
+        }
+
+        /// <summary>
+        /// The locomotive on the programming track, made on first use with address 3, as
+        /// EsuPlatform2Base does.
+        /// </summary>
+        public class ProgramingTrackCar : IProgramingTrackCar
+        {
+            private iCar locomotive;
+
+            public DrateViaProgrammer DrateViaProgrammer { get; private set; }
+
+            public ProgramingTrackCar(DrateViaProgrammer drateViaProgrammer)
+            {
+                DrateViaProgrammer = drateViaProgrammer;
+            }
+
+            public iCar Locomotive => locomotive ??= new Locomotive(DrateViaProgrammer.CommandStation, "3", null);
+
+            public bool ShowSaveIcon => false;
+
+            public IManagedCarFunctionKey[] Functions => new IManagedCarFunctionKey[] { };
+
+            public void StoreChanges()
+            {
+            }
+
+            public void DismissChanges()
+            {
+            }
         }
 
         #endregion
