@@ -103,6 +103,28 @@ namespace PriteDor.Models.Implementions
             return device == null ? null : new DrateViaProgrammer(device);
         }
 
+        private bool? isFirstConnection;
+
+        /// <summary>
+        /// True when this programmer (by its serial) is connected for the first time. The answer is
+        /// worked out once per adapter and the programmer is marked as seen at the same time, as
+        /// Datastore.ApplicationFirstRun does.
+        /// </summary>
+        public bool IsFirstConnection
+        {
+            get
+            {
+                if (isFirstConnection == null)
+                {
+                    var keyValue = AsyncHelpers.RunSync(async () => await KeyValue.GetKey($"drateViaProgrammer.{CommandStation.Firmware?.Serial}.connected"));
+                    isFirstConnection = !"true".Equals(keyValue.Value);
+                    keyValue.Value = "true";
+                }
+
+                return isFirstConnection.Value;
+            }
+        }
+
         /// <summary>
         /// Stores the details of every managed locomotive and accessory decoder.
         /// </summary>
@@ -240,6 +262,39 @@ namespace PriteDor.Models.Implementions
                     return null;
                 }
             });
+        }
+
+        /// <summary>
+        /// Reads the identification of the SUSI module on the programmer's SUSI port: SUSI CV 900
+        /// (index 3 in bank 0) is the manufacturer, given in hex as the callers read it, CV 901 and
+        /// CV 902 its hardware and software version. Null when the module does not answer or the
+        /// read is cancelled.
+        /// </summary>
+        public async Task<IDecoderDetail> ReadSusiDetail(CancellationTokenSource cancellationTokenSource = null)
+        {
+            try
+            {
+                CommandStation.SusiDevice = eDrateViaProgrammerSusiPowerDevice.DrateViaProgrammer;
+                CommandStation.Mode = eDrateViaProgrammerPowerMode.SusiConfigurationVariable;
+                await CommandStation.SusiConfigurationVariableWrite(124, 0);
+                var manufacturer = (await CommandStation.SusiConfigurationVariableRead(3)).Value;
+                var hardware = (await CommandStation.SusiConfigurationVariableRead(4)).Value;
+                var software = (await CommandStation.SusiConfigurationVariableRead(5)).Value;
+                if (cancellationTokenSource?.IsCancellationRequested == true)
+                {
+                    return null;
+                }
+
+                return new EsuPlatform2Base.DecoderDetail()
+                {
+                    ManufacturerId = manufacturer.ToString("X2"),
+                    Product = $"{hardware}.{software}",
+                };
+            }
+            catch (Exception e)
+            {
+                return null;
+            }
         }
 
         #endregion
