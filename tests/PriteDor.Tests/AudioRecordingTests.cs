@@ -15,9 +15,6 @@ namespace PriteDor.Tests
     {
         const int Frequency = 1000;
         const double Seconds = 0.5;
-        // AudioRecording.cs is left out of PriteDor.Android until MainActivity (which it names) builds, and the database
-        // comes from PlatformSpecificCode: drop the Skip when both are in.
-        const string Waiting = "AudioRecording waits for MainActivity, which waits for App";
 
         class FormsActivity : FormsAppCompatActivity { }
 
@@ -53,7 +50,7 @@ namespace PriteDor.Tests
             return path;
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public async Task PickedStereoFileComesBackAs22050Hz16BitMono()
         {
             IAudioRecording recording = await StartDevice();
@@ -83,7 +80,7 @@ namespace PriteDor.Tests
             }
         }
 
-        [Fact(Skip = Waiting)]
+        [Fact]
         public async Task CancelledPickGivesNull()
         {
             IAudioRecording recording = await StartDevice();
