@@ -11,6 +11,7 @@ using Xunit;
 namespace PriteDor.Tests
 {
     /// <summary>Importing a sound from an audio file: the pick on the phone, then the conversion through the FFmpeg binding.</summary>
+    [Collection("Android host")]
     public class AudioRecordingTests
     {
         const int Frequency = 1000;

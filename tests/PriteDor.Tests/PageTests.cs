@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using BrilaTor.Interfaces;
+using PriteDor.Interfaces.Project;
+using PriteDor.Views.Common.Information;
+using PriteDor.Views.Debugger;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace PriteDor.Tests
+{
+    [Collection("Android host")]
+    public class PageTests
+    {
+        /// <summary>An activity that starts Xamarin.Forms and loads the app, as MainActivity does.</summary>
+        class FormsActivity : FormsAppCompatActivity
+        {
+            public void Load(Xamarin.Forms.Application application) => LoadApplication(application);
+        }
+
+        /// <summary>A device whose firmware the firmware page lists.</summary>
+        class Device : IFirmware
+        {
+            public event PropertyChangedEventHandler PropertyChanged;
+            public bool HasFirmwareUpdate => true;
+            public KeyValuePair<string, string>[] FirmwareVersionCurrent { get; set; } = new KeyValuePair<string, string>[0];
+            public bool IsFirmwareUpdateAvailable => false;
+            public void CheckFirmwareUpdateAvailable() { }
+            public string[] FirmwareUpdateAvailable => new string[0];
+            public Task<bool> InstallFirmwareUpdate(IProgressState progressState, byte[] data = null) => Task.FromResult(false);
+            public void Changed(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+        }
+
+        static IEnumerable<Element> Tree(Element element)
+        {
+            yield return element;
+            foreach (Element child in ((IElementController)element).LogicalChildren)
+                foreach (Element e in Tree(child))
+                    yield return e;
+        }
+
+        static PriteDor.App OpenApp()
+        {
+            string device = Path.Combine(Path.GetTempPath(), "pritedor-pages-" + Guid.NewGuid().ToString("N"));
+            Android.Runtime.AndroidSystem.Install(typeof(PriteDor.Droid.Resource).Assembly, AppContext.BaseDirectory, device);
+            var activity = new FormsActivity();
+            Xamarin.Forms.Forms.Init(activity, null);
+            var app = new PriteDor.App();
+            activity.Load(app);
+            return app;
+        }
+
+        [Fact]
+        public async Task XamlPageAndCodeBuiltPageShowTheirViewModels()
+        {
+            PriteDor.App app = OpenApp();
+            INavigation navigation = app.MainPage.Navigation;
+
+            // A page whose view is XAML: the web view shows the instruction view model's page.
+            var instruction = new InstructionPage();
+            await navigation.PushAsync(instruction);
+            var webView = Tree(instruction).OfType<WebView>().Single();
+            Assert.Same(instruction.ViewModel.HtmlContent, webView.Source);
+            Assert.Contains("<html", ((HtmlWebViewSource)webView.Source).Html);
+            Assert.Equal(instruction.ViewModel.Title, instruction.Title);
+
+            // A page whose view is built in code: the rows follow the firmware the device reports.
+            var firmwareDevice = new Device();
+            var firmware = new FirmwarePage(firmwareDevice);
+            await navigation.PushAsync(firmware);
+            Assert.Same(firmware, (app.MainPage as NavigationPage).CurrentPage);
+            Assert.DoesNotContain(Tree(firmware).OfType<Label>(), l => l.IsVisible && l.Text == "2.1.0");
+
+            firmwareDevice.FirmwareVersionCurrent = new[] { new KeyValuePair<string, string>("Programmer", "2.1.0") };
+            firmwareDevice.Changed("FirmwareCurrent");
+            Android.Runtime.AndroidSystem.RunPending(TimeSpan.FromSeconds(1));
+
+            var version = Tree(firmware).OfType<Label>().Single(l => l.Text == "2.1.0");
+            Assert.True(((StackLayout)((StackLayout)version.Parent).Parent).IsVisible);
+            Assert.Contains(Tree(firmware).OfType<Label>(), l => l.Text == "Programmer");
+        }
+    }
+}
