@@ -26,7 +26,7 @@ namespace PriteDor.Views.Information
 			SetBinding (Page.TitleProperty, new Binding ("Title"));
 
 			var scrollView = new ScrollView ();
-			scrollView.SetValue (Layout.PaddingProperty, new Thickness (0d, 0d, 15d, 0d));
+			scrollView.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (0d, 0d, 15d, 0d));
 			scrollView.SetValue (ScrollView.OrientationProperty, ScrollOrientation.Vertical);
 			// The cast throws if "BackgroundPrimary" is missing from the application resources or
 			// is not a Color, so the resource must be defined before this page is built.
@@ -34,7 +34,7 @@ namespace PriteDor.Views.Information
 
 			var mainLayout = new StackLayout ();
 			mainLayout.SetValue (StackLayout.SpacingProperty, 25d);
-			mainLayout.SetValue (Layout.PaddingProperty, new Thickness (15d));
+			mainLayout.SetValue (Xamarin.Forms.Layout.PaddingProperty, new Thickness (15d));
 
 			// Loco takeover
 			var locoTakeOver = new PropertyCheckboxControl ();
