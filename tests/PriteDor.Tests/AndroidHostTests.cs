@@ -58,7 +58,7 @@ namespace PriteDor.Tests
 
             Assert.True(host.ExitCode == 0, error.Result);
             // A new device has no stored "show settings on start" = false, so App opens the settings page.
-            Assert.Matches(@"^\[NavigationPage > SettingsPage\]", screen);
+            Assert.Matches(@"^\[NavigationPage > SettingsPage\] \S+\n( +\S.*\n)+", screen);
             Assert.True(File.Exists(Path.Combine(device, "files", "DataStore.db3")));
         }
 
