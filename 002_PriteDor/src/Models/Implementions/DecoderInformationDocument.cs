@@ -10,7 +10,7 @@ using PriteDor.Interfaces.Common;
 
 using Xamarin.Forms;
 
-namespace PriteDor.Models.Implementions
+namespace PriteDor.Models
 {
     /// <summary>
     /// Printable summary of a decoder project: header, connectors, function keys with the outputs
