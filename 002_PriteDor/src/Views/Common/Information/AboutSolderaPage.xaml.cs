@@ -103,7 +103,7 @@ namespace PriteDor.Views.Common.Information
                     BrilaTor.Helpers.AsyncHelpers.RunSync(async () => await BrilaTor.Models.DataStore.Decoder.Clear());
 
                     //Produkt Cache löschen
-                    List<BrilaTor.Models.DataStore.SolderaProductInformation> lstSolderaProductInformations = await BrilaTor.Models.DataStore.SolderaProductInformation.GetProductInformations();
+                    BrilaTor.Models.DataStore.SolderaProductInformation[] lstSolderaProductInformations = await BrilaTor.Models.DataStore.SolderaProductInformation.GetProductInformations();
                     // Each product's own cache is cleared before the product information list is
                     // cleared, because that list supplies the product numbers. An empty list
                     // clears no product cache.
