@@ -20,6 +20,8 @@ namespace BrilaTor.Enums
         EdgeRising,
         EdgeFalling,
         EdgeRising_Falling,
+        Timeout,
+        OnBrakeSignal,
     }
 
     /// <summary>
@@ -33,5 +35,7 @@ namespace BrilaTor.Enums
         TriggerFunctionKey,
         TriggerAutomaticMode,
         SoundVolume,
+        ControlSignal,
+        LoadInACrossFigure,
     }
 }
