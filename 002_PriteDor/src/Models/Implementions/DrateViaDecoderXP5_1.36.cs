@@ -16,6 +16,7 @@ using BrilaTor.Translation;
 using Xamarin.Forms;
 
 using static BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer;
+using DecoderXP5_1 = BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1;
 
 namespace PriteDor.Models.Implementions
 {

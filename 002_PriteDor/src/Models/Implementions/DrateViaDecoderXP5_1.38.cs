@@ -294,7 +294,12 @@ namespace PriteDor.Models.Implementions
             AuxSound = 0x80,
 
             ExtendedAuxShort = 0xa0,
-            ExtendedAuxLong = 0xb0
+            ExtendedAuxLong = 0xb0,
+
+            /// <summary>
+            ///     Type of a new mapping before a block type is chosen; never read from or written to a CV
+            /// </summary>
+            Direction
         }
     }
 }
