@@ -7,7 +7,7 @@ namespace BrilaTor.Enums.RailCom
     public enum eEsuAccessoryIcon : byte
     { 
         /// <summary>
-        /// 0x63 is above every other code here, the highest of which is 0x29.
+        /// 0x63 is above every other code here, the highest of which is 0x31.
         /// </summary>
         None =                              0x63,
         TurnoutLeft =                       0x00,
@@ -73,5 +73,18 @@ namespace BrilaTor.Enums.RailCom
         Dummy2Way =                         0x26,
         Dummy3Way =                         0x27,
         Dummy4Way =                         0x28,
+
+        /// <summary>
+        /// The accessory list's symbols. No code is known for them, so they number on from 0x2A,
+        /// after the highest code above, each with its own byte.
+        /// </summary>
+        Desktop =                           0x2A,
+        Ape,
+        Traffic_lights,
+        Traffic_lights_3_aspect_1_lens_yellow_line,
+        Traffic_lights_3_aspect_2_lens_yellow_line,
+        Traffic_lights_2_aspect_1_lens_yellow_line,
+        Traffic_lights_2_aspect_2_lens_yellow_line,
+        Traffic_lights_combined,
     }
 }

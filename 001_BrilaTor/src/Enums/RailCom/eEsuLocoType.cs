@@ -14,6 +14,13 @@ namespace BrilaTor.Enums.RailCom
         /// Misc is not a bit of its own. It is electric and diesel set together: 0x80 | 0x40 = 0xC0
         /// (192).
         /// </summary>
-        LOCO_TYPE_MISC = (LOCO_TYPE_ELECTRIC | LOCO_TYPE_DIESEL)
+        LOCO_TYPE_MISC = (LOCO_TYPE_ELECTRIC | LOCO_TYPE_DIESEL),
+        /// <summary>
+        /// The symbol picker's names for the four types: diesel, electric, steam and misc.
+        /// </summary>
+        DieselShunter = LOCO_TYPE_DIESEL,
+        Electric = LOCO_TYPE_ELECTRIC,
+        Steam = LOCO_TYPE_STEAM,
+        SpecialLoco = LOCO_TYPE_MISC,
     }
 }

@@ -253,7 +253,7 @@ namespace PriteDor.ViewModels.FunctionKeys
             {
                 // When the function is neither RailCom nor mfx, the view model is built with a
                 // null configuration variable.
-                ConfigurationVariable cv = null;
+                PriteDor.Models.ConfigurationVariable[] cv = null;
                 if (this.Function is IRailcomFunction)
                 {
                     cv = ((IRailcomFunction)this.Function).IsFunctionMomentCv;
