@@ -16,16 +16,11 @@ namespace BrilaTor.Enums
         /// </summary>
         Automatic,
 
-        /// <summary>
-        /// The function key page's type names. Each groups the icons of one type above, so it is
-        /// that type: StateFunction holds no icon/function, SoundFunction the lights,
-        /// SoundFunctionVolume the mechanical, StepSoundFunction the sound and ConstructionFunction
-        /// the logic icons.
-        /// </summary>
-        StateFunction = Default,
-        SoundFunction = Light,
-        SoundFunctionVolume = Physical,
-        StepSoundFunction = Sound,
-        ConstructionFunction = Logical,
+        // The function key page's type names: only keys of its icon lists and shown choices
+        StateFunction,
+        SoundFunction,
+        SoundFunctionVolume,
+        StepSoundFunction,
+        ConstructionFunction,
     }
 }
