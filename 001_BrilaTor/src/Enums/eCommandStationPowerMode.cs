@@ -18,6 +18,10 @@ namespace BrilaTor.Enums
         Program = TrackDigitalProg,
         Service = TrackDigitalProg,
         ServiceSUSI = SusiMain,
-        ServiceSUSIOnly = SusiSecondary
+        ServiceSUSIOnly = SusiSecondary,
+        /// <summary>
+        /// Programming a single car on the programming track (the throttle's programming-track entry).
+        /// </summary>
+        SingleCarProtocol = TrackDigitalProg
     }
 }

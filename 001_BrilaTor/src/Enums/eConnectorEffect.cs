@@ -80,5 +80,10 @@ namespace BrilaTor.Enums
         SteamPwmBasedOnLoad = 68,
         DirectionMapping = 69,
         SteamPwmConstant = 70,
+        /// <summary>
+        /// Only compared (the connector page shows the extended blink generator for it). Not an alias
+        /// of BlinkGeneratorExtended: that would change which name the effect pickers translate.
+        /// </summary>
+        FlashLamp = 71,
     }
 }

@@ -7,5 +7,6 @@ namespace BrilaTor.Enums
     {
         Output          = 0,
         Input           = 1,
+        None,
     }
 }

@@ -11,5 +11,12 @@ namespace BrilaTor.Enums
         Any         = 254,
         Error       = 253,
         Stop        = 255,
+        FORWARD     = Forward,
+        BACKWARD    = Backward,
+        dirForward  = Forward,
+        /// <summary>
+        /// The other way than dirForward (the station test drives dirLeft, then dirForward).
+        /// </summary>
+        dirLeft     = Backward,
     }
 }

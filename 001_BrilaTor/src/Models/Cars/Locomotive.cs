@@ -1,3 +1,4 @@
+using BrilaTor.Enums;
 using BrilaTor.EventArgs;
 using BrilaTor.Models.Abstracts;
 using System;
@@ -11,6 +12,16 @@ namespace BrilaTor.Models.Cars
     {
         public Locomotive(iCommandStation commandStation, string id, iDecoder decoder = null) : base(commandStation, id, decoder)
         {
+            // The base set the first decoder before this ran; later decoders are followed here.
+            if (Decoder != null)
+                Decoder.AfterSpeedChanged += Decoder_AfterSpeedChanged;
+            DecoderChanged += (sender, e) =>
+            {
+                if (e.OldValue != null)
+                    e.OldValue.AfterSpeedChanged -= Decoder_AfterSpeedChanged;
+                if (e.NewValue != null)
+                    e.NewValue.AfterSpeedChanged += Decoder_AfterSpeedChanged;
+            };
         }
 
         public Speed Speed
@@ -21,6 +32,19 @@ namespace BrilaTor.Models.Cars
                 if (Decoder != null)
                     Decoder.Speed = value;
             }
+        }
+
+        /// <summary>Stops the locomotive: speed step 0 in its current direction.</summary>
+        public void Stop()
+        {
+            Speed = new Speed(0, Speed?.Direction ?? eDirections.Forward);
+        }
+
+        /// <summary>The decoder's speed after it changed, passed on for this locomotive.</summary>
+        public event EventHandler<DecoderSpeedChangedEventArgs> AfterSpeedChanged;
+        private void Decoder_AfterSpeedChanged(object sender, DecoderSpeedChangedEventArgs e)
+        {
+            AfterSpeedChanged?.Invoke(this, e);
         }
 
         protected override void OnDecoderSpeedRequested(DecoderSpeedChangedEventArgs e)
