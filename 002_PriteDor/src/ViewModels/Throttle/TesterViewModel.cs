@@ -735,8 +735,8 @@ namespace PriteDor.ViewModels.Throttle
                 // Every direction other than Forward, including Stop, becomes Backward as the
                 // target.
                 targetDirection = Car.Decoder.Speed.Direction == eDirections.Forward ? eDirections.Forward : eDirections.Backward;
-                OnPropertyChanged(nameof(Direction));
-                OnPropertyChanged(nameof(DirectionLabel));
+                OnPropertyChanged(nameof(TargetDirection));
+                OnPropertyChanged(nameof(TargetDirectionIcon));
 
                 ImagePath = null;
                 // The product lookup blocks the calling thread until it finishes.

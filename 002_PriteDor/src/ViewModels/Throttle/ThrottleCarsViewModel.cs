@@ -73,7 +73,7 @@ namespace PriteDor.ViewModels.Throttle
                     {
                         // The smart programmer is switched into programming mode as soon as this
                         // view is loaded.
-                        sp.PowerMode = (ushort)eCommandStationPowermode.Programming;
+                        sp.PowerMode = (ushort)eCommandStationPowerMode.Program;
                     }
 
                     // Wir haben eine verwalltenden Autokatalog

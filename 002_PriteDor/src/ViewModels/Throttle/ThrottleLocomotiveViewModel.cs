@@ -32,6 +32,7 @@ using Xamarin.Forms;
 using ISusi = PriteDor.Interfaces.CommandStation.ISusi;
 using ZendalixIntelliDrive = BrilaTor.Models.Decoders.DecoderModels.ZendalixIntelliDrive;
 using DrateViaDecoderXP5_1 = BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1;
+using SolderaFunctionDecoder56124 = BrilaTor.Models.Decoders.DecoderModels.SolderaFunctionDecoder56124;
 
 namespace PriteDor.ViewModels.Throttle
 {
@@ -249,7 +250,7 @@ namespace PriteDor.ViewModels.Throttle
         public bool HasVoltageText
         {
             get => (PriteDor.Models.Datastore.ApplicationUserInterfaceMode !=
-                    BrilaTor.Enums.eApplicationUserInterface.Basic);
+                    PriteDor.Enums.eUserInterfaceMode.Default);
         }
 
         /// <summary>
@@ -738,12 +739,12 @@ namespace PriteDor.ViewModels.Throttle
                             // telegrams can be received; all others get plain DCC.
                             if ((Xamarin.Forms.Application.Current as App).TemporaryCar.Decoder.IsSupportingRailcom)
                             {
-                                (this.CurrentObject as DrateViaProgrammer).CommandStation.PowerMode = (ushort) ePowerMode.Digital; // To get telegrams send from decoder in the bidirektional mode we have to uses digital mode
+                                (this.CurrentObject as DrateViaProgrammer).CommandStation.PowerMode = (ushort) eCommandStationPowerMode.TrackDigitalMain; // To get telegrams send from decoder in the bidirektional mode we have to uses digital mode
                             }
                             else
                             {
                                 (this.CurrentObject as DrateViaProgrammer).CommandStation.PowerMode =
-                                    (ushort) BrilaTor.Enums.ePowerMode.Dcc;
+                                    (ushort) BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg;
                             }
 
                             // Gives the new power mode time to apply before automatic CV reading
@@ -1191,7 +1192,7 @@ namespace PriteDor.ViewModels.Throttle
                     Page page = null;
 
                     if (PriteDor.Models.Datastore.ApplicationUserInterfaceMode ==
-                        BrilaTor.Enums.eApplicationUserInterface.Basic)
+                        PriteDor.Enums.eUserInterfaceMode.Default)
                     {
                         page = new BasicConfigurationPage(decoder);
                     }

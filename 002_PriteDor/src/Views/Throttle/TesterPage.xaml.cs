@@ -1,6 +1,7 @@
 using BrilaTor;
 using BrilaTor.Enums;
 using BrilaTor.Files;
+using Translation = BrilaTor.Translation;
 using PriteDor.Controls;
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.ViewModels;

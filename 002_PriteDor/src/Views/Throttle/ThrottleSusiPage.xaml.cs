@@ -16,6 +16,11 @@ namespace PriteDor.Views.Throttle
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ThrottleSusiPage : ContentPage
     {
+        /// <summary>
+        /// Key of the one generic SUSI power item, used when the station lists no SUSI devices.
+        /// </summary>
+        private enum CommandStation { Z21 }
+
         public Dictionary<object, ToolbarItem> ToolbarItemsSusiPowerState;
 
         public ThrottleSusiViewModel ViewModel { get; private set; }
