@@ -55,7 +55,7 @@ namespace PriteDor.ViewModels.Throttle
                         };
                         break;
 
-                    case nameof(ITester.IsTesterNem651Enabled):
+                    case nameof(this.AnalogTrack.IsTesterNem651Enabled):
                         {
                             this.OnPropertyChanged(nameof(this.IsTesterNem651Enabled));
                         };
