@@ -389,7 +389,7 @@ namespace PriteDor.ViewModels.Throttle
                                 // The key is "loco_" plus the low 24 bits of RailcomIcon in
                                 // decimal, left-padded to three digits, so icon 7 matches
                                 // "loco_007" and 1234 matches "loco_1234".
-                                if (resourceKey.Equals($"loco_{(this.Car.RailcomIcon & 0xFFFFFF).ToString().PadLeft(3, '0')}"))
+                                if (resourceKey.Equals($"loco_{((uint)this.Car.RailcomIcon & 0xFFFFFF).ToString().PadLeft(3, '0')}"))
                                 {
                                     image = ImageSource.FromStream(() => new MemoryStream((byte[])entry.Value));
                                     break;
