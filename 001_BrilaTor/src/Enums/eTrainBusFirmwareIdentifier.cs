@@ -9,5 +9,9 @@ namespace BrilaTor.Enums
         MainController     = 0x00 << 6,
         Head1Controller    = 0x01 << 6,
         Head2Controller    = 0x02 << 6,                          
+        // Only shown and compared (TrainBusViewModel); no identifier value shows for them.
+        APPLICATION,
+        BOOTLOADER,
+        SUSI,
     }
 }

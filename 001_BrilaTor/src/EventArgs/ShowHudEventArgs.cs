@@ -49,6 +49,28 @@ namespace BrilaTor.EventArgs
             get => showPercentage;
             set => SetProperty(ref showPercentage, value);
         }
+        /// <summary>
+        /// The progress under the name the write-to-decoder view model uses; it is Progress.
+        /// </summary>
+        public double? CurrentProgress
+        {
+            get => Progress;
+            set => Progress = value;
+        }
+
+        bool autoHide;
+        public bool AutoHide
+        {
+            get => autoHide;
+            set => SetProperty(ref autoHide, value);
+        }
+
+        bool showRetry;
+        public bool ShowRetry
+        {
+            get => showRetry;
+            set => SetProperty(ref showRetry, value);
+        }
 
 
 

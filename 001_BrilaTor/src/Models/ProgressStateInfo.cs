@@ -24,18 +24,26 @@ namespace BrilaTor.Models
         public uint Total
         {
             get { return total; }
-            set { total = value; OnPropertyChanged(); OnPropertyChanged(nameof(Progress)); }
+            set { total = value; OnPropertyChanged(); OnPropertyChanged(nameof(Progress)); OnPropertyChanged(nameof(CurrentProgress)); }
         }
 
         public uint Current
         {
             get { return current; }
-            set { current = value; OnPropertyChanged(); OnPropertyChanged(nameof(Progress)); }
+            set { current = value; OnPropertyChanged(); OnPropertyChanged(nameof(Progress)); OnPropertyChanged(nameof(CurrentProgress)); }
         }
 
         public double Progress
         {
             get { return Total == 0 ? 0 : Math.Min(1d, (double)Current / Total); }
+        }
+
+        /// <summary>
+        /// Progress under the name its listeners in the write-to-decoder view model watch.
+        /// </summary>
+        public double CurrentProgress
+        {
+            get { return Progress; }
         }
 
         public event EventHandler<System.EventArgs> Start;

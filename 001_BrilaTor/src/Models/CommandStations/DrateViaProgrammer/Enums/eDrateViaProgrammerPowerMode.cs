@@ -27,6 +27,18 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
         PomProgram          = TrackDigitalProg,
         PomMain             = TrackDigital,
         TrackOff            = PowerOff,
-        ProgrammingTrack    = TrackDigitalProg
+        ProgrammingTrack    = TrackDigitalProg,
+        // The names below stand for modes above; each is set in the same step where the library's
+        // own code sets the mode it stands for.
+        UPDATE              = UpdateOverTrackV2,    // before UpdateRailV2Mode and the V2 firmware write, as DrateViaDecoderXP5_1 does
+        RailAuto            = UpdateOverTrackV2,    // the same V2 rail update step
+        RailIoniki          = UpdateOverTrackV1,    // before UpdateRailUpdateDecoderFirmwareV1, as ZendalixIntelliDrive does
+        PswitchBuffer       = UpdateOverSusi,       // before SusiDevice and SusiUpdateFirmware, as SolderaSoundModul4_1 does
+        POM                 = PomMain,              // before XPoM reads, which ExecuteCvDummy runs in PomMain
+        MULTI               = PomMain,              // before PoM-mode reads and writes, which ExecuteCvDummy runs in PomMain
+        PomMfxCv            = TrackDigitalProg,     // before programming-track writes (DccConfigurationVariableProgModeWrite)
+        Sound               = SusiSimulation,       // the mode PowerMode 0x20/0x40 selects, which the sound slot switches to when not in Sound
+        // No value for this one shows anywhere in the tree; it follows the last device value.
+        CONFIGURATION_PERIODE = 0x16
     }
 }

@@ -6,6 +6,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
     public enum eDrateViaProgrammerRailUpdateV2Mode : byte
     {
         DecoderData = 0x00,
-        SoundData = 0x01
+        SoundData = 0x01,
+        // Sent before the V2 firmware write, where DrateViaDecoderXP5_1 sends DecoderData.
+        Idle = DecoderData,
+        RailFirmwareUpdateModeProgramming = DecoderData
     }
 }

@@ -9,6 +9,12 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
         ShortBeep = 0x01,
         LongBeep = 0x02,
         DoubleBeep = 0x03,
-        TripleBeep = 0x04
+        TripleBeep = 0x04,
+        Sequence2_StartNormalMode = 0x02,           // the number in the name
+        Sequence4_RestartOfCommandStation = 0x04,   // the number in the name
+        // After a firmware update: the library's update code plays TripleBeep on failure and
+        // LongBeep on success (DrateViaDecoderXP5_1.UpdateFirmware).
+        WrongFirmware = TripleBeep,
+        PutInService = LongBeep
     }
 }
