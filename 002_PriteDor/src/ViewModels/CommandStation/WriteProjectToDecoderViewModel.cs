@@ -415,7 +415,7 @@ namespace PriteDor.ViewModels.CommandStation
                                         // Extended POM read of 16 bytes. Byte 3 tells whether this
                                         // is an XP5 descriptor, byte 1 whether it has sound, and
                                         // byte 2 which connector it uses.
-                                        KeyValuePair<ushort, byte[]> read_decoderDesc = await SmartProgrammer.CommandStation
+                                        KeyValuePair<byte, byte[]> read_decoderDesc = await SmartProgrammer.CommandStation
                                                     .DccConfigurationVariableXPomModeRead(0, 255, 9, 16);
 
                                         // 0x33 marks an XP5 descriptor. Other values leave modelId
@@ -844,7 +844,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     {
                                         try
                                         {
-                                            KeyValuePair<ushort, byte[]> read_decoderDesc = await SmartProgrammer.CommandStation
+                                            KeyValuePair<byte, byte[]> read_decoderDesc = await SmartProgrammer.CommandStation
                                                         .DccConfigurationVariableXPomModeRead(0, 255, 9, 16);
 
                                             if (read_decoderDesc.Value[3] == 0x33)
@@ -1494,7 +1494,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                                         try
                                         {
-                                            KeyValuePair<ushort, byte[]> read_decoderFirmware = await SmartProgrammer.CommandStation.
+                                            KeyValuePair<byte, byte[]> read_decoderFirmware = await SmartProgrammer.CommandStation.
                                                 DccConfigurationVariableXPomModeRead(0, 0x00, 0xFF, 23);
 
                                             checkFirmwareVersion =
