@@ -18,6 +18,7 @@ using PriteDor.Models;
 using Newtonsoft.Json.Linq;
 using BrilaTor.Models.Decoders;
 using BrilaTor.Translation;
+using Car = BrilaTor.Models.Cars.Locomotive;
 
 namespace PriteDor.ViewModels.CommandStation
 {
@@ -447,12 +448,12 @@ namespace PriteDor.ViewModels.CommandStation
 
                 // With no SUSI device, the DCC programming mode is used. With a device, the
                 // program track is used and the device is selected below.
-                drateViaProgrammer.CommandStation.PowerMode = device == null ? eDrateViaProgrammerPowerMode.TrackDigitalProg : eDrateViaProgrammerPowerMode.TrackDigitalProg;
+                drateViaProgrammer.Mode = device == null ? eDrateViaProgrammerPowerMode.TrackDigitalProg : eDrateViaProgrammerPowerMode.TrackDigitalProg;
 
                 await Task.Delay(500);
 
                 // When device is null, this assigns the enum's default value.
-                drateViaProgrammer.CommandStation.SusiDevice = device.GetValueOrDefault();
+                drateViaProgrammer.SusiDevice = device.GetValueOrDefault();
 
                 await Task.Delay(300);
 
@@ -475,11 +476,11 @@ namespace PriteDor.ViewModels.CommandStation
                     // The same value 10 goes to CV 1021 over DCC or to SUSI CV 0x7C, depending on
                     // the power device. CheckSoundSerial sends the same pair before it reads the
                     // serial.
-                    await drateViaProgrammer.CommandStation.DccConfigurationVariableProgModeWrite(1021, 10);
+                    await drateViaProgrammer.DccConfigurationVariableProgModeWrite(1021, 10);
                 }
                 else
                 {
-                    await drateViaProgrammer.CommandStation.SusiConfigurationVariableWrite(0x7C, 10);
+                    await drateViaProgrammer.SusiConfigurationVariableWrite(0x7C, 10);
                 }
 
                 await Task.Delay(1000);
@@ -495,7 +496,7 @@ namespace PriteDor.ViewModels.CommandStation
                 }
 
                 // Track power is stopped before the firmware install starts.
-                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.EmergencyStop;
+                drateViaProgrammer.Mode = eDrateViaProgrammerPowerMode.EmergencyStop;
 
                 if (baseDecoder != null)
                 {
@@ -525,7 +526,7 @@ namespace PriteDor.ViewModels.CommandStation
                     {
                         // The install gets its own Car on address "1". Any exception is reported
                         // as false.
-                        response.SetResult(await baseDecoder.InstallFirmwareUpdate(progressState, new Car(drateViaProgrammer.CommandStation, "1", null)));
+                        response.SetResult(await baseDecoder.InstallFirmwareUpdate(progressState, new Car(drateViaProgrammer, "1", null)));
                     }
                     catch (Exception e)
                     {
@@ -551,7 +552,7 @@ namespace PriteDor.ViewModels.CommandStation
 
             Task.Run(async () =>
             {
-                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.EmergencyStop;
+                drateViaProgrammer.Mode = eDrateViaProgrammerPowerMode.EmergencyStop;
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -568,17 +569,17 @@ namespace PriteDor.ViewModels.CommandStation
                     hudEventArgs.Message = Translation.GetTranslation("process.writing");
                 });
 
-                drateViaProgrammer.CommandStation.PowerMode = device == null ? eDrateViaProgrammerPowerMode.TrackDigitalProg : eDrateViaProgrammerPowerMode.TrackDigitalProg;
+                drateViaProgrammer.Mode = device == null ? eDrateViaProgrammerPowerMode.TrackDigitalProg : eDrateViaProgrammerPowerMode.TrackDigitalProg;
 
                 await Task.Delay(500);
 
-                drateViaProgrammer.CommandStation.SusiDevice = device.GetValueOrDefault();
+                drateViaProgrammer.SusiDevice = device.GetValueOrDefault();
 
                 await Task.Delay(500);
 
                 // The sound data goes through a Car on address "1". A failed write returns false
                 // and leaves track power as it was set above.
-                iCar? sound = new Car(drateViaProgrammer.CommandStation, "1", null);
+                iCar? sound = new Car(drateViaProgrammer, "1", null);
 
                 if (device == null)
                 {
@@ -613,7 +614,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                 // Power is stopped only on success. The failure returns above leave it in
                 // programming mode.
-                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.EmergencyStop;
+                drateViaProgrammer.Mode = eDrateViaProgrammerPowerMode.EmergencyStop;
 
                 response.SetResult(true);
             });
@@ -828,7 +829,7 @@ namespace PriteDor.ViewModels.CommandStation
 
             Task.Run(async () =>
             {
-                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.EmergencyStop;
+                drateViaProgrammer.Mode = eDrateViaProgrammerPowerMode.EmergencyStop;
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -845,15 +846,15 @@ namespace PriteDor.ViewModels.CommandStation
                     hudEventArgs.Message = Translation.GetTranslation("process.writing");
                 });
 
-                drateViaProgrammer.CommandStation.PowerMode = device == null ? eDrateViaProgrammerPowerMode.TrackDigitalProg : eDrateViaProgrammerPowerMode.TrackDigitalProg;
+                drateViaProgrammer.Mode = device == null ? eDrateViaProgrammerPowerMode.TrackDigitalProg : eDrateViaProgrammerPowerMode.TrackDigitalProg;
 
                 await Task.Delay(500);
 
-                drateViaProgrammer.CommandStation.SusiDevice = device.GetValueOrDefault();
+                drateViaProgrammer.SusiDevice = device.GetValueOrDefault();
 
                 await Task.Delay(500);
 
-                iCar? sound = new Car(drateViaProgrammer.CommandStation, "1", null);
+                iCar? sound = new Car(drateViaProgrammer, "1", null);
 
                 iSound soundModule = ((BrilaTor.Models.Cars.Abstracts.iSoundDecoder)sound.Decoder).Sound;
 
@@ -865,7 +866,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                     if (hasPowerPackConnected)
                     {
-                        await drateViaProgrammer.CommandStation.ExecScript(new Array[] {
+                        await drateViaProgrammer.ExecScript(new Array[] {
 
                             new object[] { iCommandStation.eCommands.SUSI_CV_WRITE_BY_ARRAY, 0x00, 1, new byte[]{(byte)(device == eDrateViaProgrammerSusiPowerDevice.PROG_TRACK_1 ? 56 : 24)}},
                             new UInt16[] { (UInt16)iCommandStation.eCommands.BREAK_COLLECTION_POWER_ON_MIN, (1 << 8) | 16 },
@@ -922,7 +923,7 @@ namespace PriteDor.ViewModels.CommandStation
                             // 0x00.
                             if (commandInitiated.Key is iCommandStation.eCommands.SUSI_CV_WRITE_BY_ARRAY && commandInitiated.Value[(int)iSusiWriteMode.DATA] is byte[] dataToWrite && dataToWrite != null && (byte)commandInitiated.Value[(int)iSusiWriteMode.PACKET] == (byte)iCommandStation.eSusiPacketType.MM)
                             {
-                                await drateViaProgrammer.CommandStation.ExecScript(new Array[] {
+                                await drateViaProgrammer.ExecScript(new Array[] {
                                     new object[] { iCommandStation.eCommands.SUSI_CV_WRITE_BY_ARRAY, 0x00, 1, dataToWrite }
                                 });
                             }
@@ -932,7 +933,7 @@ namespace PriteDor.ViewModels.CommandStation
                         {
                             if (await drateViaProgrammer.MeasurmentData.GetDetectCurrentGaugingResultsError((uint)i, (byte)(i == data.Length - 1 ? eCurrentGaugingDataError.DATA_TRANSFER_FINISHED : eCurrentGaugingDataError.DATA_TRANSFER_WRONG), new Action(async () =>
                             {
-                                await drateViaProgrammer.CommandStation.ExecScript(new KeyValuePair<iCommandStation.eCommands, object?[]?>[] { new KeyValuePair<iCommandStation.eCommands, object?[]?>(iCommandStation.eCommands.SUSI_CV_WRITE_BY_ARRAY, new object[] { 0x00, 1, data[i] }) });
+                                await drateViaProgrammer.ExecScript(new KeyValuePair<iCommandStation.eCommands, object?[]?>[] { new KeyValuePair<iCommandStation.eCommands, object?[]?>(iCommandStation.eCommands.SUSI_CV_WRITE_BY_ARRAY, new object[] { 0x00, 1, data[i] }) });
                             })))
                             {
                                 response.SetResult(true);
@@ -956,7 +957,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                         do
                         {
-                            await drateViaProgrammer.CommandStation.ExecScript(new Array[] {
+                            await drateViaProgrammer.ExecScript(new Array[] {
 
                                 new object[] { iCommandStation.eCommands.SUSI_CV_WRITE_BY_ARRAY, 0x64, 1, new byte[]{ 255 } },
                                 new UInt16[] { (UInt16)iCommandStation.eCommands.BREAK_COLLECTION_POWER_OFF_MIN, (1 << 8) | 16 },
@@ -982,7 +983,7 @@ namespace PriteDor.ViewModels.CommandStation
                             // remaining-step count is 0, 1 or 2 against a denominator of
                             // data.Length - 2. For example, with 102 bytes the progress is 1.0,
                             // 0.99 or 0.98.
-                            double progress = 1D / (data.Length - 2) * (data.Length - 2 - (((soundCopied = BrilaTor.Constants.UnsignedIntToFloat(await drateViaProgrammer.CommandStation.GetQScriptVariable((byte)eScriptVariables.SCRIPT_VARIABLE_2)) == 0) ? 0 : ((soundCopied = BrilaTor.Constants.UnsignedIntToFloat(await drateViaProgrammer.CommandStation.GetQScriptVariable((byte)eScriptVariables.SCRIPT_VARIABLE_6)) == 255) ? 1 : 2))));
+                            double progress = 1D / (data.Length - 2) * (data.Length - 2 - (((soundCopied = BrilaTor.Constants.UnsignedIntToFloat(await drateViaProgrammer.GetQScriptVariable((byte)eScriptVariables.SCRIPT_VARIABLE_2)) == 0) ? 0 : ((soundCopied = BrilaTor.Constants.UnsignedIntToFloat(await drateViaProgrammer.GetQScriptVariable((byte)eScriptVariables.SCRIPT_VARIABLE_6)) == 255) ? 1 : 2))));
 
                             Device.BeginInvokeOnMainThread(() =>
                             {
@@ -1001,7 +1002,7 @@ namespace PriteDor.ViewModels.CommandStation
                         {
                             // SUSI CV 0x00 is written twice with pauses between, and both failures
                             // are ignored. The same pair of writes brackets every data pass below.
-                            await drateViaProgrammer.CommandStation.SusiConfigurationVariableWrite(0x00, 256);
+                            await drateViaProgrammer.SusiConfigurationVariableWrite(0x00, 256);
                         }
                         catch (Exception)
                         {
@@ -1011,7 +1012,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                         try
                         {
-                            await drateViaProgrammer.CommandStation.SusiConfigurationVariableWrite(0x00, 256);
+                            await drateViaProgrammer.SusiConfigurationVariableWrite(0x00, 256);
                         }
                         catch (Exception)
                         {
@@ -1034,11 +1035,11 @@ namespace PriteDor.ViewModels.CommandStation
                                     // DATA_LAST marker. The byte itself is written afterwards.
                                     if (i == (data.Length - 1))
                                     {
-                                        await drateViaProgrammer.CommandStation.SusiConfigurationVariableWrite(0x400, (byte)iSusiDefines.DRATEVIA_DECODER_4_1_SOUND_STATE_DATA_LAST);
+                                        await drateViaProgrammer.SusiConfigurationVariableWrite(0x400, (byte)iSusiDefines.DRATEVIA_DECODER_4_1_SOUND_STATE_DATA_LAST);
 
                                     }
 
-                                    await drateViaProgrammer.CommandStation.SusiConfigurationVariableWrite((ushort)i, data[i]);
+                                    await drateViaProgrammer.SusiConfigurationVariableWrite((ushort)i, data[i]);
                                 }
                                 catch (Exception e)
                                 {
@@ -1065,7 +1066,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                         try
                         {
-                            await drateViaProgrammer.CommandStation.SusiConfigurationVariableWrite(0x00, 256);
+                            await drateViaProgrammer.SusiConfigurationVariableWrite(0x00, 256);
                         }
                         catch (Exception)
                         {
@@ -1075,7 +1076,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                         try
                         {
-                            await drateViaProgrammer.CommandStation.SusiConfigurationVariableWrite(0x00, 256);
+                            await drateViaProgrammer.SusiConfigurationVariableWrite(0x00, 256);
                         }
                         catch (Exception)
                         {
@@ -1124,7 +1125,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                                     try
                                     {
-                                        await drateViaProgrammer.CommandStation.SusiConfigurationVariableWrite(0x00, 256);
+                                        await drateViaProgrammer.SusiConfigurationVariableWrite(0x00, 256);
 
                                     }
                                     catch (Exception e)
@@ -1144,7 +1145,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                                 try
                                 {
-                                    await drateViaProgrammer.CommandStation.SusiConfigurationVariableWrite(0x00, 256);
+                                    await drateViaProgrammer.SusiConfigurationVariableWrite(0x00, 256);
                                 }
                                 catch (Exception)
                                 {
@@ -1163,11 +1164,11 @@ namespace PriteDor.ViewModels.CommandStation
 
                                             if (i == (data.Length - 1))
                                             {
-                                                await drateViaProgrammer.CommandStation.SusiConfigurationVariableWrite(0x400, (byte)iSusiDefines.DRATEVIA_DECODER_4_1_SOUND_STATE_DATA_LAST);
+                                                await drateViaProgrammer.SusiConfigurationVariableWrite(0x400, (byte)iSusiDefines.DRATEVIA_DECODER_4_1_SOUND_STATE_DATA_LAST);
 
                                             }
 
-                                            await drateViaProgrammer.CommandStation.SusiConfigurationVariableWrite((ushort)i, data[i]);
+                                            await drateViaProgrammer.SusiConfigurationVariableWrite((ushort)i, data[i]);
                                         }
                                         catch (Exception e)
                                         {
@@ -1194,7 +1195,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                                 try
                                 {
-                                    await drateViaProgrammer.CommandStation.SusiConfigurationVariableWrite(0x00, 256);
+                                    await drateViaProgrammer.SusiConfigurationVariableWrite(0x00, 256);
                                 }
                                 catch (Exception)
                                 {
@@ -1218,7 +1219,7 @@ namespace PriteDor.ViewModels.CommandStation
                 });
 
                 // This path ends with power OFF, while the other copy paths end with STOP.
-                drateViaProgrammer.CommandStation.PowerMode = eDrateViaProgrammerPowerMode.PowerOff;
+                drateViaProgrammer.Mode = eDrateViaProgrammerPowerMode.PowerOff;
 
                 response.SetResult(true);
             });
