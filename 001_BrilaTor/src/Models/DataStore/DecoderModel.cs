@@ -378,7 +378,9 @@ namespace BrilaTor.Models.DataStore
 			IntelliDrive2FD,
 			IntelliDriveFD,
 			IntelliDrive2ERR,
-			XP5_1
+			XP5_1,
+			Offline,
+			PowerUpNow
 		}
 
 		private string id = string.Empty;

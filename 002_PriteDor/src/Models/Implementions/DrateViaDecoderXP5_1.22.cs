@@ -651,7 +651,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Forward theError
                     AsyncHelpers.RunSync(
-                        () => { return ((PriteDor) AppConstants).ShowHardwareInterfaceError(exception); },
+                        () => { return AppConstants.ShowHardwareInterfaceError(exception); },
                         0, cancellationTokenSource);
 
                     errored = true;
@@ -659,7 +659,7 @@ namespace PriteDor.Models.Implementions
                 catch (Exception exception)
                 {
                     // Show Error message
-                    ((PriteDor) AppConstants).ShowError(Translation.GetTranslation("process.error"),
+                    AppConstants.ShowError(Translation.GetTranslation("process.error"),
                         exception.Message);
 
                     errored = true;
@@ -681,7 +681,7 @@ namespace PriteDor.Models.Implementions
                         this.Decoder.GetConfigurationVariablesToCompareCrc((offset, value, comparedValue) =>
                         {
                             // CRC compare
-                            ((PriteDor) AppConstants).ErrorLog.AddMessage(
+                            AppConstants.ErrorLog.AddMessage(
                                 Translation.GetTranslation("message.cv.writeCheck"),
                                 ErrorLog.ErrorLog.eLevel.Critical,
                                 $"{Translation.GetTranslation("label.crc")}: {value} != {comparedValue}",
@@ -693,7 +693,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Show error
                     AsyncHelpers.RunSync(
-                        () => { return ((PriteDor) AppConstants).ShowHardwareInterfaceError(exception); },
+                        () => { return AppConstants.ShowHardwareInterfaceError(exception); },
                         0, cancellationTokenSource);
 
                     errored = true;
@@ -701,7 +701,7 @@ namespace PriteDor.Models.Implementions
                 catch (Exception exception)
                 {
                     // Show Error message
-                    ((PriteDor) AppConstants).ShowError(Translation.GetTranslation("process.error"),
+                    AppConstants.ShowError(Translation.GetTranslation("process.error"),
                         exception.Message);
 
                     errored = true;

@@ -1016,6 +1016,107 @@ namespace BrilaTor.Models.Decoders.DecoderModels
         #endregion
 
 
+        #region Store changes (write, read back, compare)
+
+        public delegate void ErrorEventHandler(object sender, System.EventArgs e);
+
+        /// <summary>
+        /// For the sound data warning of the project's short-circuit test. This model loads no
+        /// sound data itself, so nothing here raises it.
+        /// </summary>
+        public event ErrorEventHandler SoundDataCouldNotLoaded;
+
+        /// <summary>The full byte each CV had when Write sent it, for the check after writing.</summary>
+        private readonly Dictionary<ConfigurationVariable, byte> writtenValues = new Dictionary<ConfigurationVariable, byte>();
+        private Action<ushort, byte, byte> compareDifference;
+
+        /// <summary>
+        /// The CVs with a pending value, one per page, bank and index. onError runs, and the list
+        /// is empty, when the CV list cannot be gone through.
+        /// </summary>
+        public ConfigurationVariable[] GetConfigurationVariablesToWrite(Action onError)
+        {
+            List<ConfigurationVariable> response = new List<ConfigurationVariable>();
+            try
+            {
+                foreach (ConfigurationVariable cv in ConfigurationVariables)
+                {
+                    if (cv.IsValueChanged && !response.Exists(c => c.Page == cv.Page && c.Bank == cv.Bank && c.Index == cv.Index))
+                    {
+                        response.Add(cv);
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                onError?.Invoke();
+                return new ConfigurationVariable[0];
+            }
+            return response.ToArray();
+        }
+
+        /// <summary>
+        /// Writes the CVs one by one through the car's command station and reports each one done
+        /// as (source, done, count); cancelling the source stops before the next CV. A CV the
+        /// station does not confirm throws.
+        /// </summary>
+        public void Write(ConfigurationVariable[] configurationVariables, Action<CancellationTokenSource, int, int> progress)
+        {
+            CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
+            writtenValues.Clear();
+            for (int i = 0; i < configurationVariables.Length && !cancellationTokenSource.IsCancellationRequested; i++)
+            {
+                ConfigurationVariable cv = configurationVariables[i];
+                byte value = ConfigurationVariable.GetFullByteCV(cv);
+                if (!AsyncHelpers.RunSync(() => cv.Write()))
+                {
+                    throw new Exception(string.Format("CV {0} ({1}) could not be written.", cv.Index, cv.CV31CV32));
+                }
+                writtenValues[cv] = value;
+                progress?.Invoke(cancellationTokenSource, i + 1, configurationVariables.Length);
+            }
+        }
+
+        /// <summary>
+        /// The CVs of the last Write, to be read back with ReadStepByStep. No CRC or checksum CV is
+        /// known for this decoder, so the check compares each CV read back with the value written:
+        /// onDifference gets (index, written value, value read).
+        /// </summary>
+        public ConfigurationVariable[] GetConfigurationVariablesToCompareCrc(Action<ushort, byte, byte> onDifference)
+        {
+            compareDifference = onDifference;
+            return new List<ConfigurationVariable>(writtenValues.Keys).ToArray();
+        }
+
+        /// <summary>
+        /// Reads the CVs one by one from the decoder. A CV that cannot be read throws when
+        /// throwOnError is set and is skipped otherwise. CVs of the last Write are compared as set
+        /// up by GetConfigurationVariablesToCompareCrc.
+        /// </summary>
+        public void ReadStepByStep(ConfigurationVariable[] configurationVariables, bool throwOnError)
+        {
+            for (int i = 0; i < configurationVariables.Length; i++)
+            {
+                ConfigurationVariable cv = configurationVariables[i];
+                if (!AsyncHelpers.RunSync(() => cv.Read()))
+                {
+                    if (throwOnError)
+                    {
+                        throw new Exception(string.Format("CV {0} ({1}) could not be read.", cv.Index, cv.CV31CV32));
+                    }
+                    continue;
+                }
+                byte? value = ConfigurationVariable.GetFullByteCVDecoder(cv);
+                if (compareDifference != null && writtenValues.TryGetValue(cv, out byte written) && value != written)
+                {
+                    compareDifference(cv.Index, written, value.GetValueOrDefault());
+                }
+            }
+            compareDifference = null;
+        }
+
+        #endregion
+
         #region Overrides of iDecoder
 
         public override KeyValuePair<ulong, byte>[] GetConfigurationVariables()
