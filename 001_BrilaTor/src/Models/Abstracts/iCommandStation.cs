@@ -27,36 +27,6 @@ namespace BrilaTor.Models.Abstracts
             on = eCommandStationPowerMode.TrackAnalog,
         }
 
-        /// <summary>
-        /// Steps of a programmer script (WriteProjectToDecoderViewModel.CopySoundDataXP5_1). No step
-        /// value shows anywhere in the tree; they are numbered in order.
-        /// </summary>
-        public enum eCommands
-        {
-            SUSI_CV_WRITE_BY_ARRAY,
-            BREAK_COLLECTION_POWER_ON_MIN,
-            BREAK_COLLECTION_POWER_ON_MAX,
-            BREAK_COLLECTION_POWER_OFF_MIN,
-            BREAK_COLLECTION_POWER_OFF_MAX,
-            DCC_CV_READ,
-            DCC_CV_WRITE,
-            BREAK_UNTIL_TIMES,
-            ERROR,
-            POINTER_SET,
-            DELAY,
-            GOTO_SCRIPT_POINTER,
-            INCREMENT,
-            DECREMENT,
-        }
-
-        /// <summary>
-        /// Packet types of a SUSI array write; no value shows anywhere in the tree.
-        /// </summary>
-        public enum eSusiPacketType : byte
-        {
-            MM,
-        }
-
         private bool isConnected;
         private ushort powerMode;
         private ushort oldPowerMode;

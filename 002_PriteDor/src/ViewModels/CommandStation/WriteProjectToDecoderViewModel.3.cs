@@ -819,6 +819,10 @@ namespace PriteDor.ViewModels.CommandStation
             return response.Task;
         }
 
+        // Left out of the build: CopySoundDataXP5_1 drives a programmer script (ExecScript,
+        // GetQScriptVariable, MeasurmentData, the script commands and variables) and a sound module
+        // interface (BrilaTor.Models.Cars.Abstracts.iSound) that nothing in the tree declares.
+#if PROGRAMMER_SCRIPT
         /// <summary>
         /// Copies sound data to the XP5_1 module. The DCC path drives an on-device script, and the
         /// SUSI path writes byte by byte, repeating until the module reports SETUP.
@@ -1226,5 +1230,6 @@ namespace PriteDor.ViewModels.CommandStation
 
             return response.Task;
         }
+#endif
     }
 }

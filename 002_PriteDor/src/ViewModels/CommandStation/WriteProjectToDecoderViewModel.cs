@@ -2234,7 +2234,9 @@ namespace PriteDor.ViewModels.CommandStation
                                 // Get sound data
                                 data = (decoder as DrateViaDecoderXP5_1).Decoder.GetSoundData().DataFull;
 
+#if PROGRAMMER_SCRIPT
                                 cvWriteOk = await CopySoundDataXP5_1(SmartProgrammer.CommandStation, data, hudEventArgs, susiDevice, HasPowerPackConnected && IsPowerPackConnected);
+#endif
 
                                 isFunction = !cvWriteOk;
 
