@@ -611,6 +611,10 @@ namespace PriteDor
 				OnPropertyChanged("StartupArguments");
 			}
 		}
+		/// <summary>
+		/// The wait popup shown while a project file is built; created on first use.
+		/// </summary>
+		public static SolderaLocoProgrammer.Controls.WaitPopup WaitPopup { get; set; }
 		#endregion
 		
 		#region Updater

@@ -32,5 +32,11 @@ namespace BrilaTor.Enums
         /// 365 followed by 11.
         /// </summary>
         G_PCB       = 36511,    // 365: Digitaldecoder für Faller, 11: Ausgangsplatine
+        // Plugs the app sets or compares by name only
+        COMMON_MOTOTOLA_NMRA_DCC,
+        Full,
+        NemMotor,
+        NemaDCC,
+        WE_6MTJ,
     }
 }

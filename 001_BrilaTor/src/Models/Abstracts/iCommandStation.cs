@@ -422,5 +422,45 @@ namespace BrilaTor.Models.Abstracts
             this.Cars.Add(e.Locomotive);
         }
 
+        /// <summary>
+        /// The name of the connection the station talks over; empty when there is no usable
+        /// connection.
+        /// </summary>
+        public virtual string GetBandName()
+        {
+            return IsConnected ? (Name ?? Model ?? string.Empty) : string.Empty;
+        }
+
+        /// <summary>
+        /// Holds the station's own traffic to the track while a decoder is read; ResumeAsync lets
+        /// it go on. A station without such traffic has nothing to hold.
+        /// </summary>
+        public virtual Task StopAsync()
+        {
+            return Task.CompletedTask;
+        }
+
+        public virtual Task ResumeAsync()
+        {
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Switches the load control test of the car's decoder on or off. False when the station
+        /// cannot do it.
+        /// </summary>
+        public virtual Task<bool> SetLocomotiveLoadControlTest(iCar car, bool isEnabled)
+        {
+            return Task.FromResult(false);
+        }
+
+        /// <summary>
+        /// The motor drive value the car's decoder measured last, or null when the station has no
+        /// reading.
+        /// </summary>
+        public virtual Task<CommandStationMeasurement> GetLocomotiveMeasurementMotorDriveValue(iCar car)
+        {
+            return Task.FromResult<CommandStationMeasurement>(null);
+        }
     }
 }

@@ -2370,6 +2370,50 @@ namespace BrilaTor.Models.Abstracts
         public event PropertyChangedEventHandler PropertyChanged;
         #endregion
 
+        /// <summary>
+        /// Reads the decoder's details again through the car's command station: firmware version
+        /// (CV 7) and manufacturer (CV 8), with readAllConfigurationVariables every CV too, then the
+        /// names and identifiers stored for it. resetDecoderDetails drops the stored record first,
+        /// storeDecoderDetails stores the details afterwards. A refresh that takes longer than
+        /// timeout ms (0: no limit) counts as failed. progressState is started, then finished or
+        /// errored.
+        /// </summary>
+        public virtual async Task<bool> RefreshDecoderDetail(bool readAllConfigurationVariables = false, bool resetDecoderDetails = false, bool storeDecoderDetails = false, int timeout = 0, IProgressState progressState = null)
+        {
+            progressState?.OnStart(this, new System.EventArgs());
+            Task<bool> refresh = Task.Run(async () =>
+            {
+                ConfigurationVariable firmwareVersionCv = GetConfigurationVariable(0, 0, 7);
+                ConfigurationVariable manufacturerCv = GetConfigurationVariable(0, 0, 8);
+                if (!await Car.CommandStation.ReadCV(Car, firmwareVersionCv) || !await Car.CommandStation.ReadCV(Car, manufacturerCv))
+                    return false;
+                FirmwareVersion = new byte[] { firmwareVersionCv.Value.GetValueOrDefault() };
+                Manufacturer = new byte[] { manufacturerCv.Value.GetValueOrDefault() };
+                if (readAllConfigurationVariables && !await ReadAllCv())
+                    return false;
+                if (resetDecoderDetails)
+                    await ResetDecoderDetails();
+                await LoadConfigurationVariableFromDataStore();
+                if (storeDecoderDetails)
+                    await StoreDecoderDetails();
+                return true;
+            });
+            bool response;
+            try
+            {
+                response = (timeout <= 0 || await Task.WhenAny(refresh, Task.Delay(timeout)) == refresh) && await refresh;
+            }
+            catch (Exception)
+            {
+                response = false;
+            }
+            if (response)
+                progressState?.OnFinish(this, new System.EventArgs());
+            else
+                progressState?.OnError(this, new System.EventArgs());
+            return response;
+        }
+
         protected bool SetProperty<T>(ref T backingStore, T value, [CallerMemberName]string propertyName = "", Action onChanged = null)
         {
             // Returns false and raises nothing when the value is equal by

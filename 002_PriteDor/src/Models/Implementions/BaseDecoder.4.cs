@@ -587,12 +587,12 @@ namespace PriteDor.Models.Implementions
                     // With Constants.ReadDecoderRetries at 3, the attempts show the normal message
                     // first and then "retry 2/3" and "retry 3/3". A failed read waits 300 ms
                     // before the next attempt.
-                    for (byte t = 1; t <= Constants.ReadDecoderRetries; ++t)
+                    for (byte t = 1; t <= Constants.DecoderConstants.ReadDecoderRetries; ++t)
                     {
                         string statusBarMessage = Localization.GetInformation02();
                         if (t > 1)
                         {
-                            statusBarMessage = $"{Localization.InformationRetry} {t}/{Constants.ReadDecoderRetries}";
+                            statusBarMessage = $"{Localization.InformationRetry} {t}/{Constants.DecoderConstants.ReadDecoderRetries}";
                         }
 
                         progressOverlay.MessageBuilder.Clear();

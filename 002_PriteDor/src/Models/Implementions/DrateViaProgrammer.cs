@@ -647,9 +647,9 @@ namespace PriteDor.Models.Implementions
                 await Task.Delay(1500);
                 // IntelliDrive decoders read their CVs while the track is off, then switch to
                 // analog. All other decoders are read on the programming track.
-                if (newCar.Decoder as ZendalixIntelliDrive != null)
+                if (newCar.Decoder as BrilaTor.Models.Decoders.DecoderModels.ZendalixIntelliDrive != null)
                 {
-                    await (newCar.Decoder as ZendalixIntelliDrive).ReadAllCv();
+                    await (newCar.Decoder as BrilaTor.Models.Decoders.DecoderModels.ZendalixIntelliDrive).ReadAllCv();
                     CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackAnalog;
                     await Task.Delay(1500);
                     newCar.Decoder.AutomaticReadConfigurationVariable = true;

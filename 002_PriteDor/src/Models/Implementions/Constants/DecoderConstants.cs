@@ -9,5 +9,10 @@ namespace PriteDor.Models.Implementions.Constants
         /// NMRA CV 7: the decoder's version number.
         /// </summary>
         public const ushort FIRMWARE_VERSION_CV = 7;
+
+        /// <summary>
+        /// How often reading a decoder is tried before it counts as failed.
+        /// </summary>
+        public const byte ReadDecoderRetries = 3;
     }
 }
