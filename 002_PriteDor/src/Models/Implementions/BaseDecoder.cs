@@ -1231,9 +1231,9 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep1ConfigurationVariable == null)
                 {
-                    // Speed steps 1 to 28 map to CV110 to CV137, one CV per step. Step n sits at
-                    // CV 109 + n, so step 28 is at CV137.
-                    speedStep1ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 110, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "1");
+                    // Speed steps 1 to 28 map to CV67 to CV94 (the NMRA speed table between trim
+                    // CV66 and CV95), one CV per step. Step n sits at CV 66 + n, so step 28 is at CV94.
+                    speedStep1ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 67, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "1");
                 }
                 return speedStep1ConfigurationVariable;
             }
@@ -1246,7 +1246,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep2ConfigurationVariable == null)
                 {
-                    speedStep2ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 111, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "2");
+                    speedStep2ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 68, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "2");
                 }
                 return speedStep2ConfigurationVariable;
             }
@@ -1259,7 +1259,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep3ConfigurationVariable == null)
                 {
-                    speedStep3ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 112, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "3");
+                    speedStep3ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 69, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "3");
                 }
                 return speedStep3ConfigurationVariable;
             }
@@ -1272,7 +1272,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep4ConfigurationVariable == null)
                 {
-                    speedStep4ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 113, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "4");
+                    speedStep4ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 70, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "4");
                 }
                 return speedStep4ConfigurationVariable;
             }
@@ -1285,7 +1285,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep5ConfigurationVariable == null)
                 {
-                    speedStep5ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 114, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "5");
+                    speedStep5ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 71, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "5");
                 }
                 return speedStep5ConfigurationVariable;
             }
@@ -1298,7 +1298,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep6ConfigurationVariable == null)
                 {
-                    speedStep6ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 115, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "6");
+                    speedStep6ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 72, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "6");
                 }
                 return speedStep6ConfigurationVariable;
             }
@@ -1311,7 +1311,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep7ConfigurationVariable == null)
                 {
-                    speedStep7ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 116, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "7");
+                    speedStep7ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 73, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "7");
                 }
                 return speedStep7ConfigurationVariable;
             }
@@ -1324,7 +1324,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep8ConfigurationVariable == null)
                 {
-                    speedStep8ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 117, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "8");
+                    speedStep8ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 74, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "8");
                 }
                 return speedStep8ConfigurationVariable;
             }
@@ -1337,7 +1337,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep9ConfigurationVariable == null)
                 {
-                    speedStep9ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 118, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "9");
+                    speedStep9ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 75, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "9");
                 }
                 return speedStep9ConfigurationVariable;
             }
@@ -1350,7 +1350,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep10ConfigurationVariable == null)
                 {
-                    speedStep10ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 119, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "10");
+                    speedStep10ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 76, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "10");
                 }
                 return speedStep10ConfigurationVariable;
             }
@@ -1363,7 +1363,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep11ConfigurationVariable == null)
                 {
-                    speedStep11ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 120, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "11");
+                    speedStep11ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 77, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "11");
                 }
                 return speedStep11ConfigurationVariable;
             }
@@ -1376,7 +1376,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep12ConfigurationVariable == null)
                 {
-                    speedStep12ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 121, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "12");
+                    speedStep12ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 78, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "12");
                 }
                 return speedStep12ConfigurationVariable;
             }
@@ -1389,7 +1389,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep13ConfigurationVariable == null)
                 {
-                    speedStep13ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 122, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "13");
+                    speedStep13ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 79, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "13");
                 }
                 return speedStep13ConfigurationVariable;
             }
@@ -1402,7 +1402,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep14ConfigurationVariable == null)
                 {
-                    speedStep14ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 123, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "14");
+                    speedStep14ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 80, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "14");
                 }
                 return speedStep14ConfigurationVariable;
             }
@@ -1415,7 +1415,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep15ConfigurationVariable == null)
                 {
-                    speedStep15ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 124, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "15");
+                    speedStep15ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 81, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "15");
                 }
                 return speedStep15ConfigurationVariable;
             }
@@ -1428,7 +1428,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep16ConfigurationVariable == null)
                 {
-                    speedStep16ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 125, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "16");
+                    speedStep16ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 82, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "16");
                 }
                 return speedStep16ConfigurationVariable;
             }
@@ -1441,7 +1441,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep17ConfigurationVariable == null)
                 {
-                    speedStep17ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 126, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "17");
+                    speedStep17ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 83, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "17");
                 }
                 return speedStep17ConfigurationVariable;
             }
@@ -1454,7 +1454,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep18ConfigurationVariable == null)
                 {
-                    speedStep18ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 127, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "18");
+                    speedStep18ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 84, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "18");
                 }
                 return speedStep18ConfigurationVariable;
             }
@@ -1467,7 +1467,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep19ConfigurationVariable == null)
                 {
-                    speedStep19ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 128, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "19");
+                    speedStep19ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 85, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "19");
                 }
                 return speedStep19ConfigurationVariable;
             }
@@ -1480,7 +1480,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep20ConfigurationVariable == null)
                 {
-                    speedStep20ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 129, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "20");
+                    speedStep20ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 86, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "20");
                 }
                 return speedStep20ConfigurationVariable;
             }
@@ -1493,7 +1493,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep21ConfigurationVariable == null)
                 {
-                    speedStep21ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 130, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "21");
+                    speedStep21ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 87, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "21");
                 }
                 return speedStep21ConfigurationVariable;
             }
@@ -1506,7 +1506,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep22ConfigurationVariable == null)
                 {
-                    speedStep22ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 131, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "22");
+                    speedStep22ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 88, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "22");
                 }
                 return speedStep22ConfigurationVariable;
             }
@@ -1519,7 +1519,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep23ConfigurationVariable == null)
                 {
-                    speedStep23ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 132, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "23");
+                    speedStep23ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 89, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "23");
                 }
                 return speedStep23ConfigurationVariable;
             }
@@ -1532,7 +1532,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep24ConfigurationVariable == null)
                 {
-                    speedStep24ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 133, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "24");
+                    speedStep24ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 90, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "24");
                 }
                 return speedStep24ConfigurationVariable;
             }
@@ -1545,7 +1545,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep25ConfigurationVariable == null)
                 {
-                    speedStep25ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 134, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "25");
+                    speedStep25ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 91, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "25");
                 }
                 return speedStep25ConfigurationVariable;
             }
@@ -1558,7 +1558,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep26ConfigurationVariable == null)
                 {
-                    speedStep26ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 135, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "26");
+                    speedStep26ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 92, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "26");
                 }
                 return speedStep26ConfigurationVariable;
             }
@@ -1571,7 +1571,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep27ConfigurationVariable == null)
                 {
-                    speedStep27ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 136, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "27");
+                    speedStep27ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 93, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "27");
                 }
                 return speedStep27ConfigurationVariable;
             }
@@ -1584,7 +1584,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (speedStep28ConfigurationVariable == null)
                 {
-                    speedStep28ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 137, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "28");
+                    speedStep28ConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 94, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Speed Steps", "28");
                 }
                 return speedStep28ConfigurationVariable;
             }

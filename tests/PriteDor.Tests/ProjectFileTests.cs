@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using BrilaTor.Enums;
+using BrilaTor.Files;
+using BrilaTor.Models.Abstracts;
+using PriteDor.Interfaces.Project.Protocol;
+using PriteDor.Models.Implementions;
+using SQLite;
+using Xunit;
+
+namespace PriteDor.Tests
+{
+    public class ProjectFileTests
+    {
+        // The app opens its SQLite database before a project is made (the decoder's stored details).
+        static ProjectFileTests()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "pritedor-project-" + Guid.NewGuid().ToString("N") + ".db3");
+            BrilaTor.Models.App.DatabaseConnect(new SQLiteAsyncConnection(path)).Wait();
+        }
+
+        private static byte? Cv(ProjectFile project, ushort index)
+        {
+            return ((iDecoder)project.Decoder).GetConfigurationVariable(0, 0, index).Value;
+        }
+
+        [Fact]
+        public void AddressSetThroughTheProjectGoesIntoTheDecodersCv1()
+        {
+            // As the create page does: an empty project file for the chosen model.
+            var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.Soldera56126));
+            IDcc dcc = project;
+
+            dcc.ShortDccAddress = 42;
+
+            Assert.Equal((byte?)42, Cv(project, 1));
+            Assert.Equal((byte)42, dcc.ShortDccAddress);
+        }
+
+        [Fact]
+        public void ChangingThePlugRebuildsTheDecoderWithTheProjectsSettings()
+        {
+            var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.Soldera56126));
+            ((IDcc)project).ShortDccAddress = 42;
+            var before = project.Decoder;
+
+            project.ConnectorPlug = eConnectorPlug.NMRA_PluX22;
+
+            Assert.NotSame(before, project.Decoder);
+            Assert.Equal((byte?)42, Cv(project, 1));
+        }
+
+        [Fact]
+        public void FunctionDecoderProjectWithFourConnectorsAtMostGetsThe46212()
+        {
+            var small = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.Soldera56126));
+            var file = new LocomotiveProgrammingFile(eDecoderModel.Soldera56126);
+            for (int i = 0; i < 5; i++)
+                file.Connectors.Add(new LocomotiveProgrammingFile.Connector());
+            var large = new ProjectFile(file);
+
+            Assert.IsType<SolderaFunctionDecoder46212>(small.DecoderInternal);
+            Assert.IsType<SolderaFunctionDecoder56124>(large.DecoderInternal);
+        }
+    }
+}
