@@ -11,5 +11,16 @@ namespace BrilaTor.Enums
         Logical,
         Light,
         Sound,
+        /// <summary>
+        /// No number is known for it; it only follows Sound.
+        /// </summary>
+        Automatic,
+
+        // The function key page's type names: only keys of its icon lists and shown choices
+        StateFunction,
+        SoundFunction,
+        SoundFunctionVolume,
+        StepSoundFunction,
+        ConstructionFunction,
     }
 }
