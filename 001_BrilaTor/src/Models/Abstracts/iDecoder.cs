@@ -2414,6 +2414,35 @@ namespace BrilaTor.Models.Abstracts
             return response;
         }
 
+        /// <summary>
+        /// True once the decoder answers on the track after power-up: a read of its manufacturer
+        /// CV (8) goes through the car's command station.
+        /// </summary>
+        public bool IsBooted => Car != null && AsyncHelpers.RunSync(() => Car.CommandStation.ReadCV(Car, GetConfigurationVariable(0, 0, 8)));
+
+        /// <summary>
+        /// Writes a sound project over the programming track into the decoder at the given SUSI
+        /// address (the decoder's own address when none is given). False when the car's station
+        /// is not a DrateViaProgrammer.
+        /// </summary>
+        public Task<bool> ProgTrackWrite(byte[] data, IProgressState progressState = null, ushort? address = null, bool hasPowerPackConnected = true)
+        {
+            if (!(Car?.CommandStation is DrateViaProgrammer programmer))
+                return Task.FromResult(false);
+            return programmer.UpdateRailV2SoundData(address ?? Address, data, progressState, hasPowerPackConnected);
+        }
+
+        /// <summary>
+        /// Writes a sound project over SUSI into the sound module that the given device powers.
+        /// False when the car's station is not a DrateViaProgrammer.
+        /// </summary>
+        public Task<bool> MainTrackSusiWrite(byte[] data, BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerSusiPowerDevice device, IProgressState progressState = null, bool hasPowerPackConnected = true)
+        {
+            if (!(Car?.CommandStation is DrateViaProgrammer programmer))
+                return Task.FromResult(false);
+            return programmer.UpdateRailV2SoundDataHighSpeed(device, data, progressState, hasPowerPackConnected);
+        }
+
         protected bool SetProperty<T>(ref T backingStore, T value, [CallerMemberName]string propertyName = "", Action onChanged = null)
         {
             // Returns false and raises nothing when the value is equal by

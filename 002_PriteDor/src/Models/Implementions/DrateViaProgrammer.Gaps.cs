@@ -216,7 +216,7 @@ namespace PriteDor.Models.Implementions
         /// Reads the identification CVs of a managed locomotive (by id) or, for a null id, of the
         /// decoder on the programming track, as EsuPlatform2Base does.
         /// </summary>
-        public Task<IDecoderDetail> ReadDecoderDetail(string data, CancellationTokenSource cancellationTokenSource = null)
+        public Task<IDecoderDetail> ReadDecoderDetail(string data = null, CancellationTokenSource cancellationTokenSource = null)
         {
             return Task.Run<IDecoderDetail>(() =>
             {
