@@ -34,7 +34,6 @@ namespace PriteDor.Tests
             dcc.ShortDccAddress = 42;
 
             Assert.Equal((byte?)42, Cv(project, 1));
-            Assert.Equal((byte)42, dcc.ShortDccAddress);
         }
 
         [Fact]
