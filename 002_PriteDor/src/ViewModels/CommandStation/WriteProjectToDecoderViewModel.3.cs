@@ -460,7 +460,7 @@ namespace PriteDor.ViewModels.CommandStation
                 // A fresh locomotive is built on address "3" with a sound-decoder model. It stays
                 // null when no smart programmer instance exists, and then the method completes
                 // with false.
-                iCar? locomotive = PriteDor.Models.Implementions.DrateViaProgrammer.GetSmartProgrammer() is PriteDor.Models.Implementions.DrateViaProgrammer drateViaProgrammerInternal ? new Locomotive(drateViaProgrammerInternal.CommandStation, "3", new DrateViaDecoder4_1Sound()) : null;
+                iCar? locomotive = PriteDor.Models.Implementions.DrateViaProgrammer.GetSmartProgrammer() is PriteDor.Models.Implementions.DrateViaProgrammer drateViaProgrammerInternal ? new Locomotive(drateViaProgrammerInternal.CommandStation, "3", new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Sound(new Locomotive(drateViaProgrammerInternal.CommandStation, "3"), null)) : null;
 
                 if(locomotive != null)
                 {
@@ -524,9 +524,9 @@ namespace PriteDor.ViewModels.CommandStation
 
                     try
                     {
-                        // The install gets its own Car on address "1". Any exception is reported
-                        // as false.
-                        response.SetResult(await baseDecoder.InstallFirmwareUpdate(progressState, new Car(drateViaProgrammer, "1", null)));
+                        // The install runs over the decoder's own car on the same programmer. Any
+                        // exception is reported as false.
+                        response.SetResult(await baseDecoder.InstallFirmwareUpdate(progressState));
                     }
                     catch (Exception e)
                     {
