@@ -27,36 +27,6 @@ namespace BrilaTor.Models.Abstracts
             on = eCommandStationPowerMode.TrackAnalog,
         }
 
-        /// <summary>
-        /// Steps of a programmer script (WriteProjectToDecoderViewModel.CopySoundDataXP5_1). No step
-        /// value shows anywhere in the tree; they are numbered in order.
-        /// </summary>
-        public enum eCommands
-        {
-            SUSI_CV_WRITE_BY_ARRAY,
-            BREAK_COLLECTION_POWER_ON_MIN,
-            BREAK_COLLECTION_POWER_ON_MAX,
-            BREAK_COLLECTION_POWER_OFF_MIN,
-            BREAK_COLLECTION_POWER_OFF_MAX,
-            DCC_CV_READ,
-            DCC_CV_WRITE,
-            BREAK_UNTIL_TIMES,
-            ERROR,
-            POINTER_SET,
-            DELAY,
-            GOTO_SCRIPT_POINTER,
-            INCREMENT,
-            DECREMENT,
-        }
-
-        /// <summary>
-        /// Packet types of a SUSI array write; no value shows anywhere in the tree.
-        /// </summary>
-        public enum eSusiPacketType : byte
-        {
-            MM,
-        }
-
         private bool isConnected;
         private ushort powerMode;
         private ushort oldPowerMode;
@@ -461,5 +431,45 @@ namespace BrilaTor.Models.Abstracts
             this.Cars.Add(e.Locomotive);
         }
 
+        /// <summary>
+        /// The name of the connection the station talks over; empty when there is no usable
+        /// connection.
+        /// </summary>
+        public virtual string GetBandName()
+        {
+            return IsConnected ? (Name ?? Model ?? string.Empty) : string.Empty;
+        }
+
+        /// <summary>
+        /// Holds the station's own traffic to the track while a decoder is read; ResumeAsync lets
+        /// it go on. A station without such traffic has nothing to hold.
+        /// </summary>
+        public virtual Task StopAsync()
+        {
+            return Task.CompletedTask;
+        }
+
+        public virtual Task ResumeAsync()
+        {
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Switches the load control test of the car's decoder on or off. False when the station
+        /// cannot do it.
+        /// </summary>
+        public virtual Task<bool> SetLocomotiveLoadControlTest(iCar car, bool isEnabled)
+        {
+            return Task.FromResult(false);
+        }
+
+        /// <summary>
+        /// The motor drive value the car's decoder measured last, or null when the station has no
+        /// reading.
+        /// </summary>
+        public virtual Task<CommandStationMeasurement> GetLocomotiveMeasurementMotorDriveValue(iCar car)
+        {
+            return Task.FromResult<CommandStationMeasurement>(null);
+        }
     }
 }

@@ -2370,6 +2370,79 @@ namespace BrilaTor.Models.Abstracts
         public event PropertyChangedEventHandler PropertyChanged;
         #endregion
 
+        /// <summary>
+        /// Reads the decoder's details again through the car's command station: firmware version
+        /// (CV 7) and manufacturer (CV 8), with readAllConfigurationVariables every CV too, then the
+        /// names and identifiers stored for it. resetDecoderDetails drops the stored record first,
+        /// storeDecoderDetails stores the details afterwards. A refresh that takes longer than
+        /// timeout ms (0: no limit) counts as failed. progressState is started, then finished or
+        /// errored.
+        /// </summary>
+        public virtual async Task<bool> RefreshDecoderDetail(bool readAllConfigurationVariables = false, bool resetDecoderDetails = false, bool storeDecoderDetails = false, int timeout = 0, IProgressState progressState = null)
+        {
+            progressState?.OnStart(this, new System.EventArgs());
+            Task<bool> refresh = Task.Run(async () =>
+            {
+                ConfigurationVariable firmwareVersionCv = GetConfigurationVariable(0, 0, 7);
+                ConfigurationVariable manufacturerCv = GetConfigurationVariable(0, 0, 8);
+                if (!await Car.CommandStation.ReadCV(Car, firmwareVersionCv) || !await Car.CommandStation.ReadCV(Car, manufacturerCv))
+                    return false;
+                FirmwareVersion = new byte[] { firmwareVersionCv.Value.GetValueOrDefault() };
+                Manufacturer = new byte[] { manufacturerCv.Value.GetValueOrDefault() };
+                if (readAllConfigurationVariables && !await ReadAllCv())
+                    return false;
+                if (resetDecoderDetails)
+                    await ResetDecoderDetails();
+                await LoadConfigurationVariableFromDataStore();
+                if (storeDecoderDetails)
+                    await StoreDecoderDetails();
+                return true;
+            });
+            bool response;
+            try
+            {
+                response = (timeout <= 0 || await Task.WhenAny(refresh, Task.Delay(timeout)) == refresh) && await refresh;
+            }
+            catch (Exception)
+            {
+                response = false;
+            }
+            if (response)
+                progressState?.OnFinish(this, new System.EventArgs());
+            else
+                progressState?.OnError(this, new System.EventArgs());
+            return response;
+        }
+
+        /// <summary>
+        /// True once the decoder answers on the track after power-up: a read of its manufacturer
+        /// CV (8) goes through the car's command station.
+        /// </summary>
+        public bool IsBooted => Car != null && AsyncHelpers.RunSync(() => Car.CommandStation.ReadCV(Car, GetConfigurationVariable(0, 0, 8)));
+
+        /// <summary>
+        /// Writes a sound project over the programming track into the decoder at the given SUSI
+        /// address (the decoder's own address when none is given). False when the car's station
+        /// is not a DrateViaProgrammer.
+        /// </summary>
+        public Task<bool> ProgTrackWrite(byte[] data, IProgressState progressState = null, ushort? address = null, bool hasPowerPackConnected = true)
+        {
+            if (!(Car?.CommandStation is DrateViaProgrammer programmer))
+                return Task.FromResult(false);
+            return programmer.UpdateRailV2SoundData(address ?? Address, data, progressState, hasPowerPackConnected);
+        }
+
+        /// <summary>
+        /// Writes a sound project over SUSI into the sound module that the given device powers.
+        /// False when the car's station is not a DrateViaProgrammer.
+        /// </summary>
+        public Task<bool> MainTrackSusiWrite(byte[] data, BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerSusiPowerDevice device, IProgressState progressState = null, bool hasPowerPackConnected = true)
+        {
+            if (!(Car?.CommandStation is DrateViaProgrammer programmer))
+                return Task.FromResult(false);
+            return programmer.UpdateRailV2SoundDataHighSpeed(device, data, progressState, hasPowerPackConnected);
+        }
+
         protected bool SetProperty<T>(ref T backingStore, T value, [CallerMemberName]string propertyName = "", Action onChanged = null)
         {
             // Returns false and raises nothing when the value is equal by

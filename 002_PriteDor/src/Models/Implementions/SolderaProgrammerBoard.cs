@@ -1,36 +1,38 @@
 using System.Threading.Tasks;
+using BrilaTor.Enums;
 
 namespace PriteDor.Models.Implementions
 {
     /// <summary>
-    /// The ProgrammerBoard as the app shows it: the shared command-station behaviour of
-    /// BaseCommandStation over the library's board, with the station kept in its own type.
+    /// The programmer board as the app edits it: its programming track is switched on and off,
+    /// and it keeps no configuration to save.
     /// </summary>
     public class SolderaProgrammerBoard : BaseCommandStation
     {
         /// <summary>
-        /// The library board this adapter drives.
+        /// CommandStation, welches aktuell in der App bearbeitet wird
         /// </summary>
         public new BrilaTor.Models.CommandStations.SolderaProgrammerBoard.SolderaProgrammerBoard CommandStation { get; private set; }
 
         public SolderaProgrammerBoard(BrilaTor.Models.CommandStations.SolderaProgrammerBoard.SolderaProgrammerBoard commandStation) : base(commandStation)
         {
-            CommandStation = commandStation;
+            this.CommandStation = commandStation;
+            HasTrackPowerState = true;
+            commandStation.PowerModeChanged += (sender, e) => OnPowerModeChanged(e);
         }
 
         /// <summary>
-        /// The board's track is on in PowerMode 2 (RailCom) or 4 (NMRA) and off in 0, as the board
-        /// reports its state.
+        /// The board powers its track in mode 2 (with RailCom) or 4 (NMRA), as its status reply
+        /// tells; 0 is off.
         /// </summary>
         public override bool TrackPowerState
         {
-            get => CommandStation.PowerMode != 0;
-            set => CommandStation.PowerMode = value ? (ushort)(CommandStation.IsUsingRailcom ? 2 : 4) : (ushort)0;
+            get => CommandStation.PowerMode != (ushort)eCommandStationPowerMode.PowerOff;
+            set => CommandStation.PowerMode = value
+                ? (ushort)(CommandStation.IsUsingRailcom ? eCommandStationPowerMode.TrackDigitalMain : eCommandStationPowerMode.TrackDigitalProg)
+                : (ushort)eCommandStationPowerMode.PowerOff;
         }
 
-        /// <summary>
-        /// The board keeps no configuration to save.
-        /// </summary>
         public override bool ConfigurationSaveState
         {
             get => false;
