@@ -500,7 +500,10 @@ namespace PriteDor.Models.Implementions
                 {
                     // The technology bits are set before switching to the programming track, so
                     // the CV writes below are not the first step after that switch.
+                    // Left out of the build: nothing in the tree declares SetAllTechnologyBitsForLoco or says which bits it sets.
+#if TECHNOLOGY_BITS
                     SetAllTechnologyBitsForLoco();
+#endif
 
                     // All servo writes happen on the programming track. The mode goes back to
                     // MAIN_TRACK only after the last write has finished.

@@ -84,7 +84,9 @@ namespace PriteDor.Models.Implementions
                     // handle. The caller therefore only returns once soundslots has been filled.
                     new Thread(new ThreadStart(async () =>
                     {
+#if SOUNDSLOT_WEB_DATA
                         await LoadSoundslotWebData();
+#endif
 
                         List<SmartDecoderXP5_1Soundslot> smartDecoderXP5_1Soundslots = new List<SmartDecoderXP5_1Soundslot>();
                         // The cast requires this.Decoder.Soundslots to be a

@@ -81,7 +81,9 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
             // This method is not async, so the slot web data is loaded synchronously and the call
             // blocks until it finishes. It completes before the sound slot loop at the end of the
             // method runs.
+#if SOUNDSLOT_WEB_DATA
             AsyncHelpers.RunSync(() => LoadSoundslotWebData());
+#endif
         }
         else
         {

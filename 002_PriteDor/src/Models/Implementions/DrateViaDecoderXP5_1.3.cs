@@ -185,6 +185,10 @@ namespace PriteDor.Models.Implementions
 
 		public override bool IsSound => Decoder.HasSound;
 
+		// Left out of the build: LoadSoundslotWebData downloads sound-slot data through a web resource, a
+		// download helper and a stored sound-slot list (FileHelper, SoundSlot, XP5_1_Soundslot) that nothing
+		// in the tree declares, so its callers stand behind the same #if.
+#if SOUNDSLOT_WEB_DATA
 		/// <summary>
 		/// Looks up the web sound-slot data by the trimmed Product text, so the appended processor
 		/// line, when present, is part of the key.
@@ -257,6 +261,7 @@ namespace PriteDor.Models.Implementions
 		        }
 	        );
 		}
+#endif
 
 		#region Article Number
 

@@ -1107,7 +1107,9 @@ namespace PriteDor.ViewModels.CommandStation
                                         {
                                             // load sound from webdata
 
+#if SOUNDSLOT_WEB_DATA
                                             await (decoder as DrateViaDecoderXP5_1).LoadSoundslotWebData();
+#endif
                                         }
                                         catch (Exception) { }
                                     }
