@@ -70,9 +70,11 @@ namespace BrilaTor.Translation {
 
         /// <summary>
         /// Returns "" for a null or empty key. When no text is found it returns the key itself,
-        /// still passed through the line-break conversion.
+        /// still passed through the line-break conversion. eSpeak and isEditorencoded are the
+        /// names some callers give the same flag as asHtmlCode.
         /// </summary>
-        public static string GetTranslation(string key, bool asHtmlCode = false) {
+        public static string GetTranslation(string key, bool asHtmlCode = false, bool eSpeak = false, bool isEditorencoded = false) {
+            asHtmlCode = asHtmlCode || eSpeak || isEditorencoded;
             if (string.IsNullOrEmpty(key)) {
                 return "";
             }

@@ -14,6 +14,8 @@ namespace PriteDor.Views
     public partial class MainPage : ContentPage
     {
         private Xamarin.Forms.ContentPage page;
+        private SearchBar SearchBarSearchTerm;
+        private ListView ListViewSearchResult;
 
         private void InitializeComponent()
         {
@@ -21,7 +23,7 @@ namespace PriteDor.Views
             SearchBarSearchTerm = new SearchBar();
             ListViewSearchResult = new ListView(ListViewCachingStrategy.RecycleElement);
 
-            SetBinding(Page.TitleProperty, "Title");
+            this.SetBinding(Page.TitleProperty, "Title");
 
             var scrollView = new ScrollView
             {

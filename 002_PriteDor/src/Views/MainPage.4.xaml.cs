@@ -20,6 +20,7 @@ using PriteDor.Views.Create;
 using PriteDor.Views.Debugger;
 using PriteDor.Views.CommandStation;
 using PriteDor.Views.Common.Information;
+using SolderaMeasureCar = BrilaTor.Models.Cars.SolderaMeasureCar;
 
 namespace PriteDor.Views
 {
