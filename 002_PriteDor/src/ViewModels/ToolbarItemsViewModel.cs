@@ -76,5 +76,16 @@ namespace PriteDor.ViewModels
         public ToolbarItemsViewModel()
         {
         }
+
+        /// <summary>
+        /// A toolbar list of one page's own, starting with the items the page already has.
+        /// </summary>
+        public ToolbarItemsViewModel(Page page)
+        {
+            foreach (ToolbarItem toolbarItem in page.ToolbarItems)
+            {
+                ToolbarItems.Add(toolbarItem);
+            }
+        }
     }
 }

@@ -102,7 +102,8 @@ namespace PriteDor.ViewModels.Create
                     return;
                 }
 
-                products = list.Where(p => GetDecoderModel(p) == DecoderType).ToArray();
+                // Unknown (no decoder model chosen, as the compact start page opens it) lists them all.
+                products = DecoderType == eDecoderModel.Unknown ? list : list.Where(p => GetDecoderModel(p) == DecoderType).ToArray();
                 Device.BeginInvokeOnMainThread(ApplyFilter);
             }
             finally

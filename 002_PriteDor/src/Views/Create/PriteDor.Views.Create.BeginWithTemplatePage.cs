@@ -26,6 +26,12 @@ namespace PriteDor.Views.Create {
         
         public PriteDor.ViewModels.Create.BeginWithTemplateViewModel ViewModel { get; private set; }
         
+        /// <summary>
+        /// Opened without a decoder model (the compact start page): the templates of every model.
+        /// </summary>
+        public BeginWithTemplatePage() : this(BrilaTor.Enums.eDecoderModel.Unknown) {
+        }
+        
         public BeginWithTemplatePage(BrilaTor.Enums.eDecoderModel decoderType) {
             PriteDor.ViewModels.ToolbarItemsViewModel toolbarItemsViewModel = null;
             

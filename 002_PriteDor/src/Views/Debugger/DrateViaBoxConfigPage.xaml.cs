@@ -18,6 +18,13 @@ namespace PriteDor.Views.Debugger
             InitializeComponent();
         }
 
+        /// <summary>
+        /// As the SmartBox's left menu opens it, with the box it was chosen for.
+        /// </summary>
+        public DrateViaBoxConfigPage(Models.Implementions.DrateViaBox drateViaBox) : this()
+        {
+        }
+
         protected override void OnAppearing()
         {
             base.OnAppearing();

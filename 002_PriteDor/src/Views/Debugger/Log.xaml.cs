@@ -11,7 +11,15 @@ namespace PriteDor.Views.Debugger
         {
             // Builds the controls declared in Log.xaml; bindings for Title and Entries come from
             // BindingContext.
+            BindingContext = new ViewModels.Debugger.LogViewModel();
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// As the left menu opens it for an object with a log: the page shows the app's event log.
+        /// </summary>
+        public Log(Interfaces.CommandStation.ILog currentObject) : this()
+        {
         }
 
         protected override void OnAppearing()
