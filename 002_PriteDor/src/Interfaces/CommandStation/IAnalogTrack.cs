@@ -32,6 +32,15 @@ namespace PriteDor.Interfaces.CommandStation
             get;
         }
 
+        /// <summary>
+        /// The NEM 651 tester output on this track, as ITester gives it.
+        /// </summary>
+        bool IsTesterNem651Enabled
+        {
+            get;
+            set;
+        }
+
         event EventHandler<AnalogTrackPowerStateChangedArgs> AnalogTrackPowerStateChanged;
     }
 
