@@ -1,14 +1,11 @@
 namespace BrilaTor.Enums
 {
     /// <summary>
-    /// The platforms the app compares Device.RuntimePlatform with; ToString() gives the same
-    /// text as Xamarin.Forms' Device.Android, Device.iOS, Device.UWP and Device.WPF.
+    /// A platform the app compares Device.RuntimePlatform with; ToString() gives the same text as
+    /// Xamarin.Forms' Device constant of that name (Device.Android).
     /// </summary>
     public enum ePlatform
     {
-        Android,
-        iOS,
-        UWP,
-        WPF
+        Android
     }
 }
