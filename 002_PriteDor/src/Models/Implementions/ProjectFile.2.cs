@@ -366,9 +366,8 @@ namespace PriteDor.Models.Implementions
         /// <inheritdoc/>
         public bool IsConsistDirectionToggled
         {
-            // Unlike the other getters this has no default: reading it while the stored value is
-            // null throws InvalidOperationException.
-            get => File.Behavior.IsConsistDirectionToggled.Value;
+            // An unset value reads as false.
+            get => File.Behavior.IsConsistDirectionToggled ?? false;
             set
             {
                 File.Behavior.IsConsistDirectionToggled = value;
