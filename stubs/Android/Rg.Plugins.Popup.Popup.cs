@@ -1,5 +1,5 @@
 // Stand-in for the Android part of Rg.Plugins.Popup (Popup.Init with the activity), which the shared stand-in in
-// stubs/RgPopup does not hold: its popups go on the app's own navigation, so Init only keeps the context.
+// stubs/RgPopup does not hold: its popups go on the screen's popup layer (AndroidScreen), so Init only keeps the context.
 using Android.Content;
 
 namespace Rg.Plugins.Popup

@@ -105,11 +105,41 @@ namespace Xamarin.Forms.Platform.Android
 
         public static Application Application => shown;
 
-        /// <summary>The page in front: the top modal page, else the main page's current page.</summary>
+        /// <summary>The page in front: the top popup, else the top modal page, else the main page's current page.</summary>
         public static Page CurrentPage => Front().LastOrDefault();
 
-        /// <summary>The pages from the shown root (main page or top modal page) down to the page in front.</summary>
+        /// <summary>Popups shown above the pages, the latest last (the layer Rg.Plugins.Popup adds to the activity's
+        /// window): they leave Forms' navigation and modal stacks alone, so the pages beneath neither disappear nor appear.</summary>
+        static readonly List<Page> popups = new List<Page>();
+
+        public static void ShowPopup(Page popup)
+        {
+            popup.Parent = shown;
+            lock (popups)
+                popups.Add(popup);
+            Realize(popup);
+        }
+
+        public static void HidePopup(Page popup)
+        {
+            bool removed;
+            lock (popups)
+                removed = popups.Remove(popup);
+            if (removed)
+                popup.SendDisappearing();
+        }
+
+        /// <summary>The pages from the shown root (main page or top modal page) down to the page in front, then the top popup.</summary>
         static List<Page> Front()
+        {
+            var chain = Pages();
+            lock (popups)
+                if (popups.Count > 0)
+                    chain.Add(popups[popups.Count - 1]);
+            return chain;
+        }
+
+        static List<Page> Pages()
         {
             var chain = new List<Page>();
             var page = shown?.MainPage;
@@ -166,9 +196,16 @@ namespace Xamarin.Forms.Platform.Android
                 return;
             if (page is NavigationPage nav)
             {
-                nav.Pushed += (s, e) => Realize(e.Page);
-                nav.Popped += (s, e) => e.Page.SendDisappearing();
-                nav.PoppedToRoot += (s, e) => { foreach (var p in ((PoppedToRootEventArgs)e).PoppedPages) p.SendDisappearing(); };
+                // As Android's fragments do: the page covered by a push disappears, the page a pop uncovers appears.
+                nav.Pushed += (s, e) =>
+                {
+                    var stack = nav.Navigation.NavigationStack;
+                    if (stack.Count > 1)
+                        stack[stack.Count - 2].SendDisappearing();
+                    Realize(e.Page);
+                };
+                nav.Popped += (s, e) => { e.Page.SendDisappearing(); nav.CurrentPage?.SendAppearing(); };
+                nav.PoppedToRoot += (s, e) => { foreach (var p in ((PoppedToRootEventArgs)e).PoppedPages) p.SendDisappearing(); nav.CurrentPage?.SendAppearing(); };
             }
             Realize(page);
             if (page is FlyoutPage flyout)

@@ -1,9 +1,10 @@
-// Stand-in for Rg.Plugins.Popup's PopupNavigation: keeps the popups shown and pushes/pops them
-// as modal pages on the navigation they were shown on.
+// Stand-in for Rg.Plugins.Popup's PopupNavigation: keeps the popups shown and puts them on the screen's popup
+// layer above the pages, as the plugin does; Forms' navigation and modal stacks stay as they are.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 
 namespace Rg.Plugins.Popup.Services
 {
@@ -11,39 +12,32 @@ namespace Rg.Plugins.Popup.Services
     {
         public static PopupNavigation Instance { get; } = new PopupNavigation();
 
-        private readonly List<(PopupPage Page, INavigation Navigation)> popupStack = new List<(PopupPage, INavigation)>();
+        private readonly List<PopupPage> popupStack = new List<PopupPage>();
 
-        public async Task PushAsync(INavigation navigation, PopupPage page, bool animate = true)
+        public Task PushAsync(INavigation navigation, PopupPage page, bool animate = true)
         {
-            popupStack.Add((page, navigation));
-            await navigation.PushModalAsync(page, animate);
+            lock (popupStack)
+                popupStack.Add(page);
+            AndroidScreen.ShowPopup(page);
+            return Task.CompletedTask;
         }
 
-        public async Task RemovePageAsync(PopupPage page, bool animate = true)
+        public Task RemovePageAsync(PopupPage page, bool animate = true)
         {
-            int index = popupStack.FindIndex(p => p.Page == page);
-            if (index < 0)
-                return;
-            INavigation navigation = popupStack[index].Navigation;
-            popupStack.RemoveAt(index);
-
-            // Modal pages leave from the top only: take off the pages above it and put them back.
-            var above = new Stack<Page>();
-            while (navigation.ModalStack.Count > 0)
-            {
-                Page top = await navigation.PopModalAsync(animate);
-                if (top == page)
-                    break;
-                above.Push(top);
-            }
-            while (above.Count > 0)
-                await navigation.PushModalAsync(above.Pop(), animate);
+            lock (popupStack)
+                if (!popupStack.Remove(page))
+                    return Task.CompletedTask;
+            AndroidScreen.HidePopup(page);
+            return Task.CompletedTask;
         }
 
         public async Task PopAllAsync(bool animate = true)
         {
-            while (popupStack.Count > 0)
-                await RemovePageAsync(popupStack[popupStack.Count - 1].Page, animate);
+            PopupPage[] pages;
+            lock (popupStack)
+                pages = popupStack.ToArray();
+            for (int i = pages.Length - 1; i >= 0; i--)
+                await RemovePageAsync(pages[i], animate);
         }
     }
 }

@@ -73,8 +73,8 @@ namespace PriteDor.Views.Create {
                 }
             };
             
-            // The refresh and no-template items are created and removed in OnDisappearing, but
-            // nothing here adds them to the shared toolbar.
+            // The refresh and no-template items are added in OnAppearing and removed in
+            // OnDisappearing.
             this.ToolbarItemRefesh = new ToolbarItem()
             {
                 Text = BrilaTor.Translation.Translation.GetTranslation("toolbar.refresh"),
@@ -216,8 +216,10 @@ namespace PriteDor.Views.Create {
             base.OnAppearing();
             
             PriteDor.ViewModels.ToolbarItemsViewModel toolbarItemsViewModel = PriteDor.ViewModels.ToolbarItemsViewModel.GetInstance();
-            // Filters are added on every appearance and removed in OnDisappearing, keeping the
-            // shared toolbar free of this page's items while another page shows.
+            // Refresh, no-template and the filters are added on every appearance and removed in
+            // OnDisappearing, keeping the shared toolbar free of this page's items while another page shows.
+            toolbarItemsViewModel.ToolbarItems.Add(this.ToolbarItemRefesh);
+            toolbarItemsViewModel.ToolbarItems.Add(this.ToolbarCreateWithoutTemplate);
             toolbarItemsViewModel.ToolbarItems.Add(this.ToolbarItemFilterSound);
             toolbarItemsViewModel.ToolbarItems.Add(this.ToolbarItemFilterScale);
             if(this.ToolbarItemFilterScaleText != null) {
