@@ -435,6 +435,7 @@ namespace PriteDor
 								await MainPage.Navigation.PushPopupAsync(popupPage);
 								break;
 						}
+						popupPageType = e.HudType;
 						// The handler is registered after the push has finished, so the field
 						// refers to the page that is actually visible.
 						popupPage.Disappearing += (sender1, e1)
@@ -455,7 +456,6 @@ namespace PriteDor
 										(popupPage as ActivityIndicatorPopupPage).HudEventArgs = e;
 										break;
 									case ShowHudEventArgs.eHudType.Progress:
-										popupPage = new ActivityProgressPopupPage(e);
 										(popupPage as ActivityProgressPopupPage).HudEventArgs = e;
 										break;
 									default:
@@ -486,6 +486,7 @@ namespace PriteDor
 									await MainPage.Navigation.PushPopupAsync(popupPage);
 									break;
 							}
+							popupPageType = e.HudType;
 							popupPage.Disappearing += (sender1, e1)
 								=> popupPage = null;
 						}
@@ -763,8 +764,8 @@ namespace PriteDor
 		private bool isRealExpert = true;
 		private Rg.Plugins.Popup.Pages.PopupPage popupPage;
 		/// <summary>
-		/// Compared against the incoming HUD type to decide between updating the open popup and
-		/// replacing it.
+		/// The type of the popup last pushed; compared against the incoming HUD type to decide
+		/// between updating the open popup and replacing it.
 		/// </summary>
 		private ShowHudEventArgs.eHudType popupPageType;
 		private string[] startupArguments = new string[0];

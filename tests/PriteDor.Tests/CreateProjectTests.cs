@@ -2,43 +2,65 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Android.Runtime;
+using BrilaTor.Enums;
+using PriteDor.Controls;
 using PriteDor.Views;
 using PriteDor.Views.Common;
 using PriteDor.Views.Create;
+using PriteDor.Views.AnalogConfiguration;
+using PriteDor.Views.Information;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace PriteDor.Tests
 {
     [Collection("Android host")]
     public class CreateProjectTests
     {
-        readonly ITestOutputHelper output;
-        public CreateProjectTests(ITestOutputHelper output) => this.output = output;
-
         class FormsActivity : FormsAppCompatActivity
         {
             public void Load(Xamarin.Forms.Application application) => LoadApplication(application);
         }
 
-        static PriteDor.App OpenApp()
+        /// <summary>The device these tests start the app on: one for the process, as the app keeps its data store's
+        /// tables and settings once opened.</summary>
+        static readonly string device = Path.Combine(Path.GetTempPath(), "pritedor-create-" + Guid.NewGuid().ToString("N"));
+
+        /// <summary>The app started, past its settings page ("next", and "no" to showing it on the next start; a later
+        /// start goes straight to the welcome page).</summary>
+        static PriteDor.App OpenWelcome()
         {
+            // The product web service is not to be had: its address points at a closed port on this machine.
             Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", "http://127.0.0.1:9/psp/");
-            string device = Path.Combine(Path.GetTempPath(), "pritedor-create-" + Guid.NewGuid().ToString("N"));
             AndroidSystem.Install(typeof(PriteDor.Droid.Resource).Assembly, AppContext.BaseDirectory, device);
+            // The app creates each data-store table once a process, and other tests opened it on other devices in this
+            // process: this device's data store (where the app opens it) holds the tables as a first run of the app leaves them.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
+            using (var dataStore = new SQLite.SQLiteConnection(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DataStore.db3")))
+                foreach (Type table in typeof(BrilaTor.Models.DataStore.KeyValue).Assembly.GetTypes().Where(t => t.GetCustomAttribute<SQLite.TableAttribute>() != null))
+                    dataStore.CreateTable(table);
             var activity = new FormsActivity();
             Xamarin.Forms.Forms.Init(activity, null);
             var app = new PriteDor.App();
             activity.Load(app);
+
+            if (AndroidScreen.CurrentPage is SettingsPage settings)
+            {
+                Tap(settings.ToolbarItemNext);
+                Dialog<AlertArguments>().SetResult(false);
+            }
+            Shown<WelcomeCompactPage>();
             return app;
         }
 
+        /// <summary>Runs the app's main thread until the condition holds.</summary>
         static void Run(Func<bool> until, int seconds = 10) => AndroidSystem.Loop(until, TimeSpan.FromSeconds(seconds));
 
+        /// <summary>The dialog the app opens next (waits for it).</summary>
         static T Dialog<T>() where T : class
         {
             T dialog = null;
@@ -46,6 +68,8 @@ namespace PriteDor.Tests
             Assert.NotNull(dialog);
             return dialog;
         }
+
+        static void Tap(ToolbarItem item) => ((IMenuItemController)item).Activate();
 
         static IEnumerable<Element> Tree(Element element)
         {
@@ -55,58 +79,128 @@ namespace PriteDor.Tests
                     yield return e;
         }
 
-        static void Tap(ToolbarItem item) => ((IMenuItemController)item).Activate();
-
-        void Screen(string step)
+        static T Shown<T>() where T : Page
         {
-            AndroidSystem.RunPending(TimeSpan.FromMilliseconds(500));
-            output.WriteLine("== " + step + "\n" + AndroidScreen.Render());
+            Run(() => AndroidScreen.CurrentPage is T, 20);
+            return Assert.IsType<T>(AndroidScreen.CurrentPage);
+        }
+
+        /// <summary>Taps a button of the main page and returns the page its left menu opens first.</summary>
+        static MasterPage OpenFromMainPage(PriteDor.App app, MainPage main, string button)
+        {
+            Tree(main).OfType<ButtonFrameControl>().Single(b => b.IsVisible && b.TranslationKey == button).Command.Execute(null);
+            Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage && !(AndroidScreen.CurrentPage is Rg.Plugins.Popup.Pages.PopupPage), 20);
+            return Assert.IsType<MasterPage>(app.MainPage.Navigation.ModalStack.Last());
         }
 
         [Fact]
-        public void Walk()
+        public void ProjectWithoutTemplateOpensItsMainPageAndLeftMenuPages()
         {
-            PriteDor.App app = OpenApp();
-            Screen("start");
-            var settings = Assert.IsType<SettingsPage>(AndroidScreen.CurrentPage);
-            Tap(settings.ToolbarItemNext);
-            Screen("next tapped");
+            PriteDor.App app = OpenWelcome();
+
+            // The create-project tile of the function decoder: its template list, then "no template".
+            app.MainPage.Navigation.PushAsync(new BeginWithTemplatePage(eDecoderModel.SolderaFunctionDecoder8_5_9));
             Dialog<AlertArguments>().SetResult(false);
-            Run(() => AndroidScreen.CurrentPage is WelcomeCompactPage);
-            Screen("welcome");
-            var welcome = Assert.IsType<WelcomeCompactPage>(AndroidScreen.CurrentPage);
-            welcome.ViewModel.ProjectCommand.Execute(null);
-            var sheet = Dialog<ActionSheetArguments>();
-            Screen("project sheet");
-            sheet.SetResult(sheet.Buttons.First());
-            Run(() => AndroidScreen.CurrentPage is BeginWithTemplatePage || AndroidScreen.Dialogs.Count > 0);
-            Screen("after load");
-            Dialog<AlertArguments>().SetResult(false);
-            Run(() => false, 1);
-            Screen("cancelled");
-            // as a device whose database was updated before
-            PriteDor.Models.Datastore.EnableUpdate = true;
-            welcome.ViewModel.ProjectCommand.Execute(null);
-            sheet = Dialog<ActionSheetArguments>();
-            sheet.SetResult(sheet.Buttons.First());
-            Run(() => AndroidScreen.CurrentPage is BeginWithTemplatePage);
-            Run(() => false, 3);
-            Screen("template page");
-            Dialog<AlertArguments>().SetResult(false);
-            var template = Assert.IsType<BeginWithTemplatePage>(AndroidScreen.CurrentPage);
-            Tap(template.ToolbarCreateWithoutTemplate);
-            Run(() => AndroidScreen.CurrentPage is BeginWithEmptyPage);
-            Screen("empty page");
-            var empty = Assert.IsType<BeginWithEmptyPage>(AndroidScreen.CurrentPage);
-            var entries = Tree(empty).OfType<Entry>().ToList();
+            BeginWithTemplatePage templates = Shown<BeginWithTemplatePage>();
+            Assert.Contains(templates.ToolbarCreateWithoutTemplate, templates.ToolbarItems);
+            Tap(templates.ToolbarCreateWithoutTemplate);
+
+            // Name and address typed, then "next".
+            BeginWithEmptyPage empty = Shown<BeginWithEmptyPage>();
+            List<Entry> entries = Tree(empty).OfType<Entry>().ToList();
+            Assert.Equal("3", entries[1].Text);
             entries[0].Text = "BR 218";
             entries[1].Text = "218";
-            Screen("typed");
+            Assert.Contains(empty.ToolbarItemGoToMainForm, empty.ToolbarItems);
             Tap(empty.ToolbarItemGoToMainForm);
-            Run(() => AndroidScreen.CurrentPage is MainPage, 20);
-            Screen("main page");
-            var main = Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
-            output.WriteLine(string.Join(",", app.MainPage.Navigation.NavigationStack.Select(p => p.GetType().Name)));
+
+            // The project's main page takes the place of the create pages, titled with the project's name.
+            MainPage main = Shown<MainPage>();
+            Assert.Equal("BR 218", main.Title);
+            Assert.Equal(new[] { typeof(WelcomeCompactPage), typeof(MainPage) }, app.MainPage.Navigation.NavigationStack.Select(p => p.GetType()));
+            Assert.Contains(main.ToolbarItems, t => t.Text == "toolbar.saveFile");
+
+            // Information: the name page first, then the address page from the left menu.
+            MasterPage information = OpenFromMainPage(app, main, "information");
+            var name = Assert.IsType<NamePage>(information.ViewModel.CurrentPage);
+            Assert.Contains(Tree(name).OfType<Entry>(), e => e.Text == "BR 218");
+            var addressItem = information.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.Destination == typeof(AddressPage));
+            information.ViewModel.CurrentPage = (ContentPage)Activator.CreateInstance(addressItem.Destination, addressItem.Parameters);
+            var address = Assert.IsType<AddressPage>(Shown<AddressPage>());
+            Assert.Equal("title.protocolsAddresses", address.Title);
+            Assert.Contains(Tree(address).OfType<Entry>(), e => e.IsVisible && e.Text == "218");
+            app.MainPage.Navigation.PopModalAsync();
+            Run(() => AndroidScreen.CurrentPage == main);
+
+            // Analog configuration: the decoder's direct-current operation, with the CV that holds it.
+            MasterPage analog = OpenFromMainPage(app, main, "analog_configuration");
+            var analogPage = Assert.IsType<AnalogProtocolsPage>(analog.ViewModel.CurrentPage);
+            Assert.Equal("title.analogProtocols", analogPage.Title);
+            Assert.Contains(Tree(analogPage).OfType<Label>(), l => l.IsVisible && l.Text == "label.analogDc");
+            Assert.Contains(Tree(analogPage).OfType<Label>(), l => l.IsVisible && (l.Text ?? "").StartsWith("CV 49.0"));
+            app.MainPage.Navigation.PopModalAsync();
+            app.MainPage.Navigation.PopToRootAsync();
+            Run(() => AndroidScreen.CurrentPage is WelcomeCompactPage);
+        }
+
+        [Fact]
+        public void LoadingAProjectAsksForTheProductDatabaseFirstThenListsTemplatesWithTheWayOnWithout()
+        {
+            PriteDor.App app = OpenWelcome();
+            var welcome = (WelcomeCompactPage)AndroidScreen.CurrentPage;
+
+            // A device that never updated its product database: "load project" asks for the update; "cancel" stays.
+            PriteDor.Models.Datastore.EnableUpdate = false;
+            welcome.ViewModel.ProjectCommand.Execute(null);
+            ActionSheetArguments sheet = Dialog<ActionSheetArguments>();
+            sheet.SetResult("dialog.wdywtdLoadProject");
+            AlertArguments update = Dialog<AlertArguments>();
+            Assert.Equal("dialog.updateProductDatabaseStartupTitle", update.Title);
+            update.SetResult(false);
+            Run(() => false, 1);
+            Assert.Same(welcome, AndroidScreen.CurrentPage);
+
+            // Once updates are on, the template list opens; the web service can't be reached: one notice, no templates.
+            PriteDor.Models.Datastore.EnableUpdate = true;
+            welcome.ViewModel.ProjectCommand.Execute(null);
+            Dialog<ActionSheetArguments>().SetResult("dialog.wdywtdLoadProject");
+            AlertArguments notice = Dialog<AlertArguments>();
+            Assert.Equal("dialog.solderaTemplateNoConnectionTitle", notice.Title);
+            BeginWithTemplatePage templates = Shown<BeginWithTemplatePage>();
+            Run(() => false, 1);
+            lock (AndroidScreen.Dialogs)
+                Assert.Equal(new object[] { notice }, AndroidScreen.Dialogs);
+            notice.SetResult(false);
+            Assert.Same(templates, AndroidScreen.CurrentPage);
+            Assert.True(templates.ViewModel.HasNoTemplates);
+            Assert.Contains(templates.ToolbarItemRefesh, templates.ToolbarItems);
+            Assert.Contains(templates.ToolbarCreateWithoutTemplate, templates.ToolbarItems);
+            app.MainPage.Navigation.PopAsync();
+            Run(() => AndroidScreen.CurrentPage is WelcomeCompactPage);
+        }
+
+        [Fact]
+        public void NameTypedForANewProjectIsTheProjectsNameInTheAppsLanguage()
+        {
+            PriteDor.App app = OpenWelcome();
+            // The app's language, picked on the settings page, is not the device's.
+            string language = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "de" ? "fr" : "de";
+            PriteDor.Models.Datastore.ApplicationLanguage = language;
+            try
+            {
+                app.MainPage.Navigation.PushAsync(new BeginWithEmptyPage(eDecoderModel.Soldera56126));
+                BeginWithEmptyPage empty = Shown<BeginWithEmptyPage>();
+                Tree(empty).OfType<Entry>().First().Text = "BR 218";
+
+                var project = new PriteDor.Models.Implementions.ProjectFile(empty.ViewModel.ProgrammingFile);
+                Assert.Equal("BR 218", project.ProjectName);
+                Assert.Equal("BR 218", empty.ViewModel.ProgrammingFile.Information.Name[language]);
+            }
+            finally
+            {
+                PriteDor.Models.Datastore.ApplicationLanguage = "";
+                app.MainPage.Navigation.PopToRootAsync();
+            }
         }
     }
 }

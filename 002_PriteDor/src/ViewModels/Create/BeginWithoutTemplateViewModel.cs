@@ -69,10 +69,10 @@ namespace PriteDor.ViewModels.Create
             {
                 if (this.IsLoaded)
                 {
-                    // The file name is stored only under the current UI language code, replacing
-                    // names in any other language.
+                    // The file name is stored only under the app's language code (the key the
+                    // project's name is read under), replacing names in any other language.
                     Dictionary<string, string> Name = new Dictionary<string, string>();
-                    Name.Add(CultureInfo.CurrentUICulture.TwoLetterISOLanguageName.ToLower(), value);
+                    Name.Add(Translation.Language.TwoLetterISOLanguageName.ToLower(), value);
                     this.ProgrammingFile.Information.Name = Name;
                     this.ProgrammingFile.Behavior.LocomotiveName = value;
                 }
