@@ -60,11 +60,12 @@ namespace PriteDor.Tests
         /// <summary>Runs the app's main thread until the condition holds.</summary>
         static void Run(Func<bool> until, int seconds = 10) => AndroidSystem.Loop(until, TimeSpan.FromSeconds(seconds));
 
-        /// <summary>The dialog the app opens next (waits for it).</summary>
+        /// <summary>The open dialog of that kind, the latest (waits for it); one just answered may still be listed a moment.</summary>
         static T Dialog<T>() where T : class
         {
+            static bool Open(object d) => d switch { AlertArguments a => !a.Result.Task.IsCompleted, ActionSheetArguments a => !a.Result.Task.IsCompleted, _ => true };
             T dialog = null;
-            Run(() => { lock (AndroidScreen.Dialogs) return (dialog = AndroidScreen.Dialogs.OfType<T>().LastOrDefault()) != null; });
+            Run(() => { lock (AndroidScreen.Dialogs) return (dialog = AndroidScreen.Dialogs.OfType<T>().LastOrDefault(Open)) != null; });
             Assert.NotNull(dialog);
             return dialog;
         }
