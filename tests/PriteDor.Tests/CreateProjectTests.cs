@@ -124,7 +124,12 @@ namespace PriteDor.Tests
             // Information: the name page first, then the address page from the left menu.
             MasterPage information = OpenFromMainPage(app, main, "information");
             var name = Assert.IsType<NamePage>(information.ViewModel.CurrentPage);
-            Assert.Contains(Tree(name).OfType<Entry>(), e => e.Text == "BR 218");
+            Entry nameEntry = Tree(name).OfType<Entry>().First();
+            Assert.Equal("BR 218", nameEntry.Text);
+            // Renamed on the name page (written once typing pauses): the main page beneath shows the new name.
+            nameEntry.Text = "BR 218 Nord";
+            Run(() => main.Title == "BR 218 Nord");
+            Assert.Equal("BR 218 Nord", main.Title);
             var addressItem = information.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.Destination == typeof(AddressPage));
             information.ViewModel.CurrentPage = (ContentPage)Activator.CreateInstance(addressItem.Destination, addressItem.Parameters);
             var address = Assert.IsType<AddressPage>(Shown<AddressPage>());
