@@ -166,9 +166,10 @@ namespace Xamarin.Forms.Platform.Android
                 return;
             if (page is NavigationPage nav)
             {
-                nav.Pushed += (s, e) => Realize(e.Page);
-                nav.Popped += (s, e) => e.Page.SendDisappearing();
-                nav.PoppedToRoot += (s, e) => { foreach (var p in ((PoppedToRootEventArgs)e).PoppedPages) p.SendDisappearing(); };
+                // The page a push covers disappears; the page a pop uncovers appears again.
+                nav.Pushed += (s, e) => { nav.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); Realize(e.Page); };
+                nav.Popped += (s, e) => { e.Page.SendDisappearing(); nav.CurrentPage?.SendAppearing(); };
+                nav.PoppedToRoot += (s, e) => { foreach (var p in ((PoppedToRootEventArgs)e).PoppedPages) p.SendDisappearing(); nav.CurrentPage?.SendAppearing(); };
             }
             Realize(page);
             if (page is FlyoutPage flyout)

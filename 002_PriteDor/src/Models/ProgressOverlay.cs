@@ -8,7 +8,7 @@ namespace PriteDor
 {
     /// <summary>
     /// A progress dialog over the current activity: the app's activity HUD with a title, the text
-    /// of MessageBuilder and a cancel button. It shows when created and when a job starts, and
+    /// of MessageBuilder and a cancel button. It shows on the main thread when a job starts, and
     /// closes when the job finishes or fails.
     /// </summary>
     public class ProgressOverlay : IProgressState
@@ -24,7 +24,6 @@ namespace PriteDor
             hud = new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Activity, Title = title, CanCancel = cancel != null };
             if (cancel != null)
                 hud.Canceled += (sender, e) => cancel();
-            App.OnShowHud(this, hud);
         }
 
         public string Message
@@ -65,21 +64,21 @@ namespace PriteDor
         public event EventHandler<System.EventArgs> Start;
         public void OnStart(object sender, System.EventArgs e)
         {
-            App.OnShowHud(this, hud);
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() => App.OnShowHud(this, hud));
             Start?.Invoke(sender, e);
         }
 
         public event EventHandler<System.EventArgs> Finish;
         public void OnFinish(object sender, System.EventArgs e)
         {
-            App.OnRemoveHud(this, new System.EventArgs());
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() => App.OnRemoveHud(this, new System.EventArgs()));
             Finish?.Invoke(sender, e);
         }
 
         public event EventHandler<System.EventArgs> Error;
         public void OnError(object sender, System.EventArgs e)
         {
-            App.OnRemoveHud(this, new System.EventArgs());
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() => App.OnRemoveHud(this, new System.EventArgs()));
             Error?.Invoke(sender, e);
         }
     }
