@@ -118,7 +118,13 @@ namespace PriteDor.Tests
             if (RunInOwnProcess())
                 return;
             PriteDor.App app = StartAtWelcome();
-            string opened = NewProjectFile();
+            // The project to open: function key F3 switches AUX2.
+            var file = new LocomotiveProgrammingFile(eDecoderModel.Soldera56126);
+            var f3 = new LocomotiveProgrammingFile.Mapping();
+            f3.Ons.Add(3);
+            f3.OutsPhysical.Add(eConnectorPhysical.AUX2);
+            file.Mappings.Add(f3);
+            string opened = NewProjectFile(file.Json);
 
             OpenProject(opened);
             Assert.True(Run(() => AndroidScreen.CurrentPage is MainCompactPage));
@@ -137,6 +143,12 @@ namespace PriteDor.Tests
             string saved = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "Download", "Köf 200.spp");
             Assert.True(Run(() => File.Exists(saved)));
             Assert.Equal(saved, DependencyService.Get<ILocomotiveProgrammingFileManager>().LastOpenFiles().Result.First());
+            using (var stream = File.OpenRead(saved))
+            {
+                var savedFile = LocomotiveProgrammingFile.LoadFromSteam(stream);
+                Assert.Equal((ushort)200, savedFile.Behavior.Address);
+                Assert.Equal(new byte[] { 3 }, savedFile.Mappings.Single(m => m.OutsPhysical.Single().Equals(eConnectorPhysical.AUX2)).Ons);
+            }
             using (var stream = File.OpenRead(opened))
                 Assert.Null(LocomotiveProgrammingFile.LoadFromSteam(stream).Behavior.Address);
 

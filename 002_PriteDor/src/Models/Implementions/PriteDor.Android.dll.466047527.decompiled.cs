@@ -1005,12 +1005,12 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 		}
 		if (DecoderInternal is IFunctionMappings && DecoderInternal is IFunctionKeys)
 		{
-			// The 56124 decoder has a fixed set of mappings. Rather than rebuild them, each
-			// project mapping with at least one key and exactly one output is matched to an
+			// The 56124 and 46212 decoders have a fixed set of mappings. Rather than rebuild them,
+			// each project mapping with at least one key and exactly one output is matched to an
 			// existing mapping by its output.
-			if (DecoderInternal is SolderaFunctionDecoder56124)
+			if (DecoderInternal is SolderaFunctionDecoder56124 || DecoderInternal is SolderaFunctionDecoder46212)
 			{
-				IFunctionMapping[] functionMappings = (DecoderInternal as SolderaFunctionDecoder56124).GetFunctionMappings();
+				IFunctionMapping[] functionMappings = (DecoderInternal as IFunctionMappings).GetFunctionMappings();
 				foreach (Mapping mapping in File.Mappings)
 				{
 					// Project mappings with no key, or with zero or several outputs, cannot be
@@ -1059,7 +1059,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 						{
 							functionMappings[j].Ons.RemoveAt(0);
 						}
-						functionMappings[j].Ons.Add((DecoderInternal as SolderaFunctionDecoder56124).GetFunctionKey(mapping.Ons[0]));
+						functionMappings[j].Ons.Add((DecoderInternal as SolderaFunctionDecoder56124)?.GetFunctionKey(mapping.Ons[0]) ?? (DecoderInternal as SolderaFunctionDecoder46212).GetFunctionKey(mapping.Ons[0]));
 						if (functionMappings[j].HasDirection)
 						{
 							bool? direction = mapping.Direction;
