@@ -140,7 +140,7 @@ namespace PriteDor.Tests
             // Save: the name typed into the save dialog, the file in Downloads, listed first among the recent files.
             Tap(main.ToolbarItems.Single(t => t.Text == "toolbar.saveFile"));
             Dialog<PromptArguments>().SetResult("Köf 200");
-            string saved = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "Download", "Köf 200.spp");
+            string saved = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, Android.OS.Environment.DirectoryDownloads, "Köf 200.spp");
             Assert.True(Run(() => File.Exists(saved)));
             Assert.Equal(saved, DependencyService.Get<ILocomotiveProgrammingFileManager>().LastOpenFiles().Result.First());
             using (var stream = File.OpenRead(saved))
