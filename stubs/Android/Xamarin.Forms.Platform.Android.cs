@@ -196,14 +196,8 @@ namespace Xamarin.Forms.Platform.Android
                 return;
             if (page is NavigationPage nav)
             {
-                // As Android's fragments do: the page covered by a push disappears, the page a pop uncovers appears.
-                nav.Pushed += (s, e) =>
-                {
-                    var stack = nav.Navigation.NavigationStack;
-                    if (stack.Count > 1)
-                        stack[stack.Count - 2].SendDisappearing();
-                    Realize(e.Page);
-                };
+                // The page a push covers disappears; the page a pop uncovers appears again.
+                nav.Pushed += (s, e) => { nav.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); Realize(e.Page); };
                 nav.Popped += (s, e) => { e.Page.SendDisappearing(); nav.CurrentPage?.SendAppearing(); };
                 nav.PoppedToRoot += (s, e) => { foreach (var p in ((PoppedToRootEventArgs)e).PoppedPages) p.SendDisappearing(); nav.CurrentPage?.SendAppearing(); };
             }
