@@ -416,7 +416,7 @@ namespace BrilaTor.Models.CommandStations.SolderaProgrammerBoard
         {
             // Modes 2 and 4 count as powered; the Railcom flag picks the odd or even code of each
             // pair.
-            if (Array.IndexOf(e.Modes, (ushort)2) > -1 || Array.IndexOf(e.Modes, (ushort)4) > -1)
+            if (Array.IndexOf(e.Modes, eCommandStationPowerMode.TrackDigitalMain) > -1 || Array.IndexOf(e.Modes, eCommandStationPowerMode.TrackDigitalProg) > -1)
             {
                 this.Board.Send(IsUsingRailcom ? "0003" : "0001", null); // Programmierschiene Power on
             }
