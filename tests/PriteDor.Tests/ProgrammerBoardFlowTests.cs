@@ -78,10 +78,10 @@ namespace PriteDor.Tests
 
         /// <summary>
         /// The board: each request frame (STX command+data ETX) is recorded; the state request "01" gets the status
-        /// byte, a write "21" its echo, a read "22" the CV's value after seven characters (as ReadCV parses it); the
+        /// byte, a write "21" its echo, (a silent board: none) a read "22" the CV's value after seven characters (as ReadCV parses it); the
         /// track commands "00xx" get no answer (the code sends them without waiting).
         /// </summary>
-        static BlockingCollection<string> Answer(PseudoTerminal board, byte status, Func<int, byte> cv)
+        static BlockingCollection<string> Answer(PseudoTerminal board, byte? status, Func<int, byte> cv)
         {
             var requests = new BlockingCollection<string>();
             new Thread(() =>
@@ -95,7 +95,7 @@ namespace PriteDor.Tests
                         if (b != 0x03) { request.Append((char)b); continue; }
                         string r = request.ToString();
                         requests.Add(r);
-                        string answer = r == "01" ? "01" + status.ToString("X2")
+                        string answer = r == "01" ? (status == null ? null : "01" + status.Value.ToString("X2"))
                             : r.StartsWith("21") ? r
                             : r.StartsWith("22") ? r + "0" + cv(Convert.ToInt32(r.Substring(2, 4), 16) + 1).ToString("X2")
                             : null;
@@ -161,6 +161,35 @@ namespace PriteDor.Tests
 
                 // Page and bank (CV31, CV32) set once, CV1 and CV8 read, CV3 written with 12.
                 Assert.Equal(new[] { "21001E00", "21001F00", "220000", "220007", "2100020C" }, Next(requests, 5));
+                found.Disconnect();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", null);
+            }
+        }
+
+        [Fact]
+        public void BoardThatDoesNotTellItsStateIsConnectedWithItsTrackOffAndNoTrackCommand()
+        {
+            if (RunInOwnProcess())
+                return;
+            var (activity, _) = StartAtWelcome();
+            using var board = new PseudoTerminal();
+            Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", Board.SolderaProgrammerBoardVendorId + ":" + Board.SolderaProgrammerBoardDeviceId + ":" + board.DevicePath);
+            try
+            {
+                var requests = Answer(board, null, index => 0);
+                var usb = (Android.Hardware.Usb.UsbManager)activity.GetSystemService(Android.Content.Context.UsbService);
+                usb.RequestPermission(usb.DeviceList.Values.Single(), null);
+                Board found = null;
+                Board.SolderaProgrammerBoardFound += (s, e) => found = e.SolderaProgrammerBoard;
+                Board.DiscoverSolderaProgrammerBoards();
+                var station = new PriteDor.Models.Implementions.SolderaProgrammerBoard(found);
+
+                Assert.True(Job(() => station.Connect()));
+                Assert.False(station.TrackPowerState);
+                Assert.Equal(new[] { "01", null }, Next(requests, 2));
                 found.Disconnect();
             }
             finally
