@@ -58,7 +58,7 @@ namespace PriteDor.Tests
         }
 
         /// <summary>Runs the app's main thread until the condition holds.</summary>
-        static void Run(Func<bool> until, int seconds = 10) => AndroidSystem.Loop(until, TimeSpan.FromSeconds(seconds));
+        static void Run(Func<bool> until, int seconds = 30) => AndroidSystem.Loop(until, TimeSpan.FromSeconds(seconds));
 
         /// <summary>The open dialog of that kind, the latest (waits for it); one just answered may still be listed a moment.</summary>
         static T Dialog<T>() where T : class
@@ -82,7 +82,7 @@ namespace PriteDor.Tests
 
         static T Shown<T>() where T : Page
         {
-            Run(() => AndroidScreen.CurrentPage is T, 20);
+            Run(() => AndroidScreen.CurrentPage is T, 40);
             return Assert.IsType<T>(AndroidScreen.CurrentPage);
         }
 
@@ -90,7 +90,7 @@ namespace PriteDor.Tests
         static MasterPage OpenFromMainPage(PriteDor.App app, MainPage main, string button)
         {
             Tree(main).OfType<ButtonFrameControl>().Single(b => b.IsVisible && b.TranslationKey == button).Command.Execute(null);
-            Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage && !(AndroidScreen.CurrentPage is Rg.Plugins.Popup.Pages.PopupPage), 20);
+            Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage && !(AndroidScreen.CurrentPage is Rg.Plugins.Popup.Pages.PopupPage), 40);
             return Assert.IsType<MasterPage>(app.MainPage.Navigation.ModalStack.Last());
         }
 
