@@ -97,6 +97,9 @@ namespace PriteDor.Tests
         [Fact]
         public void ProjectWithoutTemplateOpensItsMainPageAndLeftMenuPages()
         {
+            // Each app start registers its HUD handlers on the library's static events: one app a process, as on Android.
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(CreateProjectTests)))
+                return;
             PriteDor.App app = OpenWelcome();
 
             // The create-project tile of the function decoder: its template list, then "no template".
@@ -152,6 +155,9 @@ namespace PriteDor.Tests
         [Fact]
         public void LoadingAProjectAsksForTheProductDatabaseFirstThenListsTemplatesWithTheWayOnWithout()
         {
+            // Each app start registers its HUD handlers on the library's static events: one app a process, as on Android.
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(CreateProjectTests)))
+                return;
             PriteDor.App app = OpenWelcome();
             var welcome = (WelcomeCompactPage)AndroidScreen.CurrentPage;
 
@@ -188,6 +194,9 @@ namespace PriteDor.Tests
         [Fact]
         public void NameTypedForANewProjectIsTheProjectsNameInTheAppsLanguage()
         {
+            // Each app start registers its HUD handlers on the library's static events: one app a process, as on Android.
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(CreateProjectTests)))
+                return;
             PriteDor.App app = OpenWelcome();
             // The app's language, picked on the settings page, is not the device's.
             string language = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "de" ? "fr" : "de";

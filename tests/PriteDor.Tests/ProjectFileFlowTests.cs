@@ -35,12 +35,12 @@ namespace PriteDor.Tests
         /// Android runs the app in a process of its own, and the app makes its database tables once a process: a test
         /// here runs alone in a test process of its own (true), unless it is that process (false).
         /// </summary>
-        static bool RunInOwnProcess([CallerMemberName] string test = null)
+        internal static bool RunInOwnProcess([CallerMemberName] string test = null, Type testClass = null)
         {
             if (Environment.GetEnvironmentVariable(OwnProcess) == "1")
                 return false;
             var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
-            foreach (string arg in new[] { "test", typeof(ProjectFileFlowTests).Assembly.Location, "--filter", $"FullyQualifiedName={typeof(ProjectFileFlowTests).FullName}.{test}" })
+            foreach (string arg in new[] { "test", typeof(ProjectFileFlowTests).Assembly.Location, "--filter", $"FullyQualifiedName={(testClass ?? typeof(ProjectFileFlowTests)).FullName}.{test}" })
                 start.ArgumentList.Add(arg);
             start.Environment[OwnProcess] = "1";
             start.Environment.Remove("TMPDIR");
