@@ -3,9 +3,8 @@ using System.Resources;
 namespace BrilaTor.Properties
 {
     /// <summary>
-    /// The library's bundled resources. The OfflineData snapshot (product-service data in JSON) is
-    /// not part of the sources, so reading it throws MissingManifestResourceException until a
-    /// "BrilaTor.Properties.Resources" resource with an "OfflineData" entry is added.
+    /// The library's bundled resources: the OfflineData snapshot (product-service data in JSON),
+    /// built from src/Resources/Resources.resx.
     /// </summary>
     internal static class Resources
     {
