@@ -49,7 +49,7 @@ namespace PriteDor.Models.Implementions
             if (commandStation != default(BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer))
             {
                 commandStation.ShortCircuitOccurred += ShortCircuitEvent;
-                commandStation.Mode = eDrateViaProgrammerPowerMode.PomProgram;
+                commandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
                 // Gives the track signal a second to settle before the speed and function commands
                 // are sent.
                 await Task.Delay(1000);
@@ -154,9 +154,9 @@ namespace PriteDor.Models.Implementions
                     BrilaTor.Models.App.OnShowHud(this, eventArgs);
                 });
                 await Task.Delay(250);
-                if (commandStation.Mode != eDrateViaProgrammerPowerMode.PomProgram)
+                if (commandStation.Mode != eDrateViaProgrammerPowerMode.TrackDigitalProg)
                 {
-                    commandStation.Mode = eDrateViaProgrammerPowerMode.PomProgram;
+                    commandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
                     await Task.Delay(1000);
                 }
                 List<byte> values = new();

@@ -24,8 +24,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
         EmergencyStop       = 0x14,     // 0x14,
         ShortCircuitFault   = 0x15,     // 0x15
         Idle                = PowerOff,
-        PomProgram          = TrackDigitalProg,
-        PomMain             = TrackDigital,
+        // The CV queue's tracks, in the numbering PowerMode takes (0x02 main, 0x04 programming track).
+        PomProgram          = 0x04,
+        PomMain             = 0x02,
         TrackOff            = PowerOff,
         ProgrammingTrack    = TrackDigitalProg,
         // The names below stand for modes above; each is set in the same step where the library's
@@ -34,8 +35,8 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums
         RailAuto            = UpdateOverTrackV2,    // the same V2 rail update step
         RailIoniki          = UpdateOverTrackV1,    // before UpdateRailUpdateDecoderFirmwareV1, as ZendalixIntelliDrive does
         PswitchBuffer       = UpdateOverSusi,       // before SusiDevice and SusiUpdateFirmware, as SolderaSoundModul4_1 does
-        POM                 = PomMain,              // before XPoM reads, which ExecuteCvDummy runs in PomMain
-        MULTI               = PomMain,              // before PoM-mode reads and writes, which ExecuteCvDummy runs in PomMain
+        POM                 = TrackDigital,         // before XPoM reads, which ExecuteCvDummy runs on the main track
+        MULTI               = TrackDigital,         // before PoM-mode reads and writes, which ExecuteCvDummy runs on the main track
         PomMfxCv            = TrackDigitalProg,     // before programming-track writes (DccConfigurationVariableProgModeWrite)
         Sound               = SusiSimulation,       // the mode PowerMode 0x20/0x40 selects, which the sound slot switches to when not in Sound
         // No value for this one shows anywhere in the tree; it follows the last device value.
