@@ -8,7 +8,8 @@ namespace BrilaTor.Files
     public partial class LocomotiveProgrammingFile
     {
         /// <summary>
-        /// The decoder's settings as stored in the project file; null means the value is not set.
+        /// The decoder's settings as stored in the project file; null means the value is not set. The mode
+        /// texts the project reads as set start at the mode a new decoder has ("none", ABV_NO, "connector").
         /// </summary>
         public class DecoderBehavior
         {
@@ -18,7 +19,7 @@ namespace BrilaTor.Files
             public bool? AbcShuttleTrainControlEnabled { get; set; }
             public bool? AbcSlowSpeedLeftTrackPositiv { get; set; }
             public bool? AbcSlowSpeedRightTrackPositiv { get; set; }
-            public string AbcUseAbv { get; set; }
+            public string AbcUseAbv { get; set; } = "ABV_NO";
             public byte? AbcWaitTimeOnDirectionChange { get; set; }
             public bool? AcceptDccProgramingCommandWithoutRepeat { get; set; }
             public byte? AckPulseLength { get; set; }
@@ -63,7 +64,7 @@ namespace BrilaTor.Files
             public byte? CouplingTimeBreak { get; set; }
             public byte? CouplingTimeHolding { get; set; }
             public short? DirectCurrentDirectVoltageSpeedAdjust { get; set; }
-            public string DirectCurrentEngineControlUnit { get; set; }
+            public string DirectCurrentEngineControlUnit { get; set; } = "none";
             public short? DirectCurrentHysterese { get; set; }
             public short? DirectCurrentMaximumSpeed { get; set; }
             public short? DirectCurrentMaximumVoltage { get; set; }
@@ -137,7 +138,7 @@ namespace BrilaTor.Files
             public string LocomotiveName { get; set; }
             public uint? MfxLocomotiveIcon { get; set; }
             public MotorControlTheory MotorControlTheory { get; set; } = new MotorControlTheory();
-            public string MotorControlTheoryAnalog { get; set; }
+            public string MotorControlTheoryAnalog { get; set; } = "none";
             public byte? MotorolaAddress2 { get; set; }
             public bool? MotorolaAddress2On { get; set; }
             public byte? MotorolaAddress3 { get; set; }
@@ -162,7 +163,7 @@ namespace BrilaTor.Files
             public byte? Servo1PositionB { get; set; }
             public bool? Servo1PositionsSwapped { get; set; }
             public byte? Servo1Speed { get; set; }
-            public string Servo1ValueBy { get; set; }
+            public string Servo1ValueBy { get; set; } = "connector";
             [JsonConverter(typeof(StringConnectorNameConverter))]
             public eConnectorName Servo1ValueByConsumption { get; set; }
             public byte? Servo1ValueByDccAnalogChannel { get; set; }
@@ -173,7 +174,7 @@ namespace BrilaTor.Files
             public byte? Servo2PositionB { get; set; }
             public bool? Servo2PositionsSwapped { get; set; }
             public byte? Servo2Speed { get; set; }
-            public string Servo2ValueBy { get; set; }
+            public string Servo2ValueBy { get; set; } = "connector";
             [JsonConverter(typeof(StringConnectorNameConverter))]
             public eConnectorName Servo2ValueByConsumption { get; set; }
             public byte? Servo2ValueByDccAnalogChannel { get; set; }
@@ -184,7 +185,7 @@ namespace BrilaTor.Files
             public byte? Servo3PositionB { get; set; }
             public bool? Servo3PositionsSwapped { get; set; }
             public byte? Servo3Speed { get; set; }
-            public string Servo3ValueBy { get; set; }
+            public string Servo3ValueBy { get; set; } = "connector";
             [JsonConverter(typeof(StringConnectorNameConverter))]
             public eConnectorName Servo3ValueByConsumption { get; set; }
             public byte? Servo3ValueByDccAnalogChannel { get; set; }
@@ -195,7 +196,7 @@ namespace BrilaTor.Files
             public byte? Servo4PositionB { get; set; }
             public bool? Servo4PositionsSwapped { get; set; }
             public byte? Servo4Speed { get; set; }
-            public string Servo4ValueBy { get; set; }
+            public string Servo4ValueBy { get; set; } = "connector";
             [JsonConverter(typeof(StringConnectorNameConverter))]
             public eConnectorName Servo4ValueByConsumption { get; set; }
             public byte? Servo4ValueByDccAnalogChannel { get; set; }
@@ -206,7 +207,7 @@ namespace BrilaTor.Files
             public byte? Servo5PositionB { get; set; }
             public bool? Servo5PositionsSwapped { get; set; }
             public byte? Servo5Speed { get; set; }
-            public string Servo5ValueBy { get; set; }
+            public string Servo5ValueBy { get; set; } = "connector";
             [JsonConverter(typeof(StringConnectorNameConverter))]
             public eConnectorName Servo5ValueByConsumption { get; set; }
             public byte? Servo5ValueByDccAnalogChannel { get; set; }
@@ -217,7 +218,7 @@ namespace BrilaTor.Files
             public byte? Servo6PositionB { get; set; }
             public bool? Servo6PositionsSwapped { get; set; }
             public byte? Servo6Speed { get; set; }
-            public string Servo6ValueBy { get; set; }
+            public string Servo6ValueBy { get; set; } = "connector";
             [JsonConverter(typeof(StringConnectorNameConverter))]
             public eConnectorName Servo6ValueByConsumption { get; set; }
             public byte? Servo6ValueByDccAnalogChannel { get; set; }

@@ -25,9 +25,11 @@ namespace PriteDor.Controls
 		public PropertyCheckboxControlViewModel ViewModel { get; private set; }
 		public PropertyCheckboxControl() {
 			InitializeComponent();
-			// The XAML binds to this view model, not to the control. Each bindable property
-			// callback copies its new value into it.
-			BindingContext = ViewModel = new PropertyCheckboxControlViewModel(this);
+			// The control's content binds to this view model; the control keeps the page's context, so the page's
+			// bindings on it (Value, IsVisible, ConfigurationVariable) read the page's view model.
+			ViewModel = new PropertyCheckboxControlViewModel(this);
+			foreach (View child in Children)
+				child.BindingContext = ViewModel;
 		}
 
 		public NamedSize TitleFontSize {

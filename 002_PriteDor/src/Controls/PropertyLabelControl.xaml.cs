@@ -15,10 +15,11 @@ namespace PriteDor.Controls
         public PropertyLabelControl()
         {
             InitializeComponent();
-            // The control's binding context is its own view model, so every XAML binding reads the
-            // view model, and each bindable property below only forwards its new value through its
-            // changed callback.
-            this.BindingContext = this.ViewModel = new PropertyLabelControlViewModel(this);
+            // The control's content binds to this view model; the control keeps the page's context, so the page's
+            // bindings on it (Value, IsVisible, ConfigurationVariable) read the page's view model.
+            this.ViewModel = new PropertyLabelControlViewModel(this);
+            foreach (View child in Children)
+                child.BindingContext = this.ViewModel;
         }
 
         /// <summary>

@@ -22,9 +22,11 @@ namespace PriteDor.Controls
         public PropertyNumericControl()
         {
             InitializeComponent();
-            // Every bindable-property callback writes into ViewModel, so it has to be assigned
-            // here before any of them can run.
-            BindingContext = ViewModel = new PropertyNumericControlViewModel(this);
+            // The control's content binds to this view model; the control keeps the page's context, so the page's
+            // bindings on it (Value, IsVisible, ConfigurationVariable) read the page's view model.
+            ViewModel = new PropertyNumericControlViewModel(this);
+            foreach (View child in Children)
+                child.BindingContext = ViewModel;
         }
 
         #region bindable properties

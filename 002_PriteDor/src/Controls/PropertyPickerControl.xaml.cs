@@ -23,10 +23,11 @@ namespace PriteDor.Controls
 		{
 			InitializeComponent();
 
-			// The XAML binds to this nested view model, not to the control's own bindable
-			// properties. Each bindable property therefore forwards its new value into the view
-			// model from its change callback.
-			BindingContext = ViewModel = new PropertyPickerControlViewModel(this);
+			// The control's content binds to this view model; the control keeps the page's context, so the page's
+			// bindings on it (Value, IsVisible, ConfigurationVariable) read the page's view model.
+			ViewModel = new PropertyPickerControlViewModel(this);
+			foreach (View child in Children)
+				child.BindingContext = ViewModel;
 		}
 
 		#region Bindable Properties

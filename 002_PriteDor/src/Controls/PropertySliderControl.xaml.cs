@@ -22,9 +22,11 @@ namespace PriteDor.Controls
         {
             InitializeComponent();
 
-            // The XAML binds against this view model. The control's bindable properties forward
-            // into it through their change callbacks.
-            this.BindingContext = this.ViewModel = new PropertySliderControlViewModel(this);
+            // The control's content binds to this view model; the control keeps the page's context, so the page's
+            // bindings on it (Value, IsVisible, ConfigurationVariable) read the page's view model.
+            this.ViewModel = new PropertySliderControlViewModel(this);
+            foreach (View child in Children)
+                child.BindingContext = this.ViewModel;
         }
 
         public static readonly BindableProperty TitleFontSizeProperty =

@@ -307,9 +307,11 @@ namespace PriteDor.Controls
         {
             InitializeComponent();
             
-            // The XAML binds to the view model, not to the control's own bindable properties.
-            // Those properties reach the view model only through their propertyChanged callbacks.
-            BindingContext = ViewModel = new PropertyTextControlViewModel(this);
+            // The control's content binds to this view model; the control keeps the page's context, so the page's
+            // bindings on it (Value, IsVisible, ConfigurationVariable) read the page's view model.
+            ViewModel = new PropertyTextControlViewModel(this);
+            foreach (View child in Children)
+                child.BindingContext = ViewModel;
         }
 
         /// <summary>

@@ -20,10 +20,11 @@ namespace PriteDor.Controls
         public PropertyTitleControl()
         {
             InitializeComponent();
-            // The XAML binds to this view model, not to the control. Each bindable property below
-            // forwards its new value in its changed callback. This must run after
-            // InitializeComponent so the bindings pick up the view model.
-            BindingContext = ViewModel = new PropertyTitleControlViewModel(this);
+            // The control's content binds to this view model; the control keeps the page's context, so the page's
+            // bindings on it (Value, IsVisible, ConfigurationVariable) read the page's view model.
+            ViewModel = new PropertyTitleControlViewModel(this);
+            foreach (View child in Children)
+                child.BindingContext = ViewModel;
         }
 
         /// <summary>
