@@ -1050,6 +1050,7 @@ namespace PriteDor.ViewModels
                 string optionProjectOpen = Translation.GetTranslation("dialog.wdywtdOpenProject", false);
                 options.Add(optionProjectOpen);
                 string optionProjectClone = Translation.GetTranslation("dialog.wdywtdCloneProject", false);
+                options.Add(optionProjectClone);
                 var action = await Application.Current.MainPage.DisplayActionSheet(Translation.GetTranslation("dialog.wdywtdTitle", false), Translation.GetTranslation("dialog.cancel", false), null, options.ToArray());
                 // A dismissed sheet returns null or empty. The guard is cleared so the command can
                 // run again.

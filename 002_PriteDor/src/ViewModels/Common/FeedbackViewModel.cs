@@ -3,6 +3,7 @@ using BrilaTor.Models.DataStore;
 using BrilaTor.Models.SolderaProductDatabase;
 using BrilaTor.Translation;
 using System;
+using System.Linq;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -255,7 +256,7 @@ namespace PriteDor.ViewModels.Common
           // Cleared before navigating, so the busy state does not stay set while the other page is
           // shown.
           IsBusy = false;
-          await Application.Current.MainPage.Navigation.PushAsync(new Views.Common.EasterEggPage());
+          await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PushAsync(new Views.Common.EasterEggPage());
         }
         else
         {

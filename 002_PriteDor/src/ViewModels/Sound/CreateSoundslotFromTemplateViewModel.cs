@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -157,7 +158,7 @@ namespace PriteDor.ViewModels.Sound
                     await System.Threading.Tasks.Task.Delay(100);
                     await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(Translation.GetTranslation("dialog.solderaTemplateNoConnectionTitle"), Translation.GetTranslation("dialog.solderaTemplateNoConnectionMessage"), Translation.GetTranslation("dialog.ok"));
                     await System.Threading.Tasks.Task.Delay(250);
-                    await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
+                    await ((Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as Xamarin.Forms.FlyoutPage)?.Detail ?? Xamarin.Forms.Application.Current.MainPage).Navigation.PopAsync();
                 });
             }
             finally
@@ -214,7 +215,7 @@ namespace PriteDor.ViewModels.Sound
 
                     // The project is marked unsaved whatever the answer was.
                     Project.FileSaveState = false;
-                    await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
+                    await ((Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as Xamarin.Forms.FlyoutPage)?.Detail ?? Xamarin.Forms.Application.Current.MainPage).Navigation.PopAsync();
 
                     await System.Threading.Tasks.Task.Delay(100);
                     // Storing starts only after the page has closed, and runs on its own thread so

@@ -7,6 +7,7 @@ using PriteDor.Interfaces.Project.Sound;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -167,7 +168,7 @@ namespace PriteDor.ViewModels.Sound
                 // page opens directly.
                 if (buttons.Count == 1)
                 {
-                    await Application.Current.MainPage.Navigation.PushAsync(new Views.Sound.CreateSoundslotFromTemplatePage(Project, Soundslot));
+                    await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PushAsync(new Views.Sound.CreateSoundslotFromTemplatePage(Project, Soundslot));
                 }
                 else
                 {
@@ -179,11 +180,11 @@ namespace PriteDor.ViewModels.Sound
                     // here would throw.
                     if (action.Equals(optionSoldera))
                     {
-                        await Application.Current.MainPage.Navigation.PushAsync(new Views.Sound.CreateSoundslotFromTemplatePage(Project, Soundslot));
+                        await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PushAsync(new Views.Sound.CreateSoundslotFromTemplatePage(Project, Soundslot));
                     }
                     else if (action.Equals(optionMic))
                     {
-                        await Application.Current.MainPage.Navigation.PushAsync(new Views.Sound.CreateSoundslotFromMicrophonePage(Project, Soundslot));
+                        await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PushAsync(new Views.Sound.CreateSoundslotFromMicrophonePage(Project, Soundslot));
                     }
                     else if (action.Equals(optionFile))
                     {
@@ -347,7 +348,7 @@ namespace PriteDor.ViewModels.Sound
                             Project.FileSaveState = false;
 
                             // Popup page
-                            await Application.Current.MainPage.Navigation.PopAsync();
+                            await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PopAsync();
 
                             // Store changes
                             await Task.Delay(100);
