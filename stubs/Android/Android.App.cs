@@ -40,6 +40,9 @@ namespace Android.App
 
         public void StartActivity(Type type) => StartActivity(new Intent(this, type));
 
+        /// <summary>Android's back button on this activity: it closes.</summary>
+        public virtual void OnBackPressed() => Finish();
+
         public virtual void Finish()
         {
             if (IsFinishing)

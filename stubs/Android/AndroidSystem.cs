@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -68,6 +69,10 @@ namespace Android.Runtime
                 VersionName = (string)doc.Root.Attribute(android + "versionName") ?? VersionName;
             }
             Application = new Android.App.Application();
+            // The device's language and region (its locale setting): ANDROID_LOCALE, en-US when unset.
+            var locale = CultureInfo.GetCultureInfo(GetSetting("ANDROID_LOCALE") is { Length: > 0 } tag ? tag : "en-US");
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = locale;
+            CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = locale;
         }
 
         /// <summary>Posts an action to the main thread's queue (Android's Handler.Post on the main looper).</summary>

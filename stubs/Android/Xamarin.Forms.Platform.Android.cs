@@ -70,6 +70,13 @@ namespace Xamarin.Forms.Platform.Android
             AndroidScreen.Show(application);
         }
 
+        /// <summary>The back button goes to the pages first; the activity closes when none takes it.</summary>
+        public override void OnBackPressed()
+        {
+            if (!AndroidScreen.Back())
+                base.OnBackPressed();
+        }
+
         protected override void OnStart()
         {
             base.OnStart();
@@ -226,12 +233,44 @@ namespace Xamarin.Forms.Platform.Android
         static IEnumerable<Element> Descendants(Element element)
         {
             yield return element;
-            foreach (var child in ((IElementController)element).LogicalChildren)
+            // A list's rows are its templated cells, made as the list shows them.
+            var children = element switch
+            {
+                ListView list => Rows(list).Cast<Element>(),
+                ViewCell cell => new Element[] { cell.View },
+                _ => ((IElementController)element).LogicalChildren,
+            };
+            foreach (var child in children.Where(c => c != null))
                 foreach (var e in Descendants(child))
                     yield return e;
         }
 
-        /// <summary>The current page as text: its title, then the text of its labels, buttons and entries, one a line.</summary>
+        static IEnumerable<Cell> Rows(ListView list)
+        {
+            var rows = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+            return list.IsGroupingEnabled ? Enumerable.Range(0, rows.Count).SelectMany(g => rows.GetGroup(g)) : rows;
+        }
+
+        /// <summary>What the left menus of the flyout pages shown hold (opened from the toolbar's menu button).</summary>
+        static IEnumerable<Element> Menus(List<Page> chain) => chain.OfType<FlyoutPage>().SelectMany(f => Descendants(f.Flyout));
+
+        /// <summary>The dialogs open now (one answered leaves the list a moment later).</summary>
+        static List<object> OpenDialogs()
+        {
+            lock (Dialogs)
+                return Dialogs.Where(d => !(d switch { AlertArguments a => a.Result.Task, ActionSheetArguments a => a.Result.Task, PromptArguments a => (Task)a.Result.Task, _ => Task.CompletedTask }).IsCompleted).ToList();
+        }
+
+        static string TextOf(Element element) => element switch
+        {
+            Label label => label.Text ?? label.FormattedText?.ToString(),
+            Button button => button.Text,
+            TextCell cell => cell.Text,
+            _ => null,
+        };
+
+        /// <summary>The current page as text: its title, then the text of its labels, buttons, list rows and controls (entries
+        /// and pickers numbered, with their values), one a line; the toolbar and the open dialogs last.</summary>
         public static string Render()
         {
             var chain = Front();
@@ -240,38 +279,155 @@ namespace Xamarin.Forms.Platform.Android
                 return "(no page)";
             var text = new StringBuilder();
             text.AppendLine($"[{string.Join(" > ", chain.Select(p => p.GetType().Name))}] {page.Title}");
-            foreach (var element in Descendants(page).OfType<VisualElement>())
+            int entries = 0, pickers = 0;
+            foreach (var element in Descendants(page))
             {
                 if (!IsShown(element))
                     continue;
-                switch (element)
+                string line = element switch
                 {
-                    case Label label when !string.IsNullOrWhiteSpace(label.Text ?? label.FormattedText?.ToString()):
-                        text.AppendLine("  " + (label.Text ?? label.FormattedText.ToString()).Trim());
-                        break;
-                    case Button button when !string.IsNullOrWhiteSpace(button.Text):
-                        text.AppendLine($"  [{button.Text.Trim()}]");
-                        break;
-                    case Entry entry:
-                        text.AppendLine($"  [{entry.Text ?? ""}{(string.IsNullOrEmpty(entry.Text) ? entry.Placeholder : "")}___]");
-                        break;
-                    case Editor editor:
-                        text.AppendLine($"  [{editor.Text ?? editor.Placeholder}___]");
+                    Label or TextCell when !string.IsNullOrWhiteSpace(TextOf(element)) => TextOf(element).Trim().Replace("\n", "\n    "),
+                    Button button when !string.IsNullOrWhiteSpace(button.Text) => $"[{button.Text.Trim()}]",
+                    Entry entry => $"entry {++entries} [{(string.IsNullOrEmpty(entry.Text) ? entry.Placeholder : entry.Text)}___]",
+                    Editor editor => $"entry {++entries} [{(string.IsNullOrEmpty(editor.Text) ? editor.Placeholder : editor.Text)}___]",
+                    Picker picker => $"picker {++pickers} <{picker.SelectedItem}> of: {string.Join(" | ", picker.Items)}",
+                    Switch toggle => "switch " + (toggle.IsToggled ? "on" : "off"),
+                    CheckBox box => "check box " + (box.IsChecked ? "on" : "off"),
+                    Slider slider => $"slider {slider.Value}",
+                    _ => null,
+                };
+                if (line != null)
+                    text.AppendLine("  " + line);
+            }
+            foreach (var element in Menus(chain).Where(e => IsShown(e) && !string.IsNullOrWhiteSpace(TextOf(e))))
+                text.AppendLine($"  (menu) {TextOf(element).Trim()}");
+            foreach (var item in page.ToolbarItems)
+                text.AppendLine($"  (toolbar) {item.Text}");
+            foreach (var dialog in OpenDialogs())
+                text.AppendLine(dialog switch
+                {
+                    AlertArguments a => $"  (dialog) {a.Title}: {a.Message} [{a.Accept}] [{a.Cancel}]",
+                    ActionSheetArguments a => $"  (dialog) {a.Title}: [{string.Join("] [", a.Buttons)}] [{a.Cancel}]",
+                    PromptArguments a => $"  (dialog) {a.Title}: {a.Message} [{a.InitialValue}___] [{a.Accept}] [{a.Cancel}]",
+                    _ => "",
+                });
+            return text.ToString().TrimEnd();
+        }
+
+        /// <summary>
+        /// A user's touch on what the screen shows (the text <see cref="Render"/> writes): "tap TEXT", "type N TEXT",
+        /// "pick N TEXT", "answer TEXT" or "back". Returns null when done, else what the touch could not find.
+        /// </summary>
+        public static string Touch(string touch)
+        {
+            var words = touch.Trim().Split(' ', 2);
+            string verb = words[0], rest = words.Length > 1 ? words[1].Trim() : "";
+            var page = CurrentPage;
+            if (page == null)
+                return "no page is shown";
+            var visible = Descendants(page).Concat(Menus(Front())).Where(IsShown).ToList();
+            switch (verb)
+            {
+                case "tap":
+                    var item = page.ToolbarItems.FirstOrDefault(t => t.Text == rest);
+                    if (item != null)
+                    {
+                        ((IMenuItemController)item).Activate();
+                        return null;
+                    }
+                    var tap = visible.Where(e => TextOf(e)?.Trim() == rest).Select(TapOn).FirstOrDefault(a => a != null);
+                    if (tap == null)
+                        return $"nothing to tap shows \"{rest}\"";
+                    tap();
+                    return null;
+                case "type":
+                case "pick":
+                    var numbered = rest.Split(' ', 2);
+                    var controls = verb == "type" ? visible.Where(e => e is Entry || e is Editor).ToList() : visible.OfType<Picker>().Cast<Element>().ToList();
+                    if (!int.TryParse(numbered[0], out int n) || n < 1 || n > controls.Count)
+                        return $"no {(verb == "type" ? "entry" : "picker")} {numbered[0]} (the screen shows {controls.Count})";
+                    string value = numbered.Length > 1 ? numbered[1] : "";
+                    switch (controls[n - 1])
+                    {
+                        case Entry entry:
+                            entry.Text = value;
+                            entry.SendCompleted();
+                            break;
+                        case Editor editor:
+                            editor.Text = value;
+                            editor.SendCompleted();
+                            break;
+                        case Picker picker:
+                            int index = picker.Items.IndexOf(value);
+                            if (index < 0)
+                                return $"picker {n} has no item \"{value}\"";
+                            picker.SelectedIndex = index;
+                            break;
+                    }
+                    return null;
+                case "answer":
+                    var dialog = OpenDialogs().LastOrDefault();
+                    switch (dialog)
+                    {
+                        case AlertArguments a when rest == a.Accept || rest == a.Cancel:
+                            a.SetResult(rest == a.Accept);
+                            return null;
+                        case ActionSheetArguments a when a.Buttons.Contains(rest) || rest == a.Cancel || rest == a.Destruction:
+                            a.SetResult(rest);
+                            return null;
+                        case PromptArguments a:
+                            a.SetResult(rest == a.Cancel ? null : rest);
+                            return null;
+                    }
+                    return dialog == null ? "no dialog is open" : $"the dialog has no button \"{rest}\"";
+                case "back":
+                    AndroidSystem.CurrentActivity?.OnBackPressed();
+                    return null;
+            }
+            return $"unknown touch \"{verb}\" (tap, type, pick, answer, back, quit)";
+        }
+
+        /// <summary>What a tap on the element does: the button, the tile or other view with a tap gesture, the list row,
+        /// or the one switch or check box of the control that shows it; null when none holds it.</summary>
+        static Action TapOn(Element element)
+        {
+            for (var e = element; e != null && e is not Page; e = e.Parent)
+            {
+                switch (e)
+                {
+                    case Button button:
+                        return button.SendClicked;
+                    case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer gesture:
+                        return () => gesture.SendTapped(view);
+                    case Cell cell when cell.Parent is ListView list:
+                        return () => list.NotifyRowTapped(Rows(list).ToList().IndexOf(cell), cell);
+                    case Layout layout:
+                        var toggles = Descendants(layout).Where(c => (c is Switch || c is CheckBox) && IsShown(c)).ToList();
+                        if (toggles.Count == 1 && toggles[0] is Switch toggle)
+                            return () => toggle.IsToggled = !toggle.IsToggled;
+                        if (toggles.Count == 1 && toggles[0] is CheckBox box)
+                            return () => box.IsChecked = !box.IsChecked;
                         break;
                 }
             }
-            foreach (var item in page.ToolbarItems)
-                text.AppendLine($"  (toolbar) {item.Text}");
-            lock (Dialogs)
-                foreach (var dialog in Dialogs)
-                    text.AppendLine(dialog switch
-                    {
-                        AlertArguments a => $"  (dialog) {a.Title}: {a.Message} [{a.Accept}] [{a.Cancel}]",
-                        ActionSheetArguments a => $"  (dialog) {a.Title}: [{string.Join("] [", a.Buttons)}] [{a.Cancel}]",
-                        PromptArguments a => $"  (dialog) {a.Title}: {a.Message} [{a.InitialValue}___] [{a.Accept}] [{a.Cancel}]",
-                        _ => "",
-                    });
-            return text.ToString().TrimEnd();
+            return null;
+        }
+
+        /// <summary>Android's back button: the top popup closes; else the top modal page, or the main page (a navigation page
+        /// hands it to its top page, then pops it), gets it as the platform hands it on. False: no page took it.</summary>
+        internal static bool Back()
+        {
+            Page popup;
+            lock (popups)
+                popup = popups.LastOrDefault();
+            if (popup != null)
+            {
+                HidePopup(popup);
+                return true;
+            }
+            var root = shown?.MainPage;
+            root = root?.Navigation.ModalStack.LastOrDefault() ?? root;
+            return root?.SendBackButtonPressed() ?? false;
         }
 
         static bool IsShown(Element element)
