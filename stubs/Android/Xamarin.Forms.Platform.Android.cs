@@ -204,9 +204,9 @@ namespace Xamarin.Forms.Platform.Android
             if (page is NavigationPage nav)
             {
                 // The page a push covers disappears; the page a pop uncovers appears again.
-                nav.Pushed += (s, e) => { nav.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()?.SendDisappearing(); Realize(e.Page); };
-                nav.Popped += (s, e) => { e.Page.SendDisappearing(); nav.CurrentPage?.SendAppearing(); };
-                nav.PoppedToRoot += (s, e) => { foreach (var p in ((PoppedToRootEventArgs)e).PoppedPages) p.SendDisappearing(); nav.CurrentPage?.SendAppearing(); };
+                nav.Pushed += (s, e) => { Detach(nav.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()); Realize(e.Page); };
+                nav.Popped += (s, e) => { Detach(e.Page); nav.CurrentPage?.SendAppearing(); };
+                nav.PoppedToRoot += (s, e) => { foreach (var p in ((PoppedToRootEventArgs)e).PoppedPages) Detach(p); nav.CurrentPage?.SendAppearing(); };
             }
             Realize(page);
             if (page is FlyoutPage flyout)
@@ -218,7 +218,16 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        static void Detach(Page page) => page?.SendDisappearing();
+        /// <summary>A page leaves the screen: it disappears, and so do the parts a flyout page shows.</summary>
+        static void Detach(Page page)
+        {
+            page?.SendDisappearing();
+            if (page is FlyoutPage flyout)
+            {
+                Detach(flyout.Flyout);
+                Detach(flyout.Detail);
+            }
+        }
 
         /// <summary>Creates the page's renderers, lays it out on the whole screen and lets it appear.</summary>
         static void Realize(Page page)

@@ -43,23 +43,53 @@ namespace PriteDor.Tests
             return activity;
         }
 
+        /// <summary>The start as its command runs it, in a process of its own (the app keeps one database per process),
+        /// the user's touches typed into its input; the product web service points at a closed port here.</summary>
+        static string RunHost(string device, string touches = "")
+        {
+            var start = new System.Diagnostics.ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "AndroidHost.dll"));
+            start.ArgumentList.Add(device);
+            start.Environment["PSP_WEBSERVICE_URL"] = "http://127.0.0.1:9/psp/";
+            start.Environment.Remove("TMPDIR");
+            using var host = System.Diagnostics.Process.Start(start);
+            host.StandardInput.Write(touches);
+            host.StandardInput.Close();
+            var error = host.StandardError.ReadToEndAsync();
+            string screen = host.StandardOutput.ReadToEnd();
+            host.WaitForExit();
+            Assert.True(host.ExitCode == 0, screen + error.Result);
+            return screen;
+        }
+
         [Fact]
         public void StartShowsTheFirstPageWithTheDatabaseWherePlatformSpecificCodePutsIt()
         {
             string device = Path.Combine(Path.GetTempPath(), "pritedor-android-" + Guid.NewGuid().ToString("N"));
-            // The start as its command runs it, in a process of its own (the app keeps one database per process).
-            var start = new System.Diagnostics.ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true };
-            start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "AndroidHost.dll"));
-            start.ArgumentList.Add(device);
-            using var host = System.Diagnostics.Process.Start(start);
-            var error = host.StandardError.ReadToEndAsync();
-            string screen = host.StandardOutput.ReadToEnd();
-            host.WaitForExit();
+            string screen = RunHost(device);
 
-            Assert.True(host.ExitCode == 0, error.Result);
             // A new device has no stored "show settings on start" = false, so App opens the settings page.
             Assert.Matches(@"^\[NavigationPage > SettingsPage\] \S+\n( +\S.*\n)+", screen);
             Assert.True(File.Exists(Path.Combine(device, "files", "DataStore.db3")));
+        }
+
+        [Fact]
+        public void WalkTypedIntoTheStartCreatesAProjectAndSavesItIntoDownloads()
+        {
+            string device = Path.Combine(Path.GetTempPath(), "pritedor-android-" + Guid.NewGuid().ToString("N"));
+            // The README's walk: past the settings page to the product database's update, which fails without the web
+            // service; the next start loads a project without template, types its name and address, and saves it.
+            RunHost(device, "tap toolbar.next\nanswer dialog.no\ntap button.editProject\nanswer dialog.wdywtdLoadProject\nanswer dialog.continue\n");
+            string screen = RunHost(device, "tap button.editProject\nanswer dialog.wdywtdLoadProject\nanswer dialog.ok\ntap toolbar.noTemplate\n" +
+                "type 1 BR 218\ntap toolbar.next\ntap button.information\ntap menu.locomotiveAddress\ntype 1 218\nback\ntap toolbar.saveFile\nanswer BR 218\n");
+
+            Assert.DoesNotContain("(nothing", screen);
+            Assert.StartsWith("[NavigationPage > MainPage] BR 218", screen.Substring(screen.LastIndexOf("> answer BR 218\n") + 16));
+            using var saved = File.OpenRead(Path.Combine(device, "sdcard", "Download", "BR 218.spp"));
+            var file = LocomotiveProgrammingFile.LoadFromSteam(saved);
+            Assert.Equal((ushort)218, file.Behavior.Address);
+            // The device's locale is en-US: the name is stored as the English one.
+            Assert.Equal("BR 218", file.Information.Name["en"]);
         }
 
         [Fact]
