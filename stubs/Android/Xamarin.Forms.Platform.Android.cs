@@ -408,6 +408,9 @@ namespace Xamarin.Forms.Platform.Android
                         return button.SendClicked;
                     case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer gesture:
                         return () => gesture.SendTapped(view);
+                    case Cell cell when cell.Parent is ListView list && list.IsGroupingEnabled:
+                        var at = ((ITemplatedItemsView<Cell>)list).TemplatedItems.GetGroupAndIndexOfItem(cell.BindingContext);
+                        return () => list.NotifyRowTapped(at.Item1, at.Item2, cell);
                     case Cell cell when cell.Parent is ListView list:
                         return () => list.NotifyRowTapped(Rows(list).ToList().IndexOf(cell), cell);
                     case Layout layout:
