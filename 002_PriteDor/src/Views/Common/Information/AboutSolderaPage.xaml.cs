@@ -270,10 +270,7 @@ namespace PriteDor.Views.Common.Information
                 {
                     await Application.Current.MainPage.Navigation.PushAsync(updatingDatabasePage);
                 }
-
-                // The update starts only after the push has been awaited, so the updating page is
-                // already on screen while it runs.
-                updatingDatabasePage.ViewModel.StartUpadateCommand.Execute(null);
+                // The updating page starts the update when it appears.
             };
             #endregion
         }
