@@ -67,6 +67,7 @@ namespace PriteDor.Tests
             Tap(Shown<SettingsPage>().ToolbarItemNext);
             Dialog<AlertArguments>().SetResult(false);
             var welcome = Shown<WelcomeCompactPage>();
+            Run(() => BrilaTor.Helpers.AsyncHelpers.RunSync(() => NmraManufacturer.GetNmraManufacturer(162)) != null, 10);
             Assert.NotNull(BrilaTor.Helpers.AsyncHelpers.RunSync(() => NmraManufacturer.GetNmraManufacturer(162)));
 
             // "load project": the update question, "continue": the update page fills the catalogue, "next" leads back.
