@@ -8,7 +8,7 @@
 //
 // DECODER_FILE: the decoder on the track, one CV a line, "CV=value" (CV 1-1024) or "PAGE.BANK.CV=value" for a CV
 // 257-512 behind CV31/CV32 (PAGE = CV31, BANK = CV32); "FIRST-LAST" in any part gives a range; '#' starts a comment. Without it the track is empty (no decoder acknowledges).
-// Each request and answer is logged on standard output as "> CCCC..." and "< CCCC...".
+// Each request and answer is logged on standard output as "> CCCC..." and "< CCCC..." (the auto-sent voltage is not).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -118,10 +118,13 @@ namespace SmartProgrammer
             }
         }
 
-        void Answer(Link link, ushort command, byte code, params byte[] payload)
+        void Answer(Link link, ushort command, byte code, params byte[] payload) => Send(link, true, command, code, payload);
+
+        void Send(Link link, bool log, ushort command, byte code, params byte[] payload)
         {
             string text = command.ToString("X4") + (payload.Length + 1).ToString("X2") + code.ToString("X2") + string.Concat(payload.Select(b => b.ToString("X2")));
-            Console.WriteLine("< " + text);
+            if (log)
+                Console.WriteLine("< " + text);
             link.Send(Encoding.ASCII.GetBytes("\u0002" + text + "\u0003"));
         }
 
@@ -357,7 +360,7 @@ namespace SmartProgrammer
                 if ((autoSend & 0x01) == 0)
                     return;
                 foreach (var link in links.Where(l => !l.InBootloader).ToList())
-                    try { Answer(link, 0xFE05, NoError, (byte)(voltage >> 8), (byte)voltage, 0, (byte)(hasDecoder && mode != PowerOff ? 25 : 0)); }
+                    try { Send(link, false, 0xFE05, NoError, (byte)(voltage >> 8), (byte)voltage, 0, (byte)(hasDecoder && mode != PowerOff ? 25 : 0)); }
                     catch (Exception) { }
             }
         }

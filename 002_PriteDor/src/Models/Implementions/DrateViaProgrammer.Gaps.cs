@@ -473,8 +473,8 @@ namespace PriteDor.Models.Implementions
 
         public bool IsAnalogTrackEnabled
         {
-            get => TrackPowerState;
-            set => TrackPowerState = value;
+            get => CommandStation.PowerMode == (int)eCommandStationPowerMode.TrackAnalog;
+            set => CommandStation.PowerMode = (ushort)(value ? eCommandStationPowerMode.TrackAnalog : eCommandStationPowerMode.PowerOff);
         }
 
         public sbyte AnalogTrackVoltagePercent

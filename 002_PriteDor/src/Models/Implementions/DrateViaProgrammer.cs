@@ -218,19 +218,19 @@ namespace PriteDor.Models.Implementions
 
         public override bool TrackPowerState
         {
-            // Track power counts as on only in analog mode; programming-track or SUSI modes read
-            // as off.
-            get => CommandStation.PowerMode == (int)eCommandStationPowerMode.TrackAnalog;
+            // The digital main track (what the throttles drive on); programming-track, analog or
+            // SUSI modes read as off.
+            get => CommandStation.PowerMode == (int)eCommandStationPowerMode.TrackDigitalMain;
             set
             {
-                // Auto-send of voltage is enabled both before and after switching to analog mode.
+                // Auto-send of voltage is enabled both before and after switching to the main track.
                 // The Task.Delay results are not awaited, so there is no real pause between these
                 // steps.
                 if (value)
                 {
                     CommandStation.IsAutoSendVoltage = true;
                     Task.Delay(100);
-                    CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackAnalog;
+                    CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackDigitalMain;
                     Task.Delay(100);
                     CommandStation.IsAutoSendVoltage = true;
                 }
@@ -278,7 +278,7 @@ namespace PriteDor.Models.Implementions
         {
             // Each read makes up to 4 attempts, 300 ms apart; if all fail, 0 is returned, so a
             // caller cannot tell a failed read from a stored value of 0.
-            CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackAnalog;
+            CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackDigitalMain;
             var errorCounter = 0;
             while (errorCounter < 4)
             {
@@ -353,7 +353,7 @@ namespace PriteDor.Models.Implementions
         public async Task<byte> WriteConfigurationVariableMainMode(ushort address, byte cv31, byte cv32, ushort index,
             byte value)
         {
-            CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackAnalog;
+            CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackDigitalMain;
             var errorCounter = 0;
             while (errorCounter < 4)
             {
@@ -421,9 +421,9 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public async Task<byte[]> ReadConfigurationVariableXpomMode(ushort address, byte cv31, byte cv32, byte index)
         {
-            if (CommandStation.PowerMode != (int)eCommandStationPowerMode.TrackAnalog)
+            if (CommandStation.PowerMode != (int)eCommandStationPowerMode.TrackDigitalMain)
             {
-                CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackAnalog;
+                CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackDigitalMain;
                 await Task.Delay(500);
             }
 
@@ -452,7 +452,7 @@ namespace PriteDor.Models.Implementions
         {
             // Unlike the XPoM read, this sets the mode without checking it first and without any
             // settle delay.
-            CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackAnalog;
+            CommandStation.PowerMode = (int)eCommandStationPowerMode.TrackDigitalMain;
             var errorCounter = 0;
             while (errorCounter < 4)
             {

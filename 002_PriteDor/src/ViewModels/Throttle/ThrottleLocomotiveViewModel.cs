@@ -144,6 +144,7 @@ namespace PriteDor.ViewModels.Throttle
                         (Xamarin.Forms.Application.Current as App).TemporaryCar = new Locomotive(
                             (this.CurrentObject as DrateViaProgrammer).CommandStation,
                             "3");
+                        (this.CurrentObject as DrateViaProgrammer).CommandStation.AddCar((Xamarin.Forms.Application.Current as App).TemporaryCar);
                         this.OnPropertyChanged(nameof(this.Functions));
 
                         this.IsBusy = true;
@@ -624,6 +625,7 @@ namespace PriteDor.ViewModels.Throttle
                     (Xamarin.Forms.Application.Current as App).TemporaryCar = new Locomotive(
                         (this.CurrentObject as DrateViaProgrammer).CommandStation,
                         this.CarAddress);
+                    (this.CurrentObject as DrateViaProgrammer).CommandStation.AddCar((Xamarin.Forms.Application.Current as App).TemporaryCar);
 
                     // Read cv 1 to detect if decoder exists
                     byte cv1 = 0;

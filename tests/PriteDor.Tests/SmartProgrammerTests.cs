@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Android.Runtime;
+using PriteDor.Views;
+using PriteDor.Views.Common;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace PriteDor.Tests
+{
+    /// <summary>The welcome page's decoder jobs on the SmartProgrammer stand-in (stubs/SmartProgrammer) on USB.</summary>
+    [Collection("Android host")]
+    public class SmartProgrammerTests
+    {
+        class FormsActivity : FormsAppCompatActivity
+        {
+            public void Load(Xamarin.Forms.Application application) => LoadApplication(application);
+        }
+
+        static readonly string root = FindRoot(AppContext.BaseDirectory);
+
+        static string FindRoot(string folder) => File.Exists(Path.Combine(folder, "PriteDor.sln")) ? folder : FindRoot(Path.GetDirectoryName(folder));
+
+        /// <summary>The stand-in started with a decoder file of its folder; its log lines are collected.</summary>
+        sealed class StandIn : IDisposable
+        {
+            readonly Process process;
+            public BlockingCollection<string> Log { get; } = new BlockingCollection<string>();
+            readonly List<string> all = new List<string>();
+            public string UsbDevice { get; }
+
+            public StandIn(string decoder)
+            {
+                var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
+                start.ArgumentList.Add(Path.Combine(root, "stubs/SmartProgrammer/bin/SmartProgrammer/Debug/net10.0/SmartProgrammer.dll"));
+                if (decoder != null)
+                    start.ArgumentList.Add(Path.Combine(root, "stubs/SmartProgrammer/decoders", decoder));
+                process = Process.Start(start);
+                process.OutputDataReceived += (s, e) => { if (e.Data != null) { Log.Add(e.Data); lock (all) all.Add(e.Data); } };
+                process.BeginOutputReadLine();
+                UsbDevice = Expect("ANDROID_USB_DEVICES=").Substring("ANDROID_USB_DEVICES=".Length);
+            }
+
+            /// <summary>Runs the app until the programmer logs a line that starts so (60 s), and returns it.</summary>
+            public string Expect(string start, int seconds = 60)
+            {
+                string found = null;
+                Run(() => { while (found == null && Log.TryTake(out string line)) if (line.StartsWith(start)) found = line; return found != null; }, seconds);
+                if (found == null)
+                    lock (all)
+                        Assert.Fail($"no \"{start}\" from the programmer:\n{AndroidScreen.Render()}\n{string.Join("\n", all.TakeLast(80))}");
+                return found;
+            }
+
+            public void Dispose()
+            {
+                process.Kill();
+                process.Dispose();
+            }
+        }
+
+        static void Run(Func<bool> until, int seconds = 60) => AndroidSystem.Loop(until, TimeSpan.FromSeconds(seconds));
+
+        static T Dialog<T>() where T : class
+        {
+            static bool Open(object d) => d switch { AlertArguments a => !a.Result.Task.IsCompleted, _ => true };
+            T dialog = null;
+            Run(() => { lock (AndroidScreen.Dialogs) return (dialog = AndroidScreen.Dialogs.OfType<T>().LastOrDefault(Open)) != null; });
+            Assert.True(dialog != null, AndroidScreen.Render());
+            return dialog;
+        }
+
+        static IEnumerable<Element> Tree(Element element)
+        {
+            yield return element;
+            foreach (Element child in ((IElementController)element).LogicalChildren)
+                foreach (Element e in Tree(child))
+                    yield return e;
+        }
+
+        /// <summary>The app started on a new device with the stand-in attached, taken to its welcome page.</summary>
+        static (PriteDor.App, WelcomeCompactPage) StartAtWelcome(StandIn programmer)
+        {
+            Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", "http://127.0.0.1:9/psp/");
+            Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", programmer.UsbDevice);
+            AndroidSystem.Install(typeof(PriteDor.Droid.Resource).Assembly, AppContext.BaseDirectory, Path.Combine(Path.GetTempPath(), "pritedor-psp-" + Guid.NewGuid().ToString("N")));
+            var activity = new FormsActivity();
+            Xamarin.Forms.Forms.Init(activity, null);
+            var app = new PriteDor.App();
+            activity.Load(app);
+            if (AndroidScreen.CurrentPage is SettingsPage settings)
+            {
+                ((IMenuItemController)settings.ToolbarItemNext).Activate();
+                Dialog<AlertArguments>().SetResult(false);
+            }
+            Run(() => AndroidScreen.CurrentPage is WelcomeCompactPage);
+            return (app, Assert.IsType<WelcomeCompactPage>(AndroidScreen.CurrentPage));
+        }
+
+        [Fact]
+        public void CheckDecoderConnectsReadsTheDecoderAndDrivesIt()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("xp51-sound.txt");
+            var (app, welcome) = StartAtWelcome(programmer);
+
+            // "check decoder": the product-database question skipped, the programmer found and connected, the decoder
+            // read (its address from CV1 over RailCom) and the throttle opened with it.
+            welcome.ViewModel.TestDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Throttle.ThrottleLocomotivePage page && page.ViewModel.Functions.Length > 0, 120);
+            var throttle = Assert.IsType<PriteDor.Views.Throttle.ThrottleLocomotivePage>(AndroidScreen.CurrentPage);
+            programmer.Expect("> 0112050000FF0910");
+
+            // The speed slider and a function key reach the programmer for address 3.
+            Tree(throttle).OfType<Slider>().Single().Value = 20;
+            programmer.Expect("> 0B03030003");
+            var f1 = Tree(throttle).OfType<PriteDor.Controls.FunctionButtonControl>().Single(f => f.Number == "1");
+            ((TapGestureRecognizer)f1.GestureRecognizers.Single()).Command.Execute(null);
+            programmer.Expect("> 0B040B000301");
+        }
+    }
+}
