@@ -48,10 +48,12 @@ namespace PriteDor.Tests
             }
 
             /// <summary>Runs the app until the programmer logs a line that starts so (60 s), and returns it.</summary>
-            public string Expect(string start, int seconds = 60)
+            public string Expect(string start, int seconds = 60) => Expect(start, line => line.StartsWith(start), seconds);
+
+            public string Expect(string start, Func<string, bool> match, int seconds = 60)
             {
                 string found = null;
-                Run(() => { while (found == null && Log.TryTake(out string line)) if (line.StartsWith(start)) found = line; return found != null; }, seconds);
+                Run(() => { while (found == null && Log.TryTake(out string line)) if (match(line)) found = line; return found != null; }, seconds);
                 if (found == null)
                     lock (all)
                         Assert.Fail($"no \"{start}\" from the programmer:\n{AndroidScreen.Render()}\n{string.Join("\n", all.TakeLast(80))}");
@@ -125,6 +127,29 @@ namespace PriteDor.Tests
             var f1 = Tree(throttle).OfType<PriteDor.Controls.FunctionButtonControl>().Single(f => f.Number == "1");
             ((TapGestureRecognizer)f1.GestureRecognizers.Single()).Command.Execute(null);
             programmer.Expect("> 0B040B000301");
+        }
+
+        [Fact]
+        public void ProgramDecoderReadsTheDecoderAndOpensItsMainPage()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("xp51-sound.txt");
+            var (app, welcome) = StartAtWelcome(programmer);
+
+            welcome.ViewModel.ProgramDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+
+            // "program decoder": the decoder found (address 3, read over RailCom) and its main page opened.
+            Run(() => AndroidScreen.CurrentPage is MainCompactPage, 120);
+            var main = Assert.IsType<MainCompactPage>(AndroidScreen.CurrentPage);
+            Assert.Equal("Adresse 3", main.Title);
+
+            // Its basic configuration shows the address read from the decoder.
+            Tree(main).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.TranslationKey == "basicConfiguration").Command.Execute(null);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CV.BasicConfigurationPage);
+            var basic = Assert.IsType<PriteDor.Views.CV.BasicConfigurationPage>(AndroidScreen.CurrentPage);
+            Assert.Equal("3", Tree(basic).OfType<Entry>().First().Text);
         }
     }
 }
