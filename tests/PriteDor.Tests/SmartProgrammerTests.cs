@@ -130,7 +130,7 @@ namespace PriteDor.Tests
         }
 
         [Fact]
-        public void ProgramDecoderReadsTheDecoderAndOpensItsMainPage()
+        public void ProgramDecoderReadsTheDecoderAndWritesAChangedValue()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
                 return;
@@ -145,11 +145,16 @@ namespace PriteDor.Tests
             var main = Assert.IsType<MainCompactPage>(AndroidScreen.CurrentPage);
             Assert.Equal("Adresse 3", main.Title);
 
-            // Its basic configuration shows the address read from the decoder.
+            // Its basic configuration: the address changed there and stored ("save loco") is written into the decoder's
+            // CV1 (an XPoM block write of CV1-4 to the decoder, which takes it).
             Tree(main).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.TranslationKey == "basicConfiguration").Command.Execute(null);
             Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CV.BasicConfigurationPage);
             var basic = Assert.IsType<PriteDor.Views.CV.BasicConfigurationPage>(AndroidScreen.CurrentPage);
             Assert.Equal("3", Tree(basic).OfType<Entry>().First().Text);
+            Tree(basic).OfType<Entry>().First().Text = "5";
+            ((IButtonController)Tree(basic).OfType<Button>().Single(b => b.Text == "toolbar.saveLoco")).SendClicked();
+            programmer.Expect("> 011109000000000005");
+            programmer.Expect("< 01110A00000000000005");
         }
     }
 }
