@@ -1191,6 +1191,7 @@ namespace PriteDor.ViewModels
         /// </summary>
         private async void OnProjectCloneCommand()
         {
+            isOnProjectCommandRunning = false;
             var cts = new CancellationTokenSource();
             var connectDrateViaProgrammerViewModel = new ConnectDrateViaProgrammerViewModel();
             connectDrateViaProgrammerViewModel.SmartProgrammerConnected += async (object sender, ConnectDrateViaProgrammerViewModel.DrateViaProgrammerViewModel e) =>

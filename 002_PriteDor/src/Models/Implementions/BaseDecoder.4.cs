@@ -615,9 +615,10 @@ namespace PriteDor.Models.Implementions
                 } while (true);
 
                 await DecoderInternal.Car.CommandStation.ResumeAsync();
-                // TrySetResult is used because the band-name path may already have set the result
-                // to false.
-                response.TrySetResult(true);
+                // The decoder read, its file is saved where the user picks; the band-name path has
+                // already set the result to false and saves nothing.
+                if (!response.Task.IsCompleted)
+                    response.TrySetResult(await WriteLocomotiveProgrammingDataAsync());
             });
             // The caller receives the completion task right away. The work runs on the thread
             // pool, and the task completes only when that work sets a result.
