@@ -194,7 +194,9 @@ namespace PriteDor.ViewModels.Sound
                     bool callStoreChangesCommand = false;
                     await System.Threading.Tasks.Task.Delay(100);
                     // The slot is replaced before anything else is asked, so it holds the template
-                    // even if the user declines to store the changes.
+                    // even if the user declines to store the changes. The list holds no template's
+                    // samples and states: its full record is loaded first (as its preview does).
+                    await SelectedTemplate.Model.Load();
                     await Soundslot.ReplaceWithTemplate(SelectedTemplate.Model);
                     
                     // Only decoders can store changes on the device. Declining clears
