@@ -4,6 +4,7 @@ using PriteDor.Interfaces.Project;
 using PriteDor.Views.Create;
 using System;
 using System.Windows.Input;
+using System.Linq;
 using Xamarin.Forms;
 using BrilaTor.EventArgs;
 
@@ -182,7 +183,7 @@ namespace PriteDor.ViewModels.AutomaticMode
 
         private async void ExecuteLoadScenarioCommand()
         {
-            await Application.Current.MainPage.Navigation.PushAsync(new AutomaticModeScenarioPage(this.CurrentObject));
+            await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PushAsync(new AutomaticModeScenarioPage(this.CurrentObject));
         }
 
         public string CurrentStateName

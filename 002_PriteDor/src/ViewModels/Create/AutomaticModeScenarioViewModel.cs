@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
+using System.Linq;
 using Xamarin.Forms;
 using BrilaTor.EventArgs;
 using System.Threading.Tasks;
@@ -77,10 +78,10 @@ namespace PriteDor.ViewModels.Create
                 CurrentObject.AutomaticModeImportScenario(scenario);
 
                 // Pop the current page off the stack
-                await Application.Current.MainPage.Navigation.PopAsync();
+                await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PopAsync();
 
                 // Refresh the menu
-                ((Application.Current.MainPage as NavigationPage).CurrentPage as Views.MasterPage).ViewModel.RefreshMenu();
+                ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() ?? (Application.Current.MainPage as NavigationPage).CurrentPage) as Views.MasterPage).ViewModel.RefreshMenu();
 
                 // Remove the hud
                 App.OnRemoveHud(this, new System.EventArgs());

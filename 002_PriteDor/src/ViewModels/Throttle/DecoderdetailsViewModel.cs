@@ -16,6 +16,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using System.Linq;
 using Xamarin.Forms;
 using PlatformDatastore = BrilaTor.Models.DataStore;
 using static BrilaTor.Models.App;
@@ -420,7 +421,7 @@ namespace PriteDor.ViewModels.Throttle
             // the live decoder.
             locomotiv.Decoder.AutomaticReadConfigurationVariable = true;
             locomotiv.Decoder.AutomaticWriteConfigurationVariable = true;
-            await ((App)Xamarin.Forms.Application.Current).MainPage.Navigation.PushAsync(new MainPage(CurrentObject));
+            await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PushAsync(new MainPage(CurrentObject));
         }
         #endregion
 
