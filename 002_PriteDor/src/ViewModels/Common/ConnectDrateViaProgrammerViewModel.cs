@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using System.Linq;
 using Xamarin.Forms;
 using BrilaTor.EventArgs;
 using BrilaTor.Models;
@@ -136,7 +137,7 @@ namespace PriteDor.ViewModels.Common
 
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await Application.Current.MainPage.Navigation.PopAsync();
+                    await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PopAsync();
                 });
             };
 
@@ -240,7 +241,7 @@ namespace PriteDor.ViewModels.Common
                             // The message key includes the class name, so each connecting page can
                             // have its own text.
                             await ((App)Application.Current).MainPage.DisplayAlert(Translation.GetTranslation("dialog.connectionLostTitle"), Translation.GetTranslation("dialog.connectionLost" + this.GetType().Name + "Message"), Translation.GetTranslation("dialog.ok"));
-                            await ((App)Application.Current).MainPage.Navigation.PopToRootAsync();
+                            await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PopToRootAsync();
                         });
                     }
                 }

@@ -5,6 +5,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Threading;
 using System.Windows.Input;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace PriteDor.ViewModels.Common
@@ -148,7 +149,7 @@ namespace PriteDor.ViewModels.Common
 
                         Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await ((App)Xamarin.Forms.Application.Current).MainPage.Navigation.PopToRootAsync();
+                            await ((Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as Xamarin.Forms.FlyoutPage)?.Detail ?? Xamarin.Forms.Application.Current.MainPage).Navigation.PopToRootAsync();
                         });
 
                         return;
@@ -187,7 +188,7 @@ namespace PriteDor.ViewModels.Common
                             // time to run before the track sequence starts.
                             Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                             {
-                                await ((App)Xamarin.Forms.Application.Current).MainPage.Navigation.PopAsync();
+                                await ((Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as Xamarin.Forms.FlyoutPage)?.Detail ?? Xamarin.Forms.Application.Current.MainPage).Navigation.PopAsync();
 
                                 await System.Threading.Tasks.Task.Delay(300);
 
@@ -296,7 +297,7 @@ namespace PriteDor.ViewModels.Common
 
                             Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                             {
-                                await ((App)Xamarin.Forms.Application.Current).MainPage.Navigation.PopAsync();
+                                await ((Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as Xamarin.Forms.FlyoutPage)?.Detail ?? Xamarin.Forms.Application.Current.MainPage).Navigation.PopAsync();
 
                                 await System.Threading.Tasks.Task.Delay(300);
 
@@ -371,7 +372,7 @@ namespace PriteDor.ViewModels.Common
                             // Close Modal
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                await ((App)Application.Current).MainPage.Navigation.PopAsync();
+                                await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PopAsync();
 
                                 await System.Threading.Tasks.Task.Delay(300);
                             });
@@ -537,7 +538,7 @@ namespace PriteDor.ViewModels.Common
 
                             Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                             {
-                                await ((App)Xamarin.Forms.Application.Current).MainPage.Navigation.PopAsync();
+                                await ((Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as Xamarin.Forms.FlyoutPage)?.Detail ?? Xamarin.Forms.Application.Current.MainPage).Navigation.PopAsync();
 
                                 await System.Threading.Tasks.Task.Delay(300);
 
@@ -609,7 +610,7 @@ namespace PriteDor.ViewModels.Common
                     var connectPage = new ConnectDrateViaProgrammerPage(vm);
                     Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await ((NavigableElement)Xamarin.Forms.Application.Current.MainPage).Navigation.PushAsync(connectPage);
+                        await ((Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as Xamarin.Forms.FlyoutPage)?.Detail ?? Xamarin.Forms.Application.Current.MainPage).Navigation.PushAsync(connectPage);
                     });
                 }
             }

@@ -456,7 +456,7 @@ namespace PriteDor.Views.Common.Information
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await Application.Current.MainPage.DisplayAlert(Translation.GetTranslation("dialog.emergencyUpdateWarnTitle"), Translation.GetTranslation("dialog.emergencyUpdateWarnMessage"), Translation.GetTranslation("dialog.ok"));
-                    await Application.Current.MainPage.Navigation.PushAsync(new FirmwareUpdateDirectPage());
+                    await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PushAsync(new FirmwareUpdateDirectPage());
                 });
             }
 
@@ -509,7 +509,7 @@ namespace PriteDor.Views.Common.Information
                                         // navigation stack is unwound to the root.
                                         Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
 
-                                        Device.BeginInvokeOnMainThread(async () => await ((App)App.Current).MainPage.Navigation.PopToRootAsync());
+                                        Device.BeginInvokeOnMainThread(async () => await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PopToRootAsync());
                                         return;
                                     }
 
@@ -553,7 +553,7 @@ namespace PriteDor.Views.Common.Information
                                     // Starten des Load-Hud's
                                     Device.BeginInvokeOnMainThread(async () =>
                                     {
-                                        await ((App)App.Current).MainPage.Navigation.PopAsync(); // PopAsync, wegen Verbindungsvorgang fort setzen, zw.: hier ist die UI mit dem Anzeigen des Hud's Blockiert
+                                        await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PopAsync(); // PopAsync, wegen Verbindungsvorgang fort setzen, zw.: hier ist die UI mit dem Anzeigen des Hud's Blockiert
                                         await Task.Delay(300);
                                         BrilaTor.Models.App.OnShowHud(this, eventArgs);
                                     });
@@ -733,7 +733,7 @@ namespace PriteDor.Views.Common.Information
                                 // The handler is attached before the connect page is pushed so the
                                 // connection event cannot be missed.
                                 var connectPage = new ConnectDrateViaProgrammerPage(vm);
-                                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.Navigation.PushAsync(connectPage));                                
+                                Device.BeginInvokeOnMainThread(async () => await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PushAsync(connectPage));                                
                             }
                         }
                     }
