@@ -32,7 +32,7 @@ namespace PriteDor.Tests
 
         /// <summary>The app started, past its settings page ("next", and "no" to showing it on the next start; a later
         /// start goes straight to the welcome page).</summary>
-        static PriteDor.App OpenWelcome()
+        internal static PriteDor.App OpenWelcome()
         {
             // The product web service is not to be had: its address points at a closed port on this machine.
             Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", "http://127.0.0.1:9/psp/");
@@ -58,10 +58,10 @@ namespace PriteDor.Tests
         }
 
         /// <summary>Runs the app's main thread until the condition holds.</summary>
-        static void Run(Func<bool> until, int seconds = 30) => AndroidSystem.Loop(until, TimeSpan.FromSeconds(seconds));
+        internal static void Run(Func<bool> until, int seconds = 30) => AndroidSystem.Loop(until, TimeSpan.FromSeconds(seconds));
 
         /// <summary>The open dialog of that kind, the latest (waits for it); one just answered may still be listed a moment.</summary>
-        static T Dialog<T>() where T : class
+        internal static T Dialog<T>() where T : class
         {
             static bool Open(object d) => d switch { AlertArguments a => !a.Result.Task.IsCompleted, ActionSheetArguments a => !a.Result.Task.IsCompleted, _ => true };
             T dialog = null;
@@ -70,9 +70,9 @@ namespace PriteDor.Tests
             return dialog;
         }
 
-        static void Tap(ToolbarItem item) => ((IMenuItemController)item).Activate();
+        internal static void Tap(ToolbarItem item) => ((IMenuItemController)item).Activate();
 
-        static IEnumerable<Element> Tree(Element element)
+        internal static IEnumerable<Element> Tree(Element element)
         {
             yield return element;
             foreach (Element child in ((IElementController)element).LogicalChildren)
@@ -80,14 +80,14 @@ namespace PriteDor.Tests
                     yield return e;
         }
 
-        static T Shown<T>() where T : Page
+        internal static T Shown<T>() where T : Page
         {
             Run(() => AndroidScreen.CurrentPage is T, 40);
             return Assert.IsType<T>(AndroidScreen.CurrentPage);
         }
 
         /// <summary>Taps a button of the main page and returns the page its left menu opens first.</summary>
-        static MasterPage OpenFromMainPage(PriteDor.App app, MainPage main, string button)
+        internal static MasterPage OpenFromMainPage(PriteDor.App app, MainPage main, string button)
         {
             Tree(main).OfType<ButtonFrameControl>().Single(b => b.IsVisible && b.TranslationKey == button).Command.Execute(null);
             Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage && !(AndroidScreen.CurrentPage is Rg.Plugins.Popup.Pages.PopupPage), 40);

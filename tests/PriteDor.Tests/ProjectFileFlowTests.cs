@@ -90,7 +90,7 @@ namespace PriteDor.Tests
             new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Tree));
 
         /// <summary>The welcome page's project button, "open project", and the file the document picker gives.</summary>
-        static void OpenProject(string path)
+        internal static void OpenProject(string path)
         {
             Environment.SetEnvironmentVariable("ANDROID_PICK_FILE", path);
             try
@@ -105,7 +105,7 @@ namespace PriteDor.Tests
             }
         }
 
-        static string NewProjectFile(string content = null)
+        internal static string NewProjectFile(string content = null)
         {
             string path = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "project-" + Guid.NewGuid().ToString("N") + ".spp");
             File.WriteAllText(path, content ?? new LocomotiveProgrammingFile(eDecoderModel.Soldera56126).Json);

@@ -1604,8 +1604,8 @@ namespace PriteDor.Models.Implementions
             {
                 if (isComplexMappingEnabledConfigurationVariable == null)
                 {
-                    // Another CV29 helper, read as a flag.
-                    isComplexMappingEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 29, BrilaTor.Enums.eConfigurationVariableType.Flag, "Complex CV", "Mapping Enabled"); ;
+                    // CV 96, as the repeat in BaseDecoder.4 had it (CV 29 holds direction and protocol bits).
+                    isComplexMappingEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 96, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Is Complex Function Mapping Enabled", "");
                 }
                 return isComplexMappingEnabledConfigurationVariable;
             }

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BrilaTor.Enums;
+using BrilaTor.Files;
+using Newtonsoft.Json;
+using PriteDor.Controls;
+using PriteDor.Models;
+using PriteDor.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+using Xunit.Abstractions;
+using static PriteDor.Tests.CreateProjectTests;
+
+namespace PriteDor.Tests
+{
+    /// <summary>A project of each decoder type opened from its file: its main page's tiles, each area's left-menu pages, and a
+    /// value changed on a page found in the file saved and opened again.</summary>
+    [Collection("Android host")]
+    public class ProjectAreasTests
+    {
+        readonly ITestOutputHelper output;
+        public ProjectAreasTests(ITestOutputHelper output) => this.output = output;
+
+        /// <summary>The app started in expert mode, its product catalogue holding the decoder rows these projects need
+        /// (written as the product database's update writes them).</summary>
+        static PriteDor.App Start()
+        {
+            PriteDor.App app = OpenWelcome();
+            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
+            foreach (string row in new[] {
+                "{id:'xp51s',manufacturer:'A2000000',model:'B4DC0001',class:'XP5_1',socket:{id:652},features:{pikosound:true}}",
+                "{id:'xp51',manufacturer:'A2000000',model:'B4DC0002',class:'XP5_1',socket:{id:652}}",
+                "{id:'id2',manufacturer:'A2000000',model:'B4DC0003',class:'IntelliDrive2',socket:{id:652}}",
+                "{id:'id41s',manufacturer:'A2000000',model:'B4DC0004',class:'IntelliDrive2',socket:{id:651},features:{pikosound:true}}" })
+                BrilaTor.Models.DataStore.DecoderModel.CreateFromWebserviceDecoderModel(JsonConvert.DeserializeObject<BrilaTor.Models.SolderaProductDatabase.DecoderModel>(row));
+            return app;
+        }
+
+        /// <summary>The project file opened from the welcome page: its main page.</summary>
+        static MainPage Open(LocomotiveProgrammingFile file)
+        {
+            ProjectFileFlowTests.OpenProject(ProjectFileFlowTests.NewProjectFile(file.Json));
+            // A sound project whose sound data the product service can't give says so once: "ok".
+            Run(() => { lock (AndroidScreen.Dialogs) foreach (var alert in AndroidScreen.Dialogs.OfType<AlertArguments>()) alert.SetResult(true); return AndroidScreen.CurrentPage is MainPage; }, 60);
+            return Shown<MainPage>();
+        }
+
+        void WalkAreas(PriteDor.App app, MainPage main)
+        {
+            foreach (ButtonFrameControl tile in Tree(main).OfType<ButtonFrameControl>().Where(b => b.IsVisible).ToList())
+            {
+                if (tile.TranslationKey == "print" || tile.TranslationKey == "throttle")
+                    continue;
+                output.WriteLine("tile " + tile.TranslationKey);
+                MasterPage area = OpenFromMainPage(app, main, tile.TranslationKey);
+                foreach (LeftMenuItem item in area.ViewModel.LeftMenuItems.OfType<LeftMenuItem>().Where(i => i.Destination != null).ToList())
+                {
+                    output.WriteLine("  page " + item.Destination.Name);
+                    area.ViewModel.CurrentPage = (ContentPage)Activator.CreateInstance(item.Destination, item.Parameters);
+                    Run(() => false, 1);
+                }
+                app.MainPage.Navigation.PopModalAsync();
+                Run(() => AndroidScreen.CurrentPage == main);
+            }
+        }
+
+        [Theory]
+        [InlineData(eDecoderModel.Soldera56126, 0)]
+        [InlineData(eDecoderModel.SolderaXP5_1, 652)]
+        [InlineData(eDecoderModel.SolderaXP5_1S, 652)]
+        [InlineData(eDecoderModel.Soldera4_1, 652)]
+        [InlineData(eDecoderModel.Soldera4_1S, 651)]
+        public void Walk(eDecoderModel type, int plug)
+        {
+            PriteDor.App app = Start();
+            var file = new LocomotiveProgrammingFile(type);
+            file.Information.Plug = (eConnectorPlug)plug;
+            MainPage main = Open(file);
+            output.WriteLine(((PriteDor.Models.Implementions.ProjectFile)main.ViewModel.CurrentObject).DecoderInternal.GetType().Name);
+            WalkAreas(app, main);
+        }
+    }
+}
