@@ -68,6 +68,80 @@ namespace PriteDor.Tests
             }
         }
 
+        /// <summary>The value of the visible property control with that translation key, set as its switch, slider or entry sets it.</summary>
+        static void Change(Page page, string key, object value)
+        {
+            View control = Tree(page).OfType<View>().First(v => v.IsVisible && v.GetType().GetProperty("TranslationKey")?.GetValue(v) as string == key);
+            control.GetType().GetProperty("Value").SetValue(control, value);
+            Run(() => false, 1);
+        }
+
+        /// <summary>The left-menu page of that type opened in the area the main page's tile opens.</summary>
+        static T OpenPage<T>(PriteDor.App app, MainPage main, string tile, int index = 0) where T : ContentPage
+        {
+            MasterPage area = OpenFromMainPage(app, main, tile);
+            LeftMenuItem item = area.ViewModel.LeftMenuItems.OfType<LeftMenuItem>().Where(i => i.Destination == typeof(T)).ElementAt(index);
+            area.ViewModel.CurrentPage = (ContentPage)Activator.CreateInstance(item.Destination, item.Parameters);
+            return Shown<T>();
+        }
+
+        /// <summary>Back on the main page, the project saved into Downloads and its saved file read.</summary>
+        static LocomotiveProgrammingFile SaveAndRead(PriteDor.App app, MainPage main)
+        {
+            while (app.MainPage.Navigation.ModalStack.Count > 0)
+                app.MainPage.Navigation.PopModalAsync();
+            Run(() => AndroidScreen.CurrentPage == main);
+            Tap(main.ToolbarItems.Single(t => t.Text == "toolbar.saveFile"));
+            string name = Guid.NewGuid().ToString("N");
+            Dialog<PromptArguments>().SetResult(name);
+            string saved = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, Android.OS.Environment.DirectoryDownloads, name + ".spp");
+            Run(() => File.Exists(saved) && new FileInfo(saved).Length > 0);
+            Run(() => false, 1);
+            using var stream = File.OpenRead(saved);
+            return LocomotiveProgrammingFile.LoadFromSteam(stream);
+        }
+
+        static MainPage OpenNew(eDecoderModel type, int plug = 652, Action<LocomotiveProgrammingFile> fill = null)
+        {
+            var file = new LocomotiveProgrammingFile(type);
+            file.Information.Plug = (eConnectorPlug)plug;
+            fill?.Invoke(file);
+            return Open(file);
+        }
+
+        [Fact]
+        public void EngineValueIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1);
+            Change(OpenPage<PriteDor.Views.Engine.SpeedSettingsPage>(app, main, "engine"), "speedSettingVoltageMinimum", 20d);
+            Assert.Equal((byte)20, SaveAndRead(app, main).Behavior.EngineVoltageMinimum);
+        }
+
+        [Fact]
+        public void EquipmentValueIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1);
+            Change(OpenPage<PriteDor.Views.Equipment.EquipmentGeneralPage>(app, main, "equipment"), "connectorCouplingsInterchanged", true);
+            Assert.True(SaveAndRead(app, main).Behavior.CouplingInterchanged);
+        }
+
+        [Fact]
+        public void SoundValueIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1S);
+            Change(OpenPage<PriteDor.Views.Sound.SoundGeneralPage>(app, main, "sound"), "soundGlobalVolume", 100d);
+            Assert.Equal((byte)100, SaveAndRead(app, main).Behavior.Sound.VolumeDefault);
+        }
+
         [Theory]
         [InlineData(eDecoderModel.Soldera56126, 0)]
         [InlineData(eDecoderModel.SolderaXP5_1, 652)]
