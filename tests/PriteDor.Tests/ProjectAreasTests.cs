@@ -142,6 +142,51 @@ namespace PriteDor.Tests
             Assert.Equal((byte)100, SaveAndRead(app, main).Behavior.Sound.VolumeDefault);
         }
 
+        /// <summary>The left menu's "add" item of the area the tile opens, tapped: the page it gives.</summary>
+        static T Add<T>(PriteDor.App app, MainPage main, string tile) where T : ContentPage
+        {
+            MasterPage area = OpenFromMainPage(app, main, tile);
+            area.ViewModel.CurrentPage = area.ViewModel.LeftMenuItems.OfType<LeftMenuItem>().Single(i => i.TranslationKey == "add").Task();
+            return Shown<T>();
+        }
+
+        [Fact]
+        public void FunctionKeyAddedAndNamedIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1);
+            var key = Add<PriteDor.Views.FunctionKeys.ToggleFunctionKeyPage>(app, main, "functionkey");
+            Tap(key.ToolbarItemEdit);
+            Change(Shown<PriteDor.Views.FunctionKeys.FunctionDetailPage>(), "functionKeyDescription", "Horn");
+            Assert.Equal("Horn", SaveAndRead(app, main).Functions[0].Name.Translation);
+        }
+
+        [Fact]
+        public void MappingAddedWithItsOutputIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1);
+            var mapping = Add<PriteDor.Views.FunctionMapping.MappingDetailPage>(app, main, "functionMapping");
+            mapping.ViewModel.ResultPhysical = new[] { eConnectorPhysical.AUX1 };
+            Change(mapping, "functionMappingDirectionTravel", true);
+            Assert.Contains(SaveAndRead(app, main).Mappings, m => m.OutsPhysical.Contains(eConnectorPhysical.AUX1));
+        }
+
+        [Fact]
+        public void SoundslotAddedAndNamedIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1S);
+            Change(Add<PriteDor.Views.Sound.SoudslotPage>(app, main, "sound"), "soundslotName", "Whistle");
+            Assert.Equal("Whistle", SaveAndRead(app, main).Soundslots.Values.Single().Name.Translation);
+        }
+
         [Theory]
         [InlineData(eDecoderModel.Soldera56126, 0)]
         [InlineData(eDecoderModel.SolderaXP5_1, 652)]

@@ -401,6 +401,9 @@ namespace PriteDor.ViewModels
                                 (CurrentObject as INotifyPropertyChanged).PropertyChanged += MasterViewModel_Connectors_PropertyChanged;
                         }
 
+                        if (CurrentObject is ITrainBusMapping && (CurrentObject as ITrainBusMapping).HasTrainBus)
+                            LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "trainBus", Destination = typeof(TrainBusPage), Parameters = new object[] { CurrentObject } });
+
                         break;
 
                     case "engine":
@@ -427,6 +430,16 @@ namespace PriteDor.ViewModels
                         Title = Translation.GetTranslation("title.functionKeys");
 
                         LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "functionKeysGeneral", Destination = typeof(FunctionKeysGeneralPage), Parameters = new object[] { CurrentObject } });
+
+                        // A project adds the lowest function key it lacks, as the mapping menu adds a mapping.
+                        if (CurrentObject is IProject && CurrentObject is IFunctionKeys)
+                            LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "add", Task = delegate () {
+                                byte number = 0;
+                                while (Array.Exists((CurrentObject as IFunctionKeys).GetFunctionKeys(), k => k.Number == number)) number++;
+                                IFunctionKey function = (CurrentObject as IFunctionKeys).AddFunctionKey(number);
+                                LeftMenuItems.Add(new LeftMenuItem() { Title = string.Format("F{0}: {1}", function.Number, function.Name), Destination = typeof(ToggleFunctionKeyPage), Parameters = new object[] { CurrentObject, function } });
+                                return new ToggleFunctionKeyPage(CurrentObject as IFunctionKeys, function);
+                            } });
 
                         LeftMenuItems.Add(new LeftMenuSeparator());
 
@@ -547,6 +560,16 @@ namespace PriteDor.ViewModels
                         if (CurrentObject is ILoadControl && (CurrentObject as ILoadControl).HasLoadControl)
                             LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "soundLoadControl", Destination = typeof(SoundLoadControlPage), Parameters = new object[] { CurrentObject } });
 
+                        if (CurrentObject is ISounds && (CurrentObject as ISounds).HasSoundfiles)
+                            LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "soundFiles", Destination = typeof(SoundfilesPage), Parameters = new object[] { CurrentObject } });
+
+                        if (CurrentObject is IProject && CurrentObject is ISounds)
+                            LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "add", Task = delegate () {
+                                ISoundslot soundSlot = (CurrentObject as ISounds).AddSoundslot(null);
+                                LeftMenuItems.Add(new LeftMenuItem() { Title = string.Format("S{0}: -", soundSlot.Id), Destination = typeof(SoudslotPage), Parameters = new object[] { CurrentObject, soundSlot } });
+                                return new SoudslotPage(CurrentObject as IProject, soundSlot);
+                            } });
+
 
                         if (CurrentObject is ISounds)
                             foreach (ISoundslot soundSlot in (CurrentObject as ISounds).GetSoundslots())
@@ -591,6 +614,9 @@ namespace PriteDor.ViewModels
                                 
                             if((CurrentObject as IConfigurationVariables).HasExportConfigurationVariables)
                                 LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "cvExport", Destination = typeof(ExportConfigurationVariablesPage), Parameters = new object[] { CurrentObject } });
+
+                            if (CurrentObject is IProject)
+                                LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "cvProject", Destination = typeof(ProjectConfigurationVariablesPage), Parameters = new object[] { CurrentObject } });
                         }
                         break;
 
