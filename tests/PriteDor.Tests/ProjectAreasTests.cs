@@ -164,16 +164,19 @@ namespace PriteDor.Tests
         }
 
         [Fact]
-        public void MappingAddedWithItsOutputIsInTheSavedFile()
+        public void MappingChangedOnItsPageIsInTheSavedFile()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
                 return;
             PriteDor.App app = Start();
-            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1);
-            var mapping = Add<PriteDor.Views.FunctionMapping.MappingDetailPage>(app, main, "functionMapping");
-            mapping.ViewModel.ResultPhysical = new[] { eConnectorPhysical.AUX1 };
+            MainPage main = OpenNew(eDecoderModel.Soldera56126, 0);
+            var mapping = OpenPage<PriteDor.Views.FunctionMapping.MappingDetailPage>(app, main, "functionMapping", 1);
+            mapping.ViewModel.ResultPhysical = new[] { eConnectorPhysical.AUX1, eConnectorPhysical.AUX3 };
             Change(mapping, "functionMappingDirectionTravel", true);
-            Assert.Contains(SaveAndRead(app, main).Mappings, m => m.OutsPhysical.Contains(eConnectorPhysical.AUX1));
+            Change(mapping, "functionMappingDirectionForward", true);
+            var saved = SaveAndRead(app, main);
+            Assert.Contains(saved.Mappings, m => m.Direction == true && m.OutsPhysical.SequenceEqual(new eConnectorName[] { eConnectorPhysical.AUX1, eConnectorPhysical.AUX3 }));
+            Assert.Contains(saved.Mappings, m => m.OutsPhysical.Contains(eConnectorPhysical.AUX3));
         }
 
         [Fact]
