@@ -190,6 +190,22 @@ namespace PriteDor.Tests
             Assert.Equal("Whistle", SaveAndRead(app, main).Soundslots.Values.Single().Name.Translation);
         }
 
+        [Fact]
+        public void AnalogValueIsInTheSavedFileAndItsCvLineFollows()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.Soldera56126, 0);
+            var analog = OpenPage<PriteDor.Views.AnalogConfiguration.AnalogProtocolsPage>(app, main, "analog_configuration");
+            var dc = Tree(analog).OfType<PropertyCheckboxControl>().Single(c => c.TranslationKey == "analogDc");
+            Label cvLine() => Tree(dc).OfType<Label>().Single(l => (l.Text ?? "").StartsWith("CV "));
+            string before = cvLine().Text;
+            Change(analog, "analogDc", false);
+            Assert.NotEqual(before, cvLine().Text);
+            Assert.False(SaveAndRead(app, main).Behavior.IsDirectCurrentEnabled);
+        }
+
         [Theory]
         [InlineData(eDecoderModel.Soldera56126, 0)]
         [InlineData(eDecoderModel.SolderaXP5_1, 652)]

@@ -23,6 +23,10 @@ namespace PriteDor.ViewModels
         {
             ConfigurationVariables = cv;
             IsName = isName;
+            // A CV's changed value changes the line ("CV x.y: v (CV = n)").
+            foreach (ConfigurationVariable variable in cv ?? new ConfigurationVariable[0])
+                if (variable != null)
+                    variable.PropertyChanged += (sender, e) => { PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Title))); PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(IsVisible))); };
         }
 
         public string Title
