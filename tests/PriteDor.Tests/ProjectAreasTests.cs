@@ -12,7 +12,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
-using Xunit.Abstractions;
 using static PriteDor.Tests.CreateProjectTests;
 
 namespace PriteDor.Tests
@@ -22,9 +21,6 @@ namespace PriteDor.Tests
     [Collection("Android host")]
     public class ProjectAreasTests
     {
-        readonly ITestOutputHelper output;
-        public ProjectAreasTests(ITestOutputHelper output) => this.output = output;
-
         /// <summary>The app started in expert mode, its product catalogue holding the decoder rows these projects need
         /// (written as the product database's update writes them).</summary>
         static PriteDor.App Start()
@@ -47,25 +43,6 @@ namespace PriteDor.Tests
             // A sound project whose sound data the product service can't give says so once: "ok".
             Run(() => { lock (AndroidScreen.Dialogs) foreach (var alert in AndroidScreen.Dialogs.OfType<AlertArguments>()) alert.SetResult(true); return AndroidScreen.CurrentPage is MainPage; }, 60);
             return Shown<MainPage>();
-        }
-
-        void WalkAreas(PriteDor.App app, MainPage main)
-        {
-            foreach (ButtonFrameControl tile in Tree(main).OfType<ButtonFrameControl>().Where(b => b.IsVisible).ToList())
-            {
-                if (tile.TranslationKey == "print" || tile.TranslationKey == "throttle")
-                    continue;
-                output.WriteLine("tile " + tile.TranslationKey);
-                MasterPage area = OpenFromMainPage(app, main, tile.TranslationKey);
-                foreach (LeftMenuItem item in area.ViewModel.LeftMenuItems.OfType<LeftMenuItem>().Where(i => i.Destination != null).ToList())
-                {
-                    output.WriteLine("  page " + item.Destination.Name);
-                    area.ViewModel.CurrentPage = (ContentPage)Activator.CreateInstance(item.Destination, item.Parameters);
-                    Run(() => false, 1);
-                }
-                app.MainPage.Navigation.PopModalAsync();
-                Run(() => AndroidScreen.CurrentPage == main);
-            }
         }
 
         /// <summary>The value of the visible property control with that translation key, set as its switch, slider or entry sets it.</summary>
@@ -206,20 +183,38 @@ namespace PriteDor.Tests
             Assert.False(SaveAndRead(app, main).Behavior.IsDirectCurrentEnabled);
         }
 
-        [Theory]
-        [InlineData(eDecoderModel.Soldera56126, 0)]
-        [InlineData(eDecoderModel.SolderaXP5_1, 652)]
-        [InlineData(eDecoderModel.SolderaXP5_1S, 652)]
-        [InlineData(eDecoderModel.Soldera4_1, 652)]
-        [InlineData(eDecoderModel.Soldera4_1S, 651)]
-        public void Walk(eDecoderModel type, int plug)
+        [Fact]
+        public void ProjectOfEachDecoderTypeOpensItsTilesAndEveryLeftMenuPage()
         {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
             PriteDor.App app = Start();
-            var file = new LocomotiveProgrammingFile(type);
-            file.Information.Plug = (eConnectorPlug)plug;
-            MainPage main = Open(file);
-            output.WriteLine(((PriteDor.Models.Implementions.ProjectFile)main.ViewModel.CurrentObject).DecoderInternal.GetType().Name);
-            WalkAreas(app, main);
+            foreach (var (type, plug, decoder, tiles) in new[] {
+                (eDecoderModel.Soldera56126, 0, "SolderaFunctionDecoder46212", "information equipment functionMapping functionkey analog_configuration cv"),
+                (eDecoderModel.SolderaXP5_1, 652, "DrateViaDecoderXP5_1", "information engine equipment functionMapping functionkey analog_configuration cv"),
+                (eDecoderModel.SolderaXP5_1S, 652, "DrateViaDecoderXP5_1", "information engine equipment functionMapping functionkey sound analog_configuration cv"),
+                (eDecoderModel.Soldera4_1, 652, "DrateViaDecoder4_1", "information engine equipment functionMapping functionkey analog_configuration cv"),
+                (eDecoderModel.Soldera4_1S, 651, "DrateViaDecoder4_1Sound", "information engine equipment functionMapping functionkey sound analog_configuration cv") })
+            {
+                MainPage main = OpenNew(type, plug);
+                Assert.Equal(decoder, ((PriteDor.Models.Implementions.ProjectFile)main.ViewModel.CurrentObject).DecoderInternal.GetType().Name);
+                string[] shown = Tree(main).OfType<ButtonFrameControl>().Where(b => b.IsVisible).Select(b => b.TranslationKey).Except(new[] { "throttle", "print" }).ToArray();
+                Assert.Equal(tiles.Split(' '), shown);
+                foreach (string tile in shown)
+                {
+                    MasterPage area = OpenFromMainPage(app, main, tile);
+                    foreach (LeftMenuItem item in area.ViewModel.LeftMenuItems.OfType<LeftMenuItem>().Where(i => i.Destination != null).ToList())
+                    {
+                        area.ViewModel.CurrentPage = (ContentPage)Activator.CreateInstance(item.Destination, item.Parameters);
+                        Run(() => AndroidScreen.CurrentPage?.GetType() == item.Destination);
+                        Assert.IsType(item.Destination, AndroidScreen.CurrentPage);
+                    }
+                    app.MainPage.Navigation.PopModalAsync();
+                    Run(() => AndroidScreen.CurrentPage == main);
+                }
+                app.MainPage.Navigation.PopToRootAsync();
+                Run(() => AndroidScreen.CurrentPage is WelcomeCompactPage);
+            }
         }
     }
 }

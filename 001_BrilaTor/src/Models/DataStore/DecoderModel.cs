@@ -735,7 +735,7 @@ namespace BrilaTor.Models.DataStore
 
 				if (storedDecoderModel != null)
 				{
-					DecoderModels.Add(storedDecoderModel.Id.ToUpper(), storedDecoderModel);
+					DecoderModels.Add(manufacturer + model, storedDecoderModel);
 					return storedDecoderModel;
 				}
 			}
