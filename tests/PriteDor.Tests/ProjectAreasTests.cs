@@ -115,7 +115,10 @@ namespace PriteDor.Tests
                 return;
             PriteDor.App app = Start();
             MainPage main = OpenNew(eDecoderModel.SolderaXP5_1S);
-            Change(OpenPage<PriteDor.Views.Sound.SoundGeneralPage>(app, main, "sound"), "soundGlobalVolume", 100d);
+            var sound = OpenPage<PriteDor.Views.Sound.SoundGeneralPage>(app, main, "sound");
+            // The page shows the project's value (a new project's default volume), not the control's own 0.
+            Assert.Equal(128d, Tree(sound).OfType<PropertySliderControl>().Single(c => c.TranslationKey == "soundGlobalVolume").Value);
+            Change(sound, "soundGlobalVolume", 100d);
             Assert.Equal((byte)100, SaveAndRead(app, main).Behavior.Sound.VolumeDefault);
         }
 
