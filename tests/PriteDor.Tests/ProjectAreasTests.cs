@@ -160,6 +160,18 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void Xp51MappingAddedWithItsOutputIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1);
+            var mapping = Add<PriteDor.Views.FunctionMapping.MappingDetailPage>(app, main, "functionMapping");
+            mapping.ViewModel.ResultPhysical = new[] { eConnectorPhysical.AUX1 };
+            Assert.Contains(SaveAndRead(app, main).Mappings, m => m.OutsPhysical.Contains(eConnectorPhysical.AUX1));
+        }
+
+        [Fact]
         public void SoundslotAddedAndNamedIsInTheSavedFile()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))

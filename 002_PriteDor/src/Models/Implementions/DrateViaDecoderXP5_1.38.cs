@@ -297,9 +297,9 @@ namespace PriteDor.Models.Implementions
             ExtendedAuxLong = 0xb0,
 
             /// <summary>
-            ///     Type of a new mapping before a block type is chosen; never read from or written to a CV
+            ///     Type of a new mapping before a block type is chosen: an empty block, as None
             /// </summary>
-            Direction
+            Direction = None
         }
     }
 }
