@@ -754,7 +754,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                     {
                         solderaArticleNumber = null;
                         var tmp = AsyncHelpers.RunSync(async () => await SolderaProductInformation.FindProductInformationByName(true, Car.Name));
-                        if (tmp.Length == 1 && tmp[0].Number.Length > 0)
+                        if (tmp != null && tmp.Length == 1 && tmp[0].Number.Length > 0)
                         {
                             SetSolderaArticleNumber(tmp[0].Number[0]);
                         }
