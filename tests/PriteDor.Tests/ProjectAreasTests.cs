@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using BrilaTor.Enums;
 using BrilaTor.Files;
-using Newtonsoft.Json;
 using PriteDor.Controls;
 using PriteDor.Models;
 using PriteDor.Views;
@@ -21,18 +20,13 @@ namespace PriteDor.Tests
     [Collection("Android host")]
     public class ProjectAreasTests
     {
-        /// <summary>The app started in expert mode, its product catalogue holding the decoder rows these projects need
-        /// (written as the product database's update writes them).</summary>
+        /// <summary>The app started in expert mode, once its first start has filled the product catalogue from the library's
+        /// offline snapshot (XP5.1 and IntelliDrive2 models with and without sound, on PluX22).</summary>
         static PriteDor.App Start()
         {
             PriteDor.App app = OpenWelcome();
             PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
-            foreach (string row in new[] {
-                "{id:'xp51s',manufacturer:'A2000000',model:'B4DC0001',class:'XP5_1',socket:{id:652},features:{pikosound:true}}",
-                "{id:'xp51',manufacturer:'A2000000',model:'B4DC0002',class:'XP5_1',socket:{id:652}}",
-                "{id:'id2',manufacturer:'A2000000',model:'B4DC0003',class:'IntelliDrive2',socket:{id:652}}",
-                "{id:'id41s',manufacturer:'A2000000',model:'B4DC0004',class:'IntelliDrive2',socket:{id:651},features:{pikosound:true}}" })
-                BrilaTor.Models.DataStore.DecoderModel.CreateFromWebserviceDecoderModel(JsonConvert.DeserializeObject<BrilaTor.Models.SolderaProductDatabase.DecoderModel>(row));
+            Run(() => BrilaTor.Helpers.AsyncHelpers.RunSync(() => BrilaTor.Models.DataStore.DecoderModel.GetDecoderModels()).Length >= 5);
             return app;
         }
 
@@ -78,7 +72,7 @@ namespace PriteDor.Tests
             return LocomotiveProgrammingFile.LoadFromSteam(stream);
         }
 
-        static MainPage OpenNew(eDecoderModel type, int plug = 652, Action<LocomotiveProgrammingFile> fill = null)
+        static MainPage OpenNew(eDecoderModel type, int plug = (int)eConnectorPlug.NMRA_PluX22, Action<LocomotiveProgrammingFile> fill = null)
         {
             var file = new LocomotiveProgrammingFile(type);
             file.Information.Plug = (eConnectorPlug)plug;
@@ -206,10 +200,10 @@ namespace PriteDor.Tests
             PriteDor.App app = Start();
             foreach (var (type, plug, decoder, tiles) in new[] {
                 (eDecoderModel.Soldera56126, 0, "SolderaFunctionDecoder46212", "information equipment functionMapping functionkey analog_configuration cv"),
-                (eDecoderModel.SolderaXP5_1, 652, "DrateViaDecoderXP5_1", "information engine equipment functionMapping functionkey analog_configuration cv"),
-                (eDecoderModel.SolderaXP5_1S, 652, "DrateViaDecoderXP5_1", "information engine equipment functionMapping functionkey sound analog_configuration cv"),
-                (eDecoderModel.Soldera4_1, 652, "DrateViaDecoder4_1", "information engine equipment functionMapping functionkey analog_configuration cv"),
-                (eDecoderModel.Soldera4_1S, 651, "DrateViaDecoder4_1Sound", "information engine equipment functionMapping functionkey sound analog_configuration cv") })
+                (eDecoderModel.SolderaXP5_1, (int)eConnectorPlug.NMRA_PluX22, "DrateViaDecoderXP5_1", "information engine equipment functionMapping functionkey analog_configuration cv"),
+                (eDecoderModel.SolderaXP5_1S, (int)eConnectorPlug.NMRA_PluX22, "DrateViaDecoderXP5_1", "information engine equipment functionMapping functionkey sound analog_configuration cv"),
+                (eDecoderModel.Soldera4_1, (int)eConnectorPlug.NMRA_PluX22, "DrateViaDecoder4_1", "information engine equipment functionMapping functionkey analog_configuration cv"),
+                (eDecoderModel.Soldera4_1S, (int)eConnectorPlug.NMRA_PluX22, "DrateViaDecoder4_1Sound", "information engine equipment functionMapping functionkey sound analog_configuration cv") })
             {
                 MainPage main = OpenNew(type, plug);
                 Assert.Equal(decoder, ((PriteDor.Models.Implementions.ProjectFile)main.ViewModel.CurrentObject).DecoderInternal.GetType().Name);
