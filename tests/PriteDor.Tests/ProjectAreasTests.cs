@@ -72,11 +72,11 @@ namespace PriteDor.Tests
             return LocomotiveProgrammingFile.LoadFromSteam(stream);
         }
 
-        static MainPage OpenNew(eDecoderModel type, int plug = (int)eConnectorPlug.NMRA_PluX22, Action<LocomotiveProgrammingFile> fill = null)
+        /// <summary>A new project file of that decoder type and plug, opened.</summary>
+        static MainPage OpenNew(eDecoderModel type, int plug = (int)eConnectorPlug.NMRA_PluX22)
         {
             var file = new LocomotiveProgrammingFile(type);
             file.Information.Plug = (eConnectorPlug)plug;
-            fill?.Invoke(file);
             return Open(file);
         }
 
@@ -148,9 +148,7 @@ namespace PriteDor.Tests
             mapping.ViewModel.ResultPhysical = new[] { eConnectorPhysical.AUX1, eConnectorPhysical.AUX3 };
             Change(mapping, "functionMappingDirectionTravel", true);
             Change(mapping, "functionMappingDirectionForward", true);
-            var saved = SaveAndRead(app, main);
-            Assert.Contains(saved.Mappings, m => m.Direction == true && m.OutsPhysical.SequenceEqual(new eConnectorName[] { eConnectorPhysical.AUX1, eConnectorPhysical.AUX3 }));
-            Assert.Contains(saved.Mappings, m => m.OutsPhysical.Contains(eConnectorPhysical.AUX3));
+            Assert.Contains(SaveAndRead(app, main).Mappings, m => m.Direction == true && m.OutsPhysical.SequenceEqual(new eConnectorName[] { eConnectorPhysical.AUX1, eConnectorPhysical.AUX3 }));
         }
 
         [Fact]
