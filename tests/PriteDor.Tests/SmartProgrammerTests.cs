@@ -56,7 +56,7 @@ namespace PriteDor.Tests
                 Run(() => { while (found == null && Log.TryTake(out string line)) if (match(line)) found = line; return found != null; }, seconds);
                 if (found == null)
                     lock (all)
-                        Assert.Fail($"no \"{start}\" from the programmer:\n{AndroidScreen.Render()}\n{string.Join("\n", all.TakeLast(80))}");
+                        Assert.Fail($"no \"{start}\" from the programmer:\n{AndroidScreen.Render()}\n{string.Join("\n", all.Where(l => l != "> FE0100" && !l.StartsWith("< FE01")).TakeLast(150))}");
                 return found;
             }
 
@@ -155,6 +155,52 @@ namespace PriteDor.Tests
             ((IButtonController)Tree(basic).OfType<Button>().Single(b => b.Text == "toolbar.saveLoco")).SendClicked();
             programmer.Expect("> 011109000000000005");
             programmer.Expect("< 01110A00000000000005");
+        }
+
+        [Fact]
+        public void ProgramDecoderOnAnEmptyTrackSaysNoDecoderWasFound()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn(null);
+            var (app, welcome) = StartAtWelcome(programmer);
+
+            welcome.ViewModel.ProgramDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => { lock (AndroidScreen.Dialogs) return AndroidScreen.Dialogs.OfType<AlertArguments>().Any(a => a.Title == "dialog.noDecoderFoundTitle"); }, 180);
+            Assert.Equal("dialog.noDecoderFoundTitle", Dialog<AlertArguments>().Title);
+        }
+
+        [Fact(Skip = "the write page checks the decoder against its product-catalogue entry, which stubs/ProductService serves (not yet on main)")]
+        public void WriteToDecoderWritesAProjectsCvsIntoTheDecoder()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("function-decoder.txt");
+            var (app, welcome) = StartAtWelcome(programmer);
+
+            // A function-decoder project without template, at address 7.
+            app.MainPage.Navigation.PushAsync(new PriteDor.Views.Create.BeginWithTemplatePage(BrilaTor.Enums.eDecoderModel.SolderaFunctionDecoder8_5_9));
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Create.BeginWithTemplatePage);
+            var templates = (PriteDor.Views.Create.BeginWithTemplatePage)AndroidScreen.CurrentPage;
+            ((IMenuItemController)templates.ToolbarCreateWithoutTemplate).Activate();
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Create.BeginWithEmptyPage);
+            var empty = (PriteDor.Views.Create.BeginWithEmptyPage)AndroidScreen.CurrentPage;
+            List<Entry> entries = Tree(empty).OfType<Entry>().ToList();
+            entries[0].Text = "Wagen";
+            entries[1].Text = "7";
+            ((IMenuItemController)empty.ToolbarItemGoToMainForm).Activate();
+            Run(() => AndroidScreen.CurrentPage is MainPage);
+            var main = Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
+
+            // "write to decoder": the programmer connected, the decoder on its track read and checked against the
+            // project, then "next" writes the project's CVs, its address into CV1.
+            ((IMenuItemController)main.ToolbarItems.Single(t => t.Text == "toolbar.saveLoco")).Activate();
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CommandStation.WriteProjectToDecoderPage page && page.ViewModel.CanWriteToDecoder, 120);
+            var write = Assert.IsType<PriteDor.Views.CommandStation.WriteProjectToDecoderPage>(AndroidScreen.CurrentPage);
+            ((IMenuItemController)write.ToolbarItems.Single(t => t.Text == "toolbar.next")).Activate();
+            programmer.Expect("a write of CV1 = 7", l => l.StartsWith("> 01") && l.Contains("0001") && l.EndsWith("07"), 120);
         }
     }
 }

@@ -249,6 +249,12 @@ namespace PriteDor.Models.Implementions
                         ManufacturerName = Cv(257, "X2"),
                     };
                     decoderDetails.Product = Cv(261) + Cv(262) + Cv(263) + Cv(264);
+                    // The write page reads the firmware, the address and the catalogue's entry of the decoder (its
+                    // manufacturer and model id, CV 257-260 and 261-264 as DetectDecoder looks them up).
+                    decoderDetails.Firmware = decoderDetails.Model;
+                    decoderDetails.DecoderAddress = car.Decoder.GetConfigurationVariable(0, 0, 1, eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString();
+                    decoderDetails.DatabaseEntry = AsyncHelpers.RunSync(() => BrilaTor.Models.DataStore.DecoderModel.GetDecoderModel(
+                        Cv(257, "X2") + Cv(258, "X2") + Cv(259, "X2") + Cv(260, "X2"), Cv(261, "X2") + Cv(262, "X2") + Cv(263, "X2") + Cv(264, "X2")));
                     decoderDetails.Serial = Cv(268, "X2") + Cv(267, "X2") + Cv(266, "X2") + Cv(265, "X2");
                     decoderDetails.AssembledDate = new DateTime(2000, 1, 1, 0, 0, 0).AddSeconds(int.Parse(
                         Cv(272, "X2") + Cv(271, "X2") + Cv(270, "X2") + Cv(269, "X2"),

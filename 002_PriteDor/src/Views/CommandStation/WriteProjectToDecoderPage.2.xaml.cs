@@ -71,7 +71,7 @@ namespace PriteDor.Views.CommandStation {
                 IconColor = eIconColor.white
             };
             var updateInfoImage = new Image {
-                Source = (ImageSource)((IMarkupExtension)iconExtension).ProvideValue(null),
+                Source = (string)((IMarkupExtension)iconExtension).ProvideValue(null),
                 Scale = 0.8D,
                 HorizontalOptions = LayoutOptions.Start
             };
