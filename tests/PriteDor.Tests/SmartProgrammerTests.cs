@@ -35,12 +35,14 @@ namespace PriteDor.Tests
             readonly List<string> all = new List<string>();
             public string UsbDevice { get; }
 
-            public StandIn(string decoder)
+            public StandIn(string decoder, bool network = false)
             {
                 var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
                 start.ArgumentList.Add(Path.Combine(root, "stubs/SmartProgrammer/bin/SmartProgrammer/Debug/net10.0/SmartProgrammer.dll"));
                 if (decoder != null)
                     start.ArgumentList.Add(Path.Combine(root, "stubs/SmartProgrammer/decoders", decoder));
+                if (network)
+                    start.ArgumentList.Add("--network");
                 process = Process.Start(start);
                 process.OutputDataReceived += (s, e) => { if (e.Data != null) { Log.Add(e.Data); lock (all) all.Add(e.Data); } };
                 process.BeginOutputReadLine();
@@ -87,10 +89,10 @@ namespace PriteDor.Tests
         }
 
         /// <summary>The app started on a new device with the stand-in attached, taken to its welcome page.</summary>
-        static (PriteDor.App, WelcomeCompactPage) StartAtWelcome(StandIn programmer)
+        static (PriteDor.App, WelcomeCompactPage) StartAtWelcome(StandIn programmer, bool usb = true)
         {
             Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", "http://127.0.0.1:9/psp/");
-            Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", programmer.UsbDevice);
+            Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", usb ? programmer.UsbDevice : null);
             AndroidSystem.Install(typeof(PriteDor.Droid.Resource).Assembly, AppContext.BaseDirectory, Path.Combine(Path.GetTempPath(), "pritedor-psp-" + Guid.NewGuid().ToString("N")));
             var activity = new FormsActivity();
             Xamarin.Forms.Forms.Init(activity, null);
@@ -127,6 +129,26 @@ namespace PriteDor.Tests
             var f1 = Tree(throttle).OfType<PriteDor.Controls.FunctionButtonControl>().Single(f => f.Number == "1");
             ((TapGestureRecognizer)f1.GestureRecognizers.Single()).Command.Execute(null);
             programmer.Expect("> 0B040B000301");
+        }
+
+        [Fact]
+        public void CheckDecoderOverTheNetworkDrivesTheDecoder()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            // The discovery is sent to this machine (PSP_DISCOVER_ADDRESS is read when the library's class loads).
+            Environment.SetEnvironmentVariable("PSP_DISCOVER_ADDRESS", "127.0.0.1");
+            using var programmer = new StandIn("xp51-sound.txt", network: true);
+            var (app, welcome) = StartAtWelcome(programmer, usb: false);
+
+            welcome.ViewModel.TestDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            programmer.Expect("discover from");
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Throttle.ThrottleLocomotivePage page && page.ViewModel.Functions.Length > 0, 120);
+            var throttle = Assert.IsType<PriteDor.Views.Throttle.ThrottleLocomotivePage>(AndroidScreen.CurrentPage);
+            programmer.Expect("> 0112050000FF0910");
+            Tree(throttle).OfType<Slider>().Single().Value = 20;
+            programmer.Expect("> 0B03030003");
         }
 
         [Fact]
