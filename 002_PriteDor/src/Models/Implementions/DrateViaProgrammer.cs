@@ -553,7 +553,7 @@ namespace PriteDor.Models.Implementions
                     {
                         isFirmwareUpdateAvailableChecked = true;
                         var version = await SoftwareVersion.GetSoftwareVersion(SmartProgrammerDevice.DrateViaProgrammerSoftwareId);
-                        if (version != null && !version.Version.Equals("0.0.0.0"))
+                        if (version != null && !version.Version.Equals("0.0.0.0") && IsNewerThanProgrammer(version.Version))
                         {
                             return new[] { version.Version };
                         }
@@ -567,6 +567,10 @@ namespace PriteDor.Models.Implementions
             private set => SetProperty(ref firmwareUpdateAvailable, value);
         }
 
+        /// <summary>An update is one newer than the programmer's own firmware (major.minor, as the programmer tells it).</summary>
+        private bool IsNewerThanProgrammer(string version) =>
+            Version.TryParse(version, out var offered) && new Version(offered.Major, offered.Minor) > new Version(CommandStation.Firmware.Programmer.Major, CommandStation.Firmware.Programmer.Minor);
+
         public void CheckFirmwareUpdateAvailable()
         {
             try
@@ -578,7 +582,7 @@ namespace PriteDor.Models.Implementions
                         availableFirmware = await SoftwareVersion.GetSoftwareVersion(SmartProgrammerDevice.DrateViaProgrammerSoftwareId);
                     }
 
-                    if (availableFirmware != null)
+                    if (availableFirmware != null && IsNewerThanProgrammer(availableFirmware.Version))
                     {
                         FirmwareUpdateAvailable = new[] { availableFirmware.Version };
                     }
