@@ -193,6 +193,32 @@ namespace PriteDor.Tests
             Assert.Equal("dialog.noDecoderFoundTitle", Dialog<AlertArguments>().Title);
         }
 
+        [Fact]
+        public void ProgrammerSettingsListTheProgrammerAndKeepItsTrackVoltage()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn(null);
+            var (app, welcome) = StartAtWelcome(programmer);
+
+            // The programmer settings (as the settings page opens them) list the programmer found on USB.
+            var settings = new PriteDor.Views.Common.SettingsPspPage();
+            app.MainPage.Navigation.PushAsync(settings);
+            Run(() => settings.ViewModel.SmartProgrammers.Count > 0);
+            var found = Assert.Single(settings.ViewModel.SmartProgrammers);
+            Run(() => found.Firmware != "" && !found.DrateViaProgrammer.CommandStation.IsConnected);
+            Assert.Equal("0.70.0.0", found.Firmware);
+
+            // Its power settings: the digital track's maximum typed as 17 V is sent, kept and answered back.
+            found.SmartProgrammerEditPowerCommand.Execute(found);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Information.CommandStationProtocolConfigurationPage);
+            var power = Assert.IsType<PriteDor.Views.Information.CommandStationProtocolConfigurationPage>(AndroidScreen.CurrentPage);
+            Run(() => Tree(power).OfType<Entry>().Any(e => e.IsVisible && e.Text == "16"));
+            Tree(power).OfType<Entry>().First(e => e.IsVisible && e.Text == "16").Text = "17";
+            programmer.Expect("> 040205");
+            programmer.Expect("< 04020A0004B0000006A404B000");
+        }
+
         [Fact(Skip = "the write page checks the decoder against its product-catalogue entry, which stubs/ProductService serves (not yet on main)")]
         public void WriteToDecoderWritesAProjectsCvsIntoTheDecoder()
         {
@@ -224,5 +250,6 @@ namespace PriteDor.Tests
             ((IMenuItemController)write.ToolbarItems.Single(t => t.Text == "toolbar.next")).Activate();
             programmer.Expect("a write of CV1 = 7", l => l.StartsWith("> 01") && l.Contains("0001") && l.EndsWith("07"), 120);
         }
+
     }
 }
