@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -157,7 +158,7 @@ namespace PriteDor.ViewModels.Sound
                     await System.Threading.Tasks.Task.Delay(100);
                     await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(Translation.GetTranslation("dialog.solderaTemplateNoConnectionTitle"), Translation.GetTranslation("dialog.solderaTemplateNoConnectionMessage"), Translation.GetTranslation("dialog.ok"));
                     await System.Threading.Tasks.Task.Delay(250);
-                    await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
+                    await ((Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as Xamarin.Forms.FlyoutPage)?.Detail ?? Xamarin.Forms.Application.Current.MainPage).Navigation.PopAsync();
                 });
             }
             finally
@@ -193,7 +194,9 @@ namespace PriteDor.ViewModels.Sound
                     bool callStoreChangesCommand = false;
                     await System.Threading.Tasks.Task.Delay(100);
                     // The slot is replaced before anything else is asked, so it holds the template
-                    // even if the user declines to store the changes.
+                    // even if the user declines to store the changes. The list holds no template's
+                    // samples and states: its full record is loaded first (as its preview does).
+                    await SelectedTemplate.Model.Load();
                     await Soundslot.ReplaceWithTemplate(SelectedTemplate.Model);
                     
                     // Only decoders can store changes on the device. Declining clears
@@ -214,7 +217,7 @@ namespace PriteDor.ViewModels.Sound
 
                     // The project is marked unsaved whatever the answer was.
                     Project.FileSaveState = false;
-                    await Xamarin.Forms.Application.Current.MainPage.Navigation.PopAsync();
+                    await ((Xamarin.Forms.Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as Xamarin.Forms.FlyoutPage)?.Detail ?? Xamarin.Forms.Application.Current.MainPage).Navigation.PopAsync();
 
                     await System.Threading.Tasks.Task.Delay(100);
                     // Storing starts only after the page has closed, and runs on its own thread so

@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BrilaTor.Enums;
+using BrilaTor.Files;
+using Newtonsoft.Json;
+using PriteDor.Controls;
+using PriteDor.Models;
+using PriteDor.Views;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+using static PriteDor.Tests.CreateProjectTests;
+
+namespace PriteDor.Tests
+{
+    /// <summary>A project of each decoder type opened from its file: its main page's tiles, each area's left-menu pages, and a
+    /// value changed on a page found in the file saved and opened again.</summary>
+    [Collection("Android host")]
+    public class ProjectAreasTests
+    {
+        /// <summary>The app started in expert mode, its product catalogue holding the decoder rows these projects need
+        /// (written as the product database's update writes them).</summary>
+        static PriteDor.App Start()
+        {
+            PriteDor.App app = OpenWelcome();
+            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
+            foreach (string row in new[] {
+                "{id:'xp51s',manufacturer:'A2000000',model:'B4DC0001',class:'XP5_1',socket:{id:652},features:{pikosound:true}}",
+                "{id:'xp51',manufacturer:'A2000000',model:'B4DC0002',class:'XP5_1',socket:{id:652}}",
+                "{id:'id2',manufacturer:'A2000000',model:'B4DC0003',class:'IntelliDrive2',socket:{id:652}}",
+                "{id:'id41s',manufacturer:'A2000000',model:'B4DC0004',class:'IntelliDrive2',socket:{id:651},features:{pikosound:true}}" })
+                BrilaTor.Models.DataStore.DecoderModel.CreateFromWebserviceDecoderModel(JsonConvert.DeserializeObject<BrilaTor.Models.SolderaProductDatabase.DecoderModel>(row));
+            return app;
+        }
+
+        /// <summary>The project file opened from the welcome page: its main page.</summary>
+        static MainPage Open(LocomotiveProgrammingFile file)
+        {
+            ProjectFileFlowTests.OpenProject(ProjectFileFlowTests.NewProjectFile(file.Json));
+            // A sound project whose sound data the product service can't give says so once: "ok".
+            Run(() => { lock (AndroidScreen.Dialogs) foreach (var alert in AndroidScreen.Dialogs.OfType<AlertArguments>()) alert.SetResult(true); return AndroidScreen.CurrentPage is MainPage; }, 60);
+            return Shown<MainPage>();
+        }
+
+        /// <summary>The value of the visible property control with that translation key, set as its switch, slider or entry sets it.</summary>
+        static void Change(Page page, string key, object value)
+        {
+            View control = Tree(page).OfType<View>().First(v => v.IsVisible && v.GetType().GetProperty("TranslationKey")?.GetValue(v) as string == key);
+            control.GetType().GetProperty("Value").SetValue(control, value);
+            Run(() => false, 1);
+        }
+
+        /// <summary>The left-menu page of that type opened in the area the main page's tile opens.</summary>
+        static T OpenPage<T>(PriteDor.App app, MainPage main, string tile, int index = 0) where T : ContentPage
+        {
+            MasterPage area = OpenFromMainPage(app, main, tile);
+            LeftMenuItem item = area.ViewModel.LeftMenuItems.OfType<LeftMenuItem>().Where(i => i.Destination == typeof(T)).ElementAt(index);
+            area.ViewModel.CurrentPage = (ContentPage)Activator.CreateInstance(item.Destination, item.Parameters);
+            return Shown<T>();
+        }
+
+        /// <summary>Back on the main page, the project saved into Downloads and its saved file read.</summary>
+        static LocomotiveProgrammingFile SaveAndRead(PriteDor.App app, MainPage main)
+        {
+            while (app.MainPage.Navigation.ModalStack.Count > 0)
+                app.MainPage.Navigation.PopModalAsync();
+            Run(() => AndroidScreen.CurrentPage == main);
+            Tap(main.ToolbarItems.Single(t => t.Text == "toolbar.saveFile"));
+            string name = Guid.NewGuid().ToString("N");
+            Dialog<PromptArguments>().SetResult(name);
+            string saved = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, Android.OS.Environment.DirectoryDownloads, name + ".spp");
+            Run(() => File.Exists(saved) && new FileInfo(saved).Length > 0);
+            Run(() => false, 1);
+            using var stream = File.OpenRead(saved);
+            return LocomotiveProgrammingFile.LoadFromSteam(stream);
+        }
+
+        static MainPage OpenNew(eDecoderModel type, int plug = 652, Action<LocomotiveProgrammingFile> fill = null)
+        {
+            var file = new LocomotiveProgrammingFile(type);
+            file.Information.Plug = (eConnectorPlug)plug;
+            fill?.Invoke(file);
+            return Open(file);
+        }
+
+        [Fact]
+        public void EngineValueIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1);
+            Change(OpenPage<PriteDor.Views.Engine.SpeedSettingsPage>(app, main, "engine"), "speedSettingVoltageMinimum", 20d);
+            Assert.Equal((byte)20, SaveAndRead(app, main).Behavior.EngineVoltageMinimum);
+        }
+
+        [Fact]
+        public void EquipmentValueIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1);
+            Change(OpenPage<PriteDor.Views.Equipment.EquipmentGeneralPage>(app, main, "equipment"), "connectorCouplingsInterchanged", true);
+            Assert.True(SaveAndRead(app, main).Behavior.CouplingInterchanged);
+        }
+
+        [Fact]
+        public void SoundValueIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1S);
+            var sound = OpenPage<PriteDor.Views.Sound.SoundGeneralPage>(app, main, "sound");
+            // The page shows the project's value (a new project's default volume), not the control's own 0.
+            Assert.Equal(128d, Tree(sound).OfType<PropertySliderControl>().Single(c => c.TranslationKey == "soundGlobalVolume").Value);
+            Change(sound, "soundGlobalVolume", 100d);
+            Assert.Equal((byte)100, SaveAndRead(app, main).Behavior.Sound.VolumeDefault);
+        }
+
+        /// <summary>The left menu's "add" item of the area the tile opens, tapped: the page it gives.</summary>
+        static T Add<T>(PriteDor.App app, MainPage main, string tile) where T : ContentPage
+        {
+            MasterPage area = OpenFromMainPage(app, main, tile);
+            area.ViewModel.CurrentPage = area.ViewModel.LeftMenuItems.OfType<LeftMenuItem>().Single(i => i.TranslationKey == "add").Task();
+            return Shown<T>();
+        }
+
+        [Fact]
+        public void FunctionKeyAddedAndNamedIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1);
+            var key = Add<PriteDor.Views.FunctionKeys.ToggleFunctionKeyPage>(app, main, "functionkey");
+            Tap(key.ToolbarItemEdit);
+            Change(Shown<PriteDor.Views.FunctionKeys.FunctionDetailPage>(), "functionKeyDescription", "Horn");
+            Assert.Equal("Horn", SaveAndRead(app, main).Functions[0].Name.Translation);
+        }
+
+        [Fact]
+        public void MappingChangedOnItsPageIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.Soldera56126, 0);
+            var mapping = OpenPage<PriteDor.Views.FunctionMapping.MappingDetailPage>(app, main, "functionMapping", 1);
+            mapping.ViewModel.ResultPhysical = new[] { eConnectorPhysical.AUX1, eConnectorPhysical.AUX3 };
+            Change(mapping, "functionMappingDirectionTravel", true);
+            Change(mapping, "functionMappingDirectionForward", true);
+            var saved = SaveAndRead(app, main);
+            Assert.Contains(saved.Mappings, m => m.Direction == true && m.OutsPhysical.SequenceEqual(new eConnectorName[] { eConnectorPhysical.AUX1, eConnectorPhysical.AUX3 }));
+            Assert.Contains(saved.Mappings, m => m.OutsPhysical.Contains(eConnectorPhysical.AUX3));
+        }
+
+        [Fact]
+        public void Xp51MappingAddedWithItsOutputIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1);
+            var mapping = Add<PriteDor.Views.FunctionMapping.MappingDetailPage>(app, main, "functionMapping");
+            mapping.ViewModel.ResultPhysical = new[] { eConnectorPhysical.AUX1 };
+            Assert.Contains(SaveAndRead(app, main).Mappings, m => m.OutsPhysical.Contains(eConnectorPhysical.AUX1));
+        }
+
+        [Fact]
+        public void SoundslotAddedAndNamedIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1S);
+            Change(Add<PriteDor.Views.Sound.SoudslotPage>(app, main, "sound"), "soundslotName", "Whistle");
+            Assert.Equal("Whistle", SaveAndRead(app, main).Soundslots.Values.Single().Name.Translation);
+        }
+
+        [Fact]
+        public void AnalogValueIsInTheSavedFileAndItsCvLineFollows()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.Soldera56126, 0);
+            var analog = OpenPage<PriteDor.Views.AnalogConfiguration.AnalogProtocolsPage>(app, main, "analog_configuration");
+            var dc = Tree(analog).OfType<PropertyCheckboxControl>().Single(c => c.TranslationKey == "analogDc");
+            Label cvLine() => Tree(dc).OfType<Label>().Single(l => (l.Text ?? "").StartsWith("CV "));
+            string before = cvLine().Text;
+            Change(analog, "analogDc", false);
+            Assert.NotEqual(before, cvLine().Text);
+            Assert.False(SaveAndRead(app, main).Behavior.IsDirectCurrentEnabled);
+        }
+
+        [Fact]
+        public void ProjectOfEachDecoderTypeOpensItsTilesAndEveryLeftMenuPage()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            foreach (var (type, plug, decoder, tiles) in new[] {
+                (eDecoderModel.Soldera56126, 0, "SolderaFunctionDecoder46212", "information equipment functionMapping functionkey analog_configuration cv"),
+                (eDecoderModel.SolderaXP5_1, 652, "DrateViaDecoderXP5_1", "information engine equipment functionMapping functionkey analog_configuration cv"),
+                (eDecoderModel.SolderaXP5_1S, 652, "DrateViaDecoderXP5_1", "information engine equipment functionMapping functionkey sound analog_configuration cv"),
+                (eDecoderModel.Soldera4_1, 652, "DrateViaDecoder4_1", "information engine equipment functionMapping functionkey analog_configuration cv"),
+                (eDecoderModel.Soldera4_1S, 651, "DrateViaDecoder4_1Sound", "information engine equipment functionMapping functionkey sound analog_configuration cv") })
+            {
+                MainPage main = OpenNew(type, plug);
+                Assert.Equal(decoder, ((PriteDor.Models.Implementions.ProjectFile)main.ViewModel.CurrentObject).DecoderInternal.GetType().Name);
+                string[] shown = Tree(main).OfType<ButtonFrameControl>().Where(b => b.IsVisible).Select(b => b.TranslationKey).Except(new[] { "throttle", "print" }).ToArray();
+                Assert.Equal(tiles.Split(' '), shown);
+                foreach (string tile in shown)
+                {
+                    MasterPage area = OpenFromMainPage(app, main, tile);
+                    foreach (LeftMenuItem item in area.ViewModel.LeftMenuItems.OfType<LeftMenuItem>().Where(i => i.Destination != null).ToList())
+                    {
+                        area.ViewModel.CurrentPage = (ContentPage)Activator.CreateInstance(item.Destination, item.Parameters);
+                        Run(() => AndroidScreen.CurrentPage?.GetType() == item.Destination);
+                        Assert.IsType(item.Destination, AndroidScreen.CurrentPage);
+                    }
+                    app.MainPage.Navigation.PopModalAsync();
+                    Run(() => AndroidScreen.CurrentPage == main);
+                }
+                app.MainPage.Navigation.PopToRootAsync();
+                Run(() => AndroidScreen.CurrentPage is WelcomeCompactPage);
+            }
+        }
+    }
+}
