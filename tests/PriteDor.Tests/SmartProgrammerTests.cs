@@ -35,7 +35,7 @@ namespace PriteDor.Tests
             readonly List<string> all = new List<string>();
             public string UsbDevice { get; }
 
-            public StandIn(string decoder, bool network = false)
+            public StandIn(string decoder, bool network = false, string firmware = "1.5")
             {
                 var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
                 start.ArgumentList.Add(Path.Combine(root, "stubs/SmartProgrammer/bin/SmartProgrammer/Debug/net10.0/SmartProgrammer.dll"));
@@ -45,7 +45,7 @@ namespace PriteDor.Tests
                     start.ArgumentList.Add("--network");
                 // The firmware the catalogue names (no update is offered on connecting).
                 start.ArgumentList.Add("--firmware");
-                start.ArgumentList.Add("1.5");
+                start.ArgumentList.Add(firmware);
                 process = Process.Start(start);
                 process.OutputDataReceived += (s, e) => { if (e.Data != null) { Log.Add(e.Data); lock (all) all.Add(e.Data); } };
                 process.BeginOutputReadLine();
@@ -152,6 +152,21 @@ namespace PriteDor.Tests
             programmer.Expect("> 0112050000FF0910");
             Tree(throttle).OfType<Slider>().Single().Value = 20;
             programmer.Expect("> 0B03030003");
+        }
+
+        [Fact]
+        public void CheckDecoderOffersTheFirmwareUpdateOnlyToAnOlderProgrammer()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("xp51-sound.txt", firmware: "0.70");
+            var (app, welcome) = StartAtWelcome(programmer);
+
+            // The catalogue names firmware 1.5 for the programmer: connecting one at 0.70 offers to install it.
+            welcome.ViewModel.TestDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            programmer.Expect("> FEFE00");
+            Assert.Equal("dialog.firmwareUpdatePspRequiredTitle", Dialog<AlertArguments>().Title);
         }
 
         [Fact]
