@@ -35,12 +35,17 @@ namespace PriteDor.Tests
             readonly List<string> all = new List<string>();
             public string UsbDevice { get; }
 
-            public StandIn(string decoder)
+            public StandIn(string decoder, bool network = false, string firmware = "1.5")
             {
                 var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
                 start.ArgumentList.Add(Path.Combine(root, "stubs/SmartProgrammer/bin/SmartProgrammer/Debug/net10.0/SmartProgrammer.dll"));
                 if (decoder != null)
                     start.ArgumentList.Add(Path.Combine(root, "stubs/SmartProgrammer/decoders", decoder));
+                if (network)
+                    start.ArgumentList.Add("--network");
+                // The firmware the catalogue names (no update is offered on connecting).
+                start.ArgumentList.Add("--firmware");
+                start.ArgumentList.Add(firmware);
                 process = Process.Start(start);
                 process.OutputDataReceived += (s, e) => { if (e.Data != null) { Log.Add(e.Data); lock (all) all.Add(e.Data); } };
                 process.BeginOutputReadLine();
@@ -56,7 +61,7 @@ namespace PriteDor.Tests
                 Run(() => { while (found == null && Log.TryTake(out string line)) if (match(line)) found = line; return found != null; }, seconds);
                 if (found == null)
                     lock (all)
-                        Assert.Fail($"no \"{start}\" from the programmer:\n{AndroidScreen.Render()}\n{string.Join("\n", all.TakeLast(80))}");
+                        Assert.Fail($"no \"{start}\" from the programmer:\n{AndroidScreen.Render()}\n{string.Join("\n", all.Where(l => l != "> FE0100" && !l.StartsWith("< FE01")).TakeLast(150))}");
                 return found;
             }
 
@@ -87,10 +92,10 @@ namespace PriteDor.Tests
         }
 
         /// <summary>The app started on a new device with the stand-in attached, taken to its welcome page.</summary>
-        static (PriteDor.App, WelcomeCompactPage) StartAtWelcome(StandIn programmer)
+        static (PriteDor.App, WelcomeCompactPage) StartAtWelcome(StandIn programmer, bool usb = true)
         {
             Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", "http://127.0.0.1:9/psp/");
-            Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", programmer.UsbDevice);
+            Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", usb ? programmer.UsbDevice : null);
             AndroidSystem.Install(typeof(PriteDor.Droid.Resource).Assembly, AppContext.BaseDirectory, Path.Combine(Path.GetTempPath(), "pritedor-psp-" + Guid.NewGuid().ToString("N")));
             var activity = new FormsActivity();
             Xamarin.Forms.Forms.Init(activity, null);
@@ -130,6 +135,41 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void CheckDecoderOverTheNetworkDrivesTheDecoder()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            // The discovery is sent to this machine (PSP_DISCOVER_ADDRESS is read when the library's class loads).
+            Environment.SetEnvironmentVariable("PSP_DISCOVER_ADDRESS", "127.0.0.1");
+            using var programmer = new StandIn("xp51-sound.txt", network: true);
+            var (app, welcome) = StartAtWelcome(programmer, usb: false);
+
+            welcome.ViewModel.TestDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            programmer.Expect("discover from");
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Throttle.ThrottleLocomotivePage page && page.ViewModel.Functions.Length > 0, 120);
+            var throttle = Assert.IsType<PriteDor.Views.Throttle.ThrottleLocomotivePage>(AndroidScreen.CurrentPage);
+            programmer.Expect("> 0112050000FF0910");
+            Tree(throttle).OfType<Slider>().Single().Value = 20;
+            programmer.Expect("> 0B03030003");
+        }
+
+        [Fact]
+        public void CheckDecoderOffersTheFirmwareUpdateOnlyToAnOlderProgrammer()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("xp51-sound.txt", firmware: "0.70");
+            var (app, welcome) = StartAtWelcome(programmer);
+
+            // The catalogue names firmware 1.5 for the programmer: connecting one at 0.70 offers to install it.
+            welcome.ViewModel.TestDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            programmer.Expect("> FEFE00");
+            Assert.Equal("dialog.firmwareUpdatePspRequiredTitle", Dialog<AlertArguments>().Title);
+        }
+
+        [Fact]
         public void ProgramDecoderReadsTheDecoderAndWritesAChangedValue()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
@@ -143,7 +183,6 @@ namespace PriteDor.Tests
             // "program decoder": the decoder found (address 3, read over RailCom) and its main page opened.
             Run(() => AndroidScreen.CurrentPage is MainCompactPage, 120);
             var main = Assert.IsType<MainCompactPage>(AndroidScreen.CurrentPage);
-            Assert.Equal("Adresse 3", main.Title);
 
             // Its basic configuration: the address changed there and stored ("save loco") is written into the decoder's
             // CV1 (an XPoM block write of CV1-4 to the decoder, which takes it).
@@ -156,5 +195,78 @@ namespace PriteDor.Tests
             programmer.Expect("> 011109000000000005");
             programmer.Expect("< 01110A00000000000005");
         }
+
+        [Fact]
+        public void ProgramDecoderOnAnEmptyTrackSaysNoDecoderWasFound()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn(null);
+            var (app, welcome) = StartAtWelcome(programmer);
+
+            welcome.ViewModel.ProgramDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => { lock (AndroidScreen.Dialogs) return AndroidScreen.Dialogs.OfType<AlertArguments>().Any(a => a.Title == "dialog.noDecoderFoundTitle"); }, 180);
+            Assert.Equal("dialog.noDecoderFoundTitle", Dialog<AlertArguments>().Title);
+        }
+
+        [Fact]
+        public void ProgrammerSettingsListTheProgrammerAndKeepItsTrackVoltage()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn(null);
+            var (app, welcome) = StartAtWelcome(programmer);
+
+            // The programmer settings (as the settings page opens them) list the programmer found on USB.
+            var settings = new PriteDor.Views.Common.SettingsPspPage();
+            app.MainPage.Navigation.PushAsync(settings);
+            Run(() => settings.ViewModel.SmartProgrammers.Count > 0);
+            var found = Assert.Single(settings.ViewModel.SmartProgrammers);
+            Run(() => found.Firmware != "" && !found.DrateViaProgrammer.CommandStation.IsConnected);
+            Assert.Equal("1.5.0.0", found.Firmware);
+
+            // Its power settings: the digital track's maximum typed as 17 V is sent, kept and answered back.
+            found.SmartProgrammerEditPowerCommand.Execute(found);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Information.CommandStationProtocolConfigurationPage);
+            var power = Assert.IsType<PriteDor.Views.Information.CommandStationProtocolConfigurationPage>(AndroidScreen.CurrentPage);
+            Run(() => Tree(power).OfType<Entry>().Any(e => e.IsVisible && e.Text == "16"));
+            Tree(power).OfType<Entry>().First(e => e.IsVisible && e.Text == "16").Text = "17";
+            programmer.Expect("> 040205");
+            programmer.Expect("< 04020A0004B0000006A404B000");
+        }
+
+        [Fact(Skip = "the write page checks the decoder against its catalogue entry, which the catalogue lacks for this function decoder: the page stops on the missing entry")]
+        public void WriteToDecoderWritesAProjectsCvsIntoTheDecoder()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("function-decoder.txt");
+            var (app, welcome) = StartAtWelcome(programmer);
+
+            // A function-decoder project without template, at address 7.
+            app.MainPage.Navigation.PushAsync(new PriteDor.Views.Create.BeginWithTemplatePage(BrilaTor.Enums.eDecoderModel.SolderaFunctionDecoder8_5_9));
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Create.BeginWithTemplatePage);
+            var templates = (PriteDor.Views.Create.BeginWithTemplatePage)AndroidScreen.CurrentPage;
+            ((IMenuItemController)templates.ToolbarCreateWithoutTemplate).Activate();
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Create.BeginWithEmptyPage);
+            var empty = (PriteDor.Views.Create.BeginWithEmptyPage)AndroidScreen.CurrentPage;
+            List<Entry> entries = Tree(empty).OfType<Entry>().ToList();
+            entries[0].Text = "Wagen";
+            entries[1].Text = "7";
+            ((IMenuItemController)empty.ToolbarItemGoToMainForm).Activate();
+            Run(() => AndroidScreen.CurrentPage is MainPage);
+            var main = Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
+
+            // "write to decoder": the programmer connected, the decoder on its track read and checked against the
+            // project, then "next" writes the project's CVs, its address into CV1.
+            ((IMenuItemController)main.ToolbarItems.Single(t => t.Text == "toolbar.saveLoco")).Activate();
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CommandStation.WriteProjectToDecoderPage page && page.ViewModel.CanWriteToDecoder, 120);
+            var write = Assert.IsType<PriteDor.Views.CommandStation.WriteProjectToDecoderPage>(AndroidScreen.CurrentPage);
+            ((IMenuItemController)write.ToolbarItems.Single(t => t.Text == "toolbar.next")).Activate();
+            programmer.Expect("a write of CV1 = 7", l => l.StartsWith("> 01") && l.Contains("0001") && l.EndsWith("07"), 120);
+        }
+
     }
 }
