@@ -134,6 +134,7 @@ namespace PriteDor.Tests
             var key = Add<PriteDor.Views.FunctionKeys.ToggleFunctionKeyPage>(app, main, "functionkey");
             Tap(key.ToolbarItemEdit);
             Change(Shown<PriteDor.Views.FunctionKeys.FunctionDetailPage>(), "functionKeyDescription", "Horn");
+            Assert.False(((PriteDor.Interfaces.Project.IProject)main.ViewModel.CurrentObject).FileSaveState);
             Assert.Equal("Horn", SaveAndRead(app, main).Functions[0].Name.Translation);
         }
 
@@ -160,6 +161,8 @@ namespace PriteDor.Tests
             MainPage main = OpenNew(eDecoderModel.SolderaXP5_1);
             var mapping = Add<PriteDor.Views.FunctionMapping.MappingDetailPage>(app, main, "functionMapping");
             mapping.ViewModel.ResultPhysical = new[] { eConnectorPhysical.AUX1 };
+            Run(() => false, 1);
+            Assert.False(((PriteDor.Interfaces.Project.IProject)main.ViewModel.CurrentObject).FileSaveState);
             Assert.Contains(SaveAndRead(app, main).Mappings, m => m.OutsPhysical.Contains(eConnectorPhysical.AUX1));
         }
 

@@ -388,6 +388,7 @@ namespace PriteDor.Models.Implementions
             /// </summary>
             protected void OnPropertyChanged([CallerMemberName] string propertyName = "")
             {
+                ProjectFile.FileSaveState = false;
                 var changed = PropertyChanged;
                 if (changed == null)
                     return;

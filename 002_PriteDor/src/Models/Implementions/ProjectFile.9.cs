@@ -184,6 +184,7 @@ namespace PriteDor.Models.Implementions {
                     // the result stays the same.
                     item.PropertyChanged += delegate {
                         StoreDecoderFunctionMappingToProjectFile();
+                        FileSaveState = false;
                     };
                 }
             }
@@ -243,6 +244,7 @@ namespace PriteDor.Models.Implementions {
                 // mapping also reach the project file.
                 newMapping.PropertyChanged += delegate {
                     StoreDecoderFunctionMappingToProjectFile();
+                    FileSaveState = false;
                 };
                 StoreDecoderFunctionMappingToProjectFile();
             }
