@@ -236,7 +236,7 @@ namespace PriteDor.Tests
             programmer.Expect("< 04020A0004B0000006A404B000");
         }
 
-        [Fact(Skip = "the write page checks the decoder against its catalogue entry, which the catalogue lacks for this function decoder: the page stops on the missing entry")]
+        [Fact]
         public void WriteToDecoderWritesAProjectsCvsIntoTheDecoder()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
@@ -260,12 +260,16 @@ namespace PriteDor.Tests
             var main = Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
 
             // "write to decoder": the programmer connected, the decoder on its track read and checked against the
-            // project, then "next" writes the project's CVs, its address into CV1.
+            // project, then "next" (the loss of its factory settings confirmed) writes the project's CVs, its address into CV1.
             ((IMenuItemController)main.ToolbarItems.Single(t => t.Text == "toolbar.saveLoco")).Activate();
             Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CommandStation.WriteProjectToDecoderPage page && page.ViewModel.CanWriteToDecoder, 120);
             var write = Assert.IsType<PriteDor.Views.CommandStation.WriteProjectToDecoderPage>(AndroidScreen.CurrentPage);
             ((IMenuItemController)write.ToolbarItems.Single(t => t.Text == "toolbar.next")).Activate();
-            programmer.Expect("a write of CV1 = 7", l => l.StartsWith("> 01") && l.Contains("0001") && l.EndsWith("07"), 120);
+            Assert.Equal("dialog.factorySettingsCannotStoreTitle", Dialog<AlertArguments>().Title);
+            Dialog<AlertArguments>().SetResult(true);
+            programmer.Expect("> 010A03000107", 120);
+            programmer.Expect("< 010A0400000107");
+            Assert.Equal("dialog.finish", Dialog<AlertArguments>().Title);
         }
 
     }

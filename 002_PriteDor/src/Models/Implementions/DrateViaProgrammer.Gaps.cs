@@ -255,6 +255,11 @@ namespace PriteDor.Models.Implementions
                     decoderDetails.DecoderAddress = car.Decoder.GetConfigurationVariable(0, 0, 1, eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString();
                     decoderDetails.DatabaseEntry = AsyncHelpers.RunSync(() => BrilaTor.Models.DataStore.DecoderModel.GetDecoderModel(
                         Cv(257, "X2") + Cv(258, "X2") + Cv(259, "X2") + Cv(260, "X2"), Cv(261, "X2") + Cv(262, "X2") + Cv(263, "X2") + Cv(264, "X2")));
+                    // Without CV 257 a function decoder (manufacturer 0x55, firmware below 10) is the one of its two
+                    // models that DetectDecoder picks by CV 14.
+                    if (Cv(257) == "0" && decoderDetails.ManufacturerId == "85" && int.Parse(decoderDetails.Model) < 10)
+                        decoderDetails.DatabaseEntry = AsyncHelpers.RunSync(() => BrilaTor.Models.DataStore.DecoderModel.GetDecoderModel("A2000000",
+                            car.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.Byte8).Value.HasValue ? "380C3C29" : "2E151429"));
                     decoderDetails.Serial = Cv(268, "X2") + Cv(267, "X2") + Cv(266, "X2") + Cv(265, "X2");
                     decoderDetails.AssembledDate = new DateTime(2000, 1, 1, 0, 0, 0).AddSeconds(int.Parse(
                         Cv(272, "X2") + Cv(271, "X2") + Cv(270, "X2") + Cv(269, "X2"),
