@@ -328,24 +328,21 @@ namespace SmartProgrammer
             (byte)(wifiAccessPoint[0] | (wifiClient[0] << 1)), 0x01 };
 
         /// <summary>
-        /// The bootloader: 3E 65 erases, the image follows, 3E 61 starts the application. The image is an Intel HEX
-        /// text whose last data record before the end record carries the new version (major, minor).
+        /// The bootloader: 3E 65 erases, the image follows, 3E 61 starts the application. The image is a firmware file
+        /// as the library's firmware file classes read it: a 128-byte key, then the firmware (a multiple of 128 bytes)
+        /// XORed with the key; the file's bytes 644 and 645, so decoded, are the new version (major, minor).
         /// </summary>
         public void Bootloader(Link link)
         {
             var boot = link.Boot;
-            if (boot.Count < 4 || boot[0] != 0x3E || boot[1] != 0x65 || boot[^2] != 0x3E || boot[^1] != 0x61)
+            if (boot.Count < 4 + 647 || boot[0] != 0x3E || boot[1] != 0x65 || boot[^2] != 0x3E || boot[^1] != 0x61 || (boot.Count - 4) % 128 != 0)
                 return;
-            string image = Encoding.ASCII.GetString(boot.Skip(2).Take(boot.Count - 4).ToArray());
-            string last = image.Split('\n').Select(l => l.Trim()).LastOrDefault(l => l.Length > 10 && l.StartsWith(":") && l.Substring(7, 2) == "00");
+            byte[] image = boot.Skip(2).Take(boot.Count - 4).ToArray();
             lock (this)
             {
-                if (last != null)
-                {
-                    firmware[0] = byte.Parse(last.Substring(9, 2), NumberStyles.HexNumber);
-                    firmware[1] = byte.Parse(last.Substring(11, 2), NumberStyles.HexNumber);
-                }
-                Console.WriteLine($"firmware {image.Length} characters written, version {Version}");
+                firmware[0] = (byte)(image[644] ^ image[644 % 128]);
+                firmware[1] = (byte)(image[645] ^ image[645 % 128]);
+                Console.WriteLine($"firmware {image.Length} bytes written, version {Version}");
                 link.InBootloader = false;
                 boot.Clear();
                 mode = PowerOff;

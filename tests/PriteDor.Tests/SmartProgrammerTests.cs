@@ -94,7 +94,7 @@ namespace PriteDor.Tests
         /// <summary>The app started on a new device with the stand-in attached, taken to its welcome page.</summary>
         static (PriteDor.App, WelcomeCompactPage) StartAtWelcome(StandIn programmer, bool usb = true)
         {
-            Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", "http://127.0.0.1:9/psp/");
+            Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", Environment.GetEnvironmentVariable("PSP_WEBSERVICE_URL") ?? "http://127.0.0.1:9/psp/");
             Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", usb ? programmer.UsbDevice : null);
             AndroidSystem.Install(typeof(PriteDor.Droid.Resource).Assembly, AppContext.BaseDirectory, Path.Combine(Path.GetTempPath(), "pritedor-psp-" + Guid.NewGuid().ToString("N")));
             var activity = new FormsActivity();
@@ -268,5 +268,30 @@ namespace PriteDor.Tests
             programmer.Expect("a write of CV1 = 7", l => l.StartsWith("> 01") && l.Contains("0001") && l.EndsWith("07"), 120);
         }
 
+        [Fact]
+        public void TheOfferedFirmwareUpdateInstallsTheCataloguesImage()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            // The product service stand-in on a free port serves the catalogue's image.
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            using var service = ProductService.Server.Start(port, Path.Combine(root, "stubs", "ProductService", "data"));
+            Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", $"http://127.0.0.1:{port}/psp/");
+            using var programmer = new StandIn("xp51-sound.txt", firmware: "0.70");
+            var (app, welcome) = StartAtWelcome(programmer);
+
+            // The offer accepted opens the firmware page; "install" sends the image through the bootloader, after
+            // which the programmer reports the catalogue's 1.5.
+            welcome.ViewModel.TestDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            Dialog<AlertArguments>().SetResult(true);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Debugger.FirmwarePage);
+            ((PriteDor.Views.Debugger.FirmwarePage)AndroidScreen.CurrentPage).ViewModel.InstallUpdateCommand.Execute(null);
+            programmer.Expect("firmware 1024 bytes written, version 1.05", 120);
+            programmer.Expect("< FEFE0C000105");
+        }
     }
 }

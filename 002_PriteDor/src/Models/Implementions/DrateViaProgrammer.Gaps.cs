@@ -200,12 +200,21 @@ namespace PriteDor.Models.Implementions
         public eConnectorPlug ConnectorPlug => default(eConnectorPlug);
 
         /// <summary>
-        /// The library offers no firmware update for the SmartProgrammer itself, so nothing is
-        /// installed.
+        /// Installs the given image or, without one, the catalogue's firmware image through the station's bootloader
+        /// (over USB only; the station refuses it over the network).
         /// </summary>
-        public Task<bool> InstallFirmwareUpdate(IProgressState progressState, byte[] data = null)
+        public async Task<bool> InstallFirmwareUpdate(IProgressState progressState, byte[] data = null)
         {
-            return Task.FromResult(false);
+            availableFirmware ??= await SoftwareVersion.GetSoftwareVersion(SmartProgrammerDevice.DrateViaProgrammerSoftwareId);
+            data ??= availableFirmware == null ? null : await availableFirmware.GetData();
+            bool installed = data != null && await CommandStation.InternalUpdateFirmware(data, progressState);
+            if (installed)
+            {
+                // The firmware page reads the programmer's version again on this announcement.
+                OnPropertyChanged("FirmwareCurrent");
+            }
+
+            return installed;
         }
 
         #endregion
