@@ -268,5 +268,32 @@ namespace PriteDor.Tests
             programmer.Expect("a write of CV1 = 7", l => l.StartsWith("> 01") && l.Contains("0001") && l.EndsWith("07"), 120);
         }
 
+        [Fact]
+        public void AutomaticModeConnectsAndOpensTheCataloguesScenario()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn(null);
+            var (app, welcome) = StartAtWelcome(programmer);
+
+            // The "automatic mode" tile: the programmer connected, its menu opened at its information page.
+            welcome.ViewModel.EditAutomaticModeCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.AutomaticMode.InformationPage, 120);
+            var master = (MasterPage)AndroidScreen.CurrentPage.Parent.Parent;
+            var menu = Tree(master.Master).OfType<ListView>().Single(l => l.ItemsSource == master.ViewModel.LeftMenuItems);
+            menu.SelectedItem = master.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.TranslationKey == "automaticModeScenario");
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.AutomaticMode.ScenarioPage);
+            var scenario = Assert.IsType<PriteDor.Views.AutomaticMode.ScenarioPage>(AndroidScreen.CurrentPage);
+
+            // "load" lists the catalogue's scenarios; the one picked and continued with becomes the programmer's.
+            ((IMenuItemController)scenario.ToolbarItemLoadScenario).Activate();
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Create.AutomaticModeScenarioPage page && page.ViewModel.Scenarios.Count > 0);
+            var load = Assert.IsType<PriteDor.Views.Create.AutomaticModeScenarioPage>(AndroidScreen.CurrentPage);
+            Tree(load).OfType<ListView>().Single().SelectedItem = Assert.Single(load.ViewModel.Scenarios);
+            ((IMenuItemController)load.ToolbarItemNext).Activate();
+            Run(() => AndroidScreen.CurrentPage == scenario && scenario.ViewModel.Name == "Shuttle train");
+            Assert.Equal("Shuttle train", scenario.ViewModel.Name);
+        }
     }
 }
