@@ -62,6 +62,7 @@ namespace SmartProgrammer
         byte dynamix, analogDirection;
         byte[] firmware;
         List<byte> automaticProgram;
+        readonly byte[][] susi = new byte[4][];
 
         public Programmer(string decoderFile, Version version)
         {
@@ -211,6 +212,13 @@ namespace SmartProgrammer
                         Answer(link, command, NoError, p[0], cvs[cell]);
                         break;
                     }
+                case 0x0C01: // SUSI requested speed, speed, regulation, functions: kept and answered as 0x02xx
+                case 0x0C02:
+                case 0x0C03:
+                case 0x0C04:
+                    susi[command - 0x0C01] = p;
+                    Answer(link, (ushort)(command - 0x0A00), NoError, p);
+                    break;
                 case 0x0301: // analog track voltage
                     if (mode != Analog) { Answer(link, command, WrongDccMode); break; }
                     analogSet = Word(0); analogDirection = p[2];

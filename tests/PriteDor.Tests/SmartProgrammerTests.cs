@@ -295,5 +295,46 @@ namespace PriteDor.Tests
             Run(() => AndroidScreen.CurrentPage == scenario && scenario.ViewModel.Name == "Shuttle train");
             Assert.Equal("Shuttle train", scenario.ViewModel.Name);
         }
+            [Fact]
+        public void CheckDecoderMenuPagesDriveTheProgrammer()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("xp51-sound.txt");
+            var (app, welcome) = StartAtWelcome(programmer);
+            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
+            app.IsRealExpert = true;
+            welcome.ViewModel.TestDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Throttle.ThrottleLocomotivePage page && page.ViewModel.Functions.Length > 0, 120);
+            var master = (MasterPage)AndroidScreen.CurrentPage.Parent.Parent;
+            var menu = Tree(master.Master).OfType<ListView>().Single(l => l.ItemsSource == master.ViewModel.LeftMenuItems);
+            // The decoder's reading goes on behind the throttle (it sets the main track): waited for until the track is quiet.
+            var last = DateTime.Now;
+            Run(() => { while (programmer.Log.TryTake(out string l)) if (!l.Contains("FE01")) last = DateTime.Now; return DateTime.Now - last > TimeSpan.FromSeconds(4); });
+            T Open<T>(string key) where T : Page
+            {
+                menu.SelectedItem = master.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.TranslationKey == key);
+                Run(() => AndroidScreen.CurrentPage is T);
+                return Assert.IsType<T>(AndroidScreen.CurrentPage);
+            }
+
+            // The analog page's slider sets the analog track's voltage (20 % forward).
+            Tree(Open<PriteDor.Views.Throttle.ThrottleAnalogPage>("throttleDirectCurrent")).OfType<Slider>().Single().Value = 20;
+            programmer.Expect("> 03010300CC01");
+
+            // The SUSI page: the programmer's SUSI power switched on, the requested speed and F1 sent; opened again, it
+            // shows the requested speed the programmer keeps (not its regulation).
+            var susi = Open<PriteDor.Views.Throttle.ThrottleSusiPage>("throttleSusi");
+            ((IMenuItemController)susi.ToolbarItemsSusiPowerState[BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerSusiPowerDevice.DrateViaProgrammer]).Activate();
+            Run(() => susi.ViewModel.IsSusiEnabled);
+            Tree(susi).OfType<Slider>().First().Value = 20;
+            programmer.Expect("> 0C0101");
+            var f1 = Tree(susi).OfType<PriteDor.Controls.FunctionButtonControl>().Single(f => f.Number == "1");
+            ((TapGestureRecognizer)f1.GestureRecognizers.Single()).Command.Execute(null);
+            programmer.Expect("> 0C04");
+            Open<PriteDor.Views.Throttle.TesterPage>("throttleSmartTester");
+            Assert.Equal(20, Tree(Open<PriteDor.Views.Throttle.ThrottleSusiPage>("throttleSusi")).OfType<Slider>().First().Value);
+        }
     }
 }

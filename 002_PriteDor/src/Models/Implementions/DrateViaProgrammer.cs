@@ -818,7 +818,7 @@ namespace PriteDor.Models.Implementions
 
         public Speed SusiRequestedSpeed
         {
-            get => new Speed(CommandStation.SusiRegulation);
+            get => new Speed(CommandStation.SusiRequestedSpeed);
             set
             {
                 // Speed writes are ignored unless SUSI output is active for the selected device.
