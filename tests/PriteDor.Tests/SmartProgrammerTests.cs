@@ -319,6 +319,18 @@ namespace PriteDor.Tests
                 return Assert.IsType<T>(AndroidScreen.CurrentPage);
             }
 
+            // The signal tower: an accessory added (at address 3; adding one crashed the app) is listed when the tower is
+            // opened again, and switched.
+            var tower = Open<PriteDor.Views.Throttle.SignalTowerPage>("throttleSignalTower");
+            ((IMenuItemController)tower.ToolbarItemAddAccessory).Activate();
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.ManagedObjects.AccessoryItemPage);
+            ((IMenuItemController)((PriteDor.Views.ManagedObjects.AccessoryItemPage)AndroidScreen.CurrentPage).ToolbarItemNext).Activate();
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Throttle.SignalTowerPage);
+            Open<PriteDor.Views.Throttle.TesterPage>("throttleSmartTester");
+            tower = Open<PriteDor.Views.Throttle.SignalTowerPage>("throttleSignalTower");
+            Assert.Single(tower.ViewModel.Accessories).ToggleStateCommand.Execute(null);
+            programmer.Expect("> 0B0A");
+
             // The analog page's slider sets the analog track's voltage (20 % forward).
             Tree(Open<PriteDor.Views.Throttle.ThrottleAnalogPage>("throttleDirectCurrent")).OfType<Slider>().Single().Value = 20;
             programmer.Expect("> 03010300CC01");

@@ -126,7 +126,8 @@ namespace PriteDor.Models.Implementions
         }
 
         /// <summary>
-        /// Stores the details of every managed locomotive and accessory decoder.
+        /// Stores the details of every managed locomotive decoder (an accessory decoder keeps none: its details are
+        /// stored under a serial read from a locomotive's decoder).
         /// </summary>
         public async Task<bool> StoreDrateViaProgrammerDetails()
         {
@@ -136,14 +137,6 @@ namespace PriteDor.Models.Implementions
                 if (car.Decoder != null)
                 {
                     result &= await car.Decoder.StoreDecoderDetails();
-                }
-            }
-
-            foreach (var accessory in CommandStation.Accessories)
-            {
-                if (accessory.Decoder != null)
-                {
-                    result &= await accessory.Decoder.StoreDecoderDetails();
                 }
             }
 
