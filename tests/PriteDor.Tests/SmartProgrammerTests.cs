@@ -378,5 +378,30 @@ namespace PriteDor.Tests
             Open<PriteDor.Views.Throttle.TesterPage>("throttleSmartTester");
             Assert.Equal(20, Tree(Open<PriteDor.Views.Throttle.ThrottleSusiPage>("throttleSusi")).OfType<Slider>().First().Value);
         }
+    
+
+        [Fact]
+        public void ProgrammerSettingsKeepTheProgrammersWiFiAccessPoint()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn(null);
+            var (app, welcome) = StartAtWelcome(programmer);
+            var settings = new PriteDor.Views.Common.SettingsPspPage();
+            app.MainPage.Navigation.PushAsync(settings);
+            Run(() => settings.ViewModel.SmartProgrammers.Count > 0);
+            var found = settings.ViewModel.SmartProgrammers.Single();
+            Run(() => found.Firmware != "" && !found.DrateViaProgrammer.CommandStation.IsConnected);
+
+            // Its Wi-Fi: the access point renamed "Bahn" is sent, kept and answered back.
+            found.SmartProgrammerEditWiFiCommand.Execute(found);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Information.WiFiConfigurationPage);
+            var wifi = Assert.IsType<PriteDor.Views.Information.WiFiConfigurationPage>(AndroidScreen.CurrentPage);
+            Assert.Equal("SmartProgrammer", wifi.ViewModel.WiFiInfrastructureSsid);
+            wifi.ViewModel.WiFiInfrastructureSsid = "Bahn";
+            ((IMenuItemController)wifi.ToolbarItemStoreConfiguration).Activate();
+            programmer.Expect("> 040B");
+            programmer.Expect("< 040B", line => line.StartsWith("< 040B") && line.Contains("4261686E"));
+        }
     }
 }
