@@ -165,7 +165,7 @@ namespace PriteDor.Tests
         }
 
         /// <summary>A pseudo terminal in raw mode: the app opens its device file as the board's serial port, the test is the board.</summary>
-        sealed class PseudoTerminal : IDisposable
+        internal sealed class PseudoTerminal : IDisposable
         {
             [DllImport("libc")] static extern int posix_openpt(int flags);
             [DllImport("libc")] static extern int grantpt(int fd);

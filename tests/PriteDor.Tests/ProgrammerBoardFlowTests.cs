@@ -81,7 +81,7 @@ namespace PriteDor.Tests
         /// byte, a write "21" its echo, (a silent board: none) a read "22" the CV's value after seven characters (as ReadCV parses it); the
         /// track commands "00xx" get no answer (the code sends them without waiting).
         /// </summary>
-        static BlockingCollection<string> Answer(PseudoTerminal board, byte? status, Func<int, byte> cv)
+        static BlockingCollection<string> Answer(AndroidHostTests.PseudoTerminal board, byte? status, Func<int, byte> cv)
         {
             var requests = new BlockingCollection<string>();
             new Thread(() =>
@@ -126,7 +126,7 @@ namespace PriteDor.Tests
             if (RunInOwnProcess())
                 return;
             var (activity, app) = StartAtWelcome();
-            using var board = new PseudoTerminal();
+            using var board = new AndroidHostTests.PseudoTerminal();
             Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", Board.SolderaProgrammerBoardVendorId + ":" + Board.SolderaProgrammerBoardDeviceId + ":" + board.DevicePath);
             try
             {
@@ -175,7 +175,7 @@ namespace PriteDor.Tests
             if (RunInOwnProcess())
                 return;
             var (activity, _) = StartAtWelcome();
-            using var board = new PseudoTerminal();
+            using var board = new AndroidHostTests.PseudoTerminal();
             Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", Board.SolderaProgrammerBoardVendorId + ":" + Board.SolderaProgrammerBoardDeviceId + ":" + board.DevicePath);
             try
             {
@@ -195,47 +195,6 @@ namespace PriteDor.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", null);
-            }
-        }
-
-        /// <summary>A pseudo terminal in raw mode: the app opens its device file as the board's serial port.</summary>
-        sealed class PseudoTerminal : IDisposable
-        {
-            [DllImport("libc")] static extern int posix_openpt(int flags);
-            [DllImport("libc")] static extern int grantpt(int fd);
-            [DllImport("libc")] static extern int unlockpt(int fd);
-            [DllImport("libc")] static extern int ptsname_r(int fd, byte[] buf, IntPtr len);
-            [DllImport("libc")] static extern int open(string path, int flags);
-            [DllImport("libc")] static extern int close(int fd);
-            [DllImport("libc")] static extern int tcgetattr(int fd, byte[] termios);
-            [DllImport("libc")] static extern void cfmakeraw(byte[] termios);
-            [DllImport("libc")] static extern int tcsetattr(int fd, int when, byte[] termios);
-
-            readonly int device;
-
-            public PseudoTerminal()
-            {
-                int master = posix_openpt(0x102);
-                grantpt(master);
-                unlockpt(master);
-                var name = new byte[128];
-                ptsname_r(master, name, (IntPtr)name.Length);
-                DevicePath = Encoding.ASCII.GetString(name, 0, Array.IndexOf(name, (byte)0));
-                device = open(DevicePath, 0x102);
-                var termios = new byte[256];
-                tcgetattr(device, termios);
-                cfmakeraw(termios);
-                tcsetattr(device, 0, termios);
-                Master = new FileStream(new SafeFileHandle((IntPtr)master, true), FileAccess.ReadWrite, 1);
-            }
-
-            public string DevicePath { get; }
-            public FileStream Master { get; }
-
-            public void Dispose()
-            {
-                close(device);
-                Master.Dispose();
             }
         }
     }
