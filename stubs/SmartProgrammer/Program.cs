@@ -8,7 +8,8 @@
 //
 // DECODER_FILE: the decoder on the track, one CV a line, "CV=value" (CV 1-1024) or "PAGE.BANK.CV=value" for a CV
 // 257-512 behind CV31/CV32 (PAGE = CV31, BANK = CV32); "FIRST-LAST" in any part gives a range; '#' starts a comment. Without it the track is empty (no decoder acknowledges).
-// Each request and answer is logged on standard output as "> CCCC..." and "< CCCC..." (the auto-sent voltage is not).
+// Each request and answer is logged on standard output as "> CCCC..." and "< CCCC..." (the auto-sent voltage is not; the
+// tester's auto-sent motor measurement is, when it changes).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -357,15 +358,41 @@ namespace SmartProgrammer
             }
         }
 
-        /// <summary>What the programmer sends without being asked: the track's voltage and current while auto-send is on.</summary>
+        /// <summary>
+        /// The SmartTester's motor measurement (140B: speed little-endian, 1 forward / 2 backward): on the digital track the
+        /// decoder turns its motor at the speed step (1-126) its address was sent, along its CV2/CV5 curve (CV5 0 is full);
+        /// 330 is full speed (165 U/s).
+        /// </summary>
+        byte[] Motor()
+        {
+            byte sent = mode == Main && hasDecoder && locomotives.TryGetValue(Address, out byte[] state) ? state[0] : (byte)0;
+            int step = sent & 0x7F, vstart = cvs.GetValueOrDefault(2), vmax = cvs.GetValueOrDefault(5) == 0 ? 255 : cvs[5];
+            int speed = step == 0 ? 0 : (vstart + (vmax - vstart) * (step - 1) / 125) * 330 / 255;
+            return new[] { (byte)speed, (byte)(speed >> 8), (byte)((sent & 0x80) != 0 ? 1 : 2) };
+        }
+
+        string lastMotor;
+
+        /// <summary>
+        /// What the programmer sends without being asked: the track's voltage and current while auto-send is on, and the
+        /// tester's motor measurement while its motor bit (0x20) is on (logged when it changes).
+        /// </summary>
         public void Tick()
         {
             lock (this)
             {
-                if ((autoSend & 0x01) == 0)
-                    return;
+                byte[] motor = Motor();
+                string text = string.Concat(motor.Select(b => b.ToString("X2")));
+                bool changed = (autoSend & 0x20) != 0 && text != lastMotor;
+                lastMotor = (autoSend & 0x20) != 0 ? text : null;
                 foreach (var link in links.Where(l => !l.InBootloader).ToList())
-                    try { Send(link, false, 0xFE05, NoError, (byte)(voltage >> 8), (byte)voltage, 0, (byte)(hasDecoder && mode != PowerOff ? 25 : 0)); }
+                    try
+                    {
+                        if ((autoSend & 0x01) != 0)
+                            Send(link, false, 0xFE05, NoError, (byte)(voltage >> 8), (byte)voltage, 0, (byte)(hasDecoder && mode != PowerOff ? 25 : 0));
+                        if ((autoSend & 0x20) != 0)
+                            Send(link, changed, 0x140B, NoError, motor);
+                    }
                     catch (Exception) { }
             }
         }

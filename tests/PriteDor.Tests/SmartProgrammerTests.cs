@@ -356,7 +356,18 @@ namespace PriteDor.Tests
             Run(() => AndroidScreen.CurrentPage is PriteDor.Views.ManagedObjects.AccessoryItemPage);
             ((IMenuItemController)((PriteDor.Views.ManagedObjects.AccessoryItemPage)AndroidScreen.CurrentPage).ToolbarItemNext).Activate();
             Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Throttle.SignalTowerPage);
-            Open<PriteDor.Views.Throttle.TesterPage>("throttleSmartTester");
+
+            // The tester: its socket's power switched on (0B14), the speed set there reaches the decoder in it, and the
+            // motor speed the programmer's tester measures (140B, sent by itself) shows on the engine tile.
+            var tester = Open<PriteDor.Views.Throttle.TesterPage>("throttleSmartTester");
+            ((IMenuItemController)tester.ToolbarItemNem651PowerState).Activate();
+            Dialog<AlertArguments>().SetResult(true);
+            programmer.Expect("> 0B140101");
+            Tree(tester).OfType<Slider>().Single().Value = 40;
+            programmer.Expect("< 140B0400670");
+            Run(() => Tree(tester).OfType<Label>().Any(l => l.Text == "51.5 U/s"));
+            Assert.Contains("51.5 U/s", Tree(tester).OfType<Label>().Select(l => l.Text));
+
             tower = Open<PriteDor.Views.Throttle.SignalTowerPage>("throttleSignalTower");
             Assert.Single(tower.ViewModel.Accessories).ToggleStateCommand.Execute(null);
             programmer.Expect("> 0B0A");
