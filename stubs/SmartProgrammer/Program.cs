@@ -49,10 +49,12 @@ namespace SmartProgrammer
     class Programmer
     {
         // The device's power modes (FE02) and answer codes, as the library numbers them.
-        const byte PowerOff = 0x00, Prog = 0x01, SusiCv = 0x02, Main = 0x09, Analog = 0x0A;
+        const byte PowerOff = 0x00, Prog = 0x01, SusiCv = 0x02, UpdateV1 = 0x04, Main = 0x09, Analog = 0x0A;
         const byte NoError = 0x00, WrongDccMode = 0x03, AckFailed = 0x06, RailcomFailed = 0x07, NotInList = 0x0B, Unknown = 0xFF;
 
         readonly Dictionary<int, byte> cvs = new Dictionary<int, byte>();
+        // The decoder's defaults: its CVs as the decoder file gives them.
+        readonly Dictionary<int, byte> defaults;
         readonly bool hasDecoder;
         readonly Dictionary<ushort, byte[]> locomotives = new Dictionary<ushort, byte[]>();
         readonly List<Link> links = new List<Link>();
@@ -82,6 +84,7 @@ namespace SmartProgrammer
                         foreach (int cv in at[^1])
                             cvs[at.Length == 3 ? Paged(page, bank, cv - 257) : cv] = byte.Parse(pair[1].Trim());
             }
+            defaults = new Dictionary<int, byte>(cvs);
         }
 
         public string Version => $"{firmware[0]}.{firmware[1]:D2}";
@@ -94,6 +97,13 @@ namespace SmartProgrammer
         }
 
         static int Paged(int page, int bank, int offset) => 0x10000 + (page << 16) + (bank << 8) + offset;
+
+        // A CV block read over the track: 2560 bytes, CV 1-256, then CV 257-512 behind each (CV31, CV32) below, as
+        // the library's ZendalixIntelliDrive.ReadBlockCvs stores them; a CV the decoder lacks reads 0.
+        static readonly (int Page, int Bank)[] blockPages = { (0, 255), (1, 0), (1, 1), (8, 0), (8, 1), (8, 3), (8, 4), (8, 5), (8, 6) };
+
+        static byte[] Block(Dictionary<int, byte> from) => Enumerable.Range(0, 2560)
+            .Select(x => from.GetValueOrDefault(x < 256 ? x + 1 : Paged(blockPages[x / 256 - 1].Page, blockPages[x / 256 - 1].Bank, x % 256))).ToArray();
 
         static byte[] Field(bool enabled, string ssid, string password, byte? channel, bool? auto)
         {
@@ -210,6 +220,17 @@ namespace SmartProgrammer
                         if (command == 0x0215) cvs[cell] = p[1];
                         if (command == 0x0216 && cvs[cell] != p[1]) { Answer(link, command, AckFailed); break; }
                         Answer(link, command, NoError, p[0], cvs[cell]);
+                        break;
+                    }
+                case 0x051E: // the decoder's CV block (051F: its defaults), read in update mode: sent as 40 blocks 0520 [id, 64 bytes]
+                case 0x051F:
+                    {
+                        if (mode != UpdateV1) { Answer(link, command, WrongDccMode); break; }
+                        if (!hasDecoder) { Answer(link, command, AckFailed); break; }
+                        Answer(link, command, NoError, p);
+                        byte[] block = Block(command == 0x051E ? cvs : defaults);
+                        for (byte id = 0; id < 40; id++)
+                            Answer(link, 0x0520, NoError, block.Skip(id * 64).Take(64).Prepend(id).ToArray());
                         break;
                     }
                 case 0x0C01: // SUSI requested speed, speed, regulation, functions: kept and answered as 0x02xx

@@ -197,6 +197,42 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void ProgramDecoderExportsAnIntelliDrivesCvs()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("intellidrive2.txt");
+            var (app, welcome) = StartAtWelcome(programmer);
+            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
+
+            // "program decoder": the IntelliDrive2 (manufacturer 0x55, model 00000410) found, its CV block read in update
+            // mode, and its main page opened.
+            welcome.ViewModel.ProgramDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            programmer.Expect("> 051E0100", 120);
+            Run(() => AndroidScreen.CurrentPage is MainPage, 120);
+            var main = Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
+
+            // The CV menu's export, saved under the name typed into Downloads: a row a CV with the decoder's value.
+            Tree(main).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.TranslationKey == "cv").Command.Execute(null);
+            Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage);
+            var master = (MasterPage)app.MainPage.Navigation.ModalStack.Last();
+            var menu = Tree(master.Master).OfType<ListView>().Single(l => l.ItemsSource == master.ViewModel.LeftMenuItems);
+            menu.SelectedItem = master.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.TranslationKey == "cvExport");
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CV.ExportConfigurationVariablesPage);
+            ((IMenuItemController)((PriteDor.Views.CV.ExportConfigurationVariablesPage)AndroidScreen.CurrentPage).ExportToolbarItem).Activate();
+            Dialog<PromptArguments>().SetResult("IntelliDrive2");
+            string saved = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, Android.OS.Environment.DirectoryDownloads, "IntelliDrive2.csv");
+            Run(() => File.Exists(saved) && new FileInfo(saved).Length > 0);
+            string[] rows = File.ReadAllLines(saved);
+            Assert.Equal("CV 31;CV 32;CV Index;CV Value", rows[0]);
+            Assert.Contains("-;-;1;3", rows);
+            Assert.Contains("-;-;8;85", rows);
+            Assert.Contains("0;255;257;85", rows);
+            Assert.Contains("0;255;264;16", rows);
+        }
+
+        [Fact]
         public void ProgramDecoderOnAnEmptyTrackSaysNoDecoderWasFound()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
