@@ -369,7 +369,8 @@ namespace PriteDor.Tests
             // shows the requested speed the programmer keeps (not its regulation).
             var susi = Open<PriteDor.Views.Throttle.ThrottleSusiPage>("throttleSusi");
             ((IMenuItemController)susi.ToolbarItemsSusiPowerState[BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerSusiPowerDevice.DrateViaProgrammer]).Activate();
-            Run(() => susi.ViewModel.IsSusiEnabled);
+            // The SUSI source's answer (sent without waiting) may end the power-mode wait: waited until the programmer reports SUSI.
+            Run(() => susi.ViewModel.IsSusiEnabled && susi.ViewModel.Susi.IsSusiEnabled);
             Tree(susi).OfType<Slider>().First().Value = 20;
             programmer.Expect("> 0C0101");
             var f1 = Tree(susi).OfType<PriteDor.Controls.FunctionButtonControl>().Single(f => f.Number == "1");
