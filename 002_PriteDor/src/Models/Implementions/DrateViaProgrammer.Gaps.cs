@@ -785,7 +785,7 @@ namespace PriteDor.Models.Implementions
         public bool HasCurrentOutputCurrent => true;
         public decimal CurrentOutputCurrent => analogTrackCurrent;
         public bool HasConnectedExtension => true;
-        public string[] ConnectedExtensionsList => CommandStation.AvailableExtensions.Select(obj => obj.ToString()).ToArray();
+        public string[] ConnectedExtensionsList => CommandStation.AvailableExtensions.Distinct().Select(obj => obj.ToString()).ToArray();
 
         #endregion
 
