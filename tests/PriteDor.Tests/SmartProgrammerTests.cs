@@ -170,6 +170,24 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void AnOlderProgrammerOverTheNetworkIsToldToUpdateItOverUsb()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            Environment.SetEnvironmentVariable("PSP_DISCOVER_ADDRESS", "127.0.0.1");
+            using var programmer = new StandIn("xp51-sound.txt", network: true, firmware: "0.70");
+            var (app, welcome) = StartAtWelcome(programmer, usb: false);
+
+            // Found over the network, a programmer at 0.70 is told that it needs the update, without the install the
+            // USB path offers (the library sends the image through the bootloader only over USB).
+            welcome.ViewModel.TestDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            programmer.Expect("discover from");
+            var notice = Dialog<AlertArguments>();
+            Assert.Equal(("dialog.firmwareUpdatePspRequiredTitle", "dialog.firmwareUpdatePspRequiredMessage", null), (notice.Title, notice.Message, notice.Accept));
+        }
+
+        [Fact]
         public void ProgramDecoderReadsTheDecoderAndWritesAChangedValue()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
