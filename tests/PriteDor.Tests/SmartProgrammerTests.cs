@@ -272,6 +272,50 @@ namespace PriteDor.Tests
             Assert.Equal("dialog.finish", Dialog<AlertArguments>().Title);
         }
 
+        /// <summary>A new XP5.1 project file opened in expert mode (its main page offers "write to decoder"), and "write to
+        /// decoder" pressed: the programmer connected and the write page reading the decoder.</summary>
+        static void WriteNewXP51Project()
+        {
+            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
+            Run(() => BrilaTor.Helpers.AsyncHelpers.RunSync(() => BrilaTor.Models.DataStore.DecoderModel.GetDecoderModels()).Length >= 5);
+            var file = new BrilaTor.Files.LocomotiveProgrammingFile(BrilaTor.Enums.eDecoderModel.SolderaXP5_1);
+            file.Information.Plug = BrilaTor.Enums.eConnectorPlug.NMRA_PluX22;
+            ProjectFileFlowTests.OpenProject(ProjectFileFlowTests.NewProjectFile(file.Json));
+            Run(() => AndroidScreen.CurrentPage is MainPage);
+            var main = Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
+            ((IMenuItemController)main.ToolbarItems.Single(t => t.Text == "toolbar.saveLoco")).Activate();
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CommandStation.WriteProjectToDecoderPage);
+        }
+
+        [Fact]
+        public void WriteToDecoderOnAnEmptyTrackSaysNoDecoderWasFound()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn(null);
+            StartAtWelcome(programmer);
+
+            // No decoder answers its identification: the write page says none was found (it showed a decoder of zeros).
+            WriteNewXP51Project();
+            Assert.Equal("dialog.noDecoderFoundTitle", Dialog<AlertArguments>().Title);
+            Assert.False(((PriteDor.Views.CommandStation.WriteProjectToDecoderPage)AndroidScreen.CurrentPage).ViewModel.HasDecoderDetails);
+        }
+
+        [Fact]
+        public void WriteToDecoderAsksAnXP51DecoderBelowItsMinimumFirmwareForTheUpdate()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("xp51-sound.txt");
+            StartAtWelcome(programmer);
+
+            // The XP5.1 decoder's firmware (CV 280-282: 0.0.0) is below the page's minimum 1.1.10: the update is asked for
+            // (the page stayed on "initialize decoder"); the catalogue's XP5.1 is not of class PowerUpNow, so no writing.
+            WriteNewXP51Project();
+            Assert.Equal("dialog.firmwareUpdateRequiredTitle", Dialog<AlertArguments>().Title);
+            Assert.False(((PriteDor.Views.CommandStation.WriteProjectToDecoderPage)AndroidScreen.CurrentPage).ViewModel.CanWriteToDecoder);
+        }
+
         [Fact]
         public void TheOfferedFirmwareUpdateInstallsTheCataloguesImage()
         {

@@ -244,9 +244,10 @@ namespace PriteDor.Models.Implementions
                     string Cv(ushort index, string format = null) => car.Decoder.GetConfigurationVariable(0, 255, index,
                         eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString(format);
 
+                    // A track without a decoder answers no CV 8: no detail (null), as the callers read "none found".
                     var decoderDetails = new EsuPlatform2Base.DecoderDetail()
                     {
-                        ManufacturerId = car.Decoder.GetConfigurationVariable(0, 0, 8, eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString(),
+                        ManufacturerId = car.Decoder.GetConfigurationVariable(0, 0, 8, eConfigurationVariableType.Byte8).Value.Value.ToString(),
                         Model = car.Decoder.GetConfigurationVariable(0, 0, 7, eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString(),
                         ManufacturerName = Cv(257, "X2"),
                     };
@@ -262,6 +263,10 @@ namespace PriteDor.Models.Implementions
                     if (Cv(257) == "0" && decoderDetails.ManufacturerId == "85" && int.Parse(decoderDetails.Model) < 10)
                         decoderDetails.DatabaseEntry = AsyncHelpers.RunSync(() => BrilaTor.Models.DataStore.DecoderModel.GetDecoderModel("A2000000",
                             car.Decoder.GetConfigurationVariable(0, 0, 14, eConfigurationVariableType.Byte8).Value.HasValue ? "380C3C29" : "2E151429"));
+                    // The write page shows an XP5.1's model as its firmware and reads the version from its first word: the
+                    // version as the library's XP5.1 reads it (CV 280-282), then its CV 7.
+                    if (decoderDetails.DatabaseEntry?.Class == "XP5_1")
+                        decoderDetails.Model = $"{Cv(280)}.{Cv(281)}.{Cv(282)} ({decoderDetails.Model})";
                     decoderDetails.Serial = Cv(268, "X2") + Cv(267, "X2") + Cv(266, "X2") + Cv(265, "X2");
                     decoderDetails.AssembledDate = new DateTime(2000, 1, 1, 0, 0, 0).AddSeconds(int.Parse(
                         Cv(272, "X2") + Cv(271, "X2") + Cv(270, "X2") + Cv(269, "X2"),
