@@ -10,6 +10,7 @@
 // 257-512 behind CV31/CV32 (PAGE = CV31, BANK = CV32); "FIRST-LAST" in any part gives a range; '#' starts a comment. Without it the track is empty (no decoder acknowledges).
 // Each request and answer is logged on standard output as "> CCCC..." and "< CCCC..." (the auto-sent voltage is not; the
 // tester's auto-sent motor measurement is, when it changes).
+// Its four sensor inputs are set from standard input, a line "sensor N on" or "sensor N off" (N 1-4).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -50,7 +51,7 @@ namespace SmartProgrammer
     class Programmer
     {
         // The device's power modes (FE02) and answer codes, as the library numbers them.
-        const byte PowerOff = 0x00, Prog = 0x01, SusiCv = 0x02, UpdateV1 = 0x04, Main = 0x09, Analog = 0x0A;
+        const byte PowerOff = 0x00, Prog = 0x01, SusiCv = 0x02, UpdateV1 = 0x04, Automatic = 0x08, Main = 0x09, Analog = 0x0A;
         const byte NoError = 0x00, WrongDccMode = 0x03, AckFailed = 0x06, RailcomFailed = 0x07, NotInList = 0x0B, Unknown = 0xFF;
 
         readonly Dictionary<int, byte> cvs = new Dictionary<int, byte>();
@@ -65,6 +66,9 @@ namespace SmartProgrammer
         byte dynamix, analogDirection;
         byte[] firmware;
         List<byte> automaticProgram;
+        int automaticLength, automaticState;
+        // The four sensor inputs (bit 0 is sensor 1), set from standard input.
+        byte sensorInputs;
         readonly byte[][] susi = new byte[4][];
 
         public Programmer(string decoderFile, Version version)
@@ -302,14 +306,21 @@ namespace SmartProgrammer
                     break;
                 case 0x0D02: // automatic mode: a program of the given length follows as 0D0A blocks
                     automaticProgram = new List<byte>();
+                    automaticLength = (p[0] << 24) + (p[1] << 16) + (p[2] << 8) + p[3];
+                    automaticState = 0;
                     Answer(link, command, NoError, p);
                     break;
                 case 0x0D0A:
                     automaticProgram?.AddRange(p);
                     Answer(link, command, NoError);
+                    if (automaticProgram?.Count == automaticLength)
+                    {
+                        Console.WriteLine($"automatic program stored, {automaticLength} bytes");
+                        Automate();
+                    }
                     break;
-                case 0x0D14:
-                    Answer(link, command, NoError, 0, (byte)(automatic == 0 ? 0 : 1));
+                case 0x0D14: // the active state's id
+                    Answer(link, command, NoError, StateId());
                     break;
                 case 0xFE01:
                     Answer(link, command, NoError, Configuration());
@@ -319,6 +330,7 @@ namespace SmartProgrammer
                     if (command == 0xFE02) mode = p[0]; else susiDevice = p[0];
                     voltage = mode == PowerOff ? (ushort)0 : mode == Analog ? analogMax : dccMax;
                     Answer(link, 0xFE02, NoError, mode, susiDevice);
+                    if (mode != Automatic) automaticState = 0; else Automate();
                     break;
                 case 0xFE05:
                     Answer(link, command, NoError, (byte)(voltage >> 8), (byte)voltage, 0, (byte)(hasDecoder && mode != PowerOff ? 25 : 0));
@@ -346,6 +358,80 @@ namespace SmartProgrammer
                 default:
                     Answer(link, command, Unknown);
                     break;
+            }
+        }
+
+        bool ProgramReady => mode == Automatic && automaticProgram?.Count == automaticLength && automaticLength >= 6;
+
+        int Int32(int at) => automaticProgram[at] + (automaticProgram[at + 1] << 8) + (automaticProgram[at + 2] << 16) + (automaticProgram[at + 3] << 24);
+
+        byte[] StateId() => automaticState == 0 ? new byte[2] : new[] { automaticProgram[automaticState + 1], automaticProgram[automaticState] };
+
+        /// <summary>
+        /// The automatic mode runs the stored program (as the scenario's GetData lays it out) while the power mode is 0x08:
+        /// it starts in the init state (the offset in the program's first four bytes) and takes a state's first transition
+        /// whose conditions hold, doing its actions and entering its target; each state entered is sent as 0D14 [id].
+        /// A state's third byte is taken as its number of transitions (the library writes 1). Only sensor conditions
+        /// (two bits a pin: 1 off, 2 on) can hold here; speed actions set the listed locomotive's speed as 0B03 does.
+        /// </summary>
+        void Automate()
+        {
+            if (!ProgramReady)
+                return;
+            if (automaticState == 0)
+                Enter(Int32(0));
+            for (int at = automaticState + 3, t = 0; t < automaticProgram[automaticState + 2]; t++)
+            {
+                bool holds = true;
+                for (int c = automaticProgram[at++]; c > 0; c--, at += 5)
+                    holds &= automaticProgram[at] == 10 && Enumerable.Range(0, 4).All(pin =>
+                        ((automaticProgram[at + 1] >> (pin * 2)) & 3) is 0 || (((automaticProgram[at + 1] >> (pin * 2)) & 3) == 2) == ((sensorInputs >> pin & 1) == 1));
+                int actions = at;
+                at += 1 + automaticProgram[at] * 5 + 4;
+                if (!holds)
+                    continue;
+                for (int a = 0; a < automaticProgram[actions]; a++)
+                    Act(actions + 1 + a * 5);
+                if (Int32(at - 4) != 0)
+                    Enter(Int32(at - 4));
+                return;
+            }
+        }
+
+        void Enter(int state)
+        {
+            automaticState = state;
+            foreach (var link in links)
+                Answer(link, 0x0D14, NoError, StateId());
+        }
+
+        /// <summary>An action [type, 4 bytes]: a car's or accessory's index names its entry in the program's tables.</summary>
+        void Act(int at)
+        {
+            byte type = automaticProgram[at], index = automaticProgram[at + 1], value = automaticProgram[at + 2];
+            int cars = automaticProgram[4], entry = 6 + (type == 50 ? cars + index : index) * 3;
+            if (!(type == 30 && index < cars || type == 50 && index < automaticProgram[5]))
+                return;
+            ushort address = (ushort)(automaticProgram[entry] + (automaticProgram[entry + 1] << 8));
+            if (type == 50)
+            {
+                Console.WriteLine($"automatic: accessory {address} state {value}");
+                return;
+            }
+            if (!locomotives.ContainsKey(address)) locomotives[address] = new byte[10];
+            locomotives[address][0] = automaticProgram[entry + 2] == 1 ? (byte)(value ^ 0x80) : value;
+            Console.WriteLine($"automatic: locomotive {address} speed {locomotives[address][0]:X2}");
+        }
+
+        /// <summary>A sensor input changed (standard input "sensor N on|off"): sent as FF03 [inputs], then the automatic mode goes on.</summary>
+        public void Sensor(int number, bool on)
+        {
+            lock (this)
+            {
+                sensorInputs = (byte)(on ? sensorInputs | 1 << (number - 1) : sensorInputs & ~(1 << (number - 1)));
+                foreach (var link in links)
+                    Answer(link, 0xFF03, NoError, sensorInputs);
+                Automate();
             }
         }
 
@@ -514,6 +600,12 @@ namespace SmartProgrammer
                 Console.WriteLine($"PSP_DISCOVER_ADDRESS=127.0.0.1 (UDP and TCP port {Port})");
             }
             new Thread(() => { while (true) { Thread.Sleep(500); programmer.Tick(); } }) { IsBackground = true }.Start();
+            new Thread(() =>
+            {
+                for (string line; (line = Console.ReadLine()) != null;)
+                    if (line.Split(' ') is ["sensor", var n, var state] && int.TryParse(n, out int number) && number is >= 1 and <= 4)
+                        programmer.Sensor(number, state == "on");
+            }) { IsBackground = true }.Start();
             pty.Run(programmer);
         }
 

@@ -37,7 +37,7 @@ namespace PriteDor.Tests
 
             public StandIn(string decoder, bool network = false, string firmware = "1.5")
             {
-                var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
+                var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardInput = true };
                 start.ArgumentList.Add(Path.Combine(root, "stubs/SmartProgrammer/bin/SmartProgrammer/Debug/net10.0/SmartProgrammer.dll"));
                 if (decoder != null)
                     start.ArgumentList.Add(Path.Combine(root, "stubs/SmartProgrammer/decoders", decoder));
@@ -64,6 +64,9 @@ namespace PriteDor.Tests
                         Assert.Fail($"no \"{start}\" from the programmer:\n{AndroidScreen.Render()}\n{string.Join("\n", all.Where(l => l != "> FE0100" && !l.StartsWith("< FE01")).TakeLast(150))}");
                 return found;
             }
+
+            /// <summary>Sets one of the programmer's sensor inputs.</summary>
+            public void Sensor(int number, bool on) => process.StandardInput.WriteLine($"sensor {number} {(on ? "on" : "off")}");
 
             public void Dispose()
             {
@@ -422,6 +425,27 @@ namespace PriteDor.Tests
             ((IMenuItemController)load.ToolbarItemNext).Activate();
             Run(() => AndroidScreen.CurrentPage == scenario && scenario.ViewModel.Name == "Shuttle train");
             Assert.Equal("Shuttle train", scenario.ViewModel.Name);
+
+            // Its station B put on sensor 3 and its car given address 5 on the scenario's pages, then started: the programmer
+            // stores the scenario and runs it; at sensor 3 it turns car 5 round (backward, step 20) and the next state shows.
+            void Open<T>(string key) where T : Page
+            {
+                menu.SelectedItem = master.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.TranslationKey == key);
+                Run(() => AndroidScreen.CurrentPage is T);
+            }
+            Open<PriteDor.Views.AutomaticMode.ScenarioSensorsPage>("powerautomaticModeScenarioSensors");
+            Assert.Null(AndroidScreen.Touch("pick 2 S3"));
+            Open<PriteDor.Views.AutomaticMode.ScenarioLocomotivesPage>("powerautomaticModeCars");
+            Assert.Null(AndroidScreen.Touch("type 1 5"));
+            Run(() => ((PriteDor.Views.AutomaticMode.ScenarioLocomotivesPage)AndroidScreen.CurrentPage).ViewModel.Cars[0].CarAddress == 5);
+            Open<PriteDor.Views.AutomaticMode.ScenarioPage>("automaticModeScenario");
+            scenario = (PriteDor.Views.AutomaticMode.ScenarioPage)AndroidScreen.CurrentPage;
+            ((IMenuItemController)scenario.ToolbarItemStatus).Activate();
+            programmer.Expect("automatic program stored");
+            programmer.Sensor(3, true);
+            programmer.Expect("automatic: locomotive 5 speed 15");
+            Run(() => scenario.ViewModel.CurrentStateName == "To station A");
+            Assert.Equal("To station A", scenario.ViewModel.CurrentStateName);
         }
             [Fact]
         public void CheckDecoderMenuPagesDriveTheProgrammer()

@@ -743,7 +743,7 @@ namespace PriteDor.Models.Implementions
         public IEquipmentSensor[] GetEquipmentSensors()
         {
             return equipmentSensors ??= Enum.GetValues(typeof(eDrateViaProgrammerSensor)).Cast<eDrateViaProgrammerSensor>()
-                .Select(obj => (IEquipmentSensor)new DrateViaProgrammerSensor(CommandStation, obj)).ToArray();
+                .Where(obj => obj <= eDrateViaProgrammerSensor.Sensor4).Select(obj => (IEquipmentSensor)new DrateViaProgrammerSensor(CommandStation, obj)).ToArray();
         }
 
         public bool HasSensorsLiveState => true;
