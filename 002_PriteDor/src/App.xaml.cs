@@ -392,7 +392,7 @@ namespace PriteDor
 			}
 
 			//Define MainPage
-			Page mainPage = new WelcomeCompactPage();
+			Page mainPage = Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Expert ? new WelcomePage() : new WelcomeCompactPage();
 			// The settings page replaces the welcome page as the root when the stored flag asks
 			// for it.
 			if (Datastore.ApplicationShowSettings)

@@ -28,7 +28,7 @@ namespace PriteDor.Tests
         static string FindRoot(string folder) => File.Exists(Path.Combine(folder, "PriteDor.sln")) ? folder : FindRoot(Path.GetDirectoryName(folder));
 
         /// <summary>The stand-in started with a decoder file of its folder; its log lines are collected.</summary>
-        sealed class StandIn : IDisposable
+        internal sealed class StandIn : IDisposable
         {
             readonly Process process;
             public BlockingCollection<string> Log { get; } = new BlockingCollection<string>();

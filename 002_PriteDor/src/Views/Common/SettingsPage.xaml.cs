@@ -76,7 +76,7 @@ namespace PriteDor.Views.Common
                         WaitHandle.WaitAny(new WaitHandle[] { cts.Token.WaitHandle });
                         Device.BeginInvokeOnMainThread(() =>
                         {
-                            App.Current.MainPage = new NavigationPage(new WelcomeCompactPage());
+                            App.Current.MainPage = new NavigationPage(Datastore.ApplicationUserInterfaceMode == Enums.eUserInterfaceMode.Expert ? new WelcomePage() : new WelcomeCompactPage());
                         });
                     });
                 };

@@ -66,7 +66,7 @@ namespace PriteDor.Views.Common
                     }
                     else
                     {
-                        Application.Current.MainPage = new NavigationPage(new WelcomeCompactPage());
+                        Application.Current.MainPage = new NavigationPage(Models.Datastore.ApplicationUserInterfaceMode == PriteDor.Enums.eUserInterfaceMode.Expert ? new WelcomePage() : new WelcomeCompactPage());
                     }
                 }).Execute(true);
             };
