@@ -273,13 +273,30 @@ namespace Xamarin.Forms.Platform.Android
         static string TextOf(Element element) => element switch
         {
             Label label => label.Text ?? label.FormattedText?.ToString(),
+            Button button when string.IsNullOrWhiteSpace(button.Text) => ImageOf(button),
             Button button => button.Text,
             TextCell cell => cell.Text,
             _ => null,
         };
 
-        /// <summary>The current page as text: its title, then the text of its labels, buttons, list rows and controls (entries
-        /// and pickers numbered, with their values), one a line; the toolbar and the open dialogs last.</summary>
+        /// <summary>The file name of the image a button without text shows: the image beneath it in its grid cell (the
+        /// pages lay a transparent button over an image).</summary>
+        static string ImageOf(Button button) => ((button.Parent as Grid)?.Children.OfType<Image>()
+            .FirstOrDefault(i => Grid.GetRow(i) == Grid.GetRow(button) && Grid.GetColumn(i) == Grid.GetColumn(button))?.Source as FileImageSource)?.File;
+
+        /// <summary>The toolbar items the action bar shows: those of each page from the shown root to the page in front
+        /// (a page may put its items on the navigation page around it); a popup in front covers the bar.</summary>
+        static List<ToolbarItem> ToolbarItems()
+        {
+            lock (popups)
+                if (popups.Count > 0)
+                    return popups[popups.Count - 1].ToolbarItems.ToList();
+            return Pages().SelectMany(p => p.ToolbarItems).Distinct().ToList();
+        }
+
+        /// <summary>The current page as text: its title, then the text of its labels, buttons (a button without text by its
+        /// image's name), list rows and controls (entries, pickers and sliders numbered, with their values), one a line; the
+        /// toolbar and the open dialogs last.</summary>
         public static string Render()
         {
             var chain = Front();
@@ -288,7 +305,7 @@ namespace Xamarin.Forms.Platform.Android
                 return "(no page)";
             var text = new StringBuilder();
             text.AppendLine($"[{string.Join(" > ", chain.Select(p => p.GetType().Name))}] {page.Title}");
-            int entries = 0, pickers = 0;
+            int entries = 0, pickers = 0, sliders = 0;
             foreach (var element in Descendants(page))
             {
                 if (!IsShown(element))
@@ -296,13 +313,13 @@ namespace Xamarin.Forms.Platform.Android
                 string line = element switch
                 {
                     Label or TextCell when !string.IsNullOrWhiteSpace(TextOf(element)) => TextOf(element).Trim().Replace("\n", "\n    "),
-                    Button button when !string.IsNullOrWhiteSpace(button.Text) => $"[{button.Text.Trim()}]",
+                    Button button when !string.IsNullOrWhiteSpace(TextOf(button)) => $"[{TextOf(button).Trim()}]",
                     Entry entry => $"entry {++entries} [{(string.IsNullOrEmpty(entry.Text) ? entry.Placeholder : entry.Text)}___]",
                     Editor editor => $"entry {++entries} [{(string.IsNullOrEmpty(editor.Text) ? editor.Placeholder : editor.Text)}___]",
                     Picker picker => $"picker {++pickers} <{picker.SelectedItem}> of: {string.Join(" | ", picker.Items)}",
                     Switch toggle => "switch " + (toggle.IsToggled ? "on" : "off"),
                     CheckBox box => "check box " + (box.IsChecked ? "on" : "off"),
-                    Slider slider => $"slider {slider.Value}",
+                    Slider slider => $"slider {++sliders} <{slider.Value}> of {slider.Minimum}..{slider.Maximum}",
                     _ => null,
                 };
                 if (line != null)
@@ -310,7 +327,7 @@ namespace Xamarin.Forms.Platform.Android
             }
             foreach (var element in Menus(chain).Where(e => IsShown(e) && !string.IsNullOrWhiteSpace(TextOf(e))))
                 text.AppendLine($"  (menu) {TextOf(element).Trim()}");
-            foreach (var item in page.ToolbarItems)
+            foreach (var item in ToolbarItems())
                 text.AppendLine($"  (toolbar) {item.Text}");
             foreach (var dialog in OpenDialogs())
                 text.AppendLine(dialog switch
@@ -325,7 +342,7 @@ namespace Xamarin.Forms.Platform.Android
 
         /// <summary>
         /// A user's touch on what the screen shows (the text <see cref="Render"/> writes): "tap TEXT", "type N TEXT",
-        /// "pick N TEXT", "answer TEXT" or "back". Returns null when done, else what the touch could not find.
+        /// "pick N TEXT", "slide N VALUE", "answer TEXT" or "back". Returns null when done, else what the touch could not find.
         /// </summary>
         public static string Touch(string touch)
         {
@@ -338,7 +355,7 @@ namespace Xamarin.Forms.Platform.Android
             switch (verb)
             {
                 case "tap":
-                    var item = page.ToolbarItems.FirstOrDefault(t => t.Text == rest);
+                    var item = ToolbarItems().FirstOrDefault(t => t.Text == rest);
                     if (item != null)
                     {
                         ((IMenuItemController)item).Activate();
@@ -351,10 +368,12 @@ namespace Xamarin.Forms.Platform.Android
                     return null;
                 case "type":
                 case "pick":
+                case "slide":
                     var numbered = rest.Split(' ', 2);
-                    var controls = verb == "type" ? visible.Where(e => e is Entry || e is Editor).ToList() : visible.OfType<Picker>().Cast<Element>().ToList();
+                    string kind = verb switch { "type" => "entry", "pick" => "picker", _ => "slider" };
+                    var controls = visible.Where(e => kind switch { "entry" => e is Entry || e is Editor, "picker" => e is Picker, _ => e is Slider }).ToList();
                     if (!int.TryParse(numbered[0], out int n) || n < 1 || n > controls.Count)
-                        return $"no {(verb == "type" ? "entry" : "picker")} {numbered[0]} (the screen shows {controls.Count})";
+                        return $"no {kind} {numbered[0]} (the screen shows {controls.Count})";
                     string value = numbered.Length > 1 ? numbered[1] : "";
                     switch (controls[n - 1])
                     {
@@ -371,6 +390,16 @@ namespace Xamarin.Forms.Platform.Android
                             if (index < 0)
                                 return $"picker {n} has no item \"{value}\"";
                             picker.SelectedIndex = index;
+                            break;
+                        case Slider slider:
+                            // A finger takes the thumb, moves it to the value and lets it go.
+                            if (!slider.IsEnabled)
+                                return $"slider {n} is disabled";
+                            if (!double.TryParse(value, out double moved) || moved < slider.Minimum || moved > slider.Maximum)
+                                return $"slider {n} goes from {slider.Minimum} to {slider.Maximum}";
+                            ((ISliderController)slider).SendDragStarted();
+                            slider.Value = moved;
+                            ((ISliderController)slider).SendDragCompleted();
                             break;
                     }
                     return null;
@@ -393,7 +422,7 @@ namespace Xamarin.Forms.Platform.Android
                     AndroidSystem.CurrentActivity?.OnBackPressed();
                     return null;
             }
-            return $"unknown touch \"{verb}\" (tap, type, pick, answer, back, quit)";
+            return $"unknown touch \"{verb}\" (tap, type, pick, slide, answer, back, quit)";
         }
 
         /// <summary>What a tap on the element does: the button, the tile or other view with a tap gesture, the list row,

@@ -96,5 +96,38 @@ namespace PriteDor.Tests
             Assert.Equal("Horn", project.File.Functions[2].Name["en"]);
             Assert.Equal("Horn", project.File.Soundslots[1].Name["en"]);
         }
+
+        [Fact]
+        public void AboutPagesRefreshFillsTheCatalogueFromTheService()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProductServiceTests)))
+                return;
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string root = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(root, "stubs", "ProductService", "data")))
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            using HttpListener service = ProductService.Server.Start(port, Path.Combine(root, "stubs", "ProductService", "data"));
+            Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", $"http://127.0.0.1:{port}/psp/");
+            AndroidSystem.Install(typeof(PriteDor.Droid.Resource).Assembly, AppContext.BaseDirectory, Path.Combine(Path.GetTempPath(), "pritedor-service-" + Guid.NewGuid().ToString("N")));
+            var activity = new FormsActivity();
+            Xamarin.Forms.Forms.Init(activity, null);
+            activity.Load(new PriteDor.App());
+            Tap(Shown<SettingsPage>().ToolbarItemNext);
+            Dialog<AlertArguments>().SetResult(false);
+            Shown<WelcomeCompactPage>();
+
+            // The welcome page's information item opens the about page; its refresh, on the navigation page around it,
+            // opens the update page, which fills the catalogue from the service (the snapshot holds no templates).
+            Assert.Empty(BrilaTor.Helpers.AsyncHelpers.RunSync(SolderaProductInformation.GetProductInformations));
+            Assert.Null(AndroidScreen.Touch("tap toolbar.information"));
+            Shown<PriteDor.Views.Common.Information.AboutSolderaPage>();
+            Assert.Null(AndroidScreen.Touch("tap toolbar.refresh"));
+            var update = Shown<UpdatingDatabasePage>();
+            Run(() => update.ViewModel.IsFinished);
+            Assert.NotEmpty(BrilaTor.Helpers.AsyncHelpers.RunSync(SolderaProductInformation.GetProductInformations));
+        }
     }
 }

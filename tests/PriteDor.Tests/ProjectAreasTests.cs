@@ -132,7 +132,7 @@ namespace PriteDor.Tests
             PriteDor.App app = Start();
             MainPage main = OpenNew(eDecoderModel.SolderaXP5_1);
             var key = Add<PriteDor.Views.FunctionKeys.ToggleFunctionKeyPage>(app, main, "functionkey");
-            Tap(key.ToolbarItemEdit);
+            Assert.Null(AndroidScreen.Touch("tap toolbar.edit"));
             Change(Shown<PriteDor.Views.FunctionKeys.FunctionDetailPage>(), "functionKeyDescription", "Horn");
             Assert.False(((PriteDor.Interfaces.Project.IProject)main.ViewModel.CurrentObject).FileSaveState);
             Assert.Equal("Horn", SaveAndRead(app, main).Functions[0].Name.Translation);

@@ -129,9 +129,15 @@ namespace PriteDor.Tests
             var throttle = Assert.IsType<PriteDor.Views.Throttle.ThrottleLocomotivePage>(AndroidScreen.CurrentPage);
             programmer.Expect("> 0112050000FF0910");
 
-            // The speed slider and a function key reach the programmer for address 3.
-            Tree(throttle).OfType<Slider>().Single().Value = 20;
-            programmer.Expect("> 0B03030003");
+            // The speed slider, stop, direction and a function key reach the programmer for address 3 (once the decoder's
+            // initialisation no longer covers the throttle).
+            Run(() => AndroidScreen.CurrentPage == throttle);
+            Assert.Null(AndroidScreen.Touch("slide 1 20"));
+            programmer.Expect("> 0B0303000314");
+            Assert.Null(AndroidScreen.Touch("tap MaterialDesignIcons_av_ic_stop_white.png"));
+            programmer.Expect("> 0B0303000300");
+            Assert.Null(AndroidScreen.Touch("tap MaterialDesignIcons_navigation_ic_chevron_left_white.png"));
+            programmer.Expect("> 0B0303000380");
             var f1 = Tree(throttle).OfType<PriteDor.Controls.FunctionButtonControl>().Single(f => f.Number == "1");
             ((TapGestureRecognizer)f1.GestureRecognizers.Single()).Command.Execute(null);
             programmer.Expect("> 0B040B000301");
@@ -241,7 +247,7 @@ namespace PriteDor.Tests
             var menu = Tree(master.Master).OfType<ListView>().Single(l => l.ItemsSource == master.ViewModel.LeftMenuItems);
             menu.SelectedItem = master.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.TranslationKey == "cvExport");
             Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CV.ExportConfigurationVariablesPage);
-            ((IMenuItemController)((PriteDor.Views.CV.ExportConfigurationVariablesPage)AndroidScreen.CurrentPage).ExportToolbarItem).Activate();
+            Assert.Null(AndroidScreen.Touch("tap toolbar.export"));
             Dialog<PromptArguments>().SetResult("IntelliDrive2");
             string saved = Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, Android.OS.Environment.DirectoryDownloads, "IntelliDrive2.csv");
             Run(() => File.Exists(saved) && new FileInfo(saved).Length > 0);
@@ -418,11 +424,11 @@ namespace PriteDor.Tests
             var scenario = Assert.IsType<PriteDor.Views.AutomaticMode.ScenarioPage>(AndroidScreen.CurrentPage);
 
             // "load" lists the catalogue's scenarios; the one picked and continued with becomes the programmer's.
-            ((IMenuItemController)scenario.ToolbarItemLoadScenario).Activate();
+            Assert.Null(AndroidScreen.Touch("tap toolbar.load"));
             Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Create.AutomaticModeScenarioPage page && page.ViewModel.Scenarios.Count > 0);
             var load = Assert.IsType<PriteDor.Views.Create.AutomaticModeScenarioPage>(AndroidScreen.CurrentPage);
             Tree(load).OfType<ListView>().Single().SelectedItem = Assert.Single(load.ViewModel.Scenarios);
-            ((IMenuItemController)load.ToolbarItemNext).Activate();
+            Assert.Null(AndroidScreen.Touch("tap toolbar.next"));
             Run(() => AndroidScreen.CurrentPage == scenario && scenario.ViewModel.Name == "Shuttle train");
             Assert.Equal("Shuttle train", scenario.ViewModel.Name);
 
@@ -440,7 +446,7 @@ namespace PriteDor.Tests
             Run(() => ((PriteDor.Views.AutomaticMode.ScenarioLocomotivesPage)AndroidScreen.CurrentPage).ViewModel.Cars[0].CarAddress == 5);
             Open<PriteDor.Views.AutomaticMode.ScenarioPage>("automaticModeScenario");
             scenario = (PriteDor.Views.AutomaticMode.ScenarioPage)AndroidScreen.CurrentPage;
-            ((IMenuItemController)scenario.ToolbarItemStatus).Activate();
+            Assert.Null(AndroidScreen.Touch("tap toolbar.start"));
             programmer.Expect("automatic program stored");
             programmer.Sensor(3, true);
             programmer.Expect("automatic: locomotive 5 speed 15");
