@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Android.Hardware.Usb;
 
@@ -89,7 +90,18 @@ namespace Hoho.Android.UsbSerial.Driver
 
         public void Open() => stream = new FileStream(Driver.Device.DeviceName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1, false);
 
-        public int Read(byte[] dest) => (stream ?? throw new IOException("Port not open")).Read(dest, 0, dest.Length);
+        [DllImport("libc")] static extern int poll(short[] fds, uint count, int timeout); // struct pollfd { int fd; short events; short revents; }
+
+        /// <summary>Waits for data (POLLIN) while this file is the port's open one: a reader left in read(2) would keep a closed
+        /// port's file open until the device next sent a byte, so a silent device would never see its port closed.</summary>
+        public int Read(byte[] dest)
+        {
+            FileStream open = stream ?? throw new IOException("Port not open");
+            while (poll(new short[] { (short)open.SafeFileHandle.DangerousGetHandle(), 0, 1, 0 }, 1, 200) <= 0)
+                if (stream != open)
+                    throw new IOException("Port closed");
+            return open.Read(dest, 0, dest.Length);
+        }
 
         public int Write(byte[] src, int timeoutMillis)
         {

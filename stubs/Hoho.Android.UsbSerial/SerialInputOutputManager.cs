@@ -45,7 +45,7 @@ namespace Hoho.Android.UsbSerial.Util
             var buffer = new byte[size];
             try
             {
-                while (IsOpen)
+                while (IsOpen && reader == Thread.CurrentThread)
                 {
                     int n = port.Read(buffer);
                     if (n <= 0)
@@ -56,7 +56,8 @@ namespace Hoho.Android.UsbSerial.Util
                 }
             }
             catch (Exception) { }
-            IsOpen = false;
+            if (reader == Thread.CurrentThread) // not a reader of a port closed and opened again since
+                IsOpen = false;
         }
 
         public void Close()

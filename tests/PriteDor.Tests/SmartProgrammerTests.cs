@@ -268,7 +268,7 @@ namespace PriteDor.Tests
         }
 
         [Fact]
-        public void ProgrammerSettingsListTheProgrammerAndKeepItsTrackVoltage()
+        public void ProgrammerSettingsListTheProgrammerKeepItsTrackVoltageAndFindItAgain()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
                 return;
@@ -283,14 +283,22 @@ namespace PriteDor.Tests
             Run(() => found.Firmware != "" && !found.DrateViaProgrammer.CommandStation.IsConnected);
             Assert.Equal("1.5.0.0", found.Firmware);
 
-            // Its power settings: the digital track's maximum typed as 17 V is sent, kept and answered back.
-            found.SmartProgrammerEditPowerCommand.Execute(found);
+            // Its power settings (the row tapped, then the toolbar's power item): the digital track's maximum typed as
+            // 17 V is sent, kept and answered back.
+            Tree(settings).OfType<ListView>().Single().SelectedItem = found;
+            ((IMenuItemController)settings.ToolbarItemPowerSettings).Activate();
             Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Information.CommandStationProtocolConfigurationPage);
             var power = Assert.IsType<PriteDor.Views.Information.CommandStationProtocolConfigurationPage>(AndroidScreen.CurrentPage);
             Run(() => Tree(power).OfType<Entry>().Any(e => e.IsVisible && e.Text == "16"));
             Tree(power).OfType<Entry>().First(e => e.IsVisible && e.Text == "16").Text = "17";
             programmer.Expect("> 040205");
             programmer.Expect("< 04020A0004B0000006A404B000");
+
+            // Back on the list it is searched for and found again, though the power page's connect switched its
+            // unprompted messages off (the USB search only listens): leaving closed its port, and it sends again.
+            app.MainPage.SendBackButtonPressed();
+            Run(() => settings.ViewModel.SmartProgrammers.Any(p => p != found), 30);
+            Assert.NotSame(found, Assert.Single(settings.ViewModel.SmartProgrammers));
         }
 
         [Fact]
