@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using Android.Hardware.Usb;
 
@@ -89,7 +90,20 @@ namespace Hoho.Android.UsbSerial.Driver
 
         public void Open() => stream = new FileStream(Driver.Device.DeviceName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1, false);
 
-        public int Read(byte[] dest) => (stream ?? throw new IOException("Port not open")).Read(dest, 0, dest.Length);
+        [DllImport("libc")] static extern int poll(short[] fds, uint count, int timeout);
+
+        /// <summary>Waits for the device's data while the port is open: a read blocked on the file after the port was
+        /// closed would take the next bytes from whoever opened the device since.</summary>
+        public int Read(byte[] dest)
+        {
+            while (true)
+            {
+                var port = stream ?? throw new IOException("Port not open");
+                var fds = new short[] { (short)port.SafeFileHandle.DangerousGetHandle(), 0, 1, 0 }; // struct pollfd { int fd; short events; short revents; }
+                if (poll(fds, 1, 100) > 0)
+                    return port.Read(dest, 0, dest.Length);
+            }
+        }
 
         public int Write(byte[] src, int timeoutMillis)
         {

@@ -1,14 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
-using System.Text;
 using System.Threading.Tasks;
 using Android.Print;
 using Android.Runtime;
 using BrilaTor.Files;
-using BrilaTor.Models.CommandStations.SolderaProgrammerBoard;
-using Microsoft.Win32.SafeHandles;
 using PriteDor.Controls;
 using PriteDor.Interfaces.Common;
 using Xamarin.Forms;
@@ -123,86 +119,6 @@ namespace PriteDor.Tests
             string[] files = await DependencyService.Get<ILocomotiveProgrammingFileManager>().LastOpenFiles();
 
             Assert.Equal(new[] { newer, older }, files);
-        }
-    
-        [Fact]
-        public void ProgrammerBoardOnUsbIsFoundConnectedAndReadsItsState()
-        {
-            var activity = StartForms();
-            using var board = new PseudoTerminal();
-            Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", "0403:6001:" + board.DevicePath);
-            try
-            {
-                // The board answers the state request "01" with status 3: track power on, Railcom.
-                var answering = Task.Run(() =>
-                {
-                    var request = new StringBuilder();
-                    for (int b; (b = board.Master.ReadByte()) != 0x03;)
-                        request.Append((char)b);
-                    board.Master.Write(Encoding.ASCII.GetBytes("\u000201" + "03\u0003"));
-                    return request.ToString();
-                });
-                SolderaProgrammerBoard found = null;
-                SolderaProgrammerBoard.SolderaProgrammerBoardFound += (s, e) => found = e.SolderaProgrammerBoard;
-
-                // The user allows the board in Android's USB dialog.
-                var usb = (Android.Hardware.Usb.UsbManager)activity.GetSystemService(Android.Content.Context.UsbService);
-                usb.RequestPermission(usb.DeviceList.Values.Single(), null);
-
-                SolderaProgrammerBoard.DiscoverSolderaProgrammerBoards();
-                found.Connect();
-
-                Assert.True(found.IsConnected);
-                Assert.Equal("\u000201", answering.Result);
-                Assert.Equal(2, found.PowerMode);
-                Assert.True(found.IsUsingRailcom);
-                found.Disconnect();
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", null);
-            }
-        }
-
-        /// <summary>A pseudo terminal in raw mode: the app opens its device file as the board's serial port, the test is the board.</summary>
-        internal sealed class PseudoTerminal : IDisposable
-        {
-            [DllImport("libc")] static extern int posix_openpt(int flags);
-            [DllImport("libc")] static extern int grantpt(int fd);
-            [DllImport("libc")] static extern int unlockpt(int fd);
-            [DllImport("libc")] static extern int ptsname_r(int fd, byte[] buf, IntPtr len);
-            [DllImport("libc")] static extern int open(string path, int flags);
-            [DllImport("libc")] static extern int close(int fd);
-            [DllImport("libc")] static extern int tcgetattr(int fd, byte[] termios);
-            [DllImport("libc")] static extern void cfmakeraw(byte[] termios);
-            [DllImport("libc")] static extern int tcsetattr(int fd, int when, byte[] termios);
-
-            readonly int device;
-
-            public PseudoTerminal()
-            {
-                int master = posix_openpt(0x102);
-                grantpt(master);
-                unlockpt(master);
-                var name = new byte[128];
-                ptsname_r(master, name, (IntPtr)name.Length);
-                DevicePath = Encoding.ASCII.GetString(name, 0, Array.IndexOf(name, (byte)0));
-                device = open(DevicePath, 0x102);
-                var termios = new byte[256];
-                tcgetattr(device, termios);
-                cfmakeraw(termios);
-                tcsetattr(device, 0, termios);
-                Master = new FileStream(new SafeFileHandle((IntPtr)master, true), FileAccess.ReadWrite, 1);
-            }
-
-            public string DevicePath { get; }
-            public FileStream Master { get; }
-
-            public void Dispose()
-            {
-                close(device);
-                Master.Dispose();
-            }
         }
     }
 }

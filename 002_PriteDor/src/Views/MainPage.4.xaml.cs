@@ -309,7 +309,10 @@ namespace PriteDor.Views
                         {
                             if (commandStation is BrilaTor.Models.CommandStations.SolderaProgrammerBoard.SolderaProgrammerBoard)
                             {
-                                await Navigation.PushAsync(new MainPage(new Models.Implementions.SolderaProgrammerBoard(commandStation as BrilaTor.Models.CommandStations.SolderaProgrammerBoard.SolderaProgrammerBoard)));
+                                // Connected as the programmer below is: the board's page reads and writes through the link.
+                                var solderaProgrammerBoard = new Models.Implementions.SolderaProgrammerBoard(commandStation as BrilaTor.Models.CommandStations.SolderaProgrammerBoard.SolderaProgrammerBoard);
+                                await solderaProgrammerBoard.Connect();
+                                await Navigation.PushAsync(new MainPage(solderaProgrammerBoard));
                             }
                             else
                             {

@@ -1,0 +1,161 @@
+// Stand-in for the SOLDERA ProgrammerBoard (the USB board BrilaTor's SolderaProgrammerBoard talks to through the app's
+// ProgrammerBoardSerial) with one decoder on its track. It speaks the protocol as the library writes and parses it: a
+// frame is STX, upper-case hex, ETX. "01" asks for the state and gets "01SS" (SS: bit 0 track power, bit 1 RailCom);
+// "00SS" sets that state (no answer); "0F" is the factory reset (no answer); "21IIIIVV" writes the value VV into the CV
+// at index IIII (the CV's number less one; CV31/CV32 select the page and bank of CV 257-512) and is answered with its
+// echo; "22IIII" reads that CV and is answered with the request, "0" and the value (ReadCV takes the digits after the
+// seventh character). A CV the decoder lacks gets no answer (no acknowledge), as does everything on an empty or
+// unpowered track.
+// A drive frame (state digit, "0", the address in four decimal digits, the speed byte and eight function nibbles) gets
+// no answer. It keeps the state and the decoder's CVs in memory, offers itself on a pseudo-terminal (the USB serial
+// port; it prints the ANDROID_USB_DEVICES entry) and logs each request as "> ..." and each answer as "< ...".
+//
+//   ProgrammerBoard [DECODER_FILE]
+//
+// DECODER_FILE: the decoder on the track in the SmartProgrammer stand-in's form (stubs/SmartProgrammer/decoders): one
+// CV a line, "CV=value" or "PAGE.BANK.CV=value" for a CV 257-512 behind CV31/CV32; "FIRST-LAST" in any part gives a
+// range; '#' starts a comment. Without it the track is empty.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+
+namespace ProgrammerBoard
+{
+    class Board
+    {
+        readonly Dictionary<int, byte> cvs = new Dictionary<int, byte>();
+        byte status;
+
+        public Board(string decoderFile)
+        {
+            if (decoderFile == null)
+                return;
+            foreach (string raw in File.ReadAllLines(decoderFile))
+            {
+                string line = raw.Split('#')[0].Trim();
+                if (line.Length == 0)
+                    continue;
+                string[] pair = line.Split('=');
+                int[][] at = pair[0].Split('.').Select(Range).ToArray();
+                foreach (int page in at.Length == 3 ? at[0] : new[] { 0 })
+                    foreach (int bank in at.Length == 3 ? at[1] : new[] { 0 })
+                        foreach (int cv in at[^1])
+                            cvs[at.Length == 3 ? Paged(page, bank, cv - 257) : cv] = byte.Parse(pair[1].Trim());
+            }
+        }
+
+        static int[] Range(string text)
+        {
+            int[] r = text.Split('-').Select(t => int.Parse(t.Trim())).ToArray();
+            return Enumerable.Range(r[0], r[^1] - r[0] + 1).ToArray();
+        }
+
+        static int Paged(int page, int bank, int offset) => 0x10000 + (page << 16) + (bank << 8) + offset;
+
+        /// <summary>The memory cell a CV number names; CVs 257-512 lie behind the page (CV31) and bank (CV32).</summary>
+        int Cell(int cv) => cv > 256 && cv <= 512 ? Paged(cvs.GetValueOrDefault(31), cvs.GetValueOrDefault(32), cv - 257) : cv;
+
+        /// <summary>The decoder answers only while the track is powered (state bit 0).</summary>
+        bool Powered => (status & 0x01) != 0;
+
+        /// <summary>A request frame's text; returns the answer's text, or null for none.</summary>
+        public string Request(string text)
+        {
+            Console.WriteLine("> " + text);
+            string answer = null;
+            lock (this)
+            {
+                if (text == "01")
+                    answer = "01" + status.ToString("X2");
+                else if (text.Length == 4 && text.StartsWith("00"))
+                    status = (byte)(byte.Parse(text.Substring(2), NumberStyles.HexNumber) & 0x03);
+                else if (text == "0F")
+                    status = 0;
+                else if (text.Length == 8 && text.StartsWith("21") && Powered && cvs.ContainsKey(Cell(int.Parse(text.Substring(2, 4), NumberStyles.HexNumber) + 1)))
+                {
+                    cvs[Cell(int.Parse(text.Substring(2, 4), NumberStyles.HexNumber) + 1)] = byte.Parse(text.Substring(6), NumberStyles.HexNumber);
+                    answer = text;
+                }
+                else if (text.Length == 6 && text.StartsWith("22") && Powered && cvs.TryGetValue(Cell(int.Parse(text.Substring(2), NumberStyles.HexNumber) + 1), out byte value))
+                    answer = text + "0" + value.ToString("X2");
+            }
+            if (answer != null)
+                Console.WriteLine("< " + answer);
+            return answer;
+        }
+    }
+
+    static class Program
+    {
+        [DllImport("libc")] static extern int posix_openpt(int flags);
+        [DllImport("libc")] static extern int grantpt(int fd);
+        [DllImport("libc")] static extern int unlockpt(int fd);
+        [DllImport("libc")] static extern int ptsname_r(int fd, byte[] buf, IntPtr len);
+        [DllImport("libc")] static extern int open(string path, int flags);
+        [DllImport("libc")] static extern int close(int fd);
+        [DllImport("libc")] static extern int tcgetattr(int fd, byte[] termios);
+        [DllImport("libc")] static extern void cfmakeraw(byte[] termios);
+        [DllImport("libc")] static extern int tcsetattr(int fd, int when, byte[] termios);
+        [DllImport("libc")] static extern int poll(short[] fds, uint count, int timeout);
+        [DllImport("libc")] static extern IntPtr read(int fd, byte[] buf, IntPtr count);
+        [DllImport("libc")] static extern IntPtr write(int fd, byte[] buf, IntPtr count);
+
+        static void Main(string[] args)
+        {
+            string decoderFile = args.FirstOrDefault();
+            var board = new Board(decoderFile);
+            // The USB serial port: a pseudo-terminal in raw mode, whose device file the app opens.
+            int master = posix_openpt(0x102);
+            grantpt(master);
+            unlockpt(master);
+            var name = new byte[128];
+            ptsname_r(master, name, (IntPtr)name.Length);
+            string devicePath = Encoding.ASCII.GetString(name, 0, Array.IndexOf(name, (byte)0));
+            int device = open(devicePath, 0x102);
+            var termios = new byte[256];
+            tcgetattr(device, termios);
+            cfmakeraw(termios);
+            tcsetattr(device, 0, termios);
+            close(device);
+            Console.WriteLine($"ProgrammerBoard, decoder: {decoderFile ?? "none"}");
+            Console.WriteLine($"ANDROID_USB_DEVICES=0403:6015:{devicePath}");
+
+            var buffer = new byte[4096];
+            var frame = new StringBuilder();
+            bool inFrame = false;
+            while (true)
+            {
+                var fds = new short[] { (short)master, 0, 1, 0 }; // struct pollfd { int fd; short events; short revents; }
+                poll(fds, 1, 200);
+                if ((fds[3] & 0x10) != 0) // POLLHUP: no one has the port open
+                {
+                    Thread.Sleep(100);
+                    continue;
+                }
+                if ((fds[3] & 0x01) == 0)
+                    continue;
+                int n = (int)read(master, buffer, (IntPtr)buffer.Length);
+                for (int i = 0; i < n; i++)
+                {
+                    if (buffer[i] == 0x02) { frame.Clear(); inFrame = true; }
+                    else if (buffer[i] == 0x03 && inFrame)
+                    {
+                        inFrame = false;
+                        string answer = board.Request(frame.ToString());
+                        if (answer != null)
+                        {
+                            byte[] data = Encoding.ASCII.GetBytes("\u0002" + answer + "\u0003");
+                            write(master, data, (IntPtr)data.Length);
+                        }
+                    }
+                    else if (inFrame) frame.Append((char)buffer[i]);
+                }
+            }
+        }
+    }
+}
