@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using Android.Runtime;
+using BrilaTor.Files;
 using BrilaTor.Models.DataStore;
 using PriteDor.Views;
 using PriteDor.Views.Common;
@@ -42,11 +43,10 @@ namespace PriteDor.Tests
             return Assert.IsType<T>(AndroidScreen.CurrentPage);
         }
 
-        [Fact]
-        public void UpdatePageFillsTheCatalogueFromTheServiceThenTheXP51TemplateOpensAsAProject()
+        /// <summary>The product service's stand-in on a free loopback port (the catalogue in stubs/ProductService/data), the app
+        /// pointed at it and started on a new device: its welcome page.</summary>
+        static (HttpListener, WelcomeCompactPage) StartWithService()
         {
-            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProductServiceTests)))
-                return;
             // The replacement on a free loopback port, serving the catalogue in stubs/ProductService/data.
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -55,7 +55,7 @@ namespace PriteDor.Tests
             string root = AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(root, "stubs", "ProductService", "data")))
                 root = Path.GetDirectoryName(root.TrimEnd('/'));
-            using HttpListener service = ProductService.Server.Start(port, Path.Combine(root, "stubs", "ProductService", "data"));
+            HttpListener service = ProductService.Server.Start(port, Path.Combine(root, "stubs", "ProductService", "data"));
             Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", $"http://127.0.0.1:{port}/psp/");
 
             // A new device: the app seeds it from the library's snapshot, then its settings page, "next", the welcome page.
@@ -69,6 +69,16 @@ namespace PriteDor.Tests
             var welcome = Shown<WelcomeCompactPage>();
             Run(() => BrilaTor.Helpers.AsyncHelpers.RunSync(() => NmraManufacturer.GetNmraManufacturer(162)) != null, 10);
             Assert.NotNull(BrilaTor.Helpers.AsyncHelpers.RunSync(() => NmraManufacturer.GetNmraManufacturer(162)));
+            return (service, welcome);
+        }
+
+        [Fact]
+        public void UpdatePageFillsTheCatalogueFromTheServiceThenTheXP51TemplateOpensAsAProject()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProductServiceTests)))
+                return;
+            var (service, welcome) = StartWithService();
+            using var _ = service;
 
             // "load project": the update question, "continue": the update page fills the catalogue, "next" leads back.
             welcome.ViewModel.ProjectCommand.Execute(null);
@@ -95,6 +105,54 @@ namespace PriteDor.Tests
             Assert.IsType<PriteDor.Models.Implementions.DrateViaDecoderXP5_1>(project.DecoderInternal);
             Assert.Equal("Horn", project.File.Functions[2].Name["en"]);
             Assert.Equal("Horn", project.File.Soundslots[1].Name["en"]);
+        }
+
+        [Fact]
+        public void ATemplateProjectsSoundslotReplacedFromTheCatalogueTakesTheNewSample()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProductServiceTests)))
+                return;
+            var (service, welcome) = StartWithService();
+            using var _ = service;
+            var app = (PriteDor.App)Xamarin.Forms.Application.Current;
+            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
+
+            // "load project" after the update: the XP5.1 sound template (its slot 1 plays the horn, sample 1) as a project.
+            welcome.ViewModel.ProjectCommand.Execute(null);
+            Dialog<ActionSheetArguments>().SetResult("dialog.wdywtdLoadProject");
+            Dialog<AlertArguments>().SetResult(true);
+            var update = Shown<UpdatingDatabasePage>();
+            Run(() => update.ToolbarItems.Contains(update.ToolbarItemNext));
+            Tap(update.ToolbarItemNext);
+            Shown<WelcomeCompactPage>().ViewModel.ProjectCommand.Execute(null);
+            Dialog<ActionSheetArguments>().SetResult("dialog.wdywtdLoadProject");
+            var templates = Shown<BeginWithTemplatePage>();
+            Run(() => templates.ViewModel.Templates.Count == 2);
+            templates.ViewModel.SelectedItem = templates.ViewModel.Templates.Single(t => t.Number == "90002");
+            Run(() => templates.ToolbarItems.Contains(templates.ToolbarItemNextEdit));
+            Tap(templates.ToolbarItemNextEdit);
+            var main = Shown<MainPage>();
+
+            // The sound area's slot 1, replaced: its replace item (on the navigation bar) run as the item runs it, the
+            // catalogue's sound templates chosen, the whistle picked and taken ("next", "yes"; not stored in a decoder: "no").
+            var area = CreateProjectTests.OpenFromMainPage(app, main, "sound");
+            var menu = CreateProjectTests.Tree(area.Master).OfType<ListView>().Single(l => l.ItemsSource == area.ViewModel.LeftMenuItems);
+            menu.SelectedItem = area.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.Title == "S1: Horn");
+            Tap(Shown<PriteDor.Views.Sound.SoudslotPage>().ToolbarItemReplaceSoundslot);
+            Dialog<ActionSheetArguments>().SetResult("dialog.soundReplaceSoldera");
+            var replace = Shown<PriteDor.Views.Sound.CreateSoundslotFromTemplatePage>();
+            Run(() => replace.ViewModel.Templates.Count == 2);
+            CreateProjectTests.Tree(replace).OfType<ListView>().Single().SelectedItem = replace.ViewModel.Templates.Single(t => t.Name == "Whistle");
+            Tap(replace.ToolbarItemImport);
+            Dialog<AlertArguments>().SetResult(true);
+            Dialog<AlertArguments>().SetResult(false);
+            Shown<PriteDor.Views.Sound.SoudslotPage>();
+
+            // Saved: the slot's stage plays the whistle's sample, the horn's stays beside it.
+            LocomotiveProgrammingFile saved = ProjectAreasTests.SaveAndRead(app, main);
+            int sample = saved.Soundslots[1].Stages.Single().SoundsampleId.Value;
+            Assert.Equal("whistle", saved.Soundsamples[(uint)sample].Name);
+            Assert.Contains(saved.Soundsamples.Values, s => s.Name == "horn");
         }
     }
 }

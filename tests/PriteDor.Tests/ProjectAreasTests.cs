@@ -57,7 +57,7 @@ namespace PriteDor.Tests
         }
 
         /// <summary>Back on the main page, the project saved into Downloads and its saved file read.</summary>
-        static LocomotiveProgrammingFile SaveAndRead(PriteDor.App app, MainPage main)
+        internal static LocomotiveProgrammingFile SaveAndRead(PriteDor.App app, MainPage main)
         {
             while (app.MainPage.Navigation.ModalStack.Count > 0)
                 app.MainPage.Navigation.PopModalAsync();

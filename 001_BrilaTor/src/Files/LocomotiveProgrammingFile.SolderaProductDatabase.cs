@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using BrilaTor.Models.SolderaProductDatabase;
 using Newtonsoft.Json;
 
@@ -32,7 +34,11 @@ namespace BrilaTor.Files
 
         public partial class SoundslotStage
         {
-            public static SoundslotStage FromSolderaProductDatabaseStage(Soundtemplate.SoundslotStage stage, Soundslot soundslot)
+            /// <summary>
+            /// With a translation map (the template's sample ids to the ids its samples got in the file), each sample id
+            /// of the stage must be a key in it; without one, the ids are taken unchanged.
+            /// </summary>
+            public static SoundslotStage FromSolderaProductDatabaseStage(Soundtemplate.SoundslotStage stage, Soundslot soundslot, Dictionary<int, uint> sampleIdTranslation = null)
             {
                 SoundslotStage result = new SoundslotStage();
                 result.Id = (ushort)stage.Id;
@@ -44,8 +50,8 @@ namespace BrilaTor.Files
                 result.IsAutoRepeat = stage.IsAutoRepeat;
                 result.IsAbort = stage.IsAbort;
                 result.IsNoGate = stage.IsNoGate;
-                result.SoundsampleId = stage.SoundsampleId;
-                result.SoundsampleIds = stage.SoundsampleIds;
+                result.SoundsampleId = stage.SoundsampleId == null || sampleIdTranslation == null ? stage.SoundsampleId : (int)sampleIdTranslation[stage.SoundsampleId.Value];
+                result.SoundsampleIds = stage.SoundsampleIds == null || sampleIdTranslation == null ? stage.SoundsampleIds : Array.ConvertAll(stage.SoundsampleIds, id => (int)sampleIdTranslation[id]);
                 result.Priority = stage.Priority == null ? (byte?)null : (byte)stage.Priority;
                 result.AuxiliaryDimStep = stage.AuxiliaryDimStep;
                 result.IsAuxiliaryDimRandom = stage.IsAuxiliaryDimRandom;
@@ -68,7 +74,7 @@ namespace BrilaTor.Files
 
         public partial class SoundslotMacro
         {
-            public static SoundslotMacro FromSolderaProductDatabaseMacro(Soundtemplate.SoundslotMacro macro, Soundslot soundslot)
+            public static SoundslotMacro FromSolderaProductDatabaseMacro(Soundtemplate.SoundslotMacro macro, Soundslot soundslot, Dictionary<int, uint> sampleIdTranslation = null)
             {
                 SoundslotMacro result = new SoundslotMacro();
                 result.Id = (ushort)macro.Id;
@@ -81,7 +87,7 @@ namespace BrilaTor.Files
                 {
                     foreach (Soundtemplate.SoundslotStage stage in macro.States)
                     {
-                        result.Stages.Add(SoundslotStage.FromSolderaProductDatabaseStage(stage, soundslot));
+                        result.Stages.Add(SoundslotStage.FromSolderaProductDatabaseStage(stage, soundslot, sampleIdTranslation));
                     }
                 }
                 if (macro.Transitions != null)

@@ -275,8 +275,8 @@ namespace PriteDor.Models.Implementions
                 foreach (BrilaTor.Models.SolderaProductDatabase.Soundsample soundSample in model.SoundsamplesDecrypted)
                 {
                     (Project as Models.Implementions.ProjectFile).File.Soundsamples.Add(lastUinqueId, BrilaTor.Files.LocomotiveProgrammingFile.Soundsample.FromSolderaProductDatabaseSoundsample(lastUinqueId, soundSample));
-                    // Throws if the template has two samples with the same Id. The map is filled
-                    // but not read anywhere in this method.
+                    // Throws if the template has two samples with the same Id. The stages and
+                    // macros below name the samples through this map.
                     mapSoundsampleIds.Add(soundSample.Id, lastUinqueId);
                     lastUinqueId++;
                 }
@@ -290,13 +290,13 @@ namespace PriteDor.Models.Implementions
                 // Stages
                 foreach (BrilaTor.Models.SolderaProductDatabase.Soundtemplate.SoundslotStage stage in model.Stages)
                 {
-                    FileSoundslot.Stages.Add(BrilaTor.Files.LocomotiveProgrammingFile.SoundslotStage.FromSolderaProductDatabaseStage(stage, FileSoundslot));
+                    FileSoundslot.Stages.Add(BrilaTor.Files.LocomotiveProgrammingFile.SoundslotStage.FromSolderaProductDatabaseStage(stage, FileSoundslot, mapSoundsampleIds));
                 }
 
                 // Macros
                 foreach (BrilaTor.Models.SolderaProductDatabase.Soundtemplate.SoundslotMacro macro in model.Macros)
                 {
-                    FileSoundslot.Macros.Add(BrilaTor.Files.LocomotiveProgrammingFile.SoundslotMacro.FromSolderaProductDatabaseMacro(macro, FileSoundslot));
+                    FileSoundslot.Macros.Add(BrilaTor.Files.LocomotiveProgrammingFile.SoundslotMacro.FromSolderaProductDatabaseMacro(macro, FileSoundslot, mapSoundsampleIds));
                 }
 
                 // Actions
