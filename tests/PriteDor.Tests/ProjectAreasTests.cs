@@ -194,6 +194,25 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void CvMenusPageOfAllCvsListsTheProjectsCvs()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            var file = new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1);
+            file.Information.Plug = eConnectorPlug.NMRA_PluX22;
+            file.Behavior.Address = 42;
+            MainPage main = Open(file);
+            MasterPage area = OpenFromMainPage(app, main, "cv");
+            LeftMenuItem all = area.ViewModel.LeftMenuItems.OfType<LeftMenuItem>().Single(i => i.TranslationKey == "cvAll");
+            area.ViewModel.CurrentPage = (ContentPage)Activator.CreateInstance(all.Destination, all.Parameters);
+            var page = Shown<PriteDor.Views.CV.ProjectConfigurationVariablesPage>();
+            // A row a CV byte of the project, its address in CV 1.
+            Run(() => page.ViewModel.ConfigurationVariables.Count > 0);
+            Assert.Equal("42", page.ViewModel.ConfigurationVariables.Single(cv => cv.Index == "1" && cv.CV31 == "0").ValueDec);
+        }
+
+        [Fact]
         public void ProjectOfEachDecoderTypeOpensItsTilesAndEveryLeftMenuPage()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))

@@ -402,7 +402,7 @@ namespace PriteDor.ViewModels
                         }
 
                         if (CurrentObject is ITrainBusMapping && (CurrentObject as ITrainBusMapping).HasTrainBus)
-                            LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "trainBus", Destination = typeof(TrainBusPage), Parameters = new object[] { CurrentObject } });
+                            LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "equipmentTrainBus", Destination = typeof(TrainBusPage), Parameters = new object[] { CurrentObject } });
 
                         break;
 
@@ -616,7 +616,7 @@ namespace PriteDor.ViewModels
                                 LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "cvExport", Destination = typeof(ExportConfigurationVariablesPage), Parameters = new object[] { CurrentObject } });
 
                             if (CurrentObject is IProject)
-                                LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "cvProject", Destination = typeof(ProjectConfigurationVariablesPage), Parameters = new object[] { CurrentObject } });
+                                LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "cvAll", Destination = typeof(ProjectConfigurationVariablesPage), Parameters = new object[] { CurrentObject } });
                         }
                         break;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
 using BrilaTor.Enums;
@@ -8,6 +9,7 @@ using BrilaTor.Models;
 using BrilaTor.Models.Decoders;
 using PriteDor.Interfaces;
 using PriteDor.Interfaces.Project;
+using PriteDor.Models.Implementions;
 
 namespace PriteDor.ViewModels.CV
 {
@@ -44,9 +46,21 @@ namespace PriteDor.ViewModels.CV
 
             try
             {
-                // Loading only empties the list here. IsBusy keeps a second trigger from running
-                // while the first is still in progress.
+                // The list is filled from the CVs of the decoder behind the object (a project's
+                // decoder holds the project's values), the lists its changed CVs are taken from
+                // (BaseDecoder.ChangedConfigurationVariables), here each one: its CVs, then its SUSI
+                // CVs. IsBusy keeps a second trigger from running while the first is still in
+                // progress.
                 ConfigurationVariables.Clear();
+                BaseDecoder decoder = (CurrentObject as ProjectFile)?.DecoderInternal as BaseDecoder ?? CurrentObject as BaseDecoder;
+                if (decoder != null)
+                {
+                    foreach (ConfigurationVariable configurationVariable in decoder.Decoder.ConfigurationVariables.ToArray())
+                        ConfigurationVariables.Add(new ConfigurationVariableViewModel(configurationVariable));
+                    if (decoder.Decoder is BrilaTor.Interfaces.Decoder.ISusi susi)
+                        foreach (ConfigurationVariableSusi configurationVariableSusi in susi.SusiConfigurationVariables.ToArray())
+                            ConfigurationVariables.Add(new SusiConfigurationVariableViewModel(configurationVariableSusi));
+                }
             }
             catch (Exception)
             {
