@@ -51,7 +51,7 @@ namespace SmartProgrammer
     class Programmer
     {
         // The device's power modes (FE02) and answer codes, as the library numbers them.
-        const byte PowerOff = 0x00, Prog = 0x01, SusiCv = 0x02, UpdateV1 = 0x04, Automatic = 0x08, Main = 0x09, Analog = 0x0A;
+        const byte PowerOff = 0x00, Prog = 0x01, SusiCv = 0x02, UpdateV1 = 0x04, SusiSimulation = 0x07, Automatic = 0x08, Main = 0x09, Analog = 0x0A;
         const byte NoError = 0x00, WrongDccMode = 0x03, AckFailed = 0x06, RailcomFailed = 0x07, NotInList = 0x0B, Unknown = 0xFF;
 
         readonly Dictionary<int, byte> cvs = new Dictionary<int, byte>();
@@ -215,13 +215,13 @@ namespace SmartProgrammer
                         Answer(link, command, NoError, p.Take(5).Concat(cells.Select(c => cvs[c])).ToArray());
                         break;
                     }
-                case 0x0214: // SUSI CVs (CV 897 + index)
-                case 0x0215:
-                case 0x0216:
+                case 0x0214: // SUSI CVs (CV 897 + index), with the SUSI module powered for CVs or, as the library's SUSI
+                case 0x0215: // CV reads power it (PowerMode 0x20/0x40), for simulation; its register 124 (CV 1021) selects
+                case 0x0216: // the bank, and the module holds bank 0 only (the decoder file's CV 897-1024)
                     {
-                        if (mode != SusiCv) { Answer(link, command, WrongDccMode); break; }
+                        if (mode != SusiCv && mode != SusiSimulation) { Answer(link, command, WrongDccMode); break; }
                         int cell = 897 + p[0];
-                        if (!hasDecoder || !cvs.ContainsKey(cell)) { Answer(link, command, AckFailed); break; }
+                        if (!hasDecoder || !cvs.ContainsKey(cell) || (p[0] != 124 && cvs.GetValueOrDefault(1021) != 0)) { Answer(link, command, AckFailed); break; }
                         if (command == 0x0215) cvs[cell] = p[1];
                         if (command == 0x0216 && cvs[cell] != p[1]) { Answer(link, command, AckFailed); break; }
                         Answer(link, command, NoError, p[0], cvs[cell]);

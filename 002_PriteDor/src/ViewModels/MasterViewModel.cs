@@ -618,6 +618,10 @@ namespace PriteDor.ViewModels
                             if (CurrentObject is IProject)
                                 LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "cvAll", Destination = typeof(ProjectConfigurationVariablesPage), Parameters = new object[] { CurrentObject } });
                         }
+
+                        // A command station's SUSI module (the CV tile shows for it).
+                        if (CurrentObject is Interfaces.CommandStation.ISusi && (CurrentObject as Interfaces.CommandStation.ISusi).CanEditConfigurationVariables)
+                            LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "cvSusi", Destination = typeof(SusiConfigurationVariablesPage), Parameters = new object[] { CurrentObject } });
                         break;
 
                     case "managedObjects":
