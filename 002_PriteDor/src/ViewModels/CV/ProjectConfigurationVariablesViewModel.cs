@@ -48,18 +48,20 @@ namespace PriteDor.ViewModels.CV
             {
                 // The list is filled from the CVs of the decoder behind the object (a project's
                 // decoder holds the project's values), the lists its changed CVs are taken from
-                // (BaseDecoder.ChangedConfigurationVariables), here each one: its CVs, then its SUSI
-                // CVs. IsBusy keeps a second trigger from running while the first is still in
-                // progress.
+                // (BaseDecoder.ChangedConfigurationVariables), here each one that holds a value (the
+                // project's or the decoder's): its CVs, then its SUSI CVs. IsBusy keeps a second
+                // trigger from running while the first is still in progress.
                 ConfigurationVariables.Clear();
                 BaseDecoder decoder = (CurrentObject as ProjectFile)?.DecoderInternal as BaseDecoder ?? CurrentObject as BaseDecoder;
                 if (decoder != null)
                 {
                     foreach (ConfigurationVariable configurationVariable in decoder.Decoder.ConfigurationVariables.ToArray())
-                        ConfigurationVariables.Add(new ConfigurationVariableViewModel(configurationVariable));
+                        if (configurationVariable.TemporaryValue.HasValue || configurationVariable.DecoderValue.HasValue)
+                            ConfigurationVariables.Add(new ConfigurationVariableViewModel(configurationVariable));
                     if (decoder.Decoder is BrilaTor.Interfaces.Decoder.ISusi susi)
                         foreach (ConfigurationVariableSusi configurationVariableSusi in susi.SusiConfigurationVariables.ToArray())
-                            ConfigurationVariables.Add(new SusiConfigurationVariableViewModel(configurationVariableSusi));
+                            if (configurationVariableSusi.TemporaryValue.HasValue || configurationVariableSusi.DecoderValue.HasValue)
+                                ConfigurationVariables.Add(new SusiConfigurationVariableViewModel(configurationVariableSusi));
                 }
             }
             catch (Exception)
