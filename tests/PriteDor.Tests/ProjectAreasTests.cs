@@ -57,7 +57,7 @@ namespace PriteDor.Tests
         }
 
         /// <summary>Back on the main page, the project saved into Downloads and its saved file read.</summary>
-        static LocomotiveProgrammingFile SaveAndRead(PriteDor.App app, MainPage main)
+        internal static LocomotiveProgrammingFile SaveAndRead(PriteDor.App app, MainPage main)
         {
             while (app.MainPage.Navigation.ModalStack.Count > 0)
                 app.MainPage.Navigation.PopModalAsync();
@@ -191,6 +191,25 @@ namespace PriteDor.Tests
             Change(analog, "analogDc", false);
             Assert.NotEqual(before, cvLine().Text);
             Assert.False(SaveAndRead(app, main).Behavior.IsDirectCurrentEnabled);
+        }
+
+        [Fact]
+        public void CvMenusPageOfAllCvsListsTheProjectsCvs()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            var file = new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1);
+            file.Information.Plug = eConnectorPlug.NMRA_PluX22;
+            file.Behavior.Address = 42;
+            MainPage main = Open(file);
+            MasterPage area = OpenFromMainPage(app, main, "cv");
+            LeftMenuItem all = area.ViewModel.LeftMenuItems.OfType<LeftMenuItem>().Single(i => i.TranslationKey == "cvAll");
+            area.ViewModel.CurrentPage = (ContentPage)Activator.CreateInstance(all.Destination, all.Parameters);
+            var page = Shown<PriteDor.Views.CV.ProjectConfigurationVariablesPage>();
+            // A row a CV byte of the project, its address in CV 1.
+            Run(() => page.ViewModel.ConfigurationVariables.Count > 0);
+            Assert.Equal("42", page.ViewModel.ConfigurationVariables.Single(cv => cv.Index == "1" && cv.CV31 == "0").ValueDec);
         }
 
         [Fact]

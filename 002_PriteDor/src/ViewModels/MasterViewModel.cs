@@ -402,7 +402,7 @@ namespace PriteDor.ViewModels
                         }
 
                         if (CurrentObject is ITrainBusMapping && (CurrentObject as ITrainBusMapping).HasTrainBus)
-                            LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "trainBus", Destination = typeof(TrainBusPage), Parameters = new object[] { CurrentObject } });
+                            LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "equipmentTrainBus", Destination = typeof(TrainBusPage), Parameters = new object[] { CurrentObject } });
 
                         break;
 
@@ -616,8 +616,12 @@ namespace PriteDor.ViewModels
                                 LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "cvExport", Destination = typeof(ExportConfigurationVariablesPage), Parameters = new object[] { CurrentObject } });
 
                             if (CurrentObject is IProject)
-                                LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "cvProject", Destination = typeof(ProjectConfigurationVariablesPage), Parameters = new object[] { CurrentObject } });
+                                LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "cvAll", Destination = typeof(ProjectConfigurationVariablesPage), Parameters = new object[] { CurrentObject } });
                         }
+
+                        // A command station's SUSI module (the CV tile shows for it).
+                        if (CurrentObject is Interfaces.CommandStation.ISusi && (CurrentObject as Interfaces.CommandStation.ISusi).CanEditConfigurationVariables)
+                            LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "cvSusi", Destination = typeof(SusiConfigurationVariablesPage), Parameters = new object[] { CurrentObject } });
                         break;
 
                     case "managedObjects":
