@@ -253,7 +253,7 @@ namespace PriteDor.ViewModels
         {
             get
             {
-                if(this.CurrentObject is BrilaTor.Models.CommandStations.Esu.DrateViaBox) { return true; }
+                if(this.CurrentObject is PriteDor.Models.Implementions.DrateViaBox) { return true; }
                 else if(this.CurrentObject is ILog) { return true; }
 
                 return false;

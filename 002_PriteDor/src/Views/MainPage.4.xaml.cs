@@ -297,13 +297,13 @@ namespace PriteDor.Views
                     // shows the HUD and navigates nowhere.
                     if (commandStation is BrilaTor.Models.CommandStations.Esu.DrateViaBox)
                     {
-                        await Navigation.PushAsync(new MainPage(new Models.Implementions.DrateViaBox(commandStation as BrilaTor.Models.CommandStations.Esu.DrateViaBox)));
+                        await OpenEsuStation(new Models.Implementions.DrateViaBox(commandStation as BrilaTor.Models.CommandStations.Esu.DrateViaBox));
                     }
                     else
                     {
                         if (commandStation is BrilaTor.Models.CommandStations.Esu.EsuECoS2)
                         {
-                            await Navigation.PushAsync(new MainPage(new Models.Implementions.EsuECoS2(commandStation as BrilaTor.Models.CommandStations.Esu.EsuECoS2)));
+                            await OpenEsuStation(new Models.Implementions.EsuECoS2(commandStation as BrilaTor.Models.CommandStations.Esu.EsuECoS2));
                         }
                         else
                         {
@@ -404,6 +404,22 @@ namespace PriteDor.Views
                         }
                     }
                 })); });
+            }
+        }
+
+        /// <summary>
+        /// A station of the ESU platform is connected before its MainPage opens, as the programmer
+        /// is (its MainPage removes the connecting HUD); one that does not answer gets the same
+        /// no-connection alert, the HUD removed first.
+        /// </summary>
+        async Task OpenEsuStation(Models.Implementions.EsuPlatform2Base station)
+        {
+            if (await station.Connect())
+                await Navigation.PushAsync(new MainPage(station));
+            else
+            {
+                BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs());
+                await DisplayAlert(Translation.GetTranslation("dialog.commandStationNoConnectionTitle"), Translation.GetTranslation("dialog.commandStationNoConnectionMessage"), Translation.GetTranslation("dialog.ok"));
             }
         }
 

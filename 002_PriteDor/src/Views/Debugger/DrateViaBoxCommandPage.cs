@@ -40,6 +40,15 @@ namespace PriteDor.Views.Debugger
             Content = new ScrollView { Content = stackLayout };
         }
 
+        /// <summary>
+        /// Removes the loading HUD the left menu shows, as the other pages do once loaded.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            BrilaTor.Models.App.OnRemoveHud(this, new EventArgs());
+        }
+
         private async void ButtonSend_Clicked(object sender, EventArgs e)
         {
             var command = (eEsuPlatform2Commands)Enum.Parse(typeof(eEsuPlatform2Commands), (string)pickerCommand.SelectedItem);

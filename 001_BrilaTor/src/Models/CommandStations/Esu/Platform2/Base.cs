@@ -193,7 +193,8 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
             // enough.
             Thread.Sleep(300);
 
-            InitConnection();
+            if (IsConnected)
+                InitConnection();
         }
 
         /// <summary>
@@ -322,6 +323,7 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
                 Locomotive locomotive = new Locomotive(this, item["addr"][0], null);
 
                 locomotive.Id = item[""][0];
+                locomotive.Decoder.Address = ushort.Parse(item["addr"][0]);
                 locomotive.Name = item["name"][0];
                 string protocol = item["protocol"][0];
                 // Protocol strings not listed here leave the decoder's protocol at its default.
@@ -441,7 +443,16 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
         /// </summary>
         private void NetworkClientReceive()
         {
-            networkTcpClient.Connect(IPAddress, EsuDeviceTcpPort);
+            try
+            {
+                networkTcpClient.Connect(IPAddress, EsuDeviceTcpPort);
+            }
+            catch (SocketException)
+            {
+                // A station that does not answer leaves the instance unconnected.
+                isConnecting = false;
+                return;
+            }
             IsConnected = true;
             isConnecting = false;
 
@@ -1086,11 +1097,11 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
         {
             if (Array.IndexOf(e.Modes, eCommandStationPowerMode.TrackDigitalMain) > -1 || Array.IndexOf(e.Modes, eCommandStationPowerMode.TrackBooster) > -1)
             {
-                SendCommand(eEsuPlatform2Commands.set, "1", "stop");
+                SendCommand(eEsuPlatform2Commands.set, "1", "go");
             }
             else
             {
-                SendCommand(eEsuPlatform2Commands.set, "1", "go");
+                SendCommand(eEsuPlatform2Commands.set, "1", "stop");
             }
         }
 

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Android.Runtime;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace PriteDor.Tests
+{
+    /// <summary>The ECoS2 and the box (stubs/EsuStation) found on the expert welcome page and their pages' jobs, walked with typed touches.</summary>
+    [Collection("Android host")]
+    public class EsuStationTests
+    {
+        class FormsActivity : FormsAppCompatActivity
+        {
+            public void Load(Xamarin.Forms.Application application) => LoadApplication(application);
+        }
+
+        static readonly string root = FindRoot(AppContext.BaseDirectory);
+
+        static string FindRoot(string folder) => File.Exists(Path.Combine(folder, "PriteDor.sln")) ? folder : FindRoot(Path.GetDirectoryName(folder));
+
+        /// <summary>The stand-in station started as "ecos2" or "box"; its log lines are collected.</summary>
+        sealed class Station : IDisposable
+        {
+            readonly Process process;
+            readonly BlockingCollection<string> log = new BlockingCollection<string>();
+            readonly List<string> all = new List<string>();
+
+            public Station(string kind)
+            {
+                var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardInput = true };
+                start.ArgumentList.Add(Path.Combine(root, "stubs/EsuStation/bin/EsuStation/Debug/net10.0/EsuStation.dll"));
+                start.ArgumentList.Add(kind);
+                process = Process.Start(start);
+                process.OutputDataReceived += (s, e) => { if (e.Data != null) { log.Add(e.Data); lock (all) all.Add(e.Data); } };
+                process.BeginOutputReadLine();
+                Expect(" on 127.0.0.1:15471");
+            }
+
+            /// <summary>Runs the app until the station logs a line holding the text (30 s).</summary>
+            public void Expect(string text)
+            {
+                bool found = false;
+                AndroidSystem.Loop(() => { while (!found && log.TryTake(out string line)) found = line.Contains(text); return found; }, TimeSpan.FromSeconds(30));
+                if (!found)
+                    lock (all)
+                        Assert.Fail($"no \"{text}\" from the station:\n{AndroidScreen.Render()}\n{string.Join("\n", all.TakeLast(60))}");
+            }
+
+            /// <summary>The requests logged so far that start so, without their reference.</summary>
+            public string[] Requests(string start)
+            {
+                lock (all)
+                    return all.Where(l => l.StartsWith("> " + start)).Select(l => l.Substring(2, l.IndexOf(", reference") - 2)).ToArray();
+            }
+
+            /// <summary>A change on the station's own side.</summary>
+            public void Type(string line) => process.StandardInput.WriteLine(line);
+
+            public void Dispose()
+            {
+                process.Kill();
+                process.Dispose();
+            }
+        }
+
+        /// <summary>A typed touch, then the app run until the screen shows the text (30 s).</summary>
+        static void Touch(string touch, string shows)
+        {
+            Assert.Null(AndroidScreen.Touch(touch));
+            Shows(shows);
+        }
+
+        static void Shows(string text)
+        {
+            AndroidSystem.Loop(() => AndroidScreen.Render().Contains(text), TimeSpan.FromSeconds(30));
+            Assert.True(AndroidScreen.Render().Contains(text), $"the screen does not show \"{text}\":\n{AndroidScreen.Render()}");
+        }
+
+        /// <summary>A new device taken to expert mode, started again: its welcome page lists the station.</summary>
+        static void StartAtWelcomePage()
+        {
+            Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", "http://127.0.0.1:9/psp/");
+            Environment.SetEnvironmentVariable("ESU_DISCOVER_HOSTS", "127.0.0.1");
+            AndroidSystem.Install(typeof(PriteDor.Droid.Resource).Assembly, AppContext.BaseDirectory, Path.Combine(Path.GetTempPath(), "pritedor-esu-" + Guid.NewGuid().ToString("N")));
+            var activity = new FormsActivity();
+            Xamarin.Forms.Forms.Init(activity, null);
+            activity.Load(new PriteDor.App());
+            Touch("tap toolbar.next", "dialog.no");
+            Touch("answer dialog.no", "toolbar.modeExpert");
+            Touch("tap toolbar.modeExpert", "dialog.yes");
+            Touch("answer dialog.yes", "toolbar.modeBasic");
+            // The next start opens the expert welcome page.
+            activity.Load(new PriteDor.App());
+            Shows("127.0.0.1");
+        }
+
+        static IEnumerable<Xamarin.Forms.Element> Tree(Xamarin.Forms.Element element)
+        {
+            yield return element;
+            foreach (Xamarin.Forms.Element child in ((Xamarin.Forms.IElementController)element).LogicalChildren)
+                foreach (Xamarin.Forms.Element e in Tree(child))
+                    yield return e;
+        }
+
+        /// <summary>The station started, the app taken to its welcome page and the station's tile tapped: its MainPage.</summary>
+        static Station Open(string kind)
+        {
+            var station = new Station(kind);
+            StartAtWelcomePage();
+            Touch("tap 127.0.0.1", "button.throttle");
+            Assert.Equal("127.0.0.1", AndroidScreen.CurrentPage.Title);
+            return station;
+        }
+
+        [Fact]
+        public void ManagedLocomotivesListTheStationsTwo()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
+                return;
+            using var station = Open("ecos2");
+
+            Touch("tap button.managedObjects", "E 94");
+            Shows("BR 218");
+            // The station's address of the locomotive.
+            Touch("tap BR 218", "entry 2 [3___]");
+        }
+
+        [Fact]
+        public void ThrottleDrivesALocomotiveAndShowsTheStationsChange()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
+                return;
+            using var station = Open("ecos2");
+            Touch("tap button.throttle", "E 94");
+            Touch("tap BR 218", "F28");
+
+            // The speed slider and the direction key (an image button) driven as the page's own bindings do.
+            var page = AndroidScreen.CurrentPage;
+            Tree(page).OfType<Xamarin.Forms.Slider>().Single().Value = 20;
+            station.Expect("> set(1000, dir[0], speedstep[20]");
+            Xamarin.Forms.Button direction = null;
+            AndroidSystem.Loop(() => (direction = Tree(page).OfType<Xamarin.Forms.Button>().SingleOrDefault(b => b.BindingContext is ViewModels.Throttle.ThrottleCarsViewModel.CarButtonViewModel car && b.Command == car.ToggleDirectionCommand)) != null, TimeSpan.FromSeconds(10));
+            Assert.True(direction != null, string.Join("\n", Tree(page).OfType<Xamarin.Forms.Button>().Select(b => b.BindingContext?.GetType() + " " + b.Command)));
+            direction.Command.Execute(null);
+            station.Expect("> set(1000, dir[1], speedstep[20]");
+            Assert.Null(AndroidScreen.Touch("tap F1"));
+            station.Expect("> set(1000, func[1, 1]");
+
+            // A change on the station's side shows.
+            station.Type("speed 1000 7");
+            Shows("slider 7");
+        }
+
+        [Fact]
+        public void AnAccessorySwitches()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
+                return;
+            using var station = Open("box");
+            Touch("tap button.throttle", "menu.throttleSignalTower");
+            Touch("tap menu.throttleSignalTower", "Signal 2");
+
+            Assert.Null(AndroidScreen.Touch("tap Weiche 1"));
+            station.Expect("accessory 1 state 1");
+        }
+
+        [Fact]
+        public void TrackPowerOffAndOn()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
+                return;
+            using var station = Open("box");
+            Touch("tap button.throttle", "menu.throttleSignalTower");
+            Touch("tap menu.throttleSignalTower", "Signal 2");
+
+            // The page's power item in the navigation bar, activated as a touch on it does.
+            var power = (Xamarin.Forms.IMenuItemController)((Views.Throttle.SignalTowerPage)AndroidScreen.CurrentPage).ToolbarItemTrackPowerState;
+            power.Activate();
+            station.Expect("track power off");
+            power.Activate();
+            station.Expect("track power on");
+            // The connection kept the station's power on; then off and on again.
+            Assert.Equal(new[] { "set(1, go", "set(1, stop", "set(1, go" }, station.Requests("set(1, "));
+        }
+
+        [Fact]
+        public void TheBoxsDebuggerSendsADirectCommand()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
+                return;
+            using var station = Open("box");
+            Touch("tap button.debugger", "(menu) Direkt Befehl");
+            Shows("(menu) Soldera SmartBox");
+
+            Touch("tap Direkt Befehl", "entry 2 [options___]");
+            Assert.Null(AndroidScreen.Touch("pick 1 get"));
+            Assert.Null(AndroidScreen.Touch("type 1 1000"));
+            Assert.Null(AndroidScreen.Touch("type 2 speedstep, dir"));
+            Touch("tap dialog.send", "1000 speedstep[0]");
+            Shows("1000 dir[0]");
+        }
+
+        [Fact]
+        public void AStationThatDoesNotAnswerGivesNoConnection()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
+                return;
+            var station = new Station("ecos2");
+            StartAtWelcomePage();
+            station.Dispose();
+
+            Touch("tap 127.0.0.1", "dialog.commandStationNoConnectionTitle");
+            Assert.IsType<Views.WelcomePage>(AndroidScreen.CurrentPage);
+        }
+    }
+}
