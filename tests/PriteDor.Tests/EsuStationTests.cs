@@ -99,14 +99,6 @@ namespace PriteDor.Tests
             Shows("127.0.0.1");
         }
 
-        static IEnumerable<Xamarin.Forms.Element> Tree(Xamarin.Forms.Element element)
-        {
-            yield return element;
-            foreach (Xamarin.Forms.Element child in ((Xamarin.Forms.IElementController)element).LogicalChildren)
-                foreach (Xamarin.Forms.Element e in Tree(child))
-                    yield return e;
-        }
-
         /// <summary>The station started, the app taken to its welcome page and the station's tile tapped: its MainPage.</summary>
         static Station Open(string kind)
         {
@@ -137,23 +129,19 @@ namespace PriteDor.Tests
                 return;
             using var station = Open("ecos2");
             Touch("tap button.throttle", "E 94");
-            Touch("tap BR 218", "F28");
+            Touch("tap BR 218", "MaterialDesignIcons_navigation_ic_chevron_right_white.png");
 
-            // The speed slider and the direction key (an image button) driven as the page's own bindings do.
-            var page = AndroidScreen.CurrentPage;
-            Tree(page).OfType<Xamarin.Forms.Slider>().Single().Value = 20;
+            // The speed slider, the direction key (by its image) and a function key.
+            Assert.Null(AndroidScreen.Touch("slide 1 20"));
             station.Expect("> set(1000, dir[0], speedstep[20]");
-            Xamarin.Forms.Button direction = null;
-            AndroidSystem.Loop(() => (direction = Tree(page).OfType<Xamarin.Forms.Button>().SingleOrDefault(b => b.BindingContext is ViewModels.Throttle.ThrottleCarsViewModel.CarButtonViewModel car && b.Command == car.ToggleDirectionCommand)) != null, TimeSpan.FromSeconds(10));
-            Assert.True(direction != null, string.Join("\n", Tree(page).OfType<Xamarin.Forms.Button>().Select(b => b.BindingContext?.GetType() + " " + b.Command)));
-            direction.Command.Execute(null);
+            Assert.Null(AndroidScreen.Touch("tap MaterialDesignIcons_navigation_ic_chevron_right_white.png"));
             station.Expect("> set(1000, dir[1], speedstep[20]");
             Assert.Null(AndroidScreen.Touch("tap F1"));
             station.Expect("> set(1000, func[1, 1]");
 
             // A change on the station's side shows.
             station.Type("speed 1000 7");
-            Shows("slider 7");
+            Shows("slider 1 <7>");
         }
 
         [Fact]
@@ -175,14 +163,11 @@ namespace PriteDor.Tests
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
                 return;
             using var station = Open("box");
-            Touch("tap button.throttle", "menu.throttleSignalTower");
-            Touch("tap menu.throttleSignalTower", "Signal 2");
+            Touch("tap button.throttle", "toolbar.power");
 
-            // The page's power item in the navigation bar, activated as a touch on it does.
-            var power = (Xamarin.Forms.IMenuItemController)((Views.Throttle.SignalTowerPage)AndroidScreen.CurrentPage).ToolbarItemTrackPowerState;
-            power.Activate();
+            Assert.Null(AndroidScreen.Touch("tap toolbar.power"));
             station.Expect("track power off");
-            power.Activate();
+            Assert.Null(AndroidScreen.Touch("tap toolbar.power"));
             station.Expect("track power on");
             // The connection kept the station's power on; then off and on again.
             Assert.Equal(new[] { "set(1, go", "set(1, stop", "set(1, go" }, station.Requests("set(1, "));
