@@ -285,7 +285,8 @@ namespace PriteDor.Views
                 Device.BeginInvokeOnMainThread(() => { CommandStations.Children.Add(CreateFrame(commandStation.Name, image, async (sender1, e1) =>
                 {
                     // The HUD is shown before the connection attempt. On the paths shown here,
-                    // only the outdated-firmware branch removes it again.
+                    // the outdated-firmware branch and an ESU station that does not answer remove
+                    // it again; a MainPage removes it once loaded.
                     BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.commandStationConnecting") });
                     // The delay waits on a pool thread, so the UI thread stays free to draw the
                     // HUD before the page push or the connection attempt starts.
