@@ -285,7 +285,8 @@ namespace PriteDor.Views
                 Device.BeginInvokeOnMainThread(() => { CommandStations.Children.Add(CreateFrame(commandStation.Name, image, async (sender1, e1) =>
                 {
                     // The HUD is shown before the connection attempt. On the paths shown here,
-                    // only the outdated-firmware branch removes it again.
+                    // the outdated-firmware branch and an ESU station that does not answer remove
+                    // it again; a MainPage removes it once loaded.
                     BrilaTor.Models.App.OnShowHud(this, new ShowHudEventArgs() { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.commandStationConnecting") });
                     // The delay waits on a pool thread, so the UI thread stays free to draw the
                     // HUD before the page push or the connection attempt starts.
@@ -297,13 +298,13 @@ namespace PriteDor.Views
                     // shows the HUD and navigates nowhere.
                     if (commandStation is BrilaTor.Models.CommandStations.Esu.DrateViaBox)
                     {
-                        await Navigation.PushAsync(new MainPage(new Models.Implementions.DrateViaBox(commandStation as BrilaTor.Models.CommandStations.Esu.DrateViaBox)));
+                        await OpenEsuStation(new Models.Implementions.DrateViaBox(commandStation as BrilaTor.Models.CommandStations.Esu.DrateViaBox));
                     }
                     else
                     {
                         if (commandStation is BrilaTor.Models.CommandStations.Esu.EsuECoS2)
                         {
-                            await Navigation.PushAsync(new MainPage(new Models.Implementions.EsuECoS2(commandStation as BrilaTor.Models.CommandStations.Esu.EsuECoS2)));
+                            await OpenEsuStation(new Models.Implementions.EsuECoS2(commandStation as BrilaTor.Models.CommandStations.Esu.EsuECoS2));
                         }
                         else
                         {
@@ -407,6 +408,22 @@ namespace PriteDor.Views
                         }
                     }
                 })); });
+            }
+        }
+
+        /// <summary>
+        /// A station of the ESU platform is connected before its MainPage opens, as the programmer
+        /// is (its MainPage removes the connecting HUD); one that does not answer gets the same
+        /// no-connection alert, the HUD removed first.
+        /// </summary>
+        async Task OpenEsuStation(Models.Implementions.EsuPlatform2Base station)
+        {
+            if (await station.Connect())
+                await Navigation.PushAsync(new MainPage(station));
+            else
+            {
+                BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs());
+                await DisplayAlert(Translation.GetTranslation("dialog.commandStationNoConnectionTitle"), Translation.GetTranslation("dialog.commandStationNoConnectionMessage"), Translation.GetTranslation("dialog.ok"));
             }
         }
 
