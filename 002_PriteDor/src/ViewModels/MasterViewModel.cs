@@ -424,6 +424,10 @@ namespace PriteDor.ViewModels
                         if (CurrentObject is IShuntingTango)
                             LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "shuntingTango", Destination = typeof(ShuntingTangoPage), Parameters = new object[] { CurrentObject } });
 
+                        // The calibration drives the decoder's locomotive past the measuring car, so it needs a car on a command station.
+                        if (CurrentObject is BaseDecoder && (CurrentObject as BaseDecoder).Decoder.Car?.CommandStation != null)
+                            LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "calibrateSpeedWithMeasureCar", Destination = typeof(CalibrateWithMeasureCarPage), Parameters = new object[] { CurrentObject } });
+
                         break;
 
                     case "function":

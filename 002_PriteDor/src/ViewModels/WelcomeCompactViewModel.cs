@@ -561,6 +561,8 @@ namespace PriteDor.ViewModels
                             e.DrateViaProgrammer.UseManagedCars = false;
 
                             ((App)Application.Current).TemporaryCar = new Locomotive(e.DrateViaProgrammer.CommandStation, "", null);
+                            // On the station, as the throttle puts its car, so a speed set on the car reaches the track.
+                            e.DrateViaProgrammer.CommandStation.AddCar(((App)Application.Current).TemporaryCar);
 
                             // Check if a decoder is connected.
                             bool decoderFound = false;

@@ -87,10 +87,11 @@ namespace PriteDor.ViewModels.Engine
             // Register event of vehicle search
             SmartMeasureCar.SmartMeasureCarFound += (s, e) =>
             {
-                // Both flags are raised together because they are computed from the same count of
-                // the shared collection.
+                // Both flags and the picker's list are raised together because they are computed
+                // from the same shared collection.
                 OnPropertyChanged("HasSmartMeasureCars");
                 OnPropertyChanged("HasNoSmartMeasureCars");
+                OnPropertyChanged(nameof(AvailableSmartMeasureCarsList));
                 // Discovery stops as soon as the first car is found, so one scan adds one car at
                 // most.
                 SmartMeasureCar.DiscoverStop();

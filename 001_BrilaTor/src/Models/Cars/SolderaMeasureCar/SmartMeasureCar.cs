@@ -253,6 +253,7 @@ namespace BrilaTor.Models.Cars.SolderaMeasureCar
                 return;
             }
             bool hasWifi = false;
+            var readings = new List<KeyValuePair<string, string>>();
             foreach (string line in Encoding.UTF8.GetString(e.Data).Split('\n'))
             {
                 int separator = line.IndexOf('=');
@@ -260,12 +261,25 @@ namespace BrilaTor.Models.Cars.SolderaMeasureCar
                 {
                     continue;
                 }
+                string name = line.Substring(0, separator).Trim();
                 string value = line.Substring(separator + 1).TrimEnd('\r');
-                hasWifi |= SetValue(line.Substring(0, separator).Trim(), value);
+                if (name.Contains("WiFi"))
+                {
+                    hasWifi |= SetValue(name, value);
+                }
+                else
+                {
+                    readings.Add(new KeyValuePair<string, string>(name, value));
+                }
             }
             if (hasWifi)
             {
                 wifiConfigurationReceived?.TrySetResult(true);
+            }
+            // The pages bind the readings: they are stored, and their changes raised, on the main thread.
+            if (readings.Count > 0)
+            {
+                Device.BeginInvokeOnMainThread(() => readings.ForEach(reading => SetValue(reading.Key, reading.Value)));
             }
         }
 

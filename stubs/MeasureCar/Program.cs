@@ -1,0 +1,167 @@
+// Stand-in for the SOLDERA SmartMeasure car (the measuring car BrilaTor's SmartMeasureCar and UdpTransferClient talk
+// to). It speaks their format (README, "Written from callers, with assumptions"): UDP datagrams of ASCII text on port
+// 55567 of 127.0.0.1 (the app finds it with SMC_DISCOVER_ADDRESS=127.0.0.1). "DISCOVER" is answered with the car's
+// name; "CONNECT" makes the sender a receiver of the readings, one "Name=Value" line each, sent every 250 ms until its
+// "DISCONNECT"; "WIFI?" is answered with the Wi-Fi settings' lines; "WIFI" followed by such lines stores them.
+//
+//   MeasureCar [NAME]
+//
+// NAME: the name it answers a discover with ("SmartMeasure" by default).
+// Standard input sets the speed the car is pushed at, a line "speed N" (mm/s, as the calibration page reads Speed;
+// 0 at the start). From it the car works out its readings: Speed (mm/s), Distance (whole cm run so far), Time (the
+// time it has moved, hh:mm:ss) and LokSpeed (the scale speed at 1:87 in km/h, Speed * 0.3132). The others are its
+// state in memory: its own address, firmware, battery and track voltage, a level straight track (Grade, Slope,
+// Radius 0), the locomotive address it has taken automatically. Each request and answer is logged on standard output
+// as "> TEXT from ADDRESS" and "< TEXT"; the readings sent every 250 ms are not.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace MeasureCar
+{
+    class Car
+    {
+        const ushort Port = 55567;
+        static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
+
+        readonly string name;
+        readonly UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, Port));
+        readonly HashSet<IPEndPoint> receivers = new HashSet<IPEndPoint>();
+        readonly object stateLock = new object();
+
+        // Computed from the speed: the distance run (mm) and the time moved, brought up to date by Advance.
+        double speed, distance, moved;
+        DateTime last = DateTime.UtcNow;
+
+        // The car's own state.
+        readonly Dictionary<string, string> settings = new Dictionary<string, string>
+        {
+            ["Address"] = "1", ["Firmware"] = "1.0.0", ["Battery"] = "4.1", ["Voltage"] = "16.0",
+            ["Grade"] = "0.0", ["Slope"] = "0.0", ["Radius"] = "0.0", ["LokAddress"] = "3", ["LokAddressAuto"] = "1",
+        };
+        static readonly string[] WiFiNames = { "WiFiInfrastructureSsid", "WiFiInfrastructureEncryptionPassphrase", "IsWiFiInfrastructureAutoChannel", "WiFiInfrastructureChannel", "WiFiClientSsid", "WiFiClientEncryptionPassphrase" };
+        readonly Dictionary<string, string> wifi = new Dictionary<string, string>
+        {
+            ["WiFiInfrastructureSsid"] = "SmartMeasure", ["WiFiInfrastructureEncryptionPassphrase"] = "", ["IsWiFiInfrastructureAutoChannel"] = "1",
+            ["WiFiInfrastructureChannel"] = "6", ["WiFiClientSsid"] = "", ["WiFiClientEncryptionPassphrase"] = "",
+        };
+
+        public Car(string name) => this.name = name;
+
+        void Advance()
+        {
+            DateTime now = DateTime.UtcNow;
+            double seconds = (now - last).TotalSeconds;
+            last = now;
+            distance += speed * seconds;
+            if (speed > 0)
+                moved += seconds;
+        }
+
+        public void SetSpeed(double mmPerSecond)
+        {
+            lock (stateLock)
+            {
+                Advance();
+                speed = mmPerSecond;
+            }
+            Console.WriteLine($"speed {mmPerSecond.ToString(Invariant)} mm/s");
+        }
+
+        string Readings()
+        {
+            lock (stateLock)
+            {
+                Advance();
+                var text = new StringBuilder();
+                foreach (var setting in settings)
+                    text.Append($"{setting.Key}={setting.Value}\n");
+                text.Append($"Speed={speed.ToString("0.0", Invariant)}\n");
+                text.Append($"Distance={(ulong)(distance / 10)}\n");
+                text.Append($"Time={TimeSpan.FromSeconds((int)moved):hh\\:mm\\:ss}\n");
+                text.Append($"LokSpeed={(ushort)Math.Round(speed * 3.6 * 87 / 1000)}\n");
+                return text.ToString();
+            }
+        }
+
+        void Send(string text, IPEndPoint to)
+        {
+            byte[] data = Encoding.UTF8.GetBytes(text);
+            udp.Send(data, data.Length, to);
+        }
+
+        void Answer(string text, IPEndPoint to)
+        {
+            Send(text, to);
+            Console.WriteLine($"< {text.TrimEnd('\n').Replace("\n", " | ")}");
+        }
+
+        /// <summary>Answers the app's requests until the socket closes.</summary>
+        public void Run()
+        {
+            new Thread(() =>
+            {
+                while (true)
+                {
+                    Thread.Sleep(250);
+                    string readings = Readings();
+                    IPEndPoint[] to;
+                    lock (receivers) to = receivers.ToArray();
+                    foreach (IPEndPoint receiver in to)
+                        Send(readings, receiver);
+                }
+            }) { IsBackground = true }.Start();
+
+            while (true)
+            {
+                var sender = new IPEndPoint(IPAddress.Any, 0);
+                string[] lines = Encoding.UTF8.GetString(udp.Receive(ref sender)).Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.Length > 0).ToArray();
+                if (lines.Length == 0)
+                    continue;
+                Console.WriteLine($"> {string.Join(" | ", lines)} from {sender}");
+                switch (lines[0])
+                {
+                    case "DISCOVER":
+                        Answer(name, sender);
+                        break;
+                    case "CONNECT":
+                        lock (receivers) receivers.Add(sender);
+                        Answer(Readings(), sender);
+                        break;
+                    case "DISCONNECT":
+                        lock (receivers) receivers.Remove(sender);
+                        break;
+                    case "WIFI?":
+                        lock (stateLock)
+                            Answer(string.Concat(WiFiNames.Select(n => $"{n}={wifi[n]}\n")), sender);
+                        break;
+                    case "WIFI":
+                        lock (stateLock)
+                            foreach (string line in lines.Skip(1))
+                                if (line.IndexOf('=') is int separator and > 0 && wifi.ContainsKey(line.Substring(0, separator)))
+                                    wifi[line.Substring(0, separator)] = line.Substring(separator + 1);
+                        break;
+                }
+            }
+        }
+
+        static void Main(string[] args)
+        {
+            var car = new Car(args.Length > 0 ? args[0] : "SmartMeasure");
+            Console.WriteLine($"MeasureCar on udp 127.0.0.1:{Port}");
+            Console.WriteLine("SMC_DISCOVER_ADDRESS=127.0.0.1");
+            new Thread(() =>
+            {
+                for (string line; (line = Console.ReadLine()) != null;)
+                    if (line.Split(' ') is ["speed", var value] && double.TryParse(value, NumberStyles.Float, Invariant, out double mmPerSecond) && mmPerSecond >= 0)
+                        car.SetSpeed(mmPerSecond);
+            }) { IsBackground = true }.Start();
+            car.Run();
+        }
+    }
+}

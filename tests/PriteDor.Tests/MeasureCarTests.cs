@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Android.Runtime;
+using BrilaTor.Models.Cars.SolderaMeasureCar;
+using PriteDor.Views;
+using PriteDor.Views.Common;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+namespace PriteDor.Tests
+{
+    /// <summary>The measuring car's jobs on its stand-in (stubs/MeasureCar) on 127.0.0.1.</summary>
+    [Collection("Android host")]
+    public class MeasureCarTests
+    {
+        class FormsActivity : FormsAppCompatActivity
+        {
+            public void Load(Xamarin.Forms.Application application) => LoadApplication(application);
+        }
+
+        static readonly string root = FindRoot(AppContext.BaseDirectory);
+
+        static string FindRoot(string folder) => File.Exists(Path.Combine(folder, "PriteDor.sln")) ? folder : FindRoot(Path.GetDirectoryName(folder));
+
+        /// <summary>A stand-in program of stubs/ started with its arguments; its log lines are collected.</summary>
+        sealed class StandIn : IDisposable
+        {
+            readonly Process process;
+            readonly BlockingCollection<string> log = new BlockingCollection<string>();
+            readonly List<string> all = new List<string>();
+
+            public StandIn(string program, params string[] args)
+            {
+                var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardInput = true };
+                start.ArgumentList.Add(Path.Combine(root, $"stubs/{program}/bin/{program}/Debug/net10.0/{program}.dll"));
+                foreach (string arg in args)
+                    start.ArgumentList.Add(arg);
+                process = Process.Start(start);
+                process.OutputDataReceived += (s, e) => { if (e.Data != null) { log.Add(e.Data); lock (all) all.Add(e.Data); } };
+                process.BeginOutputReadLine();
+            }
+
+            /// <summary>Runs the app until the stand-in logs a line that starts so, and returns it.</summary>
+            public string Expect(string start, int seconds = 60)
+            {
+                string found = null;
+                Run(() => { while (found == null && log.TryTake(out string line)) if (line.StartsWith(start)) found = line; return found != null; }, seconds);
+                if (found == null)
+                    lock (all)
+                        Assert.Fail($"no \"{start}\" from the stand-in:\n{AndroidScreen.Render()}\n{string.Join("\n", all.TakeLast(100))}");
+                return found;
+            }
+
+            public void Input(string line) => process.StandardInput.WriteLine(line);
+
+            public void Dispose()
+            {
+                process.Kill();
+                process.Dispose();
+            }
+        }
+
+        static void Run(Func<bool> until, int seconds = 60) => AndroidSystem.Loop(until, TimeSpan.FromSeconds(seconds));
+
+        static T Dialog<T>() where T : class
+        {
+            static bool Open(object d) => d switch { AlertArguments a => !a.Result.Task.IsCompleted, _ => true };
+            T dialog = null;
+            Run(() => { lock (AndroidScreen.Dialogs) return (dialog = AndroidScreen.Dialogs.OfType<T>().LastOrDefault(Open)) != null; });
+            Assert.True(dialog != null, AndroidScreen.Render());
+            return dialog;
+        }
+
+        static IEnumerable<Element> Tree(Element element)
+        {
+            yield return element;
+            foreach (Element child in ((IElementController)element).LogicalChildren)
+                foreach (Element e in Tree(child))
+                    yield return e;
+        }
+
+        /// <summary>The app started on a new device, taken to its welcome page.</summary>
+        static PriteDor.App StartAtWelcome(string usbDevice = null)
+        {
+            Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", Environment.GetEnvironmentVariable("PSP_WEBSERVICE_URL") ?? "http://127.0.0.1:9/psp/");
+            Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", usbDevice);
+            AndroidSystem.Install(typeof(PriteDor.Droid.Resource).Assembly, AppContext.BaseDirectory, Path.Combine(Path.GetTempPath(), "pritedor-smc-" + Guid.NewGuid().ToString("N")));
+            var activity = new FormsActivity();
+            Xamarin.Forms.Forms.Init(activity, null);
+            var app = new PriteDor.App();
+            activity.Load(app);
+            if (AndroidScreen.CurrentPage is SettingsPage settings)
+            {
+                ((IMenuItemController)settings.ToolbarItemNext).Activate();
+                Dialog<AlertArguments>().SetResult(false);
+            }
+            Run(() => AndroidScreen.CurrentPage is WelcomeCompactPage);
+            return app;
+        }
+
+        /// <summary>The measuring car as the expert welcome page's tile opens it: found by the discovery, its MainPage.</summary>
+        static MainPage OpenMeasureCar(PriteDor.App app)
+        {
+            SmartMeasureCar.Discover();
+            Run(() => SmartMeasureCar.smartMeasureCars.Count > 0);
+            SmartMeasureCar found = Assert.Single(SmartMeasureCar.smartMeasureCars);
+            var car = Activator.CreateInstance(typeof(PriteDor.App).Assembly.GetType("PriteDor.Models.Implementions.DrateViaMeasureCar", true), found);
+            app.MainPage.Navigation.PushAsync(new MainPage(car));
+            Run(() => AndroidScreen.CurrentPage is MainPage);
+            return Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
+        }
+
+        [Fact]
+        public void TheMeasuringCarsPagesShowItsReadings()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(MeasureCarTests)))
+                return;
+            // The discovery is sent to this machine (SMC_DISCOVER_ADDRESS is read when the library's class loads).
+            Environment.SetEnvironmentVariable("SMC_DISCOVER_ADDRESS", "127.0.0.1");
+            using var car = new StandIn("MeasureCar");
+            car.Expect("SMC_DISCOVER_ADDRESS=");
+            car.Input("speed 250");
+            PriteDor.App app = StartAtWelcome();
+            MainPage main = OpenMeasureCar(app);
+            car.Expect("> CONNECT");
+
+            // Its tile opens the measuring car's menu on its measurements: the car's readings, the locomotive's scale
+            // speed worked out from the 250 mm/s it is pushed at; a new speed shows there.
+            Tree(main).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.TranslationKey == "solderaMeasureCar").Command.Execute(null);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.DrateViaMeasureCar.CurrentDataPage);
+            var measurements = ((PriteDor.Views.DrateViaMeasureCar.CurrentDataPage)AndroidScreen.CurrentPage).ViewModel;
+            Run(() => measurements.LokSpeed == "78");
+            Assert.Equal(("1.0.0", "4.1 V", "3", "78"), (measurements.Firmware, measurements.Battery, measurements.LokAddress, measurements.LokSpeed));
+            car.Input("speed 500");
+            Run(() => measurements.LokSpeed == "157");
+            Assert.Equal("157", measurements.LokSpeed);
+        }
+
+        [Fact]
+        public void CalibrateWithTheMeasuringCarSetsTheDecodersSpeedValues()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(MeasureCarTests)))
+                return;
+            Environment.SetEnvironmentVariable("SMC_DISCOVER_ADDRESS", "127.0.0.1");
+            using var car = new StandIn("MeasureCar");
+            car.Expect("SMC_DISCOVER_ADDRESS=");
+            car.Input("speed 250");
+            using var programmer = new StandIn("SmartProgrammer", Path.Combine(root, "stubs/SmartProgrammer/decoders/xp51-sound.txt"), "--firmware", "1.5");
+            string usb = programmer.Expect("ANDROID_USB_DEVICES=").Substring("ANDROID_USB_DEVICES=".Length);
+            PriteDor.App app = StartAtWelcome(usb);
+            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
+
+            // "program decoder": the decoder (address 3) read, its main page; the engine menu's calibration.
+            ((WelcomeCompactPage)AndroidScreen.CurrentPage).ViewModel.ProgramDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => AndroidScreen.CurrentPage is MainPage, 120);
+            Tree(AndroidScreen.CurrentPage).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.TranslationKey == "engine").Command.Execute(null);
+            Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage);
+            var master = (MasterPage)app.MainPage.Navigation.ModalStack.Last();
+            var menu = Tree(master.Master).OfType<ListView>().Single(l => l.ItemsSource == master.ViewModel.LeftMenuItems);
+            menu.SelectedItem = master.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.TranslationKey == "calibrateSpeedWithMeasureCar");
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Engine.CalibrateWithMeasureCarPage);
+            var page = (PriteDor.Views.Engine.CalibrateWithMeasureCarPage)AndroidScreen.CurrentPage;
+
+            // The car its discovery finds is picked and connected: its speed shows as 78.3 km/h at 1:87.
+            var picker = Tree(page).OfType<Picker>().Single();
+            Run(() => picker.Items.Count == 2);
+            picker.SelectedIndex = 1;
+            ((IButtonController)Tree(page).OfType<Button>().Single(b => b.Text == "toolbar.connect")).SendClicked();
+            car.Expect("> CONNECT");
+            Run(() => page.ViewModel.LabelCurrentSpeedKmh == "78.3 km/h");
+
+            // Start (its toolbar item, on the menu's navigation bar): the car moved at step 1, so the top speed is
+            // searched at step 126; stopped, the measured 78 km/h (below 1.1 x 120) raises the top voltage from 31 to 47
+            // and the middle one is set to 40 % of it, 18: both reach the decoder (its CV 62 and CV 61).
+            ((IMenuItemController)page.ToolbarItemStart).Activate();
+            programmer.Expect("> 0B030300037E", 90);
+            ((IMenuItemController)page.ToolbarItemStop).Activate();
+            programmer.Expect("> 011109000300003C122F", 120);
+            Run(() => page.ViewModel.EditorLog.EndsWith("Abbruch\n"));
+            Assert.Contains("Ist Geschwindigkeit: 78 \nCV 5: 47\n", page.ViewModel.EditorLog);
+        }
+    }
+}
