@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Android.Runtime;
-using BrilaTor.Models.Cars.SolderaMeasureCar;
 using PriteDor.Views;
 using PriteDor.Views.Common;
 using Xamarin.Forms;
@@ -85,8 +84,8 @@ namespace PriteDor.Tests
                     yield return e;
         }
 
-        /// <summary>The app started on a new device, taken to its welcome page.</summary>
-        static PriteDor.App StartAtWelcome(string usbDevice = null)
+        /// <summary>The app started on a new device, taken to its welcome page (in expert mode WelcomePage).</summary>
+        static PriteDor.App StartAtWelcome(string usbDevice = null, bool expert = false)
         {
             Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", Environment.GetEnvironmentVariable("PSP_WEBSERVICE_URL") ?? "http://127.0.0.1:9/psp/");
             Environment.SetEnvironmentVariable("ANDROID_USB_DEVICES", usbDevice);
@@ -95,25 +94,15 @@ namespace PriteDor.Tests
             Xamarin.Forms.Forms.Init(activity, null);
             var app = new PriteDor.App();
             activity.Load(app);
+            if (expert)
+                PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
             if (AndroidScreen.CurrentPage is SettingsPage settings)
             {
                 ((IMenuItemController)settings.ToolbarItemNext).Activate();
                 Dialog<AlertArguments>().SetResult(false);
             }
-            Run(() => AndroidScreen.CurrentPage is WelcomeCompactPage);
+            Run(() => AndroidScreen.CurrentPage is WelcomeCompactPage || AndroidScreen.CurrentPage is WelcomePage);
             return app;
-        }
-
-        /// <summary>The measuring car as the expert welcome page's tile opens it: found by the discovery, its MainPage.</summary>
-        static MainPage OpenMeasureCar(PriteDor.App app)
-        {
-            SmartMeasureCar.Discover();
-            Run(() => SmartMeasureCar.smartMeasureCars.Count > 0);
-            SmartMeasureCar found = Assert.Single(SmartMeasureCar.smartMeasureCars);
-            var car = Activator.CreateInstance(typeof(PriteDor.App).Assembly.GetType("PriteDor.Models.Implementions.DrateViaMeasureCar", true), found);
-            app.MainPage.Navigation.PushAsync(new MainPage(car));
-            Run(() => AndroidScreen.CurrentPage is MainPage);
-            return Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
         }
 
         [Fact]
@@ -126,8 +115,15 @@ namespace PriteDor.Tests
             using var car = new StandIn("MeasureCar");
             car.Expect("SMC_DISCOVER_ADDRESS=");
             car.Input("speed 250");
-            PriteDor.App app = StartAtWelcome();
-            MainPage main = OpenMeasureCar(app);
+            PriteDor.App app = StartAtWelcome(expert: true);
+
+            // The expert welcome page's discovery finds the car: its tile opens the car's main page.
+            var welcome = Assert.IsType<WelcomePage>(AndroidScreen.CurrentPage);
+            Frame Tile() => Tree(welcome).OfType<Frame>().FirstOrDefault(f => Tree(f).OfType<Label>().Any(l => l.Text == "SmartMeasure"));
+            Run(() => Tile() != null);
+            ((TapGestureRecognizer)Tile().GestureRecognizers.Single()).SendTapped(Tile());
+            Run(() => AndroidScreen.CurrentPage is MainPage);
+            var main = Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
             car.Expect("> CONNECT");
 
             // Its tile opens the measuring car's menu on its measurements: the car's readings, the locomotive's scale
