@@ -85,7 +85,8 @@ namespace BrilaTor.Models.Cars.SolderaMeasureCar
                     {
                         IPEndPoint sender = new IPEndPoint(IPAddress.Any, 0);
                         string name = Encoding.ASCII.GetString(client.Receive(ref sender)).Trim();
-                        GetInstance(new UdpTransferClient(sender, name));
+                        // The pages list the cars found: a car is reported on the main thread.
+                        Device.BeginInvokeOnMainThread(() => GetInstance(new UdpTransferClient(sender, name)));
                     }
                     catch (Exception) { }
                 }
