@@ -134,7 +134,6 @@ namespace PriteDor.Tests
             var (service, welcome) = StartWithService();
             using var _ = service;
             var app = (PriteDor.App)Xamarin.Forms.Application.Current;
-            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
 
             // "load project" after the update: the XP5.1 sound template (its slot 1 plays the horn, sample 1) as a project.
             welcome.ViewModel.ProjectCommand.Execute(null);
@@ -143,7 +142,10 @@ namespace PriteDor.Tests
             var update = Shown<UpdatingDatabasePage>();
             Run(() => update.ToolbarItems.Contains(update.ToolbarItemNext));
             Tap(update.ToolbarItemNext);
-            Shown<WelcomeCompactPage>().ViewModel.ProjectCommand.Execute(null);
+            var compact = Shown<WelcomeCompactPage>();
+            // In expert mode (set once back on the compact page) the template opens for editing.
+            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
+            compact.ViewModel.ProjectCommand.Execute(null);
             Dialog<ActionSheetArguments>().SetResult("dialog.wdywtdLoadProject");
             var templates = Shown<BeginWithTemplatePage>();
             Run(() => templates.ViewModel.Templates.Count == 2);
