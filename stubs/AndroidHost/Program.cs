@@ -19,6 +19,13 @@ namespace AndroidHost
         /// </summary>
         public static int Main(string[] args)
         {
+            // The start's end ends the app's process, whatever threads it still runs, as Android ends it.
+            Environment.Exit(Run(args));
+            return 0;
+        }
+
+        static int Run(string[] args)
+        {
             string dataRoot = args.Length > 0 ? args[0] : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "PriteDor.Android");
             try
             {

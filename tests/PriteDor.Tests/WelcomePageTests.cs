@@ -1,6 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using BrilaTor.Enums;
+using BrilaTor.Files;
+using Android.Runtime;
+using PriteDor.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 namespace PriteDor.Tests
@@ -41,17 +50,188 @@ namespace PriteDor.Tests
         /// <summary>The screen after the last touch.</summary>
         static string Last(string screen) => screen.Substring(screen.LastIndexOf("\n[") + 1);
 
+        /// <summary>The product service's stand-in on a free loopback port, serving stubs/ProductService/data; its URL.</summary>
+        static HttpListener ProductService(out string url)
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            string root = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(root, "stubs", "ProductService", "data")))
+                root = Path.GetDirectoryName(root.TrimEnd('/'));
+            url = $"http://127.0.0.1:{port}/psp/";
+            return global::ProductService.Server.Start(port, Path.Combine(root, "stubs", "ProductService", "data"));
+        }
+
+        /// <summary>The start in this test's own process on the device, its settings set first; the app runs until the
+        /// screen shows <paramref name="shows"/>.</summary>
+        static string Start(string device, string shows, params (string Name, string Value)[] settings)
+        {
+            Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", "http://127.0.0.1:9/psp/");
+            foreach (var (name, value) in settings)
+                Environment.SetEnvironmentVariable(name, value);
+            Assert.NotNull(AndroidHost.Program.Start(device));
+            return Shows(shows);
+        }
+
+        /// <summary>A typed touch, once the page has settled and what it touches shows, then the app runs until the screen shows
+        /// <paramref name="shows"/>; returns the screen.</summary>
+        static string Touch(string touch, string shows, int seconds = 60)
+        {
+            // As the start does, the page settles first (its screen the same for 1.5 s).
+            string screen = AndroidScreen.Render();
+            var since = DateTime.UtcNow;
+            AndroidSystem.Loop(() => screen != (screen = AndroidScreen.Render()) ? (since = DateTime.UtcNow) == default : DateTime.UtcNow - since > TimeSpan.FromSeconds(1.5), TimeSpan.FromMinutes(1));
+            string missed = null;
+            AndroidSystem.Loop(() => (missed = TouchOnce(touch)) == null, TimeSpan.FromSeconds(10));
+            Assert.True(missed == null, $"> {touch}: {missed}\n{AndroidScreen.Render()}");
+            return Shows(shows, seconds);
+        }
+
+        static string TouchOnce(string touch)
+        {
+            string missed = AndroidScreen.Touch(touch);
+            // The navigation bar's items of a page inside a MasterPage (the shared toolbar list), which the screen does
+            // not show yet, are tapped there.
+            if (missed == null || !touch.StartsWith("tap ") || ToolbarItemsViewModel.GetInstance().ToolbarItems.FirstOrDefault(t => t.Text == touch.Substring(4)) is not ToolbarItem item)
+                return missed;
+            ((IMenuItemController)item).Activate();
+            return null;
+        }
+
+        static string Shows(string shows, int seconds = 60)
+        {
+            string screen = null;
+            AndroidSystem.Loop(() => (screen = AndroidScreen.Render()).Contains(shows), TimeSpan.FromSeconds(seconds));
+            Assert.True(screen.Contains(shows), $"no \"{shows}\":\n{screen}");
+            return screen;
+        }
+
+        static LocomotiveProgrammingFile Saved(string device, string name)
+        {
+            using var stream = File.OpenRead(Path.Combine(device, "sdcard", "Download", name + ".spp"));
+            return LocomotiveProgrammingFile.LoadFromSteam(stream);
+        }
+
         [Fact]
-        public void ExpertModeOpensWelcomePageWithTheProgrammerFoundBesideIt()
+        public void ExpertModeOpensWelcomePageWithTheProgrammerFoundBesideItAndItsToolbarItemsOpenTheirPages()
         {
             using var programmer = new SmartProgrammerTests.StandIn("xp51-sound.txt");
             string device = ExpertDevice();
 
-            // The next start opens the expert welcome page; the programmer on USB shows as its tile.
-            string screen = RunHost(device, "", ("ANDROID_USB_DEVICES", programmer.UsbDevice));
+            // The next start opens the expert welcome page; the programmer on USB shows as its tile. Its settings,
+            // notification and information items open their pages.
+            string screen = RunHost(device, "tap toolbar.settings\nback\ntap toolbar.notification\nback\ntap toolbar.information\n", ("ANDROID_USB_DEVICES", programmer.UsbDevice));
 
             Assert.StartsWith("[NavigationPage > WelcomePage] info.welcome\n  label.createNewProject\n  button.drateViaDecoder4_1S\n", screen);
-            Assert.Contains("\n  SOLDERA SmartProgrammer\n", screen);
+            Assert.Contains("\n  SOLDERA SmartProgrammer\n", screen.Substring(0, screen.IndexOf("\n> ")));
+            Assert.Contains("> tap toolbar.settings\n[NavigationPage > SettingsPage] title.settings\n", screen);
+            Assert.Contains("> tap toolbar.notification\n[NavigationPage > NotificationPage] title.notifications\n", screen);
+            Assert.StartsWith("[NavigationPage > InfoMasterDetailPage > NavigationPage > AboutSolderaPage]", Last(screen));
+        }
+
+        [Fact]
+        public void CreateTilesMakeProjectsOfTheirDecoderTypeWhichTheRecentAndOpenTilesOpen()
+        {
+            using var service = ProductService(out string url);
+            string device = ExpertDevice();
+            string picked = Path.Combine(device, "sdcard", "Download", "V 100.spp");
+
+            // Each create tile leads to a project of its decoder type, saved into Downloads: 4.1 sound and 4.1 without
+            // template (the catalogue has none), the function decoder from the catalogue's template, the NMRA decoder
+            // with its name and an address first mistyped (the page keeps the last valid one) and then typed right.
+            string screen = RunHost(device, "tap button.drateViaDecoder4_1S\ntap toolbar.noTemplate\ntype 1 BR 50\ntap toolbar.next\ntap toolbar.saveFile\nanswer BR 50\nback\n" +
+                "tap button.drateViaDecoder4_1\ntap toolbar.noTemplate\ntype 1 BR 52\ntap toolbar.next\ntap toolbar.saveFile\nanswer BR 52\nback\n" +
+                "tap button.solderaFunctionDecoder\ntap 90001\ntap toolbar.edit\ntap toolbar.saveFile\nanswer Coach\nback\nback\n" +
+                "tap button.nmraDccDecoder\ntype 1 V 100\ntype 2 1x8\ntype 2 18\ntap toolbar.next\ntap toolbar.saveFile\nanswer V 100\nback\n" +
+                // A recently used file's tile and the open-project tile (the picked file) open their projects.
+                "tap BR 52\nback\ntap button.openProject\n", ("PSP_WEBSERVICE_URL", url), ("ANDROID_PICK_FILE", picked));
+
+            Assert.Equal(eDecoderModel.Soldera4_1S, Saved(device, "BR 50").Information.Type);
+            Assert.Equal(eDecoderModel.Soldera4_1, Saved(device, "BR 52").Information.Type);
+            Assert.Equal(eDecoderModel.Soldera56126, Saved(device, "Coach").Information.Type);
+            var nmra = Saved(device, "V 100");
+            Assert.Equal((eDecoderModel.NMRADCC, (ushort?)18), (nmra.Information.Type, nmra.Behavior.Address));
+            Assert.StartsWith("[NavigationPage > MainPage] BR 52\n", screen.Substring(screen.IndexOf("> tap BR 52\n") + 12));
+            Assert.StartsWith("[NavigationPage > MainPage] V 100\n", Last(screen));
+        }
+
+        [Fact]
+        public void SmartProgrammerTileSetsUpItsWiFiOnTheFirstConnectionThenItsMainPageReadsAndWritesACv()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(WelcomePageTests)))
+                return;
+            using var programmer = new SmartProgrammerTests.StandIn("xp51-sound.txt");
+            string device = ExpertDevice();
+            Start(device, "SOLDERA SmartProgrammer", ("ANDROID_USB_DEVICES", programmer.UsbDevice), ("ANDROID_WIFI_NETWORKS", "Home;Club"));
+
+            // The first connection: the programmer's welcome page lists the Wi-Fi networks the phone sees; the one picked
+            // and its password are stored on the programmer ("Club", "secret123").
+            Touch("tap SOLDERA SmartProgrammer", "picker 1 <> of: Home | Club");
+            Touch("pick 1 Club", "entry 1 [Club___]");
+            Touch("type 2 secret123", "entry 2 [secret123___]");
+            Touch("tap toolbar.next", "dialog.drateViaProgrammerCanConnectWiFi");
+            programmer.Expect("> 04106101436C7562FF", line => line.Contains("736563726574313233"));
+            Touch("answer dialog.ok", "[NavigationPage > WelcomePage]");
+
+            // Then its own main page: the CV tile reads CV 3 and writes it; its information shows its Wi-Fi settings.
+            Touch("tap SOLDERA SmartProgrammer", "[NavigationPage > MainPage] SOLDERA SmartProgrammer");
+            Touch("tap button.cv", "label.cvIndex");
+            Touch("type 1 3", "entry 1 [3___]");
+            Touch("tap toolbar.read", "entry 2 [10___]");
+            Touch("type 2 7", "entry 2 [7___]");
+            Touch("tap toolbar.write", "entry 2 [7___]");
+            programmer.Expect("> 010A03000307");
+            Touch("back", "[NavigationPage > MainPage] SOLDERA SmartProgrammer");
+            Touch("tap button.information", "menu.configurationWiFi");
+            Touch("tap menu.configurationWiFi", "entry 3 [Club___]");
+        }
+
+        [Fact]
+        public void AnOlderProgrammerIsOfferedTheUpdateWhoseInstallOpensTheFirmwarePageAndSkipGoesOn()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(WelcomePageTests)))
+                return;
+            using var service = ProductService(out string url);
+            using var programmer = new SmartProgrammerTests.StandIn("xp51-sound.txt", firmware: "0.70");
+            string device = ExpertDevice();
+            Start(device, "SOLDERA SmartProgrammer", ("ANDROID_USB_DEVICES", programmer.UsbDevice), ("PSP_WEBSERVICE_URL", url));
+
+            // "skip" goes on to the programmer's first-connection page.
+            Touch("tap SOLDERA SmartProgrammer", "dialog.drateViaProgrammerUpdateTitle");
+            Touch("answer dialog.skip", "[NavigationPage > DrateViaProgrammerWelcomePage]");
+            Touch("back", "[NavigationPage > WelcomePage]");
+
+            // "install" opens the debugger's firmware page over the programmer's main page; its install sends the
+            // catalogue's image, and the programmer then runs it.
+            Touch("tap SOLDERA SmartProgrammer", "dialog.drateViaProgrammerUpdateTitle");
+            Touch("answer dialog.install", "[NavigationPage > MasterPage > NavigationPage > FirmwarePage]");
+            Assert.Equal(new[] { "WelcomePage", "MainPage", "MasterPage" }, Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack.Select(p => p.GetType().Name));
+            // The page's "install" item (its toolbar shows once the page appears, which the screen does not yet do for a
+            // flyout page's detail pushed onto the navigation page) runs the page's install command.
+            ((PriteDor.Views.Debugger.FirmwarePage)AndroidScreen.CurrentPage).ViewModel.InstallUpdateCommand.Execute(true);
+            programmer.Expect("firmware 1024 bytes written, version 1.05", 120);
+            programmer.Expect("< FEFE0C000105");
+        }
+
+        [Fact]
+        public void SmartProgrammerTileOverTheNetworkSkipsTheWiFiSetupToItsMainPage()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(WelcomePageTests)))
+                return;
+            using var programmer = new SmartProgrammerTests.StandIn("xp51-sound.txt", network: true);
+            string device = ExpertDevice();
+            // The discovery is sent to this machine; no USB device is attached.
+            Start(device, "SOLDERA SmartProgrammer", ("PSP_DISCOVER_ADDRESS", "127.0.0.1"), ("ANDROID_USB_DEVICES", null));
+
+            // The first connection's page, skipped, leads on to the programmer's main page, whose CV tile reads CV 3.
+            Touch("tap SOLDERA SmartProgrammer", "[NavigationPage > DrateViaProgrammerWelcomePage]");
+            Touch("tap toolbar.skip", "[NavigationPage > MainPage] SOLDERA SmartProgrammer");
+            Touch("tap button.cv", "label.cvIndex");
+            Touch("type 1 3", "entry 1 [3___]");
+            Touch("tap toolbar.read", "entry 2 [10___]");
+            programmer.Expect("discover from");
         }
     }
 }

@@ -435,8 +435,8 @@ namespace PriteDor.Views
             }
         }
         /// <summary>
-        /// Any change to the collection rebuilds this panel. Its contents are always exactly one
-        /// "open project" tile, whatever the collection holds.
+        /// Any change to the collection rebuilds this panel: the "open project" tile, then a tile
+        /// for each recently used file that opens it.
         /// </summary>
         private void RecentlyUsedFiles_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -473,6 +473,25 @@ namespace PriteDor.Views
                        catch (Exception)
                        { }
                     }));
+                    foreach (string path in ViewModel.RecentlyUsedFiles)
+                    {
+                        RecentlyUsedFiles.Children.Add(CreateFrame(Path.GetFileNameWithoutExtension(path), ImageSource.FromStream(() => { return new System.IO.MemoryStream(AppMenuIconsResource.ButtonDecoderDefault); }), async (sender1, e1) =>
+                        {
+                            try
+                            {
+                                using (var stream = File.OpenRead(path))
+                                {
+                                    var file = LocomotiveProgrammingFile.LoadFromSteam(stream);
+                                    if (file != null)
+                                    {
+                                        await Navigation.PushAsync(new MainPage(new PriteDor.Models.Implementions.ProjectFile(file)));
+                                    }
+                                }
+                            }
+                            catch (Exception)
+                            { }
+                        }));
+                    }
                 });
             }
             catch (Exception)

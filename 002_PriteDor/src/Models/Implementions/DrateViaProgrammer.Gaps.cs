@@ -185,7 +185,7 @@ namespace PriteDor.Models.Implementions
         public string Serial => CommandStation.Firmware?.Serial;
         public string AssembledDate => CommandStation.Firmware?.ProductionDate.ToLongDateString();
         public string Firmware => CommandStation.Firmware?.Programmer?.ToString();
-        public string SolderaArticleNumber => null;
+        public string SolderaArticleNumber => string.Empty;
         public bool IsFirmwareUpdateAvailable => FirmwareUpdateAvailable.Length > 0;
         public string FirmwareUpdateInformation => null;
         public bool IsSound => false;
