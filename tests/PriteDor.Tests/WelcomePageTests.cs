@@ -158,7 +158,7 @@ namespace PriteDor.Tests
         }
 
         [Fact]
-        public void SmartProgrammerTileSetsUpItsWiFiOnTheFirstConnectionThenItsMainPageReadsAndWritesACv()
+        public void SmartProgrammerTileSetsUpItsWiFiOnTheFirstConnectionThenItsMainPageReadsAndWritesACvAndItsSettings()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(WelcomePageTests)))
                 return;
@@ -175,7 +175,8 @@ namespace PriteDor.Tests
             programmer.Expect("> 04106101436C7562FF", line => line.Contains("736563726574313233"));
             Touch("answer dialog.ok", "[NavigationPage > WelcomePage]");
 
-            // Then its own main page: the CV tile reads CV 3 and writes it; its information shows its Wi-Fi settings.
+            // Then its own main page: the CV tile reads CV 3 and writes it; its information shows its Wi-Fi settings, and
+            // its track power page sends the digital track's maximum typed.
             Touch("tap SOLDERA SmartProgrammer", "[NavigationPage > MainPage] SOLDERA SmartProgrammer");
             Touch("tap button.cv", "label.cvIndex");
             Touch("type 1 3", "entry 1 [3___]");
@@ -186,6 +187,9 @@ namespace PriteDor.Tests
             Touch("back", "[NavigationPage > MainPage] SOLDERA SmartProgrammer");
             Touch("tap button.information", "menu.configurationWiFi");
             Touch("tap menu.configurationWiFi", "entry 3 [Club___]");
+            Touch("tap menu.commandStationTrackPower", "label.commandStationTrackPowerDigitalVoltageMax");
+            Touch("type 2 17", "entry 2 [17___]");
+            programmer.Expect("> 040205");
         }
 
         [Fact]

@@ -209,7 +209,7 @@ namespace PriteDor.ViewModels
                         if (CurrentObject is IDcc && (CurrentObject as IDcc).HasDcc) { hasAddress = true; }
 
                         if (CurrentObject is IProtocolConfiguration)
-                            LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "commandStationTrackPower", Destination = typeof(CommandStationProtocolConfigurationPage), Parameters = new object[] { CurrentObject } });
+                            LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "commandStationTrackPower", Destination = typeof(CommandStationProtocolConfigurationPage), Parameters = new object[] { CurrentObject, ViewModels.Information.CommandStationProtocolConfigurationViewModel.eConfigurationView.All } });
 
                         if (hasSymbol)
                             LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "locomotiveSymbol", Destination = typeof(SymbolPage), Parameters = new object[] { CurrentObject } });
