@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -7,8 +6,6 @@ using System.Net.Sockets;
 using BrilaTor.Enums;
 using BrilaTor.Files;
 using Android.Runtime;
-using PriteDor.ViewModels;
-using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
@@ -84,20 +81,9 @@ namespace PriteDor.Tests
             var since = DateTime.UtcNow;
             AndroidSystem.Loop(() => screen != (screen = AndroidScreen.Render()) ? (since = DateTime.UtcNow) == default : DateTime.UtcNow - since > TimeSpan.FromSeconds(1.5), TimeSpan.FromMinutes(1));
             string missed = null;
-            AndroidSystem.Loop(() => (missed = TouchOnce(touch)) == null, TimeSpan.FromSeconds(10));
+            AndroidSystem.Loop(() => (missed = AndroidScreen.Touch(touch)) == null, TimeSpan.FromSeconds(10));
             Assert.True(missed == null, $"> {touch}: {missed}\n{AndroidScreen.Render()}");
             return Shows(shows, seconds);
-        }
-
-        static string TouchOnce(string touch)
-        {
-            string missed = AndroidScreen.Touch(touch);
-            // The navigation bar's items of a page inside a MasterPage (the shared toolbar list), which the screen does
-            // not show yet, are tapped there.
-            if (missed == null || !touch.StartsWith("tap ") || ToolbarItemsViewModel.GetInstance().ToolbarItems.FirstOrDefault(t => t.Text == touch.Substring(4)) is not ToolbarItem item)
-                return missed;
-            ((IMenuItemController)item).Activate();
-            return null;
         }
 
         static string Shows(string shows, int seconds = 60)
