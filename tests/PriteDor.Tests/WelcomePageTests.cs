@@ -144,7 +144,7 @@ namespace PriteDor.Tests
         }
 
         [Fact]
-        public void SmartProgrammerTileSetsUpItsWiFiOnTheFirstConnectionThenItsMainPageReadsAndWritesACvAndItsSettings()
+        public void SmartProgrammerTileSetsUpItsWiFiOnTheFirstConnectionThenItsMainPageReadsAndWritesACvHasItsSettingsAndDrivesACar()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(WelcomePageTests)))
                 return;
@@ -176,6 +176,23 @@ namespace PriteDor.Tests
             Touch("tap menu.commandStationTrackPower", "label.commandStationTrackPowerDigitalVoltageMax");
             Touch("type 2 17", "entry 2 [17___]");
             programmer.Expect("> 040205");
+            Touch("back", "[NavigationPage > MainPage] SOLDERA SmartProgrammer");
+
+            // Its throttle lists the programmer's cars: one added at address 3 (the add item pushes the new-car page under
+            // the throttle, which Android shows modally: back leaves the throttle to it), named on its page, is driven.
+            Touch("tap button.throttle", "label.throttleDigitalNoCars");
+            Touch("tap toolbar.add", "(toolbar) toolbar.add");
+            Touch("back", "[NavigationPage > AddCarPage]");
+            Touch("type 1 3", "entry 1 [3___]");
+            Touch("tap toolbar.next", "[NavigationPage > CarItemPage]", 120);
+            Touch("type 1 BR 218", "entry 1 [BR 218___]");
+            Touch("back", "[NavigationPage > MainPage] SOLDERA SmartProgrammer");
+            Touch("tap button.throttle", "BR 218");
+            Touch("tap BR 218", "slider 1 <0>");
+            Touch("slide 1 20", "slider 1 <20>");
+            programmer.Expect("> 0B030300");
+            Touch("tap F1", "F1");
+            programmer.Expect("> 0B04");
         }
 
         [Fact]

@@ -689,6 +689,7 @@ namespace PriteDor.Models.Implementions
             
             
             var result = new DrateViaProgrammerManagedCar(this, newCar);
+            CommandStation.Cars.Add(newCar);
             // Clearing the cache makes the next GetManagedCars include the new car.
             managedCars = null;
             OnNewCarDetected(new EventArgs());
