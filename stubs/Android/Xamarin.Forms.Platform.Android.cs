@@ -204,9 +204,9 @@ namespace Xamarin.Forms.Platform.Android
             if (page is NavigationPage nav)
             {
                 // The page a push covers disappears; the page a pop uncovers appears again.
-                nav.Pushed += (s, e) => { Detach(nav.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()); Realize(e.Page); };
-                nav.Popped += (s, e) => { Detach(e.Page); nav.CurrentPage?.SendAppearing(); };
-                nav.PoppedToRoot += (s, e) => { foreach (var p in ((PoppedToRootEventArgs)e).PoppedPages) Detach(p); nav.CurrentPage?.SendAppearing(); };
+                nav.Pushed += (s, e) => { Detach(nav.Navigation.NavigationStack.Reverse().Skip(1).FirstOrDefault()); Attach(e.Page); };
+                nav.Popped += (s, e) => { Detach(e.Page); Appear(nav.CurrentPage); };
+                nav.PoppedToRoot += (s, e) => { foreach (var p in ((PoppedToRootEventArgs)e).PoppedPages) Detach(p); Appear(nav.CurrentPage); };
             }
             Realize(page);
             if (page is FlyoutPage flyout)
@@ -215,6 +215,17 @@ namespace Xamarin.Forms.Platform.Android
                 flyout.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(FlyoutPage.Detail)) Attach(flyout.Detail); };
                 Attach(flyout.Flyout);
                 Attach(flyout.Detail);
+            }
+        }
+
+        /// <summary>A page uncovered again appears, and so do the parts a flyout page shows.</summary>
+        static void Appear(Page page)
+        {
+            page?.SendAppearing();
+            if (page is FlyoutPage flyout)
+            {
+                Appear(flyout.Flyout);
+                Appear(flyout.Detail);
             }
         }
 

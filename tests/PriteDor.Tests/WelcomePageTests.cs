@@ -215,9 +215,7 @@ namespace PriteDor.Tests
             Touch("tap SOLDERA SmartProgrammer", "dialog.drateViaProgrammerUpdateTitle");
             Touch("answer dialog.install", "[NavigationPage > MasterPage > NavigationPage > FirmwarePage]");
             Assert.Equal(new[] { "WelcomePage", "MainPage", "MasterPage" }, Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack.Select(p => p.GetType().Name));
-            // The page's "install" item (its toolbar shows once the page appears, which the screen does not yet do for a
-            // flyout page's detail pushed onto the navigation page) runs the page's install command.
-            ((PriteDor.Views.Debugger.FirmwarePage)AndroidScreen.CurrentPage).ViewModel.InstallUpdateCommand.Execute(true);
+            Touch("tap toolbar.install", "FirmwarePage]");
             programmer.Expect("firmware 1024 bytes written, version 1.05", 120);
             programmer.Expect("< FEFE0C000105");
         }
