@@ -23,6 +23,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
+using SmartProgrammer;
 
 namespace ProgrammerBoard
 {
@@ -35,30 +36,11 @@ namespace ProgrammerBoard
         {
             if (decoderFile == null)
                 return;
-            foreach (string raw in File.ReadAllLines(decoderFile))
-            {
-                string line = raw.Split('#')[0].Trim();
-                if (line.Length == 0)
-                    continue;
-                string[] pair = line.Split('=');
-                int[][] at = pair[0].Split('.').Select(Range).ToArray();
-                foreach (int page in at.Length == 3 ? at[0] : new[] { 0 })
-                    foreach (int bank in at.Length == 3 ? at[1] : new[] { 0 })
-                        foreach (int cv in at[^1])
-                            cvs[at.Length == 3 ? Paged(page, bank, cv - 257) : cv] = byte.Parse(pair[1].Trim());
-            }
+            cvs = DecoderFile.Read(decoderFile);
         }
-
-        static int[] Range(string text)
-        {
-            int[] r = text.Split('-').Select(t => int.Parse(t.Trim())).ToArray();
-            return Enumerable.Range(r[0], r[^1] - r[0] + 1).ToArray();
-        }
-
-        static int Paged(int page, int bank, int offset) => 0x10000 + (page << 16) + (bank << 8) + offset;
 
         /// <summary>The memory cell a CV number names; CVs 257-512 lie behind the page (CV31) and bank (CV32).</summary>
-        int Cell(int cv) => cv > 256 && cv <= 512 ? Paged(cvs.GetValueOrDefault(31), cvs.GetValueOrDefault(32), cv - 257) : cv;
+        int Cell(int cv) => cv > 256 && cv <= 512 ? DecoderFile.Paged(cvs.GetValueOrDefault(31), cvs.GetValueOrDefault(32), cv - 257) : cv;
 
         /// <summary>The decoder answers only while the track is powered (state bit 0).</summary>
         bool Powered => (status & 0x01) != 0;

@@ -77,38 +77,19 @@ namespace SmartProgrammer
             if (decoderFile == null)
                 return;
             hasDecoder = true;
-            foreach (string raw in File.ReadAllLines(decoderFile))
-            {
-                string line = raw.Split('#')[0].Trim();
-                if (line.Length == 0)
-                    continue;
-                string[] pair = line.Split('=');
-                int[][] at = pair[0].Split('.').Select(Range).ToArray();
-                foreach (int page in at.Length == 3 ? at[0] : new[] { 0 })
-                    foreach (int bank in at.Length == 3 ? at[1] : new[] { 0 })
-                        foreach (int cv in at[^1])
-                            cvs[at.Length == 3 ? Paged(page, bank, cv - 257) : cv] = byte.Parse(pair[1].Trim());
-            }
+            cvs = DecoderFile.Read(decoderFile);
             defaults = new Dictionary<int, byte>(cvs);
         }
 
         public string Version => $"{firmware[0]}.{firmware[1]:D2}";
         public string Serial => string.Concat(firmware.Skip(2).Take(4).Select(b => b.ToString("X2")));
 
-        static int[] Range(string text)
-        {
-            int[] r = text.Split('-').Select(t => int.Parse(t.Trim())).ToArray();
-            return Enumerable.Range(r[0], r[^1] - r[0] + 1).ToArray();
-        }
-
-        static int Paged(int page, int bank, int offset) => 0x10000 + (page << 16) + (bank << 8) + offset;
-
         // A CV block read over the track: 2560 bytes, CV 1-256, then CV 257-512 behind each (CV31, CV32) below, as
         // the library's ZendalixIntelliDrive.ReadBlockCvs stores them; a CV the decoder lacks reads 0.
         static readonly (int Page, int Bank)[] blockPages = { (0, 255), (1, 0), (1, 1), (8, 0), (8, 1), (8, 3), (8, 4), (8, 5), (8, 6) };
 
         static byte[] Block(Dictionary<int, byte> from) => Enumerable.Range(0, 2560)
-            .Select(x => from.GetValueOrDefault(x < 256 ? x + 1 : Paged(blockPages[x / 256 - 1].Page, blockPages[x / 256 - 1].Bank, x % 256))).ToArray();
+            .Select(x => from.GetValueOrDefault(x < 256 ? x + 1 : DecoderFile.Paged(blockPages[x / 256 - 1].Page, blockPages[x / 256 - 1].Bank, x % 256))).ToArray();
 
         static byte[] Field(bool enabled, string ssid, string password, byte? channel, bool? auto)
         {
@@ -149,7 +130,7 @@ namespace SmartProgrammer
             ? ((cvs.GetValueOrDefault(17) & 0x3F) << 8) + cvs.GetValueOrDefault(18) : cvs.GetValueOrDefault(1));
 
         /// <summary>The memory cell a CV index names; CVs 257-512 lie behind the page (CV31) and bank (CV32).</summary>
-        int Cell(int index) => index > 256 && index <= 512 ? Paged(cvs.GetValueOrDefault(31), cvs.GetValueOrDefault(32), index - 257) : index;
+        int Cell(int index) => index > 256 && index <= 512 ? DecoderFile.Paged(cvs.GetValueOrDefault(31), cvs.GetValueOrDefault(32), index - 257) : index;
 
         /// <summary>A main-track answer comes back only over RailCom (CV29 bit 3).</summary>
         bool Railcom => (cvs.GetValueOrDefault(29) & 0x08) != 0;
@@ -208,7 +189,7 @@ namespace SmartProgrammer
                 case 0x0111:
                     {
                         if (mode != Main) { Answer(link, command, WrongDccMode); break; }
-                        int[] cells = Enumerable.Range(0, 4).Select(i => p[2] == 0 && p[3] == 0 ? p[4] + 1 + i : Paged(p[2], p[3], p[4] + i)).ToArray();
+                        int[] cells = Enumerable.Range(0, 4).Select(i => p[2] == 0 && p[3] == 0 ? p[4] + 1 + i : DecoderFile.Paged(p[2], p[3], p[4] + i)).ToArray();
                         if (!Addressed(Word(0)) || !cells.All(cvs.ContainsKey) || !Railcom) { Answer(link, command, RailcomFailed); break; }
                         if (command == 0x0111)
                             for (int i = 0; i < 4; i++) cvs[cells[i]] = p[5 + i];

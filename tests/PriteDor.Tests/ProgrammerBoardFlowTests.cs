@@ -73,7 +73,7 @@ namespace PriteDor.Tests
                 // main page; its CV tile the direct CV page: CV 1 (the decoder's address 4) read, 5 written and read
                 // back; 7 written into CV 200, which the decoder lacks: the board does not answer (the library waits
                 // 10 s) and the page shows 0. The user looks again ("type 1 1": the same CV) once each answer is in.
-                string screen = RunHost(device, usbDevice, "tap SOLDERA ProgrammerBoard", "wait 5", "tap button.cv", "tap toolbar.read", "wait 3", "type 1 1",
+                string screen = RunHost(device, usbDevice, "tap SOLDERA ProgrammerBoard", "wait 10", "tap button.cv", "tap toolbar.read", "wait 3", "type 1 1",
                     "type 2 5", "tap toolbar.write", "wait 3", "type 2 0", "tap toolbar.read", "wait 3", "type 1 1",
                     "type 1 200", "type 2 7", "tap toolbar.write", "wait 30", "type 1 200");
                 var screens = Screens(screen);
