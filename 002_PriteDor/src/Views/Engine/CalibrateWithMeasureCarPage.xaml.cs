@@ -284,8 +284,10 @@ namespace PriteDor.Views.Engine
                         currentMax = current;
                         current = (byte)(currentMin + System.Math.Floor((currentMax - currentMin) / 2d));
                     }
+                    // The line is made here: current changes again before the main thread runs the post.
+                    string logCv5 = $"CV 5: {current}\n";
                     Device.BeginInvokeOnMainThread(
-                    () => ViewModel.EditorLog += $"CV 5: {current}\n"
+                    () => ViewModel.EditorLog += logCv5
                     );
                     (CurrentObject as PriteDor.Interfaces.Project.IEngineBase).EngineVoltageMaximum = current;
                 }
