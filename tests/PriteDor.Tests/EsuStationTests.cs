@@ -68,9 +68,13 @@ namespace PriteDor.Tests
             }
         }
 
-        /// <summary>A typed touch, then the app run until the screen shows the text (30 s).</summary>
+        /// <summary>A typed touch once the screen has settled (the same for 1.5 s), as a user waits, then the app run until
+        /// the screen shows the text (30 s).</summary>
         static void Touch(string touch, string shows)
         {
+            string screen = AndroidScreen.Render();
+            var since = DateTime.UtcNow;
+            AndroidSystem.Loop(() => screen != (screen = AndroidScreen.Render()) ? (since = DateTime.UtcNow) == default : DateTime.UtcNow - since > TimeSpan.FromSeconds(1.5), TimeSpan.FromMinutes(1));
             Assert.Null(AndroidScreen.Touch(touch));
             Shows(shows);
         }
