@@ -74,36 +74,12 @@ namespace ProgrammerBoard
 
     static class Program
     {
-        [DllImport("libc")] static extern int posix_openpt(int flags);
-        [DllImport("libc")] static extern int grantpt(int fd);
-        [DllImport("libc")] static extern int unlockpt(int fd);
-        [DllImport("libc")] static extern int ptsname_r(int fd, byte[] buf, IntPtr len);
-        [DllImport("libc")] static extern int open(string path, int flags);
-        [DllImport("libc")] static extern int close(int fd);
-        [DllImport("libc")] static extern int tcgetattr(int fd, byte[] termios);
-        [DllImport("libc")] static extern void cfmakeraw(byte[] termios);
-        [DllImport("libc")] static extern int tcsetattr(int fd, int when, byte[] termios);
-        [DllImport("libc")] static extern int poll(short[] fds, uint count, int timeout);
-        [DllImport("libc")] static extern IntPtr read(int fd, byte[] buf, IntPtr count);
-        [DllImport("libc")] static extern IntPtr write(int fd, byte[] buf, IntPtr count);
-
         static void Main(string[] args)
         {
             string decoderFile = args.FirstOrDefault();
             var board = new Board(decoderFile);
             // The USB serial port: a pseudo-terminal in raw mode, whose device file the app opens.
-            int master = posix_openpt(0x102);
-            grantpt(master);
-            unlockpt(master);
-            var name = new byte[128];
-            ptsname_r(master, name, (IntPtr)name.Length);
-            string devicePath = Encoding.ASCII.GetString(name, 0, Array.IndexOf(name, (byte)0));
-            int device = open(devicePath, 0x102);
-            var termios = new byte[256];
-            tcgetattr(device, termios);
-            cfmakeraw(termios);
-            tcsetattr(device, 0, termios);
-            close(device);
+            int master = Pty.Open(out string devicePath);
             Console.WriteLine($"ProgrammerBoard, decoder: {decoderFile ?? "none"}");
             Console.WriteLine($"ANDROID_USB_DEVICES=0403:6015:{devicePath}");
 
@@ -112,16 +88,15 @@ namespace ProgrammerBoard
             bool inFrame = false;
             while (true)
             {
-                var fds = new short[] { (short)master, 0, 1, 0 }; // struct pollfd { int fd; short events; short revents; }
-                poll(fds, 1, 200);
-                if ((fds[3] & 0x10) != 0) // POLLHUP: no one has the port open
+                short events = Pty.Poll(master);
+                if ((events & 0x10) != 0) // POLLHUP: no one has the port open
                 {
                     Thread.Sleep(100);
                     continue;
                 }
-                if ((fds[3] & 0x01) == 0)
+                if ((events & 0x01) == 0)
                     continue;
-                int n = (int)read(master, buffer, (IntPtr)buffer.Length);
+                int n = Pty.Read(master, buffer);
                 for (int i = 0; i < n; i++)
                 {
                     if (buffer[i] == 0x02) { frame.Clear(); inFrame = true; }
@@ -132,7 +107,7 @@ namespace ProgrammerBoard
                         if (answer != null)
                         {
                             byte[] data = Encoding.ASCII.GetBytes("\u0002" + answer + "\u0003");
-                            write(master, data, (IntPtr)data.Length);
+                            Pty.Write(master, data);
                         }
                     }
                     else if (inFrame) frame.Append((char)buffer[i]);

@@ -489,42 +489,19 @@ namespace SmartProgrammer
     /// <summary>The USB serial port: a pseudo-terminal in raw mode; the app opens its device file.</summary>
     class PtyLink : Link
     {
-        [DllImport("libc", SetLastError = true)] static extern int posix_openpt(int flags);
-        [DllImport("libc")] static extern int grantpt(int fd);
-        [DllImport("libc")] static extern int unlockpt(int fd);
-        [DllImport("libc")] static extern int ptsname_r(int fd, byte[] buf, IntPtr len);
-        [DllImport("libc")] static extern int open(string path, int flags);
-        [DllImport("libc")] static extern int close(int fd);
-        [DllImport("libc")] static extern int tcgetattr(int fd, byte[] termios);
-        [DllImport("libc")] static extern void cfmakeraw(byte[] termios);
-        [DllImport("libc")] static extern int tcsetattr(int fd, int when, byte[] termios);
-        [DllImport("libc")] static extern int poll(short[] fds, uint count, int timeout);
-        [DllImport("libc")] static extern IntPtr read(int fd, byte[] buf, IntPtr count);
-        [DllImport("libc")] static extern IntPtr write(int fd, byte[] buf, IntPtr count);
-
         readonly int master;
         public string DevicePath { get; }
 
         public PtyLink()
         {
-            master = posix_openpt(0x102);
-            grantpt(master);
-            unlockpt(master);
-            var name = new byte[128];
-            ptsname_r(master, name, (IntPtr)name.Length);
-            DevicePath = Encoding.ASCII.GetString(name, 0, Array.IndexOf(name, (byte)0));
-            int device = open(DevicePath, 0x102);
-            var termios = new byte[256];
-            tcgetattr(device, termios);
-            cfmakeraw(termios);
-            tcsetattr(device, 0, termios);
-            close(device);
+            master = Pty.Open(out string devicePath);
+            DevicePath = devicePath;
         }
 
         public override void Send(byte[] data)
         {
             lock (this)
-                write(master, data, (IntPtr)data.Length);
+                Pty.Write(master, data);
         }
 
         /// <summary>Reads what the host writes; while no one has the port open, the programmer waits unplugged.</summary>
@@ -534,18 +511,17 @@ namespace SmartProgrammer
             bool open = false;
             while (true)
             {
-                var fds = new short[] { (short)master, 0, 1, 0 }; // struct pollfd { int fd; short events; short revents; }
-                poll(fds, 1, 200);
-                if ((fds[3] & 0x10) != 0) // POLLHUP: the port is closed
+                short events = Pty.Poll(master);
+                if ((events & 0x10) != 0) // POLLHUP: the port is closed
                 {
                     if (open) { programmer.Detach(this); programmer.PowerOn(); open = false; }
                     Thread.Sleep(100);
                     continue;
                 }
                 if (!open) { programmer.Attach(this); open = true; }
-                if ((fds[3] & 0x01) == 0)
+                if ((events & 0x01) == 0)
                     continue;
-                int n = (int)read(master, buffer, (IntPtr)buffer.Length);
+                int n = Pty.Read(master, buffer);
                 if (n > 0)
                     Received(programmer, buffer, n);
             }
