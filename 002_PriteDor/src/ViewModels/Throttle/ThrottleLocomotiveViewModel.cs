@@ -142,9 +142,9 @@ namespace PriteDor.ViewModels.Throttle
                     if ((Xamarin.Forms.Application.Current as App).TemporaryCar == null)
                     {
                         (Xamarin.Forms.Application.Current as App).TemporaryCar = new Locomotive(
-                            (this.CurrentObject as DrateViaProgrammer).CommandStation,
+                            (this.CurrentObject as BaseCommandStation).CommandStation,
                             "3");
-                        (this.CurrentObject as DrateViaProgrammer).CommandStation.AddCar((Xamarin.Forms.Application.Current as App).TemporaryCar);
+                        (this.CurrentObject as BaseCommandStation).CommandStation.AddCar((Xamarin.Forms.Application.Current as App).TemporaryCar);
                         this.OnPropertyChanged(nameof(this.Functions));
 
                         this.IsBusy = true;
