@@ -50,25 +50,32 @@ namespace PriteDor.Tests
         static (string Touch, string Screen)[] Screens(string output) =>
             output.Replace("\r", "").Split("\n> ").Skip(1).Select(t => (t.Substring(0, t.IndexOf('\n')), t.Substring(t.IndexOf('\n') + 1))).ToArray();
 
-        [Fact]
-        public void BoardTileReadsAndWritesTheDecodersCvs()
+        /// <summary>The board stand-in started on nmra-basic.txt (its log kept) and a new device switched to expert mode, whose
+        /// next start opens the expert welcome page with the board's tile.</summary>
+        static (Process Board, List<string> Log, string Device, string UsbDevice) StartBoard()
         {
             var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true };
             start.ArgumentList.Add(Path.Combine(root, "stubs/ProgrammerBoard/bin/ProgrammerBoard/Debug/net10.0/ProgrammerBoard.dll"));
             start.ArgumentList.Add(Path.Combine(root, "stubs/SmartProgrammer/decoders/nmra-basic.txt"));
-            using var board = Process.Start(start);
+            var board = Process.Start(start);
             var log = new List<string>();
             board.OutputDataReceived += (s, e) => { if (e.Data != null) lock (log) log.Add(e.Data); };
             board.BeginOutputReadLine();
+            string usbDevice = null;
+            for (int i = 0; i < 300 && usbDevice == null; i++, Thread.Sleep(100))
+                lock (log)
+                    usbDevice = log.FirstOrDefault(l => l.StartsWith("ANDROID_USB_DEVICES="))?.Substring("ANDROID_USB_DEVICES=".Length);
+            string device = Path.Combine(Path.GetTempPath(), "pritedor-board-" + Guid.NewGuid().ToString("N"));
+            RunHost(device, usbDevice, "tap toolbar.next", "answer dialog.no", "tap toolbar.modeExpert", "answer dialog.yes");
+            return (board, log, device, usbDevice);
+        }
+
+        [Fact]
+        public void BoardTileReadsAndWritesTheDecodersCvs()
+        {
+            var (board, log, device, usbDevice) = StartBoard();
             try
             {
-                string usbDevice = null;
-                for (int i = 0; i < 300 && usbDevice == null; i++, Thread.Sleep(100))
-                    lock (log)
-                        usbDevice = log.FirstOrDefault(l => l.StartsWith("ANDROID_USB_DEVICES="))?.Substring("ANDROID_USB_DEVICES=".Length);
-                string device = Path.Combine(Path.GetTempPath(), "pritedor-board-" + Guid.NewGuid().ToString("N"));
-                RunHost(device, usbDevice, "tap toolbar.next", "answer dialog.no", "tap toolbar.modeExpert", "answer dialog.yes");
-
                 // The next start opens the expert welcome page with the board's tile; the tile connects it and opens its
                 // main page; its CV tile the direct CV page: CV 1 (the decoder's address 4) read, 5 written and read
                 // back; 7 written into CV 200, which the decoder lacks: the board does not answer (the library waits
@@ -86,6 +93,29 @@ namespace PriteDor.Tests
                 lock (log)
                     Assert.Equal(new[] { "> 21001E00", "< 21001E00", "> 21001F00", "< 21001F00", "> 220000", "< 220000004", "> 21000005", "< 21000005", "> 220000", "< 220000005", "> 2100C707" },
                         log.Where(l => l.StartsWith("> 2") || l.StartsWith("< 2")));
+            }
+            finally
+            {
+                board.Kill();
+            }
+        }
+
+        [Fact]
+        public void BoardThrottleDrivesTheTypedAddressWithEachNewValue()
+        {
+            var (board, log, device, usbDevice) = StartBoard();
+            try
+            {
+                // The board's throttle opens; its address search finds no decoder (the board has no programming track of
+                // the throttle's kind), so address 4 is typed. Each drive frame (state, address 0004, speed byte with the
+                // direction in bit 7, function nibbles) carries the touch's new value: 20, 0, forward, F1, F1+F2.
+                string screen = RunHost(device, usbDevice, "tap SOLDERA ProgrammerBoard", "wait 10", "tap button.throttle", "wait 3",
+                    "answer dialog.cancel", "type 1 4", "slide 1 20", "slide 1 0", "tap MaterialDesignIcons_navigation_ic_chevron_left_white.png",
+                    "tap F1", "tap F2");
+                Assert.DoesNotContain("(nothing", screen);
+                lock (log)
+                    Assert.Equal(new[] { "> 0000049400000000", "> 0000048000000000", "> 0000040000000000", "> 0000040002000000", "> 0000040006000000" },
+                        log.Where(l => l.Length == 18));
             }
             finally
             {

@@ -441,13 +441,17 @@ namespace BrilaTor.Models.CommandStations.SolderaProgrammerBoard
             this.ReadProgrammerState();
         }
 
+        // The car asks for a new speed or function state before it stores it, while Car_StateChanged sends the car's
+        // whole state: the new value is stored in the car first, as the ESU and the virtual station store it.
         protected override void Car_SetFunctionState(object sender, CarFunctionStateChangedEventArgs e)
         {
+            e.Car.GetFunction(e.Number).SetState(e.Value);
             this.Car_StateChanged(e.Car);
         }
 
         protected override void Locomotive_SetSpeed(object sender, LocomotiveSpeedChangedEventArgs e)
         {
+            e.Locomotive.Decoder.SetSpeed(e.Value);
             this.Car_StateChanged(sender as iCar);
         }
 
