@@ -108,13 +108,14 @@ namespace PriteDor.Tests
             {
                 // The board's throttle opens; its address search finds no decoder (the board has no programming track of
                 // the throttle's kind), so address 4 is typed. Each drive frame (state, address 0004, speed byte with the
-                // direction in bit 7, function nibbles) carries the touch's new value: 20, 0, forward, F1, F1+F2.
+                // direction in bit 7, function nibbles) carries the touch's new value: 20, 0, forward, F1, F1+F2, F4 in its own nibble.
                 string screen = RunHost(device, usbDevice, "tap SOLDERA ProgrammerBoard", "wait 10", "tap button.throttle", "wait 3",
                     "answer dialog.cancel", "type 1 4", "slide 1 20", "slide 1 0", "tap MaterialDesignIcons_navigation_ic_chevron_left_white.png",
-                    "tap F1", "tap F2");
+                    "tap F1", "tap F2", "tap F4");
                 Assert.DoesNotContain("(nothing", screen);
                 lock (log)
-                    Assert.Equal(new[] { "> 0000049400000000", "> 0000048000000000", "> 0000040000000000", "> 0000040002000000", "> 0000040006000000" },
+                    Assert.Equal(new[] { "> 0000049400000000", "> 0000048000000000", "> 0000040000000000", "> 0000040002000000", "> 0000040006000000",
+                        "> 0000040016000000" },
                         log.Where(l => l.Length == 18));
             }
             finally

@@ -253,7 +253,7 @@ namespace BrilaTor.Models.CommandStations.SolderaProgrammerBoard
                     case 5:
                     case 6:
                     case 7:
-                        data[2] = ((byte)int.Parse(new String(data[2], 1)) + (state ? (index % 4) : 0)).ToString("X")[0];
+                        data[2] = ((byte)int.Parse(new String(data[2], 1)) + (state ? 1 << (index % 4) : 0)).ToString("X")[0];
                         break;
                     case 0:
                     case 1:
@@ -269,37 +269,37 @@ namespace BrilaTor.Models.CommandStations.SolderaProgrammerBoard
                     case 13:
                     case 14:
                     case 15:
-                        data[4] = ((byte)int.Parse(new String(data[4], 1)) + (state ? (index % 4) : 0)).ToString("X")[0];
+                        data[4] = ((byte)int.Parse(new String(data[4], 1)) + (state ? 1 << (index % 4) : 0)).ToString("X")[0];
                         break;
                     case 8:
                     case 9:
                     case 10:
                     case 11:
-                        data[5] = ((byte)int.Parse(new String(data[5], 1)) + (state ? (index % 4) : 0)).ToString("X")[0];
+                        data[5] = ((byte)int.Parse(new String(data[5], 1)) + (state ? 1 << (index % 4) : 0)).ToString("X")[0];
                         break;
                     case 20:
                     case 21:
                     case 22:
                     case 23:
-                        data[6] = ((byte)int.Parse(new String(data[6], 1)) + (state ? (index % 4) : 0)).ToString("X")[0];
+                        data[6] = ((byte)int.Parse(new String(data[6], 1)) + (state ? 1 << (index % 4) : 0)).ToString("X")[0];
                         break;
                     case 16:
                     case 17:
                     case 18:
                     case 19:
-                        data[7] = ((byte)int.Parse(new String(data[7], 1)) + (state ? (index % 4) : 0)).ToString("X")[0];
+                        data[7] = ((byte)int.Parse(new String(data[7], 1)) + (state ? 1 << (index % 4) : 0)).ToString("X")[0];
                         break;
                     case 28:
                     case 29:
                     case 30:
                     case 31:
-                        data[8] = ((byte)int.Parse(new String(data[8], 1)) + (state ? (index % 4) : 0)).ToString("X")[0];
+                        data[8] = ((byte)int.Parse(new String(data[8], 1)) + (state ? 1 << (index % 4) : 0)).ToString("X")[0];
                         break;
                     case 24:
                     case 25:
                     case 26:
                     case 27:
-                        data[9] = ((byte)int.Parse(new String(data[9], 1)) + (state ? (index % 4) : 0)).ToString("X")[0];
+                        data[9] = ((byte)int.Parse(new String(data[9], 1)) + (state ? 1 << (index % 4) : 0)).ToString("X")[0];
                         break;
                 }
             }
