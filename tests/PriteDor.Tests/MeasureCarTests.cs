@@ -126,13 +126,13 @@ namespace PriteDor.Tests
             var main = Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
             car.Expect("> CONNECT");
 
-            // Its tile opens the measuring car's menu on its measurements: the car's readings, the locomotive's scale
-            // speed worked out from the 250 mm/s it is pushed at; a new speed shows there.
+            // Its tile opens the measuring car's menu on its measurements: the car's readings, its speed of 250 mm/s in cm/s
+            // as the calibration shows it, the locomotive's scale speed worked out from it; a new speed shows there.
             Tree(main).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.TranslationKey == "solderaMeasureCar").Command.Execute(null);
             Run(() => AndroidScreen.CurrentPage is PriteDor.Views.DrateViaMeasureCar.CurrentDataPage);
             var measurements = ((PriteDor.Views.DrateViaMeasureCar.CurrentDataPage)AndroidScreen.CurrentPage).ViewModel;
             Run(() => measurements.LokSpeed == "78");
-            Assert.Equal(("1.0.0", "4.1 V", "3", "78"), (measurements.Firmware, measurements.Battery, measurements.LokAddress, measurements.LokSpeed));
+            Assert.Equal(("1.0.0", "4.1 V", "3", "25.0 cm/s", "78"), (measurements.Firmware, measurements.Battery, measurements.LokAddress, measurements.Speed, measurements.LokSpeed));
             car.Input("speed 500");
             Run(() => measurements.LokSpeed == "157");
             Assert.Equal("157", measurements.LokSpeed);

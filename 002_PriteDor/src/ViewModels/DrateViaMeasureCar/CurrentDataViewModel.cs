@@ -158,7 +158,7 @@ namespace PriteDor.ViewModels.DrateViaMeasureCar
             {
                 if (CurrentObject is IDrateViaMeasureCar && (CurrentObject as IDrateViaMeasureCar).Speed.HasValue)
                 {
-                    return String.Format("{0:0.0} cm/s", (CurrentObject as IDrateViaMeasureCar).Speed);
+                    return String.Format("{0:0.0} cm/s", (CurrentObject as IDrateViaMeasureCar).Speed / 10);
                 }
                 return "-";
             }
