@@ -153,16 +153,17 @@ namespace PriteDor.Tests
             Start(device, "SOLDERA SmartProgrammer", ("ANDROID_USB_DEVICES", programmer.UsbDevice), ("ANDROID_WIFI_NETWORKS", "Home;Club"));
 
             // The first connection: the programmer's welcome page lists the Wi-Fi networks the phone sees; the one picked
-            // and its password are stored on the programmer ("Club", "secret123").
+            // and its password are stored on the programmer ("Club", "Geheim2024").
             Touch("tap SOLDERA SmartProgrammer", "picker 1 <> of: Home | Club");
             Touch("pick 1 Club", "entry 1 [Club___]");
-            Touch("type 2 secret123", "entry 2 [secret123___]");
+            Touch("type 2 Geheim2024", "entry 2 [Geheim2024___]");
             Touch("tap toolbar.next", "dialog.drateViaProgrammerCanConnectWiFi");
-            programmer.Expect("> 04106101436C7562FF", line => line.Contains("736563726574313233"));
+            programmer.Expect("> 04106101436C7562FF", line => line.Contains("47656865696D32303234"));
             Touch("answer dialog.ok", "[NavigationPage > WelcomePage]");
 
-            // Then its own main page: the CV tile reads CV 3 and writes it; its information shows its Wi-Fi settings, and
-            // its track power page sends the digital track's maximum typed.
+            // Then its own main page: the CV tile reads CV 3 and writes it; its information shows its Wi-Fi settings (a new
+            // signal power saved sends only that: the programmer keeps its Wi-Fi password), and its track power page sends
+            // the digital track's maximum typed.
             Touch("tap SOLDERA SmartProgrammer", "[NavigationPage > MainPage] SOLDERA SmartProgrammer");
             Touch("tap button.cv", "label.cvIndex");
             Touch("type 1 3", "entry 1 [3___]");
@@ -173,6 +174,11 @@ namespace PriteDor.Tests
             Touch("back", "[NavigationPage > MainPage] SOLDERA SmartProgrammer");
             Touch("tap button.information", "menu.configurationWiFi");
             Touch("tap menu.configurationWiFi", "entry 3 [Club___]");
+            Touch("slide 1 12", "slider 1 <12>");
+            Touch("tap toolbar.save", "dialog.save");
+            programmer.Expect("> 041F018C");
+            AndroidSystem.Loop(() => !AndroidScreen.Render().Contains("dialog.save"), TimeSpan.FromMinutes(1));
+            Assert.DoesNotContain(programmer.Log, line => line.StartsWith("> 0410"));
             Touch("tap menu.commandStationTrackPower", "label.commandStationTrackPowerDigitalVoltageMax");
             Touch("type 2 17", "entry 2 [17___]");
             programmer.Expect("> 040205");

@@ -164,7 +164,7 @@ namespace PriteDor.Models.Implementions
             get => WiFiInfrastructureEncryptionPassphrase.Length > 0;
             // Switching encryption on with no passphrase known stores a fixed placeholder so the
             // enabled state holds; switching off clears the passphrase.
-            set => WiFiInfrastructureEncryptionPassphrase = value ? "123456789" : string.Empty;
+            set { if (value != IsWiFiInfrastructureEncryptionEnabled) WiFiInfrastructureEncryptionPassphrase = value ? "123456789" : string.Empty; }
         }
 
         public string WiFiInfrastructureEncryptionPassphrase
@@ -263,7 +263,7 @@ namespace PriteDor.Models.Implementions
         public bool IsWiFiClientEncryptionEnabled
         {
             get => WiFiClientEncryptionPassphrase.Length > 0;
-            set => WiFiClientEncryptionPassphrase = value ? "123456789" : string.Empty;
+            set { if (value != IsWiFiClientEncryptionEnabled) WiFiClientEncryptionPassphrase = value ? "123456789" : string.Empty; }
         }
 
         public string WiFiClientEncryptionPassphrase

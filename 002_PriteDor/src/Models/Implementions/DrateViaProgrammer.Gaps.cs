@@ -635,7 +635,7 @@ namespace PriteDor.Models.Implementions
         public bool IsWiFiInfrastructureEncryptionEnabled
         {
             get => WiFiInfrastructureEncryptionPassphrase.Length > 0;
-            set => WiFiInfrastructureEncryptionPassphrase = value ? "123456789" : string.Empty;
+            set { if (value != IsWiFiInfrastructureEncryptionEnabled) WiFiInfrastructureEncryptionPassphrase = value ? "123456789" : string.Empty; }
         }
 
         public string WiFiInfrastructureEncryptionPassphrase
@@ -692,7 +692,7 @@ namespace PriteDor.Models.Implementions
         public bool IsWiFiClientEncryptionEnabled
         {
             get => WiFiClientEncryptionPassphrase.Length > 0;
-            set => WiFiClientEncryptionPassphrase = value ? "123456789" : string.Empty;
+            set { if (value != IsWiFiClientEncryptionEnabled) WiFiClientEncryptionPassphrase = value ? "123456789" : string.Empty; }
         }
 
         public string WiFiClientEncryptionPassphrase
