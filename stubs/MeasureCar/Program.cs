@@ -3,6 +3,10 @@
 // 55567 of 127.0.0.1 (the app finds it with SMC_DISCOVER_ADDRESS=127.0.0.1). "DISCOVER" is answered with the car's
 // name; "CONNECT" makes the sender a receiver of the readings, one "Name=Value" line each, sent every 250 ms until its
 // "DISCONNECT"; "WIFI?" is answered with the Wi-Fi settings' lines; "WIFI" followed by such lines stores them.
+// It also offers itself on a pseudo-terminal as its USB serial port (stubs/SmartProgrammer/Pty.cs, raw mode), printing
+// the ANDROID_USB_DEVICES entry to use (vendor 0403, device 6001: the ids the Android head's search takes for the car),
+// and answers the same lines there: a block of whole lines read from it counts as one datagram. While no one has the
+// port open nothing is sent there (as a DISCONNECT).
 //
 //   MeasureCar [NAME]
 //
@@ -12,7 +16,8 @@
 // time it has moved, hh:mm:ss) and LokSpeed (the scale speed at 1:87 in km/h, Speed * 0.3132). The others are its
 // state in memory: its own address, firmware, battery and track voltage, a level straight track (Grade, Slope,
 // Radius 0), the locomotive address it has taken automatically. Each request and answer is logged on standard output
-// as "> TEXT from ADDRESS" and "< TEXT"; the readings sent every 250 ms are not.
+// as "> TEXT from ADDRESS" (the pseudo-terminal's device file for the port) and "< TEXT"; the readings sent every
+// 250 ms are not.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -31,7 +36,10 @@ namespace MeasureCar
 
         readonly string name;
         readonly UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, Port));
-        readonly HashSet<IPEndPoint> receivers = new HashSet<IPEndPoint>();
+        // Who gets the readings: UDP senders (IPEndPoint) or the pseudo-terminal (its master side, an int).
+        readonly HashSet<object> receivers = new HashSet<object>();
+        readonly int master;
+        public string DevicePath { get; }
         readonly object stateLock = new object();
 
         // Computed from the speed: the distance run (mm) and the time moved, brought up to date by Advance.
@@ -51,7 +59,12 @@ namespace MeasureCar
             ["WiFiInfrastructureChannel"] = "6", ["WiFiClientSsid"] = "", ["WiFiClientEncryptionPassphrase"] = "",
         };
 
-        public Car(string name) => this.name = name;
+        public Car(string name)
+        {
+            this.name = name;
+            master = SmartProgrammer.Pty.Open(out string devicePath);
+            DevicePath = devicePath;
+        }
 
         void Advance()
         {
@@ -89,13 +102,16 @@ namespace MeasureCar
             }
         }
 
-        void Send(string text, IPEndPoint to)
+        void Send(string text, object to)
         {
             byte[] data = Encoding.UTF8.GetBytes(text);
-            udp.Send(data, data.Length, to);
+            if (to is IPEndPoint endPoint)
+                udp.Send(data, data.Length, endPoint);
+            else
+                lock (receivers) SmartProgrammer.Pty.Write(master, data);
         }
 
-        void Answer(string text, IPEndPoint to)
+        void Answer(string text, object to)
         {
             Send(text, to);
             Console.WriteLine($"< {text.TrimEnd('\n').Replace("\n", " | ")}");
@@ -110,43 +126,77 @@ namespace MeasureCar
                 {
                     Thread.Sleep(250);
                     string readings = Readings();
-                    IPEndPoint[] to;
+                    object[] to;
                     lock (receivers) to = receivers.ToArray();
-                    foreach (IPEndPoint receiver in to)
+                    foreach (object receiver in to)
                         Send(readings, receiver);
                 }
             }) { IsBackground = true }.Start();
 
+            new Thread(RunPty) { IsBackground = true }.Start();
             while (true)
             {
                 var sender = new IPEndPoint(IPAddress.Any, 0);
-                string[] lines = Encoding.UTF8.GetString(udp.Receive(ref sender)).Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.Length > 0).ToArray();
-                if (lines.Length == 0)
-                    continue;
-                Console.WriteLine($"> {string.Join(" | ", lines)} from {sender}");
-                switch (lines[0])
+                Request(Encoding.UTF8.GetString(udp.Receive(ref sender)), sender);
+            }
+        }
+
+        /// <summary>Reads the pseudo-terminal: each block of whole lines is a request; a closed port is a DISCONNECT.</summary>
+        void RunPty()
+        {
+            var buffer = new byte[4096];
+            var text = new StringBuilder();
+            while (true)
+            {
+                short events = SmartProgrammer.Pty.Poll(master);
+                if ((events & 0x10) != 0) // POLLHUP: no one has the port open
                 {
-                    case "DISCOVER":
-                        Answer(name, sender);
-                        break;
-                    case "CONNECT":
-                        lock (receivers) receivers.Add(sender);
-                        Answer(Readings(), sender);
-                        break;
-                    case "DISCONNECT":
-                        lock (receivers) receivers.Remove(sender);
-                        break;
-                    case "WIFI?":
-                        lock (stateLock)
-                            Answer(string.Concat(WiFiNames.Select(n => $"{n}={wifi[n]}\n")), sender);
-                        break;
-                    case "WIFI":
-                        lock (stateLock)
-                            foreach (string line in lines.Skip(1))
-                                if (line.IndexOf('=') is int separator and > 0 && wifi.ContainsKey(line.Substring(0, separator)))
-                                    wifi[line.Substring(0, separator)] = line.Substring(separator + 1);
-                        break;
+                    lock (receivers) receivers.Remove(master);
+                    text.Clear();
+                    Thread.Sleep(100);
+                    continue;
                 }
+                if ((events & 0x01) == 0)
+                    continue;
+                text.Append(Encoding.UTF8.GetString(buffer, 0, SmartProgrammer.Pty.Read(master, buffer)));
+                int end = text.ToString().LastIndexOf('\n');
+                if (end < 0)
+                    continue;
+                string block = text.ToString(0, end + 1);
+                text.Remove(0, end + 1);
+                Request(block, master);
+            }
+        }
+
+        /// <summary>Answers one request from a UDP sender or the pseudo-terminal.</summary>
+        void Request(string text, object sender)
+        {
+            string[] lines = text.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.Length > 0).ToArray();
+            if (lines.Length == 0)
+                return;
+            Console.WriteLine($"> {string.Join(" | ", lines)} from {(sender is IPEndPoint ? sender : DevicePath)}");
+            switch (lines[0])
+            {
+                case "DISCOVER":
+                    Answer(name, sender);
+                    break;
+                case "CONNECT":
+                    lock (receivers) receivers.Add(sender);
+                    Answer(Readings(), sender);
+                    break;
+                case "DISCONNECT":
+                    lock (receivers) receivers.Remove(sender);
+                    break;
+                case "WIFI?":
+                    lock (stateLock)
+                        Answer(string.Concat(WiFiNames.Select(n => $"{n}={wifi[n]}\n")), sender);
+                    break;
+                case "WIFI":
+                    lock (stateLock)
+                        foreach (string line in lines.Skip(1))
+                            if (line.IndexOf('=') is int separator and > 0 && wifi.ContainsKey(line.Substring(0, separator)))
+                                wifi[line.Substring(0, separator)] = line.Substring(separator + 1);
+                    break;
             }
         }
 
@@ -155,6 +205,7 @@ namespace MeasureCar
             var car = new Car(args.Length > 0 ? args[0] : "SmartMeasure");
             Console.WriteLine($"MeasureCar on udp 127.0.0.1:{Port}");
             Console.WriteLine("SMC_DISCOVER_ADDRESS=127.0.0.1");
+            Console.WriteLine($"ANDROID_USB_DEVICES=0403:6001:{car.DevicePath}");
             new Thread(() =>
             {
                 for (string line; (line = Console.ReadLine()) != null;)
