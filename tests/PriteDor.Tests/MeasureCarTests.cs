@@ -139,6 +139,42 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void OverUsbTheCarsReadingsShowAndItsWiFiSettingsAreChanged()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(MeasureCarTests)))
+                return;
+            Environment.SetEnvironmentVariable("SMC_DISCOVER_ADDRESS", "127.0.0.1");
+            using var car = new StandIn("MeasureCar");
+            string usb = car.Expect("ANDROID_USB_DEVICES=").Substring("ANDROID_USB_DEVICES=".Length);
+            string device = usb.Substring("0403:6001:".Length);
+            car.Input("speed 250");
+            PriteDor.App app = StartAtWelcome(usb, expert: true);
+            static void Touch(string touch, string shows) => WelcomePageTests.Touch(touch, shows);
+
+            // The car found on USB shows as a tile named by its device; it connects over the cable, and its measurements
+            // show the locomotive's scale speed at 250 mm/s.
+            Touch($"tap {device}", "button.solderaMeasureCar");
+            car.Expect($"> CONNECT from {device}");
+            Touch("tap button.solderaMeasureCar", "title.drateViaMeasureCar");
+            var measurements = ((PriteDor.Views.DrateViaMeasureCar.CurrentDataPage)AndroidScreen.CurrentPage).ViewModel;
+            Run(() => measurements.LokSpeed == "78");
+            Assert.Equal(("1.0.0", "78"), (measurements.Firmware, measurements.LokSpeed));
+
+            // Back on its main page (the test's activity is not the device's: Android's back is handed to the top modal
+            // page here), its information tile opens its Wi-Fi page with the car's access point; its name and a password
+            // typed and saved reach the car, and the page opened again shows them.
+            app.MainPage.Navigation.ModalStack.Last().SendBackButtonPressed();
+            Touch("tap button.information", "entry 1 [SmartMeasure___]");
+            Touch("type 1 Bahn", "entry 1 [Bahn___]");
+            Touch("tap label.wifiIsPasswordRequired", "entry 2 [123456789___]");
+            Touch("type 2 geheim88", "entry 2 [geheim88___]");
+            Touch("tap toolbar.save", "entry 2 [geheim88___]");
+            car.Expect("> WIFI | WiFiInfrastructureSsid=Bahn | WiFiInfrastructureEncryptionPassphrase=geheim88 |");
+            Touch("tap menu.configurationWiFi", "entry 1 [Bahn___]");
+            Assert.Contains("entry 2 [geheim88___]", AndroidScreen.Render());
+        }
+
+        [Fact]
         public void CalibrateWithTheMeasuringCarSetsTheDecodersSpeedValues()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(MeasureCarTests)))

@@ -74,7 +74,7 @@ namespace PriteDor.Tests
 
         /// <summary>A typed touch, once the page has settled and what it touches shows, then the app runs until the screen shows
         /// <paramref name="shows"/>; returns the screen.</summary>
-        static string Touch(string touch, string shows, int seconds = 60)
+        internal static string Touch(string touch, string shows, int seconds = 60)
         {
             // As the start does, the page settles first (its screen the same for 1.5 s).
             string screen = AndroidScreen.Render();
