@@ -418,8 +418,8 @@ namespace Xamarin.Forms.Platform.Android
                     var dialog = OpenDialogs().LastOrDefault();
                     switch (dialog)
                     {
-                        case AlertArguments a when rest == a.Accept || rest == a.Cancel:
-                            a.SetResult(rest == a.Accept);
+                        case AlertArguments a when rest == a.Accept?.Trim() || rest == a.Cancel?.Trim():
+                            a.SetResult(rest == a.Accept?.Trim());
                             return null;
                         case ActionSheetArguments a when a.Buttons.Contains(rest) || rest == a.Cancel || rest == a.Destruction:
                             a.SetResult(rest);
