@@ -2,10 +2,15 @@
 // Models/CommandStations/Esu/Platform2/Base.cs talks to, written from that code alone. It listens on TCP port 15471 of
 // 127.0.0.1 and takes the commands as the library writes them, "command(id, option, ...)" with or without a line end;
 // each answer is "<REPLY command(...)>", one line "id name[values]" an asked value, "<END 0 (OK)>". Object 1 is the
-// station (info, status), 10 its locomotive list (ids 1000-), 11 its accessory list (ids 20000-). A client that asked
-// for an object's "view" gets "<EVENT id>" blocks when another client or the station's side (standard input) changes it.
+// station (info, status), 10 its locomotive list (ids 1000-), 11 its accessory list (ids 20000-), 5 its programming
+// track and 7 the main track's programming on the main (a set with mode, addr, cv[N] or cv[N, V] reads or writes a CV of
+// the decoder there and reports "cv[N, V, ok]"). A client that asked for an object's "view" gets "<EVENT id>" blocks
+// when a client (itself too) or the station's side (standard input) changes it.
 //
-//   EsuStation ecos2|box
+//   EsuStation ecos2|box [DECODER_FILE]
+//
+// DECODER_FILE: the decoder in each locomotive (at its address, CV 1) and on the programming track, in the
+// SmartProgrammer stand-in's form (stubs/SmartProgrammer/decoders); without it they hold none.
 //
 // Standard input, the station's own side: "go" / "stop" (track power), "speed ID STEP", "dir ID 0|1",
 // "func ID N 0|1", "state ID N" (an accessory). Each request and answer is logged as "> ..." and "< ...".
@@ -18,6 +23,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using SmartProgrammer;
 
 namespace EsuStation
 {
@@ -29,6 +35,7 @@ namespace EsuStation
         // The function keys' icons (0: none) and whether the key is a momentary one.
         public int[] FuncIcon = new int[29];
         public bool[] Moment = new bool[29];
+        public Dictionary<int, byte> Cvs = new Dictionary<int, byte>();
     }
 
     class Accessory
@@ -49,6 +56,9 @@ namespace EsuStation
         static readonly List<Client> clients = new List<Client>();
         static bool isEcos2;
         static bool go = true;
+        static Dictionary<int, byte> track = new Dictionary<int, byte>();
+        static string mode = "";
+        static int pomAddr;
         static readonly SortedDictionary<int, Locomotive> locomotives = new SortedDictionary<int, Locomotive>();
         static readonly SortedDictionary<int, Accessory> accessories = new SortedDictionary<int, Accessory>();
 
@@ -56,7 +66,7 @@ namespace EsuStation
         {
             if (args.Length < 1 || (args[0] != "ecos2" && args[0] != "box"))
             {
-                Console.Error.WriteLine("usage: EsuStation ecos2|box");
+                Console.Error.WriteLine("usage: EsuStation ecos2|box [DECODER_FILE]");
                 return 2;
             }
             isEcos2 = args[0] == "ecos2";
@@ -68,7 +78,14 @@ namespace EsuStation
                 loco.FuncIcon[1] = 4;
                 loco.FuncIcon[2] = 5;
                 loco.Moment[2] = true;
+                if (args.Length > 1)
+                {
+                    loco.Cvs = DecoderFile.Read(args[1]);
+                    loco.Cvs[1] = (byte)loco.Addr;
+                }
             }
+            if (args.Length > 1)
+                track = DecoderFile.Read(args[1]);
             accessories[20000] = new Accessory { Addr = 1, Mode = "SWITCH", Symbol = 0, Gates = 2, Name1 = "Weiche 1", Name2 = "", Name3 = "" };
             accessories[20001] = new Accessory { Addr = 2, Mode = "PULSE", Symbol = 1, Gates = 2, Name1 = "Signal 2", Name2 = "", Name3 = "" };
 
@@ -165,7 +182,7 @@ namespace EsuStation
             string verb = command.Substring(0, open).Trim();
             var parts = Split(command.Substring(open + 1, command.Length - open - 2));
             int.TryParse(parts.FirstOrDefault(), out int id);
-            var options = parts.Skip(1).Where(p => !p.StartsWith("reference[")).Select(Option).ToList();
+            var options = parts.Skip(1).Where(p => id == 5 || id == 7 || !p.StartsWith("reference[")).Select(Option).ToList();
             var lines = new List<string>();
             string end = "0 (OK)";
             switch (verb)
@@ -195,7 +212,7 @@ namespace EsuStation
                         changed.Add(value);
                     }
                     if (changed.Count > 0)
-                        Event(id, changed, client);
+                        Event(id, changed);
                     break;
                 case "queryObjects":
                     if (id == 10)
@@ -209,7 +226,7 @@ namespace EsuStation
                     break;
                 case "request":
                 case "release":
-                    if (id != 1 && !locomotives.ContainsKey(id) && !accessories.ContainsKey(id))
+                    if (id != 1 && id != 5 && id != 7 && !locomotives.ContainsKey(id) && !accessories.ContainsKey(id))
                         end = "15 (unknown object)";
                     else if (verb == "request")
                         client.Views.Add(id);
@@ -238,10 +255,10 @@ namespace EsuStation
             catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is InvalidOperationException) { }
         }
 
-        /// <summary>"<EVENT id>" with the changed values to each client viewing the object but the one that changed it.</summary>
-        static void Event(int id, List<string> changed, Client origin)
+        /// <summary>"<EVENT id>" with the changed values to each client viewing the object, the one that changed it too.</summary>
+        static void Event(int id, List<string> changed)
         {
-            foreach (var client in clients.Where(c => c != origin && c.Views.Contains(id)).ToList())
+            foreach (var client in clients.Where(c => c.Views.Contains(id)).ToList())
             {
                 var block = new List<string> { $"<EVENT {id}>" };
                 block.AddRange(changed.Select(v => id + " " + v));
@@ -311,6 +328,21 @@ namespace EsuStation
                 Console.WriteLine($"track power {(go ? "on" : "off")}");
                 return Get(1, "status", values);
             }
+            if (id == 5 || id == 7)
+            {
+                // The programming track's decoder, or on the main the locomotive's at the address set.
+                var cvs = id == 5 ? track : locomotives.Values.FirstOrDefault(l => l.Addr == pomAddr)?.Cvs ?? new Dictionary<int, byte>();
+                int cell = n > 256 && n <= 512 ? DecoderFile.Paged(cvs.GetValueOrDefault(31), cvs.GetValueOrDefault(32), n - 257) : n;
+                if (name == "mode")
+                    mode = values.FirstOrDefault() ?? "";
+                else if (name == "addr")
+                    pomAddr = n;
+                else if (name == "cv" && !cvs.ContainsKey(cell))
+                    return $"cv[{n}, 0, error]";
+                else if (name == "cv" && mode.StartsWith("write") && values.Length > 1)
+                    cvs[cell] = byte.Parse(values[1]);
+                return name == "cv" ? $"cv[{n}, {cvs[cell]}, ok]" : $"{name}[{string.Join(", ", values)}]";
+            }
             if (locomotives.TryGetValue(id, out var loco))
             {
                 switch (name)
@@ -356,7 +388,7 @@ namespace EsuStation
                     string value = change.name == null ? null : Set(change.id, change.name, change.values);
                     Console.WriteLine(value == null ? $"(not understood: {line})" : $"station: {change.id} {value}");
                     if (value != null)
-                        Event(change.id, new List<string> { value }, null);
+                        Event(change.id, new List<string> { value });
                 }
             }
         }

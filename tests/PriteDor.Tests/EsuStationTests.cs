@@ -14,16 +14,12 @@ namespace PriteDor.Tests
     [Collection("Android host")]
     public class EsuStationTests
     {
-        class FormsActivity : FormsAppCompatActivity
-        {
-            public void Load(Xamarin.Forms.Application application) => LoadApplication(application);
-        }
-
         static readonly string root = FindRoot(AppContext.BaseDirectory);
 
         static string FindRoot(string folder) => File.Exists(Path.Combine(folder, "PriteDor.sln")) ? folder : FindRoot(Path.GetDirectoryName(folder));
 
-        /// <summary>The stand-in station started as "ecos2" or "box"; its log lines are collected.</summary>
+        /// <summary>The stand-in station started as "ecos2" or "box", an XP5.1 decoder in each locomotive and on its
+        /// programming track; its log lines are collected.</summary>
         sealed class Station : IDisposable
         {
             readonly Process process;
@@ -35,6 +31,7 @@ namespace PriteDor.Tests
                 var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardInput = true };
                 start.ArgumentList.Add(Path.Combine(root, "stubs/EsuStation/bin/EsuStation/Debug/net10.0/EsuStation.dll"));
                 start.ArgumentList.Add(kind);
+                start.ArgumentList.Add(Path.Combine(root, "stubs/SmartProgrammer/decoders/xp51-sound.txt"));
                 process = Process.Start(start);
                 process.OutputDataReceived += (s, e) => { if (e.Data != null) { log.Add(e.Data); lock (all) all.Add(e.Data); } };
                 process.BeginOutputReadLine();
@@ -90,16 +87,14 @@ namespace PriteDor.Tests
         {
             Environment.SetEnvironmentVariable("PSP_WEBSERVICE_URL", "http://127.0.0.1:9/psp/");
             Environment.SetEnvironmentVariable("ESU_DISCOVER_HOSTS", "127.0.0.1");
-            AndroidSystem.Install(typeof(PriteDor.Droid.Resource).Assembly, AppContext.BaseDirectory, Path.Combine(Path.GetTempPath(), "pritedor-esu-" + Guid.NewGuid().ToString("N")));
-            var activity = new FormsActivity();
-            Xamarin.Forms.Forms.Init(activity, null);
-            activity.Load(new PriteDor.App());
+            string device = Path.Combine(Path.GetTempPath(), "pritedor-esu-" + Guid.NewGuid().ToString("N"));
+            Assert.NotNull(AndroidHost.Program.Start(device));
             Touch("tap toolbar.next", "dialog.no");
             Touch("answer dialog.no", "toolbar.modeExpert");
             Touch("tap toolbar.modeExpert", "dialog.yes");
             Touch("answer dialog.yes", "toolbar.modeBasic");
             // The next start opens the expert welcome page.
-            activity.Load(new PriteDor.App());
+            Assert.NotNull(AndroidHost.Program.Start(device));
             Shows("127.0.0.1");
         }
 
@@ -149,7 +144,7 @@ namespace PriteDor.Tests
         }
 
         [Fact]
-        public void AnAccessorySwitches()
+        public void AnAccessorySwitchesOnAndBackOff()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
                 return;
@@ -159,6 +154,22 @@ namespace PriteDor.Tests
 
             Assert.Null(AndroidScreen.Touch("tap Weiche 1"));
             station.Expect("accessory 1 state 1");
+            Touch("tap Weiche 1", "Weiche 1");
+            station.Expect("accessory 1 state 0");
+        }
+
+        [Fact]
+        public void TheCvTileReadsALocomotivesDecoder()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
+                return;
+            using var station = Open("ecos2");
+            Touch("tap button.cv", "label.decoderDetailsCar");
+
+            Assert.Null(AndroidScreen.Touch("pick 1 E 94"));
+            Touch("tap toolbar.read", "label.decoderDetailsManufacturerId\n  162\n");
+            // Its CV 1, the locomotive's address on the station.
+            Shows("label.decoderDetailsAddress\n  78\n");
         }
 
         [Fact]
@@ -169,9 +180,9 @@ namespace PriteDor.Tests
             using var station = Open("box");
             Touch("tap button.throttle", "toolbar.power");
 
-            Assert.Null(AndroidScreen.Touch("tap toolbar.power"));
+            Touch("tap toolbar.power", "toolbar.power");
             station.Expect("track power off");
-            Assert.Null(AndroidScreen.Touch("tap toolbar.power"));
+            Touch("tap toolbar.power", "toolbar.power");
             station.Expect("track power on");
             // The connection kept the station's power on; then off and on again.
             Assert.Equal(new[] { "set(1, go", "set(1, stop", "set(1, go" }, station.Requests("set(1, "));
@@ -205,6 +216,35 @@ namespace PriteDor.Tests
 
             Touch("tap 127.0.0.1", "dialog.commandStationNoConnectionTitle");
             Assert.IsType<Views.WelcomePage>(AndroidScreen.CurrentPage);
+        }
+
+        [Fact]
+        public void AStationLostGivesTheConnectionLostAlert()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
+                return;
+            var station = Open("ecos2");
+            Touch("tap button.throttle", "E 94");
+            station.Dispose();
+
+            Shows("dialog.connectionLostTitle");
+            Touch("answer dialog.ok", "label.openProject");
+            Assert.IsType<Views.WelcomePage>(AndroidScreen.CurrentPage);
+        }
+
+        [Fact]
+        public void BackAndTheTileAgainTheThrottleDrives()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
+                return;
+            using var station = Open("ecos2");
+            Touch("back", "label.openProject");
+
+            Touch("tap 127.0.0.1", "button.throttle");
+            Touch("tap button.throttle", "E 94");
+            Touch("tap BR 218", "MaterialDesignIcons_navigation_ic_chevron_right_white.png");
+            Assert.Null(AndroidScreen.Touch("slide 1 20"));
+            station.Expect("> set(1000, dir[0], speedstep[20]");
         }
     }
 }

@@ -626,6 +626,9 @@ namespace PriteDor.ViewModels
                         // A command station's SUSI module (the CV tile shows for it).
                         if (CurrentObject is Interfaces.CommandStation.ISusi && (CurrentObject as Interfaces.CommandStation.ISusi).CanEditConfigurationVariables)
                             LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "cvSusi", Destination = typeof(SusiConfigurationVariablesPage), Parameters = new object[] { CurrentObject } });
+
+                        if (CurrentObject is IDecoderDetails)
+                            LeftMenuItems.Add(new LeftMenuItem() { TranslationKey = "decoderInformation", Destination = typeof(DecoderdetailsPage), Parameters = new object[] { new DecoderdetailsViewModel(CurrentObject) } });
                         break;
 
                     case "managedObjects":

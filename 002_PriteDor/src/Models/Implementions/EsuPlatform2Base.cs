@@ -211,6 +211,8 @@ namespace PriteDor.Models.Implementions
                             BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString(),
                         ManufacturerName = car.Decoder.GetConfigurationVariable(0, 255, 257,
                             BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString("X2"),
+                        DecoderAddress = car.Decoder.GetConfigurationVariable(0, 0, 1,
+                            BrilaTor.Enums.eConfigurationVariableType.Byte8).Value.GetValueOrDefault().ToString(),
                     };
 
                     // read product

@@ -178,6 +178,8 @@ namespace PriteDor.ViewModels.Throttle
                                     return false;
                                 });
                             }
+                            else
+                                IsBusy = false;
                         }
                     }
                     else

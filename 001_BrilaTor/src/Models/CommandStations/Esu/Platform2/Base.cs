@@ -175,13 +175,12 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
         }
 
         /// <summary>
-        /// Only one connect attempt can run at a time. After Disconnect has set isAbort, this
-        /// instance never connects again.
+        /// Only one connect attempt can run at a time. After a Disconnect it connects again.
         /// </summary>
         public override void Connect()
         {
             if (isConnecting) return;
-            if (isAbort) return;
+            isAbort = false;
 
             isConnecting = true;
 
@@ -204,6 +203,7 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
         public override void Disconnect()
         {
             isAbort = true;
+            IsConnected = false;
             try
             {
                 if (networkTcpClient != null)
@@ -438,8 +438,8 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
         }
 
         /// <summary>
-        /// Runs on its own thread. It connects, then reads until Disconnect sets isAbort. A read
-        /// that fails or times out is swallowed, and the loop checks isAbort again.
+        /// Runs on its own thread. It connects, then reads until Disconnect sets isAbort or the
+        /// connection closes or fails; the latter raises ConnectionLost.
         /// </summary>
         private void NetworkClientReceive()
         {
@@ -465,6 +465,7 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
                         Byte[] readBuffer = new Byte[2048];
                         MemoryStream memoryStream = new MemoryStream();
                         Int32 bytesRead = stream.Read(readBuffer, 0, readBuffer.Length);
+                        if (bytesRead == 0) break;
                         memoryStream.Write(readBuffer, 0, bytesRead);
                         if (memoryStream.Length > 0)
                         {
@@ -474,10 +475,11 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
                             ProcessBufferIn();
                         }
                     }
-                    catch (Exception) { }
+                    catch (Exception) { break; }
                     if (isAbort) break;
                 }
             }
+            if (!isAbort) OnConnectionLost(new System.EventArgs());
 
             if (networkTcpClient.Connected)
             {
@@ -832,7 +834,7 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
                     }
                 }
             }
-            SendCommand(eEsuPlatform2Commands.release, interfaceId, "view").Wait();
+            await SendCommand(eEsuPlatform2Commands.release, interfaceId, "view");
             return response;
         }
 
