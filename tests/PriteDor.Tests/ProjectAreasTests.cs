@@ -134,6 +134,8 @@ namespace PriteDor.Tests
             var key = Add<PriteDor.Views.FunctionKeys.ToggleFunctionKeyPage>(app, main, "functionkey");
             Assert.Null(AndroidScreen.Touch("tap toolbar.edit"));
             Change(Shown<PriteDor.Views.FunctionKeys.FunctionDetailPage>(), "functionKeyDescription", "Horn");
+            // The added key's menu entry follows its name, as the listed keys' entries do.
+            Assert.Contains(app.MainPage.Navigation.ModalStack.OfType<MasterPage>().Last().ViewModel.LeftMenuItems.OfType<LeftMenuItem>(), i => i.Title == "F0: Horn");
             Assert.False(((PriteDor.Interfaces.Project.IProject)main.ViewModel.CurrentObject).FileSaveState);
             Assert.Equal("Horn", SaveAndRead(app, main).Functions[0].Name.Translation);
         }

@@ -441,7 +441,12 @@ namespace PriteDor.ViewModels
                                 byte number = 0;
                                 while (Array.Exists((CurrentObject as IFunctionKeys).GetFunctionKeys(), k => k.Number == number)) number++;
                                 IFunctionKey function = (CurrentObject as IFunctionKeys).AddFunctionKey(number);
-                                LeftMenuItems.Add(new LeftMenuItem() { Title = string.Format("F{0}: {1}", function.Number, function.Name), Destination = typeof(ToggleFunctionKeyPage), Parameters = new object[] { CurrentObject, function } });
+                                LeftMenuItem leftMenuItem = new LeftMenuItem() { Title = string.Format("F{0}: {1}", function.Number, function.Name), Destination = typeof(ToggleFunctionKeyPage), Parameters = new object[] { CurrentObject, function } };
+                                function.PropertyChanged += delegate (object sender, System.ComponentModel.PropertyChangedEventArgs e) {
+                                    if (e.PropertyName.Equals("Name"))
+                                        leftMenuItem.Title = string.Format("F{0}: {1}", function.Number.ToString(), function.Name);
+                                };
+                                LeftMenuItems.Add(leftMenuItem);
                                 return new ToggleFunctionKeyPage(CurrentObject as IFunctionKeys, function);
                             } });
 
