@@ -212,6 +212,8 @@ namespace PriteDor.Tests
             // A row a CV byte of the project, its address in CV 1.
             Run(() => page.ViewModel.ConfigurationVariables.Count > 0);
             Assert.Equal("42", page.ViewModel.ConfigurationVariables.Single(cv => cv.Index == "1" && cv.CV31 == "0").ValueDec);
+            // A project opened from a file has no decoder on a command station: the page offers neither read nor write.
+            Assert.DoesNotContain("toolbar.read", AndroidScreen.Render());
         }
 
         [Fact]

@@ -224,6 +224,47 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void ProgramDecoderListOfAllCvsReadsThemAndWritesAChangedOne()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("xp51-sound.txt");
+            var (app, welcome) = StartAtWelcome(programmer);
+            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
+            // Direct writing off (the app's setting): a value typed into the list waits for "write".
+            PriteDor.Models.Datastore.IsWriteCvDirectEnabled = false;
+            welcome.ViewModel.ProgramDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => AndroidScreen.CurrentPage is MainPage, 120);
+            var last = DateTime.Now;
+            Run(() => { while (programmer.Log.TryTake(out string l)) if (!l.Contains("FE01")) last = DateTime.Now; return DateTime.Now - last > TimeSpan.FromSeconds(4); });
+
+            // The CV tile's direct page reads CV 1 (XPoM, CV 1-4: 3, 1, 10, 8); the list of all CVs then shows it.
+            Assert.Null(AndroidScreen.Touch("tap button.cv"));
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CV.ConfigurationVariablePage);
+            Assert.Null(AndroidScreen.Touch("tap toolbar.read"));
+            programmer.Expect("< 01120A00000300000003010A08");
+            Assert.Null(AndroidScreen.Touch("tap menu.cvAll"));
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CV.ProjectConfigurationVariablesPage p && p.ViewModel.ConfigurationVariables.Any(cv => cv.Index == "1"));
+            var list = (PriteDor.Views.CV.ProjectConfigurationVariablesPage)AndroidScreen.CurrentPage;
+
+            // "read" reads each listed CV from the decoder (CV 1 again, the SOLDERA article number's CV 316 behind 0.255).
+            Assert.Null(AndroidScreen.Touch("tap toolbar.read"));
+            programmer.Expect("> 0112050003000000");
+            programmer.Expect("> 011205000300FF3C");
+
+            // CV 1 typed as 5 is written by "write" and the list shows the decoder's 5.
+            var cv1 = list.ViewModel.ConfigurationVariables.First(cv => cv.Index == "1");
+            var row = (ViewCell)((ITemplatedItemsView<Cell>)Tree(list).OfType<ListView>().Single()).TemplatedItems.First(c => c.BindingContext == cv1);
+            Tree(row.View).OfType<Entry>().First().Text = "5";
+            Assert.True(cv1.IsChanged);
+            Assert.Null(AndroidScreen.Touch("tap toolbar.write"));
+            programmer.Expect("< 01110A00000000000005");
+            Run(() => list.ViewModel.ConfigurationVariables.First(cv => cv.Index == "1").ValueDecoder == "5");
+            Assert.Equal("5", list.ViewModel.ConfigurationVariables.First(cv => cv.Index == "1").ValueDecoder);
+        }
+
+        [Fact]
         public void ProgramDecoderExportsAnIntelliDrivesCvs()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))

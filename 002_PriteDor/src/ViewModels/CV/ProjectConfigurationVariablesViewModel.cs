@@ -35,6 +35,31 @@ namespace PriteDor.ViewModels.CV
             CurrentObject = currentObject;
             Title = "CVs";
             LoadItemsCommand = new Command(() => ExecuteLoadItemsCommand());
+            // Read and write reach the decoder through its car's command station; a project opened from a file has
+            // none, and its page offers neither (the rule of the engine menu's calibration).
+            if (CurrentObject is BaseDecoder && (CurrentObject as BaseDecoder).Decoder.Car?.CommandStation != null)
+            {
+                ReadCVsCommand = new Command(async () => await ExecuteReadCVsCommand());
+                WriteCVsCommand = new Command(async () => await ExecuteWriteCVsCommand());
+            }
+        }
+
+        /// <summary>Each listed CV read from the decoder, then the list reloaded with the values read.</summary>
+        async System.Threading.Tasks.Task ExecuteReadCVsCommand()
+        {
+            foreach (IConfigurationVariableViewModel row in ConfigurationVariables.ToArray())
+                if (row is ConfigurationVariableViewModel configurationVariable)
+                    await configurationVariable.ConfigurationVariable.Read();
+                else if (row is SusiConfigurationVariableViewModel configurationVariableSusi)
+                    await configurationVariableSusi.ConfigurationVariableSusi.Read();
+            ExecuteLoadItemsCommand();
+        }
+
+        /// <summary>The changed CVs written into the decoder, as the decoders' pages write them, then the list reloaded.</summary>
+        async System.Threading.Tasks.Task ExecuteWriteCVsCommand()
+        {
+            await (CurrentObject as BaseDecoder).DecoderInternal.WriteChangedConfigurationVariables();
+            ExecuteLoadItemsCommand();
         }
 
         void ExecuteLoadItemsCommand()

@@ -94,8 +94,12 @@ namespace PriteDor.Views.CV
             // The toolbar items live in a shared instance, so they are added on appearing and
             // removed on disappearing; each appearance without a matching disappearance would add
             // the same items a second time.
-            toolbarItemsViewModel.ToolbarItems.Add(ToolbarItemReadCvs);
-            toolbarItemsViewModel.ToolbarItems.Add(ToolbarItemWriteCvs);
+            // Only a decoder on a command station has read and write (the view model gives it the commands).
+            if (ViewModel.ReadCVsCommand != null)
+            {
+                toolbarItemsViewModel.ToolbarItems.Add(ToolbarItemReadCvs);
+                toolbarItemsViewModel.ToolbarItems.Add(ToolbarItemWriteCvs);
+            }
 
             // Set only after loading has been started and the toolbar items added.
             ViewModel.IsLoaded = true;
