@@ -134,6 +134,8 @@ namespace PriteDor.Tests
             var key = Add<PriteDor.Views.FunctionKeys.ToggleFunctionKeyPage>(app, main, "functionkey");
             Assert.Null(AndroidScreen.Touch("tap toolbar.edit"));
             Change(Shown<PriteDor.Views.FunctionKeys.FunctionDetailPage>(), "functionKeyDescription", "Horn");
+            // The added key's menu entry follows its name, as the listed keys' entries do.
+            Assert.Contains(app.MainPage.Navigation.ModalStack.OfType<MasterPage>().Last().ViewModel.LeftMenuItems.OfType<LeftMenuItem>(), i => i.Title == "F0: Horn");
             Assert.False(((PriteDor.Interfaces.Project.IProject)main.ViewModel.CurrentObject).FileSaveState);
             Assert.Equal("Horn", SaveAndRead(app, main).Functions[0].Name.Translation);
         }
@@ -210,6 +212,8 @@ namespace PriteDor.Tests
             // A row a CV byte of the project, its address in CV 1.
             Run(() => page.ViewModel.ConfigurationVariables.Count > 0);
             Assert.Equal("42", page.ViewModel.ConfigurationVariables.Single(cv => cv.Index == "1" && cv.CV31 == "0").ValueDec);
+            // A project opened from a file has no decoder on a command station: the page offers neither read nor write.
+            Assert.DoesNotContain("toolbar.read", AndroidScreen.Render());
         }
 
         [Fact]
