@@ -31,6 +31,11 @@ namespace PriteDor.Tests
             // Saving the value the decoder already holds drops the pending change.
             decoder.SaveConfigurationVariableStorage(0, 0, 49, 0x35);
             Assert.False(highNibble.IsValueChanged);
+
+            // A whole-byte kind listed beside the plain CV (the address on CV 1) takes the whole value.
+            decoder.SetConfigurationVariableStorage(0, 0, 1, 3);
+            decoder.GetConfigurationVariable(0, 0, 1, eConfigurationVariableType.Address).Value = 5;
+            Assert.Equal((byte?)5, decoder.GetConfigurationVariableStorage(0, 0, 1).Temporary);
         }
     }
 }

@@ -293,9 +293,9 @@ namespace BrilaTor.Models.Decoders
                 // Writes to a ReadOnly variable are ignored without notice.
                 if (Type == eConfigurationVariableType.ReadOnly)
                     return;
-                // A Byte8 variable stores the value as is, including null. Partial types merge
-                // their field into the existing byte instead.
-                if(Type == eConfigurationVariableType.Byte8)
+                // A Byte8 variable, and each whole-byte kind after HighNib, stores the value as is,
+                // including null. Partial types merge their field into the existing byte instead.
+                if(Type == eConfigurationVariableType.Byte8 || Type > eConfigurationVariableType.HighNib)
                 {
                     Decoder.SaveConfigurationVariableStorage(Page, Bank, Index, value);
                     OnPropertyChanged("Value");
