@@ -13,6 +13,8 @@ using static BrilaTor.Models.CommandStations.SolderaBatchTester.SolderaBatchTest
 namespace PriteDor.Tests
 {
     /// <summary>The library's batch tester on its stand-in (stubs/BatchTester), through the example's link to its device file.</summary>
+    // Xamarin.Forms is started once a process: with the tests that start the app, never beside them.
+    [Collection("Android host")]
     public class BatchTesterTests
     {
         static readonly string root = FindRoot(AppContext.BaseDirectory);
@@ -34,7 +36,9 @@ namespace PriteDor.Tests
                 while (file == null && log.TryTake(out string line, 30000))
                     if (line.StartsWith("device file: "))
                         file = line.Substring("device file: ".Length);
-                // The library posts its property changes to the app's main thread.
+                // The library posts its property changes to the app's main thread. Forms registers the dependencies of
+                // the assemblies loaded when it starts: the app's Android head is loaded first, as on the phone.
+                _ = typeof(PriteDor.Droid.Resource).Assembly;
                 if (!Xamarin.Forms.Forms.IsInitialized)
                     Xamarin.Forms.Forms.Init(new Android.App.Activity(), null);
                 SolderaBatchTester tester = SolderaBatchTester.GetInstance(new SerialFileConnection(file));
