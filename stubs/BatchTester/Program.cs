@@ -162,32 +162,7 @@ namespace BatchTester
                     tester.Input(line);
             }) { IsBackground = true }.Start();
 
-            var buffer = new byte[4096];
-            var frame = new StringBuilder();
-            bool inFrame = false;
-            while (true)
-            {
-                short events = Pty.Poll(master);
-                tester.PortOpen = (events & 0x10) == 0;
-                if (!tester.PortOpen) // POLLHUP: no one has the port open
-                {
-                    Thread.Sleep(100);
-                    continue;
-                }
-                if ((events & 0x01) == 0)
-                    continue;
-                int n = Pty.Read(master, buffer);
-                for (int i = 0; i < n; i++)
-                {
-                    if (buffer[i] == 0x02) { frame.Clear(); inFrame = true; }
-                    else if (buffer[i] == 0x03 && inFrame)
-                    {
-                        inFrame = false;
-                        tester.Request(frame.ToString());
-                    }
-                    else if (inFrame) frame.Append((char)buffer[i]);
-                }
-            }
+            Pty.ReadFrames(master, tester.Request, open => tester.PortOpen = open);
         }
     }
 }

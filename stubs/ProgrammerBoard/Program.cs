@@ -83,36 +83,12 @@ namespace ProgrammerBoard
             Console.WriteLine($"ProgrammerBoard, decoder: {decoderFile ?? "none"}");
             Console.WriteLine($"ANDROID_USB_DEVICES=0403:6015:{devicePath}");
 
-            var buffer = new byte[4096];
-            var frame = new StringBuilder();
-            bool inFrame = false;
-            while (true)
+            Pty.ReadFrames(master, text =>
             {
-                short events = Pty.Poll(master);
-                if ((events & 0x10) != 0) // POLLHUP: no one has the port open
-                {
-                    Thread.Sleep(100);
-                    continue;
-                }
-                if ((events & 0x01) == 0)
-                    continue;
-                int n = Pty.Read(master, buffer);
-                for (int i = 0; i < n; i++)
-                {
-                    if (buffer[i] == 0x02) { frame.Clear(); inFrame = true; }
-                    else if (buffer[i] == 0x03 && inFrame)
-                    {
-                        inFrame = false;
-                        string answer = board.Request(frame.ToString());
-                        if (answer != null)
-                        {
-                            byte[] data = Encoding.ASCII.GetBytes("\u0002" + answer + "\u0003");
-                            Pty.Write(master, data);
-                        }
-                    }
-                    else if (inFrame) frame.Append((char)buffer[i]);
-                }
-            }
+                string answer = board.Request(text);
+                if (answer != null)
+                    Pty.Write(master, Encoding.ASCII.GetBytes("\u0002" + answer + "\u0003"));
+            });
         }
     }
 }

@@ -1,5 +1,5 @@
-// The pseudo-terminal the programmer stand-ins (stubs/SmartProgrammer, and stubs/ProgrammerBoard, which compiles this
-// file too) offer as the USB serial port: in raw mode; the app opens its device file.
+// The pseudo-terminal the USB stand-ins (stubs/SmartProgrammer; stubs/ProgrammerBoard, stubs/MeasureCar and
+// stubs/BatchTester compile this file too) offer as the USB serial port: in raw mode; the app opens its device file.
 using System;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -51,5 +51,37 @@ namespace SmartProgrammer
         public static int Read(int master, byte[] buffer) => (int)read(master, buffer, (IntPtr)buffer.Length);
 
         public static void Write(int master, byte[] data) => write(master, data, (IntPtr)data.Length);
+
+        /// <summary>Reads the frames written to the port (STX, text, ETX) for ever and hands each frame's text to
+        /// request; portOpen is told at each poll whether anyone has the port open.</summary>
+        public static void ReadFrames(int master, Action<string> request, Action<bool> portOpen = null)
+        {
+            var buffer = new byte[4096];
+            var frame = new StringBuilder();
+            bool inFrame = false;
+            while (true)
+            {
+                short events = Poll(master);
+                portOpen?.Invoke((events & 0x10) == 0);
+                if ((events & 0x10) != 0) // POLLHUP: no one has the port open
+                {
+                    System.Threading.Thread.Sleep(100);
+                    continue;
+                }
+                if ((events & 0x01) == 0)
+                    continue;
+                int n = Read(master, buffer);
+                for (int i = 0; i < n; i++)
+                {
+                    if (buffer[i] == 0x02) { frame.Clear(); inFrame = true; }
+                    else if (buffer[i] == 0x03 && inFrame)
+                    {
+                        inFrame = false;
+                        request(frame.ToString());
+                    }
+                    else if (inFrame) frame.Append((char)buffer[i]);
+                }
+            }
+        }
     }
 }

@@ -441,12 +441,7 @@ namespace PriteDor.ViewModels
                                 byte number = 0;
                                 while (Array.Exists((CurrentObject as IFunctionKeys).GetFunctionKeys(), k => k.Number == number)) number++;
                                 IFunctionKey function = (CurrentObject as IFunctionKeys).AddFunctionKey(number);
-                                LeftMenuItem leftMenuItem = new LeftMenuItem() { Title = string.Format("F{0}: {1}", function.Number, function.Name), Destination = typeof(ToggleFunctionKeyPage), Parameters = new object[] { CurrentObject, function } };
-                                function.PropertyChanged += delegate (object sender, System.ComponentModel.PropertyChangedEventArgs e) {
-                                    if (e.PropertyName.Equals("Name"))
-                                        leftMenuItem.Title = string.Format("F{0}: {1}", function.Number.ToString(), function.Name);
-                                };
-                                LeftMenuItems.Add(leftMenuItem);
+                                LeftMenuItems.Add(FunctionKeyMenuItem(function));
                                 return new ToggleFunctionKeyPage(CurrentObject as IFunctionKeys, function);
                             } });
 
@@ -454,21 +449,7 @@ namespace PriteDor.ViewModels
 
                         if (CurrentObject is IFunctionKeys)
                             foreach (IFunctionKey function in (CurrentObject as IFunctionKeys).GetFunctionKeys())
-                            {
-                                LeftMenuItem leftMenuItem = new LeftMenuItem()
-                                {
-                                    Title = string.Format("F{0}: {1}", function.Number.ToString(), function.Name),
-                                    Destination = typeof(ToggleFunctionKeyPage),
-                                    Parameters = new object[] { CurrentObject, function }
-                                };
-
-                                function.PropertyChanged += delegate (object sender, System.ComponentModel.PropertyChangedEventArgs e) {
-                                    if (e.PropertyName.Equals("Name"))
-                                        leftMenuItem.Title = string.Format("F{0}: {1}", function.Number.ToString(), function.Name);
-                                };
-
-                                LeftMenuItems.Add(leftMenuItem);
-                            }
+                                LeftMenuItems.Add(FunctionKeyMenuItem(function));
 
                         break;
 
@@ -481,21 +462,7 @@ namespace PriteDor.ViewModels
 
                         if (CurrentObject is IFunctionKeys)
                             foreach (IFunctionKey function in (CurrentObject as IFunctionKeys).GetFunctionKeys())
-                            {
-                                LeftMenuItem leftMenuItem = new LeftMenuItem()
-                                {
-                                    Title = string.Format("F{0}: {1}", function.Number.ToString(), function.Name),
-                                    Destination = typeof(ToggleFunctionKeyPage),
-                                    Parameters = new object[] { CurrentObject, function }
-                                };
-
-                                function.PropertyChanged += delegate (object sender, System.ComponentModel.PropertyChangedEventArgs e) {
-                                    if (e.PropertyName.Equals("Name"))
-                                        leftMenuItem.Title = string.Format("F{0}: {1}", function.Number.ToString(), function.Name);
-                                };
-
-                                LeftMenuItems.Add(leftMenuItem);
-                            }
+                                LeftMenuItems.Add(FunctionKeyMenuItem(function));
 
                         break;
 
@@ -831,6 +798,26 @@ namespace PriteDor.ViewModels
         {
             // Assigning the current value again makes the setter rebuild the item list.
             Menu = Menu;
+        }
+
+        /// <summary>
+        /// A function key's menu entry, whose title follows the key's name.
+        /// </summary>
+        private LeftMenuItem FunctionKeyMenuItem(IFunctionKey function)
+        {
+            LeftMenuItem leftMenuItem = new LeftMenuItem()
+            {
+                Title = string.Format("F{0}: {1}", function.Number.ToString(), function.Name),
+                Destination = typeof(ToggleFunctionKeyPage),
+                Parameters = new object[] { CurrentObject, function }
+            };
+
+            function.PropertyChanged += delegate (object sender, System.ComponentModel.PropertyChangedEventArgs e) {
+                if (e.PropertyName.Equals("Name"))
+                    leftMenuItem.Title = string.Format("F{0}: {1}", function.Number.ToString(), function.Name);
+            };
+
+            return leftMenuItem;
         }
 
         /// <summary>
