@@ -439,7 +439,8 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
 
         /// <summary>
         /// Runs on its own thread. It connects, then reads until Disconnect sets isAbort or the
-        /// connection closes or fails; the latter raises ConnectionLost.
+        /// connection closes or a read fails; the latter raises ConnectionLost. An error while
+        /// processing what was read is swallowed, and the loop goes on.
         /// </summary>
         private void NetworkClientReceive()
         {
@@ -475,7 +476,8 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
                             ProcessBufferIn();
                         }
                     }
-                    catch (Exception) { break; }
+                    catch (IOException) { break; }
+                    catch (Exception) { }
                     if (isAbort) break;
                 }
             }
