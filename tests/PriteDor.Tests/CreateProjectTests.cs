@@ -127,6 +127,8 @@ namespace PriteDor.Tests
             // Information: the name page first, then the address page from the left menu.
             MasterPage information = OpenFromMainPage(app, main, "information");
             var name = Assert.IsType<NamePage>(information.ViewModel.CurrentPage);
+            // As a user types once the page has appeared: before that the page takes no edit (its IsLoaded).
+            Run(() => name.ViewModel.IsLoaded);
             Entry nameEntry = Tree(name).OfType<Entry>().First();
             Assert.Equal("BR 218", nameEntry.Text);
             // Renamed on the name page (written once typing pauses): the main page beneath shows the new name.
