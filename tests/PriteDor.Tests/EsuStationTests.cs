@@ -245,6 +245,9 @@ namespace PriteDor.Tests
             Touch("tap BR 218", "MaterialDesignIcons_navigation_ic_chevron_right_white.png");
             Assert.Null(AndroidScreen.Touch("slide 1 20"));
             station.Expect("> set(1000, dir[0], speedstep[20]");
+            // Its signal tower lists each of the station's accessories once.
+            Touch("tap menu.throttleSignalTower", "Signal 2");
+            Assert.Equal(new[] { "  Weiche 1", "  Signal 2" }, AndroidScreen.Render().Split('\n').Where(l => l.StartsWith("  Weiche") || l.StartsWith("  Signal")));
         }
     }
 }

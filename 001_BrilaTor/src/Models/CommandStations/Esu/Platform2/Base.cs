@@ -307,6 +307,10 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
                     }
 
                     accessory.SetState(byte.Parse(answer[1]["state"][0]));
+                    // A reconnect replaces an entry with the same id, as InitCarList does for locomotives.
+                    for (int Index = Accessories.Count - 1; Index >= 0; Index--)
+                        if (Accessories[Index].Id == accessory.Id)
+                            Accessories.RemoveAt(Index);
                     Accessories.Add(accessory);
                 }
             }
