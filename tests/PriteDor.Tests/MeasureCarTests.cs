@@ -207,6 +207,7 @@ namespace PriteDor.Tests
             ((IButtonController)Tree(page).OfType<Button>().Single(b => b.Text == "toolbar.connect")).SendClicked();
             car.Expect("> CONNECT");
             Run(() => page.ViewModel.LabelCurrentSpeedKmh == "78.3 km/h");
+            Assert.Equal(new[] { "Bitte wählen", "SmartMeasure" }, picker.Items); // no "0.0.0.0" from the stopped discovery
 
             // Start (its toolbar item, on the menu's navigation bar): the car moved at step 1, so the top speed is
             // searched at step 126; stopped, the measured 78 km/h (below 1.1 x 120) raises the top voltage from 31 to 47

@@ -84,9 +84,12 @@ namespace BrilaTor.Models.Cars.SolderaMeasureCar
                     try
                     {
                         IPEndPoint sender = new IPEndPoint(IPAddress.Any, 0);
-                        string name = Encoding.ASCII.GetString(client.Receive(ref sender)).Trim();
-                        // The pages list the cars found: a car is reported on the main thread.
-                        Device.BeginInvokeOnMainThread(() => GetInstance(new UdpTransferClient(sender, name)));
+                        byte[] data = client.Receive(ref sender);
+                        string name = Encoding.ASCII.GetString(data).Trim();
+                        // The pages list the cars found: a car is reported on the main thread; the empty datagram
+                        // a closed (stopped) discovery's socket returns is none.
+                        if (client == discoverClient && data.Length > 0)
+                            Device.BeginInvokeOnMainThread(() => GetInstance(new UdpTransferClient(sender, name)));
                     }
                     catch (Exception) { }
                 }
