@@ -117,12 +117,14 @@ namespace PriteDor.Tests
             car.Input("speed 250");
             PriteDor.App app = StartAtWelcome(expert: true);
 
-            // The expert welcome page's discovery finds the car: its tile opens the car's main page.
+            // The expert welcome page's discovery finds the car: its tile opens the car's main page; back, the tile is there again and opens it again.
             var welcome = Assert.IsType<WelcomePage>(AndroidScreen.CurrentPage);
             Frame Tile() => Tree(welcome).OfType<Frame>().FirstOrDefault(f => Tree(f).OfType<Label>().Any(l => l.Text == "SmartMeasure"));
             Run(() => Tile() != null);
             ((TapGestureRecognizer)Tile().GestureRecognizers.Single()).SendTapped(Tile());
             Run(() => AndroidScreen.CurrentPage is MainPage);
+            app.MainPage.SendBackButtonPressed();
+            WelcomePageTests.Touch("tap SmartMeasure", "button.solderaMeasureCar");
             var main = Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
             car.Expect("> CONNECT");
 

@@ -218,6 +218,7 @@ namespace PriteDor.Views
             {
                 AddCommandStationButton(commandStation);
             }
+            SmartMeasureCars_CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new ArrayList(ViewModel.SmartMeasureCars)));
             ViewModel.CommandStations.CollectionChanged += CommandStations_CollectionChanged;
             ViewModel.SmartMeasureCars.CollectionChanged += SmartMeasureCars_CollectionChanged;
             ViewModel.RecentlyUsedFiles.CollectionChanged += RecentlyUsedFiles_CollectionChanged;
