@@ -262,6 +262,12 @@ namespace PriteDor.Tests
             programmer.Expect("< 01110A00000000000005");
             Run(() => list.ViewModel.ConfigurationVariables.First(cv => cv.Index == "1").ValueDecoder == "5");
             Assert.Equal("5", list.ViewModel.ConfigurationVariables.First(cv => cv.Index == "1").ValueDecoder);
+            // Direct writing on: 7 typed into the row "CV 1.14" (entry 1) is written at once, though the screen shown again
+            // binds the row "CV 1" anew, whose entry hands back the value that row shows.
+            app.TemporaryCar.Decoder.AutomaticWriteConfigurationVariable = true;
+            Assert.Null(AndroidScreen.Touch("type 1 7"));
+            AndroidScreen.Render();
+            programmer.Expect("< 01110A00000000000007");
         }
 
         [Fact]

@@ -271,10 +271,10 @@ namespace BrilaTor.Models.Decoders
                         {
                             OnPropertyChanged("Value");
                             OnPropertyChanged("TemporaryValue");
-                            if (!Decoder.IsConfigurationVariablesUpdating)
-                                foreach (var sibling in Siblings)
-                                    sibling.OnPropertyChanged("Value");
                         }
+                        if (!Decoder.IsConfigurationVariablesUpdating)
+                            foreach (var sibling in Siblings)
+                                sibling.OnPropertyChanged("Value");
                     }
                 }
             }
