@@ -24,6 +24,9 @@ namespace Android.Runtime
         /// <summary>The app's main (UI) thread, the one running <see cref="Loop"/>.</summary>
         public static Thread MainThread { get; private set; }
 
+        /// <summary>The main looper's synchronization context: Send runs inline on the main thread, else posts and waits.</summary>
+        public static SynchronizationContext Looper { get; } = new LooperSynchronizationContext();
+
         /// <summary>Folder standing in for the device's storage: files/ (app data), cache/ (temp), sdcard/ (external storage).</summary>
         public static string DataRoot { get; private set; }
 
@@ -82,7 +85,7 @@ namespace Android.Runtime
         public static void Loop(Func<bool> until, TimeSpan timeout)
         {
             MainThread = Thread.CurrentThread;
-            SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext());
+            SynchronizationContext.SetSynchronizationContext(Looper);
             var end = DateTime.UtcNow + timeout;
             while (!until() && DateTime.UtcNow < end)
             {

@@ -1,7 +1,8 @@
 // Stand-in for Rg.Plugins.Popup's PopupNavigation: keeps the popups shown and puts them on the screen's popup
-// layer above the pages, as the plugin does; Forms' navigation and modal stacks stay as they are.
+// layer above the pages, as the plugin does, on the main thread; Forms' navigation and modal stacks stay as they are.
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using Android.Runtime;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -16,18 +17,24 @@ namespace Rg.Plugins.Popup.Services
 
         public Task PushAsync(INavigation navigation, PopupPage page, bool animate = true)
         {
-            lock (popupStack)
-                popupStack.Add(page);
-            AndroidScreen.ShowPopup(page);
+            AndroidSystem.Looper.Send(_ =>
+            {
+                lock (popupStack)
+                    popupStack.Add(page);
+                AndroidScreen.ShowPopup(page);
+            }, null);
             return Task.CompletedTask;
         }
 
         public Task RemovePageAsync(PopupPage page, bool animate = true)
         {
-            lock (popupStack)
-                if (!popupStack.Remove(page))
-                    return Task.CompletedTask;
-            AndroidScreen.HidePopup(page);
+            AndroidSystem.Looper.Send(_ =>
+            {
+                lock (popupStack)
+                    if (!popupStack.Remove(page))
+                        return;
+                AndroidScreen.HidePopup(page);
+            }, null);
             return Task.CompletedTask;
         }
 
