@@ -4,7 +4,7 @@ namespace BrilaTor.Enums.RailCom
 {
     /// <summary>
     /// Unsigned 32-bit. The codes run from 0x00 to 0xFF in declaration order, then continue at
-    /// 0x110.
+    /// 0x100.
     /// </summary>
     public enum eEsuLocoIcon : UInt32
     {
@@ -300,25 +300,25 @@ namespace BrilaTor.Enums.RailCom
         Heisler =                                               0x000000FF,
 
         /// <summary>
-        /// These sixteen names reuse 0x10 to 0x1F, the same numbers as Di6_NSB to VT98_DB. A stored
-        /// number in this range converts back to only one of the two names.
+        /// These sixteen names take 0x100 to 0x10F, continuing after Heisler. Each number in this
+        /// range converts back to a single name.
         /// </summary>
-        Mogul2_6_0 = 0x00000010,                                                        
-        Prairie2_6_2 = 0x00000011,                                                       
-        Mallet2_6_6_2 = 0x00000012,                                                   
-        TenWheeler4_6_0 = 0x00000013,                                                  
-        Consolidation2_8_0 = 0x00000014,                                               
-        Pacific4_6_2 = 0x00000015,                                                       
-        Mountain4_8_2 = 0x00000016,                                                   
-        Decapod2_10_0 = 0x00000017,                                                   
-        AD60Class = 0x00000018,                                                        
-        BuddRDC = 0x00000019,                                                       
-        GasTurbine = 0x0000001A,                                                      
-        EMDF40PH = 0x0000001B,                                                       
-        MPIMP36_MP40 = 0x0000001C,                                                    
-        EMDChopnoseGeep = 0x0000001D,                                                
-        MLWM420_BBDHR412 = 0x0000001E,                                                
-        QR1550 = 0x0000001F,
+        Mogul2_6_0 = 0x00000100,                                                        
+        Prairie2_6_2 = 0x00000101,                                                       
+        Mallet2_6_6_2 = 0x00000102,                                                   
+        TenWheeler4_6_0 = 0x00000103,                                                  
+        Consolidation2_8_0 = 0x00000104,                                               
+        Pacific4_6_2 = 0x00000105,                                                       
+        Mountain4_8_2 = 0x00000106,                                                   
+        Decapod2_10_0 = 0x00000107,                                                   
+        AD60Class = 0x00000108,                                                        
+        BuddRDC = 0x00000109,                                                       
+        GasTurbine = 0x0000010A,                                                      
+        EMDF40PH = 0x0000010B,                                                       
+        MPIMP36_MP40 = 0x0000010C,                                                    
+        EMDChopnoseGeep = 0x0000010D,                                                
+        MLWM420_BBDHR412 = 0x0000010E,                                                
+        QR1550 = 0x0000010F,
 
         /// <summary>
         /// From here the codes are 0x110 and higher, continuing in steps of one.
