@@ -80,7 +80,7 @@ namespace BrilaTor.Files
 
             for (int i = 0; i < response.Softwares.Length; i++)
             {
-                // The download is started but not awaited, so this method can return before it
+                // DownloadData blocks until the download ends, so this method returns only after it
                 // finishes.
                 response.Softwares[i].MasterChannelUpdate.DownloadData(cts);
             }
