@@ -142,5 +142,19 @@ namespace PriteDor.Tests
             Assert.Equal(8, audio.Chunks[1].Length);
             Assert.Null(await RiffWaveAudio.CreateFromData(withoutData.Concat(new byte[8]).ToArray()));
         }
+
+        [Fact]
+        public async Task SoundFileWithAnOddLengthChunkBeforeItsSamplesIsRead()
+        {
+            // RIFF/WAVE: fmt (PCM, mono, 8000 Hz, 8 bit), a 3-byte "note" chunk with its pad byte, then 4 samples.
+            var wave = new List<byte>(Encoding.ASCII.GetBytes("RIFF\0\0\0\0WAVEfmt \x10\0\0\0"));
+            wave.AddRange(new byte[] { 1, 0, 1, 0, 0x40, 0x1F, 0, 0, 0x40, 0x1F, 0, 0, 1, 0, 8, 0 });
+            wave.AddRange(Encoding.ASCII.GetBytes("note\x03\0\0\0abc\0data\x04\0\0\0"));
+            wave.AddRange(new byte[] { 1, 2, 3, 4 });
+
+            var audio = await RiffWaveAudio.CreateFromData(wave.ToArray(), "bell.wav");
+            var data = Assert.IsType<RiffWaveAudio.DataChunk>(Assert.Single(audio.Chunks, c => c.Header == "data"));
+            Assert.Equal(new byte[] { 1, 2, 3, 4 }, data.Data);
+        }
     }
 }

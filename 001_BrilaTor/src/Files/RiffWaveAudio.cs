@@ -134,9 +134,9 @@ namespace BrilaTor.Files
                         {
                             chunks.Add(new Chunk() { Header = header, Length = length, Data = data });
                         }
-                        // Padding bytes after odd-length chunks are not skipped, so the next
-                        // header is read right after the data.
-                        ptr = ptr + length;
+                        // Odd-length chunks are followed by a padding byte, which is skipped
+                        // before the next header is read.
+                        ptr = ptr + length + (length & 1);
                     }
                     if (!hasFormat || !hasData)
                     {
