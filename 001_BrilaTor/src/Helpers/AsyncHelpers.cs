@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -30,14 +31,25 @@ namespace BrilaTor.Helpers
                 cancellationTokenSource.CancelAfter(timeout);
 
             // The async lambda becomes an async void delegate, so the thread's start routine
-            // returns at the first await, and an exception from the task does not reach the
-            // caller.
+            // returns at the first await; an exception from the task is captured and rethrown
+            // to the caller after the wait.
+            Exception exception = null;
             Thread thread = new Thread((async () =>
             {
-                //CALL TASK
-                await task();
-                //CANCEL WAITING
-                cancellationTokenSource.Cancel();
+                try
+                {
+                    //CALL TASK
+                    await task();
+                }
+                catch (Exception e)
+                {
+                    exception = e;
+                }
+                finally
+                {
+                    //CANCEL WAITING
+                    cancellationTokenSource.Cancel();
+                }
             }));
 
             thread.Start();
@@ -54,6 +66,8 @@ namespace BrilaTor.Helpers
             }
             catch (Exception) { }
 
+            if (exception != null)
+                ExceptionDispatchInfo.Capture(exception).Throw();
         }
 
         /// <summary>
@@ -77,8 +91,8 @@ namespace BrilaTor.Helpers
                 }
                 catch (Exception e)
                 {
-                    // The exception is stored so the loop can stop, but this variant never
-                    // rethrows it to the caller.
+                    // The exception is stored so the loop can stop, and it is rethrown to the
+                    // caller after the loop ends.
                     synch.InnerException = e;
                 }
                 finally
@@ -91,6 +105,8 @@ namespace BrilaTor.Helpers
             synch.BeginMessageLoop();
 
             SynchronizationContext.SetSynchronizationContext(oldContext);
+            if (synch.InnerException != null)
+                ExceptionDispatchInfo.Capture(synch.InnerException).Throw();
         }
 
         /// <summary>
@@ -115,12 +131,23 @@ namespace BrilaTor.Helpers
 
             // The lambda writes response from another thread, and no synchronization orders that
             // write before the read at the end of this method.
+            Exception exception = null;
             Thread thread = new Thread((async () =>
             {
-                //CALL TASK
-                response = await task();
-                //CANCEL WAITING
-                cancellationTokenSource.Cancel();
+                try
+                {
+                    //CALL TASK
+                    response = await task();
+                }
+                catch (Exception e)
+                {
+                    exception = e;
+                }
+                finally
+                {
+                    //CANCEL WAITING
+                    cancellationTokenSource.Cancel();
+                }
             }));
 
             thread.Start();
@@ -133,6 +160,8 @@ namespace BrilaTor.Helpers
             }
             catch(Exception) { }
 
+            if (exception != null)
+                ExceptionDispatchInfo.Capture(exception).Throw();
             return response;
         }
 
@@ -168,6 +197,8 @@ namespace BrilaTor.Helpers
             }, null);
             synch.BeginMessageLoop();
             SynchronizationContext.SetSynchronizationContext(oldContext);
+            if (synch.InnerException != null)
+                ExceptionDispatchInfo.Capture(synch.InnerException).Throw();
             return ret;
         }
 
