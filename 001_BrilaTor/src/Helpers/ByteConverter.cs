@@ -141,14 +141,19 @@ namespace BrilaTor.Helpers
             if (string.IsNullOrEmpty(value))
                 value = "";
 
-            // The limit counts characters, not bytes; when an encoding gives more than one byte
-            // per character, data.Length can exceed 255 and the cast to byte in the prefix wraps.
+            // The first limit counts characters; when an encoding gives more than one byte per
+            // character, the string is shortened further below until its bytes fit the prefix.
             if (value.Length > 255)
                 value = value.Substring(0, 255);
 
             List<byte> ret = new List<byte>();
 
             byte[] data = Encoding.Default.GetBytes(value);
+            while (data.Length > 255)
+            {
+                value = value.Substring(0, value.Length - 1);
+                data = Encoding.Default.GetBytes(value);
+            }
 
             ret.Add((byte)data.Length);
             ret.AddRange(data);
