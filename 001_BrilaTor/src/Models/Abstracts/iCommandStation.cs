@@ -407,6 +407,18 @@ namespace BrilaTor.Models.Abstracts
                     }
                 }
             }
+
+            if (e.OldItems != null)
+            {
+                for (int i = 0; i < e.OldItems.Count; i++)
+                {
+                    (e.OldItems[i] as iCar).SetFunctionState -= Car_SetFunctionState;
+                    if (e.OldItems[i] is Locomotive)
+                    {
+                        (e.OldItems[i] as Locomotive).SetSpeed -= Locomotive_SetSpeed;
+                    }
+                }
+            }
         }
 
         protected abstract void Accessory_StateChanged(object sender, AccessoryStateChangedEventArgs e);
