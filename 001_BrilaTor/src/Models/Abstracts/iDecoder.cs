@@ -920,7 +920,7 @@ namespace BrilaTor.Models.Abstracts
                     if (string.IsNullOrEmpty(solderaArticleNumber))
                     {
                         solderaArticleNumber = null;
-                        var productInformation = AsyncHelpers.RunSync(async () => { return await SolderaProductInformation.FindProductInformationByName(true, Car.Name); });
+                        var productInformation = Car == null ? null : AsyncHelpers.RunSync(async () => { return await SolderaProductInformation.FindProductInformationByName(true, Car.Name); });
                         if (productInformation != null && productInformation.Length == 1)
                         {
                             this.SetSolderaArticleNumber(productInformation[0].Number[0]);
@@ -1695,7 +1695,7 @@ namespace BrilaTor.Models.Abstracts
                         {
                             try
                             {
-                                Enum.TryParse<DataStore.Decoder.DataKeys>("Connector" + Car.Connectors[i].Name + "Name", out DataStore.Decoder.DataKeys dataKey);
+                                if (!Enum.TryParse<DataStore.Decoder.DataKeys>("Connector" + Car.Connectors[i].Name + "Name", out DataStore.Decoder.DataKeys dataKey)) continue;
                                 foreach (var data in dataStore.Data)
                                 {
                                     if (data.Key == dataKey)
@@ -2165,7 +2165,7 @@ namespace BrilaTor.Models.Abstracts
                         }
                         else if(this.CurrentSpeed.Step == 0)
                         {
-                            this.CurrentSpeed = new Speed(this.CurrentSpeed.Step, this.CurrentSpeed.Direction == eDirections.Stop ? eDirections.Backward : eDirections.Forward);
+                            this.CurrentSpeed = new Speed(this.CurrentSpeed.Step, this.Speed.Direction);
                         }
                         else
                         {
