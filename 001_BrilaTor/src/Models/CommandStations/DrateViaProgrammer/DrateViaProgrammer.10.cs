@@ -171,6 +171,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         // The counter is advanced at the top of the body, not in the header, so
                         // the power-cycle branch can step it back and give that attempt another
                         // turn.
+                        bool hasPowerCycled = false;
                         for (int retry = 0; retry < 4; )
                         {
                             retry++;
@@ -178,7 +179,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             // has worked before, the track power is switched off and on again
                             // before retrying. Decrementing retry means this attempt does not
                             // count against the four.
-                            if (CommandStation.hasReadDigitalProgOk && retry == 3)
+                            if (CommandStation.hasReadDigitalProgOk && retry == 3 && !hasPowerCycled)
                             {
                                 CommandStation.PowerMode = 0x00;
                                 await Task.Delay(1500);
@@ -186,6 +187,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 CommandStation.PowerMode = 0x04; // turn on power at programming track
                                 await Task.Delay(1500);
                                 retry--;
+                                hasPowerCycled = true;
                             }
 
                             try

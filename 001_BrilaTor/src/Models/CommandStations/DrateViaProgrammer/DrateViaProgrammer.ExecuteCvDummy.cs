@@ -597,19 +597,21 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 }
 
                 var errorCounter = 0;
+                bool hasPowerCycled = false;
                 while (errorCounter < 4)
                 {
                     errorCounter++;
 
                     // The power reset is tied to an earlier successful programming-track read, not
                     // to a write.
-                    if (errorCounter == 3 && this.CommandStation.hasReadDigitalProgOk && this.CommandStation.PowerMode == (byte)eDrateViaProgrammerPowerMode.PomProgram)
+                    if (errorCounter == 3 && this.CommandStation.hasReadDigitalProgOk && this.CommandStation.PowerMode == (byte)eDrateViaProgrammerPowerMode.PomProgram && !hasPowerCycled)
                     {
                         this.CommandStation.PowerMode = (byte)eDrateViaProgrammerPowerMode.Idle;
                         await Task.Delay(1500);
                         this.CommandStation.PowerMode = (byte)eDrateViaProgrammerPowerMode.PomProgram;
                         await Task.Delay(1500);
                         errorCounter--;
+                        hasPowerCycled = true;
                     }
 
                     try
