@@ -661,9 +661,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             state.OnError(this, new System.EventArgs());
                         }
 
-                        // The handler throws instead of cancelling cts, so the wait below is never
-                        // released by an abort and the handler stays subscribed.
-                        throw new Exception();
+                        // An abort releases the wait below so the handler is unsubscribed.
+                        cts.Cancel();
+                        break;
                     
                     case eDrateViaProgrammerRailUpdateStates.SusiEraseFlash:
                         if (state != null)
@@ -730,8 +730,8 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             };
             this.RailUpdateStateChanged += eventHandler;
 
-            // Blocks a thread-pool thread until cts is cancelled. Only the Completed and
-            // SusiCompleted states release it.
+            // Blocks a thread-pool thread until cts is cancelled. Only the Completed,
+            // SusiCompleted and Aborted states release it.
             await Task.Run(() =>
             {
                 cts.Token.WaitHandle.WaitOne();
