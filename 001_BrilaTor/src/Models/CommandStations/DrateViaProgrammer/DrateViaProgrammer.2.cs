@@ -176,7 +176,8 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 {
                                     if (Cars[i].Decoder.Address == address)
                                     {
-                                        Cars[i].Decoder.SetSpeed(new Speed(message.Parameter[3]));
+                                        if (message.Parameter.Length > 3)
+                                            Cars[i].Decoder.SetSpeed(new Speed(message.Parameter[3]));
                                         // This maps function numbers 0 to 68 onto the frame's bit
                                         // layout. F0 is bit 4 of byte 4, F1 to F4 are bits 0 to 3
                                         // of byte 4, and from F5 on eight functions share each
@@ -390,7 +391,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             }
                             else
                             {
-                                watchdog.Dispose();
+                                watchdog?.Dispose();
                             }
                         }, null, 3000, 3000);
                     }
