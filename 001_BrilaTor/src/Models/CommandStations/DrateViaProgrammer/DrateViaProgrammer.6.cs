@@ -534,9 +534,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 await ExecuteCommand(eDrateViaProgrammerCommands.UpdateRailV2UpdateFirmware,
                     sendDataBuffer.ToArray(), false);
                 cts.CancelAfter(90000);
-                // A synchronous wait of up to 90 s that blocks the calling thread, unlike the read
-                // and write methods, which wait inside Task.Run.
-                WaitHandle.WaitAny(new[] { cts.Token.WaitHandle });
+                // A wait of up to 90 s inside Task.Run, like the read and write methods, so the
+                // calling thread is not blocked.
+                await Task.Run(() => WaitHandle.WaitAny(new[] { cts.Token.WaitHandle }));
                 watchdogEnabled = true;
                 // OnFinish is raised only on success; a timeout leaves the state without finish or
                 // error.
@@ -643,7 +643,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 await ExecuteCommand(eDrateViaProgrammerCommands.UpdateRailV2UpdateFlash,
                     sendDataBuffer.ToArray(), false);
                 cts.CancelAfter(90000);
-                WaitHandle.WaitAny(new[] { cts.Token.WaitHandle });
+                await Task.Run(() => WaitHandle.WaitAny(new[] { cts.Token.WaitHandle }));
                 if (hasFinished && state != null)
                 {
                     state.Current = state.Total;
