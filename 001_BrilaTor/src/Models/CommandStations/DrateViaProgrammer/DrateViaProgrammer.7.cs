@@ -152,7 +152,15 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                             pointer += 1;
                                         }
 
-                                        await ExecuteCommand(eDrateViaProgrammerCommands.UpdateRailUpdateStream, buffer.ToArray(), false);
+                                        try
+                                        {
+                                            await ExecuteCommand(eDrateViaProgrammerCommands.UpdateRailUpdateStream, buffer.ToArray(), false);
+                                        }
+                                        catch (Exception)
+                                        {
+                                            cts.Cancel();
+                                            break;
+                                        }
 
                                         if (state != null)
                                         {
@@ -355,7 +363,15 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                             pointer += 1;
                                         }
 
-                                        await ExecuteCommand(eDrateViaProgrammerCommands.UpdateRailUpdateStream, buffer.ToArray(), false);
+                                        try
+                                        {
+                                            await ExecuteCommand(eDrateViaProgrammerCommands.UpdateRailUpdateStream, buffer.ToArray(), false);
+                                        }
+                                        catch (Exception)
+                                        {
+                                            cts.Cancel();
+                                            break;
+                                        }
 
                                         if (state != null)
                                         {
@@ -721,6 +737,8 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     // when the next report arrives.
                     onTesterAuxiliariesChanged = async (sender, e) =>
                     {
+                        try
+                        {
                         if (calibrationActive != null)
                         {
                             if (cancellationTokenSource != null)
@@ -841,6 +859,10 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                     }
                                 }
                             }
+                        }
+                        }
+                        catch (Exception)
+                        {
                         }
                     };
 
