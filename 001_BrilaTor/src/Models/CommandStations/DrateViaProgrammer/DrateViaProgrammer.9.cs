@@ -89,10 +89,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 				Command = command;
 				Parameter = parameter;
 
-				// The length is read from parameter before the null check, so a null parameter
-				// throws here and the "00" branch below is never reached; callers in this file
-				// always pass an array, an empty one giving length "00".
-				string ascii = ((uint)command).ToString("X4") + ((byte)parameter.Length).ToString("X2");
+				// The length is added only when a parameter is given; a null parameter takes the
+				// "00" branch below, and an empty array also gives length "00".
+				string ascii = ((uint)command).ToString("X4") + (parameter == null ? "" : ((byte)parameter.Length).ToString("X2"));
 				if (parameter == null)
 					ascii += "00";
 				else
@@ -308,7 +307,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 					isAutoSendTester = (response[0].Parameter[12] & 0x10) > 0;
 					bool isAutoSendTesterSusi = (response[0].Parameter[12] & 0x20) > 0;
 					bool isAutoSendTesterRailcom = (response[0].Parameter[12] & 0x40) > 0;
-					this.isAutoSendTesterSusi = isAutoSendTesterRailcom;
+					this.isAutoSendTesterSusi = isAutoSendTesterSusi;
 
 					WiFiState = response[0].Parameter[13];
 
