@@ -156,5 +156,32 @@ namespace PriteDor.Tests
             var data = Assert.IsType<RiffWaveAudio.DataChunk>(Assert.Single(audio.Chunks, c => c.Header == "data"));
             Assert.Equal(new byte[] { 1, 2, 3, 4 }, data.Data);
         }
+
+        /// <summary>A programmer link whose sends fail, as when the board was unplugged.</summary>
+        class UnpluggedConnection : IDrateViaProgrammerConnection
+        {
+            public string Identifier { get; } = Guid.NewGuid().ToString("N");
+            public Task<bool> Connect() => Task.FromResult(true);
+            public Task<bool> Disconnect() => Task.FromResult(true);
+            public Task<bool> Send(byte[] data, bool withPrefix = true) => Task.FromException<bool>(new IOException("unplugged"));
+            public uint? Baudrate { get; set; }
+            public event EventHandler<EventArgs> Connected;
+            public event EventHandler<EventArgs> Disconnected;
+            public event EventHandler<DrateViaProgrammerReceiveDataEventArgs> ReceiveData;
+            public void RaiseConnected() => Connected?.Invoke(this, EventArgs.Empty);
+        }
+
+        [Fact]
+        public async Task ProgrammerCommandWhoseSendFailsCompletesAndTheQueueGoesOn()
+        {
+            var connection = new UnpluggedConnection();
+            var programmer = new BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer(connection, new DeviceInformation("SmartProgrammer", "1", "1.5", "1.0"));
+            connection.RaiseConnected();
+            var first = programmer.ExecuteCommand(eDrateViaProgrammerCommands.InternalGetConfiguration, new byte[0]);
+            var second = programmer.ExecuteCommand(eDrateViaProgrammerCommands.InternalGetConfiguration, new byte[0]);
+            var both = Task.WhenAll(first, second);
+            Assert.Same(both, await Task.WhenAny(both, Task.Delay(5000)));
+            Assert.Empty(await first);
+        }
     }
 }

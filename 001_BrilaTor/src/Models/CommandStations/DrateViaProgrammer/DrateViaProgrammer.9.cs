@@ -170,7 +170,18 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 					return result;
 				}
 
-				result = await programmer.Connection.Send(Request.Data, true);
+				// A failed send also completes the command, so the queue goes on and the caller gets
+				// an empty response.
+				try
+				{
+					result = await programmer.Connection.Send(Request.Data, true);
+				}
+				catch (Exception)
+				{
+					OnCompleted(new System.EventArgs());
+
+					return result;
+				}
 
 				if (WaitForResponse)
 				{

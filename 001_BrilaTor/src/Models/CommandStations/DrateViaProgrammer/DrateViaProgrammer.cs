@@ -471,9 +471,11 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
         {
             if (this.currentCommand == null && this.commands.Count > 0)
             {
+                DrateViaProgrammerCommand command = null;
                 try
                 {
                     currentCommand = this.commands.Dequeue();
+                    command = currentCommand;
                     // The handler is attached before Execute is awaited, so a command that
                     // completes during Execute still releases the slot and starts the next one.
                     currentCommand.Completed += (sender, e) =>
@@ -489,6 +491,11 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 }
                 catch (Exception ex)
                 {
+                    if (command != null && this.currentCommand == command)
+                    {
+                        this.currentCommand = null;
+                        ExecuteNextCommand();
+                    }
                 }
             }
         }
