@@ -90,12 +90,21 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
         private void Receive()
         {
             // Runs on its own thread until cancelled; received frames are raised on that thread.
-            while (!cancellationTokenSource.Token.IsCancellationRequested)
+            CancellationTokenSource cts = cancellationTokenSource;
+            TcpClient client = tcpClient;
+            NetworkStream stream = tcpClientStream;
+            Queue<byte> buffer = dataReaderBuffer;
+            while (!cts.Token.IsCancellationRequested)
             {
                 try
                 {
-                    byte[] bytes = new byte[tcpClient.ReceiveBufferSize];
-                    int bytesRead = tcpClientStream.Read(bytes, 0, bytes.Length);
+                    byte[] bytes = new byte[client.ReceiveBufferSize];
+                    int bytesRead = stream.Read(bytes, 0, bytes.Length);
+
+                    if (bytesRead == 0)
+                    {
+                        break;
+                    }
 
                     if (bytesRead > 0)
                     {
@@ -108,16 +117,16 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             {
                                 case 0x02: // Erstes Zeichen einer Nachricht
                                     // Puffer leeren
-                                    dataReaderBuffer.Clear();
+                                    buffer.Clear();
                                     break;
                                 case 0x03: // Letztes Zeichen einer Nachricht
                                     // Event zur Auswertung senden
-                                    OnReceiveData(new DrateViaProgrammerReceiveDataEventArgs(dataReaderBuffer.ToArray()));
+                                    OnReceiveData(new DrateViaProgrammerReceiveDataEventArgs(buffer.ToArray()));
                                     // Puffer leeren
-                                    dataReaderBuffer.Clear();
+                                    buffer.Clear();
                                     break;
                                 default:
-                                    dataReaderBuffer.Enqueue(datum);
+                                    buffer.Enqueue(datum);
                                     break;
                             }
 
@@ -129,9 +138,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     Console.WriteLine(e.Message);
                     // Only a lost connection stops the loop; other read errors are logged and
                     // reading continues.
-                    if (!tcpClient.Connected)
+                    if (!client.Connected)
                     {
-                        cancellationTokenSource.Cancel();
+                        cts.Cancel();
                     }
                 }
             }
