@@ -85,9 +85,10 @@ namespace BrilaTor.Models.CommandStations.NetworkDeviceConnector
                         break;
                     }
 
-                    // Returns the value just assigned, so switching a function off reports false
-                    // even though it was applied.
-                    return func.State = e.Value;
+                    // Reports true once the state is applied, whether the function is switched
+                    // on or off.
+                    func.State = e.Value;
+                    return true;
                 }
             }
 
