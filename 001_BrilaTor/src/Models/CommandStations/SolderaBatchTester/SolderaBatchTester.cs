@@ -414,7 +414,13 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
             IsConnected = true;
             // The firmware read goes through the command queue and completes before the watchdog
             // starts.
-            Firmware = await InternalGetFirmware();
+            try
+            {
+              Firmware = await InternalGetFirmware();
+            }
+            catch (Exception)
+            {
+            }
             // Ticks every 3 s, and any received data resets watchdogChecker to null. The first
             // silent tick arms it (true), the second sends an InternalGetState probe (false), and
             // the third disposes the timer and raises ConnectionLost. With no incoming data, the
@@ -867,7 +873,15 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
         cancellationTokenSource = new CancellationTokenSource();
 
         bool sendSuccessfully = false;
-        sendSuccessfully = await programmer.Connection.Send(Request.Data, true);
+        try
+        {
+          sendSuccessfully = await programmer.Connection.Send(Request.Data, true);
+        }
+        catch (Exception)
+        {
+          OnCompleted(new System.EventArgs());
+          throw;
+        }
         if (WaitForResponse)
         {
           try
