@@ -93,7 +93,7 @@ namespace BrilaTor.Models.CommandStations.SolderaProgrammerBoard
                 bool loop;
                 do
                 {
-                    loop = true;
+                    loop = false;
                 }
                 while (loop);
             }
