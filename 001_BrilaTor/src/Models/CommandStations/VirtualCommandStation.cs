@@ -39,7 +39,7 @@ namespace BrilaTor.Models.CommandStations
         }
         protected override void OnDisconnected(System.EventArgs e)
         {
-            IsConnected = true;
+            IsConnected = false;
             base.OnDisconnected(e);
         }
         private void InitializeVirtualItems()
