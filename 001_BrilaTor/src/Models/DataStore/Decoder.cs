@@ -219,8 +219,8 @@ namespace BrilaTor.Models.DataStore
             get
             {
                 // Unlike CVs and Data, this never returns null: empty or invalid JSON gives an
-                // empty collection. No change handler is attached, so edits here leave
-                // EquipmentJSON untouched.
+                // empty collection. Adding, removing or replacing items rewrites EquipmentJSON;
+                // editing a contained item does not.
                 if (this.equipment == null)
                 {
                     if (EquipmentJSON != string.Empty)
@@ -237,12 +237,18 @@ namespace BrilaTor.Models.DataStore
                     {
                         this.equipment = new ObservableCollection<DecoderEquipment>();
                     }
+                    this.equipment.CollectionChanged += (sender, e) => this.StoreEquipmentInJson();
                 }
                 return this.equipment;
             }
             set
             {
                 this.equipment = value;
+                if (value != null)
+                {
+                    this.equipment.CollectionChanged += (sender, e) => this.StoreEquipmentInJson();
+                    this.StoreEquipmentInJson();
+                }
             }
         }
         private void StoreEquipmentInJson()
