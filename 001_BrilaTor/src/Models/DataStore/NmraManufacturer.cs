@@ -138,7 +138,7 @@ namespace BrilaTor.Models.DataStore
             progressState.OnStart(null, new EventArgs());
             progressState.Message = Translation.Translation.GetTranslation("process.checking");
 
-            DecoderModel.CheckUpdateLastUpdatedAt = null;
+            NmraManufacturer.CheckUpdateLastUpdatedAt = null;
 
             bool? updateAvailable = await NmraManufacturer.CheckUpdateAvailable(cts);
             // null means the check itself failed, which is reported as an error rather than "up to
