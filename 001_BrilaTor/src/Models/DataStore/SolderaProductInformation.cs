@@ -959,12 +959,19 @@ namespace BrilaTor.Models.DataStore
 
 				Task.Run(async () =>
 				{
-					Product tmpProduct = new Product(Number, Version);
-					if (await tmpProduct.Load(progressState, cts))
+					try
 					{
-						product = tmpProduct;
+						Product tmpProduct = new Product(Number, Version);
+						if (await tmpProduct.Load(progressState, cts))
+						{
+							product = tmpProduct;
+						}
 					}
-					waitHandle.Cancel();
+					catch (Exception) { }
+					finally
+					{
+						waitHandle.Cancel();
+					}
 				});
 				// WaitAny is used because of unknown crashes in android WaitOne with own synchronization wrapper
 				WaitHandle.WaitAny(new WaitHandle[] { waitHandle.Token.WaitHandle });
@@ -1131,7 +1138,7 @@ namespace BrilaTor.Models.DataStore
 							// Takes the description of the first auxiliary whose name matches the
 							// physical connector. Connectors without a physical name are left
 							// alone.
-							if (entryNeeded)
+							if (entryNeeded && productInformation.Auxiliaries != null)
 							{
 								foreach (Auxiliary auxiliaryEntry in productInformation.Auxiliaries)
 								{
@@ -1165,7 +1172,7 @@ namespace BrilaTor.Models.DataStore
 					result.Append(String.Format(" ({0})", projectVersion));
 				}
 				SolderaProductInformation solderaProductInformation = AsyncHelpers.RunSync(() => GetProductInformation(projectNumber));
-				if (solderaProductInformation != null)
+				if (solderaProductInformation != null && solderaProductInformation.Name != null)
 				{
 					result.Append(" - " + solderaProductInformation.Name.Translation);
 				}
