@@ -37,5 +37,18 @@ namespace PriteDor.Tests
             decoder.GetConfigurationVariable(0, 0, 1, eConfigurationVariableType.Address).Value = 5;
             Assert.Equal((byte?)5, decoder.GetConfigurationVariableStorage(0, 0, 1).Temporary);
         }
+
+        [Fact]
+        public void WritingANibbleOfAnUnreadCvKeepsTheOtherBitsOfItsDefault()
+        {
+            BrilaTor.Translation.Translation.Language = new CultureInfo("de");
+            var decoder = new Locomotive(new VirtualCommandStation(), "3").Decoder;
+            // Not read from the decoder yet: only the factory value 0x35 is known.
+            decoder.SetConfigurationVariableStorageDefault(0, 0, 49, 0x35);
+
+            decoder.GetConfigurationVariable(0, 0, 49, eConfigurationVariableType.HighNib).Value = 0xA;
+
+            Assert.Equal((byte?)0xA5, decoder.GetConfigurationVariableStorage(0, 0, 49).Temporary);
+        }
     }
 }

@@ -193,7 +193,7 @@ namespace BrilaTor.Models.Decoders
                 // When nothing is cached, this may read from the device synchronously and block
                 // the caller until the command station answers. DecoderValue can still be null if
                 // the read failed.
-                if (Decoder.AutomaticReadConfigurationVariable || (Decoder.Car.CommandStation.PowerMode == 2 && Decoder.IsSupportingRailcom))
+                if (Decoder.AutomaticReadConfigurationVariable || (Decoder.Car != null && Decoder.Car.CommandStation.PowerMode == 2 && Decoder.IsSupportingRailcom))
                 {
                     AsyncHelpers.RunSync(async () => { return await Read(); });
                     return DecoderValue;
@@ -304,12 +304,13 @@ namespace BrilaTor.Models.Decoders
                 // For partial types, null is treated as 0, which clears this field.
                 if (value == null)
                     value = 0;
-                // The base byte is the pending byte, else the device byte, else 0. The default is
-                // not used here, unlike in GetFullByteCV.
+                // The base byte is the pending byte, else the device byte, else the stored
+                // default, else 0, as in GetFullByteCV.
                 byte storageValue = 0;
                 var storage = Decoder.GetConfigurationVariableStorage(Page, Bank, Index);
                 if (storage != null)
                 {
+                    storageValue = storage.Default;
                     if (storage.Temporary != null)
                         storageValue = storage.Temporary.Value;
                     else if (storage.Decoder != null)
