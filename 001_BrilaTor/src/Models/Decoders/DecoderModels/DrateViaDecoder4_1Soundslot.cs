@@ -2254,6 +2254,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
             }
 
             bool stage1Run = false;
+            CancellationTokenSource cts = playCancellationToken;
 
             // One step per outer pass: pick the current stage or macro, play it to completion,
             // then poll its transitions every 50 ms until one fires or the run is cancelled.
@@ -2263,7 +2264,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 
                 IPlayAble actStageOrMacro = null;
 
-                while (!playCancellationToken.IsCancellationRequested)
+                while (!cts.IsCancellationRequested)
                 {
                     // Start point: stage 1 if it exists, otherwise macro 1. The simulation ends if
                     // neither exists.
@@ -2293,7 +2294,10 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 
                     if (actStageOrMacro == null)
                     {
-                        this.StopSimulation();
+                        if (cts == playCancellationToken)
+                        {
+                            this.StopSimulation();
+                        }
                         return;
                     }
 
@@ -2301,7 +2305,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                     // played; its transitions are just polled.
                     if (actStageOrMacro.HasSound)
                     {
-                        actStageOrMacro.Play(playCancellationToken.Token);
+                        actStageOrMacro.Play(cts.Token);
                     }
                     if (actStageOrMacro is Stage)
                     {
@@ -2311,7 +2315,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                         }
                     }
 
-                    while (!playCancellationToken.IsCancellationRequested)
+                    while (!cts.IsCancellationRequested)
                     {
                         // Global abort is checked only after the first poll following stage 1.
                         // When the slot's function is switched off, the run restarts from the
@@ -2342,6 +2346,10 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                                 var tmp = actStageOrMacro.Transitions[i].Target;
                                 if (tmp != null)
                                 {
+                                    foreach (var action in actStageOrMacro.Transitions[i].Actions)
+                                    {
+                                        action.Execute();
+                                    }
                                     actStageOrMacro = tmp;
                                     foundTrans = true;
                                     break;
@@ -2633,7 +2641,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 case eRegister.Timer_2:
                     return 0;
                 case eRegister.Function:
-                    if (Function.State)
+                    if (Function != null && Function.State)
                     {
                         return 1;
                     }
