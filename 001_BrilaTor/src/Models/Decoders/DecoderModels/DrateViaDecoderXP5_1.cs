@@ -439,6 +439,8 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 
             new Thread(async () =>
             {
+                try
+                {
                 if (Car.CommandStation is DrateViaProgrammer commandStation)
                 {
                     SolderaDecoderFirmwareFile[] firmwareFile;
@@ -571,6 +573,11 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 
                 response.SetResult(false);
                 throw new Exception("Updates can only be installed over SOLDERA SmartProgrammer.");
+                }
+                catch (Exception ex)
+                {
+                    response.TrySetException(ex);
+                }
             })
             .Start();
 
@@ -851,7 +858,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
             GetConfigurationVariable(0, 255, 315).Value = byte.Parse(solderaArticleNumber.Substring(2, 2));
             GetConfigurationVariable(0, 255, 316).Value = byte.Parse(solderaArticleNumber.Substring(4, 2));
             GetConfigurationVariable(0, 255, 317).Value = byte.Parse(solderaArticleNumber.Substring(6, 2));
-            GetConfigurationVariable(0xFE, 0, 269).Value = byte.Parse(solderaArticleNumber.Substring(2, 2));
+            GetConfigurationVariable(0xFE, 0, 269).Value = byte.Parse(solderaArticleNumber.Substring(0, 2));
             GetConfigurationVariable(0xFE, 0, 270).Value = byte.Parse(solderaArticleNumber.Substring(2, 2));
             GetConfigurationVariable(0xFE, 0, 271).Value = byte.Parse(solderaArticleNumber.Substring(4, 2));
             GetConfigurationVariable(0xFE, 0, 272).Value = 162;
