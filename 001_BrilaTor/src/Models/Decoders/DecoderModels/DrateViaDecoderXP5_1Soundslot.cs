@@ -1734,6 +1734,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 result.IsDriveHold = IsDriveHold;
                 result.IsDriveStop = IsDriveStop;
                 result.IsPitchable = IsPitchable;
+                result.IsNoGate = IsNoGate;
                 result.MacroType = MacroType.ToString();
                 result.MacroIndexes = MacroIndexes;
                 result.AuxiliaryDimStep = AuxiliaryDimStep;
