@@ -50,11 +50,12 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 for (int i = 0; i < configurationVariables.Length; i++)
                 {
                     SusiConfigurationVariables.Add(configurationVariables[i]);
+                    configurationVariables[i].PropertyChanged += ConfigurationVariableSusi_PropertyChanged;
                 }
             }
 
-            // Subscribed after the copy above, so the passed-in variables get no value-change hook
-            // from this handler. Only later additions do.
+            // Subscribed after the copy above, so the passed-in variables are hooked in the loop
+            // and later additions by this handler.
             SusiConfigurationVariables.CollectionChanged += SusiConfigurationVariables_CollectionChanged;
             InitFunctions();
         }
@@ -393,7 +394,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
             {
                 if (FirmwareVersion != null)
                 {
-                    return $"{FirmwareVersion}.0.0.0";
+                    return $"{string.Join(".", FirmwareVersion)}.0.0.0";
                 }
 
                 return string.Empty;
@@ -738,7 +739,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                     progressStateInfo.Message = Translation.Translation.GetTranslation("progress.updateInstall");
                 }
 
-                if (firmwareData.Length > 0)
+                if (firmwareData != null && firmwareData.Length > 0)
                 {
                     bool response = false;
                     CommandStations.DrateViaProgrammer.DrateViaProgrammer tmpCommandStation = Car.CommandStation as CommandStations.DrateViaProgrammer.DrateViaProgrammer;
@@ -1676,7 +1677,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                         }
                     }
 
-                    for (byte i = 0; i < Connectors.Count; i++)
+                    for (byte i = 0; Connectors != null && i < Connectors.Count; i++)
                     {
                         try
                         {
@@ -1827,7 +1828,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 }
 
 
-                for (byte i = 0; i < Connectors.Count; i++)
+                for (byte i = 0; Connectors != null && i < Connectors.Count; i++)
                 {
                     if (Connectors[i].NamePhysical != eConnectorPhysical.None)
                     {
