@@ -30,10 +30,11 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 simulationToken.Cancel();
             }
             this.simulationToken = new CancellationTokenSource();
+            CancellationTokenSource loopToken = this.simulationToken;
 
             _ = Task.Run(() =>
               {
-                  while (!this.simulationToken.IsCancellationRequested)
+                  while (!loopToken.IsCancellationRequested)
                   {
                       // With drive lock on, the loop only keeps stepping while the locomotive is
                       // still moving, so it can come down to zero but never start.
@@ -620,7 +621,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                  {
                      response.SetResult(false); throw new Exception("Updates can only be installed over SOLDERA SmartProgrammer.");
                  }
-             });
+             }).ContinueWith(t => response.TrySetResult(false));
 
             return response.Task;
         }
