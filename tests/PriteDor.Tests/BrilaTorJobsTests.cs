@@ -183,5 +183,22 @@ namespace PriteDor.Tests
             Assert.Same(both, await Task.WhenAny(both, Task.Delay(5000)));
             Assert.Empty(await first);
         }
+
+        [Fact]
+        public async Task TemplateGivesItsFileTheBatteryTimesAndPacketTimeoutOfItsCvs()
+        {
+            // A function decoder template as the product service sends it, already loaded.
+            var product = Newtonsoft.Json.JsonConvert.DeserializeObject<BrilaTor.Models.SolderaProductDatabase.Product>(
+                "{\"number\":[\"90001\"],\"version\":1,\"decoder_generation\":\"41\",\"category\":{\"id\":3},\"is_function\":true," +
+                "\"cvs\":{\"Address\":3,\"PacketTimeout\":5,\"PowerManagementStartUpTime\":20,\"PowerManagementMaxTime\":40}," +
+                "\"auxiliaries\":[],\"mappings\":[],\"equipments\":[],\"functionkeys\":{}}");
+            product.IsFullyLoaded = true;
+
+            var behavior = (await product.ToLocomotiveProgrammingFile()).Behavior;
+
+            Assert.Equal((byte?)5, behavior.PacketTimeout);
+            Assert.Equal((byte?)20, behavior.PowerLostBatteryTimeout);
+            Assert.Equal((byte?)40, behavior.PowerBatteryChargingOffset);
+        }
     }
 }

@@ -345,6 +345,7 @@ namespace BrilaTor.Models.SolderaProductDatabase
             if (IsFullyLoaded == false)
             {
                 string json = string.Empty;
+                byte[] downloadedBytes = null;
 
                 try
                 {
@@ -476,10 +477,9 @@ namespace BrilaTor.Models.SolderaProductDatabase
 
                                     if (fullBuffer != null)
                                     {
-                                        // The downloaded bytes are written to the cache before
-                                        // parsing, so a later Load can read them locally even if
-                                        // parsing fails now.
-                                        await SetCache(fullBuffer);
+                                        // The downloaded bytes are written to the cache only
+                                        // after they parse, so a later Load does not read bad data.
+                                        downloadedBytes = fullBuffer;
                                         json = System.Text.Encoding.UTF8.GetString(fullBuffer);
                                     }
 
@@ -507,6 +507,10 @@ namespace BrilaTor.Models.SolderaProductDatabase
                         Product product = JsonConvert.DeserializeObject<Product>(json);
                         if (product != null)
                         {
+                            if (downloadedBytes != null)
+                            {
+                                await SetCache(downloadedBytes);
+                            }
                             Name = product.Name;
                             Version = product.Version;
                             Description = product.Description;
@@ -646,9 +650,11 @@ namespace BrilaTor.Models.SolderaProductDatabase
         public async Task<LocomotiveProgrammingFile> ToLocomotiveProgrammingFile()
         {
             // The full product must be loaded first, because the list endpoint does not fill CVs,
-            // Auxiliaries, Mappings or the sound data. If loading fails, those stay null and the
-            // accesses below throw.
-            await Load();
+            // Auxiliaries, Mappings or the sound data. If loading fails, null is returned.
+            if (await Load() == false)
+            {
+                return null;
+            }
 
             LocomotiveProgrammingFile programmingFile = null;
             // Category ids 1 and 4 choose a decoder model by function-decoder flag, generation and
@@ -1046,9 +1052,9 @@ namespace BrilaTor.Models.SolderaProductDatabase
                 programmingFile.Behavior.RailComLocomotiveIcon = CVs.RailComLocomotiveIcon;
                 programmingFile.Behavior.ProgramingLock = CVs.ProgramingLock;
                 programmingFile.Behavior.MfxLocomotiveIcon = CVs.MfxLocomotiveIcon;
-                programmingFile.Behavior.PowerLostBatteryTimeout = CVs.PacketTimeout;
-                programmingFile.Behavior.PowerBatteryChargingOffset = CVs.PowerManagementStartUpTime;
-                programmingFile.Behavior.PowerLostBatteryTimeout = CVs.PowerManagementMaxTime;
+                programmingFile.Behavior.PacketTimeout = CVs.PacketTimeout;
+                programmingFile.Behavior.PowerLostBatteryTimeout = CVs.PowerManagementStartUpTime;
+                programmingFile.Behavior.PowerBatteryChargingOffset = CVs.PowerManagementMaxTime;
                 programmingFile.Behavior.IsPowerBatteryChargingEnabled = CVs.IsPowerBatteryChargingEnabled;
                 programmingFile.Behavior.IsPowerBatteryFastChargingEnabled = CVs.IsPowerBatteryFastChargingEnabled;
 
