@@ -45,8 +45,8 @@ namespace BrilaTor.Translation {
             }
             set {
                 this[BrilaTor.Translation.Translation.Language.TwoLetterISOLanguageName.ToLower()] = value;
-                // Listeners receive the language code, such as "de", as the property name.
-                this.OnPropertyChanged(BrilaTor.Translation.Translation.Language.TwoLetterISOLanguageName.ToLower());
+                // Listeners receive "Translation" as the property name.
+                this.OnPropertyChanged(nameof(Translation));
             }
         }
 
