@@ -78,7 +78,7 @@ namespace PriteDor.Controls
         /// already hold "LabelInactive", or the cast throws.
         /// </summary>
         public readonly static BindableProperty ValueTextColorProperty = BindableProperty.Create(nameof(ValueTextColor), typeof(Color), typeof(PropertyLabelControl), (Color)Application.Current.Resources["LabelInactive"], BindingMode.TwoWay, propertyChanged: OnValueTextColorChanged);
-        public string ValueTextColor { get => (string)GetValue(ValueTextColorProperty); set => SetValue(ValueTextColorProperty, value); }
+        public string ValueTextColor { get => ((Color)GetValue(ValueTextColorProperty)).ToHex(); set => SetValue(ValueTextColorProperty, Color.FromHex(value)); }
         private static void OnValueTextColorChanged(BindableObject bindable, object oldValue, object newValue) => ((PropertyLabelControl)bindable).ViewModel.TextColor = (Color)newValue;
 
         public readonly static BindableProperty HorizontalValueAlignmentProperty = BindableProperty.Create($"{nameof(HorizontalValueAlignmentProperty)}", typeof(TextAlignment), typeof(PropertyLabelControl), TextAlignment.End, BindingMode.TwoWay, propertyChanged: OnHorizontalValueAlignmentChanged);
