@@ -148,8 +148,8 @@ namespace PriteDor.Controls
             propertyChanged: OnInformationChanged);
         public int Information
         {
-            get => (int)GetValue(InformationProperty);
-            set => SetValue(InformationProperty, value);
+            get => int.TryParse((string)GetValue(InformationProperty), out int information) ? information : default(int);
+            set => SetValue(InformationProperty, value.ToString());
         }
         private static void OnInformationChanged(BindableObject bindable, object oldValue, object newValue)
         {
