@@ -571,6 +571,10 @@ namespace Xamarin.Forms.Platform.Android
 
         [Obsolete("This constructor is obsolete as of version 2.5. Please use FlyoutPageRenderer(Context) instead.")]
         public FlyoutPageRenderer() : base(Forms.Context) { }
+
+        protected sealed override void OnElementChanged(ElementChangedEventArgs<FlyoutPage> e) => OnElementChanged(e.OldElement, e.NewElement);
+
+        protected virtual void OnElementChanged(VisualElement oldElement, VisualElement newElement) { }
     }
 
     /// <summary>Stand-in: Xamarin.Forms' platform services on Android, with the app's main thread as the UI thread.</summary>

@@ -15,11 +15,11 @@ namespace PriteDor.Droid.CustomRenderiers
     /// </summary>
     public class FlyoutShellRenderer : Xamarin.Forms.Platform.Android.FlyoutPageRenderer
     {
-        protected override void OnElementChanged(ElementChangedEventArgs<FlyoutPage> e)
+        protected override void OnElementChanged(VisualElement oldElement, VisualElement newElement)
         {
             // Calling the base is required so the flyout renderer still builds its native views;
             // the override adds nothing beyond it.
-            base.OnElementChanged(e);
+            base.OnElementChanged(oldElement, newElement);
         }
     }
 }
