@@ -175,9 +175,8 @@ namespace PriteDor.Droid.DependencyImplementation
                 await Task.Delay(50);
             }
 
-            // Invoked directly rather than through OnDisconnected, so this throws if nobody has
-            // subscribed.
-            Disconnected.Invoke(this, new EventArgs());
+            // Raised through OnDisconnected, so it is skipped if nobody has subscribed.
+            this.OnDisconnected(new EventArgs());
 
             return true;
         }
