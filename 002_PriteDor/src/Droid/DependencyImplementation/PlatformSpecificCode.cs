@@ -257,12 +257,14 @@ namespace PriteDor.Droid.DependencyImplementation
             var wifiManager = (WifiManager)MainActivity.Instance.GetSystemService(Context.WifiService);
 
             WifiReceiver wifiReceiver = new WifiReceiver();
+            var activity = MainActivity.Instance;
             wifiReceiver.Finished += (object sender, WifiReceiver.FinishedEventArgs e) =>
             {
+                activity.UnregisterReceiver(wifiReceiver);
                 response.TrySetResult(e.WiFis);
             };
 
-            MainActivity.Instance.RegisterReceiver(wifiReceiver, new Android.Content.IntentFilter(Android.Net.Wifi.WifiManager.ScanResultsAvailableAction));
+            activity.RegisterReceiver(wifiReceiver, new Android.Content.IntentFilter(Android.Net.Wifi.WifiManager.ScanResultsAvailableAction));
             wifiManager.StartScan();
 
             return response.Task;
