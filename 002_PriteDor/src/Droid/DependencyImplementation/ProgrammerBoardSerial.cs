@@ -47,7 +47,10 @@ namespace PriteDor.Droid.DependencyImplementation
         {
             foreach (byte dataByte in e.Data)
             {
-                this.readBuffer.Enqueue(dataByte);
+                lock (this.readBuffer)
+                {
+                    this.readBuffer.Enqueue(dataByte);
+                }
             }
         }
 
@@ -104,7 +107,7 @@ namespace PriteDor.Droid.DependencyImplementation
                 this.Port.Close();
             }
 
-            Disconnected.Invoke(this, new EventArgs());
+            this.OnDisconnected(new EventArgs());
             return true;
         }
 
@@ -189,14 +192,24 @@ namespace PriteDor.Droid.DependencyImplementation
                         break;
                     }
 
-                    if (this.readBuffer.Count == 0)
+                    int pending;
+                    lock (this.readBuffer)
+                    {
+                        pending = this.readBuffer.Count;
+                    }
+
+                    if (pending == 0)
                     { 
                         Thread.Sleep(1);
                         timeout--;
                     }
                     else
                     {
-                        int tmpByte = this.readBuffer.Dequeue();
+                        int tmpByte;
+                        lock (this.readBuffer)
+                        {
+                            tmpByte = this.readBuffer.Dequeue();
+                        }
 
                         switch (tmpByte)
                         {
