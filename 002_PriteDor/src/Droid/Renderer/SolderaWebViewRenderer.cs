@@ -19,6 +19,8 @@ namespace PriteDor.Droid.Renderer
         protected override void OnElementChanged(Xamarin.Forms.Platform.Android.ElementChangedEventArgs<Xamarin.Forms.WebView> e)
         {
             base.OnElementChanged(e);
+            if (e.NewElement == null || Element == null || Control == null)
+                return;
             ((WebViewControl)Element).PlatformControl = Control;
             Control.Settings.BuiltInZoomControls = true;
             Control.Settings.DisplayZoomControls = false;
