@@ -96,10 +96,9 @@ namespace PriteDor.Models
                         ValueOriginal = cv.ValueOriginal?.ToString() ?? string.Empty;
                         if (c != null && !c.IsWritten)
                             ValueOld = "*";
-                        // Called with no argument inside the lambda, so the caller name is the
-                        // constructor's own name rather than a property name; listeners receive
-                        // that name for every refresh.
-                        OnPropertyChanged();
+                        // Called with an empty name, so listeners refresh every property of this
+                        // model on each refresh.
+                        OnPropertyChanged(string.Empty);
                     };
                 }
             }
@@ -156,7 +155,7 @@ namespace PriteDor.Models
                         // state it had then.
                         if (response?.Temporary != null)
                             ValueOld = "*";
-                        OnPropertyChanged();
+                        OnPropertyChanged(string.Empty);
                     };
                 }
             }
