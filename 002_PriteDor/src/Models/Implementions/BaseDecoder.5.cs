@@ -345,8 +345,9 @@ namespace PriteDor.Models.Implementions
                     // eConnectorPlug.
                     if (DecoderInternal != null && DecoderInternal.Model != null)
                         return (eConnectorPlug)Int32.Parse(DecoderInternal.Model.Socket);
-                    if (AsyncHelpers.RunSync(() => DecoderModel.GetDecoderModel(ManufacturerId, Model)) != null)
-                        return (eConnectorPlug)Int32.Parse(DecoderInternal.Model.Socket);
+                    var fetchedModel = AsyncHelpers.RunSync(() => DecoderModel.GetDecoderModel(ManufacturerId, Model));
+                    if (fetchedModel != null)
+                        return (eConnectorPlug)Int32.Parse(fetchedModel.Socket);
                 }
                 catch (Exception)
                 {
