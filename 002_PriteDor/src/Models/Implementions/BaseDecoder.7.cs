@@ -258,7 +258,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// Shows a loading overlay, builds the programming file, removes the overlay and asks the
         /// user where to save it. The result is the file service's save result, or false when no
-        /// file service is registered.
+        /// file service is registered or the save throws.
         /// </summary>
         public async Task<bool> WriteLocomotiveProgrammingDataAsync()
         {
@@ -310,7 +310,14 @@ namespace PriteDor.Models.Implementions
                 // when this callback completes the TaskCompletionSource.
                 Device.BeginInvokeOnMainThread(new Action(async () =>
                 {
-                    response.SetResult(await fileAccessService.SaveDataToFile(BrilaTor.Models.FilePickerOptions.ProjectFileSave, data, ProjectName));
+                    try
+                    {
+                        response.SetResult(await fileAccessService.SaveDataToFile(BrilaTor.Models.FilePickerOptions.ProjectFileSave, data, ProjectName));
+                    }
+                    catch (Exception)
+                    {
+                        response.TrySetResult(false);
+                    }
                 }));
             }
             else
