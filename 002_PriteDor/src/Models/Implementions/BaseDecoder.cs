@@ -317,14 +317,20 @@ namespace PriteDor.Models.Implementions
                     solderaProductLookup = true;
 
                     var cts = new System.Threading.CancellationTokenSource();
-                    // The lookup runs on the thread pool, and the token is cancelled only after
-                    // the result is stored, so the value is set before the waiting caller
-                    // continues.
+                    // The lookup runs on the thread pool, and the token is cancelled once the
+                    // lookup ends, after any result is stored, so the value is set before the
+                    // waiting caller continues.
                     _ = Task.Run(async () =>
                     {
-                        var product = await SolderaProductInformation.GetProductInformation(SolderaArticleNumber);
-                        solderaProduct = product;
-                        cts.Cancel();
+                        try
+                        {
+                            var product = await SolderaProductInformation.GetProductInformation(SolderaArticleNumber);
+                            solderaProduct = product;
+                        }
+                        finally
+                        {
+                            cts.Cancel();
+                        }
                     });
                     // Blocks the calling thread until the background lookup signals the token, so
                     // the first read of this property waits for the product lookup to finish.
