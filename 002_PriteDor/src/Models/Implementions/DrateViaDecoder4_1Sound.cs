@@ -474,16 +474,22 @@ namespace PriteDor.Models.Implementions
                 var cts = new CancellationTokenSource();
                 Task.Run(async () =>
                 {
-                    await LoadSoundslotWebData();
-                    var list = new List<Soundslot>();
-                    foreach (var soundslot in Decoder.Soundslots as BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot[])
-                        list.Add(new Soundslot(this, soundslot));
-                    soundslots = list.ToArray();
-                    cts.Cancel();
+                    try
+                    {
+                        await LoadSoundslotWebData();
+                        var list = new List<Soundslot>();
+                        foreach (BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot soundslot in Decoder.Soundslots)
+                            list.Add(new Soundslot(this, soundslot));
+                        soundslots = list.ToArray();
+                    }
+                    finally
+                    {
+                        cts.Cancel();
+                    }
                 });
                 System.Threading.Tasks.Task.Delay(250);
                 // The background task cancels cts when it finishes, and that releases this wait.
-                // If the task throws before reaching Cancel, the caller stays blocked here.
+                // If the task throws, the wait is still released and no slots are cached.
                 WaitHandle.WaitAll(new[] { cts.Token.WaitHandle });
             }
             return soundslots;
@@ -797,8 +803,8 @@ namespace PriteDor.Models.Implementions
 
         /// <summary>
         /// Writes the changed CVs to the decoder and, if any sound slot is not stored, also uploads
-        /// the sound firmware and sound data. This method blocks its caller until the worker thread
-        /// signals completion.
+        /// the sound firmware and sound data. The returned task completes only after the worker
+        /// thread signals completion.
         /// </summary>
         public override async Task<bool> OnStoreChangesCommand()
         {
@@ -810,7 +816,7 @@ namespace PriteDor.Models.Implementions
                 Message = BrilaTor.Translation.Translation.GetTranslation("process.writingCV", false)
             };
             Device.BeginInvokeOnMainThread(() => { BrilaTor.Models.App.OnShowHud(this, hudEventArgs); });
-            // Gives the main thread time to show the HUD before the blocking wait below.
+            // Gives the main thread time to show the HUD before the wait below.
             await Task.Delay(100);
             var cancellationTokenSource = new CancellationTokenSource();
             var error = false;
@@ -818,6 +824,8 @@ namespace PriteDor.Models.Implementions
             // Every exit path of the thread has to call Cancel, or the wait never returns.
             new Thread(async () =>
             {
+                try
+                {
                 await Task.Delay(100);
                 var anySoundslotNotStored = false;
                 for (var i = 0; i < GetSoundslots().Length; i++)
@@ -861,6 +869,7 @@ namespace PriteDor.Models.Implementions
                     foreach (var cv in configurationVariablesWithChange)
                     {
                         byte tryCounter = 0;
+                        var written = false;
                         // Up to four attempts per CV, with 300 ms between failures.
                         while (tryCounter < 4)
                         {
@@ -881,6 +890,7 @@ namespace PriteDor.Models.Implementions
                                     await commandStation.DccConfigurationVariablePomModeWrite(DecoderInternal.Address, 32, pageRegister);
                                 }
                                 await commandStation.DccConfigurationVariablePomModeWrite(DecoderInternal.Address, index, cv.Value);
+                                written = true;
                                 break;
                             }
                             catch (Exception)
@@ -888,12 +898,12 @@ namespace PriteDor.Models.Implementions
                                 await Task.Delay(300);
                             }
                         }
-                        // tryCounter stops at 4 after four failures, but a success on the third or
-                        // fourth attempt also leaves it at 3 or more, so this also signals
-                        // completion early. Once signalled, the waiting caller can continue while
-                        // the writes are still running.
-                        if (tryCounter >= 3)
-                            cancellationTokenSource.Cancel();
+                        // When all four attempts fail, the store stops and reports an error.
+                        if (!written)
+                        {
+                            error = true;
+                            return;
+                        }
                     }
                 }
                 else
@@ -901,6 +911,7 @@ namespace PriteDor.Models.Implementions
                     foreach (var cv in configurationVariablesWithChange)
                     {
                         byte tryCounter = 0;
+                        var written = false;
                         while (tryCounter < 4)
                         {
                             tryCounter++;
@@ -926,7 +937,10 @@ namespace PriteDor.Models.Implementions
                                     // Sound CVs are skipped when slot data will be uploaded
                                     // anyway, because the upload replaces them.
                                     if (anySoundslotNotStored)
+                                    {
+                                        written = true;
                                         break;
+                                    }
                                     if (pageRegisterBank31 != cvPageRegisterBank31)
                                     {
                                         pageRegisterBank31 = cvPageRegisterBank31;
@@ -936,6 +950,7 @@ namespace PriteDor.Models.Implementions
                                     }
                                     await commandStation.DccConfigurationVariableProgModeWrite(index, cv.Value);
                                 }
+                                written = true;
                                 break;
                             }
                             catch (Exception)
@@ -943,8 +958,11 @@ namespace PriteDor.Models.Implementions
                                 await Task.Delay(300);
                             }
                         }
-                        if (tryCounter >= 3)
-                            cancellationTokenSource.Cancel();
+                        if (!written)
+                        {
+                            error = true;
+                            return;
+                        }
                     }
                 }
                 if (anySoundslotNotStored)
@@ -1075,11 +1093,23 @@ namespace PriteDor.Models.Implementions
                     }
                 }
                 await Task.Delay(3000);
-                cancellationTokenSource.Cancel();
+                }
+                catch (Exception)
+                {
+                    error = true;
+                }
+                finally
+                {
+                    cancellationTokenSource.Cancel();
+                }
             }).Start();
-            // Blocks until the worker calls Cancel: at the end, on a cancelled transfer, or after
+            // Waits until the worker calls Cancel: at the end, on a cancelled transfer, or after
             // repeated CV failures.
-            WaitHandle.WaitAny(new[] { cancellationTokenSource.Token.WaitHandle });
+            try
+            {
+                await Task.Delay(Timeout.Infinite, cancellationTokenSource.Token);
+            }
+            catch (TaskCanceledException) { }
 
             AsyncHelpers.RunSync(() => DecoderInternal.StoreDecoderDetails());
             Device.BeginInvokeOnMainThread(async () =>
@@ -1207,7 +1237,7 @@ namespace PriteDor.Models.Implementions
                 progressState.Message = BrilaTor.Translation.Translation.GetTranslation("progress.finish", false);
                 response.SetResult(true);
                 return;
-            });
+            }).ContinueWith(t => { if (t.IsFaulted) response.TrySetResult(false); });
             return response.Task;
         }
 
@@ -1831,8 +1861,10 @@ namespace PriteDor.Models.Implementions
             {
                 get
                 {
-                    // Always wraps TargetStage, even when the redirect points at a macro.
-                    return new SoundslotPart(soundslotPart.Soundslot as Soundslot, Redirect.TargetStage);
+                    // Wraps TargetStage, or the target macro when the redirect has no stage.
+                    if (Redirect.TargetStage != null)
+                        return new SoundslotPart(soundslotPart.Soundslot as Soundslot, Redirect.TargetStage);
+                    return Redirect.TargetMacro is null ? null : new SoundslotPart(soundslotPart.Soundslot as Soundslot, Redirect.TargetMacro);
                 }
                 set
                 {
@@ -1999,8 +2031,8 @@ namespace PriteDor.Models.Implementions
         protected override BrilaTor.Files.LocomotiveProgrammingFile GetLocomotiveProgrammingFile()
         {
             var file = base.GetLocomotiveProgrammingFile();
-            // Not awaited, so the export can run before the web data has finished loading.
-            LoadSoundslotWebData();
+            // Waits for the web data to finish loading before the export reads it.
+            AsyncHelpers.RunSync(() => LoadSoundslotWebData());
             file.Information.Type = BrilaTor.Enums.eDecoderModel.Soldera4_1S;
             file.Behavior.Sound.FunctionKeyForSoundFader = FunctionKeyForSoundFader == null ? null : (ushort?)FunctionKeyForSoundFader.Number;
             file.Behavior.Sound.FunctionKeyForVolumeControl = FunctionKeyForVolumeControl == null ? null : (ushort?)FunctionKeyForVolumeControl.Number;
