@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using BrilaTor.Enums;
 using BrilaTor.Files;
 using BrilaTor.Models.Abstracts;
@@ -60,6 +61,28 @@ namespace PriteDor.Tests
 
             Assert.IsType<SolderaFunctionDecoder46212>(small.DecoderInternal);
             Assert.IsType<SolderaFunctionDecoder56124>(large.DecoderInternal);
+        }
+
+        [Fact]
+        public void Xp51ServoMovedToAnotherOutputIsOnlyOnThatOutput()
+        {
+            var project = Xp51Project();
+
+            project.Servo1MappedToConnector = eConnectorPhysical.AUX1;
+            project.Servo1MappedToConnector = eConnectorPhysical.AUX2;
+
+            Assert.Same(eConnectorPhysical.AUX2, ((PriteDor.Interfaces.Project.Effects.IServo1)project.DecoderInternal).Servo1MappedToConnector);
+        }
+
+        /// <summary>A new XP5.1 project on PluX22, once the decoder models of the library's offline snapshot are stored
+        /// (as the app's first start does).</summary>
+        private static ProjectFile Xp51Project()
+        {
+            foreach (var model in BrilaTor.Helpers.AsyncHelpers.RunSync(BrilaTor.Files.OfflineData.Init).DecoderModels)
+                BrilaTor.Models.DataStore.DecoderModel.CreateFromWebserviceDecoderModel(model);
+            var file = new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1);
+            file.Information.Plug = eConnectorPlug.NMRA_PluX22;
+            return new ProjectFile(file);
         }
     }
 }

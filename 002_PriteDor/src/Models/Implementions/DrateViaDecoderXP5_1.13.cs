@@ -65,7 +65,13 @@ namespace PriteDor.Models.Implementions
                 // back off.
                 IsServo1ValueByRailComConsumptionEnabled = true;
 
-                if (value.Equals(eConnectorLogical.Consumption1))
+                if (value is null)
+                {
+                    IsServo1ValueByRailComConsumptionEnabled = false;
+                    // Value not used
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0;
+                }
+                else if (value.Equals(eConnectorLogical.Consumption1))
                 {
                     Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x08;
                 }
@@ -420,6 +426,11 @@ namespace PriteDor.Models.Implementions
                             decoderConnector.EffectAConfigurationVariable.Value = (byte)50;
                             Servo1MappedToConnectorCv = new ConfigurationVariable[] { new ConfigurationVariable(decoderConnector.EffectAConfigurationVariable, true) };
                         }
+                        else if (connector is DrateViaDecoderXP5_1Connector otherConnector
+                            && otherConnector.EffectAConfigurationVariable.Value == 50)
+                        {
+                            otherConnector.EffectAConfigurationVariable.Value = otherConnector.EffectAConfigurationVariable.DefaultValue;
+                        }
                     }
                 }
             }
@@ -662,7 +673,13 @@ namespace PriteDor.Models.Implementions
                 // the consumer code is written.
                 IsServo2ValueByRailComConsumptionEnabled = true;
 
-                if (value.Equals(eConnectorLogical.Consumption1))
+                if (value is null)
+                {
+                    IsServo2ValueByRailComConsumptionEnabled = false;
+                    // Value not used
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0;
+                }
+                else if (value.Equals(eConnectorLogical.Consumption1))
                 {
                     Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x08;
                 }
