@@ -177,10 +177,14 @@ namespace PriteDor.Models.Implementions
                     {
                         if (cs[i] is DrateViaDecoderXP5_1Connector c && c.Name == value)
                         {
-                            // Writing 51 claims the connector for servo 2. Only connectors whose
-                            // name equals the requested one are touched.
+                            // Writing 51 claims the connector for servo 2. Any other connector
+                            // still holding 51 is reset to its default effect.
                             c.EffectAConfigurationVariable.Value = 51;
                             Servo2MappedToConnectorCv = new[] { new ConfigurationVariable(c.EffectAConfigurationVariable, true) };
+                        }
+                        else if (cs[i] is DrateViaDecoderXP5_1Connector o && o.EffectAConfigurationVariable.Value == (byte)51)
+                        {
+                            o.EffectAConfigurationVariable.Value = o.EffectAConfigurationVariable.DefaultValue;
                         }
                     }
                 }
@@ -344,7 +348,12 @@ namespace PriteDor.Models.Implementions
                 // The mode bits are set to 01 before the code is written, so choosing a
                 // consumption also switches the source mode.
                 IsServo3ValueByRailComConsumptionEnabled = true;
-                if (value.Equals(eConnectorLogical.Consumption1))
+                if (value is null)
+                {
+                    IsServo3ValueByRailComConsumptionEnabled = false;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)0;
+                }
+                else if (value.Equals(eConnectorLogical.Consumption1))
                 {
                     Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)8;
                 }
