@@ -55,6 +55,8 @@ namespace PriteDor.Models.Implementions
                                 DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable.Value = (byte)51;
                                 Servo3MappedToConnectorCv = new ConfigurationVariable[1] { new ConfigurationVariable(DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable, true) };
                             }
+                            else if (DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable.Value == 51)
+                                DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable.Value = (byte)0;
                         }
                     }
                 }
@@ -429,6 +431,8 @@ namespace PriteDor.Models.Implementions
                                 DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable.Value = (byte)51;
                                 Servo4MappedToConnectorCv = new ConfigurationVariable[1] { new ConfigurationVariable(DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable, true) };
                             }
+                            else if (DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable.Value == 51)
+                                DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable.Value = (byte)0;
                         }
                     }
                 }
