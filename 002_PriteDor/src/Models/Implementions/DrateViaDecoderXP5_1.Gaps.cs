@@ -56,7 +56,8 @@ namespace PriteDor.Models.Implementions
 
                 // Each comparison casts both sides to eConnectorName, so a logical consumption
                 // value is matched by connector-name equality rather than by enum ordinal.
-                if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption1)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 8;
+                if (value is null) { IsServo6ValueByRailComConsumptionEnabled = false; Servo6ValueByRailComConsumptionConfigurationVariable.Value = 0; }
+                else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption1)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 8;
                 else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption2)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 9;
                 else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption3)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 10;
                 else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption4)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 11;
@@ -332,11 +333,15 @@ namespace PriteDor.Models.Implementions
                             DrateViaDecoderXP5_1Connector drateViaDecoderXP5_1Connector = connector as DrateViaDecoderXP5_1Connector;
                             if (drateViaDecoderXP5_1Connector.Name == value)
                             {
-                                // Only the target connector gets 51; the effect of the connector
-                                // that held the mapping before is left unchanged. Choosing None
-                                // matches no connector and writes nothing.
+                                // Only the target connector gets 51; any other connector that held
+                                // it is reset to its default effect, so choosing None removes the
+                                // mapping.
                                 drateViaDecoderXP5_1Connector.EffectAConfigurationVariable.Value = 51;
                                 Servo6MappedToConnectorCv = new ConfigurationVariable[] { new ConfigurationVariable(drateViaDecoderXP5_1Connector.EffectAConfigurationVariable, true) };
+                            }
+                            else if (drateViaDecoderXP5_1Connector.EffectAConfigurationVariable.Value == 51)
+                            {
+                                drateViaDecoderXP5_1Connector.EffectAConfigurationVariable.Value = drateViaDecoderXP5_1Connector.EffectAConfigurationVariable.DefaultValue;
                             }
                         }
                     }
