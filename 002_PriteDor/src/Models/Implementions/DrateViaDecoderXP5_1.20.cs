@@ -263,7 +263,7 @@ namespace PriteDor.Models.Implementions
                                 // to lower buckets. For example, 63 goes to bucket 0, 31 gives
                                 // (32/64)*16 = 8 and so bucket 8, and 47 gives (16/64)*16 = 4 and
                                 // so bucket 4.
-                                var index = (int)Math.Round(((63.0 - motorDrive) / 64.0) * 16.0);
+                                var index = Math.Max(0, Math.Min(15, (int)Math.Round(((63.0 - motorDrive) / 64.0) * 16.0)));
                                 maxVoltages[index]++;
 
                                 maxVoltageTimestamp = CurrentTimeMillis();
@@ -290,7 +290,7 @@ namespace PriteDor.Models.Implementions
                             {
                                 // Walks the buckets from index 0 and counts only the leading empty
                                 // ones. It stops at the first bucket that has samples and
-                                // subtracts that bucket's count from maxV.
+                                // sets maxV to the number of leading empty buckets.
                                 var maxV = 16;
                                 var maxR = maxVoltages.Length;
                                 for (int i = 0; i < maxVoltages.Length; i++)
@@ -302,7 +302,7 @@ namespace PriteDor.Models.Implementions
                                     }
                                     else
                                     {
-                                        maxV = maxV - maxVoltages[i];
+                                        maxV = maxVoltages.Length - maxR;
                                         break;
                                     }
                                 }
@@ -730,6 +730,8 @@ namespace PriteDor.Models.Implementions
             var cts = new CancellationTokenSource();
             Task.Run(async () =>
             {
+                try
+                {
                 // Only complex mapping blocks take part in the swap below, so a simple mapping is
                 // converted first. If conversion fails, the swap is aborted.
                 if (!IsComplexMappingEnabled)
@@ -739,8 +741,8 @@ namespace PriteDor.Models.Implementions
                 }
 
                 // Automatic writing is switched off so the many changes below are collected
-                // instead of being written one at a time. It is switched back on only inside the
-                // direct write branch.
+                // instead of being written one at a time. It is switched back on only when direct
+                // writing is enabled.
                 Decoder.AutomaticWriteConfigurationVariable = false;
                 foreach (var functionMapping in GetFunctionMappings())
                 {
@@ -821,8 +823,13 @@ namespace PriteDor.Models.Implementions
 
                 // Regenerate Map
                 functionKeys = null;
-
-                cts.Cancel();
+                }
+                finally
+                {
+                    if (Datastore.IsWriteCvDirectEnabled)
+                        Decoder.AutomaticWriteConfigurationVariable = true;
+                    cts.Cancel();
+                }
             });
 
             // Blocks the calling thread until the background task cancels the token.
