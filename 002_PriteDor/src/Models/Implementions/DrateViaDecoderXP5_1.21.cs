@@ -114,8 +114,11 @@ namespace PriteDor.Models.Implementions
             }
 
             // Automatic writing is switched off so the many single changes below are not sent one
-            // by one. It is switched back on only inside the direct-write branch at the end.
+            // by one. It is set back to its previous state when the method ends.
+            bool automaticWrite = Decoder.AutomaticWriteConfigurationVariable;
             Decoder.AutomaticWriteConfigurationVariable = false;
+            try
+            {
 
             List<KeyValuePair<byte, ConvertSimpleMappingToComplexMappingDummy>> functions = new List<KeyValuePair<byte, ConvertSimpleMappingToComplexMappingDummy>>();
 
@@ -635,6 +638,11 @@ namespace PriteDor.Models.Implementions
             {
                 await Decoder.WriteChangedConfigurationVariables();
                 Decoder.AutomaticWriteConfigurationVariable = true;
+            }
+            }
+            finally
+            {
+                Decoder.AutomaticWriteConfigurationVariable = automaticWrite;
             }
             // True is returned in every path. A failed write is not reported through the return
             // value.
