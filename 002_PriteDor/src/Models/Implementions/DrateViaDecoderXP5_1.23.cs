@@ -557,8 +557,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
                             c.Effect = eConnectorEffect.SteamPwmConstant;
                             c.SteamLoad = connector.SteamPwmLoad;
                         }
-
-                        if (connector.IsSteamPwmBasedOnLoad)
+                        else if (connector.IsSteamPwmBasedOnLoad)
                         {
                             c.Effect = eConnectorEffect.SteamPwmDrive;
                             c.SteamLoad = connector.SteamPwmLoad;
