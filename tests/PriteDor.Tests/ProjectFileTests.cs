@@ -74,6 +74,18 @@ namespace PriteDor.Tests
             Assert.Same(eConnectorPhysical.AUX2, ((PriteDor.Interfaces.Project.Effects.IServo1)project.DecoderInternal).Servo1MappedToConnector);
         }
 
+        [Fact]
+        public void Xp51CouplingOutputSetToLightIsALightOutput()
+        {
+            var project = Xp51Project();
+            var aux4 = ((PriteDor.Interfaces.Project.IConnectors)project.DecoderInternal).GetConnectors().Single(c => c.Name == eConnectorPhysical.AUX4);
+
+            aux4.IsConnectorTypeCoupling = true;
+            aux4.IsConnectorTypeLight = true;
+
+            Assert.True(aux4.IsConnectorTypeLight);
+        }
+
         /// <summary>A new XP5.1 project on PluX22, once the decoder models of the library's offline snapshot are stored
         /// (as the app's first start does).</summary>
         private static ProjectFile Xp51Project()

@@ -186,10 +186,18 @@ namespace PriteDor.Models.Implementions
                     // true while already light keeps the current effect values.
                     if (!this.IsConnectorTypeLight & value)
                     {
+                        this.SetConnectorTypeCouplingOff();
                         EffectAConfigurationVariable.Value = 0;
                         EffectBConfigurationVariable.Value = 0;
                     }
+                    this.OnPropertyChanged("IsConnectorTypeOff");
+                    this.OnPropertyChanged("IsConnectorTypeLogic");
+                    this.OnPropertyChanged("IsConnectorTypeSusi");
+                    this.OnPropertyChanged("IsConnectorTypeCoupling");
                     this.OnPropertyChanged("IsConnectorTypeLight");
+                    this.OnPropertyChanged("IsConnectorTypeMotor");
+                    this.OnPropertyChanged("IsConnectorTypeServo");
+                    this.OnPropertyChanged("IsConnectorTypeSteam");
                 }
             }
 
