@@ -269,7 +269,7 @@ namespace PriteDor.Models.Implementions
                                 break;
                             case eConnectorInputUsing.TriggerFunctionKey:
                                 ((DrateViaDecoderXP5_1)Decoder).IsSoundSettingUseWheelSensor = false; EffectAConfigurationVariable.Value = 71;
-                                if ((FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) < 1 || (FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) > ((DrateViaDecoderXP5_1)Decoder).GetFunctionKeys().Length) Param1AConfigurationVariable.Value = 3;
+                                if ((Param1AConfigurationVariable.Value ?? Param1AConfigurationVariable.DefaultValue) < 1 || (Param1AConfigurationVariable.Value ?? Param1AConfigurationVariable.DefaultValue) > ((DrateViaDecoderXP5_1)Decoder).GetFunctionKeys().Length) Param1AConfigurationVariable.Value = 3;
                                 // With the low three bits cleared, the getter reads TriggerFunctionKey.
                                 FlagsAConfigurationVariable.Value = (byte)((FlagsAConfigurationVariable.Value ?? FlagsAConfigurationVariable.DefaultValue) & 0xF8);
                                 ((DrateViaDecoderXP5_1)Decoder).OnPropertyChanged("FunctionKeyEventTrigger1FunctionKey");
