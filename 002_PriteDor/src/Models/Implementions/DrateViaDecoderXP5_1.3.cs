@@ -247,11 +247,11 @@ namespace PriteDor.Models.Implementions
 					        // Only the first product of the downloaded data is taken in place of
 					        // the matched entry.
 					        products.Add(result.Products.FirstOrDefault());
-					        // The first item of the list is what gets written to the temp file,
-					        // not the whole product list.
+					        // The newly added item at the end of the list is what gets written to
+					        // the temp file, not the whole product list.
 					        FileHelper.WriteTextFileIntoLogFolder(
 						        Newtonsoft.Json.JsonConvert
-							        .SerializeObject(products.First(),
+							        .SerializeObject(products.Last(),
 								        Newtonsoft.Json.Formatting.Indented),
 						        fileNameSoundSlotsTemp);
 					        return true;
