@@ -280,9 +280,9 @@ namespace PriteDor.Models.Implementions
                     value |= 4;
                 if (OutsLogical.Contains(eConnectorLogical.VolumeControl))
                     value |= 8;
-                if (OutsPhysical.Contains(eConnectorLogical.SkipSlowAcc))
+                if (OutsPhysical.Contains(eConnectorLogical.SkipSlowAcc) || OutsLogical.Contains(eConnectorLogical.SkipSlowAcc))
                     value |= 16;
-                if (OutsPhysical.Contains(eConnectorLogical.AVMAX))
+                if (OutsPhysical.Contains(eConnectorLogical.AVMAX) || OutsLogical.Contains(eConnectorLogical.AVMAX))
                     value |= 32;
                 configurationVariable3.Value = value;
 
