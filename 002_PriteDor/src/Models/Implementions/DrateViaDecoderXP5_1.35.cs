@@ -32,6 +32,7 @@ namespace PriteDor.Models.Implementions
                     //Clear everything.
                     this.DecoderSoundSlot.States.Clear();
                     this.DecoderSoundSlot.Variables.Clear();
+                    this.DecoderSoundSlot.AbortActions.Clear();
                     // The brief pause after clearing lets the awaiting caller continue before the
                     // slot is refilled.
                     await Task.Delay(50);
@@ -77,8 +78,8 @@ namespace PriteDor.Models.Implementions
                         DecoderSoundSlot.States.Add(BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot.State.FromSolderaProductDatabaseState(modelStageItem, this.DecoderSoundSlot, modelSampleDictionary));
                     }
 
-                    // Abort actions are appended to the existing list, which is not cleared above,
-                    // unlike states and variables.
+                    // Abort actions are added to the list, which is cleared above like states and
+                    // variables.
                     if ((model.AbortActions != null))
                     {
                         foreach (var modelActionItem in model.AbortActions)
@@ -116,7 +117,7 @@ namespace PriteDor.Models.Implementions
                                 // Any mapping starting this slot that has extra keys, off keys or
                                 // extra slots, or a second mapping starting this slot, makes the
                                 // key ambiguous, so the search stops with no key chosen.
-                                if ((functionMappings[i].Ons.Count > 1) || //Has more than one Function bound.
+                                if ((functionMappings[i].Ons.Count != 1) || //Has not exactly one Function bound.
                                     (functionMappings[i].Offs.Count > 0) || //Has an OFF assigned.
                                     (functionMappings[i].OutsSound.Count > 1) || //Has more than one slot bound.
                                     (functionKey != null)) //Has already been found a suitable function.
