@@ -198,10 +198,13 @@ namespace PriteDor.Models.Implementions
                     if (length == 4) break;
                 }
                 pageList = null;
-                values[0] = 3;
-                // 223 clears only bit 5; for example 0xFF & 223 = 0xDF.
-                values[28] &= 223;
-                values[29] = 0;
+                if (length < 4)
+                {
+                    values[0] = 3;
+                    // 223 clears only bit 5; for example 0xFF & 223 = 0xDF.
+                    values[28] &= 223;
+                    values[29] = 0;
+                }
                 // Pads to 65536 bytes with 0xff. Only the first 2816 bytes are encoded below.
                 values.AddRange(Enumerable.Repeat((byte)0xff, 65536 - values.Count).ToArray());
 
