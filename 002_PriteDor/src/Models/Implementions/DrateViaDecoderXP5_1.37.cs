@@ -106,11 +106,11 @@ namespace PriteDor.Models.Implementions
                         {
                             if (lastCvP1 != speedNumWithBit || lastCvP2 != speedNum)
                             {
+                                await ((this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!).DccConfigurationVariablePomModeWrite(this.DecoderInternal.Address, 31, speedNumWithBit);
+                                await ((this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!).DccConfigurationVariablePomModeWrite(this.DecoderInternal.Address, 32, speedNum);
+
                                 lastCvP1 = speedNumWithBit;
                                 lastCvP2 = speedNum;
-
-                                await ((this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!).DccConfigurationVariablePomModeWrite(this.DecoderInternal.Address, 31, lastCvP1);
-                                await ((this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!).DccConfigurationVariablePomModeWrite(this.DecoderInternal.Address, 32, lastCvP2);
                             }
 
                             await ((this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!).DccConfigurationVariablePomModeWrite(this.DecoderInternal.Address, command, configurationVariable.Value);
@@ -153,11 +153,11 @@ namespace PriteDor.Models.Implementions
                             {
                                 if (lastCvP1 != speedNumWithBit || lastCvP2 != speedNum)
                                 {
+                                    await ((this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!).DccConfigurationVariableProgModeWrite(31, speedNumWithBit);
+                                    await ((this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!).DccConfigurationVariableProgModeWrite(32, speedNum);
+
                                     lastCvP1 = speedNumWithBit;
                                     lastCvP2 = speedNum;
-
-                                    await ((this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!).DccConfigurationVariableProgModeWrite(31, lastCvP1);
-                                    await ((this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!).DccConfigurationVariableProgModeWrite(32, lastCvP2);
                                 }
 
                                 await ((this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!).DccConfigurationVariableProgModeWrite(command, configurationVariable.Value);
@@ -173,9 +173,9 @@ namespace PriteDor.Models.Implementions
 
                                 if (speedLink != speedLinkK)
                                 {
-                                    speedLink = speedLinkK;
+                                    await ((this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!).DccConfigurationVariableProgModeWrite(1021, speedLinkK);
 
-                                    await ((this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!).DccConfigurationVariableProgModeWrite(1021, speedLink);
+                                    speedLink = speedLinkK;
                                 }
 
                                 await ((this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!).DccConfigurationVariableProgModeWrite(command, configurationVariable.Value);
