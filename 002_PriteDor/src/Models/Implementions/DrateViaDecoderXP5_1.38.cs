@@ -124,10 +124,11 @@ namespace PriteDor.Models.Implementions
                     {
                         if (tmpProductItem.SoundsamplesDecrypted is { })
                         {
-                            // Samples are keyed by id; a duplicate id in the product data, or one
-                            // already present, makes Add throw.
+                            // Samples are keyed by id; an id already present is kept and not
+                            // added again.
                             foreach (var s in tmpProductItem.SoundsamplesDecrypted)
-                                Decoder.Soundsamples.Add((uint) s.Id, new BrilaTor.Models.Decoders.Soundsample((uint) s.Id, s.Name, s.DataBytes));
+                                if (!Decoder.Soundsamples.ContainsKey((uint) s.Id))
+                                    Decoder.Soundsamples.Add((uint) s.Id, new BrilaTor.Models.Decoders.Soundsample((uint) s.Id, s.Name, s.DataBytes));
 
                             // Database slots are matched to decoder slots by slot number, not by
                             // position in either array.
