@@ -380,6 +380,8 @@ namespace PriteDor.Models.Implementions
             var response = new TaskCompletionSource<bool>();
             Task.Run(async () =>
             {
+                try
+                {
                 if (SmartMeasureCar.Connection is UdpTransferClient)
                 {
                     // A dialog must be shown from the UI thread; it is posted without waiting, and
@@ -438,6 +440,10 @@ namespace PriteDor.Models.Implementions
                         progressState.Message = Translation.GetTranslation("progress.finish");
                         response.SetResult(true);
                     }
+                }
+                }
+                catch (Exception)
+                {
                 }
                 // Reached on every path, including after an earlier SetResult; TrySetResult leaves
                 // an already set result as it is, so the returned task always completes and the
