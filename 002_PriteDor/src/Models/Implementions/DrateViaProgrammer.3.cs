@@ -92,7 +92,7 @@ namespace PriteDor.Models.Implementions
             // Only the magnitude of value is used; direction comes from its own parameter.
             // Example: value -100 gives (ushort)(10.24 * 100) = 1024; the sbyte range gives at
             // most 10.24 * 128 = 1310.
-            await CommandStation.AnalogSetVoltage((ushort)(10.24 * Math.Abs(value)), direction);
+            await CommandStation.AnalogSetVoltage((ushort)(10.24 * Math.Abs((int)value)), direction);
         }
     }
 }
