@@ -669,8 +669,8 @@ namespace PriteDor.Models.Implementions
             });
 
             // Names from product information fill in only functions whose name is empty and whose
-            // RailCom icon matches the catalogue entry. The name check reads from the app's
-            // TemporaryCar decoder, but the name is written to newCar.
+            // RailCom icon matches the catalogue entry. The name check and the written name both
+            // use newCar's decoder.
             string decoderId = newCar.Decoder.SolderaArticleNumber;
             if (!string.IsNullOrEmpty(decoderId))
             {
@@ -679,7 +679,7 @@ namespace PriteDor.Models.Implementions
                 {
                     for (byte i = 0; i < newCar.Decoder.Functions.Count; i++)
                     {
-                        if (((App)Xamarin.Forms.Application.Current).TemporaryCar.Decoder.Functions[i].Name.IsEmpty && decoderInfo.Functionkeys.ContainsKey($"F{newCar.Decoder.Functions[i].Number}") && decoderInfo.Functionkeys[$"F{newCar.Decoder.Functions[i].Number}"].IconRailcom == (byte)newCar.Decoder.Functions[i].RailcomIcon)
+                        if (newCar.Decoder.Functions[i].Name.IsEmpty && decoderInfo.Functionkeys.ContainsKey($"F{newCar.Decoder.Functions[i].Number}") && decoderInfo.Functionkeys[$"F{newCar.Decoder.Functions[i].Number}"].IconRailcom == (byte)newCar.Decoder.Functions[i].RailcomIcon)
                         {
                             newCar.Decoder.Functions[i].Name = decoderInfo.Functionkeys[$"F{newCar.Decoder.Functions[i].Number}"].Name;
                         }
