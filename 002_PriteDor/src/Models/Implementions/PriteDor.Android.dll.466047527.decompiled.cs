@@ -1243,11 +1243,11 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 				((IServo1)DecoderInternal).Servo1MappedToFunctionKey = Servo1MappedToFunctionKey;
 			}
 			((IServo1)DecoderInternal).IsServo1ValueByConnectorStateEnabled = IsServo1ValueByConnectorStateEnabled;
-			// When RailCom consumption drives the servo, its flag overwrites the connector-state
-			// flag set just above. The servo's own consumption flag is not written.
+			// When RailCom consumption drives the servo, its own consumption flag and value are
+			// written.
 			if (IsServo1ValueByRailComConsumptionEnabled)
 			{
-				((IServo1)DecoderInternal).IsServo1ValueByConnectorStateEnabled = IsServo1ValueByRailComConsumptionEnabled;
+				((IServo1)DecoderInternal).IsServo1ValueByRailComConsumptionEnabled = IsServo1ValueByRailComConsumptionEnabled;
 				((IServo1)DecoderInternal).Servo1ValueByRailComConsumption = Servo1ValueByRailComConsumption;
 			}
 			if (IsServo1ValueByDccAnalogChannelEnabled)
@@ -1273,7 +1273,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 			((IServo2)DecoderInternal).IsServo2ValueByConnectorStateEnabled = IsServo2ValueByConnectorStateEnabled;
 			if (IsServo2ValueByRailComConsumptionEnabled)
 			{
-				((IServo2)DecoderInternal).IsServo2ValueByConnectorStateEnabled = IsServo2ValueByRailComConsumptionEnabled;
+				((IServo2)DecoderInternal).IsServo2ValueByRailComConsumptionEnabled = IsServo2ValueByRailComConsumptionEnabled;
 				((IServo2)DecoderInternal).Servo2ValueByRailComConsumption = Servo2ValueByRailComConsumption;
 			}
 			if (IsServo2ValueByDccAnalogChannelEnabled)
@@ -1299,7 +1299,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 			((IServo3)DecoderInternal).IsServo3ValueByConnectorStateEnabled = IsServo3ValueByConnectorStateEnabled;
 			if (IsServo3ValueByRailComConsumptionEnabled)
 			{
-				((IServo3)DecoderInternal).IsServo3ValueByConnectorStateEnabled = IsServo3ValueByRailComConsumptionEnabled;
+				((IServo3)DecoderInternal).IsServo3ValueByRailComConsumptionEnabled = IsServo3ValueByRailComConsumptionEnabled;
 				((IServo3)DecoderInternal).Servo3ValueByRailComConsumption = Servo3ValueByRailComConsumption;
 			}
 			if (IsServo3ValueByDccAnalogChannelEnabled)
@@ -1325,7 +1325,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 			((IServo4)DecoderInternal).IsServo4ValueByConnectorStateEnabled = IsServo4ValueByConnectorStateEnabled;
 			if (IsServo4ValueByRailComConsumptionEnabled)
 			{
-				((IServo4)DecoderInternal).IsServo4ValueByConnectorStateEnabled = IsServo4ValueByRailComConsumptionEnabled;
+				((IServo4)DecoderInternal).IsServo4ValueByRailComConsumptionEnabled = IsServo4ValueByRailComConsumptionEnabled;
 				((IServo4)DecoderInternal).Servo4ValueByRailComConsumption = Servo4ValueByRailComConsumption;
 			}
 			if (IsServo4ValueByDccAnalogChannelEnabled)
@@ -1351,7 +1351,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 			((IServo5)DecoderInternal).IsServo5ValueByConnectorStateEnabled = IsServo5ValueByConnectorStateEnabled;
 			if (IsServo5ValueByRailComConsumptionEnabled)
 			{
-				((IServo5)DecoderInternal).IsServo5ValueByConnectorStateEnabled = IsServo5ValueByRailComConsumptionEnabled;
+				((IServo5)DecoderInternal).IsServo5ValueByRailComConsumptionEnabled = IsServo5ValueByRailComConsumptionEnabled;
 				((IServo5)DecoderInternal).Servo5ValueByRailComConsumption = Servo5ValueByRailComConsumption;
 			}
 			if (IsServo5ValueByDccAnalogChannelEnabled)
@@ -1377,7 +1377,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 			((IServo6)DecoderInternal).IsServo6ValueByConnectorStateEnabled = IsServo6ValueByConnectorStateEnabled;
 			if (IsServo6ValueByRailComConsumptionEnabled)
 			{
-				((IServo6)DecoderInternal).IsServo6ValueByConnectorStateEnabled = IsServo6ValueByRailComConsumptionEnabled;
+				((IServo6)DecoderInternal).IsServo6ValueByRailComConsumptionEnabled = IsServo6ValueByRailComConsumptionEnabled;
 				((IServo6)DecoderInternal).Servo6ValueByRailComConsumption = Servo6ValueByRailComConsumption;
 			}
 			if (IsServo6ValueByDccAnalogChannelEnabled)
