@@ -320,9 +320,9 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public void IsHluBrakeEnabledFactoryReset()
         {
-            // A reset writes false through the setter, so the project file and any supporting
+            // A reset writes true through the setter, so the project file and any supporting
             // decoder both receive it.
-            IsHluBrakeEnabled = false;
+            IsHluBrakeEnabled = true;
         }
 
 
