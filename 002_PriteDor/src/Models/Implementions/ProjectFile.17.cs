@@ -274,9 +274,8 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public virtual bool IsServo1ValueByConnectorStateEnabled
         {
-            // Equals is called on the stored string, so an unset Servo1ValueBy throws here instead
-            // of returning false.
-            get => File.Behavior.Servo1ValueBy.Equals("connector");
+            // Equals is called on the literal, so an unset Servo1ValueBy reads as false.
+            get => "connector".Equals(File.Behavior.Servo1ValueBy);
             set
             {
                 // Setting false changes nothing in the project or on the decoder; a mode is only
@@ -299,7 +298,7 @@ namespace PriteDor.Models.Implementions
         {
             // The same stored mode string as the connector mode is read, here compared with
             // "consumption".
-            get => File.Behavior.Servo1ValueBy.Equals("consumption");
+            get => "consumption".Equals(File.Behavior.Servo1ValueBy);
             set
             {
                 if (value is true)
