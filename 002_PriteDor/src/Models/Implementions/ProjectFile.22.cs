@@ -116,7 +116,7 @@ namespace PriteDor.Models.Implementions
                 // decoder offers, so a stored number the decoder does not list reads as null.
                 if (this.File.Behavior.FunctionKeyEventTrigger1FunctionKey is not null)
                 {
-                    foreach (IFunctionKey functionKey in GetFunctionKeyEventTrigger1PossibleFunctionKeys())
+                    foreach (IFunctionKey functionKey in GetFunctionKeyEventTrigger1PossibleFunctionKeys() ?? System.Array.Empty<IFunctionKey>())
                     {
                         // The ?? 255 only satisfies the nullable comparison, because the outer
                         // check has already ruled out null.
@@ -163,7 +163,7 @@ namespace PriteDor.Models.Implementions
                 // outside that list reads as null.
                 if (this.File.Behavior.FunctionKeyEventTrigger2FunctionKey is not null)
                 {
-                    foreach (IFunctionKey functionKey in GetFunctionKeyEventTrigger2PossibleFunctionKeys())
+                    foreach (IFunctionKey functionKey in GetFunctionKeyEventTrigger2PossibleFunctionKeys() ?? System.Array.Empty<IFunctionKey>())
                     {
                         if (functionKey.Number == (this.File.Behavior.FunctionKeyEventTrigger2FunctionKey ?? 255)) return functionKey;
                     }
