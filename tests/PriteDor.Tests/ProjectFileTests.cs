@@ -96,5 +96,17 @@ namespace PriteDor.Tests
             file.Information.Plug = eConnectorPlug.NMRA_PluX22;
             return new ProjectFile(file);
         }
+
+        [Fact]
+        public void PeakLoadTimeResetPutsBackTheDefault100()
+        {
+            var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S));
+            Assert.Equal((byte)100, project.LoadControlPeakLoadTime);
+            project.LoadControlPeakLoadTime = 30;
+
+            project.LoadControlPeakLoadTimeFactoryReset();
+
+            Assert.Equal((byte?)100, project.File.Behavior.Sound.LoadControlPeakLoadTime);
+        }
     }
 }

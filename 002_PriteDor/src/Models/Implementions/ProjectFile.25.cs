@@ -592,9 +592,9 @@ namespace PriteDor.Models.Implementions
 
         public virtual void LoadControlPeakLoadTimeFactoryReset()
         {
-            // Writes 50 through the setter, so both the project and a load control decoder receive
+            // Writes 100 through the setter, so both the project and a load control decoder receive
             // it.
-            LoadControlPeakLoadTime = 50;
+            LoadControlPeakLoadTime = 100;
         }
 
         #endregion
