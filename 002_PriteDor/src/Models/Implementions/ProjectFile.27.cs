@@ -263,7 +263,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 if (DecoderInternal is not ISoundSpeedStep) return false;
-                return (DecoderInternal as ISoundSpeedStep)!.HasSoundSpeedCurveSqueal;
+                return (DecoderInternal as ISoundSpeedStep)!.HasSoundSpeedBrakeNoise;
             }
         }
 
