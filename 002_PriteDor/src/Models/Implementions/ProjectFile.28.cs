@@ -624,7 +624,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (!(DecoderInternal as IDynamicPeriode != null))
                 {
-                    return 255;
+                    return 1;
                 }
 
                 return (DecoderInternal as IDynamicPeriode).ControlTheoryDynamicPeriodeMaximumSpeedMultiplier;
@@ -672,7 +672,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (!(DecoderInternal as IDynamicPeriode != null))
                 {
-                    return 255;
+                    return 1;
                 }
 
                 return (DecoderInternal as IDynamicPeriode).ControlTheoryDynamicPeriodeMaximumDurationMultiplier;
