@@ -200,5 +200,33 @@ namespace PriteDor.Tests
             Assert.True(Run(() => AndroidScreen.CurrentPage is WelcomeCompactPage));
             Assert.True(project.FileSaveState);
         }
+
+        [Fact]
+        public void LeavingWithUnwrittenChangesThroughTheConnectPageLeavesTheProject()
+        {
+            if (RunInOwnProcess())
+                return;
+            PriteDor.App app = StartAtWelcome();
+            OpenProject(NewProjectFile());
+            Assert.True(Run(() => AndroidScreen.CurrentPage is MainCompactPage));
+            var project = (ProjectFile)((MainCompactPage)AndroidScreen.CurrentPage).ViewModel.CurrentObject;
+            // As after a sound slot change: the changes are not written to a decoder yet.
+            project.StoreChangesState = false;
+
+            // Back: the write question; "write" opens the connect page, which stays until the user leaves it.
+            Assert.True(app.MainPage.SendBackButtonPressed());
+            var question = Dialog<AlertArguments>();
+            Assert.Equal("dialog.projectStoreQuestion", question.Message);
+            question.SetResult(true);
+            var navigation = (NavigationPage)app.MainPage;
+            Assert.True(Run(() => navigation.CurrentPage is ConnectDrateViaProgrammerPage));
+            AndroidSystem.RunPending(TimeSpan.FromSeconds(1));
+            Assert.IsType<ConnectDrateViaProgrammerPage>(navigation.CurrentPage);
+
+            // Back on the connect page: the project is left too.
+            app.MainPage.SendBackButtonPressed();
+            Assert.True(Run(() => AndroidScreen.CurrentPage is WelcomeCompactPage));
+            Assert.True(project.StoreChangesState);
+        }
     }
 }

@@ -381,6 +381,19 @@ namespace PriteDor.Models.Implementions
 
                 Device.BeginInvokeOnMainThread(async () =>
                 {
+                    // The task completes once the flow's pages are popped and the page it started
+                    // from shows again, so a caller that pops after awaiting it leaves that page.
+                    var navigationPage = (NavigationPage)Application.Current.MainPage;
+                    var startPage = navigationPage.CurrentPage;
+                    EventHandler<NavigationEventArgs> popped = null;
+                    popped = (sender, e) =>
+                    {
+                        if (navigationPage.CurrentPage != startPage)
+                            return;
+                        navigationPage.Popped -= popped;
+                        ts.TrySetResult(true);
+                    };
+                    navigationPage.Popped += popped;
                     await Application.Current.MainPage.Navigation.PushAsync(new ConnectDrateViaProgrammerPage(connectDrateViaProgrammerView));
                 });
             });
