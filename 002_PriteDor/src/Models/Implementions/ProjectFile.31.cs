@@ -156,7 +156,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public bool HasSusiProtocol => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocol : false;
 
-        public bool HasSusiProtocolDelayPackets => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocol : false;
+        public bool HasSusiProtocolDelayPackets => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocolDelayPackets : false;
 
         public ushort SusiProtocolDelayPackets
         {
