@@ -270,9 +270,9 @@ namespace PriteDor.Models.Implementions
 
             /// <summary>
             /// A stored function with no Name reads as an empty string. The new name goes to the
-            /// file, and to the decoder key if one is linked.
+            /// file (a missing Name is created first), and to the decoder key if one is linked.
             /// </summary>
-            public string Name { get => this.FileFunction.Name == null? string.Empty : this.FileFunction.Name.Translation; set { this.FileFunction.Name.Translation = value; if (this.DecoderFunction != null) { this.DecoderFunction.Name = value; } this.OnPropertyChanged(nameof(this.Name)); } }
+            public string Name { get => this.FileFunction.Name == null? string.Empty : this.FileFunction.Name.Translation; set { if (this.FileFunction.Name == null) { this.FileFunction.Name = new BrilaTor.Translation.TranslationDictionary(); } this.FileFunction.Name.Translation = value; if (this.DecoderFunction != null) { this.DecoderFunction.Name = value; } this.OnPropertyChanged(nameof(this.Name)); } }
             /// <summary>
             /// This is false whenever there is no linked decoder key, or the key does not support
             /// RailCom.
