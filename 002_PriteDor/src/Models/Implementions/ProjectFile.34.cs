@@ -1244,8 +1244,8 @@ namespace PriteDor.Models.Implementions
             }
 
             /// <summary>
-            /// This reads the decoder's ExtendedBlinkGenertatorPickerCv, the same list the first
-            /// generator's picker returns.
+            /// This reads the decoder's ExtendedBlinkGenertator2PickerCv, the second generator's
+            /// own list.
             /// </summary>
             public ConfigurationVariable[] ExtendedBlinkGenertator2PickerCv
             {
@@ -1254,7 +1254,7 @@ namespace PriteDor.Models.Implementions
                     if (DecoderConnector is null)
                         return null;
 
-                    return DecoderConnector.ExtendedBlinkGenertatorPickerCv;
+                    return DecoderConnector.ExtendedBlinkGenertator2PickerCv;
                 }
             }
 
