@@ -200,9 +200,9 @@ namespace PriteDor.Models.Implementions
 
                     for (int i = 0; i < soundslotParts.Length; i++)
                     {
-                        // Parts are matched on Id alone, without checking type, so a macro and a
-                        // stage that share an id both match and the last one in the list wins.
-                        if (soundslotParts[i].Id.Equals(value.Id))
+                        // Parts are matched on Id and type, so a macro and a stage that share an
+                        // id are told apart.
+                        if (soundslotParts[i].Id.Equals(value.Id) && soundslotParts[i].SoundslotPartType == value.SoundslotPartType)
                         {
                             if (soundslotParts[i].SoundslotPartType == eSoundslotPartType.Macro)
                             {
@@ -469,15 +469,19 @@ namespace PriteDor.Models.Implementions
                             this.SoundslotCondition.RightSide = "register:True";
                         }
                     }
+                    else if (value.Key == eSoundslotResultType.Variable)
+                    {
+                        this.SoundslotCondition.RightSide = String.Format("{0}:{1}", "variable", ((SoundslotVariable)value.Value).Id);
+                    }
                     else
                     {
                         int number = 0;
 
                         try
                         {
-                            // The cast only succeeds when Value holds a boxed int; a byte, string
-                            // or null throws and leaves number at 0, so the constant 0 is written.
-                            number = (int)value.Value;
+                            // Value may hold an int, a byte or a numeric string; anything that does
+                            // not convert leaves number at 0, so the constant 0 is written.
+                            number = Convert.ToInt32(value.Value);
                         }
                         catch (Exception)
                         {
