@@ -226,14 +226,18 @@ namespace PriteDor.Models.Implementions
                             default: ConditionAction.RightSide = "register:True"; break;
                         }
                     }
+                    else if (value.Key == eSoundslotResultType.Variable && value.Value is SoundslotVariable)
+                    {
+                        ConditionAction.RightSide = string.Format("{0}:{1}", "variable", ((SoundslotVariable)value.Value).Id);
+                    }
                     else
                     {
                         int temp = 0;
-                        // The cast only succeeds when the boxed value is exactly an int; a boxed
-                        // byte or any other type throws, is swallowed, and the constant stays 0.
+                        // Any boxed numeric value is converted to int; a value of another type
+                        // throws, is swallowed, and the constant stays 0.
                         try
                         {
-                            temp = (int)value.Value;
+                            temp = Convert.ToInt32(value.Value);
                         }
                         catch (System.Exception)
                         {
