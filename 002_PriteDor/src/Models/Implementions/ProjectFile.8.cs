@@ -140,7 +140,7 @@ namespace PriteDor.Models.Implementions
 
         private void StoreDecoderFunctionKeysToProjectFile()
         {
-            if (DecoderInternal is IFunctionMappings)
+            if (DecoderInternal is IFunctionKeys)
             {
                 var fks = (DecoderInternal as IFunctionKeys).GetFunctionKeys();
                 for (var i = 0; i < fks.Length; i++)
