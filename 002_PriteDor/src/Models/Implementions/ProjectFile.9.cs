@@ -40,8 +40,8 @@ namespace PriteDor.Models.Implementions {
         #endregion
 
         #region Equipments
-        public bool HasEquipments => SolderaArticleInformation.Equipments.Length > 0;
-        public Graphic EquipmentsBaseImage => SolderaArticleInformation.Schematic;
+        public bool HasEquipments => SolderaArticleInformation?.Equipments.Length > 0;
+        public Graphic EquipmentsBaseImage => SolderaArticleInformation?.Schematic;
 
         /// <summary>
         /// The result is computed once and cached in getEquipments. A missing article returns an
