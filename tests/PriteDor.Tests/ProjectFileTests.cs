@@ -108,5 +108,24 @@ namespace PriteDor.Tests
 
             Assert.Equal((byte?)100, project.File.Behavior.Sound.LoadControlPeakLoadTime);
         }
+
+        [Fact]
+        public void SoundslotReplacedWithATemplateListsTheTemplatesStage()
+        {
+            var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S));
+            var soundslot = new ProjectFile.Soundslot(project, new LocomotiveProgrammingFile.Soundslot());
+            Assert.Empty(soundslot.GetSoundslotParts());
+            var template = new BrilaTor.Models.SolderaProductDatabase.Soundtemplate
+            {
+                SoundsamplesDecrypted = new BrilaTor.Models.SolderaProductDatabase.Soundsample[0],
+                Variables = new BrilaTor.Models.SolderaProductDatabase.Soundtemplate.SoundslotVariable[0],
+                Stages = new[] { new BrilaTor.Models.SolderaProductDatabase.Soundtemplate.SoundslotStage { Id = 1 } },
+                Macros = new BrilaTor.Models.SolderaProductDatabase.Soundtemplate.SoundslotMacro[0],
+            };
+
+            Assert.True(soundslot.ReplaceWithTemplate(template).Result);
+
+            Assert.Equal((ushort)1, Assert.Single(soundslot.GetSoundslotParts()).Id);
+        }
     }
 }

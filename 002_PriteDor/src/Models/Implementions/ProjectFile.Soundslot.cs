@@ -181,8 +181,8 @@ namespace PriteDor.Models.Implementions
             public Interfaces.Project.Sound.ISoundslotPart[] GetSoundslotParts()
             {
                 // The parts are built once and cached. Later changes to FileSoundslot.Stages or
-                // Macros, including ReplaceWithTemplate, do not show up here. Each call returns a
-                // new array copy of the cache.
+                // Macros do not show up here until ReplaceWithTemplate resets the cache. Each call
+                // returns a new array copy of the cache.
                 if (soundslotParts == null)
                 {
                     soundslotParts = new();
@@ -242,8 +242,7 @@ namespace PriteDor.Models.Implementions
             {
                 // Clear parts
                 FileSoundslot.Stages.Clear();
-                // AbortActions is not cleared, so every replacement adds the template's abort
-                // actions on top of those already present.
+                FileSoundslot.AbortActions.Clear();
                 FileSoundslot.Macros.Clear();
                 FileSoundslot.Variables.Clear();
 
@@ -307,6 +306,8 @@ namespace PriteDor.Models.Implementions
                         FileSoundslot.AbortActions.Add(BrilaTor.Files.LocomotiveProgrammingFile.SoundslotAction.FromSolderaProductDatabaseAction(action, FileSoundslot));
                     }
                 }
+
+                soundslotParts = null;
 
                 // Success
                 return true;
