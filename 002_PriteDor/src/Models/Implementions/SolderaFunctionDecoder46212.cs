@@ -1625,6 +1625,8 @@ namespace PriteDor.Models.Implementions
 
             Task.Run(async () =>
             {
+                try
+                {
                 foreach (IFunctionMapping functionMapping in GetFunctionMappings())
                 {
                     // Only the first entry is examined, since each mapping holds at most one key.
@@ -1655,12 +1657,15 @@ namespace PriteDor.Models.Implementions
                 }
 
                 await DecoderInternal.StoreDecoderDetails();
-
-                cts.Cancel();
+                }
+                finally
+                {
+                    cts.Cancel();
+                }
             });
 
-            // Blocks the calling thread until the background task cancels the token; if the task
-            // throws before Cancel, this wait never returns.
+            // Blocks the calling thread until the background task cancels the token, which it
+            // does whether or not the task completes normally.
             WaitHandle.WaitAll(new WaitHandle[] { cts.Token.WaitHandle });
         }
         #endregion
@@ -1754,9 +1759,9 @@ namespace PriteDor.Models.Implementions
         }
 
         /// <summary>
-        /// CV 57 is scaled by 0.1, so the default of 10 is shown as 1.0 and 255 as 25.5.
+        /// CV 57 is scaled by 0.05, so the default of 10 is shown as 0.5 and 255 as 12.75.
         /// </summary>
-        public double BlinkGenerator1OnTimeMultiplier { get { return 0.1; } }
+        public double BlinkGenerator1OnTimeMultiplier { get { return 0.05; } }
 
         public uint BlinkGenerator1OnTimeMaximum { get { return 255; } }
 
