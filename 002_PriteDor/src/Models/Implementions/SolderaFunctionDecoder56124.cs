@@ -374,6 +374,8 @@ namespace PriteDor.Models.Implementions
             CancellationTokenSource cts = new CancellationTokenSource();
             Task.Run(async () =>
             {
+              try
+              {
                 // set ons
                 foreach (PriteDor.Interfaces.Project.IFunctionMapping mapping in this.GetFunctionMappings())
                 {
@@ -403,7 +405,11 @@ namespace PriteDor.Models.Implementions
                     this.Decoder.AutomaticWriteConfigurationVariable = true;
                 }
                 await this.DecoderInternal.StoreDecoderDetails();
+              }
+              finally
+              {
                 cts.Cancel();
+              }
             });
             WaitHandle.WaitAll(new WaitHandle[] { cts.Token.WaitHandle });
         }
