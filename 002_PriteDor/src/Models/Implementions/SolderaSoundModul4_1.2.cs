@@ -621,9 +621,11 @@ namespace PriteDor.Models.Implementions
             var response = new TaskCompletionSource<bool>();
 
             // The completion source is completed inside this task. An exception thrown by
-            // LoadFirmware or UpdateSoundFirmware leaves the returned task incomplete.
+            // LoadFirmware or UpdateSoundFirmware completes the returned task with false.
             Task.Run(async () =>
             {
+              try
+              {
                 if (data is null)
                 {
                     if (availableFirmware is null)
@@ -631,7 +633,7 @@ namespace PriteDor.Models.Implementions
                         await LoadFirmware();
                     }
                     // If no published firmware can be found, nothing is sent to the decoder. The
-                    // task still completes with true.
+                    // task then completes with false.
                     if (availableFirmware is not null)
                     {
                         if (!await DecoderInternal.UpdateSoundFirmware(device, progressState))
@@ -639,6 +641,11 @@ namespace PriteDor.Models.Implementions
                             response.SetResult(false);
                             return;
                         }
+                    }
+                    else
+                    {
+                        response.SetResult(false);
+                        return;
                     }
                 }
                 else
@@ -657,6 +664,11 @@ namespace PriteDor.Models.Implementions
                 }
                 response.SetResult(true);
                 return;
+              }
+              catch (Exception)
+              {
+                  response.TrySetResult(false);
+              }
             });
 
             return response.Task;
