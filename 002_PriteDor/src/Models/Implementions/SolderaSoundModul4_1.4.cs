@@ -164,7 +164,7 @@ namespace PriteDor.Models.Implementions
             {
                 get
                 {
-                    return new ConfigurationVariable[] { new ConfigurationVariable(FunctionIconConfigurationVariable, true) };
+                    return new ConfigurationVariable[] { new ConfigurationVariable(FunctionTypeConfigurationVariable, true) };
                 }
             }
 			public void IsFunctionMomentFactoryReset()
