@@ -92,7 +92,11 @@ namespace PriteDor.Models.Implementions
                                 var cv = (Decoder.DecoderInternal as ISusi).GetSusiConfigurationVariable(0, 980, "Manufactor ID");
 
                                 new Thread (async () => {
-                                    await cv.Read();
+                                    try
+                                    {
+                                        await cv.Read();
+                                    }
+                                    catch (Exception) { }
                                     cts.Cancel();
                                 }).Start();
 
@@ -358,9 +362,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (((TrainBusMappingAlternativeFunctionKey1ConfigurationVariable.Value ?? TrainBusMappingAlternativeFunctionKey1ConfigurationVariable.DefaultValue) & 0x1f) > 0)
+                if (((TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value ?? TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.DefaultValue) & 0x1f) > 0)
                     foreach (var functionKey in Decoder.GetFunctionKeys())
-                        if (functionKey.Number == ((TrainBusMappingAlternativeFunctionKey1ConfigurationVariable.Value ?? TrainBusMappingAlternativeFunctionKey1ConfigurationVariable.DefaultValue) & 0x1f))
+                        if (functionKey.Number == ((TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value ?? TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.DefaultValue) & 0x1f))
                             return functionKey;
 
                 return null;
@@ -369,15 +373,15 @@ namespace PriteDor.Models.Implementions
             {
                 if (value == null)
                 {
-                    TrainBusMappingAlternativeFunctionKey1ConfigurationVariable.Value = (byte)((TrainBusMappingAlternativeFunctionKey1ConfigurationVariable.Value ?? TrainBusMappingAlternativeFunctionKey1ConfigurationVariable.DefaultValue) & 0xe0);
+                    TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value = (byte)((TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value ?? TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.DefaultValue) & 0xe0);
                 }
                 else if (value.Number > 0 && value.Number < 32)
                 {
-                    TrainBusMappingAlternativeFunctionKey1ConfigurationVariable.Value = (byte)(((TrainBusMappingAlternativeFunctionKey1ConfigurationVariable.Value ?? TrainBusMappingAlternativeFunctionKey1ConfigurationVariable.DefaultValue) & 0xe0) + value.Number);
+                    TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value = (byte)(((TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value ?? TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.DefaultValue) & 0xe0) + value.Number);
                 }
                 else
                 {
-                    TrainBusMappingAlternativeFunctionKey1ConfigurationVariable.Value = (byte)((TrainBusMappingAlternativeFunctionKey1ConfigurationVariable.Value ?? TrainBusMappingAlternativeFunctionKey1ConfigurationVariable.DefaultValue) & 0xe0);
+                    TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value = (byte)((TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value ?? TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.DefaultValue) & 0xe0);
                 }
 
                 // Head 2 is notified too, because its allowed range is defined relative to head 1.
@@ -390,7 +394,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return new ConfigurationVariable[] { new ConfigurationVariable(TrainBusMappingAlternativeFunctionKey1ConfigurationVariable) };
+                return new ConfigurationVariable[] { new ConfigurationVariable(TrainBusMappingHeadsOffFunctionKeysConfigurationVariable) };
             }
         }
 
@@ -407,36 +411,36 @@ namespace PriteDor.Models.Implementions
         }
 
         /// <summary>
-        /// The key is the low 5 bits plus the top 3 bits shifted down. For example, 0x44 gives 4 +
-        /// 2 = key 6.
+        /// It shares the heads-off value with head 1: the key is the low 5 bits (head 1) plus the
+        /// top 3 bits shifted down, plus one. For example, 0x44 gives 4 + 2 + 1 = key 7.
         /// </summary>
         public IFunctionKey TrainBusMappingHead2OffFunctionKey
         {
             get
             {
-                if (((TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.Value ?? TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.DefaultValue) & 0x1f) > 0)
+                if (((TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value ?? TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.DefaultValue) & 0x1f) > 0)
                     foreach (var functionKey in Decoder.GetFunctionKeys())
-                        if (functionKey.Number == ((TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.Value ?? TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.DefaultValue) & 0x1f) + (((TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.Value ?? TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.DefaultValue) & 0xe0) >> 5))
+                        if (functionKey.Number == ((TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value ?? TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.DefaultValue) & 0x1f) + (((TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value ?? TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.DefaultValue) & 0xe0) >> 5) + 1)
                             return functionKey;
 
                 return null;
             }
-            // Only offsets of 2 to 7 above head 1 are stored, as (offset - 1) in bits 5 to 7 with
+            // Only offsets of 1 to 8 above head 1 are stored, as (offset - 1) in bits 5 to 7 with
             // bits 0 to 4 kept. For example, head 1 = F4 and value F7 give offset 3, so 2 << 5 =
             // 0x40 is added. Anything else clears bits 5 to 7.
             set
             {
                 if (value == null || TrainBusMappingHead1OffFunctionKey == null)
                 {
-                    TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.Value = (byte)((TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.Value ?? TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.DefaultValue) & 0xe0);
+                    TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value = (byte)((TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value ?? TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.DefaultValue) & 0x1f);
                 }
-                else if (value.Number - TrainBusMappingHead1OffFunctionKey.Number > 1 && value.Number - TrainBusMappingHead1OffFunctionKey.Number < 8)
+                else if (value.Number - TrainBusMappingHead1OffFunctionKey.Number > 0 && value.Number - TrainBusMappingHead1OffFunctionKey.Number < 9)
                 {
-                    TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.Value = (byte)(((TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.Value ?? TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.DefaultValue) & 0x1f) + ((value.Number - TrainBusMappingHead1OffFunctionKey.Number - 1) << 5));
+                    TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value = (byte)(((TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value ?? TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.DefaultValue) & 0x1f) + ((value.Number - TrainBusMappingHead1OffFunctionKey.Number - 1) << 5));
                 }
                 else
                 {
-                    TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.Value = (byte)((TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.Value ?? TrainBusMappingAlternativeFunctionKey2ConfigurationVariable.DefaultValue) & 0xe0);
+                    TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value = (byte)((TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.Value ?? TrainBusMappingHeadsOffFunctionKeysConfigurationVariable.DefaultValue) & 0x1f);
                 }
             }
         }
