@@ -407,15 +407,22 @@ namespace PriteDor.Models.Implementions
             {
                 // The conversion runs on the thread pool while this thread waits at WaitAny, so
                 // the caller sees this method as synchronous.
-                _ = Task.Run(async () =>
+                var conversion = Task.Run(async () =>
                 {
-                    await ConvertSimpleMappingToComplexMapping();
-                    cts.Cancel();
+                    try
+                    {
+                        await ConvertSimpleMappingToComplexMapping();
+                    }
+                    finally
+                    {
+                        cts.Cancel();
+                    }
                 });
                 // Blocks the calling thread until the background conversion has awaited to
                 // completion and cancelled the token, so the refresh below reads mappings already
                 // in complex form.
                 WaitHandle.WaitAny(new[] { cts.Token.WaitHandle });
+                conversion.GetAwaiter().GetResult();
             }
 
             // refresh function mapping
