@@ -642,5 +642,20 @@ namespace PriteDor.Tests
             programmer.Expect("> 040B");
             programmer.Expect("< 040B", line => line.StartsWith("< 040B") && line.Contains("4261686E"));
         }
+
+        [Fact]
+        public void IntelliDriveKeyPutUnderTheConsistAddressSetsItsCv21Bit()
+        {
+            // The app's database, then the IntelliDrive the programmer found, as BaseDecoder.Load wraps it; its key F1 put
+            // under the consist address.
+            BrilaTor.Models.App.DatabaseConnect(new SQLite.SQLiteAsyncConnection(Path.Combine(Path.GetTempPath(), "pritedor-intellidrive-" + Guid.NewGuid().ToString("N") + ".db3"))).Wait();
+            var locomotive = new BrilaTor.Models.Cars.Locomotive(new BrilaTor.Models.CommandStations.VirtualCommandStation(), "3");
+            var intelliDrive = new BrilaTor.Models.Decoders.DecoderModels.ZendalixIntelliDrive(locomotive, null);
+            var f1 = ((PriteDor.Models.Implementions.ZendalixIntelliDrive)PriteDor.Models.Implementions.BaseDecoder.Load(intelliDrive)).GetFunctionKeys().Single(k => k.Number == 1);
+            f1.IsControlledByConsistAddress = true;
+
+            Assert.True(f1.IsControlledByConsistAddress);
+            Assert.Equal((byte?)1, intelliDrive.GetConfigurationVariable(0, 0, 21, BrilaTor.Enums.eConfigurationVariableType.Bit0).Value);
+        }
     }
 }

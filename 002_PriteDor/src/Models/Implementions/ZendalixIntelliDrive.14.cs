@@ -198,7 +198,7 @@ namespace PriteDor.Models.Implementions
             {
                 // The type is rebuilt from two single bits: bit 5 gives 1 and bit 6 gives 2. For
                 // example, bit 5 clear and bit 6 set give type 2, and both set give type 3.
-                get => (eFunctionType)((byte)0 | (byte)FunctionRailComType5ConfigurationVariable.Value | (byte)(FunctionRailComType6ConfigurationVariable.Value << 1));
+                get => (eFunctionType)((byte)0 | (byte)(FunctionRailComType5ConfigurationVariable.Value ?? FunctionRailComType5ConfigurationVariable.DefaultValue) | (byte)((FunctionRailComType6ConfigurationVariable.Value ?? FunctionRailComType6ConfigurationVariable.DefaultValue) << 1));
                 set
                 {
                     // Only the two lowest bits of the type are stored. Any higher bits are
@@ -687,8 +687,8 @@ namespace PriteDor.Models.Implementions
                 {
                     if (CanControlledByConsistAddress)
                     {
-                        // The setter writes 0 for true and 1 for false.
-                        IsControlledByConsistAddressConfigurationVariable.Value = (byte)(value ? 0 : 1);
+                        // The setter writes 1 for true and 0 for false.
+                        IsControlledByConsistAddressConfigurationVariable.Value = (byte)(value ? 1 : 0);
                     }
                     // The change notification is raised even when the key has no consist bit.
                     OnPropertyChanged();
@@ -736,9 +736,9 @@ namespace PriteDor.Models.Implementions
                 {
                     if (CanControlledByConsistAddressBackwards)
                     {
-                        // The setter writes 0 for true and 1 for false, the same way as the
+                        // The setter writes 1 for true and 0 for false, the same way as the
                         // forwards flag.
-                        IsControlledByConsistAddressBackwardsConfigurationVariable.Value = (byte)(value ? 0 : 1);
+                        IsControlledByConsistAddressBackwardsConfigurationVariable.Value = (byte)(value ? 1 : 0);
                     }
                     OnPropertyChanged();
                 }
