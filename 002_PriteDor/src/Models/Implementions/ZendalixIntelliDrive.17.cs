@@ -99,11 +99,10 @@ namespace PriteDor.Models.Implementions
             private void Outs_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
             {
                 //Everything is off
-                if (!(e.NewItems is null))
+                if (!(e.NewItems is null) || !(e.OldItems is null))
                 {
                     // Every flag variable is cleared first and then set again from the full
-                    // current lists, so removals are covered by the rebuild that follows an
-                    // addition.
+                    // current lists, so additions and removals are both covered by the rebuild.
                     AUX0_FRONTConfigurationVariable.Value = 0;
                     AUX0_REARConfigurationVariable.Value = 0;
                     AUX1ConfigurationVariable.Value = 0;
@@ -206,9 +205,9 @@ namespace PriteDor.Models.Implementions
                                 AUX2ConfigurationVariable.Value = 1;
                             else
                                 StagingConfigurationVariable.Value = 1;
-                            // Returning here ends both loops, so any logical output still to come
-                            // after Staging is left at the cleared value set above.
-                            return;
+                            // Processing continues with any logical output still to come after
+                            // Staging.
+                            continue;
                         }
                     }
                 }
