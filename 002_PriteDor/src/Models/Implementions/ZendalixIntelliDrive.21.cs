@@ -30,6 +30,7 @@ namespace PriteDor.Models.Implementions
                     // A null value means the key is being removed from this mapping. The next
                     // branch handles the first assignment, where the stored key is null, and the
                     // last branch handles a change between two keys.
+                    if (value == null && functionKey == null) return;
                     if (value == null)
                     {
                         // Clearing the key returns each slot that pointed at it to the unassigned
