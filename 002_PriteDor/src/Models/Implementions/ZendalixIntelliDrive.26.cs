@@ -83,10 +83,9 @@ namespace PriteDor.Models.Implementions
             {
                 bool onsOffsChanged = false;
 
-                // The block runs only when items were added. A pure removal has no NewItems, so
-                // co-processor lines for removed connectors are cleaned up only on a later event
-                // that also adds items.
-                if (e.NewItems != null)
+                // The block runs when items were added or removed. Co-processor lines for removed
+                // connectors are cleaned up first, and new lines are filled only for added items.
+                if (e.NewItems != null || e.OldItems != null)
                 {
                     // remove locomotive processor mappings for removed connectors 
                     List<SolderaLocoProcessorFunctionMapping> removedItems = new List<SolderaLocoProcessorFunctionMapping>();
@@ -111,7 +110,7 @@ namespace PriteDor.Models.Implementions
                         LocoMappingLines.Remove(removedItems[rii]);
                     }
 
-                    if (Decoder.LocoProcessor.HasLocoProcessor)
+                    if (Decoder.LocoProcessor.HasLocoProcessor && e.NewItems != null)
                     {
                         // Every added item is cast to eConnectorName, so an added item of another
                         // type throws InvalidCastException here.
