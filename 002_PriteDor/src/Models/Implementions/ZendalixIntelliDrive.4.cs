@@ -133,7 +133,10 @@ namespace PriteDor.Models.Implementions
                 {
                     fileData.Add("-");
                     fileData.Add("-");
-                    fileData.Add(cvSusiBank);
+                    if (susi != null)
+                    {
+                        fileData.Add(cvSusiBank);
+                    }
                 }
                 else
                 {
@@ -287,7 +290,7 @@ namespace PriteDor.Models.Implementions
         {
             CancellationTokenSource cts = new CancellationTokenSource();
 
-            Task.Run(async () =>
+            Task task = Task.Run(async () =>
             {
                 // Swapping works on complex mapping lines, so simple mapping is converted first.
                 if (IsComplexMappingEnabled == false)
@@ -406,11 +409,13 @@ namespace PriteDor.Models.Implementions
                 // Signals the waiting caller that the swap has finished.
                 cts.Cancel();
             });
+            task.ContinueWith(t => cts.Cancel());
 
             WaitHandle.WaitAll(new WaitHandle[]
             {
                 cts.Token.WaitHandle
             });
+            task.GetAwaiter().GetResult();
         }
         #endregion
     }
