@@ -507,9 +507,9 @@ namespace PriteDor.Models.Implementions
             // after all the simple CVs have been read, because it removes outputs those CVs added.
             var cv113 = Decoder.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType.Byte8, "Ausschalten des Funktionsausgänge in Fahrtrichtung vorwärts", "0: Ausgang ein, 1: Ausgang aus", 0);
 
-            // A missing CV113 is treated as 0xff, which removes AUX1 to AUX7 from every forward
+            // A missing CV113 is treated as 0, which keeps all outputs on in every forward
             // list.
-            byte cv113val = cv113.Value.HasValue ? cv113.Value.Value : (byte)0xff;
+            byte cv113val = cv113.Value.HasValue ? cv113.Value.Value : (byte)0;
 
             // Bit 0 is never consulted here, so AUX0 outputs are never removed. Remove only drops
             // the first occurrence when an output was added more than once.
@@ -553,10 +553,10 @@ namespace PriteDor.Models.Implementions
 
 
             // CV114 works like CV113 but for the backward direction. A missing value is likewise
-            // treated as 0xff.
+            // treated as 0.
             var cv114 = Decoder.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType.Byte8, "Ausschalten des Funktionsausgänge in Fahrtrichtung rückwärts", "0: Ausgang ein, 1: Ausgang aus", 0);
 
-            byte cv114val = cv114.Value.HasValue ? cv114.Value.Value : (byte)0xff;
+            byte cv114val = cv114.Value.HasValue ? cv114.Value.Value : (byte)0;
 
             for (byte i = 0; i < 29; i++)
             {
