@@ -105,8 +105,8 @@ namespace PriteDor.Models.Implementions
       get => new ConfigurationVariable[] { new ConfigurationVariable(SmokeUnitWaitingTime130_4TimeConfigurationVariable, true), new ConfigurationVariable(SmokeUnitWaitingTime130_5TimeConfigurationVariable, true), new ConfigurationVariable(SmokeUnitWaitingTime130_6TimeConfigurationVariable, true), new ConfigurationVariable(SmokeUnitWaitingTime130_7TimeConfigurationVariable, true) };
     }
 
-    // Four bits can hold no more than 15, but the upper limit offered for this setting is 63.
-    public uint SmokeUnitWaitingTimeMaximum { get => 63; }
+    // Four bits can hold no more than 15, which is the upper limit offered for this setting.
+    public uint SmokeUnitWaitingTimeMaximum { get => 15; }
     public double SmokeUnitWaitingTimeMultiplier { get => 0.2; }
 
     public bool HasSmokeUnitStartingTime { get => true; }
