@@ -657,5 +657,20 @@ namespace PriteDor.Tests
             Assert.True(f1.IsControlledByConsistAddress);
             Assert.Equal((byte?)1, intelliDrive.GetConfigurationVariable(0, 0, 21, BrilaTor.Enums.eConfigurationVariableType.Bit0).Value);
         }
+
+        [Fact]
+        public void IntelliDriveServo1TakenOffKeepsServo2OnAux7()
+        {
+            BrilaTor.Models.App.DatabaseConnect(new SQLite.SQLiteAsyncConnection(Path.Combine(Path.GetTempPath(), "pritedor-intellidrive-" + Guid.NewGuid().ToString("N") + ".db3"))).Wait();
+            var locomotive = new BrilaTor.Models.Cars.Locomotive(new BrilaTor.Models.CommandStations.VirtualCommandStation(), "3");
+            var decoder = (PriteDor.Models.Implementions.ZendalixIntelliDrive)PriteDor.Models.Implementions.BaseDecoder.Load(new BrilaTor.Models.Decoders.DecoderModels.ZendalixIntelliDrive(locomotive, null));
+            // Both servos on the IntelliDrive's one servo byte: servo 2 on AUX7, servo 1 on SUSICLK (0x81).
+            decoder.Servo2MappedToConnector = BrilaTor.Enums.eConnectorPhysical.AUX7;
+            decoder.Servo1MappedToConnector = BrilaTor.Enums.eConnectorPhysical.SUSICLK;
+
+            // Servo 1 taken off its output: servo 2 stays on AUX7.
+            decoder.Servo1MappedToConnector = BrilaTor.Enums.eConnectorPhysical.None;
+            Assert.Equal(BrilaTor.Enums.eConnectorPhysical.AUX7, decoder.Servo2MappedToConnector);
+        }
     }
 }

@@ -107,11 +107,17 @@ namespace PriteDor.Models.Implementions
                 }
                 else
                 {
-                    // Only 0xC0 keeps servo 2 (on AUX7, as 0x80). Every other value, including
-                    // 0x01, 0x41 and 0x81, is written as 0x00, so servo 2 ends up unassigned as
+                    // 0xC0 and 0x81 keep servo 2 (on AUX7, as 0x80). Every other value, including
+                    // 0x01 and 0x41, is written as 0x00, so servo 2 ends up unassigned as
                     // well.
                     switch (ServoConnectorConfigurationVariable.Value ?? 0xFF)
                     {
+                        case 0x81:
+                            {
+                                ServoConnectorConfigurationVariable.Value = 0x80;
+                                break;
+                            }
+
                         case 0x40:
                             {
                                 ServoConnectorConfigurationVariable.Value = 0x00; // kein Servo
@@ -577,10 +583,16 @@ namespace PriteDor.Models.Implementions
                 }
                 else
                 {
-                    // Only 0xC0 keeps servo 1 (on AUX6, as 0x40). Every other value, including
-                    // 0x01, 0x41 and 0x81, is written as 0x00, so servo 1 is cleared as well.
+                    // 0xC0 and 0x41 keep servo 1 (on AUX6, as 0x40). Every other value, including
+                    // 0x01 and 0x81, is written as 0x00, so servo 1 is cleared as well.
                     switch (ServoConnectorConfigurationVariable.Value ?? 0xFF)
                     {
+                        case 0x41:
+                            {
+                                ServoConnectorConfigurationVariable.Value = 0x40;
+                                break;
+                            }
+
                         case 0x80:
                             {
                                 ServoConnectorConfigurationVariable.Value = 0x00; // kein Servo
