@@ -854,8 +854,8 @@ namespace PriteDor.Models.Implementions
         /// <returns>Returns the intellimatic programs.</returns>
         public IIntellimaticProgram[] GetIntellimaticPrograms()
         {
-            // The cache must exist before AddIntellimaticProgram or RemoveIntellimaticProgram
-            // touch intellimaticPrograms, as neither of them initialises it.
+            // The cache must exist before RemoveIntellimaticProgram touches
+            // intellimaticPrograms, as it does not initialise it.
             InitIntellimaticPrograms();
             // A copy of the list is returned, so callers cannot add or remove programs through the
             // array; they must use the add and remove methods.
@@ -872,6 +872,7 @@ namespace PriteDor.Models.Implementions
             // The name uses the current count plus one, so after a removal a new program can take
             // the same name as an existing one, e.g. removing "Programm 1" of two and adding gives
             // a second "Programm 2".
+            InitIntellimaticPrograms();
             IntellimaticProgram intellimaticProgram = new IntellimaticProgram(this)
             {
                 Name = string.Format("Programm {0}", intellimaticPrograms.Count + 1)
@@ -886,16 +887,16 @@ namespace PriteDor.Models.Implementions
         /// <param name="intellimaticProgram"></param>
         public void RemoveIntellimaticProgram(IIntellimaticProgram intellimaticProgram)
         {
-            // Programs are matched by Name, not by reference, so every program sharing the given
-            // name is a candidate for removal.
+            // Programs are matched by reference, not by Name, so only the given program is
+            // removed even when other programs share its name.
             for (int i = 0; i < intellimaticPrograms.Count; i++)
             {
-                if (intellimaticPrograms[i].Name == intellimaticProgram.Name)
+                if (ReferenceEquals(intellimaticPrograms[i], intellimaticProgram))
                 {
-                    // Removing inside the forward loop shifts the next item into index i, which
-                    // the loop then skips; with two adjacent equal names only the first is removed
-                    // per call.
-                    intellimaticPrograms.Remove(intellimaticPrograms[i]);
+                    // Only one entry can be the given program, so the loop stops after removing
+                    // it.
+                    intellimaticPrograms.RemoveAt(i);
+                    break;
                 }
             }
         }
