@@ -26,10 +26,11 @@ namespace PriteDor.ViewModels.AnalogConfiguration
         }
         public ICommand ResetButtonClicked { get; private set; }
         /// <summary>
-        /// Assumes AnalogObject is set; if it is null, this throws a null reference.
+        /// Does nothing if AnalogObject is null.
         /// </summary>
         public void OnResetButtonClicked()
         {
+            if (AnalogObject == null) return;
             AnalogObject.IsDirectCurrentIsEngineControlUnitEnabledFactoryReset();
             AnalogObject.DirectCurrentUsePIDFactoryReset();
             AnalogObject.DirectCurrentUseSXFactoryReset();
