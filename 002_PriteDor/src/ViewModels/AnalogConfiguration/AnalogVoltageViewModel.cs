@@ -30,11 +30,11 @@ namespace PriteDor.ViewModels.AnalogConfiguration
         /// </summary>
         public ICommand ResetButtonClicked { get; private set; }
         /// <summary>
-        /// Assumes EngineObject is set; if the constructor rejected the object, this throws a null
-        /// reference.
+        /// Does nothing when the constructor rejected the object and EngineObject is null.
         /// </summary>
         public void OnResetButtonClicked()
         {
+            if (EngineObject == null) return;
             // All nine values are reset together, because the visibility of each field depends on
             // the selected mode and on the other flags.
             EngineObject.UseMotorControlTheoryAnalogNoSpeedFactoryReset();
