@@ -88,7 +88,7 @@ namespace PriteDor.ViewModels.AutomaticMode
             get
             {
                 // Loaded once. A null result is not cached, so GetEquipmentSensors is called again
-                // on every read, and the HasSensorN checks would throw on a null array.
+                // on every read, and the HasSensorN checks treat a null array as no sensors.
                 if (this.sensors == null)
                 {
                     this.sensors = this.CurrentObject.GetEquipmentSensors();
@@ -133,7 +133,7 @@ namespace PriteDor.ViewModels.AutomaticMode
         /// </summary>
         public bool HasSensor1
         {
-            get => this.Sensors.Length > 0;
+            get => this.Sensors?.Length > 0;
         }
         #region Name
         public bool HasSensor1Name
@@ -276,7 +276,7 @@ namespace PriteDor.ViewModels.AutomaticMode
 
         public bool HasSensor2
         {
-            get => this.Sensors.Length > 1;
+            get => this.Sensors?.Length > 1;
         }
         #region Name
         public bool HasSensor2Name
@@ -412,7 +412,7 @@ namespace PriteDor.ViewModels.AutomaticMode
 
         public bool HasSensor3
         {
-            get => this.Sensors.Length > 2;
+            get => this.Sensors?.Length > 2;
         }
         #region Name
         public bool HasSensor3Name
@@ -548,7 +548,7 @@ namespace PriteDor.ViewModels.AutomaticMode
 
         public bool HasSensor4
         {
-            get => this.Sensors.Length > 3;
+            get => this.Sensors?.Length > 3;
         }
         #region Name
         public bool HasSensor4Name
