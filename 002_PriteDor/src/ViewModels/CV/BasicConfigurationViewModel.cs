@@ -129,7 +129,14 @@ namespace PriteDor.ViewModels.CV
 					Device.BeginInvokeOnMainThread(() => { App.OnRemoveHud(this, new System.EventArgs()); });
 					await Task.Delay(300).ConfigureAwait(true);
 				}
-			});
+			}).ContinueWith((t) =>
+			{
+				Device.BeginInvokeOnMainThread(async () =>
+				{
+					App.OnRemoveHud(this, new System.EventArgs());
+					await Application.Current.MainPage.DisplayAlert(Translation.GetTranslation("title.basicConfiguration"), t.Exception.GetBaseException().Message, "OK");
+				});
+			}, TaskContinuationOptions.OnlyOnFaulted);
 		}
 
 		/// <summary>
@@ -333,6 +340,7 @@ namespace PriteDor.ViewModels.CV
 								// WriteChangedConfigurationVariables picks it up as a changed
 								// value.
 								o.RailComLocomotiveName = value;
+								Device.BeginInvokeOnMainThread(() => { this.OnPropertyChanged("CarName"); });
 								await ((this.CurrentObject as BaseDecoder).Decoder as BrilaTor.Models.Abstracts.iDecoder).WriteChangedConfigurationVariables().ConfigureAwait(true);
 								await Task.Delay(1000).ConfigureAwait(true);
 
@@ -347,11 +355,21 @@ namespace PriteDor.ViewModels.CV
 							else
 							{
 								o.RailComLocomotiveName = value;
+								Device.BeginInvokeOnMainThread(() => { this.OnPropertyChanged("CarName"); });
 							}
-						});
+						}).ContinueWith((t) =>
+						{
+							Device.BeginInvokeOnMainThread(async () =>
+							{
+								App.OnRemoveHud(this, new System.EventArgs());
+								await Application.Current.MainPage.DisplayAlert(Translation.GetTranslation("title.basicConfiguration"), t.Exception.GetBaseException().Message, "OK");
+							});
+						}, TaskContinuationOptions.OnlyOnFaulted);
 					}
-
-					this.OnPropertyChanged("CarName");
+					else
+					{
+						this.OnPropertyChanged("CarName");
+					}
 				}
 				catch (System.Exception)
 				{
