@@ -172,6 +172,8 @@ namespace PriteDor.ViewModels.CV
             {
                 ConfigurationVariable = configurationVariable;
 
+                ValueBin0ToggleCommand = new Command(() => ExecuteValueBin0ToggleCommand());
+
                 isLoaded = true;
 
                 // The title is the index, or index and bit, e.g. "29.3" for bit 3 of CV29.
@@ -304,7 +306,11 @@ namespace PriteDor.ViewModels.CV
                 }
                 set
                 {
+                    ConfigurationVariable.Value = value;
                     OnPropertyChanged(nameof(CvValue));
+                    OnPropertyChanged(nameof(ValueDec));
+                    OnPropertyChanged(nameof(ValueHex));
+                    OnPropertyChanged(nameof(ValueBin0));
                 }
             }
             public string ValueDec
@@ -336,7 +342,7 @@ namespace PriteDor.ViewModels.CV
                     // a value above FF fails to parse and is ignored.
                     if (byte.TryParse(value, NumberStyles.HexNumber, null, out byte res))
                     {
-                        SetProperty(ref cvValue, res);
+                        CvValue = res;
                     }
                 }
             }
