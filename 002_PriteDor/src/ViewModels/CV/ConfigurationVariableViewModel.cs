@@ -392,7 +392,7 @@ namespace PriteDor.ViewModels.CV
                 if (this.IsLoaded)
                 {
                     this.firstCommandExecute = true;
-                    if (this.Cars.Length > value)
+                    if (value >= 0 && this.Cars.Length > value)
                     {
                         this.SelectedManagedCar = this.Cars[value];
                     }
@@ -412,10 +412,10 @@ namespace PriteDor.ViewModels.CV
         private async void ExecuteReadCvCommand()
         {
             // Convert input to correct bytes
-            byte cv31 = (byte)(int.Parse("0" + this.Cv31Entry));
-            byte cv32 = (byte)(int.Parse("0" + this.Cv32Entry));
-            byte cv1021 = (byte)(int.Parse("0" + this.Cv1021Entry));
-            ushort cvIndex = (ushort)(int.Parse("0" + this.CvIndex));
+            byte cv31 = (byte)(ParseEntry(this.Cv31Entry));
+            byte cv32 = (byte)(ParseEntry(this.Cv32Entry));
+            byte cv1021 = (byte)(ParseEntry(this.Cv1021Entry));
+            ushort cvIndex = (ushort)(ParseEntry(this.CvIndex));
             // CV numbering starts at 1, so an empty or zero index reads CV 1.
             if(cvIndex == 0)
             {
@@ -731,11 +731,18 @@ namespace PriteDor.ViewModels.CV
         /// </summary>
         private async void ExecuteWriteCvCommand()
         {
+            // An entry that is not a number writes nothing, rather than writing to CV 0 or to page,
+            // bank or SUSI bank 0.
+            if (!int.TryParse("0" + this.Cv31Entry, out _) || !int.TryParse("0" + this.Cv32Entry, out _) || !int.TryParse("0" + this.Cv1021Entry, out _) || !int.TryParse("0" + this.CvIndex, out _))
+            {
+                return;
+            }
+
             // Convert input to correct bytes
-            byte cv31 = (byte)(int.Parse("0" + this.Cv31Entry));
-            byte cv32 = (byte)(int.Parse("0" + this.Cv32Entry));
-            byte cv1021 = (byte)(int.Parse("0" + this.Cv1021Entry));
-            ushort cvIndex = (ushort)(int.Parse("0" + this.CvIndex));
+            byte cv31 = (byte)(ParseEntry(this.Cv31Entry));
+            byte cv32 = (byte)(ParseEntry(this.Cv32Entry));
+            byte cv1021 = (byte)(ParseEntry(this.Cv1021Entry));
+            ushort cvIndex = (ushort)(ParseEntry(this.CvIndex));
 
             // CvValue is a byte, so this round-trip through text gives the same byte back. An
             // entry the hardware field rejects never reaches here.
@@ -940,6 +947,12 @@ namespace PriteDor.ViewModels.CV
                     ReadCvCommand.Execute(null);
                 }
             }
+        }
+
+        private static int ParseEntry(string text)
+        {
+            int result;
+            return int.TryParse("0" + text, out result) ? result : 0;
         }
 
         /// <summary>
@@ -1361,19 +1374,19 @@ namespace PriteDor.ViewModels.CV
                         string cvIndex4 = string.Empty;
 
                         // Get entered address
-                        ushort index = (ushort)(int.Parse("0" + this.CvIndex));
+                        ushort index = (ushort)(ParseEntry(this.CvIndex));
 
                         // Susi Decoder
                         if (this.IsCvSusi)
                         {
-                            byte cvBank = (byte)(int.Parse("0" + this.Cv1021Entry));
+                            byte cvBank = (byte)(ParseEntry(this.Cv1021Entry));
                             cvIndex = string.Format("{0},{1}", cvBank, index);
                         }
                         // XPOM Decoder needs Cv31, Cv32 and four following indexes
                         else if (this.IsProgramingMethodXpom)
                         {
-                            byte cv29 = (byte)(int.Parse("0" + this.Cv31Entry));
-                            byte cv30 = (byte)(int.Parse("0" + this.Cv32Entry));
+                            byte cv29 = (byte)(ParseEntry(this.Cv31Entry));
+                            byte cv30 = (byte)(ParseEntry(this.Cv32Entry));
                             cvIndex = string.Format("{0},{1},{2}", cv29, cv30, index);
                             cvIndex2 = string.Format("{0},{1},{2}", cv29, cv30, index + 1);
                             cvIndex3 = string.Format("{0},{1},{2}", cv29, cv30, index + 2);
@@ -1382,8 +1395,8 @@ namespace PriteDor.ViewModels.CV
                         // Normal decoder
                         else
                         {
-                            byte cv31 = (byte)(int.Parse("0" + this.Cv31Entry));
-                            byte cv32 = (byte)(int.Parse("0" + this.Cv32Entry));
+                            byte cv31 = (byte)(ParseEntry(this.Cv31Entry));
+                            byte cv32 = (byte)(ParseEntry(this.Cv32Entry));
                             cvIndex = string.Format("{0},{1},{2}", cv31, cv32, index);
                         }
 
@@ -1432,19 +1445,19 @@ namespace PriteDor.ViewModels.CV
                     string cvIndex4 = string.Empty;
 
                     // Get entered address
-                    ushort index = (ushort)(int.Parse("0" + this.CvIndex));
+                    ushort index = (ushort)(ParseEntry(this.CvIndex));
 
                     // Susi Decoder
                     if (this.IsCvSusi)
                     {
-                        byte cvBank = (byte)(int.Parse("0" + this.Cv1021Entry));
+                        byte cvBank = (byte)(ParseEntry(this.Cv1021Entry));
                         cvIndex = string.Format("{0},{1}", cvBank, index);
                     }
                     // XPOM Decoder needs Cv31, Cv32 and four following indexes
                     else if (this.IsProgramingMethodXpom)
                     {
-                        byte cv29 = (byte)(int.Parse("0" + this.Cv31Entry));
-                        byte cv30 = (byte)(int.Parse("0" + this.Cv32Entry));
+                        byte cv29 = (byte)(ParseEntry(this.Cv31Entry));
+                        byte cv30 = (byte)(ParseEntry(this.Cv32Entry));
                         cvIndex = string.Format("{0},{1},{2}", cv29, cv30, index);
                         cvIndex2 = string.Format("{0},{1},{2}", cv29, cv30, index + 1);
                         cvIndex3 = string.Format("{0},{1},{2}", cv29, cv30, index + 2);
@@ -1453,8 +1466,8 @@ namespace PriteDor.ViewModels.CV
                     // Normal decoder
                     else
                     {
-                        byte cv31 = (byte)(int.Parse("0" + this.Cv31Entry));
-                        byte cv32 = (byte)(int.Parse("0" + this.Cv32Entry));
+                        byte cv31 = (byte)(ParseEntry(this.Cv31Entry));
+                        byte cv32 = (byte)(ParseEntry(this.Cv32Entry));
                         cvIndex = string.Format("{0},{1},{2}", cv31, cv32, index);
                     }
 
