@@ -31,8 +31,8 @@ namespace PriteDor.ViewModels.CV
         }
 
         /// <summary>
-        /// The whole export is wrapped so that any exception ends the command quietly instead of
-        /// crashing an async void handler. The user gets no message in that case.
+        /// The whole export is wrapped so that any exception ends the command instead of
+        /// crashing an async void handler. The overlay is removed and the error is shown.
         /// </summary>
         async void OnExportCommand()
         {
@@ -79,8 +79,12 @@ namespace PriteDor.ViewModels.CV
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs());
+                var page = Xamarin.Forms.Application.Current?.MainPage;
+                if (page != null)
+                    await page.DisplayAlert(Title, ex.Message, "OK");
             }
         }
     }
