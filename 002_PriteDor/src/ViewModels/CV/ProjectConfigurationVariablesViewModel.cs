@@ -496,6 +496,21 @@ namespace PriteDor.ViewModels.CV
                 ValueBin5ToggleCommand = new Command(() => ExecuteValueBin5ToggleCommand());
                 ValueBin6ToggleCommand = new Command(() => ExecuteValueBin6ToggleCommand());
                 ValueBin7ToggleCommand = new Command(() => ExecuteValueBin7ToggleCommand());
+
+                ConfigurationVariableSusi.PropertyChanged += (sender, e) =>
+                {
+                    cvValue = ConfigurationVariableSusi.Value;
+                    OnPropertyChanged("ValueDec");
+                    OnPropertyChanged("ValueHex");
+                    OnPropertyChanged("ValueBin0");
+                    OnPropertyChanged("ValueBin1");
+                    OnPropertyChanged("ValueBin2");
+                    OnPropertyChanged("ValueBin3");
+                    OnPropertyChanged("ValueBin4");
+                    OnPropertyChanged("ValueBin5");
+                    OnPropertyChanged("ValueBin6");
+                    OnPropertyChanged("ValueBin7");
+                };
             }
 
             public bool HasCV31 { get { return false; } }
@@ -543,7 +558,7 @@ namespace PriteDor.ViewModels.CV
                     return cvValue.GetValueOrDefault();
                 }
                 // This row refreshes its own cache and raises every value view in the setter. It
-                // does not listen to the model's PropertyChanged.
+                // also listens to the model's PropertyChanged for changes made elsewhere.
                 set
                 {
                     ConfigurationVariableSusi.Value = value;
