@@ -165,7 +165,10 @@ namespace PriteDor.ViewModels.CommandStation {
 			set {
 				// Setters ignore values until IsLoaded, so bindings that fire while the page is
 				// loading do not overwrite the fields.
-				if (IsLoaded) SetProperty(ref wiFiName, value);
+				if (IsLoaded) {
+					SetProperty(ref wiFiName, value);
+					OnPropertyChanged(nameof(this.CanConnectToWiFi));
+				}
 			}
 		}
 
