@@ -672,5 +672,27 @@ namespace PriteDor.Tests
             decoder.Servo1MappedToConnector = BrilaTor.Enums.eConnectorPhysical.None;
             Assert.Equal(BrilaTor.Enums.eConnectorPhysical.AUX7, decoder.Servo2MappedToConnector);
         }
+
+        [Fact]
+        public void WriteToDecoderClosesItsProgressForADecoderTheCatalogueLacks()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            // A decoder of manufacturer 162 with firmware 12, a model the catalogue has no entry for.
+            string decoder = Path.Combine(Path.GetTempPath(), "pritedor-unknown-decoder-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(decoder, "1-256=0\n0.255.257-512=0\n1=3\n7=12\n8=162\n29=6\n");
+            using var programmer = new StandIn(decoder);
+            StartAtWelcome(programmer);
+            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
+            Run(() => BrilaTor.Helpers.AsyncHelpers.RunSync(() => BrilaTor.Models.DataStore.DecoderModel.GetDecoderModels()).Length >= 5);
+            var file = new BrilaTor.Files.LocomotiveProgrammingFile(BrilaTor.Enums.eDecoderModel.SolderaFunctionDecoder8_5_9);
+            ProjectFileFlowTests.OpenProject(ProjectFileFlowTests.NewProjectFile(file.Json));
+            Run(() => AndroidScreen.CurrentPage is MainPage);
+            ((IMenuItemController)((MainPage)AndroidScreen.CurrentPage).ToolbarItems.Single(t => t.Text == "toolbar.saveLoco")).Activate();
+
+            // The decoder read: its details shown with the progress closed.
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CommandStation.WriteProjectToDecoderPage page && page.ViewModel.HasDecoderDetails, 120);
+            Assert.IsType<PriteDor.Views.CommandStation.WriteProjectToDecoderPage>(AndroidScreen.CurrentPage);
+        }
     }
 }

@@ -221,9 +221,13 @@ namespace PriteDor.ViewModels.CommandStation
                         }
 
                         ManufacturerId = decoderDetail.ManufacturerId;
-                        // int.Parse throws if the decoder reports an empty or non-decimal id. In
-                        // the SUSI branch the same id is read as hex instead.
-                        var manufacturer = await NmraManufacturer.GetNmraManufacturer(int.Parse(ManufacturerId));
+                        // The id is read as decimal first and as hex otherwise; an id that is
+                        // neither leaves the name empty. In the SUSI branch the id is read as hex.
+                        int manufacturerNumber;
+                        var manufacturer = (int.TryParse(ManufacturerId, out manufacturerNumber)
+                                            || int.TryParse(ManufacturerId, System.Globalization.NumberStyles.HexNumber, null, out manufacturerNumber))
+                            ? await NmraManufacturer.GetNmraManufacturer(manufacturerNumber)
+                            : null;
                         ManufacturerName = manufacturer == null ? string.Empty : $"{manufacturer.Name}, {manufacturer.Country}";
                         Model = decoderDetail.Model;
                         Product = decoderDetail.Product;
@@ -423,7 +427,7 @@ namespace PriteDor.ViewModels.CommandStation
                             // XP 5.1
                             if ((Project as ProjectFile).DecoderInternal is DrateViaDecoderXP5_1)
                             {
-                                if (decoderDetail.DatabaseEntry.Class.Equals(DecoderModel.ClassType.PowerUpNow.ToString()))
+                                if (decoderDetail.DatabaseEntry?.Class.Equals(DecoderModel.ClassType.PowerUpNow.ToString()) == true)
                                 {
                                     // A plug that matches the project's plug is always allowed.
                                     // The numeric codes below (999, 652, 65816) add further
@@ -456,7 +460,7 @@ namespace PriteDor.ViewModels.CommandStation
                             {
                                 // Projects other than XP5_1 accept only decoders that are not
                                 // PowerUpNow. Their extra plug pairs use decoder code 65822.
-                                if (!decoderDetail.DatabaseEntry.Class.Equals(DecoderModel.ClassType.PowerUpNow.ToString()))
+                                if (decoderDetail.DatabaseEntry?.Class.Equals(DecoderModel.ClassType.PowerUpNow.ToString()) == false)
                                 {
                                     if (decoderDetail.ConnectorPlug == (Project as ProjectFile).ConnectorPlug)
                                     {
