@@ -235,8 +235,7 @@ namespace PriteDor.ViewModels.CommandStation
       await Task.Delay(1000);
 
       var cvWriteOk = true;
-      // Each class writes the block type it uses in the repair-info step. IntelliDrive2FD has no
-      // case here, so it ends in the default branch and reports failure.
+      // Each class writes the block type it uses in the repair-info step.
       switch (decoderModel.Class)
       {
         case "IntelliDrive2":
@@ -269,6 +268,7 @@ namespace PriteDor.ViewModels.CommandStation
           }
           break;
         case "IntelliDrive2smallLowVoltage":
+        case "IntelliDrive2FD":
           {
             var writeOk = await commandStation.UpdateRailCvDefaultBlockWrite(eDrateViaProgrammerUpdateRailCvBlockType.v1SmallCarsLowVoltageCancelKeepAlive, cvBlockDefault.ToArray(), progressState, true);
             if (!writeOk)
