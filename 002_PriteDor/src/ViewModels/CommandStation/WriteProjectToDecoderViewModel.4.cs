@@ -158,6 +158,7 @@ namespace PriteDor.ViewModels.CommandStation
                         // This starts at 0 because discovery already wrote page 0 to CV 1021.
                         // Entries on page 0 therefore need no page write before them.
                         byte lastPage = 0;
+                        bool allWritten = true;
                         for (var i = 0; i < cvs.Length; i++)
                         {
                             var cv = (ushort)(cvs[i].Key & 0xffff);
@@ -173,8 +174,8 @@ namespace PriteDor.ViewModels.CommandStation
                                 {
                                     if ((projectFile.DecoderInternal as BaseDecoder).Decoder.IsSupportingSusiOverPom)
                                     {
-                                        // A failed page write is ignored, and later CVs are still
-                                        // written to whatever page is active.
+                                        // A failed page write skips this entry, and the page is
+                                        // written again before the next one.
                                         await SmartProgrammer.CommandStation.DccConfigurationVariablePomModeWrite(0, 1021, page);
                                     }
                                     else
@@ -183,7 +184,11 @@ namespace PriteDor.ViewModels.CommandStation
                                     }
                                 }
                                 catch (Exception e)
-                                { }
+                                {
+                                    // Only an entry in the written range is lost.
+                                    if (cv > 979 && cv < 1020) allWritten = false;
+                                    continue;
+                                }
                                 lastPage = page;
                             }
 
@@ -204,6 +209,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 }
                                 catch (Exception e)
                                 {
+                                    allWritten = false;
                                 }
                                 await Task.Delay(100);
                             }
@@ -221,7 +227,7 @@ namespace PriteDor.ViewModels.CommandStation
                         // completion.
                         await Task.Delay(5000);
 
-                        response.SetResult(true);
+                        response.SetResult(allWritten);
                     }
                     else
                     {
@@ -234,7 +240,7 @@ namespace PriteDor.ViewModels.CommandStation
                     // written.
                     response.SetResult(true);
                 }
-            });
+            }).ContinueWith(t => response.TrySetResult(false), TaskContinuationOptions.OnlyOnFaulted);
 
             return await response.Task;
         }
