@@ -137,6 +137,8 @@ else
     await System.Threading.Tasks.Task.Delay(500);
 }
 
+try
+{
 // Example: high 2 and low 7 give 2.7.0.0. System.Version throws if availableFirmware.Version is
 // not a valid version string.
 var deviceImpletented = new System.Version(string.Format("{0}.{1}.0.0", versionHigh, versionLow));
@@ -188,6 +190,12 @@ if (availableVersion > deviceImpletented)
 
 response.SetResult(true);
 hudEventArgs.ShowPercentage = false;
+}
+catch (System.Exception)
+{
+    hudEventArgs.ShowPercentage = false;
+    response.TrySetResult(false);
+}
             }
         }
 
