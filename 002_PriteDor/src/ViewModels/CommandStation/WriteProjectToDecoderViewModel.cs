@@ -1689,11 +1689,11 @@ namespace PriteDor.ViewModels.CommandStation
 
                                             // The answer is compared with translated labels.
                                             // Dismissing the sheet is treated as cancel.
-                                            if(answer.Equals(Translation.GetTranslation("dialog.install")))
+                                            if(string.Equals(answer, Translation.GetTranslation("dialog.install")))
                                             {
                                                 globalCancel = false;
                                             }
-                                            else if(answer.Equals(Translation.GetTranslation("dialog.skip")))
+                                            else if(string.Equals(answer, Translation.GetTranslation("dialog.skip")))
                                             {
                                                 globalCancel = false;
                                                 skipUpdate = true;
@@ -1783,14 +1783,18 @@ namespace PriteDor.ViewModels.CommandStation
                                                         {
                                                             functionOk = await SmartProgrammer.CommandStation
                                                                 .UpdateRailV2UpdateDecoderFirmware(firmwareFile[i].FileData, decoderAddress, progressStateInfo, true);
+                                                            if (!functionOk)
+                                                                break;
                                                         }
 
                                                         if (firmwareFile[i].Name.ToLower().Equals("sub"))
                                                         {
-                                                            // functionOk holds only the last file's result. An
-                                                            // earlier failure can be hidden by a later success.
+                                                            // Any failed file ends the loop, so functionOk stays
+                                                            // false and no later file is written.
                                                             functionOk = await SmartProgrammer
                                                                 .CommandStation.UpdateRailV2WriteFlash(DrateViaProgrammerHex2Pfd.Hex2Pfd(firmwareFile[i].FileData), 0, 118784u, progressStateInfo);
+                                                            if (!functionOk)
+                                                                break;
                                                         }
                                                     }
                                                 }
@@ -1815,6 +1819,12 @@ namespace PriteDor.ViewModels.CommandStation
 
                                             if (globalCancel)
                                             {
+                                                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
+
+                                                Device.BeginInvokeOnMainThread(() => BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs()));
+
+                                                await Task.Delay(100);
+
                                                 Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert(
                                                     Translation.GetTranslation("dialog.updateFirmwareFailedTitle"),
                                                     Translation.GetTranslation("dialog.updateFirmwareFailedMessage"),
