@@ -79,7 +79,7 @@ namespace PriteDor.ViewModels.Common
                         await Task.Delay(300);
                         DrateViaProgrammer.DrateViaProgrammerFound -= DrateViaProgrammer_DrateViaProgrammerFound;
                         DrateViaProgrammer.DiscoverDrateViaProgrammerStop();
-                        SmartProgrammers.Clear();
+                        Device.BeginInvokeOnMainThread(() => SmartProgrammers.Clear());
                     });
 
                     base.IsLoaded = false;
@@ -158,7 +158,7 @@ namespace PriteDor.ViewModels.Common
             DrateViaProgrammer.DrateViaProgrammerFound -= DrateViaProgrammer_DrateViaProgrammerFound;
             DrateViaProgrammer.DiscoverDrateViaProgrammerStop();
             DrateViaProgrammer.ClearAvailableDrateViaProgrammers();
-            SmartProgrammers.Clear();
+            Device.BeginInvokeOnMainThread(() => SmartProgrammers.Clear());
 
             await Task.Delay(100);
 
