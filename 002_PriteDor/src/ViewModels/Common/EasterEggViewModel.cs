@@ -633,6 +633,7 @@ namespace PriteDor.ViewModels.Common
                     // Builds the same packed key as GetFieldColor, so for coordinates 0 to 19 the
                     // lookups there find these entries.
                     fieldColor.Add((uint)((x << 16) + y), (Color)Xamarin.Forms.Application.Current.Resources["LabelInactive"]);
+                    OnPropertyChanged("Field" + Convert.ToChar(0x41 + x) + (y + 1));
                 }
             }
             if (SnakePositions.Count == 0)
