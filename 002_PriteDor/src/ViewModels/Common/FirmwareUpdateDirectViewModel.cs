@@ -225,8 +225,8 @@ namespace PriteDor.ViewModels.Common
 
                                 var fileBytesMain = await Firmware.GetData();
                                 // The main image is flashed first, then the boot image with the
-                                // second id. The response from the boot flash overwrites the first
-                                // one, so only the second result decides success.
+                                // second id. Both flashes must succeed for the update to count
+                                // as successful.
                                 response = await e.DrateViaProgrammer.CommandStation.UpdateRailV2UpdateDecoderFirmware(fileBytesMain, 12345, progressState);
                                 // OFF 500ms
                                 await System.Threading.Tasks.Task.Delay(500);
@@ -234,7 +234,7 @@ namespace PriteDor.ViewModels.Common
                                 // Fetches the same firmware data again; the second call differs
                                 // from the first only in its id argument.
                                 var fileBytesBoot = await Firmware.GetData();
-                                response = await e.DrateViaProgrammer.CommandStation.UpdateRailV2UpdateDecoderFirmware(fileBytesBoot, 12346, progressState);
+                                response = await e.DrateViaProgrammer.CommandStation.UpdateRailV2UpdateDecoderFirmware(fileBytesBoot, 12346, progressState) && response;
                                 // Waits 5 s after the last transfer before power is cut, giving
                                 // the decoder time to finish writing.
                                 await System.Threading.Tasks.Task.Delay(5000); // Wait 5s                                    
@@ -484,9 +484,8 @@ namespace PriteDor.ViewModels.Common
                                 var fileBytes = await Firmware.GetData();
                                 response = await e.DrateViaProgrammer.CommandStation.SusiUpdateFirmware(fileBytes, progressState);
 
-                                // Power is switched off and the HUD is removed only inside the try
-                                // block, so after an exception the HUD stays until the error
-                                // alert.
+                                // Power is switched off and the HUD is removed here, and also in
+                                // the catch block after an exception.
                                 e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.PowerOff;
 
                                 await System.Threading.Tasks.Task.Delay(200);
@@ -499,7 +498,13 @@ namespace PriteDor.ViewModels.Common
                             }
                             catch (Exception)
                             {
+                                // Close Modal
+                                Device.BeginInvokeOnMainThread(() =>
+                                {
+                                    BrilaTor.Models.App.OnRemoveHud(this, new EventArgs());
+                                });
 
+                                e.DrateViaProgrammer.CommandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.PowerOff;
                             }
 
                             await System.Threading.Tasks.Task.Delay(300);
@@ -640,7 +645,7 @@ namespace PriteDor.ViewModels.Common
                 {
                     // Reading the version forces the synchronous firmware lookup above for this
                     // FirmwareId.
-                    return this.Firmware.Version;
+                    return this.Firmware?.Version;
                 }
             }
         }
