@@ -181,9 +181,9 @@ namespace PriteDor.ViewModels.Common
       public ICommand DeleteItemCommand { get; private set; }
       private void OnDeleteItemCommand()
       {
-        // Sets only the model flag. Unlike the IsDeleted setter, this neither stores it nor raises
-        // a property change.
-        NotificationItem.IsDeleted = true;
+        // Sets the flag through the IsDeleted setter, which stores it, and raises a property change.
+        IsDeleted = true;
+        OnPropertyChanged("IsDeleted");
       }
 
     }
