@@ -230,7 +230,7 @@ namespace PriteDor.ViewModels.Common
                 {
                     DrateViaProgrammer.DrateViaProgrammerFound -= this.DrateViaProgrammer_DrateViaProgrammerFound;
 
-                    // The clear runs after a 300 ms delay on a worker thread, after the HUD
+                    // The clear is queued on the main thread after a 300 ms delay, after the HUD
                     // removal has been queued on the main thread.
                     _ = Task.Run(async () =>
                     {
@@ -240,7 +240,7 @@ namespace PriteDor.ViewModels.Common
                         });
                         await Task.Delay(300);
 
-                        this.SmartProgrammers.Clear();
+                        Device.BeginInvokeOnMainThread(() => this.SmartProgrammers.Clear());
 
                         DrateViaProgrammer.DiscoverDrateViaProgrammerStop();
                     });
