@@ -167,6 +167,8 @@ namespace PriteDor.ViewModels.Common
                     // removed and the shared token is cancelled.
                     progressState.Error += async delegate (object sender, System.EventArgs e)
                     {
+                        cts.Cancel();
+
                         // Only when IsStart is set, the NMRA manufacturer data is cleared on
                         // error.
                         if (IsStart)
@@ -174,6 +176,7 @@ namespace PriteDor.ViewModels.Common
                             await NmraManufacturer.Clear();
                         }
 
+                        ShowHudEventArgs = null;
                         IsUpdating = false;
                         IsChecking = false;
                         IsFinished = false;
@@ -186,9 +189,6 @@ namespace PriteDor.ViewModels.Common
                         });
 
                         await Task.Delay(100);
-                        // The cancel follows a 100 ms delay, so the step that raised the error may
-                        // return before cancellation is seen.
-                        cts.Cancel();
                     };
                     progressState.PropertyChanged += (sender, e) =>
                     {
