@@ -77,10 +77,10 @@ namespace PriteDor.ViewModels.Debugger
         /// </summary>
         private void LoadFirmwareCurrent()
         {
-            if (isFirmwareCurrentLoaded)
+            if (isFirmwareCurrentLoaded || !(CurrentObject is IFirmware))
                 return;
 
-            // This cast has no type check, so CurrentObject has to be IFirmware by the time this
+            // The check above makes sure CurrentObject is IFirmware by the time this cast
             // runs.
             var items = (CurrentObject as IFirmware).FirmwareVersionCurrent;
             if (items.Length > 0) firmware1Current = items[0];
