@@ -59,5 +59,17 @@ namespace PriteDor.Tests
             Assert.Equal("3", page.ViewModel.DccAddress);
             Assert.Equal((byte?)3, Cv(project, 1));
         }
+
+        [Fact]
+        public void EventLogShowsAnEntryAppendedWhileItIsOpen()
+        {
+            if (!(Xamarin.Forms.Application.Current is PriteDor.App))
+                OpenApp();
+            var log = new PriteDor.ViewModels.Debugger.LogViewModel();
+
+            PriteDor.Models.Log.AppendLogEntry(PriteDor.Models.LogEntry.LogEntryType.Information, "written while open");
+
+            Assert.Equal("written while open", log.Entries.Last().Message);
+        }
     }
 }

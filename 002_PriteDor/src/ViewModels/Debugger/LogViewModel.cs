@@ -2,6 +2,7 @@ using PriteDor.Models;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace PriteDor.ViewModels.Debugger
@@ -24,9 +25,8 @@ namespace PriteDor.ViewModels.Debugger
             {
                 if (e.NewItems != null)
                 {
-                    // If NewItems is not a List of LogEntry, the cast gives null and the Reverse
-                    // call throws.
-                    List<LogEntry> items = e.NewItems as List<LogEntry>;
+                    // NewItems is copied into a list of LogEntry before reversing.
+                    List<LogEntry> items = e.NewItems.Cast<LogEntry>().ToList();
                     items.Reverse();
                     foreach (LogEntry item in items)
                     {
