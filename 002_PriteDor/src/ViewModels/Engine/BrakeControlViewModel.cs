@@ -1977,7 +1977,7 @@ namespace PriteDor.ViewModels.Engine
 							(CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).ConstantBrakingDistanceTestFunctionKey = (byte)value;
 
 							// If test is running, stop and restart it
-							if (cancellationTokenConstantBrakingDistanceTest != null)
+							if (cancellationTokenConstantBrakingDistanceTest != null && cancellationTokenConstantBrakingDistanceTest.IsCancellationRequested == false)
 							{
 								if (cancellationTokenConstantBrakingDistanceTest.IsCancellationRequested == false)
 								{
