@@ -573,10 +573,10 @@ namespace PriteDor.ViewModels.Engine
                         (CurrentObject as IPID).IsControlTheoryPIDEnabled = true;
                         if (IsMotorControlSxVisible)
                         {
-                            // Turning SX off passes false into the SX setter. That setter writes
-                            // nothing for false, so this does not call back into PID and cannot
-                            // recurse.
-                            IsMotorControlSxEnabled = false;
+                            // SX is switched off directly in the model, so this does not call
+                            // back into PID and cannot recurse.
+                            (CurrentObject as ISX).IsControlTheorySXEnabled = false;
+                            OnPropertyChanged(nameof(IsMotorControlSxEnabled));
                         }
                     }
                 }
@@ -697,9 +697,10 @@ namespace PriteDor.ViewModels.Engine
                         (CurrentObject as ISX).IsControlTheorySXEnabled = true;
                         if (IsMotorControlPidVisible)
                         {
-                            // This passes false into the PID setter, which writes nothing for
-                            // false, so the exclusion does not bounce back to SX.
-                            IsMotorControlPidEnabled = false;
+                            // PID is switched off directly in the model, so the exclusion does
+                            // not bounce back to SX.
+                            (CurrentObject as IPID).IsControlTheoryPIDEnabled = false;
+                            OnPropertyChanged(nameof(IsMotorControlPidEnabled));
                         }
                     }
                 }
