@@ -249,5 +249,21 @@ namespace PriteDor.Tests
                 Run(() => AndroidScreen.CurrentPage is WelcomeCompactPage);
             }
         }
+
+        [Fact]
+        public void SpeedCurveChosenAgainAfterAStepWasEditedIsInTheSavedFile()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1);
+            var speed = OpenPage<PriteDor.Views.Engine.SpeedSettingsPage>(app, main, "engine").ViewModel;
+            string uniform = speed.SpeedStepCurveItemsSource[2];
+            speed.SpeedStepCurve = uniform;
+            speed.SpeedStep05 = 100;
+            // The same curve chosen again writes its steps again: step 5 back at the curve's 37.
+            speed.SpeedStepCurve = uniform;
+            Assert.Equal((byte?)37, SaveAndRead(app, main).Behavior.SpeedSteps[4]);
+        }
     }
 }

@@ -116,10 +116,12 @@ namespace PriteDor.ViewModels.Engine
                         EngineBaseModel.UseExtendedSpeedCharacteristicsFactoryReset();
                         EngineBaseModel.UsedInternalSpeedCharacteristicsFactoryReset();
 
-                        // EngineVoltageMaximum and the individual SpeedStepNN properties are not
-                        // raised here. Bindings to them refresh only if the model raises change
-                        // notifications itself.
+                        // EngineVoltageMaximum and the individual SpeedStepNN properties are
+                        // raised here as well, so their bindings show the reset values.
                         OnPropertyChanged("EngineVoltageMinimum");
+                        OnPropertyChanged("EngineVoltageMaximum");
+                        for (int i = 1; i <= 28; i++)
+                            OnPropertyChanged("SpeedStep" + i.ToString("00"));
                         OnPropertyChanged("EngineVoltageMaximumAlternativeForward");
                         OnPropertyChanged("EngineVoltageMaximumAlternativeBackward");
                         OnPropertyChanged("EngineVoltageMedium");
@@ -593,7 +595,8 @@ namespace PriteDor.ViewModels.Engine
                 {
                     // Choosing the curve that is already shown does nothing, so reselecting it
                     // never rewrites all 28 steps or starts a second write to the programmer.
-                    if (speedStepCurve.Equals(value))
+                    speedStepCurve = string.Empty;
+                    if (SpeedStepCurve.Equals(value))
                         return;
 
                     //neue Fahrstufen übernehmen
@@ -689,6 +692,8 @@ namespace PriteDor.ViewModels.Engine
                                     });
                                 });
 
+                                try
+                                {
                                 // The write is only triggered when the decoder is an iDecoder;
                                 // without it the HUD is still shown and the loop below still waits
                                 // on the programmer's queue.
@@ -707,12 +712,17 @@ namespace PriteDor.ViewModels.Engine
                                     await System.Threading.Tasks.Task.Delay(300);
                                 }
 
-                                // The HUD is removed only after the queue is empty, so the user
-                                // cannot start another change while writes are still pending.
+                                }
+                                finally
+                                {
+                                // The HUD is removed once the queue is empty or the write has
+                                // ended with an error, so the user cannot start another change
+                                // while writes are still pending.
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
                                     BrilaTor.Models.App.OnRemoveHud(this, System.EventArgs.Empty);
                                 });
+                                }
                                 await System.Threading.Tasks.Task.Delay(500);
                             });
                         }
