@@ -351,6 +351,8 @@ namespace PriteDor.ViewModels.Equipment
                 {
                     Connector.IsConnectorTypeCoupling = true;
 
+                    Connector.IsConnectorTypeOff = false;
+
                     Connector.IsConnectorTypeLogic = false;
                     Connector.IsConnectorTypeSusi = false;
                     Connector.IsConnectorTypeLight = false;
@@ -420,6 +422,7 @@ namespace PriteDor.ViewModels.Equipment
                 if (IsLoaded & value & !IsConnectorTypeLogic)
                 {
                     Connector.IsConnectorTypeCoupling = false;
+                    Connector.IsConnectorTypeOff = false;
                     Connector.IsConnectorTypeLogic = true;
                     Connector.IsConnectorTypeLight = false;
                     Connector.IsConnectorTypeMotor = false;
@@ -1086,8 +1089,8 @@ namespace PriteDor.ViewModels.Equipment
 
                 return BrilaTor.Translation.Translation.GetTranslation("eSteamBasedOn.Speed");
             }
-            // Choosing "On" only clears the regulated flag. Any other text is written as the load
-            // flag, so "Speed" or unknown text stores false.
+            // Choosing "On" only clears the regulated flag. Any other text sets the regulated flag
+            // where supported and is written as the load flag, so "Speed" or unknown text stores false.
             set
             {
                 if (IsLoaded)
@@ -1095,7 +1098,11 @@ namespace PriteDor.ViewModels.Equipment
                     if (value.Equals(BrilaTor.Translation.Translation.GetTranslation("eSteamBasedOn.On")))
                         Connector.IsSteamActivityRegulated = false;
                     else
+                    {
+                        if (Connector.HasSteamActivityRegulated)
+                            Connector.IsSteamActivityRegulated = true;
                         Connector.IsSteamPwmBasedOnLoad = value.Equals(BrilaTor.Translation.Translation.GetTranslation("eSteamBasedOn.Load"));
+                    }
                 }
 
                 OnPropertyChanged("SteamSettingValue");
