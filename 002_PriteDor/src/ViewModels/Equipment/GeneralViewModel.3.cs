@@ -638,7 +638,7 @@ namespace PriteDor.ViewModels.Equipment
                     IServo1 equipment = CurrentObject as IServo1;
                     // Compares the translated name of each possible connector with the picked text
                     // and stores the first match. Unknown text changes nothing.
-                    if (equipment.Servo1PossibleMappedToConnector != null)
+                    if (equipment != null && equipment.Servo1PossibleMappedToConnector != null)
                     {
                         foreach (var item in equipment.Servo1PossibleMappedToConnector)
                         {
