@@ -180,7 +180,7 @@ namespace PriteDor.ViewModels.Equipment
                 if (IsLoaded)
                 {
                     IServo2 servo2 = CurrentObject as IServo2;
-                    if (servo2.Servo2PossibleMappedToConnector != null)
+                    if (servo2 != null && servo2.Servo2PossibleMappedToConnector != null)
                     {
                         foreach (var item in servo2.Servo2PossibleMappedToConnector)
                         {
@@ -804,7 +804,7 @@ namespace PriteDor.ViewModels.Equipment
                 if (IsLoaded)
                 {
                     IServo3 servo3 = CurrentObject as IServo3;
-                    if (servo3.Servo3PossibleMappedToConnector != null)
+                    if (servo3 != null && servo3.Servo3PossibleMappedToConnector != null)
                     {
                         foreach (var item in servo3.Servo3PossibleMappedToConnector)
                         {
