@@ -466,10 +466,10 @@ namespace PriteDor.ViewModels.Equipment
             {
                 if (IsLoaded)
                 {
-                    // Unlike the other setters there is no interface check here, so IsLoaded must
-                    // only be true while CurrentObject implements IServo4.
+                    // Like the other setters, nothing is written when CurrentObject does not
+                    // implement IServo4.
                     IServo4 servo4 = CurrentObject as IServo4;
-                    if (servo4.Servo4PossibleMappedToConnector != null)
+                    if (servo4 != null && servo4.Servo4PossibleMappedToConnector != null)
                     {
                         foreach (var item in servo4.Servo4PossibleMappedToConnector)
                         {
