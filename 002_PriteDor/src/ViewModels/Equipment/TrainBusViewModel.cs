@@ -482,8 +482,9 @@ namespace PriteDor.ViewModels.Equipment
                     {
                         Dictionary<BrilaTor.Enums.eTrainBusFirmwareIdentifier, SoftwareVersion> firmwareUpdates = TrainBus.TrainBusFirmwareUpdateAvailable;
                         string result = string.Empty;
-                        // This fixed order sets both the label order and which identifier decides
-                        // the update flag. Identifiers without a current version are skipped.
+                        bool updateAvailable = false;
+                        // This fixed order sets the label order. Identifiers without a current
+                        // version are skipped.
                         BrilaTor.Enums.eTrainBusFirmwareIdentifier[] identifiers = {
                             BrilaTor.Enums.eTrainBusFirmwareIdentifier.APPLICATION,
                             BrilaTor.Enums.eTrainBusFirmwareIdentifier.BOOTLOADER,
@@ -503,15 +504,14 @@ namespace PriteDor.ViewModels.Equipment
                                     {
                                         // Only the major numbers are compared. For example, an
                                         // update at 3.1 against a current 3.0 is not shown as
-                                        // available, while 4.0 against 3.9 is. Each identifier
-                                        // that has an update entry overwrites the flag, in the
-                                        // order APPLICATION, BOOTLOADER, SUSI, so the last such
-                                        // identifier decides.
-                                        SetProperty(ref isFirmwareUpdateAvailable, new Version(firmwareUpdates[identifier].Version).Major > firmwareVersions[identifier].Major, nameof(IsFirmwareUpdateAvailable));
+                                        // available, while 4.0 against 3.9 is. Any identifier
+                                        // with a newer update marks an update as available.
+                                        updateAvailable |= new Version(firmwareUpdates[identifier].Version).Major > firmwareVersions[identifier].Major;
                                     }
                                 }
                             }
                         }
+                        SetProperty(ref isFirmwareUpdateAvailable, updateAvailable, nameof(IsFirmwareUpdateAvailable));
                         // When none of the three identifiers has a current version, the label
                         // stays empty without an update suffix.
                         if (result.Length > 0)
