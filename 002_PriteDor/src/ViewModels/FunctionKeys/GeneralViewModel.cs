@@ -554,11 +554,19 @@ namespace PriteDor.ViewModels.FunctionKeys
                     }
                 }
                 
+                // The key lists depend on this switch, so they are rebuilt on next access.
+                functionKeyEventTrigger1FunctionKeys = null;
+                functionKeyEventTrigger2FunctionKeys = null;
+
                 OnPropertyChanged(nameof(IsFunctionKeyEventTriggerEnabled));
                 // Both Has properties depend on this switch, so the trigger sections must be told
                 // to re-evaluate their visibility.
                 OnPropertyChanged(nameof(HasFunctionKeyEventTrigger1));
                 OnPropertyChanged(nameof(HasFunctionKeyEventTrigger2));
+                OnPropertyChanged(nameof(FunctionKeyEventTrigger1FunctionKeys));
+                OnPropertyChanged(nameof(FunctionKeyEventTrigger1FunctionKey));
+                OnPropertyChanged(nameof(FunctionKeyEventTrigger2FunctionKeys));
+                OnPropertyChanged(nameof(FunctionKeyEventTrigger2FunctionKey));
             }
         }
 
@@ -619,9 +627,9 @@ namespace PriteDor.ViewModels.FunctionKeys
         }
 
         /// <summary>
-        /// The list is built once, on first access, and never rebuilt. Its contents depend on
-        /// HasFunctionKeyEventTrigger1 at that moment: if the trigger is hidden then, the list
-        /// stays empty for the life of this view model.
+        /// The list is built on first access and rebuilt after the enable switch changes. Its
+        /// contents depend on HasFunctionKeyEventTrigger1 at that moment: if the trigger is hidden
+        /// then, the list stays empty until the switch changes.
         /// </summary>
         private void InitFunctionKeyEventTrigger1FunctionKeys()
         {
@@ -750,8 +758,8 @@ namespace PriteDor.ViewModels.FunctionKeys
         }
 
         /// <summary>
-        /// Built once, like the trigger 1 list; contents depend on HasFunctionKeyEventTrigger2 at
-        /// first access and are not refreshed later.
+        /// Built like the trigger 1 list; contents depend on HasFunctionKeyEventTrigger2 at
+        /// first access and are refreshed after the enable switch changes.
         /// </summary>
         private void InitFunctionKeyEventTrigger2FunctionKeys()
         {
