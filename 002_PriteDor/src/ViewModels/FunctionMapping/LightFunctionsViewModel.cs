@@ -72,6 +72,10 @@ namespace PriteDor.ViewModels.FunctionMapping
             set
             {
                 base.IsLoaded = value;
+                foreach (var equipment in Equipments)
+                {
+                    equipment.IsLoaded = value;
+                }
                 if (value)
                 {
                     // A decoder reports inverted function keys through its LocoProcessor, while a
@@ -237,16 +241,36 @@ namespace PriteDor.ViewModels.FunctionMapping
             {
                 LightFunctionsViewModel = lightFunctionsViewModel;
                 Equipment = equipment;
-                // The handler is never detached, so this view model lives as long as the equipment
-                // it listens to.
-                Equipment.PropertyChanged += delegate (object sender, PropertyChangedEventArgs e)
-        {
-                    if (e.PropertyName.Equals("State"))
+                // The handler is attached only while the screen is loaded, so the equipment does
+                // not keep this view model alive afterwards.
+            }
+
+            public override bool IsLoaded
+            {
+                get
+                {
+                    return base.IsLoaded;
+                }
+                set
+                {
+                    base.IsLoaded = value;
+                    Equipment.PropertyChanged -= Equipment_PropertyChanged;
+                    if (value)
                     {
+                        Equipment.PropertyChanged += Equipment_PropertyChanged;
                         OnPropertyChanged("Opacity");
                         OnPropertyChanged("State");
                     }
-                };
+                }
+            }
+
+            private void Equipment_PropertyChanged(object sender, PropertyChangedEventArgs e)
+            {
+                if (e.PropertyName.Equals("State"))
+                {
+                    OnPropertyChanged("Opacity");
+                    OnPropertyChanged("State");
+                }
             }
             public LightFunctionsViewModel LightFunctionsViewModel { get; }
             public IEquipment Equipment { get; }
