@@ -70,14 +70,17 @@ namespace PriteDor.ViewModels.Information
             else if (e.PropertyName.Equals(nameof(IMM.IsMotorolaAddress2Enabled)))
             {
                 OnPropertyChanged(nameof(CanMotorolaAddress2));
+                OnPropertyChanged(nameof(HasMotorolaAddress2));
             }
             else if (e.PropertyName.Equals(nameof(IMM.IsMotorolaAddress3Enabled)))
             {
                 OnPropertyChanged(nameof(CanMotorolaAddress3));
+                OnPropertyChanged(nameof(HasMotorolaAddress3));
             }
             else if (e.PropertyName.Equals(nameof(IMM.IsMotorolaAddress4Enabled)))
             {
                 OnPropertyChanged(nameof(CanMotorolaAddress4));
+                OnPropertyChanged(nameof(HasMotorolaAddress4));
             }
         }
 
