@@ -35,11 +35,15 @@ namespace PriteDor.ViewModels.Information
         /// <summary>
         /// Passes the source's property name through unchanged, so this view model's properties
         /// must keep the same names as the source (e.g. CurrentState) to refresh; HasExtension and
-        /// Extensions differ in name.
+        /// Extensions differ in name and are raised from their source names here.
         /// </summary>
         private void CurrentStateInformation_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             OnPropertyChanged(e.PropertyName);
+            if (e.PropertyName == nameof(PriteDor.Interfaces.CommandStation.ICurrentStateInformation.HasConnectedExtension))
+                OnPropertyChanged(nameof(HasExtension));
+            else if (e.PropertyName == nameof(PriteDor.Interfaces.CommandStation.ICurrentStateInformation.ConnectedExtensionsList))
+                OnPropertyChanged(nameof(Extensions));
         }
 
         public bool HasCurrentState => CurrentStateInformation.HasCurrentState;
