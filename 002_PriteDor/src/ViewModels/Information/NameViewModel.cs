@@ -104,6 +104,8 @@ namespace PriteDor.ViewModels.Information
                                 // Set before the write, so a failing write still keeps the
                                 // fallback below from assigning the name a second time.
                                 done = true;
+                                try
+                                {
                                 RailCommObj.RailComLocomotiveName = value.Trim();
                                 await decoderObj.WriteChangedConfigurationVariables();
                                 await Task.Delay(1000);
@@ -116,11 +118,18 @@ namespace PriteDor.ViewModels.Information
                                         break;
                                     await Task.Delay(300);
                                 }
-
-                                Device.BeginInvokeOnMainThread(() =>
+                                }
+                                catch (Exception ex)
                                 {
-                                    BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs());
-                                });
+                                    System.Diagnostics.Debug.WriteLine(ex);
+                                }
+                                finally
+                                {
+                                    Device.BeginInvokeOnMainThread(() =>
+                                    {
+                                        BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs());
+                                    });
+                                }
                                 await Task.Delay(300);
                             }
 
