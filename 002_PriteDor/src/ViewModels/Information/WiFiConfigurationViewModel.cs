@@ -81,9 +81,15 @@ namespace PriteDor.ViewModels.Information
                         Message = BrilaTor.Translation.Translation.GetTranslation("dialog.save")
                     });
                     await Task.Delay(500);
-                    // Unlike the path above, this store is awaited and not caught, so an exception
-                    // skips the removal of the HUD.
-                    await CurrentObject.WiFiStoreConfiguration();
+                    // Unlike the path above, this store is awaited; an exception it throws is
+                    // caught so that the removal of the HUD still runs.
+                    try
+                    {
+                        await CurrentObject.WiFiStoreConfiguration();
+                    }
+                    catch (Exception)
+                    {
+                    }
                     await Task.Delay(500);
                     BrilaTor.Models.App.OnRemoveHud(this, new EventArgs());
                 }
