@@ -515,6 +515,7 @@ namespace PriteDor.ViewModels.Sound
                 }
 
                 this.OnPropertyChanged("VolumeMax");
+                this.OnPropertyChanged("VolumeMaxText");
             }
         }
 
