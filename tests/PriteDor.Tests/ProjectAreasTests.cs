@@ -265,5 +265,20 @@ namespace PriteDor.Tests
             speed.SpeedStepCurve = uniform;
             Assert.Equal((byte?)37, SaveAndRead(app, main).Behavior.SpeedSteps[4]);
         }
+
+        [Fact]
+        public void SoundslotReplaceSheetDismissedLeavesTheSlotsPage()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            PriteDor.App app = Start();
+            MainPage main = OpenNew(eDecoderModel.SolderaXP5_1S);
+            var slot = Add<PriteDor.Views.Sound.SoudslotPage>(app, main, "sound");
+            slot.ViewModel.ReplaceSoundslotCommand.Execute(null);
+            // The replace sheet dismissed without a choice (the back key): the platform gives null.
+            Dialog<ActionSheetArguments>().SetResult(null);
+            Run(() => false, 1);
+            Assert.Same(slot, AndroidScreen.CurrentPage);
+        }
     }
 }

@@ -176,8 +176,12 @@ namespace PriteDor.ViewModels.Sound
                         Translation.GetTranslation("dialog.cancel"), null, buttons.ToArray());
 
                     // The empty strings for options that were not added never match an entry the
-                    // user could choose. If the platform returns null for the action sheet, Equals
-                    // here would throw.
+                    // user could choose. If the platform returns null for the action sheet, the
+                    // command ends without a choice.
+                    if (action == null)
+                    {
+                        return;
+                    }
                     if (action.Equals(optionSoldera))
                     {
                         await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PushAsync(new Views.Sound.CreateSoundslotFromTemplatePage(Project, Soundslot));
