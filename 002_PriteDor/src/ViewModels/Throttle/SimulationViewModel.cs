@@ -112,6 +112,7 @@ namespace PriteDor.ViewModels.Throttle
         /// simulation has actually reached.
         /// </summary>
         private Speed speedToBe = new Speed(0);
+        private readonly object simulationSpeedLock = new object();
 
 
         public SimulationViewModel(ISimulation currentObject)
@@ -242,7 +243,7 @@ namespace PriteDor.ViewModels.Throttle
                 // The speed is pushed from a separate thread so the slider does not wait on the
                 // simulation. The lambda reads the field when it runs, so a newer value may be the
                 // one sent.
-                new Thread(() => CurrentObject.SimulationSpeed = speedToBe).Start();
+                new Thread(() => { lock (simulationSpeedLock) { CurrentObject.SimulationSpeed = speedToBe; } }).Start();
                 OnPropertyChanged("SpeedToBeText");
             }
         }
@@ -287,7 +288,7 @@ namespace PriteDor.ViewModels.Throttle
                 // Direction changes keep the current step; only the direction part of the
                 // requested speed is replaced.
                 SetProperty(ref speedToBe, new Speed(SpeedToBe, value));
-                new Thread(() => CurrentObject.SimulationSpeed = speedToBe).Start();
+                new Thread(() => { lock (simulationSpeedLock) { CurrentObject.SimulationSpeed = speedToBe; } }).Start();
                 OnPropertyChanged("DirectionToBeIcon");
             }
         }
