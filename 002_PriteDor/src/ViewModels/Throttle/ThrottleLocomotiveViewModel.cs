@@ -549,7 +549,7 @@ namespace PriteDor.ViewModels.Throttle
                 // anything, or when no programming track is available.
                 this.CarAddressHasChanged = true;
 
-                this.IsBusy = true;
+                this.IsBusy = false;
                 Device.BeginInvokeOnMainThread(() => { BrilaTor.Models.App.OnRemoveHud(this, new EventArgs()); });
 
                 CancellationTokenSource questionCts = new CancellationTokenSource();
@@ -573,8 +573,8 @@ namespace PriteDor.ViewModels.Throttle
 
                 WaitHandle.WaitAny(new[] {questionCts.Token.WaitHandle});
 
-                // Retry queues a fresh run of the whole address search; on cancel the view stays
-                // busy with the address marked as changed.
+                // Retry queues a fresh run of the whole address search; on cancel the address
+                // stays marked as changed.
                 if (respsone)
                 {
                     // Retry
@@ -645,7 +645,7 @@ namespace PriteDor.ViewModels.Throttle
 
                         // A zero CV1 on the main track is turned into an exception so the same
                         // fallback path reads CV1 on the programming track. An exception from that
-                        // fallback read is not caught here.
+                        // fallback read leaves CV1 at zero.
                         if (cv1 == 0)
                         {
                             throw new Exception();
@@ -657,7 +657,14 @@ namespace PriteDor.ViewModels.Throttle
 
                         await Task.Delay(500);
 
-                        cv1 = await configurationVariable.ReadConfigurationVariableProgMode(0, 0, 1);
+                        try
+                        {
+                            cv1 = await configurationVariable.ReadConfigurationVariableProgMode(0, 0, 1);
+                        }
+                        catch (Exception)
+                        {
+                            cv1 = 0;
+                        }
                     }
 
                     if (cts.IsCancellationRequested)
