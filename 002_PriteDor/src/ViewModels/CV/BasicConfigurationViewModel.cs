@@ -129,14 +129,19 @@ namespace PriteDor.ViewModels.CV
 					Device.BeginInvokeOnMainThread(() => { App.OnRemoveHud(this, new System.EventArgs()); });
 					await Task.Delay(300).ConfigureAwait(true);
 				}
-			}).ContinueWith((t) =>
+			}).ContinueWith(ShowWriteFailure, TaskContinuationOptions.OnlyOnFaulted);
+		}
+
+		/// <summary>
+		/// A write that failed removes its HUD and shows the error.
+		/// </summary>
+		private void ShowWriteFailure(Task t)
+		{
+			Device.BeginInvokeOnMainThread(async () =>
 			{
-				Device.BeginInvokeOnMainThread(async () =>
-				{
-					App.OnRemoveHud(this, new System.EventArgs());
-					await Application.Current.MainPage.DisplayAlert(Translation.GetTranslation("title.basicConfiguration"), t.Exception.GetBaseException().Message, "OK");
-				});
-			}, TaskContinuationOptions.OnlyOnFaulted);
+				App.OnRemoveHud(this, new System.EventArgs());
+				await Application.Current.MainPage.DisplayAlert(Translation.GetTranslation("title.basicConfiguration"), t.Exception.GetBaseException().Message, "OK");
+			});
 		}
 
 		/// <summary>
@@ -357,14 +362,7 @@ namespace PriteDor.ViewModels.CV
 								o.RailComLocomotiveName = value;
 								Device.BeginInvokeOnMainThread(() => { this.OnPropertyChanged("CarName"); });
 							}
-						}).ContinueWith((t) =>
-						{
-							Device.BeginInvokeOnMainThread(async () =>
-							{
-								App.OnRemoveHud(this, new System.EventArgs());
-								await Application.Current.MainPage.DisplayAlert(Translation.GetTranslation("title.basicConfiguration"), t.Exception.GetBaseException().Message, "OK");
-							});
-						}, TaskContinuationOptions.OnlyOnFaulted);
+						}).ContinueWith(ShowWriteFailure, TaskContinuationOptions.OnlyOnFaulted);
 					}
 					else
 					{
