@@ -31,7 +31,7 @@ namespace Xamarin.Forms
             Context = activity;
             if (IsInitialized)
                 return;
-            Device.PlatformServices = new Xamarin.Forms.Platform.Android.AndroidPlatformServices();
+            Device.PlatformInvalidator = (IPlatformInvalidate)(Device.PlatformServices = new Xamarin.Forms.Platform.Android.AndroidPlatformServices());
             Device.Info = new Xamarin.Forms.Platform.Android.AndroidDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, Xamarin.Forms.Platform.Android.ResourcesProvider>();
@@ -578,7 +578,7 @@ namespace Xamarin.Forms.Platform.Android
     }
 
     /// <summary>Stand-in: Xamarin.Forms' platform services on Android, with the app's main thread as the UI thread.</summary>
-    public class AndroidPlatformServices : IPlatformServices
+    public class AndroidPlatformServices : IPlatformServices, IPlatformInvalidate
     {
         static readonly HttpClient http = new HttpClient();
 
@@ -587,6 +587,14 @@ namespace Xamarin.Forms.Platform.Android
         public string RuntimePlatform => Device.Android;
 
         public void BeginInvokeOnMainThread(Action action) => AndroidSystem.Post(action);
+
+        /// <summary>A layout's changed size asks its native view for a new layout pass, which measures it again on the main
+        /// thread; a layout not shown has no native view yet.</summary>
+        public void Invalidate(VisualElement visualElement)
+        {
+            if (visualElement.IsPlatformEnabled && visualElement is Layout layout)
+                AndroidSystem.Post(layout.ResolveLayoutChanges);
+        }
 
         public Ticker CreateTicker() => new AndroidTicker();
 
