@@ -497,20 +497,7 @@ namespace PriteDor.ViewModels.CV
                 ValueBin6ToggleCommand = new Command(() => ExecuteValueBin6ToggleCommand());
                 ValueBin7ToggleCommand = new Command(() => ExecuteValueBin7ToggleCommand());
 
-                ConfigurationVariableSusi.PropertyChanged += (sender, e) =>
-                {
-                    cvValue = ConfigurationVariableSusi.Value;
-                    OnPropertyChanged("ValueDec");
-                    OnPropertyChanged("ValueHex");
-                    OnPropertyChanged("ValueBin0");
-                    OnPropertyChanged("ValueBin1");
-                    OnPropertyChanged("ValueBin2");
-                    OnPropertyChanged("ValueBin3");
-                    OnPropertyChanged("ValueBin4");
-                    OnPropertyChanged("ValueBin5");
-                    OnPropertyChanged("ValueBin6");
-                    OnPropertyChanged("ValueBin7");
-                };
+                ConfigurationVariableSusi.PropertyChanged += (sender, e) => ReloadValue();
             }
 
             public bool HasCV31 { get { return false; } }
@@ -562,21 +549,25 @@ namespace PriteDor.ViewModels.CV
                 set
                 {
                     ConfigurationVariableSusi.Value = value;
-                    // Reading the value back stores what the model actually kept, not the raw
-                    // value that was passed in.
-                    cvValue = ConfigurationVariableSusi.Value;
-
-                    OnPropertyChanged("ValueDec");
-                    OnPropertyChanged("ValueHex");
-                    OnPropertyChanged("ValueBin0");
-                    OnPropertyChanged("ValueBin1");
-                    OnPropertyChanged("ValueBin2");
-                    OnPropertyChanged("ValueBin3");
-                    OnPropertyChanged("ValueBin4");
-                    OnPropertyChanged("ValueBin5");
-                    OnPropertyChanged("ValueBin6");
-                    OnPropertyChanged("ValueBin7");
+                    ReloadValue();
                 }
+            }
+
+            /// <summary>Reading the value back stores what the model actually kept, not the raw value that was passed
+            /// in; then every value view is raised.</summary>
+            private void ReloadValue()
+            {
+                cvValue = ConfigurationVariableSusi.Value;
+                OnPropertyChanged("ValueDec");
+                OnPropertyChanged("ValueHex");
+                OnPropertyChanged("ValueBin0");
+                OnPropertyChanged("ValueBin1");
+                OnPropertyChanged("ValueBin2");
+                OnPropertyChanged("ValueBin3");
+                OnPropertyChanged("ValueBin4");
+                OnPropertyChanged("ValueBin5");
+                OnPropertyChanged("ValueBin6");
+                OnPropertyChanged("ValueBin7");
             }
 
             public string ValueDec
