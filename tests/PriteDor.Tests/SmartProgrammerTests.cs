@@ -565,6 +565,9 @@ namespace PriteDor.Tests
             ((IMenuItemController)susi.ToolbarItemsSusiPowerState[BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerSusiPowerDevice.DrateViaProgrammer]).Activate();
             // The SUSI source's answer (sent without waiting) may end the power-mode wait: waited until the programmer reports SUSI.
             Run(() => susi.ViewModel.IsSusiEnabled && susi.ViewModel.Susi.IsSusiEnabled);
+            // The direction turned at a standstill: the current speed takes it at step 0 (it went to step 1 and back).
+            susi.ViewModel.ToggleDirectionCommand.Execute(null);
+            Assert.Equal("> 0C020180", programmer.Expect("> 0C02"));
             Tree(susi).OfType<Slider>().First().Value = 20;
             programmer.Expect("> 0C0101");
             var f1 = Tree(susi).OfType<PriteDor.Controls.FunctionButtonControl>().Single(f => f.Number == "1");

@@ -107,11 +107,12 @@ namespace PriteDor.ViewModels.Throttle
                 base.IsLoaded = value;
                 if (value == true)
                 {
-                    // once
-                    if (this.simulateLocomotiveDrive == null)
+                    // once per load
+                    if (this.simulateLocomotiveDrive == null || this.cancelationTokenSource.IsCancellationRequested == true)
                     {
                         this.cancelationTokenSource = new CancellationTokenSource();
-                        // Ramp loop, started once per view model. Each pass moves SpeedIs by at
+                        CancellationToken cancelationToken = this.cancelationTokenSource.Token;
+                        // Ramp loop, started once per load. Each pass moves SpeedIs by at
                         // most one step, then waits 400 ms plus twice the regulation, so
                         // regulation 50 gives 500 ms per step and 255 gives 910 ms.
                         this.simulateLocomotiveDrive = new Thread(async () =>
@@ -119,9 +120,9 @@ namespace PriteDor.ViewModels.Throttle
                             int driveLockCheckCounter = 0;
                             while (true)
                             {
-                                // Cancel only ends this loop; the thread field stays set, so
-                                // loading the screen again does not start a new loop.
-                                if (this.cancelationTokenSource.IsCancellationRequested == true)
+                                // Cancel ends this loop; loading the screen again starts a new
+                                // loop with its own token.
+                                if (cancelationToken.IsCancellationRequested == true)
                                 {
                                     break;
                                 }
@@ -153,7 +154,8 @@ namespace PriteDor.ViewModels.Throttle
                                             {
                                                 // Standing still with the wrong direction: flip
                                                 // direction at step zero on this thread, then start
-                                                // at step 1 through the setter on the main thread.
+                                                // at step 1 (or stay at 0 if 0 is requested)
+                                                // through the setter on the main thread.
                                                 this.speedIs = new Speed((byte)0, this.speedToBe.Direction);
 
                                                 Device.BeginInvokeOnMainThread(() =>
@@ -166,7 +168,7 @@ namespace PriteDor.ViewModels.Throttle
                                                 // after the new direction has been set above.
                                                 Device.BeginInvokeOnMainThread(() =>
                                                 {
-                                                    this.SpeedIs = 1;
+                                                    this.SpeedIs = (byte)(this.speedToBe.Step > 0 ? 1 : 0);
                                                 });
                                             }
                                         }
