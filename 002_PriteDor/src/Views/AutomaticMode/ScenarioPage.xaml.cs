@@ -49,7 +49,7 @@ namespace PriteDor.Views.AutomaticMode
 
                 // Runs the toggle on a thread-pool thread, so the setter and any PropertyChanged
                 // it raises may run off the UI thread. The toolbar handler below then changes the
-                // item's text and icon from that thread.
+                // item's text and icon on the UI thread.
                 ToolbarItemStatus.Clicked += async (sender1, e1) => { await Task.Run(() => { return ViewModel.IsRunning = !ViewModel.IsRunning; }); };
             }
             
@@ -61,6 +61,8 @@ namespace PriteDor.Views.AutomaticMode
             {
                 if (e.PropertyName == "IsRunning")
                 {
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
                     if(ToolbarItemStatus != null)
                     {
                         if (ViewModel.IsRunning)
@@ -74,6 +76,7 @@ namespace PriteDor.Views.AutomaticMode
                             ToolbarItemStatus.IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.av, "play_arrow", eIconColor.white);
                         }
                     }
+                    });
                 }
             };
         }
