@@ -1,3 +1,4 @@
+using System.Collections.Specialized;
 using System.Runtime.CompilerServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -22,6 +23,7 @@ namespace PriteDor.Views.CV
 		public BasicConfigurationViewModel ViewModel { get; private set; }
 
 		public ToolbarItem ToolbarItemStoreConfiguration;
+		private NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
 		public BasicConfigurationPage(object currentObject)
 		{
 			BindingContext = ViewModel = new BasicConfigurationViewModel(currentObject);
@@ -39,7 +41,7 @@ namespace PriteDor.Views.CV
 
 			// The page copies the shared toolbar list, so it must rebuild its own items whenever
 			// that list changes; only visible pages do, so hidden pages keep their last set.
-			toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) => 
+			toolbarItemsChangedHandler = (sender, e) => 
 				{
 					if (IsVisible)
 					{
@@ -72,6 +74,9 @@ namespace PriteDor.Views.CV
 			base.OnAppearing();
 
 			ToolbarItemsViewModel toolbarItemsViewModel = ToolbarItemsViewModel.GetInstance();
+			toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
+			// The list changed while the page was not subscribed: its toolbar is rebuilt once now.
+			toolbarItemsChangedHandler(this, null);
 
 			// The save button is offered only when the decoder does not write changes
 			// automatically.
@@ -94,6 +99,7 @@ namespace PriteDor.Views.CV
 			// Removing the save button from the shared list keeps it from appearing on the next
 			// page.
 			ToolbarItemsViewModel.GetInstance().ToolbarItems.Remove(ToolbarItemStoreConfiguration);
+			ToolbarItemsViewModel.GetInstance().ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
 
 			base.OnDisappearing();
 		}
