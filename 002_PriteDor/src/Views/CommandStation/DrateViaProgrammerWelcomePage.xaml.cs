@@ -2,6 +2,7 @@ using PriteDor.Models.Implementions;
 using PriteDor.ViewModels;
 using PriteDor.ViewModels.CommandStation;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -45,7 +46,7 @@ namespace PriteDor.Views.CommandStation
             {
                 this.ToolbarItems.Add(item);
             }
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) =>
+            toolbarItemsChangedHandler = (sender, e) =>
               {
                   // Only a visible page mirrors the shared toolbar list; otherwise a hidden page
                   // on the navigation stack would pick up another page's items.
@@ -120,6 +121,8 @@ namespace PriteDor.Views.CommandStation
         public ToolbarItem ToolbarItemRefresh { get; private set; }
         public ToolbarItem ToolbarItemSkip { get; private set; }
 
+        private NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
+
         #endregion Public Properties
 
         #region OnAppearing & OnDisappearing
@@ -130,6 +133,8 @@ namespace PriteDor.Views.CommandStation
 
             // Add Toolbar Items
             var toolbarItemsViewModel = ToolbarItemsViewModel.GetInstance();
+
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
 
             // Skip, Refresh, Connect is the left-to-right order shown, because each Add triggers a
             // full rebuild of the page toolbar.
@@ -154,6 +159,8 @@ namespace PriteDor.Views.CommandStation
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemSkip);
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemRefresh);
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemConnect);
+
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
 
             base.OnDisappearing();
         }
