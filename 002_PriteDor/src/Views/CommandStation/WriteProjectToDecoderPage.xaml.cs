@@ -104,6 +104,8 @@ namespace PriteDor.Views.CommandStation
             // after it.
             toolbarItemsViewModel.ToolbarItems.Add(ToolbarItemRefresh);
             toolbarItemsViewModel.ToolbarItems.Add(ToolbarItemWrite);
+            if (ViewModel.CanUpdateDecoder && !toolbarItemsViewModel.ToolbarItems.Contains(ToolbarItemUpdate))
+                toolbarItemsViewModel.ToolbarItems.Insert(0, ToolbarItemUpdate);
             ViewModel.IsLoaded = true;
         }
 
