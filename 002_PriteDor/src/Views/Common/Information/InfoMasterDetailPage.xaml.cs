@@ -1,5 +1,6 @@
 using PriteDor.ViewModels;
 using System;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -43,6 +44,8 @@ namespace PriteDor.Views.Common.Information {
         }
 
 
+        NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
+
         public Page CurrentPage {
             get => Detail;
             set{
@@ -51,10 +54,10 @@ namespace PriteDor.Views.Common.Information {
                     // toolbar, and the shared items are copied into that toolbar.
                     var navPage = new NavigationPage(value);
                     var toolbarItemsViewModel = ToolbarItemsViewModel.GetInstance();
-                    // Each assignment adds another handler to the shared toolbar collection, and
-                    // earlier handlers stay attached. The IsVisible check keeps hidden pages from
-                    // copying in the shared items.
-                    toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender1, e1) => {
+                    // Each assignment replaces the handler on the shared toolbar collection. The
+                    // IsVisible check keeps hidden pages from copying in the shared items.
+                    toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
+                    toolbarItemsChangedHandler = (sender1, e1) => {
                         if (navPage.IsVisible) {
                             navPage.ToolbarItems.Clear();
                             foreach (ToolbarItem menuItem in toolbarItemsViewModel.ToolbarItems) {
@@ -62,12 +65,14 @@ namespace PriteDor.Views.Common.Information {
                             }
                         }
                     };
+                    toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
                     Detail = navPage;
                 }
                 else {
                     Detail = value;
                     var toolbarItemsViewModel = ToolbarItemsViewModel.GetInstance();
-                    toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender1, e1) => {
+                    toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
+                    toolbarItemsChangedHandler = (sender1, e1) => {
                         if (IsVisible) {
                             ToolbarItems.Clear();
                             foreach (ToolbarItem menuItem in toolbarItemsViewModel.ToolbarItems) {
@@ -75,6 +80,7 @@ namespace PriteDor.Views.Common.Information {
                             }
                         }
                     };
+                    toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
                 }
 
                 // On UWP the title is moved up to this page and cleared on the detail page, so it
