@@ -15,6 +15,8 @@ namespace PriteDor.Views.Common
 
         public Xamarin.Forms.ToolbarItem ToolbarItemMarkAsRead { get; private set; }
 
+        private NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
+
         public NotificationItemPage(NotificationViewModel.NotificationItemViewModel viewModel)
         {
             BindingContext = ViewModel = viewModel;
@@ -34,7 +36,7 @@ namespace PriteDor.Views.Common
                 ToolbarItems.Add(toolbarItem);
             }
 
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (object sender, NotifyCollectionChangedEventArgs e) =>
+            toolbarItemsChangedHandler = (object sender, NotifyCollectionChangedEventArgs e) =>
             {
                 // Pages that are not visible skip the rebuild, so a hidden page keeps its last
                 // toolbar set.
@@ -74,6 +76,7 @@ namespace PriteDor.Views.Common
             // The mark-as-handled button joins the shared toolbar list only while this page is
             // shown; the CollectionChanged handler then rebuilds this page's ToolbarItems to
             // include it.
+            ToolbarItemsViewModel.GetInstance().ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
             ToolbarItemsViewModel.GetInstance().ToolbarItems.Add(ToolbarItemMarkAsRead);
 
             ViewModel.IsLoaded = true;
@@ -88,6 +91,7 @@ namespace PriteDor.Views.Common
             // Removing the button on leave keeps it off the next page's toolbar, which is rebuilt
             // from the same shared list.
             ToolbarItemsViewModel.GetInstance().ToolbarItems.Remove(ToolbarItemMarkAsRead);
+            ToolbarItemsViewModel.GetInstance().ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
 
             base.OnDisappearing();
         }
