@@ -3,6 +3,7 @@ using PriteDor.Models;
 using PriteDor.ViewModels.Common;
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
@@ -32,7 +33,7 @@ namespace PriteDor.Views.Common
             {
                 this.ToolbarItems.Add(toolbarItem);
             }
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) =>
+            this.toolbarItemsChanged = (sender, e) =>
             {
                 // The shared list changes for every page; only the visible page copies it into its
                 // own toolbar.
@@ -83,10 +84,13 @@ namespace PriteDor.Views.Common
             }
         }
         public ToolbarItem ToolbarItemNext { get; private set;} 
+        private NotifyCollectionChangedEventHandler toolbarItemsChanged;
         protected override void OnAppearing()
         {
             // Toolbar
             base.OnAppearing();
+            PriteDor.ViewModels.ToolbarItemsViewModel.GetInstance().ToolbarItems.CollectionChanged += this.toolbarItemsChanged;
+            this.toolbarItemsChanged(this, null);
             // The next button is added only when this page is the root of the navigation stack,
             // which is the first-start case; pushed from elsewhere, the page has no next button.
             if (this == Xamarin.Forms.Application.Current.MainPage.Navigation.NavigationStack[0])
@@ -104,6 +108,7 @@ namespace PriteDor.Views.Common
             // Removing the button on leave keeps the shared toolbar list from showing it on other
             // pages.
             toolbarItemsViewModel.ToolbarItems.Remove(this.ToolbarItemNext);
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= this.toolbarItemsChanged;
             base.OnDisappearing();
         }
     }
