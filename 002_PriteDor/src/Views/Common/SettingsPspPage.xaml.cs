@@ -29,7 +29,7 @@ namespace PriteDor.Views.Common
                 ToolbarItems.Add(toolbarItem);
 
             // if ToolbarItems have changed
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) =>
+            toolbarItemsChangedHandler = (object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) =>
             {
                 // Only a visible page rebuilds its toolbar, because every page subscribed to the
                 // shared collection gets these events.
@@ -115,6 +115,8 @@ namespace PriteDor.Views.Common
         public ToolbarItem ToolbarItemPowerSettings { get; private set; }
         public ToolbarItem ToolbarItemRefresh { get; private set; }
 
+        private System.Collections.Specialized.NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
+
         /// <summary>
         /// Only Refresh is added here. The unit-specific items are added when a unit is selected.
         /// </summary>
@@ -123,6 +125,7 @@ namespace PriteDor.Views.Common
             base.OnAppearing();
 
             // set ToolbarItems
+            global::PriteDor.ViewModels.ToolbarItemsViewModel.GetInstance().ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
             global::PriteDor.ViewModels.ToolbarItemsViewModel.GetInstance().ToolbarItems.Add(ToolbarItemRefresh);
 
             // set Page status
@@ -143,6 +146,7 @@ namespace PriteDor.Views.Common
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemWiFiSettings);
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemPowerSettings);
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemRefresh);
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
 
             base.OnDisappearing();
         }
