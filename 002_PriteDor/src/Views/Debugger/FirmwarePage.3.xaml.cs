@@ -12,11 +12,10 @@ namespace PriteDor.Views.Debugger
         public FirmwarePage()
         {
             InitializeComponent();
-            // The page subscribes to a shared singleton and never unsubscribes, so the handler
-            // keeps running for the page's lifetime; the visibility check limits it to when this
-            // page is shown.
+            // The handler joins the shared singleton's list in OnAppearing and leaves it in
+            // OnDisappearing; the visibility check limits it to when this page is shown.
             var toolbarItemsViewModel = ToolbarItemsViewModel.Instance;
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) =>
+            toolbarItemsChangedHandler = (sender, e) =>
             {
                 if (IsVisible)
                 {
@@ -32,7 +31,10 @@ namespace PriteDor.Views.Debugger
             btnCheckUpdate.Tapped += BtnCheckUpdate_Tapped;
             btnInstallUpdate.Tapped += BtnInstallUpdate_Tapped;
 
-            ViewModel.PropertyChanged += ViewModel_PropertyChanged;
+            if (ViewModel != null)
+            {
+                ViewModel.PropertyChanged += ViewModel_PropertyChanged;
+            }
         }
 
         private void BtnCheckUpdate_Tapped(object sender1, EventArgs e1)
@@ -47,7 +49,7 @@ namespace PriteDor.Views.Debugger
 
         private void ViewModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            if (e.PropertyName.Equals(nameof(ViewModel.Firmware1CurrentVersion)))
+            if (e.PropertyName.Equals(nameof(ViewModel.Firmware1CurrentVersion)) || e.PropertyName.Equals(nameof(ViewModel.Firmware1AvailableVersion)))
             {
                 // PropertyChanged may fire off the UI thread, so the button refresh is marshalled
                 // to the main thread.
