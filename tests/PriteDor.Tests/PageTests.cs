@@ -31,7 +31,7 @@ namespace PriteDor.Tests
             public KeyValuePair<string, string>[] FirmwareVersionCurrent { get; set; } = new KeyValuePair<string, string>[0];
             public bool IsFirmwareUpdateAvailable => false;
             public void CheckFirmwareUpdateAvailable() { }
-            public string[] FirmwareUpdateAvailable => new string[0];
+            public string[] FirmwareUpdateAvailable { get; set; } = new string[0];
             public Task<bool> InstallFirmwareUpdate(IProgressState progressState, byte[] data = null) => Task.FromResult(false);
             public void Changed(string name) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
@@ -83,6 +83,22 @@ namespace PriteDor.Tests
             var version = Tree(firmware).OfType<Label>().Single(l => l.Text == "2.1.0");
             Assert.True(((StackLayout)((StackLayout)version.Parent).Parent).IsVisible);
             Assert.Contains(Tree(firmware).OfType<Label>(), l => l.Text == "Programmer");
+        }
+
+        [Fact]
+        public async Task FirmwarePageOffersTheInstallAsSoonAsANewerVersionIsFound()
+        {
+            PriteDor.App app = OpenApp();
+            var firmwareDevice = new Device { FirmwareVersionCurrent = new[] { new KeyValuePair<string, string>("Programmer", "2.1.0") }, FirmwareUpdateAvailable = new[] { "2.1.0" } };
+            var firmware = new FirmwarePage(firmwareDevice);
+            await app.MainPage.Navigation.PushAsync(firmware);
+            Assert.DoesNotContain(firmware.ToolbarInstallUpdate, firmware.ToolbarItems);
+
+            // The check finds 2.2.0: the page shown offers its install.
+            firmwareDevice.FirmwareUpdateAvailable = new[] { "2.2.0" };
+            firmwareDevice.Changed("FirmwareUpdateAvailable");
+            Android.Runtime.AndroidSystem.RunPending(TimeSpan.FromSeconds(1));
+            Assert.Contains(firmware.ToolbarInstallUpdate, firmware.ToolbarItems);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace PriteDor.ViewModels.Debugger
                             isFirmwareCurrentLoaded = false;
                             LoadFirmwareCurrent();
                             break;
-                        case "FirmwareAvailable":
+                        case "FirmwareUpdateAvailable":
                             OnPropertyChanged("Firmware1AvailableVersion");
                             OnPropertyChanged("Firmware2AvailableVersion");
                             OnPropertyChanged("Firmware3AvailableVersion");

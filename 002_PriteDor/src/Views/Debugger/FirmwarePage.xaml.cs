@@ -4,6 +4,7 @@ using BrilaTor.Translation;
 using PriteDor.ViewModels;
 using PriteDor.ViewModels.Debugger;
 using System;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -22,6 +23,8 @@ namespace PriteDor.Views.Debugger
         public ToolbarItem ToolbarCheckForUpdate;
         public ToolbarItem ToolbarInstallUpdate;
 
+        private NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
+
         public FirmwarePage(object currentObject)
         {
             // The view model is assigned before InitializeComponent so the XAML bindings resolve
@@ -38,7 +41,7 @@ namespace PriteDor.Views.Debugger
             // The toolbar list is shared through GetInstance by every page, so only the visible
             // page copies it into its own toolbar. The copy is a full clear and refill, which
             // keeps the order of the shared list.
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) =>
+            toolbarItemsChangedHandler = (sender, e) =>
             {
                 if (IsVisible)
                 {
@@ -65,7 +68,7 @@ namespace PriteDor.Views.Debugger
             ViewModel.PropertyChanged += (object sender, PropertyChangedEventArgs e) =>
             {
                 // Définition des commandes du header
-                if (e.PropertyName.Equals("Firmware1CurrentVersion"))
+                if (e.PropertyName.Equals("Firmware1CurrentVersion") || e.PropertyName.Equals("Firmware1AvailableVersion"))
                 {
                     // PropertyChanged may be raised off the UI thread, and changing the shared
                     // list refreshes the toolbar through CollectionChanged.
@@ -98,6 +101,7 @@ namespace PriteDor.Views.Debugger
             base.OnAppearing();
 
             ToolbarItemsViewModel toolbarItemsViewModel = ToolbarItemsViewModel.GetInstance();
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
             // This is added on every appearance and removed in OnDisappearing, so the button
             // appears once per visit.
             toolbarItemsViewModel.ToolbarItems.Add(ToolbarCheckForUpdate);
@@ -115,6 +119,7 @@ namespace PriteDor.Views.Debugger
             // Both buttons are removed so other pages sharing the list don't show them.
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarCheckForUpdate);
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarInstallUpdate);
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
 
             ViewModel.IsLoaded = false;
 
