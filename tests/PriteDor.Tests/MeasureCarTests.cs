@@ -211,6 +211,14 @@ namespace PriteDor.Tests
             Run(() => page.ViewModel.LabelCurrentSpeedKmh == "78.3 km/h");
             Assert.Equal(new[] { "Bitte wählen", "SmartMeasure" }, picker.Items); // no "0.0.0.0" from the stopped discovery
 
+            // Start with the maximum speed's entry emptied starts nothing (the worker threw and ended the app); 120 again.
+            var speedMax = Tree(page).OfType<Entry>().Single();
+            speedMax.Text = "";
+            ((IMenuItemController)page.ToolbarItemStart).Activate();
+            AndroidSystem.RunPending(TimeSpan.FromSeconds(1));
+            Assert.DoesNotContain(page.ToolbarItemStop, PriteDor.ViewModels.ToolbarItemsViewModel.GetInstance().ToolbarItems);
+            speedMax.Text = "120";
+
             // Start (its toolbar item, on the menu's navigation bar): the car moved at step 1, so the top speed is
             // searched at step 126; stopped, the measured 78 km/h (below 1.1 x 120) raises the top voltage from 31 to 47
             // and the middle one is set to 40 % of it, 18: both reach the decoder (its CV 62 and CV 61).

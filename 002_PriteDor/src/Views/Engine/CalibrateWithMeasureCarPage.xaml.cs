@@ -114,11 +114,16 @@ namespace PriteDor.Views.Engine
             else
             {
                 ViewModel.SmartMeasureCar = null;
+                ViewModels.ToolbarItemsViewModel.GetInstance().ToolbarItems.Remove(ToolbarItemStart);
             }
         }
 
         private void StartMeasurement()
         {
+            if (!uint.TryParse(ViewModel.EntrySpeedMax, out uint speedMax))
+            {
+                return;
+            }
             ViewModels.ToolbarItemsViewModel toolbarItemsViewModel = ViewModels.ToolbarItemsViewModel.GetInstance();
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemStart);
             toolbarItemsViewModel.ToolbarItems.Add(ToolbarItemStop);
@@ -138,9 +143,8 @@ namespace PriteDor.Views.Engine
                 byte CV05 = 63;
 
                 // The target top speed is the entered maximum plus 10 %, rounded up: an entry of
-                // "100" gives ceil(110.0) = 110. uint.Parse throws on an empty or non-numeric
-                // entry, and it does so on this worker thread.
-                uint Vsoll = (uint)System.Math.Ceiling((float)uint.Parse(ViewModel.EntrySpeedMax) * 1.1);
+                // "100" gives ceil(110.0) = 110. The entry is parsed before this thread starts.
+                uint Vsoll = (uint)System.Math.Ceiling((float)speedMax * 1.1);
 
                 byte currentMin = 0;
                 byte currentMax = 63;
@@ -218,7 +222,9 @@ namespace PriteDor.Views.Engine
                     // only the distance covered after the last pass began.
                     dist = (ulong)(ViewModel.SmartMeasureCar.Distance.GetValueOrDefault());
                     (CurrentObject as PriteDor.Models.Implementions.BaseDecoder).Decoder.Car.CommandStation.PowerMode = (ushort)eProjectPowerMode.Off;
-                    ViewModel.EditorLog += $"Starte Messung:\n";
+                    Device.BeginInvokeOnMainThread(
+                        () => ViewModel.EditorLog += $"Starte Messung:\n"
+                    );
                     uint Vist = 0;
                     Thread.Sleep(15000);
 
