@@ -5,6 +5,8 @@ namespace PriteDor.Views.FunctionKeys
     {
         public PriteDor.ViewModels.FunctionKeys.FunctionDetailViewModel ViewModel { get; private set; }
 
+        private System.Collections.Specialized.NotifyCollectionChangedEventHandler toolbarItemsChanged;
+
         public FunctionDetailPage(PriteDor.Interfaces.Project.IFunctionKeys functionGeneral, PriteDor.Interfaces.Project.IFunctionKey function)
         {
             // BindingContext and ViewModel are set before InitializeComponent so the XAML
@@ -24,7 +26,7 @@ namespace PriteDor.Views.FunctionKeys
 
             // The shared toolbar list can change while this page is hidden; only a visible page
             // rebuilds its toolbar, so hidden pages keep their last copy.
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) =>
+            this.toolbarItemsChanged = (sender, e) =>
             {
                 if (this.IsVisible)
                 {
@@ -44,11 +46,14 @@ namespace PriteDor.Views.FunctionKeys
             // IsLoaded is true only between OnAppearing and OnDisappearing, and is cleared before
             // the base call.
             ViewModel.IsLoaded = true;
+            ViewModels.ToolbarItemsViewModel.GetInstance().ToolbarItems.CollectionChanged += this.toolbarItemsChanged;
+            this.toolbarItemsChanged(this, null);
         }
 
         protected override void OnDisappearing()
         {
             ViewModel.IsLoaded = false;
+            ViewModels.ToolbarItemsViewModel.GetInstance().ToolbarItems.CollectionChanged -= this.toolbarItemsChanged;
             base.OnDisappearing();
         }
 
