@@ -50,7 +50,7 @@ namespace PriteDor.Views.Information
                     {
                         ToolbarItemsViewModel TIVM = ToolbarItemsViewModel.GetInstance();
                         TIVM.ToolbarItems.Remove(ToolbarItemUpdate);
-                        if (ViewModel.DecoderUpdateAvailable)
+                        if (ViewModel.DecoderUpdateAvailable && ViewModel.IsLoaded)
                         {
                             TIVM.ToolbarItems.Add(ToolbarItemUpdate);
                         }
@@ -67,6 +67,7 @@ namespace PriteDor.Views.Information
         {
             base.OnAppearing();
             ToolbarItemsViewModel TIVM = ToolbarItemsViewModel.GetInstance();
+            TIVM.ToolbarItems.Remove(ToolbarItemUpdate);
             if (ViewModel.DecoderUpdateAvailable)
                 TIVM.ToolbarItems.Add(ToolbarItemUpdate);
 
