@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -14,6 +15,8 @@ namespace PriteDor.Views.Information
         public ToolbarItem ToolbarItemStoreConfiguration;
 
         public WiFiConfigurationViewModel ViewModel { get; private set; }
+
+        private NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
 
         public WiFiConfigurationPage(IWiFiConfiguration currentObject)
         {
@@ -39,8 +42,10 @@ namespace PriteDor.Views.Information
         public void InitToolbarMenu()
         {
             ViewModels.ToolbarItemsViewModel toolbarItemsViewModel = ViewModels.ToolbarItemsViewModel.GetInstance();
+            ToolbarItems.Clear();
             foreach (ToolbarItem toolbarItem in toolbarItemsViewModel.ToolbarItems) ToolbarItems.Add(toolbarItem);
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) =>
+            if (toolbarItemsChangedHandler != null) toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
+            toolbarItemsChangedHandler = (sender, e) =>
             {
                 // Only a visible page follows changes to the shared list.
                 if (IsVisible)
@@ -51,6 +56,7 @@ namespace PriteDor.Views.Information
                     foreach (ToolbarItem toolbarItem in toolbarItemsViewModel.ToolbarItems) ToolbarItems.Add(toolbarItem);
                 }
             };
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
         }
         protected override void OnAppearing()
         {
