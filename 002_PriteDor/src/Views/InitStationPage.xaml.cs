@@ -73,7 +73,7 @@ namespace PriteDor.Views
             // off again.
             e.CommandStation.PowerMode = 0x02;
             locomotive.GetFunction(0).State = true;
-            System.Threading.Thread.Sleep(1000);
+            await System.Threading.Tasks.Task.Delay(1000);
             locomotive.GetFunction(0).State = false;
 
 
@@ -82,19 +82,19 @@ namespace PriteDor.Views
             for (int i = 0; i < 10; i++)
             {
                 locomotive.GetFunction(1).State = !locomotive.GetFunction(1).State;
-                System.Threading.Thread.Sleep(1000);
+                await System.Threading.Tasks.Task.Delay(1000);
             }
 
             locomotive.GetFunction(0).State = true;
             locomotive.Speed = new BrilaTor.Models.Cars.Speed(20, BrilaTor.Enums.eDirections.dirLeft);
-            System.Threading.Thread.Sleep(4000);
+            await System.Threading.Tasks.Task.Delay(4000);
 
             // The stop and the 4-second pause sit between the two runs in different directions.
             locomotive.Stop();
-            System.Threading.Thread.Sleep(4000);
+            await System.Threading.Tasks.Task.Delay(4000);
 
             locomotive.Speed = new BrilaTor.Models.Cars.Speed(20, BrilaTor.Enums.eDirections.dirForward);
-            System.Threading.Thread.Sleep(5000);
+            await System.Threading.Tasks.Task.Delay(5000);
             e.CommandStation.PowerMode = 0x00;
 
             await DisplayAlert("Ende", e.CommandStation.GetType().ToString(), "OK");
