@@ -9,6 +9,7 @@ namespace PriteDor.Views {
         public global::Xamarin.Forms.ToolbarItem ToolbarItemSave;
         public global::Xamarin.Forms.ToolbarItem ToolbarItemWrite;
         public PriteDor.ViewModels.MainCompactViewModel ViewModel { get; private set; }
+        private System.Collections.Specialized.NotifyCollectionChangedEventHandler toolbarItemsChanged;
 
         public MainCompactPage(Object currentObject)
 		{
@@ -32,7 +33,7 @@ namespace PriteDor.Views {
 
             // The toolbar list is shared by every page, so only the visible page copies it into
             // its own ToolbarItems. Hidden pages keep their last copy.
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) =>
+            toolbarItemsChanged = (sender, e) =>
             {
                 if (IsVisible)
                 {
@@ -224,6 +225,10 @@ namespace PriteDor.Views {
 
             PriteDor.ViewModels.ToolbarItemsViewModel toolbarItemsViewModel = PriteDor.ViewModels.ToolbarItemsViewModel.GetInstance();
 
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChanged;
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarItemsChanged;
+            toolbarItemsChanged(toolbarItemsViewModel.ToolbarItems, null);
+
             // Items are added to the shared list on appearing and removed on disappearing, so only
             // this page's save and write items show while it is on screen. A null item is skipped
             // here; Remove with null just finds nothing.
@@ -254,6 +259,8 @@ namespace PriteDor.Views {
 
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemSave);
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemWrite);
+
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChanged;
 
             base.OnDisappearing();
         }
