@@ -27,6 +27,9 @@ namespace PriteDor.Views
         public ToolbarItem ToolbarItemSave;
         public ToolbarItem ToolbarItemWrite;
 
+        private System.ComponentModel.PropertyChangedEventHandler searchViewModelPropertyChanged;
+        private System.Collections.Specialized.NotifyCollectionChangedEventHandler toolbarItemsCollectionChanged;
+
         public MainPage(object currentObject)
         {
             // ViewModel must exist before InitializeComponent, as the XAML bindings use it as
@@ -48,7 +51,7 @@ namespace PriteDor.Views
             ListViewSearchResult.BindingContext = SearchViewModel;
             // Any search property change recomputes the inverse flag used by the main view model,
             // so the page content hides while results are shown.
-            SearchViewModel.PropertyChanged += (sender, e) =>
+            searchViewModelPropertyChanged = (sender, e) =>
             {
                 ViewModel.SearchResultNotVisible = !SearchViewModel.SearchResultVisible;
             };
@@ -60,7 +63,7 @@ namespace PriteDor.Views
             }
             // Only the visible page mirrors the shared toolbar collection, so pages further down
             // the stack keep their own items while another page changes the shared list.
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) =>
+            toolbarItemsCollectionChanged = (sender, e) =>
             {
                 if (IsVisible)
                 {
@@ -292,6 +295,11 @@ namespace PriteDor.Views
                 // CollectionChanged handler then rebuilds this page's toolbar.
                 ToolbarItemsViewModel viewModel = ToolbarItemsViewModel.GetInstance();
 
+                SearchViewModel.PropertyChanged += searchViewModelPropertyChanged;
+                searchViewModelPropertyChanged(this, null);
+                viewModel.ToolbarItems.CollectionChanged += toolbarItemsCollectionChanged;
+                toolbarItemsCollectionChanged(this, null);
+
                 if (ToolbarItemWrite != null)
                 {
                     viewModel.ToolbarItems.Add(ToolbarItemWrite);
@@ -336,6 +344,8 @@ namespace PriteDor.Views
 
                 viewModel.ToolbarItems.Remove(ToolbarItemSave);
                 viewModel.ToolbarItems.Remove(ToolbarItemWrite);
+                viewModel.ToolbarItems.CollectionChanged -= toolbarItemsCollectionChanged;
+                SearchViewModel.PropertyChanged -= searchViewModelPropertyChanged;
             }
             base.OnDisappearing();
         }
