@@ -4,6 +4,7 @@ using PriteDor.Controls;
 using PriteDor.ViewModels;
 using PriteDor.ViewModels.ManagedObjects;
 using Rg.Plugins.Popup.Services;
+using System.Collections.Specialized;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -17,6 +18,7 @@ public partial class AccessoryItemPage
     /// resolve on the first pass.
     /// </summary>
     public AccessoryListViewModel.AccessoryItem ViewModel { get; private set; }
+    private NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
     public AccessoryItemPage(AccessoryListViewModel.AccessoryItem viewModel)
     {
         BindingContext = ViewModel = viewModel;
@@ -30,7 +32,7 @@ public partial class AccessoryItemPage
 
         // The toolbar list is shared by all pages, so only the visible page mirrors it; hidden
         // pages keep their own items untouched.
-        toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) =>
+        toolbarItemsChangedHandler = (sender, e) =>
         {
             if (IsVisible)
             {
@@ -93,6 +95,7 @@ public partial class AccessoryItemPage
         base.OnAppearing();
 
         var toolbarItemsViewModel = ToolbarItemsViewModel.GetInstance();
+        toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
 
         if (ToolbarItemDelete != null)
         {
@@ -120,6 +123,7 @@ public partial class AccessoryItemPage
         // One of these is always null; removing it leaves the list unchanged.
         toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemDelete);
         toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemNext);
+        toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
 
         base.OnDisappearing();
     }
