@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using BrilaTor.Enums;
 using BrilaTor.Files;
 using PriteDor.ViewModels.ManagedObjects;
@@ -18,6 +19,8 @@ namespace PriteDor.Views.ManagedObjects
 
         private ToolbarItem ToolbarItemNext;
 
+        private NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
+
         public AddAccessoryPage(object currentObject)
         {
 
@@ -36,7 +39,7 @@ namespace PriteDor.Views.ManagedObjects
 
             // The shared toolbar list is mirrored into this page on every change, but only while
             // the page is visible, so hidden pages do not pick up other pages' buttons.
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) =>
+            toolbarItemsChangedHandler = (sender, e) =>
             {
                 if (IsVisible)
                 {
@@ -62,6 +65,7 @@ namespace PriteDor.Views.ManagedObjects
             base.OnAppearing();
             // Adding to the shared list fires CollectionChanged, which rebuilds this page's
             // toolbar with the next button included.
+            ToolbarItemsViewModel.GetInstance().ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
             ToolbarItemsViewModel.GetInstance().ToolbarItems.Add(ToolbarItemNext);
             ViewModel.IsLoaded = true;
         }
@@ -71,6 +75,7 @@ namespace PriteDor.Views.ManagedObjects
             // The button is removed before base.OnDisappearing, so it never stays in the shared
             // list for the next page.
             ToolbarItemsViewModel.GetInstance().ToolbarItems.Remove(ToolbarItemNext);
+            ToolbarItemsViewModel.GetInstance().ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
             base.OnDisappearing();
         }
     }
