@@ -16,6 +16,7 @@ namespace PriteDor.Views.ManagedObjects
 
         ToolbarItem ToolbarItemDetectLocomotive;
         ToolbarItem ToolbarItemNext;
+        NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
 
         public AddCarPage(object currentObject)
         {
@@ -33,9 +34,9 @@ namespace PriteDor.Views.ManagedObjects
                 this.ToolbarItems.Add(item);
             }       
             
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (object sender, NotifyCollectionChangedEventArgs e) =>
+            toolbarItemsChangedHandler = (object sender, NotifyCollectionChangedEventArgs e) =>
             {
-                // Every page subscribes to the shared list, so only a visible page rebuilds its
+                // Every shown page subscribes to the shared list, so only a visible page rebuilds its
                 // toolbar; hidden pages keep their last copy.
                 if (this.IsVisible)
                 {
@@ -75,6 +76,8 @@ namespace PriteDor.Views.ManagedObjects
             base.OnAppearing();
 
             ToolbarItemsViewModel toolbarItemsViewModel = ToolbarItemsViewModel.GetInstance();
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
             // Detection needs the current object to be both a programming track and a
             // configuration-variable target, so the button is shown only when both hold.
             if (ViewModel.CurrentObject is IProgramingTrack && ViewModel.CurrentObject is IConfigurationVariable)
@@ -94,6 +97,7 @@ namespace PriteDor.Views.ManagedObjects
             // from the collection just returns false.
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemDetectLocomotive);
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemNext);
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
 
             base.OnDisappearing();
         }
