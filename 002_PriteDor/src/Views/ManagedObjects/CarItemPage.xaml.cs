@@ -2,6 +2,7 @@ using BrilaTor.Files;
 using PriteDor.ViewModels;
 using PriteDor.ViewModels.ManagedObjects;
 using System;
+using System.Collections.Specialized;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -11,6 +12,7 @@ namespace PriteDor.Views.ManagedObjects
     public partial class CarItemPage : ContentPage
     {
         private CarListViewModel.CarItem ViewModel;
+        private NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
 
 
         public ToolbarItem ToolbarItemDelete { get; private set; }
@@ -31,7 +33,7 @@ namespace PriteDor.Views.ManagedObjects
             }
             // The page mirrors the shared toolbar collection, which other pages also edit; the
             // IsVisible check limits the copy to this page while it is shown.
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) =>
+            toolbarItemsChangedHandler = (sender, e) =>
             {
                 if (this.IsVisible)
                 {
@@ -70,6 +72,8 @@ namespace PriteDor.Views.ManagedObjects
             var toolbarItemsViewModel = ToolbarItemsViewModel.GetInstance();
             // The refresh and delete items join the shared toolbar only while this page is on
             // screen; OnDisappearing removes the same instances again.
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
             toolbarItemsViewModel.ToolbarItems.Add(ToolbarItemRefresh);
             toolbarItemsViewModel.ToolbarItems.Add(ToolbarItemDelete);
 
@@ -96,6 +100,7 @@ namespace PriteDor.Views.ManagedObjects
             var toolbarItemsViewModel = ToolbarItemsViewModel.GetInstance();
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemRefresh);
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemDelete);
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
 
 
             // The prompt needs both flags: ShowSaveDialog is cleared when moving to a function
