@@ -1,6 +1,7 @@
 using PriteDor.Interfaces.CommandStation;
 using PriteDor.ViewModels;
 using System;
+using System.Collections.Specialized;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -15,6 +16,7 @@ namespace PriteDor.Views
         public MasterIosPage(MasterViewModel viewModel) : base(viewModel)
         {
             var toolbarItemsViewModel = ToolbarItemsViewModel.GetInstance();
+            NotifyCollectionChangedEventHandler toolbarHandler = null;
 
             ViewModel.PropertyChanged += async (sender, e) =>
             {
@@ -26,7 +28,10 @@ namespace PriteDor.Views
                     if (page == null)
                         return;
 
-                    toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender2, e2) =>
+                    if (toolbarHandler != null)
+                        toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarHandler;
+
+                    toolbarHandler = (sender2, e2) =>
                     {
                         // Only the page currently shown takes the shared buttons. Its list is
                         // cleared first so each shared item appears once.
@@ -37,6 +42,7 @@ namespace PriteDor.Views
                                 page.ToolbarItems.Add(ti);
                         }
                     };
+                    toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarHandler;
 
                     await Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(page);
                 }
