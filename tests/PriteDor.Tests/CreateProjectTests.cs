@@ -140,6 +140,12 @@ namespace PriteDor.Tests
             var address = Assert.IsType<AddressPage>(Shown<AddressPage>());
             Assert.Equal("title.protocolsAddresses", address.Title);
             Assert.Contains(Tree(address).OfType<Entry>(), e => e.IsVisible && e.Text == "218");
+            // A left-menu entry whose page takes a while to build, with the main thread's help, opens: the menu waits without holding it.
+            var built = new PriteDor.Models.LeftMenuItem { Title = "address", Task = () => { System.Threading.Thread.Sleep(500); var t = Device.InvokeOnMainThreadAsync(() => (ContentPage)Activator.CreateInstance(addressItem.Destination, addressItem.Parameters)); return t.Wait(5000) ? t.Result : null; } };
+            information.ViewModel.LeftMenuItems.Add(built);
+            Tree(information.Master).OfType<ListView>().Single(l => l.ItemsSource == information.ViewModel.LeftMenuItems).SelectedItem = built;
+            Run(() => AndroidScreen.CurrentPage is AddressPage && AndroidScreen.CurrentPage != address);
+            Assert.NotSame(address, Assert.IsType<AddressPage>(AndroidScreen.CurrentPage));
             app.MainPage.Navigation.PopModalAsync();
             Run(() => AndroidScreen.CurrentPage == main);
 

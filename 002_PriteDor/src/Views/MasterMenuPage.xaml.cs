@@ -157,8 +157,7 @@ namespace PriteDor.Views
 
             ContentPage page = null;
 
-            var cts = new System.Threading.CancellationTokenSource();
-            Task.Run(() =>
+            var work = Task.Run(() =>
             {
                 // Deselect all other elements
                 foreach (var item in this.ViewModel.LeftMenuItems)
@@ -182,24 +181,24 @@ namespace PriteDor.Views
                         page = (ContentPage)Activator.CreateInstance(leftMenuItem.Destination, leftMenuItem.Parameters);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    System.Diagnostics.Debug.WriteLine(ex);
                 }
-
-                // Cancelling signals the UI thread that the worker has finished, whether it
-                // succeeded or not.
-                cts.Cancel();
             });
 
-            // The short delay lets the loading indicator render before the UI thread blocks on the
-            // wait handle below.
+            // The short delay lets the loading indicator render before the worker is awaited
+            // below.
             await Task.Delay(100);
-            var handles = new[] { cts.Token.WaitHandle };
-            System.Threading.WaitHandle.WaitAny(handles);
+            await work;
 
             if (page != null)
             {
                 this.ViewModel.CurrentPage = page;
+            }
+            else
+            {
+                BrilaTor.Models.App.OnRemoveHud(this, new System.EventArgs());
             }
 
             if (Device.RuntimePlatform == "Android")
