@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Collections.Specialized;
 using System.Threading.Tasks;
 using PriteDor.ViewModels;
 using Xamarin.Forms;
@@ -13,6 +14,8 @@ namespace PriteDor.Views
 	public partial class MasterPage : MasterDetailPage
 	{
 		public MasterViewModel ViewModel { get; private set; }
+
+		private NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
 
 		public MasterPage(MasterViewModel viewModel)
 		{
@@ -115,9 +118,9 @@ namespace PriteDor.Views
         }
 
         /// <summary>
-        /// Rebuilds Detail whenever CurrentPage changes. On Android each change adds another
-        /// handler to the shared toolbar collection and another Title handler to the new view
-        /// model; earlier handlers stay attached.
+        /// Rebuilds Detail whenever CurrentPage changes. On Android each change replaces the
+        /// handler on the shared toolbar collection. Each change adds another Title handler to the
+        /// new view model; earlier Title handlers stay attached.
         /// </summary>
         private void ViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -130,7 +133,8 @@ namespace PriteDor.Views
 
 					// share toolbar with MasterView
 					var toolbarItemsViewModel = ToolbarItemsViewModel.GetInstance();
-					toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender1, e1) =>
+					if (toolbarItemsChangedHandler != null) toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
+					toolbarItemsChangedHandler = (sender1, e1) =>
 					{
 						// The toolbar list is shared by every page, so only the visible
 						// NavigationPage copies it, clearing first so items are not added twice.
@@ -143,6 +147,7 @@ namespace PriteDor.Views
 							}
 						}
 					};
+					toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
 
 					Detail = navPage;
                 }
