@@ -4,6 +4,7 @@ using PriteDor.ViewModels;
 using PriteDor.ViewModels.Sound;
 using Rg.Plugins.Popup.Services;
 using System;
+using System.Collections.Specialized;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using PriteDor.Interfaces.Project;
@@ -21,6 +22,8 @@ namespace PriteDor.Views.Sound
 		public ToolbarItem ToolbarItemImport;
 
 		public CreateSoundslotFromMicrophoneViewModel ViewModel { get; private set; } = null;
+
+		private NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
 
         public CreateSoundslotFromMicrophonePage(IProject iProject, ISoundslot soundslot)
         {
@@ -43,7 +46,7 @@ namespace PriteDor.Views.Sound
             foreach (var item in toolbarItemsViewModel.ToolbarItems)
                 base.ToolbarItems.Add(item);
             //Add new items
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) =>
+            toolbarItemsChangedHandler = (sender, e) =>
             {
                 // Only the visible page rebuilds its toolbar, so hidden pages keep their own copy
                 // until they appear again.
@@ -56,6 +59,7 @@ namespace PriteDor.Views.Sound
                         base.ToolbarItems.Add(item);
                 }
             };
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
 			//Classic buttons used
 			ToolbarItemImport = new ToolbarItem()
 			{
@@ -77,6 +81,9 @@ namespace PriteDor.Views.Sound
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            var toolbarItems = ToolbarItemsViewModel.GetInstance().ToolbarItems;
+            toolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
+            toolbarItems.CollectionChanged += toolbarItemsChangedHandler;
             // Set after the base call so the view model sees the page as loaded only once it is
             // appearing.
             this.ViewModel.IsLoaded = true;
@@ -89,6 +96,7 @@ namespace PriteDor.Views.Sound
             // item never inserted does no harm.
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemPlay);
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemImport);
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
             base.OnDisappearing();
         }
     }
