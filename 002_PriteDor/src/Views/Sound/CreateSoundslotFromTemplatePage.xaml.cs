@@ -20,6 +20,7 @@ namespace PriteDor.Views.Sound
     {
         public CreateSoundslotFromTemplateViewModel ViewModel { get; private set; }
         public ToolbarItem ToolbarItemPlay, ToolbarItemImport;
+        private NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
 
         public CreateSoundslotFromTemplatePage(IProject iProject, ISoundslot soundslot)
         {
@@ -40,7 +41,7 @@ namespace PriteDor.Views.Sound
             }
             // The shared toolbar collection is a singleton used by every page, so only the visible
             // page mirrors its changes; hidden pages keep their old copy until they rebuild.
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (object sender, NotifyCollectionChangedEventArgs e) =>
+            toolbarItemsChangedHandler = (object sender, NotifyCollectionChangedEventArgs e) =>
             {
                 if (IsVisible)
                 {
@@ -86,6 +87,9 @@ namespace PriteDor.Views.Sound
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            ToolbarItemsViewModel.GetInstance().ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
+            ToolbarItemsViewModel.GetInstance().ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
+            toolbarItemsChangedHandler(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             // LoadProducts runs on a thread-pool task and is not awaited, so IsLoaded is set to
             // true before the templates have necessarily finished loading.
             _ = Task.Run(async () => { await ViewModel.LoadProducts(); });
@@ -99,6 +103,7 @@ namespace PriteDor.Views.Sound
             // up on other pages; Remove does nothing if the item was never added.
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemPlay);
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemImport);
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
             base.OnDisappearing();
         }
 
