@@ -532,6 +532,11 @@ namespace PriteDor.Tests
                 return Assert.IsType<T>(AndroidScreen.CurrentPage);
             }
 
+            // The decoder information opened again still offers its copy item (only its first opening showed it).
+            Open<PriteDor.Views.Throttle.DecoderdetailsPage>("decoderInformation");
+            Open<PriteDor.Views.Throttle.SignalTowerPage>("throttleSignalTower");
+            Assert.Contains(Open<PriteDor.Views.Throttle.DecoderdetailsPage>("decoderInformation").ToolbarItemCopy, PriteDor.ViewModels.ToolbarItemsViewModel.GetInstance().ToolbarItems);
+
             // The signal tower: an accessory added (at address 3; adding one crashed the app) is listed when the tower is
             // opened again, and switched.
             var tower = Open<PriteDor.Views.Throttle.SignalTowerPage>("throttleSignalTower");

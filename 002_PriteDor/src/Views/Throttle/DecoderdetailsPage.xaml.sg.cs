@@ -131,6 +131,11 @@ namespace PriteDor.Views.Throttle {
                 toolbarViewModel.ToolbarItems.Add(ToolbarItemUpdate);
             }
             
+            if (ViewModel.HasDecoderDetails)
+            {
+                toolbarViewModel.ToolbarItems.Add(ToolbarItemCopy);
+            }
+            
             // The handler is added on every OnAppearing and removed in OnDisappearing. Each pair
             // has to match, or the handler runs more than once per change and keeps the page
             // alive.
@@ -184,9 +189,8 @@ namespace PriteDor.Views.Throttle {
                     }
                     break;
                 case nameof(ViewModel.HasDecoderDetails):
-                    // The Copy item appears only when HasDecoderDetails raises a change.
-                    // OnAppearing never adds it, so it stays hidden until that property changes
-                    // while the page is visible.
+                    // The Copy item follows changes of HasDecoderDetails while the page is visible.
+                    // OnAppearing adds it when the details are already present.
                     toolbarViewModel.ToolbarItems.Remove(ToolbarItemCopy);
                     if (ViewModel.HasDecoderDetails)
                     {
