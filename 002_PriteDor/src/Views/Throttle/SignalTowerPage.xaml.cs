@@ -131,7 +131,7 @@ namespace PriteDor.Views.Throttle
                         for (int i = 0; i < WrapLayoutAccessories.Children.Count; i++)
                         {
                             // Removal matches by BindingContext: each tile's outer StackLayout
-                            // carries no context of its own, so it inherits the accessory set on
+                            // carries the same accessory as the one set on
                             // its Frame. Only the first tile holding that exact instance is
                             // removed per old item.
                             if (WrapLayoutAccessories.Children[i].BindingContext == button)
@@ -261,7 +261,8 @@ namespace PriteDor.Views.Throttle
 
             StackLayout stackLayout = new StackLayout
             {
-                Margin = (Thickness)10
+                Margin = (Thickness)10,
+                BindingContext = accessory
             };
             stackLayout.Children.Add(frame);
 
