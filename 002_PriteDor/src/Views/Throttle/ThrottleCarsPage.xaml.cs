@@ -19,6 +19,7 @@ namespace PriteDor.Views.Throttle
         public ToolbarItem ToolbarItemEdit;
         public ToolbarItem ToolbarItemAddLocomotive;
         public ThrottleCarsViewModel ViewModel { get; private set; }
+        private bool carsCollectionChangedSubscribed;
 
         #endregion
 
@@ -57,9 +58,9 @@ namespace PriteDor.Views.Throttle
                             // changes never stack duplicate Edit items in the shared toolbar list.
                             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemEdit);
 
-                            // The Edit item is re-added based on CurrentObject, while OnAppearing
-                            // adds it based on HasCurrentCar.
-                            if (ViewModel.CurrentObject != null)
+                            // The Edit item is re-added only while a car is selected and the
+                            // page is shown.
+                            if (ViewModel.CurrentCar != null && ViewModel.IsLoaded)
                             {
                                 toolbarItemsViewModel.ToolbarItems.Add(ToolbarItemEdit);
                             }
@@ -74,10 +75,12 @@ namespace PriteDor.Views.Throttle
                             // applied once the range fits it. Example: at value 100, switching to
                             // a car with maximum 28 and speed 10 goes 100 -> 0, max 28, then 10.
                             SliderCurrentCarSpeed.Value = SliderCurrentCarSpeed.Minimum;
-                            // CurrentCar is dereferenced here without a null check, so clearing
-                            // CurrentCar reaches this line with a null car.
-                            SliderCurrentCarSpeed.Maximum = ViewModel.CurrentCar.SpeedMaximum;
-                            SliderCurrentCarSpeed.Value = ViewModel.CurrentCar.Speed;
+                            // When CurrentCar is cleared the slider stays at its minimum.
+                            if (ViewModel.CurrentCar != null)
+                            {
+                                SliderCurrentCarSpeed.Maximum = ViewModel.CurrentCar.SpeedMaximum;
+                                SliderCurrentCarSpeed.Value = ViewModel.CurrentCar.Speed;
+                            }
                             SliderCurrentCarSpeed.BatchCommit();
                             SliderCurrentCarSpeed.BindingContext = ViewModel.CurrentCar;
                         }
@@ -197,8 +200,14 @@ namespace PriteDor.Views.Throttle
                 AddCarButton(carButtonViewModel);
             }
 
-            // Each call subscribes another CollectionChanged handler, so after N appearances the
-            // car list is rebuilt N times per collection change.
+            // The CollectionChanged handler is subscribed only on the first call.
+            if (carsCollectionChangedSubscribed)
+            {
+                return;
+            }
+
+            carsCollectionChangedSubscribed = true;
+
             ViewModel.Cars.CollectionChanged += (sender, e) =>
             {
                 // The whole strip is rebuilt rather than patched, so the button order always
