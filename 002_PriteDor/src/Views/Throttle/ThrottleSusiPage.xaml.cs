@@ -134,8 +134,9 @@ namespace PriteDor.Views.Throttle
 
             ViewModel.IsLoaded = true;
 
-            // Function buttons are added on every appearance; nothing shown here removes them when
-            // the page disappears.
+            // Function buttons are added on every appearance, so the layout is cleared first to
+            // drop the ones added by an earlier appearance.
+            WrapLayoutFunctions.Children.Clear();
             foreach(var button in ViewModel.Functions)
             {
                 WrapLayoutFunctions.Children.Add(button);
