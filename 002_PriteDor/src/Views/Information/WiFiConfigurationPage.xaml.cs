@@ -44,7 +44,7 @@ namespace PriteDor.Views.Information
             ViewModels.ToolbarItemsViewModel toolbarItemsViewModel = ViewModels.ToolbarItemsViewModel.GetInstance();
             ToolbarItems.Clear();
             foreach (ToolbarItem toolbarItem in toolbarItemsViewModel.ToolbarItems) ToolbarItems.Add(toolbarItem);
-            if (toolbarItemsChangedHandler != null) toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
             toolbarItemsChangedHandler = (sender, e) =>
             {
                 // Only a visible page follows changes to the shared list.
