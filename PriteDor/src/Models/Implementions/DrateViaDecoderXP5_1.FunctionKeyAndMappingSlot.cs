@@ -574,32 +574,32 @@ namespace PriteDor.Models.Implementions
 
                 if ((cvOptions & 0xF0) == 0x10)
                 {
-                    smartDecoderXP5_1FunctionMappingComplexBlock = new SmartDecoderXP5_1FunctionMappingComplexBlock(drateViaDecoderXP5_1, (eFunctionMappingComplexBlockType)0x10, smartDecoderXP5_1FunctionMappingSlot, null);
+                    smartDecoderXP5_1FunctionMappingComplexBlock = new SmartDecoderXP5_1FunctionMappingComplexBlock(drateViaDecoderXP5_1, eFunctionMappingComplexBlockType.AuxShort, smartDecoderXP5_1FunctionMappingSlot, null);
                 }
                 else
                 {
                     if ((cvOptions & 0xF0) == 0x20)
                     {
                         // Index + 1 is computed as a byte, so it wraps to 0 after index 255.
-                        smartDecoderXP5_1FunctionMappingComplexBlock = new SmartDecoderXP5_1FunctionMappingComplexBlock(drateViaDecoderXP5_1, (eFunctionMappingComplexBlockType)0x20, smartDecoderXP5_1FunctionMappingSlot, drateViaDecoderXP5_1.GetFunctionMappingSlot((byte)(smartDecoderXP5_1FunctionMappingSlot.Index + 1)));
+                        smartDecoderXP5_1FunctionMappingComplexBlock = new SmartDecoderXP5_1FunctionMappingComplexBlock(drateViaDecoderXP5_1, eFunctionMappingComplexBlockType.AuxLong, smartDecoderXP5_1FunctionMappingSlot, drateViaDecoderXP5_1.GetFunctionMappingSlot((byte)(smartDecoderXP5_1FunctionMappingSlot.Index + 1)));
                     }
                     else
                     {
                         if ((cvOptions & 0xF0) == 0x40)
                         {
-                            smartDecoderXP5_1FunctionMappingComplexBlock = new SmartDecoderXP5_1FunctionMappingComplexBlock(drateViaDecoderXP5_1, (eFunctionMappingComplexBlockType)0x40, smartDecoderXP5_1FunctionMappingSlot, null);
+                            smartDecoderXP5_1FunctionMappingComplexBlock = new SmartDecoderXP5_1FunctionMappingComplexBlock(drateViaDecoderXP5_1, eFunctionMappingComplexBlockType.SoundShort, smartDecoderXP5_1FunctionMappingSlot, null);
                         }
                         else
                         {
                             if ((cvOptions & 0xF0) == 0x50)
                             {
-                                smartDecoderXP5_1FunctionMappingComplexBlock = new SmartDecoderXP5_1FunctionMappingComplexBlock(drateViaDecoderXP5_1, (eFunctionMappingComplexBlockType)0x50, smartDecoderXP5_1FunctionMappingSlot, drateViaDecoderXP5_1.GetFunctionMappingSlot((byte)(smartDecoderXP5_1FunctionMappingSlot.Index + 1)));
+                                smartDecoderXP5_1FunctionMappingComplexBlock = new SmartDecoderXP5_1FunctionMappingComplexBlock(drateViaDecoderXP5_1, eFunctionMappingComplexBlockType.SoundLong, smartDecoderXP5_1FunctionMappingSlot, drateViaDecoderXP5_1.GetFunctionMappingSlot((byte)(smartDecoderXP5_1FunctionMappingSlot.Index + 1)));
                             }
                             else
                             {
                                 if ((cvOptions & 0xF0) == 0x80)
                                 {
-                                    smartDecoderXP5_1FunctionMappingComplexBlock = new SmartDecoderXP5_1FunctionMappingComplexBlock(drateViaDecoderXP5_1, (eFunctionMappingComplexBlockType)0x80, smartDecoderXP5_1FunctionMappingSlot, drateViaDecoderXP5_1.GetFunctionMappingSlot((byte)(smartDecoderXP5_1FunctionMappingSlot.Index + 1)));
+                                    smartDecoderXP5_1FunctionMappingComplexBlock = new SmartDecoderXP5_1FunctionMappingComplexBlock(drateViaDecoderXP5_1, eFunctionMappingComplexBlockType.AuxSound, smartDecoderXP5_1FunctionMappingSlot, drateViaDecoderXP5_1.GetFunctionMappingSlot((byte)(smartDecoderXP5_1FunctionMappingSlot.Index + 1)));
                                 }
                             }
                         }
