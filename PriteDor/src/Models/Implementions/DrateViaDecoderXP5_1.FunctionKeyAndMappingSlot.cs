@@ -614,8 +614,7 @@ namespace PriteDor.Models.Implementions
             /// </summary>
             public static SmartDecoderXP5_1FunctionMappingComplexBlock InitFromLocoMapping(DrateViaDecoderXP5_1 drateViaDecoderXP5_1, SolderaLocoProcessorFunctionMapping solderaLocoProcessorFunctionMapping)
             {
-                SmartDecoderXP5_1FunctionMappingComplexBlock smartDecoderXP5_1FunctionMappingComplexBlock = new SmartDecoderXP5_1FunctionMappingComplexBlock(drateViaDecoderXP5_1, solderaLocoProcessorFunctionMapping);
-                return smartDecoderXP5_1FunctionMappingComplexBlock;
+                return new SmartDecoderXP5_1FunctionMappingComplexBlock(drateViaDecoderXP5_1, solderaLocoProcessorFunctionMapping);
             }
 
             /// <summary>
@@ -623,8 +622,7 @@ namespace PriteDor.Models.Implementions
             /// </summary>
             public static SmartDecoderXP5_1FunctionMappingComplexBlock InitFromTrainBusMapping(DrateViaDecoderXP5_1 drateViaDecoderXP5_1, SolderaTrainBusFunctionMapping solderaTrainBusFunctionMapping)
             {
-                SmartDecoderXP5_1FunctionMappingComplexBlock smartDecoderXP5_1FunctionMappingComplexBlock = new SmartDecoderXP5_1FunctionMappingComplexBlock(drateViaDecoderXP5_1, solderaTrainBusFunctionMapping);
-                return smartDecoderXP5_1FunctionMappingComplexBlock;
+                return new SmartDecoderXP5_1FunctionMappingComplexBlock(drateViaDecoderXP5_1, solderaTrainBusFunctionMapping);
             }
 
             public DrateViaDecoderXP5_1 Decoder { get; }

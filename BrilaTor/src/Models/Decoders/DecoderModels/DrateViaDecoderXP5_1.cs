@@ -602,8 +602,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
         {
             get
             {
-                iSoundSlot[] soundslot = soundslots.ToArray();
-                return soundslot;
+                return soundslots.ToArray();
             }
             set
             {
