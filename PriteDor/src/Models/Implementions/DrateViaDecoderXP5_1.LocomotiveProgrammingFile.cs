@@ -188,7 +188,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
         file.Behavior.IsConstantBrakingDistanceActivatingDc = IsConstantBrakingDistanceActivatingDc;
         file.Behavior.IsConstantBrakingDistanceActivatingDcc = IsConstantBrakingDistanceActivatingDcc;
         // Same narrowing rule applies here: the ushort cast wraps values above 65535.
-        file.Behavior.ConstantBrakingDistanceSpeed = (ushort)ConstantBrakingDistanceSpeed;
+        file.Behavior.ConstantBrakingDistanceSpeed = ConstantBrakingDistanceSpeed;
         file.Behavior.ConstantBrakingDistanceSpeedThreshold = ConstantBrakingDistanceSpeedThreshold;
         file.Behavior.ConstantBrakingDistanceStoppingDistance = ConstantBrakingDistanceStoppingDistance;
         file.Behavior.ConstantBrakingDistanceAlternativeStoppingDistance = ConstantBrakingDistanceAlternativeStoppingDistance;
@@ -595,35 +595,35 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
         // seen and reused after that, so the name assigned below replaces any earlier one.
         foreach (var function in GetFunctionKeys())
         {
-            if (!file.Functions.ContainsKey((int)function.Number))
+            if (!file.Functions.ContainsKey(function.Number))
             {
-                file.Functions.Add((int)function.Number, new LocomotiveProgrammingFile.Function((uint)function.Number));
+                file.Functions.Add(function.Number, new LocomotiveProgrammingFile.Function(function.Number));
             }
 
-            file.Functions[(int)function.Number].Name.Translation = function.Name;
+            file.Functions[function.Number].Name.Translation = function.Name;
 
             // Each flag is written only when the function supports it; otherwise the file's
             // existing value stays.
             if (function.CanEnabledAtDirectCurrent)
-                file.Functions[(int)function.Number].IsAnalog = function.EnabledAtDirectCurrent;
+                file.Functions[function.Number].IsAnalog = function.EnabledAtDirectCurrent;
             if (function.CanControlledByConsistAddress)
-                file.Functions[(int)function.Number].IsConsistAddress = function.IsControlledByConsistAddress;
+                file.Functions[function.Number].IsConsistAddress = function.IsControlledByConsistAddress;
             if (function.CanControlledByConsistAddressBackwards)
-                file.Functions[(int)function.Number].IsConsistAddressBackwards = function.IsControlledByConsistAddressBackwards;
+                file.Functions[function.Number].IsConsistAddressBackwards = function.IsControlledByConsistAddressBackwards;
 
             // RailCom and mfx details are added only for function objects that implement those
             // interfaces.
             if (function is IRailcomFunction)
             {
-                file.Functions[(int)function.Number].Type = ((IRailcomFunction)function).FunctionRailComType;
-                file.Functions[(int)function.Number].RailcomIcon = (int)((IRailcomFunction)function).FunctionRailComIcon;
-                file.Functions[(int)function.Number].IsMoment = ((IRailcomFunction)function).IsFunctionMoment;
-                file.Functions[(int)function.Number].IsInverted = ((IRailcomFunction)function).IsFunctionInverse;
+                file.Functions[function.Number].Type = ((IRailcomFunction)function).FunctionRailComType;
+                file.Functions[function.Number].RailcomIcon = (int)((IRailcomFunction)function).FunctionRailComIcon;
+                file.Functions[function.Number].IsMoment = ((IRailcomFunction)function).IsFunctionMoment;
+                file.Functions[function.Number].IsInverted = ((IRailcomFunction)function).IsFunctionInverse;
             }
 
             if (function is IMfxFunction)
             {
-                file.Functions[(int)function.Number].MfxIcon = (int)((IMfxFunction)function).FunctionMfxIcon;
+                file.Functions[function.Number].MfxIcon = (int)((IMfxFunction)function).FunctionMfxIcon;
             }
         }
 

@@ -287,7 +287,7 @@ namespace PriteDor.Models.Implementions
                     servo4ValueByDccAnalogChannelConfigurationVariable = Decoder.GetConfigurationVariable(
                         0,
                         0,
-                        (ushort)servo4CvBase,
+                        servo4CvBase,
                         BrilaTor.Enums.eConfigurationVariableType.Byte8,
                         "Servosteuerung, Servo 4 Analogkanal DCC-Direktsteuerungn",
                         "",
