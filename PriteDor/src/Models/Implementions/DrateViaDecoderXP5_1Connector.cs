@@ -56,43 +56,38 @@ public partial class DrateViaDecoderXP5_1
                 {
                     if (value == eConnectorInputTrigger.EdgeRising)
                     {
-                        var configurationVariable = FlagsAConfigurationVariable;
-                        var nullable =
+                        var flags =
                             FlagsAConfigurationVariable.Value.GetValueOrDefault(
                                 FlagsAConfigurationVariable.DefaultValue);
-                        configurationVariable.Value = (byte) ((nullable & 0xC7) + 32);
+                        FlagsAConfigurationVariable.Value = (byte) ((flags & 0xC7) + 32);
                     }
                     else if (value == eConnectorInputTrigger.EdgeFalling)
                     {
-                        var configurationVariable2 = FlagsAConfigurationVariable;
-                        var nullable2 =
+                        var flags =
                             FlagsAConfigurationVariable.Value.GetValueOrDefault(
                                 FlagsAConfigurationVariable.DefaultValue);
-                        configurationVariable2.Value = (byte) ((nullable2 & 0xC7) + 16);
+                        FlagsAConfigurationVariable.Value = (byte) ((flags & 0xC7) + 16);
                     }
                     else if (value == eConnectorInputTrigger.EdgeRising_Falling)
                     {
-                        var configurationVariable3 = FlagsAConfigurationVariable;
-                        var nullable3 =
+                        var flags =
                             FlagsAConfigurationVariable.Value.GetValueOrDefault(
                                 FlagsAConfigurationVariable.DefaultValue);
-                        configurationVariable3.Value = (byte) ((nullable3 & 0xC7) + 48);
+                        FlagsAConfigurationVariable.Value = (byte) ((flags & 0xC7) + 48);
                     }
                     else if (value == eConnectorInputTrigger.OnBrakeSignal)
                     {
-                        var configurationVariable4 = FlagsAConfigurationVariable;
-                        var nullable4 =
+                        var flags =
                             FlagsAConfigurationVariable.Value.GetValueOrDefault(
                                 FlagsAConfigurationVariable.DefaultValue);
-                        configurationVariable4.Value = (byte) ((nullable4 & 0xC7) + 8);
+                        FlagsAConfigurationVariable.Value = (byte) ((flags & 0xC7) + 8);
                     }
                     else
                     {
-                        var configurationVariable5 = FlagsAConfigurationVariable;
-                        var nullable5 =
+                        var flags =
                             FlagsAConfigurationVariable.Value.GetValueOrDefault(
                                 FlagsAConfigurationVariable.DefaultValue);
-                        configurationVariable5.Value = (byte) (nullable5 & 0xC7);
+                        FlagsAConfigurationVariable.Value = (byte) (flags & 0xC7);
                     }
                 }
 
@@ -124,21 +119,18 @@ public partial class DrateViaDecoderXP5_1
             get
             {
                 ConfigurationVariable[] array = new ConfigurationVariable[3];
-                ConfigurationVariable obj = new ConfigurationVariable(
+                array[0] = new ConfigurationVariable(
                     Decoder.Decoder.GetConfigurationVariable(18, (byte) (ConfigurationVariableOffset >> 8),
                         (ushort) (259 + (ConfigurationVariableOffset & 0xFF)),
                         eConfigurationVariableType.Bit3, Name.ToString(), "A Flags"), true);
-                array[0] = obj;
-                ConfigurationVariable obj2 = new ConfigurationVariable(
+                array[1] = new ConfigurationVariable(
                     Decoder.Decoder.GetConfigurationVariable(18, (byte) (ConfigurationVariableOffset >> 8),
                         (ushort) (259 + (ConfigurationVariableOffset & 0xFF)),
                         eConfigurationVariableType.Bit4, Name.ToString(), "A Flags"), true);
-                array[1] = obj2;
-                ConfigurationVariable obj3 = new ConfigurationVariable(
+                array[2] = new ConfigurationVariable(
                     Decoder.Decoder.GetConfigurationVariable(18, (byte) (ConfigurationVariableOffset >> 8),
                         (ushort) (259 + (ConfigurationVariableOffset & 0xFF)),
                         eConfigurationVariableType.Bit5, Name.ToString(), "A Flags"), true);
-                array[2] = obj3;
                 return array;
             }
         }
