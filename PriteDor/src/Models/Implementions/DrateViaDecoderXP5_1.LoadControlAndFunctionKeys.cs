@@ -798,9 +798,9 @@ namespace PriteDor.Models.Implementions
                     var fk1 = functionKey1 as IMfxFunction;
                     var fk2 = functionKey2 as IMfxFunction;
 
-                    var railcomIcon = fk2.FunctionMfxIcon;
+                    var mfxIcon = fk2.FunctionMfxIcon;
                     fk2.FunctionMfxIcon = fk1.FunctionMfxIcon;
-                    fk1.FunctionMfxIcon = railcomIcon;
+                    fk1.FunctionMfxIcon = mfxIcon;
 
                     // The momentary flag is swapped here only if the RailCom branch has not
                     // already swapped it. Swapping it a second time would undo the swap.

@@ -153,14 +153,14 @@ namespace PriteDor.Models.Implementions
                 {
                     return eConnectorPhysical.SUSIDATA;
                 }
-                foreach (IConnector i in GetConnectors())
+                foreach (IConnector connector in GetConnectors())
                 {
                     // Effect code 51 in a connector's effect A CV marks that connector as driving
                     // servo 2. The first matching connector in GetConnectors order is returned.
-                    if (i is DrateViaDecoderXP5_1Connector ii && ii.EffectAConfigurationVariable.Value == (byte)51)
+                    if (connector is DrateViaDecoderXP5_1Connector decoderConnector && decoderConnector.EffectAConfigurationVariable.Value == (byte)51)
                     {
-                        Servo2MappedToConnectorCv = new[] { new ConfigurationVariable(ii.EffectAConfigurationVariable, true) };
-                        return ii.Name;
+                        Servo2MappedToConnectorCv = new[] { new ConfigurationVariable(decoderConnector.EffectAConfigurationVariable, true) };
+                        return decoderConnector.Name;
                     }
                 }
                 return eConnectorPhysical.None;
@@ -171,20 +171,20 @@ namespace PriteDor.Models.Implementions
                 // below rebuilds it.
                 if (Servo2MappedToConnector != value)
                 {
-                    IConnector[] cs = GetConnectors();
+                    IConnector[] connectors = GetConnectors();
                     Servo2MappedToConnectorCv = null;
-                    for (int i = 0; i < cs.Length; i++)
+                    for (int i = 0; i < connectors.Length; i++)
                     {
-                        if (cs[i] is DrateViaDecoderXP5_1Connector c && c.Name == value)
+                        if (connectors[i] is DrateViaDecoderXP5_1Connector decoderConnector && decoderConnector.Name == value)
                         {
                             // Writing 51 claims the connector for servo 2. Any other connector
                             // still holding 51 is reset to its default effect.
-                            c.EffectAConfigurationVariable.Value = 51;
-                            Servo2MappedToConnectorCv = new[] { new ConfigurationVariable(c.EffectAConfigurationVariable, true) };
+                            decoderConnector.EffectAConfigurationVariable.Value = 51;
+                            Servo2MappedToConnectorCv = new[] { new ConfigurationVariable(decoderConnector.EffectAConfigurationVariable, true) };
                         }
-                        else if (cs[i] is DrateViaDecoderXP5_1Connector o && o.EffectAConfigurationVariable.Value == (byte)51)
+                        else if (connectors[i] is DrateViaDecoderXP5_1Connector otherConnector && otherConnector.EffectAConfigurationVariable.Value == (byte)51)
                         {
-                            o.EffectAConfigurationVariable.Value = o.EffectAConfigurationVariable.DefaultValue;
+                            otherConnector.EffectAConfigurationVariable.Value = otherConnector.EffectAConfigurationVariable.DefaultValue;
                         }
                     }
                 }

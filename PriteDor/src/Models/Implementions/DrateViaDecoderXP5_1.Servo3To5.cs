@@ -22,12 +22,12 @@ namespace PriteDor.Models.Implementions
                 {
                     // Only XP5_1 connectors carry an effect-A variable, so other IConnector kinds
                     // are skipped rather than cast.
-                    if (iConnector is DrateViaDecoderXP5_1.DrateViaDecoderXP5_1Connector DrateViaDecoderConnectorXP5_1)
+                    if (iConnector is DrateViaDecoderXP5_1.DrateViaDecoderXP5_1Connector decoderConnector)
                     {
-                        if (DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable.Value == 51)
+                        if (decoderConnector.EffectAConfigurationVariable.Value == 51)
                         {
-                            Servo3MappedToConnectorCv = new ConfigurationVariable[1] { new ConfigurationVariable(DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable, true) };
-                            return DrateViaDecoderConnectorXP5_1.Name;
+                            Servo3MappedToConnectorCv = new ConfigurationVariable[1] { new ConfigurationVariable(decoderConnector.EffectAConfigurationVariable, true) };
+                            return decoderConnector.Name;
                         }
                     }
                 }
@@ -45,18 +45,18 @@ namespace PriteDor.Models.Implementions
                     Servo3MappedToConnectorCv = null;
                     for (int i = 0; i < iConnectors.Length; i++)
                     {
-                        if (iConnectors[i] is DrateViaDecoderXP5_1.DrateViaDecoderXP5_1Connector DrateViaDecoderConnectorXP5_1)
+                        if (iConnectors[i] is DrateViaDecoderXP5_1.DrateViaDecoderXP5_1Connector decoderConnector)
                         {
-                            if (DrateViaDecoderConnectorXP5_1.Name == value)
+                            if (decoderConnector.Name == value)
                             {
                                 // Writing 51 into the chosen connector's effect-A variable is what
                                 // ties the servo to it. This is the same value the getter looks
                                 // for.
-                                DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable.Value = (byte)51;
-                                Servo3MappedToConnectorCv = new ConfigurationVariable[1] { new ConfigurationVariable(DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable, true) };
+                                decoderConnector.EffectAConfigurationVariable.Value = (byte)51;
+                                Servo3MappedToConnectorCv = new ConfigurationVariable[1] { new ConfigurationVariable(decoderConnector.EffectAConfigurationVariable, true) };
                             }
-                            else if (DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable.Value == 51)
-                                DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable.Value = (byte)0;
+                            else if (decoderConnector.EffectAConfigurationVariable.Value == 51)
+                                decoderConnector.EffectAConfigurationVariable.Value = (byte)0;
                         }
                     }
                 }
@@ -402,12 +402,12 @@ namespace PriteDor.Models.Implementions
                 Servo4MappedToConnectorCv = null;
                 foreach (IConnector iConnector in GetConnectors())
                 {
-                    if (iConnector is DrateViaDecoderXP5_1.DrateViaDecoderXP5_1Connector DrateViaDecoderConnectorXP5_1)
+                    if (iConnector is DrateViaDecoderXP5_1.DrateViaDecoderXP5_1Connector decoderConnector)
                     {
-                        if (DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable.Value == 51)
+                        if (decoderConnector.EffectAConfigurationVariable.Value == 51)
                         {
-                            Servo4MappedToConnectorCv = new ConfigurationVariable[1] { new ConfigurationVariable(DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable, true) };
-                            return DrateViaDecoderConnectorXP5_1.Name;
+                            Servo4MappedToConnectorCv = new ConfigurationVariable[1] { new ConfigurationVariable(decoderConnector.EffectAConfigurationVariable, true) };
+                            return decoderConnector.Name;
                         }
                     }
                 }
@@ -423,16 +423,16 @@ namespace PriteDor.Models.Implementions
                     Servo4MappedToConnectorCv = null;
                     for (int i = 0; i < iConnectors.Length; i++)
                     {
-                        if (iConnectors[i] is DrateViaDecoderXP5_1.DrateViaDecoderXP5_1Connector DrateViaDecoderConnectorXP5_1)
+                        if (iConnectors[i] is DrateViaDecoderXP5_1.DrateViaDecoderXP5_1Connector decoderConnector)
                         {
-                            if (DrateViaDecoderConnectorXP5_1.Name == value)
+                            if (decoderConnector.Name == value)
                             {
                                 // This writes 51 into the selected connector's effect-A variable.
-                                DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable.Value = (byte)51;
-                                Servo4MappedToConnectorCv = new ConfigurationVariable[1] { new ConfigurationVariable(DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable, true) };
+                                decoderConnector.EffectAConfigurationVariable.Value = (byte)51;
+                                Servo4MappedToConnectorCv = new ConfigurationVariable[1] { new ConfigurationVariable(decoderConnector.EffectAConfigurationVariable, true) };
                             }
-                            else if (DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable.Value == 51)
-                                DrateViaDecoderConnectorXP5_1.EffectAConfigurationVariable.Value = (byte)0;
+                            else if (decoderConnector.EffectAConfigurationVariable.Value == 51)
+                                decoderConnector.EffectAConfigurationVariable.Value = (byte)0;
                         }
                     }
                 }
