@@ -119,26 +119,26 @@ namespace PriteDor.Models.Implementions
                 // the warning path below is taken.
                 if (SolderaProduct is { } solderaProduct)
                 {
-                    var tmpProductItem = solderaProduct.GetProduct(progressState, null);
-                    if (tmpProductItem is { })
+                    var productItem = solderaProduct.GetProduct(progressState, null);
+                    if (productItem is { })
                     {
-                        if (tmpProductItem.SoundsamplesDecrypted is { })
+                        if (productItem.SoundsamplesDecrypted is { })
                         {
                             // Samples are keyed by id; an id already present is kept and not
                             // added again.
-                            foreach (var s in tmpProductItem.SoundsamplesDecrypted)
+                            foreach (var s in productItem.SoundsamplesDecrypted)
                                 if (!Decoder.Soundsamples.ContainsKey((uint) s.Id))
                                     Decoder.Soundsamples.Add((uint) s.Id, new BrilaTor.Models.Decoders.Soundsample((uint) s.Id, s.Name, s.DataBytes));
 
                             // Database slots are matched to decoder slots by slot number, not by
                             // position in either array.
-                            for (var i = 0; i < tmpProductItem.Soundslots.Length; i++)
+                            for (var i = 0; i < productItem.Soundslots.Length; i++)
                             {
                                 // find Slot Index
                                 var index = (byte) 255;
                                 for (var j = 0; j < Decoder.Soundslots.Count(); j++)
                                 {
-                                    if (Decoder.Soundslots[j].Number == tmpProductItem.Soundslots[i].Id)
+                                    if (Decoder.Soundslots[j].Number == productItem.Soundslots[i].Id)
                                     {
                                         index = (byte) j;
                                         break;
@@ -150,7 +150,7 @@ namespace PriteDor.Models.Implementions
                                     // shows "-", so names already set are kept.
                                     if (string.IsNullOrEmpty(Decoder.Soundslots[index].Name.Translation) || Decoder.Soundslots[index].Name.Translation.Equals("-"))
                                     {
-                                        Decoder.Soundslots[index].Name = tmpProductItem.Soundslots[i].Name;
+                                        Decoder.Soundslots[index].Name = productItem.Soundslots[i].Name;
                                     }
                                     // Default volume is filled only when it is still 0; when the
                                     // database gives none, 200 is used. All other properties below
@@ -158,60 +158,60 @@ namespace PriteDor.Models.Implementions
                                     // to the given defaults (e.g. missing PitchSpeedMaximum
                                     // becomes 255).
                                     if (((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeDefault == 0)
-                                        ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeDefault = tmpProductItem.Soundslots[i].VolumeDefault ?? 200;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsGlobalAbort = tmpProductItem.Soundslots[i].IsGlobalAbort;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsUnlimited = tmpProductItem.Soundslots[i].IsUnlimited;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsDucking = tmpProductItem.Soundslots[i].IsDucking ?? false;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsDuckSource = tmpProductItem.Soundslots[i].IsDuckingSource ?? false;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).DuckSourceOffset = tmpProductItem.Soundslots[i].DuckingSourceOffset ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).UsePitch = tmpProductItem.Soundslots[i].UsePitch ?? false;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).PitchMinimum = tmpProductItem.Soundslots[i].PitchMinimum ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).PitchMaximum = tmpProductItem.Soundslots[i].PitchMaximum ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).PitchSpeedMinimum = tmpProductItem.Soundslots[i].PitchSpeedMinimum ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).PitchSpeedMaximum = tmpProductItem.Soundslots[i].PitchSpeedMaximum ?? 255;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).SetVolumeSpeed = tmpProductItem.Soundslots[i].SetVolumeSpeed ?? false;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeSpeedMinimum = tmpProductItem.Soundslots[i].VolumeSpeedMinimum ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeSpeedMaximum = tmpProductItem.Soundslots[i].VolumeSpeedMaximum ?? 255;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeSpeedTuneMinimum = tmpProductItem.Soundslots[i].VolumeSpeedTuneMinimum ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeSpeedTuneMaximum = tmpProductItem.Soundslots[i].VolumeSpeedTuneMaximum ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).SetVolumeAcceleration = tmpProductItem.Soundslots[i].SetVolumeAcceleration ?? false;
+                                        ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeDefault = productItem.Soundslots[i].VolumeDefault ?? 200;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsGlobalAbort = productItem.Soundslots[i].IsGlobalAbort;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsUnlimited = productItem.Soundslots[i].IsUnlimited;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsDucking = productItem.Soundslots[i].IsDucking ?? false;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsDuckSource = productItem.Soundslots[i].IsDuckingSource ?? false;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).DuckSourceOffset = productItem.Soundslots[i].DuckingSourceOffset ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).UsePitch = productItem.Soundslots[i].UsePitch ?? false;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).PitchMinimum = productItem.Soundslots[i].PitchMinimum ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).PitchMaximum = productItem.Soundslots[i].PitchMaximum ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).PitchSpeedMinimum = productItem.Soundslots[i].PitchSpeedMinimum ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).PitchSpeedMaximum = productItem.Soundslots[i].PitchSpeedMaximum ?? 255;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).SetVolumeSpeed = productItem.Soundslots[i].SetVolumeSpeed ?? false;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeSpeedMinimum = productItem.Soundslots[i].VolumeSpeedMinimum ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeSpeedMaximum = productItem.Soundslots[i].VolumeSpeedMaximum ?? 255;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeSpeedTuneMinimum = productItem.Soundslots[i].VolumeSpeedTuneMinimum ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeSpeedTuneMaximum = productItem.Soundslots[i].VolumeSpeedTuneMaximum ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).SetVolumeAcceleration = productItem.Soundslots[i].SetVolumeAcceleration ?? false;
                                     ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeAccelerationTuneMinimum =
-                                        tmpProductItem.Soundslots[i].VolumeAccelerationTuneMinimum ?? 0;
+                                        productItem.Soundslots[i].VolumeAccelerationTuneMinimum ?? 0;
                                     ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeAccelerationTuneMaximum =
-                                        tmpProductItem.Soundslots[i].VolumeAccelerationTuneMaximum ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).SetVolumeLoad = tmpProductItem.Soundslots[i].SetVolumeLoad ?? false;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeLoadTuneMinimum = tmpProductItem.Soundslots[i].VolumeLoadTuneMinimum ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeLoadTuneMaximum = tmpProductItem.Soundslots[i].VolumeLoadTuneMaximum ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsDriveNoise = tmpProductItem.Soundslots[i].IsDriveNoise ?? false;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).PlayIfDriveNoise = tmpProductItem.Soundslots[i].PlayIfDriveNoise ?? false;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).Groups = tmpProductItem.Soundslots[i].Groups ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsRandomAtStand = tmpProductItem.Soundslots[i].IsRandomAtStand ?? false;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsRandomAtDrive = tmpProductItem.Soundslots[i].IsRandomAtDrive ?? false;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsRandomAtDriveNoise = tmpProductItem.Soundslots[i].IsRandomAtDriveNoise ?? false;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).RandomOnMinimum = tmpProductItem.Soundslots[i].RandomOnMinimum ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).RandomOnMaximum = tmpProductItem.Soundslots[i].RandomOnMaximum ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).RandomOffMinimum = tmpProductItem.Soundslots[i].RandomOffMinimum ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).RandomOffMaximum = tmpProductItem.Soundslots[i].RandomOffMaximum ?? 0;
-                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).StartStateIndex = (ushort) (tmpProductItem.Soundslots[i].StartStateId ?? 1);
+                                        productItem.Soundslots[i].VolumeAccelerationTuneMaximum ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).SetVolumeLoad = productItem.Soundslots[i].SetVolumeLoad ?? false;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeLoadTuneMinimum = productItem.Soundslots[i].VolumeLoadTuneMinimum ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).VolumeLoadTuneMaximum = productItem.Soundslots[i].VolumeLoadTuneMaximum ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsDriveNoise = productItem.Soundslots[i].IsDriveNoise ?? false;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).PlayIfDriveNoise = productItem.Soundslots[i].PlayIfDriveNoise ?? false;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).Groups = productItem.Soundslots[i].Groups ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsRandomAtStand = productItem.Soundslots[i].IsRandomAtStand ?? false;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsRandomAtDrive = productItem.Soundslots[i].IsRandomAtDrive ?? false;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).IsRandomAtDriveNoise = productItem.Soundslots[i].IsRandomAtDriveNoise ?? false;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).RandomOnMinimum = productItem.Soundslots[i].RandomOnMinimum ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).RandomOnMaximum = productItem.Soundslots[i].RandomOnMaximum ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).RandomOffMinimum = productItem.Soundslots[i].RandomOffMinimum ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).RandomOffMaximum = productItem.Soundslots[i].RandomOffMaximum ?? 0;
+                                    ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).StartStateIndex = (ushort) (productItem.Soundslots[i].StartStateId ?? 1);
 
                                     // Variables, states and abort actions are appended, not
                                     // replaced; the states check above keeps this from running
                                     // again once the first slot has states.
-                                    foreach (var v in tmpProductItem.Soundslots[i].Variables)
+                                    foreach (var v in productItem.Soundslots[i].Variables)
                                     {
                                         ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).Variables.Add(DrateViaDecoderXP5_1Soundslot.Variable.FromSolderaProductDatabaseVariable(v,
                                             (DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]));
                                     }
-                                    foreach (var s in tmpProductItem.Soundslots[i].Stages)
+                                    foreach (var s in productItem.Soundslots[i].Stages)
                                     {
                                         ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).States.Add(DrateViaDecoderXP5_1Soundslot.State.FromSolderaProductDatabaseState(s,
                                             (DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index], null));
                                     }
                                     // Abort actions may be absent in the database; Variables and
                                     // Stages are iterated without a null check.
-                                    if (tmpProductItem.Soundslots[i].AbortActions is { })
+                                    if (productItem.Soundslots[i].AbortActions is { })
                                     {
-                                        foreach (var aa in tmpProductItem.Soundslots[i].AbortActions)
+                                        foreach (var aa in productItem.Soundslots[i].AbortActions)
                                         {
                                             ((DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]).AbortActions.Add(DrateViaDecoderXP5_1Soundslot.Action.FromSolderaProductDatabaseAction(aa,
                                                 (DrateViaDecoderXP5_1Soundslot) Decoder.Soundslots[index]));

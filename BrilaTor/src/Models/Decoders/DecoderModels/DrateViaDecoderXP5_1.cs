@@ -497,9 +497,9 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                     if (firmwareFile != null)
                     {
 
-                        var tmpCommandStation = Car.CommandStation as DrateViaProgrammer;
+                        var programmer = Car.CommandStation as DrateViaProgrammer;
                         if (progressStateInfo != null) progressStateInfo.Message = Translation.Translation.GetTranslation("process.updating");
-                        tmpCommandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
+                        programmer.Mode = eDrateViaProgrammerPowerMode.PowerOff;
 
                         if (HasPowerPackConnected)
                         {
@@ -511,14 +511,14 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                             await Task.Delay(1000);
                         }
 
-                        tmpCommandStation.Mode = eDrateViaProgrammerPowerMode.UpdateOverTrackV2;
+                        programmer.Mode = eDrateViaProgrammerPowerMode.UpdateOverTrackV2;
                         await AsyncHelpers.Delay(500);
-                        await tmpCommandStation.UpdateRailV2Mode(eDrateViaProgrammerRailUpdateV2Mode.DecoderData);
+                        await programmer.UpdateRailV2Mode(eDrateViaProgrammerRailUpdateV2Mode.DecoderData);
                         await AsyncHelpers.Delay(500);
                         bool firmwareUpdateOk = false;
                         if (firmwareFile.Length == 1)
                         {
-                            firmwareUpdateOk = await tmpCommandStation.UpdateRailV2UpdateDecoderFirmware(firmwareFile[0].FileData, Address, progressStateInfo);
+                            firmwareUpdateOk = await programmer.UpdateRailV2UpdateDecoderFirmware(firmwareFile[0].FileData, Address, progressStateInfo);
                         }
                         else
                         {
@@ -526,7 +526,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                             {
                                 if (firmwareFile[i].Name.ToLower().Equals("sub"))
                                 {
-                                    firmwareUpdateOk = await tmpCommandStation.UpdateRailV2WriteFlash(
+                                    firmwareUpdateOk = await programmer.UpdateRailV2WriteFlash(
                                         DrateViaProgrammerHex2Pfd.Hex2Pfd(firmwareFile[i].FileData),
                                         0,                  // 0
                                         118784,              // 0x1d000
@@ -538,26 +538,26 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                             {
                                 if (firmwareFile[i].Name.ToLower().Equals("main"))
                                 {
-                                    firmwareUpdateOk = await tmpCommandStation.UpdateRailV2UpdateDecoderFirmware(firmwareFile[i].FileData, Address, progressStateInfo);
+                                    firmwareUpdateOk = await programmer.UpdateRailV2UpdateDecoderFirmware(firmwareFile[i].FileData, Address, progressStateInfo);
                                 }
                             }
                             await AsyncHelpers.Delay(2000);
-                            tmpCommandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
+                            programmer.Mode = eDrateViaProgrammerPowerMode.PowerOff;
                             await AsyncHelpers.Delay(10000);
-                            tmpCommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigital;
+                            programmer.Mode = eDrateViaProgrammerPowerMode.TrackDigital;
                         }
                         await Task.Delay(5000);
-                        tmpCommandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
+                        programmer.Mode = eDrateViaProgrammerPowerMode.PowerOff;
 
                         if (!firmwareUpdateOk)
                         {
-                            await tmpCommandStation.InternalSequence(eDrateViaProgrammerSequence.TripleBeep);
+                            await programmer.InternalSequence(eDrateViaProgrammerSequence.TripleBeep);
                             AuroRefreshFunctionMappings = true;
                             response.SetResult(false);
                             return;
                         }
 
-                        await tmpCommandStation.InternalSequence(eDrateViaProgrammerSequence.LongBeep);
+                        await programmer.InternalSequence(eDrateViaProgrammerSequence.LongBeep);
 
                         await Task.Delay(1000);
                         FirmwareVersion = null;
@@ -759,10 +759,10 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                     if (string.IsNullOrEmpty(solderaArticleNumber))
                     {
                         solderaArticleNumber = null;
-                        var tmp = AsyncHelpers.RunSync(async () => await SolderaProductInformation.FindProductInformationByName(true, Car.Name));
-                        if (tmp != null && tmp.Length == 1 && tmp[0].Number.Length > 0)
+                        var products = AsyncHelpers.RunSync(async () => await SolderaProductInformation.FindProductInformationByName(true, Car.Name));
+                        if (products != null && products.Length == 1 && products[0].Number.Length > 0)
                         {
-                            SetSolderaArticleNumber(tmp[0].Number[0]);
+                            SetSolderaArticleNumber(products[0].Number[0]);
                         }
                     }
 
