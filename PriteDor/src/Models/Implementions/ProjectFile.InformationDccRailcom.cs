@@ -8,32 +8,16 @@ using PriteDor.Interfaces.Project;
 using PriteDor.Interfaces.Project.BrakeControl;
 using PriteDor.Interfaces.Project.Effects;
 using PriteDor.Interfaces.Project.MotorControlTheory;
+using PriteDor.Interfaces.Project.Protocol;
 using PriteDor.Interfaces.Project.Sound;
 using System.Collections.Generic;
 using System.ComponentModel;
-using FDII = PriteDor.Interfaces.Project.IDecoder;
-using FI = PriteDor.Interfaces.Project.IProject;
-using FIF7 = PriteDor.Interfaces.Project.IFunctionKeyEventTrigger1;
-using FIF8 = PriteDor.Interfaces.Project.IFunctionKeyEventTrigger2;
-using FII = PriteDor.Interfaces.Project.IProjectInformation;
-using FIP = PriteDor.Interfaces.Project.IProjectInformation;
-using FIPDCC = PriteDor.Interfaces.Project.Protocol.IDcc;
-using FIPICV5 = PriteDor.Interfaces.Project.MotorControlTheory.IControlTheoryXP5_1;
-using FIPID = PriteDor.Interfaces.Project.Protocol.IDirectCurrent;
-using FIPIR = PriteDor.Interfaces.Project.Protocol.IRailcom;
-using FIPIS = PriteDor.Interfaces.Project.Protocol.ISelectrix;
-using FIPIMM = PriteDor.Interfaces.Project.Protocol.IMM;
-using FIPMFX = PriteDor.Interfaces.Project.Protocol.IMfx;
-using FIPIX = PriteDor.Interfaces.Project.Protocol.IDccCommandStationImprovments;
-using FIPRD = PriteDor.Interfaces.Project.Protocol.IRadio;
-using FT = PriteDor.Interfaces.Project.Effects.IBlinkGenerator2;
-using FW = PriteDor.Interfaces.Project.Effects.INeonLight;
 
 namespace PriteDor.Models.Implementions
 {
     public partial class ProjectFile : INotifyPropertyChanged,
-        FI, FII, FDII, FIPDCC, FIPIX, FIPIR,
-        FIPIMM, FIPIS, FIPMFX, FIPRD, FIPID,
+        IProject, IProjectInformation, IDecoder, IDcc, IDccCommandStationImprovments, IRailcom,
+        IMM, ISelectrix, IMfx, IRadio, IDirectCurrent,
         PriteDor.Interfaces.Project.IEngineBase,
         PriteDor.Interfaces.Project.MotorControlTheory.IAnalog,
         PriteDor.Interfaces.Project.IEngineDirectCurrent,
@@ -49,7 +33,7 @@ namespace PriteDor.Models.Implementions
         PriteDor.Interfaces.Project.IConnectors,
         PriteDor.Interfaces.Project.IExtendedBlinkGenerators,
         PriteDor.Interfaces.Project.Effects.IBlinkGenerator1,
-        FT,
+        PriteDor.Interfaces.Project.Effects.IBlinkGenerator2,
         PriteDor.Interfaces.Project.Effects.IBlinkGenerator3,
         PriteDor.Interfaces.Project.Effects.IBlinkGenerator4,
         PriteDor.Interfaces.Project.Effects.ICoupling,
@@ -57,7 +41,7 @@ namespace PriteDor.Models.Implementions
         PriteDor.Interfaces.Project.Effects.IFade,
         PriteDor.Interfaces.Project.Effects.IAutoOff,
         PriteDor.Interfaces.Project.Effects.IFireboxesFlicker,
-        FW,
+        PriteDor.Interfaces.Project.Effects.INeonLight,
         PriteDor.Interfaces.Project.Effects.IServo1,
         PriteDor.Interfaces.Project.Effects.IServo2,
         PriteDor.Interfaces.Project.Effects.IServo3,
@@ -90,7 +74,7 @@ namespace PriteDor.Models.Implementions
         PriteDor.Interfaces.Project.IEngineSpeedRate3,
         PriteDor.Interfaces.Project.Effects.IConsumption1,
         PriteDor.Interfaces.Project.Sound.ISoundSpeedStep,
-        FIF7, FIF8, FIPICV5,
+        IFunctionKeyEventTrigger1, IFunctionKeyEventTrigger2, IControlTheoryXP5_1,
         PriteDor.Interfaces.Project.IEquipments,
         PriteDor.Interfaces.Project.ITrainBusMapping
     {
@@ -181,7 +165,7 @@ namespace PriteDor.Models.Implementions
                 // Every setter below follows this pattern: the project file is always updated, and
                 // the connected decoder only when it implements the matching interface. Without a
                 // decoder the change lives only in the file.
-                if (DecoderInternal is FII file) { file.SolderaArticleNumber = value; }
+                if (DecoderInternal is IProjectInformation file) { file.SolderaArticleNumber = value; }
             }
         }
 
@@ -193,7 +177,7 @@ namespace PriteDor.Models.Implementions
             {
                 File.Information.Version = value;
 
-                if (DecoderInternal is FII file) { file.SolderaArticleVersion = value; }
+                if (DecoderInternal is IProjectInformation file) { file.SolderaArticleVersion = value; }
             }
         }
 
@@ -238,7 +222,7 @@ namespace PriteDor.Models.Implementions
         }
 
         /// <inheritdoc/>
-        public bool HasDcc => DecoderInternal is FIPDCC file && file.HasDcc;
+        public bool HasDcc => DecoderInternal is IDcc file && file.HasDcc;
 
         /// <inheritdoc/>
         public bool IsDccEnabled
@@ -249,12 +233,12 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsDccEnabled = value;
 
-                if (DecoderInternal is FIPDCC file) { file.IsDccEnabled = value; }
+                if (DecoderInternal is IDcc file) { file.IsDccEnabled = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] IsDccEnabledCv => DecoderInternal is FIPDCC file ? file.IsDccEnabledCv : null;
+        public ConfigurationVariable[] IsDccEnabledCv => DecoderInternal is IDcc file ? file.IsDccEnabledCv : null;
 
         /// <inheritdoc/>
         public virtual void IsDccEnabledFactoryReset()
@@ -273,12 +257,12 @@ namespace PriteDor.Models.Implementions
             get => File.Behavior.Address >= 100;
             set
             {
-                if (DecoderInternal is FIPDCC file) { file.HasLongDccAddress = value; }
+                if (DecoderInternal is IDcc file) { file.HasLongDccAddress = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] HasLongDccAddressCv => DecoderInternal is FIPDCC file ? file.HasLongDccAddressCv : null;
+        public ConfigurationVariable[] HasLongDccAddressCv => DecoderInternal is IDcc file ? file.HasLongDccAddressCv : null;
 
 
         /// <inheritdoc/>
@@ -294,12 +278,12 @@ namespace PriteDor.Models.Implementions
                 // Writing the short address replaces whatever long address was stored, since both
                 // use the same field.
                 File.Behavior.Address = value;
-                if (DecoderInternal is FIPDCC file) { file.ShortDccAddress = value; }
+                if (DecoderInternal is IDcc file) { file.ShortDccAddress = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] ShortDccAddressCv => DecoderInternal is FIPDCC file ? file.ShortDccAddressCv : null;
+        public ConfigurationVariable[] ShortDccAddressCv => DecoderInternal is IDcc file ? file.ShortDccAddressCv : null;
 
         /// <inheritdoc/>
         public ushort LongDccAddress
@@ -310,12 +294,12 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.Address = value;
-                if (DecoderInternal is FIPDCC file) { file.LongDccAddress = value; }
+                if (DecoderInternal is IDcc file) { file.LongDccAddress = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] LongDccAddressCv => DecoderInternal is FIPDCC file ? file.LongDccAddressCv : null;
+        public ConfigurationVariable[] LongDccAddressCv => DecoderInternal is IDcc file ? file.LongDccAddressCv : null;
 
         /// <inheritdoc/>
         public virtual void DccAddressFactoryReset()
@@ -348,12 +332,12 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.ConsistAddress = value;
 
-                if (DecoderInternal is FIPDCC file) { file.ConsistAddress = value; }
+                if (DecoderInternal is IDcc file) { file.ConsistAddress = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] ConsistAddressCv => DecoderInternal is FIPDCC file ? file.ConsistAddressCv : null;
+        public ConfigurationVariable[] ConsistAddressCv => DecoderInternal is IDcc file ? file.ConsistAddressCv : null;
 
         /// <inheritdoc/>
         public virtual void ConsistAddressFactoryReset()
@@ -372,12 +356,12 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.IsConsistDirectionToggled = value;
-                if (DecoderInternal is FIPDCC file) { file.IsConsistDirectionToggled = value; }
+                if (DecoderInternal is IDcc file) { file.IsConsistDirectionToggled = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] IsConsistDirectionToggledCv => DecoderInternal is FIPDCC file ? file.IsConsistDirectionToggledCv : null;
+        public ConfigurationVariable[] IsConsistDirectionToggledCv => DecoderInternal is IDcc file ? file.IsConsistDirectionToggledCv : null;
 
         /// <inheritdoc/>
         public virtual void IsConsistDirectionToggledFactoryReset()
@@ -395,12 +379,12 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.ProgramingLock = value;
-                if (DecoderInternal is FIPDCC file) { file.ProgramingLock = value; }
+                if (DecoderInternal is IDcc file) { file.ProgramingLock = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] ProgramingLockCv => DecoderInternal is FIPDCC file ? file.ProgramingLockCv : null;
+        public ConfigurationVariable[] ProgramingLockCv => DecoderInternal is IDcc file ? file.ProgramingLockCv : null;
 
         /// <inheritdoc/>
         public void SetProgramingLockKey(byte key)
@@ -408,7 +392,7 @@ namespace PriteDor.Models.Implementions
         }
 
         /// <inheritdoc/>
-        public bool HasRailcom => DecoderInternal is FIPIR file && file.HasRailcom;
+        public bool HasRailcom => DecoderInternal is IRailcom file && file.HasRailcom;
 
         /// <inheritdoc/>
         public bool IsRailcomEnabled
@@ -420,12 +404,12 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsRailcomEnabled = value;
 
-                if (DecoderInternal is FIPIR file) { file.IsRailcomEnabled = value; }
+                if (DecoderInternal is IRailcom file) { file.IsRailcomEnabled = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] IsRailcomEnabledCv => DecoderInternal is FIPIR file ? file.IsRailcomEnabledCv : null;
+        public ConfigurationVariable[] IsRailcomEnabledCv => DecoderInternal is IRailcom file ? file.IsRailcomEnabledCv : null;
 
         /// <inheritdoc/>
         public virtual void IsRailcomEnabledFactoryReset()
@@ -433,11 +417,11 @@ namespace PriteDor.Models.Implementions
             // The setter already forwards to the decoder, so the following line writes the same
             // value to it a second time.
             IsRailcomEnabled = true;
-            if (DecoderInternal is FIPIR file) { file.IsRailcomEnabled = true; }
+            if (DecoderInternal is IRailcom file) { file.IsRailcomEnabled = true; }
         }
 
         /// <inheritdoc/>
-        public bool HasRailcomChannel1 => DecoderInternal is FIPIR file && file.HasRailcomChannel1;
+        public bool HasRailcomChannel1 => DecoderInternal is IRailcom file && file.HasRailcomChannel1;
 
         /// <inheritdoc/>
         public bool IsRailcomChannel1Enabled
@@ -447,22 +431,22 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsRailcomChannel1Enabled = value;
 
-                if (DecoderInternal is FIPIR file) { file.IsRailcomChannel1Enabled = value; }
+                if (DecoderInternal is IRailcom file) { file.IsRailcomChannel1Enabled = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] IsRailcomChannel1EnabledCv => DecoderInternal is FIPIR file ? file.IsRailcomChannel1EnabledCv : null;
+        public ConfigurationVariable[] IsRailcomChannel1EnabledCv => DecoderInternal is IRailcom file ? file.IsRailcomChannel1EnabledCv : null;
 
         /// <inheritdoc/>
         public virtual void IsRailcomChannel1EnabledFactoryReset()
         {
             IsRailcomChannel1Enabled = true;
-            if (DecoderInternal is FIPIR file) { file.IsRailcomChannel1Enabled = true; }
+            if (DecoderInternal is IRailcom file) { file.IsRailcomChannel1Enabled = true; }
         }
 
         /// <inheritdoc/>
-        public bool HasRailcomChannel1AutoOff => DecoderInternal is FIPIR file && file.HasRailcomChannel1AutoOff;
+        public bool HasRailcomChannel1AutoOff => DecoderInternal is IRailcom file && file.HasRailcomChannel1AutoOff;
 
         /// <inheritdoc/>
         public bool IsRailcomChannel1AutoOffEnabled
@@ -473,22 +457,22 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsRailcomChannel1AutoOffEnabled = value;
 
-                if (DecoderInternal is FIPIR file) { file.IsRailcomChannel1AutoOffEnabled = value; }
+                if (DecoderInternal is IRailcom file) { file.IsRailcomChannel1AutoOffEnabled = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] IsRailcomChannel1AutoOffEnabledCv => DecoderInternal is FIPIR file ? file.IsRailcomChannel1AutoOffEnabledCv : null;
+        public ConfigurationVariable[] IsRailcomChannel1AutoOffEnabledCv => DecoderInternal is IRailcom file ? file.IsRailcomChannel1AutoOffEnabledCv : null;
 
         /// <inheritdoc/>
         public virtual void IsRailcomChannel1AutoOffEnabledFactoryReset()
         {
             IsRailcomChannel1Enabled = false;
-            if (DecoderInternal is FIPIR file) { file.IsRailcomChannel1AutoOffEnabled = true; }
+            if (DecoderInternal is IRailcom file) { file.IsRailcomChannel1AutoOffEnabled = true; }
         }
 
         /// <inheritdoc/>
-        public bool HasRailcomChannel2 => DecoderInternal is FIPIR file && file.HasRailcomChannel2;
+        public bool HasRailcomChannel2 => DecoderInternal is IRailcom file && file.HasRailcomChannel2;
 
         /// <inheritdoc/>
         public bool IsRailcomChannel2Enabled
@@ -498,22 +482,22 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsRailcomChannel2Enabled = value;
 
-                if (DecoderInternal is FIPIR file) { file.IsRailcomChannel2Enabled = value; }
+                if (DecoderInternal is IRailcom file) { file.IsRailcomChannel2Enabled = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] IsRailcomChannel2EnabledCv => DecoderInternal is FIPIR file ? file.IsRailcomChannel2EnabledCv : null;
+        public ConfigurationVariable[] IsRailcomChannel2EnabledCv => DecoderInternal is IRailcom file ? file.IsRailcomChannel2EnabledCv : null;
 
         /// <inheritdoc/>
         public virtual void IsRailcomChannel2EnabledFactoryReset()
         {
             IsRailcomChannel2Enabled = true;
-            if (DecoderInternal is FIPIR file) { file.IsRailcomChannel2Enabled = true; }
+            if (DecoderInternal is IRailcom file) { file.IsRailcomChannel2Enabled = true; }
         }
 
         /// <inheritdoc/>
-        public bool HasRailcomPlus => DecoderInternal is FIPIR file && file.HasRailcomPlus;
+        public bool HasRailcomPlus => DecoderInternal is IRailcom file && file.HasRailcomPlus;
 
         /// <inheritdoc/>
         public bool IsRailcomPlusEnabled
@@ -523,22 +507,22 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsRailcomPlusEnabled = value;
 
-                if (DecoderInternal is FIPIR file) { file.IsRailcomPlusEnabled = value; }
+                if (DecoderInternal is IRailcom file) { file.IsRailcomPlusEnabled = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] IsRailcomPlusEnabledCv => DecoderInternal is FIPIR file ? file.IsRailcomPlusEnabledCv : null;
+        public ConfigurationVariable[] IsRailcomPlusEnabledCv => DecoderInternal is IRailcom file ? file.IsRailcomPlusEnabledCv : null;
 
         /// <inheritdoc/>
         public virtual void IsRailcomPlusEnabledFactoryReset()
         {
             IsRailcomPlusEnabled = true;
-            if (DecoderInternal is FIPIR file) { file.IsRailcomPlusEnabled = true; }
+            if (DecoderInternal is IRailcom file) { file.IsRailcomPlusEnabled = true; }
         }
 
         /// <inheritdoc/>
-        public bool HasRailcomRealSpeedFactor => DecoderInternal is FIPIR file && file.HasRailcomRealSpeedFactor;
+        public bool HasRailcomRealSpeedFactor => DecoderInternal is IRailcom file && file.HasRailcomRealSpeedFactor;
 
         /// <inheritdoc/>
         public byte RailcomRealSpeedFactor
@@ -549,12 +533,12 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.RailcomRealSpeedFactor = value;
 
-                if (DecoderInternal is FIPIR file) { file.RailcomRealSpeedFactor = value; }
+                if (DecoderInternal is IRailcom file) { file.RailcomRealSpeedFactor = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] RailcomRealSpeedFactorCv => DecoderInternal is FIPIR file ? file.RailcomRealSpeedFactorCv : null;
+        public ConfigurationVariable[] RailcomRealSpeedFactorCv => DecoderInternal is IRailcom file ? file.RailcomRealSpeedFactorCv : null;
 
         /// <inheritdoc/>
         public void RailcomRealSpeedFactorFactoryReset()
@@ -562,7 +546,7 @@ namespace PriteDor.Models.Implementions
             IsRailcomPlusEnabled = true;
             // The decoder applies its own default for the real speed factor; the value stored in
             // the file is not changed here.
-            if (DecoderInternal is FIPIR file) { file.RailcomRealSpeedFactorFactoryReset(); }
+            if (DecoderInternal is IRailcom file) { file.RailcomRealSpeedFactorFactoryReset(); }
         }
 
         /// <inheritdoc/>
@@ -574,12 +558,12 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.LocomotiveName = value;
 
-                if (DecoderInternal is FIPIR file) { file.RailComLocomotiveName = value; }
+                if (DecoderInternal is IRailcom file) { file.RailComLocomotiveName = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] RailComLocomotiveNameCv => DecoderInternal is FIPIR file ? file.RailComLocomotiveNameCv : null;
+        public ConfigurationVariable[] RailComLocomotiveNameCv => DecoderInternal is IRailcom file ? file.RailComLocomotiveNameCv : null;
 
         /// <inheritdoc/>
         public virtual void RailComLocomotiveNameFactoryReset()
@@ -602,7 +586,7 @@ namespace PriteDor.Models.Implementions
                 // name.
                 File.Behavior.RailComLocomotiveType = (uint)value;
 
-                if (DecoderInternal is FIPIR file) { file.RailComLocomotiveType = value; }
+                if (DecoderInternal is IRailcom file) { file.RailComLocomotiveType = value; }
             }
         }
     }
