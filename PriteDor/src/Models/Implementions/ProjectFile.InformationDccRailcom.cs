@@ -165,7 +165,7 @@ namespace PriteDor.Models.Implementions
                 // Every setter below follows this pattern: the project file is always updated, and
                 // the connected decoder only when it implements the matching interface. Without a
                 // decoder the change lives only in the file.
-                if (DecoderInternal is IProjectInformation file) { file.SolderaArticleNumber = value; }
+                if (DecoderInternal is IProjectInformation decoder) { decoder.SolderaArticleNumber = value; }
             }
         }
 
@@ -177,7 +177,7 @@ namespace PriteDor.Models.Implementions
             {
                 File.Information.Version = value;
 
-                if (DecoderInternal is IProjectInformation file) { file.SolderaArticleVersion = value; }
+                if (DecoderInternal is IProjectInformation decoder) { decoder.SolderaArticleVersion = value; }
             }
         }
 
@@ -222,7 +222,7 @@ namespace PriteDor.Models.Implementions
         }
 
         /// <inheritdoc/>
-        public bool HasDcc => DecoderInternal is IDcc file && file.HasDcc;
+        public bool HasDcc => DecoderInternal is IDcc decoder && decoder.HasDcc;
 
         /// <inheritdoc/>
         public bool IsDccEnabled
@@ -233,12 +233,12 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsDccEnabled = value;
 
-                if (DecoderInternal is IDcc file) { file.IsDccEnabled = value; }
+                if (DecoderInternal is IDcc decoder) { decoder.IsDccEnabled = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] IsDccEnabledCv => DecoderInternal is IDcc file ? file.IsDccEnabledCv : null;
+        public ConfigurationVariable[] IsDccEnabledCv => DecoderInternal is IDcc decoder ? decoder.IsDccEnabledCv : null;
 
         /// <inheritdoc/>
         public virtual void IsDccEnabledFactoryReset()
@@ -257,12 +257,12 @@ namespace PriteDor.Models.Implementions
             get => File.Behavior.Address >= 100;
             set
             {
-                if (DecoderInternal is IDcc file) { file.HasLongDccAddress = value; }
+                if (DecoderInternal is IDcc decoder) { decoder.HasLongDccAddress = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] HasLongDccAddressCv => DecoderInternal is IDcc file ? file.HasLongDccAddressCv : null;
+        public ConfigurationVariable[] HasLongDccAddressCv => DecoderInternal is IDcc decoder ? decoder.HasLongDccAddressCv : null;
 
 
         /// <inheritdoc/>
@@ -278,12 +278,12 @@ namespace PriteDor.Models.Implementions
                 // Writing the short address replaces whatever long address was stored, since both
                 // use the same field.
                 File.Behavior.Address = value;
-                if (DecoderInternal is IDcc file) { file.ShortDccAddress = value; }
+                if (DecoderInternal is IDcc decoder) { decoder.ShortDccAddress = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] ShortDccAddressCv => DecoderInternal is IDcc file ? file.ShortDccAddressCv : null;
+        public ConfigurationVariable[] ShortDccAddressCv => DecoderInternal is IDcc decoder ? decoder.ShortDccAddressCv : null;
 
         /// <inheritdoc/>
         public ushort LongDccAddress
@@ -294,12 +294,12 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.Address = value;
-                if (DecoderInternal is IDcc file) { file.LongDccAddress = value; }
+                if (DecoderInternal is IDcc decoder) { decoder.LongDccAddress = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] LongDccAddressCv => DecoderInternal is IDcc file ? file.LongDccAddressCv : null;
+        public ConfigurationVariable[] LongDccAddressCv => DecoderInternal is IDcc decoder ? decoder.LongDccAddressCv : null;
 
         /// <inheritdoc/>
         public virtual void DccAddressFactoryReset()
@@ -332,12 +332,12 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.ConsistAddress = value;
 
-                if (DecoderInternal is IDcc file) { file.ConsistAddress = value; }
+                if (DecoderInternal is IDcc decoder) { decoder.ConsistAddress = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] ConsistAddressCv => DecoderInternal is IDcc file ? file.ConsistAddressCv : null;
+        public ConfigurationVariable[] ConsistAddressCv => DecoderInternal is IDcc decoder ? decoder.ConsistAddressCv : null;
 
         /// <inheritdoc/>
         public virtual void ConsistAddressFactoryReset()
@@ -356,12 +356,12 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.IsConsistDirectionToggled = value;
-                if (DecoderInternal is IDcc file) { file.IsConsistDirectionToggled = value; }
+                if (DecoderInternal is IDcc decoder) { decoder.IsConsistDirectionToggled = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] IsConsistDirectionToggledCv => DecoderInternal is IDcc file ? file.IsConsistDirectionToggledCv : null;
+        public ConfigurationVariable[] IsConsistDirectionToggledCv => DecoderInternal is IDcc decoder ? decoder.IsConsistDirectionToggledCv : null;
 
         /// <inheritdoc/>
         public virtual void IsConsistDirectionToggledFactoryReset()
@@ -379,12 +379,12 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.ProgramingLock = value;
-                if (DecoderInternal is IDcc file) { file.ProgramingLock = value; }
+                if (DecoderInternal is IDcc decoder) { decoder.ProgramingLock = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] ProgramingLockCv => DecoderInternal is IDcc file ? file.ProgramingLockCv : null;
+        public ConfigurationVariable[] ProgramingLockCv => DecoderInternal is IDcc decoder ? decoder.ProgramingLockCv : null;
 
         /// <inheritdoc/>
         public void SetProgramingLockKey(byte key)
@@ -392,7 +392,7 @@ namespace PriteDor.Models.Implementions
         }
 
         /// <inheritdoc/>
-        public bool HasRailcom => DecoderInternal is IRailcom file && file.HasRailcom;
+        public bool HasRailcom => DecoderInternal is IRailcom decoder && decoder.HasRailcom;
 
         /// <inheritdoc/>
         public bool IsRailcomEnabled
@@ -404,12 +404,12 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsRailcomEnabled = value;
 
-                if (DecoderInternal is IRailcom file) { file.IsRailcomEnabled = value; }
+                if (DecoderInternal is IRailcom decoder) { decoder.IsRailcomEnabled = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] IsRailcomEnabledCv => DecoderInternal is IRailcom file ? file.IsRailcomEnabledCv : null;
+        public ConfigurationVariable[] IsRailcomEnabledCv => DecoderInternal is IRailcom decoder ? decoder.IsRailcomEnabledCv : null;
 
         /// <inheritdoc/>
         public virtual void IsRailcomEnabledFactoryReset()
@@ -417,11 +417,11 @@ namespace PriteDor.Models.Implementions
             // The setter already forwards to the decoder, so the following line writes the same
             // value to it a second time.
             IsRailcomEnabled = true;
-            if (DecoderInternal is IRailcom file) { file.IsRailcomEnabled = true; }
+            if (DecoderInternal is IRailcom decoder) { decoder.IsRailcomEnabled = true; }
         }
 
         /// <inheritdoc/>
-        public bool HasRailcomChannel1 => DecoderInternal is IRailcom file && file.HasRailcomChannel1;
+        public bool HasRailcomChannel1 => DecoderInternal is IRailcom decoder && decoder.HasRailcomChannel1;
 
         /// <inheritdoc/>
         public bool IsRailcomChannel1Enabled
@@ -431,22 +431,22 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsRailcomChannel1Enabled = value;
 
-                if (DecoderInternal is IRailcom file) { file.IsRailcomChannel1Enabled = value; }
+                if (DecoderInternal is IRailcom decoder) { decoder.IsRailcomChannel1Enabled = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] IsRailcomChannel1EnabledCv => DecoderInternal is IRailcom file ? file.IsRailcomChannel1EnabledCv : null;
+        public ConfigurationVariable[] IsRailcomChannel1EnabledCv => DecoderInternal is IRailcom decoder ? decoder.IsRailcomChannel1EnabledCv : null;
 
         /// <inheritdoc/>
         public virtual void IsRailcomChannel1EnabledFactoryReset()
         {
             IsRailcomChannel1Enabled = true;
-            if (DecoderInternal is IRailcom file) { file.IsRailcomChannel1Enabled = true; }
+            if (DecoderInternal is IRailcom decoder) { decoder.IsRailcomChannel1Enabled = true; }
         }
 
         /// <inheritdoc/>
-        public bool HasRailcomChannel1AutoOff => DecoderInternal is IRailcom file && file.HasRailcomChannel1AutoOff;
+        public bool HasRailcomChannel1AutoOff => DecoderInternal is IRailcom decoder && decoder.HasRailcomChannel1AutoOff;
 
         /// <inheritdoc/>
         public bool IsRailcomChannel1AutoOffEnabled
@@ -457,22 +457,22 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsRailcomChannel1AutoOffEnabled = value;
 
-                if (DecoderInternal is IRailcom file) { file.IsRailcomChannel1AutoOffEnabled = value; }
+                if (DecoderInternal is IRailcom decoder) { decoder.IsRailcomChannel1AutoOffEnabled = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] IsRailcomChannel1AutoOffEnabledCv => DecoderInternal is IRailcom file ? file.IsRailcomChannel1AutoOffEnabledCv : null;
+        public ConfigurationVariable[] IsRailcomChannel1AutoOffEnabledCv => DecoderInternal is IRailcom decoder ? decoder.IsRailcomChannel1AutoOffEnabledCv : null;
 
         /// <inheritdoc/>
         public virtual void IsRailcomChannel1AutoOffEnabledFactoryReset()
         {
             IsRailcomChannel1Enabled = false;
-            if (DecoderInternal is IRailcom file) { file.IsRailcomChannel1AutoOffEnabled = true; }
+            if (DecoderInternal is IRailcom decoder) { decoder.IsRailcomChannel1AutoOffEnabled = true; }
         }
 
         /// <inheritdoc/>
-        public bool HasRailcomChannel2 => DecoderInternal is IRailcom file && file.HasRailcomChannel2;
+        public bool HasRailcomChannel2 => DecoderInternal is IRailcom decoder && decoder.HasRailcomChannel2;
 
         /// <inheritdoc/>
         public bool IsRailcomChannel2Enabled
@@ -482,22 +482,22 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsRailcomChannel2Enabled = value;
 
-                if (DecoderInternal is IRailcom file) { file.IsRailcomChannel2Enabled = value; }
+                if (DecoderInternal is IRailcom decoder) { decoder.IsRailcomChannel2Enabled = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] IsRailcomChannel2EnabledCv => DecoderInternal is IRailcom file ? file.IsRailcomChannel2EnabledCv : null;
+        public ConfigurationVariable[] IsRailcomChannel2EnabledCv => DecoderInternal is IRailcom decoder ? decoder.IsRailcomChannel2EnabledCv : null;
 
         /// <inheritdoc/>
         public virtual void IsRailcomChannel2EnabledFactoryReset()
         {
             IsRailcomChannel2Enabled = true;
-            if (DecoderInternal is IRailcom file) { file.IsRailcomChannel2Enabled = true; }
+            if (DecoderInternal is IRailcom decoder) { decoder.IsRailcomChannel2Enabled = true; }
         }
 
         /// <inheritdoc/>
-        public bool HasRailcomPlus => DecoderInternal is IRailcom file && file.HasRailcomPlus;
+        public bool HasRailcomPlus => DecoderInternal is IRailcom decoder && decoder.HasRailcomPlus;
 
         /// <inheritdoc/>
         public bool IsRailcomPlusEnabled
@@ -507,22 +507,22 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsRailcomPlusEnabled = value;
 
-                if (DecoderInternal is IRailcom file) { file.IsRailcomPlusEnabled = value; }
+                if (DecoderInternal is IRailcom decoder) { decoder.IsRailcomPlusEnabled = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] IsRailcomPlusEnabledCv => DecoderInternal is IRailcom file ? file.IsRailcomPlusEnabledCv : null;
+        public ConfigurationVariable[] IsRailcomPlusEnabledCv => DecoderInternal is IRailcom decoder ? decoder.IsRailcomPlusEnabledCv : null;
 
         /// <inheritdoc/>
         public virtual void IsRailcomPlusEnabledFactoryReset()
         {
             IsRailcomPlusEnabled = true;
-            if (DecoderInternal is IRailcom file) { file.IsRailcomPlusEnabled = true; }
+            if (DecoderInternal is IRailcom decoder) { decoder.IsRailcomPlusEnabled = true; }
         }
 
         /// <inheritdoc/>
-        public bool HasRailcomRealSpeedFactor => DecoderInternal is IRailcom file && file.HasRailcomRealSpeedFactor;
+        public bool HasRailcomRealSpeedFactor => DecoderInternal is IRailcom decoder && decoder.HasRailcomRealSpeedFactor;
 
         /// <inheritdoc/>
         public byte RailcomRealSpeedFactor
@@ -533,12 +533,12 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.RailcomRealSpeedFactor = value;
 
-                if (DecoderInternal is IRailcom file) { file.RailcomRealSpeedFactor = value; }
+                if (DecoderInternal is IRailcom decoder) { decoder.RailcomRealSpeedFactor = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] RailcomRealSpeedFactorCv => DecoderInternal is IRailcom file ? file.RailcomRealSpeedFactorCv : null;
+        public ConfigurationVariable[] RailcomRealSpeedFactorCv => DecoderInternal is IRailcom decoder ? decoder.RailcomRealSpeedFactorCv : null;
 
         /// <inheritdoc/>
         public void RailcomRealSpeedFactorFactoryReset()
@@ -546,7 +546,7 @@ namespace PriteDor.Models.Implementions
             IsRailcomPlusEnabled = true;
             // The decoder applies its own default for the real speed factor; the value stored in
             // the file is not changed here.
-            if (DecoderInternal is IRailcom file) { file.RailcomRealSpeedFactorFactoryReset(); }
+            if (DecoderInternal is IRailcom decoder) { decoder.RailcomRealSpeedFactorFactoryReset(); }
         }
 
         /// <inheritdoc/>
@@ -558,12 +558,12 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.LocomotiveName = value;
 
-                if (DecoderInternal is IRailcom file) { file.RailComLocomotiveName = value; }
+                if (DecoderInternal is IRailcom decoder) { decoder.RailComLocomotiveName = value; }
             }
         }
 
         /// <inheritdoc/>
-        public ConfigurationVariable[] RailComLocomotiveNameCv => DecoderInternal is IRailcom file ? file.RailComLocomotiveNameCv : null;
+        public ConfigurationVariable[] RailComLocomotiveNameCv => DecoderInternal is IRailcom decoder ? decoder.RailComLocomotiveNameCv : null;
 
         /// <inheritdoc/>
         public virtual void RailComLocomotiveNameFactoryReset()
@@ -586,7 +586,7 @@ namespace PriteDor.Models.Implementions
                 // name.
                 File.Behavior.RailComLocomotiveType = (uint)value;
 
-                if (DecoderInternal is IRailcom file) { file.RailComLocomotiveType = value; }
+                if (DecoderInternal is IRailcom decoder) { decoder.RailComLocomotiveType = value; }
             }
         }
     }
