@@ -129,9 +129,9 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public bool HasMotorControlTheoryAnalog => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog ? ((Interfaces.Project.MotorControlTheory.IAnalog)DecoderInternal).HasMotorControlTheoryAnalog : false;
+        public bool HasMotorControlTheoryAnalog => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog decoder ? decoder.HasMotorControlTheoryAnalog : false;
 
-		public bool HasDirectCurrentIsEngineControlUnit => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog ? ((Interfaces.Project.MotorControlTheory.IAnalog)DecoderInternal).HasDirectCurrentIsEngineControlUnit : false;
+		public bool HasDirectCurrentIsEngineControlUnit => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog decoder ? decoder.HasDirectCurrentIsEngineControlUnit : false;
 
 		// Exactly one of "none", "sx" or "pid" is stored in
 		// File.Behavior.DirectCurrentEngineControlUnit, and the three getters here read the same
@@ -176,7 +176,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-		public ConfigurationVariable[] IsDirectCurrentIsEngineControlUnitEnabledCv => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog ? ((Interfaces.Project.MotorControlTheory.IAnalog)DecoderInternal).IsDirectCurrentIsEngineControlUnitEnabledCv : null;
+		public ConfigurationVariable[] IsDirectCurrentIsEngineControlUnitEnabledCv => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog decoder ? decoder.IsDirectCurrentIsEngineControlUnitEnabledCv : null;
 
 		// The model resets its own value first, and that value is then pushed back through this
 		// class's setter. This way the project file and the model end up with the same value. The
@@ -190,7 +190,7 @@ namespace PriteDor.Models.Implementions
 			}
 		}
 
-		public bool HasDirectCurrentUsePID => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog ? ((Interfaces.Project.MotorControlTheory.IAnalog)DecoderInternal).HasDirectCurrentUsePID : false;
+		public bool HasDirectCurrentUsePID => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog decoder ? decoder.HasDirectCurrentUsePID : false;
 
 		// PID and SX behave like radio buttons sharing one stored string. Setting either one to
 		// true replaces the other, and setting false is ignored. Only
@@ -222,7 +222,7 @@ namespace PriteDor.Models.Implementions
 			}
         }
 
-		public ConfigurationVariable[] DirectCurrentUsePIDCv => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog ? ((Interfaces.Project.MotorControlTheory.IAnalog)DecoderInternal).DirectCurrentUsePIDCv : null;
+		public ConfigurationVariable[] DirectCurrentUsePIDCv => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog decoder ? decoder.DirectCurrentUsePIDCv : null;
 
 		public void DirectCurrentUsePIDFactoryReset()
         {
@@ -233,7 +233,7 @@ namespace PriteDor.Models.Implementions
             }                
         }
 
-		public bool HasDirectCurrentUseSX => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog ? ((Interfaces.Project.MotorControlTheory.IAnalog)DecoderInternal).HasDirectCurrentUseSX : false;
+		public bool HasDirectCurrentUseSX => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog decoder ? decoder.HasDirectCurrentUseSX : false;
 
 		public bool DirectCurrentUseSX
         {
@@ -258,7 +258,7 @@ namespace PriteDor.Models.Implementions
 			}
         }
 
-		public ConfigurationVariable[] DirectCurrentUseSXCv => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog ? ((Interfaces.Project.MotorControlTheory.IAnalog)DecoderInternal).DirectCurrentUseSXCv : null;
+		public ConfigurationVariable[] DirectCurrentUseSXCv => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog decoder ? decoder.DirectCurrentUseSXCv : null;
 
 		public void DirectCurrentUseSXFactoryReset()
         {
@@ -269,7 +269,7 @@ namespace PriteDor.Models.Implementions
 			}
 		}
 
-		public bool HasDirectCurrentIsEngineControlUnitDynamicRepeatRate => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog ? ((Interfaces.Project.MotorControlTheory.IAnalog)DecoderInternal).HasDirectCurrentIsEngineControlUnitDynamicRepeatRate : false;
+		public bool HasDirectCurrentIsEngineControlUnitDynamicRepeatRate => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog decoder ? decoder.HasDirectCurrentIsEngineControlUnitDynamicRepeatRate : false;
 
 		// An unset value in the project file reads as true. Unlike the mode strings, this flag is
 		// stored and forwarded exactly as given, true or false.
@@ -289,7 +289,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-		public ConfigurationVariable[] UseDirectCurrentIsEngineControlUnitDynamicRepeatRateCv => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog ? ((Interfaces.Project.MotorControlTheory.IAnalog)DecoderInternal).UseDirectCurrentIsEngineControlUnitDynamicRepeatRateCv : null;
+		public ConfigurationVariable[] UseDirectCurrentIsEngineControlUnitDynamicRepeatRateCv => DecoderInternal is Interfaces.Project.MotorControlTheory.IAnalog decoder ? decoder.UseDirectCurrentIsEngineControlUnitDynamicRepeatRateCv : null;
 
 		public void UseDirectCurrentIsEngineControlUnitDynamicRepeatRateFactoryReset()
         {
@@ -300,9 +300,9 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-		public bool HasEngineDirectCurrent => DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).HasEngineDirectCurrent : false;
+		public bool HasEngineDirectCurrent => DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.HasEngineDirectCurrent : false;
 
-		public bool HasMotorControlTheoryAnalogNoSpeedCheck => DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).HasMotorControlTheoryAnalogNoSpeedCheck : false;
+		public bool HasMotorControlTheoryAnalogNoSpeedCheck => DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.HasMotorControlTheoryAnalogNoSpeedCheck : false;
 
 		// MotorControlTheoryAnalog holds one of "none", "speed" or "voltage", and the three Use...
 		// properties below are views of that single string. Setting one to true replaces the
@@ -330,7 +330,7 @@ namespace PriteDor.Models.Implementions
 			}
         }
 
-		public ConfigurationVariable[] UseMotorControlTheoryAnalogNoSpeedCheckCv => DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).UseMotorControlTheoryAnalogNoSpeedCheckCv : null;
+		public ConfigurationVariable[] UseMotorControlTheoryAnalogNoSpeedCheckCv => DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.UseMotorControlTheoryAnalogNoSpeedCheckCv : null;
 
 		// If the model's reset yields false, the setter ignores it and the stored analog mode
 		// stays as it was.
@@ -343,7 +343,7 @@ namespace PriteDor.Models.Implementions
 			}
 		}
 
-		public bool HasDirectCurrentDirectVoltageSpeedAdjust => DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).HasDirectCurrentDirectVoltageSpeedAdjust : false;
+		public bool HasDirectCurrentDirectVoltageSpeedAdjust => DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.HasDirectCurrentDirectVoltageSpeedAdjust : false;
 
 		// An unset value reads as 1, not 0. The value is stored without checking it against
 		// DirectCurrentDirectVoltageSpeedAdjustMaximum, so range limits are up to the caller.
@@ -365,9 +365,9 @@ namespace PriteDor.Models.Implementions
 
 		// When the decoder model does not support IEngineDirectCurrent, the limit falls back to
 		// 255. The other ...Maximum properties below use the same fallback.
-		public short DirectCurrentDirectVoltageSpeedAdjustMaximum => (short)(DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).DirectCurrentDirectVoltageSpeedAdjustMaximum : 255);
+		public short DirectCurrentDirectVoltageSpeedAdjustMaximum => (short)(DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.DirectCurrentDirectVoltageSpeedAdjustMaximum : 255);
 
-		public ConfigurationVariable[] DirectCurrentDirectVoltageSpeedAdjustCv => DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).DirectCurrentDirectVoltageSpeedAdjustCv : null;
+		public ConfigurationVariable[] DirectCurrentDirectVoltageSpeedAdjustCv => DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.DirectCurrentDirectVoltageSpeedAdjustCv : null;
 
 		public void DirectCurrentDirectVoltageSpeedAdjustFactoryReset()
 		{
@@ -378,7 +378,7 @@ namespace PriteDor.Models.Implementions
 			}
 		}
 
-		public bool HasMotorControlTheoryAnalogMaxSpeedCheck => DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).HasMotorControlTheoryAnalogMaxSpeedCheck : false;
+		public bool HasMotorControlTheoryAnalogMaxSpeedCheck => DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.HasMotorControlTheoryAnalogMaxSpeedCheck : false;
 
 		public bool UseMotorControlTheoryAnalogMaxSpeedCheck
         {
@@ -400,7 +400,7 @@ namespace PriteDor.Models.Implementions
 			}
         }
 
-		public ConfigurationVariable[] UseMotorControlTheoryAnalogMaxSpeedCheckCv => DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).UseMotorControlTheoryAnalogMaxSpeedCheckCv : null;
+		public ConfigurationVariable[] UseMotorControlTheoryAnalogMaxSpeedCheckCv => DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.UseMotorControlTheoryAnalogMaxSpeedCheckCv : null;
 
 		public void UseMotorControlTheoryAnalogMaxSpeedCheckFactoryReset()
         {
@@ -411,7 +411,7 @@ namespace PriteDor.Models.Implementions
 			}
 		}
 
-		public bool HasMotorControlTheoryAnalogMaxSpeedCheckVoltage => DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).HasMotorControlTheoryAnalogMaxSpeedCheckVoltage : false;
+		public bool HasMotorControlTheoryAnalogMaxSpeedCheckVoltage => DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.HasMotorControlTheoryAnalogMaxSpeedCheckVoltage : false;
 
 		public bool UseMotorControlTheoryAnalogMaxSpeedCheckVoltage
         {
@@ -433,7 +433,7 @@ namespace PriteDor.Models.Implementions
 			}
         }
 
-		public ConfigurationVariable[] UseMotorControlTheoryAnalogMaxSpeedCheckVoltageCv => DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).UseMotorControlTheoryAnalogMaxSpeedCheckVoltageCv : null;
+		public ConfigurationVariable[] UseMotorControlTheoryAnalogMaxSpeedCheckVoltageCv => DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.UseMotorControlTheoryAnalogMaxSpeedCheckVoltageCv : null;
 
 		public void UseMotorControlTheoryAnalogMaxSpeedCheckVoltageFactoryReset()
         {
@@ -444,7 +444,7 @@ namespace PriteDor.Models.Implementions
 			}
 		}
 
-		public bool HasDirectCurrentMinimumVoltage => DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).HasDirectCurrentMinimumVoltage : false;
+		public bool HasDirectCurrentMinimumVoltage => DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.HasDirectCurrentMinimumVoltage : false;
 
 		// An unset value reads as 0. The value is written unchecked to both the file and the
 		// model, and callers are expected to keep it within 0..DirectCurrentMinimumVoltageMaximum.
@@ -464,14 +464,14 @@ namespace PriteDor.Models.Implementions
 			}
 		}
 
-		public short DirectCurrentMinimumVoltageMaximum => (short)(DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).DirectCurrentMinimumVoltageMaximum : 255);
+		public short DirectCurrentMinimumVoltageMaximum => (short)(DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.DirectCurrentMinimumVoltageMaximum : 255);
 
         // This is the scale factor from the stored step to the displayed voltage, and it is 1 when
         // the model gives none. For example, with a multiplier of 0.1, a stored value of 50 would
         // show as 5.0.
-        public double DirectCurrentMinimumVoltageMultiplier => DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).DirectCurrentMinimumVoltageMultiplier : 1;
+        public double DirectCurrentMinimumVoltageMultiplier => DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.DirectCurrentMinimumVoltageMultiplier : 1;
 
-		public ConfigurationVariable[] DirectCurrentMinimumVoltageCv => DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).DirectCurrentMinimumVoltageCv : null;
+		public ConfigurationVariable[] DirectCurrentMinimumVoltageCv => DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.DirectCurrentMinimumVoltageCv : null;
         
         public void DirectCurrentMinimumVoltageFactoryReset()
         {
@@ -482,7 +482,7 @@ namespace PriteDor.Models.Implementions
 			}
 		}
 
-		public bool HasDirectCurrentMinimumVoltageSound => DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).HasDirectCurrentMinimumVoltageSound : false;
+		public bool HasDirectCurrentMinimumVoltageSound => DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.HasDirectCurrentMinimumVoltageSound : false;
 
 		// This is the minimum voltage for sound, kept separate from DirectCurrentMinimumVoltage.
 		// An unset value reads as 0, and it is stored unchecked in the same way.
@@ -502,10 +502,10 @@ namespace PriteDor.Models.Implementions
 			}
 		}
 
-		public short DirectCurrentMinimumVoltageSoundMaximum => (short)(DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).DirectCurrentMinimumVoltageSoundMaximum : 255);
+		public short DirectCurrentMinimumVoltageSoundMaximum => (short)(DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.DirectCurrentMinimumVoltageSoundMaximum : 255);
 
 		// This is the display scale for DirectCurrentMinimumVoltageSound, and it falls back to 1
 		// without the direct-current interface.
-		public double DirectCurrentMinimumVoltageSoundMultiplier => DecoderInternal is Interfaces.Project.IEngineDirectCurrent ? ((Interfaces.Project.IEngineDirectCurrent)DecoderInternal).DirectCurrentMinimumVoltageSoundMultiplier : 1;
+		public double DirectCurrentMinimumVoltageSoundMultiplier => DecoderInternal is Interfaces.Project.IEngineDirectCurrent decoder ? decoder.DirectCurrentMinimumVoltageSoundMultiplier : 1;
 	}
 }

@@ -10,12 +10,12 @@ namespace PriteDor.Models.Implementions
     /// <summary>
     /// Gapless mode maximum.
     /// </summary>
-    public uint SoundStageAlternativeProcessing2Maximum => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing2Maximum : 255;
+    public uint SoundStageAlternativeProcessing2Maximum => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing2Maximum : 255;
 
     /// <summary>
     /// Gapless mode information.
     /// </summary>
-    public string SoundStageAlternativeProcessing2Information => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing2Information : string.Empty;
+    public string SoundStageAlternativeProcessing2Information => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing2Information : string.Empty;
 
     /// <summary>
     /// Gapless mode reset.
@@ -36,7 +36,7 @@ namespace PriteDor.Models.Implementions
         // Without a decoder that implements ISoundStageAlternativeProcessing this reports false.
         // The maximums then default to 255, the information to an empty string and the CVs to
         // null.
-        if (DecoderInternal is ISoundStageAlternativeProcessing) return ((ISoundStageAlternativeProcessing)DecoderInternal).HasSoundStageAlternativeProcessing3;
+        if (DecoderInternal is ISoundStageAlternativeProcessing decoder) return decoder.HasSoundStageAlternativeProcessing3;
         return false;
       }
     }
@@ -54,24 +54,24 @@ namespace PriteDor.Models.Implementions
         // even if the decoder call throws. The decoder is skipped when it lacks
         // ISoundStageAlternativeProcessing.
         File.Behavior.Sound.AlternativeProcessing3 = value;
-        if (DecoderInternal is ISoundStageAlternativeProcessing) ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing3 = value;
+        if (DecoderInternal is ISoundStageAlternativeProcessing decoder) decoder.SoundStageAlternativeProcessing3 = value;
       }
     }
 
     /// <summary>
     /// ConfigurationVariables (CVs)
     /// </summary>
-    public ConfigurationVariable[] SoundStageAlternativeProcessing3Cv => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing3Cv : null;
+    public ConfigurationVariable[] SoundStageAlternativeProcessing3Cv => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing3Cv : null;
 
     /// <summary>
     /// Gets the automatic sound stage looping maximum.
     /// </summary>
-    public uint SoundStageAlternativeProcessing3Maximum => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing3Maximum : 255;
+    public uint SoundStageAlternativeProcessing3Maximum => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing3Maximum : 255;
 
     /// <summary>
     /// Gets the automatic sound stage looping information.
     /// </summary>
-    public string SoundStageAlternativeProcessing3Information => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing3Information : string.Empty;
+    public string SoundStageAlternativeProcessing3Information => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing3Information : string.Empty;
 
     /// <summary>
     /// Resets sound stage alternative processing 3.
@@ -90,7 +90,7 @@ namespace PriteDor.Models.Implementions
     {
       get
       {
-        if (DecoderInternal is ISoundStageAlternativeProcessing) return ((ISoundStageAlternativeProcessing)DecoderInternal).HasSoundStageAlternativeProcessing4;
+        if (DecoderInternal is ISoundStageAlternativeProcessing decoder) return decoder.HasSoundStageAlternativeProcessing4;
         return false;
       }
     }
@@ -106,24 +106,24 @@ namespace PriteDor.Models.Implementions
         // Project file first, then the decoder when it implements
         // ISoundStageAlternativeProcessing, as for processing 3.
         File.Behavior.Sound.AlternativeProcessing4 = value;
-        if (DecoderInternal is ISoundStageAlternativeProcessing) ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing4 = value;
+        if (DecoderInternal is ISoundStageAlternativeProcessing decoder) decoder.SoundStageAlternativeProcessing4 = value;
       }
     }
 
     /// <summary>
     /// ConfigurationVariables (CVs)
     /// </summary>
-    public ConfigurationVariable[] SoundStageAlternativeProcessing4Cv => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing4Cv : null;
+    public ConfigurationVariable[] SoundStageAlternativeProcessing4Cv => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing4Cv : null;
 
     /// <summary>
     /// Gets the sound stage alternative processing 4 maximum.
     /// </summary>
-    public uint SoundStageAlternativeProcessing4Maximum => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing4Maximum : 255;
+    public uint SoundStageAlternativeProcessing4Maximum => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing4Maximum : 255;
 
     /// <summary>
     /// Gets the sound stage alternative processing 4 information.
     /// </summary>
-    public string SoundStageAlternativeProcessing4Information => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing4Information : string.Empty;
+    public string SoundStageAlternativeProcessing4Information => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing4Information : string.Empty;
 
     /// <summary>
     /// Resets sound stage alternative processing 4.
@@ -140,7 +140,7 @@ namespace PriteDor.Models.Implementions
     {
       get
       {
-        if (DecoderInternal is ISoundStageAlternativeProcessing) return ((ISoundStageAlternativeProcessing)DecoderInternal).HasSoundStageAlternativeProcessing5;
+        if (DecoderInternal is ISoundStageAlternativeProcessing decoder) return decoder.HasSoundStageAlternativeProcessing5;
         return false;
       }
     }
@@ -156,24 +156,24 @@ namespace PriteDor.Models.Implementions
         // Project file first, then the decoder when it implements
         // ISoundStageAlternativeProcessing, as for processing 3.
         File.Behavior.Sound.AlternativeProcessing5 = value;
-        if (DecoderInternal is ISoundStageAlternativeProcessing) ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing5 = value;
+        if (DecoderInternal is ISoundStageAlternativeProcessing decoder) decoder.SoundStageAlternativeProcessing5 = value;
       }
     }
 
     /// <summary>
     /// ConfigurationVariables (CVs)
     /// </summary>
-    public ConfigurationVariable[] SoundStageAlternativeProcessing5Cv => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing5Cv : null;
+    public ConfigurationVariable[] SoundStageAlternativeProcessing5Cv => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing5Cv : null;
 
     /// <summary>
     /// Gets the sound stage alternative processing 5 maximum.
     /// </summary>
-    public uint SoundStageAlternativeProcessing5Maximum => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing5Maximum : 255;
+    public uint SoundStageAlternativeProcessing5Maximum => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing5Maximum : 255;
 
     /// <summary>
     /// Gets the sound stage alternative processing 5 information.
     /// </summary>
-    public string SoundStageAlternativeProcessing5Information => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing5Information : string.Empty;
+    public string SoundStageAlternativeProcessing5Information => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing5Information : string.Empty;
 
     /// <summary>
     /// Resets sound stage alternative processing 5.
@@ -190,7 +190,7 @@ namespace PriteDor.Models.Implementions
     {
       get
       {
-        if (DecoderInternal is ISoundStageAlternativeProcessing) return ((ISoundStageAlternativeProcessing)DecoderInternal).HasSoundStageAlternativeProcessing6;
+        if (DecoderInternal is ISoundStageAlternativeProcessing decoder) return decoder.HasSoundStageAlternativeProcessing6;
         return false;
       }
     }
@@ -206,24 +206,24 @@ namespace PriteDor.Models.Implementions
         // Project file first, then the decoder when it implements
         // ISoundStageAlternativeProcessing, as for processing 3.
         File.Behavior.Sound.AlternativeProcessing6 = value;
-        if (DecoderInternal is ISoundStageAlternativeProcessing) ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing6 = value;
+        if (DecoderInternal is ISoundStageAlternativeProcessing decoder) decoder.SoundStageAlternativeProcessing6 = value;
       }
     }
 
     /// <summary>
     /// ConfigurationVariables (CVs)
     /// </summary>
-    public ConfigurationVariable[] SoundStageAlternativeProcessing6Cv => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing6Cv : null;
+    public ConfigurationVariable[] SoundStageAlternativeProcessing6Cv => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing6Cv : null;
 
     /// <summary>
     /// Gets the sound stage alternative processing 6 maximum.
     /// </summary>
-    public uint SoundStageAlternativeProcessing6Maximum => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing6Maximum : 255;
+    public uint SoundStageAlternativeProcessing6Maximum => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing6Maximum : 255;
 
     /// <summary>
     /// Gets the sound stage alternative processing 6 information.
     /// </summary>
-    public string SoundStageAlternativeProcessing6Information => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing6Information : string.Empty;
+    public string SoundStageAlternativeProcessing6Information => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing6Information : string.Empty;
 
     /// <summary>
     /// Resets sound stage alternative processing 6.
@@ -240,7 +240,7 @@ namespace PriteDor.Models.Implementions
     {
       get
       {
-        if (DecoderInternal is ISoundStageAlternativeProcessing) return ((ISoundStageAlternativeProcessing)DecoderInternal).HasSoundStageAlternativeProcessing7;
+        if (DecoderInternal is ISoundStageAlternativeProcessing decoder) return decoder.HasSoundStageAlternativeProcessing7;
         return false;
       }
     }
@@ -256,24 +256,24 @@ namespace PriteDor.Models.Implementions
         // Project file first, then the decoder when it implements
         // ISoundStageAlternativeProcessing, as for processing 3.
         File.Behavior.Sound.AlternativeProcessing7 = value;
-        if (DecoderInternal is ISoundStageAlternativeProcessing) ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing7 = value;
+        if (DecoderInternal is ISoundStageAlternativeProcessing decoder) decoder.SoundStageAlternativeProcessing7 = value;
       }
     }
 
     /// <summary>
     /// ConfigurationVariables (CVs)
     /// </summary>
-    public ConfigurationVariable[] SoundStageAlternativeProcessing7Cv => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing7Cv : null;
+    public ConfigurationVariable[] SoundStageAlternativeProcessing7Cv => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing7Cv : null;
 
     /// <summary>
     /// Gets the sound stage alternative processing 7 maximum.
     /// </summary>
-    public uint SoundStageAlternativeProcessing7Maximum => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing7Maximum : 255;
+    public uint SoundStageAlternativeProcessing7Maximum => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing7Maximum : 255;
 
     /// <summary>
     /// Gets the sound stage alternative processing 7 information.
     /// </summary>
-    public string SoundStageAlternativeProcessing7Information => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing7Information : string.Empty;
+    public string SoundStageAlternativeProcessing7Information => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing7Information : string.Empty;
 
     /// <summary>
     /// Resets sound stage alternative processing 7.
@@ -290,7 +290,7 @@ namespace PriteDor.Models.Implementions
     {
       get
       {
-        if (DecoderInternal is ISoundStageAlternativeProcessing) return ((ISoundStageAlternativeProcessing)DecoderInternal).HasSoundStageAlternativeProcessing8;
+        if (DecoderInternal is ISoundStageAlternativeProcessing decoder) return decoder.HasSoundStageAlternativeProcessing8;
         return false;
       }
     }
@@ -306,24 +306,24 @@ namespace PriteDor.Models.Implementions
         // Project file first, then the decoder when it implements
         // ISoundStageAlternativeProcessing, as for processing 3.
         File.Behavior.Sound.AlternativeProcessing8 = value;
-        if (DecoderInternal is ISoundStageAlternativeProcessing) ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing8 = value;
+        if (DecoderInternal is ISoundStageAlternativeProcessing decoder) decoder.SoundStageAlternativeProcessing8 = value;
       }
     }
 
     /// <summary>
     /// ConfigurationVariables (CVs)
     /// </summary>
-    public ConfigurationVariable[] SoundStageAlternativeProcessing8Cv => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing8Cv : null;
+    public ConfigurationVariable[] SoundStageAlternativeProcessing8Cv => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing8Cv : null;
 
     /// <summary>
     /// Gets the sound stage alternative processing 8 maximum.
     /// </summary>
-    public uint SoundStageAlternativeProcessing8Maximum => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing8Maximum : 255;
+    public uint SoundStageAlternativeProcessing8Maximum => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing8Maximum : 255;
 
     /// <summary>
     /// Gets the sound stage alternative processing 8 information.
     /// </summary>
-    public string SoundStageAlternativeProcessing8Information => (DecoderInternal is ISoundStageAlternativeProcessing) ? ((ISoundStageAlternativeProcessing)DecoderInternal).SoundStageAlternativeProcessing8Information : string.Empty;
+    public string SoundStageAlternativeProcessing8Information => (DecoderInternal is ISoundStageAlternativeProcessing decoder) ? decoder.SoundStageAlternativeProcessing8Information : string.Empty;
 
     /// <summary>
     /// Resets sound stage alternative processing 8.
@@ -342,7 +342,7 @@ namespace PriteDor.Models.Implementions
       {
         // Without a decoder that implements IBaseControlTheory this reports false, and the Has and
         // Cv members below fall back to false and null in the same way.
-        if (DecoderInternal is IBaseControlTheory) return ((IBaseControlTheory)DecoderInternal).HasBaseControlTheory;
+        if (DecoderInternal is IBaseControlTheory decoder) return decoder.HasBaseControlTheory;
         return false;
       }
     }
@@ -359,7 +359,7 @@ namespace PriteDor.Models.Implementions
       {
         // The decoder is written before the project file, so if the decoder call throws, the
         // project file keeps its old value.
-        if (DecoderInternal is IBaseControlTheory) ((IBaseControlTheory)DecoderInternal).IsControlTheoryEnabled = value;
+        if (DecoderInternal is IBaseControlTheory decoder) decoder.IsControlTheoryEnabled = value;
         File.Behavior.MotorControlTheory.Enabled = value;
       }
     }
@@ -367,12 +367,12 @@ namespace PriteDor.Models.Implementions
     /// <summary>
     /// Control theory enabled status.
     /// </summary>
-    public bool HasControlTheoryEnabled => (DecoderInternal is IBaseControlTheory) ? ((IBaseControlTheory)DecoderInternal).HasControlTheoryEnabled : false;
+    public bool HasControlTheoryEnabled => (DecoderInternal is IBaseControlTheory decoder) ? decoder.HasControlTheoryEnabled : false;
 
     /// <summary>
     /// ConfigurationVariables (CVs)
     /// </summary>
-    public ConfigurationVariable[] IsControlTheoryEnabledCv => (DecoderInternal is IBaseControlTheory) ? ((IBaseControlTheory)DecoderInternal).IsControlTheoryEnabledCv : null;
+    public ConfigurationVariable[] IsControlTheoryEnabledCv => (DecoderInternal is IBaseControlTheory decoder) ? decoder.IsControlTheoryEnabledCv : null;
 
     /// <summary>
     /// Control theory enabled status factory reset.
@@ -387,17 +387,17 @@ namespace PriteDor.Models.Implementions
     /// <summary>
     /// Gets if train use control theory offset.
     /// </summary>
-    public bool HasControlTheoryOffset => (DecoderInternal is IBaseControlTheory) ? ((IBaseControlTheory)DecoderInternal).HasControlTheoryOffset : false;
+    public bool HasControlTheoryOffset => (DecoderInternal is IBaseControlTheory decoder) ? decoder.HasControlTheoryOffset : false;
 
     /// <summary>
     /// ConfigurationVariables (CVs)
     /// </summary>
-    public ConfigurationVariable[] ControlTheoryOffsetCv => (DecoderInternal is IBaseControlTheory) ? ((IBaseControlTheory)DecoderInternal).ControlTheoryOffsetCv : null;
+    public ConfigurationVariable[] ControlTheoryOffsetCv => (DecoderInternal is IBaseControlTheory decoder) ? decoder.ControlTheoryOffsetCv : null;
 
     /// <summary>
     /// Control theory offset maximum.
     /// </summary>
-    public uint ControlTheoryOffsetMaximum => (DecoderInternal is IBaseControlTheory) ? ((IBaseControlTheory)DecoderInternal).ControlTheoryOffsetMaximum : 255;
+    public uint ControlTheoryOffsetMaximum => (DecoderInternal is IBaseControlTheory decoder) ? decoder.ControlTheoryOffsetMaximum : 255;
 
     /// <summary>
     /// Control theory factory reset.
@@ -421,22 +421,22 @@ namespace PriteDor.Models.Implementions
     /// <summary>
     /// Gets if train use control theory measurement between EMF measurements.
     /// </summary>
-    public bool HasControlTheoryMeasurementGapEMF => (DecoderInternal is IBaseControlTheory) ? ((IBaseControlTheory)DecoderInternal).HasControlTheoryMeasurementGapEMF : false;
+    public bool HasControlTheoryMeasurementGapEMF => (DecoderInternal is IBaseControlTheory decoder) ? decoder.HasControlTheoryMeasurementGapEMF : false;
 
     /// <summary>
     /// ConfigurationVariables (CVs)
     /// </summary>
-    public ConfigurationVariable[] ControlTheoryMeasurementGapEMFCv => (DecoderInternal is IBaseControlTheory) ? ((IBaseControlTheory)DecoderInternal).ControlTheoryMeasurementGapEMFCv : null;
+    public ConfigurationVariable[] ControlTheoryMeasurementGapEMFCv => (DecoderInternal is IBaseControlTheory decoder) ? decoder.ControlTheoryMeasurementGapEMFCv : null;
 
     /// <summary>
     /// Control theory measurement between EMF measurements maximum.
     /// </summary>
-    public uint ControlTheoryMeasurementGapEMFMaximum => (DecoderInternal is IBaseControlTheory) ? ((IBaseControlTheory)DecoderInternal).ControlTheoryMeasurementGapEMFMaximum : 255;
+    public uint ControlTheoryMeasurementGapEMFMaximum => (DecoderInternal is IBaseControlTheory decoder) ? decoder.ControlTheoryMeasurementGapEMFMaximum : 255;
 
     /// <summary>
     /// Control theory measurement between EMF measurements multiplier.
     /// </summary>
-    public double ControlTheoryMeasurementGapEMFMultiplier => (DecoderInternal is IBaseControlTheory) ? ((IBaseControlTheory)DecoderInternal).ControlTheoryMeasurementGapEMFMultiplier : 1d;
+    public double ControlTheoryMeasurementGapEMFMultiplier => (DecoderInternal is IBaseControlTheory decoder) ? decoder.ControlTheoryMeasurementGapEMFMultiplier : 1d;
 
     /// <summary>
     /// Control theory factory reset.
@@ -468,7 +468,7 @@ namespace PriteDor.Models.Implementions
       {
         // Decoder before project file, as for the other control theory setters. The sound setters
         // in this file use the opposite order.
-        if (DecoderInternal is IDynamicPeriode) ((IDynamicPeriode)DecoderInternal).IsControlTheoryDynamicPeriodeEnabled = value;
+        if (DecoderInternal is IDynamicPeriode decoder) decoder.IsControlTheoryDynamicPeriodeEnabled = value;
         File.Behavior.MotorControlTheory.IsDynamicPeriodeEnabled = value;
       }
     }
@@ -505,7 +505,7 @@ namespace PriteDor.Models.Implementions
       {
         // The decoder is written before the project file, so if the decoder call throws, the
         // project file keeps its old value.
-        if (DecoderInternal is IDynamicPeriode) ((IDynamicPeriode)DecoderInternal).ControlTheoryDynamicPeriodeDuration = value;
+        if (DecoderInternal is IDynamicPeriode decoder) decoder.ControlTheoryDynamicPeriodeDuration = value;
         File.Behavior.MotorControlTheory.DynamicPeriodeDuration = value;
       }
     }
@@ -545,7 +545,7 @@ namespace PriteDor.Models.Implementions
       {
         // The decoder is told first, then the minimum speed is written through its own property,
         // so the project file is only changed after the decoder call returns.
-        if (DecoderInternal is IDynamicPeriode) ((IDynamicPeriode)DecoderInternal).IsControlTheoryDynamicPeriodeSpeedDependentEnabled = value;
+        if (DecoderInternal is IDynamicPeriode decoder) decoder.IsControlTheoryDynamicPeriodeSpeedDependentEnabled = value;
         // Enabling stores a minimum speed of 10 and disabling stores 0, which keeps the getter
         // above consistent. Setting true again overwrites any other minimum speed with 10.
         ControlTheoryDynamicPeriodeMinimumSpeed = (byte)(value ? 10 : 0);

@@ -47,9 +47,9 @@ namespace PriteDor.Models.Implementions
                 // The connected decoder is written before the file. If the decoder setter throws,
                 // the file keeps its old value. With no decoder, or one without IDynamicPeriode,
                 // only the file changes.
-                if (DecoderInternal as IDynamicPeriode != null)
+                if (DecoderInternal is IDynamicPeriode decoder)
                 {
-                    ((IDynamicPeriode)DecoderInternal).ControlTheoryDynamicPeriodeMinimumSpeed = value;
+                    decoder.ControlTheoryDynamicPeriodeMinimumSpeed = value;
                 }
 
                 File.Behavior.MotorControlTheory.DynamicPeriodeMinimumSpeed = value;
@@ -86,9 +86,9 @@ namespace PriteDor.Models.Implementions
             get => File.Behavior.MotorControlTheory.DynamicPeriodeMaximumSpeed ?? 150;
             set 
             { 
-                if (DecoderInternal as IDynamicPeriode != null)
+                if (DecoderInternal is IDynamicPeriode decoder)
                 {
-                    ((IDynamicPeriode)DecoderInternal).ControlTheoryDynamicPeriodeMaximumSpeed = value;
+                    decoder.ControlTheoryDynamicPeriodeMaximumSpeed = value;
                 }
 
                 File.Behavior.MotorControlTheory.DynamicPeriodeMaximumSpeed = value;
@@ -120,9 +120,9 @@ namespace PriteDor.Models.Implementions
             get => File.Behavior.MotorControlTheory.DynamicPeriodeMaximumDuration ?? 250;
             set 
             {
-                if (DecoderInternal as IDynamicPeriode != null)
+                if (DecoderInternal is IDynamicPeriode decoder)
                 {
-                    ((IDynamicPeriode)DecoderInternal).ControlTheoryDynamicPeriodeMaximumDuration = value;
+                    decoder.ControlTheoryDynamicPeriodeMaximumDuration = value;
                 }
 
                 File.Behavior.MotorControlTheory.DynamicPeriodeMaximumDuration = value;
@@ -156,9 +156,9 @@ namespace PriteDor.Models.Implementions
             {
                 // This forwards through IBaseControlTheory, not IDynamicPeriode, so a decoder
                 // needs only the base interface to receive the offset.
-                if (DecoderInternal as IBaseControlTheory != null)
+                if (DecoderInternal is IBaseControlTheory decoder)
                 {
-                    ((IBaseControlTheory)DecoderInternal).ControlTheoryOffset = value;
+                    decoder.ControlTheoryOffset = value;
                 }
 
                 File.Behavior.MotorControlTheory.Offset = value;
@@ -175,9 +175,9 @@ namespace PriteDor.Models.Implementions
             get => File.Behavior.MotorControlTheory.MeasurementGapEMF ?? 8;
             set 
             {
-                if (DecoderInternal as IBaseControlTheory != null)
+                if (DecoderInternal is IBaseControlTheory decoder)
                 {
-                    ((IBaseControlTheory)DecoderInternal).ControlTheoryMeasurementGapEMF = value;
+                    decoder.ControlTheoryMeasurementGapEMF = value;
                 }
 
                 File.Behavior.MotorControlTheory.MeasurementGapEMF = value;
@@ -195,9 +195,9 @@ namespace PriteDor.Models.Implementions
             get => !IsControlTheoryPIDEnabled;
             set 
             {
-                if (DecoderInternal as ISX != null)
+                if (DecoderInternal is ISX decoder)
                 {
-                    ((ISX)DecoderInternal).IsControlTheorySXEnabled = value;
+                    decoder.IsControlTheorySXEnabled = value;
                 }
 
                 // This goes through the PID setter rather than the file directly, so an IPID
@@ -235,9 +235,9 @@ namespace PriteDor.Models.Implementions
             get => ControlTheoryPIDConstantP;
             set 
             {
-                if (DecoderInternal as ISX != null)
+                if (DecoderInternal is ISX decoder)
                 {
-                    ((ISX)DecoderInternal).ControlTheorySXConstantPlus = value;
+                    decoder.ControlTheorySXConstantPlus = value;
                 }
 
                 // This also forwards the value to an IPID decoder as P. So one change can reach
@@ -272,9 +272,9 @@ namespace PriteDor.Models.Implementions
             get => ControlTheoryPIDConstantI;
             set 
             {
-                if (DecoderInternal as ISX != null)
+                if (DecoderInternal is ISX decoder)
                 {
-                    ((ISX)DecoderInternal).ControlTheorySXConstantMinus = value;
+                    decoder.ControlTheorySXConstantMinus = value;
                 }
 
                 // This also forwards the value to an IPID decoder as I, in addition to the ISX
@@ -309,9 +309,9 @@ namespace PriteDor.Models.Implementions
             get => File.Behavior.MotorControlTheory.IsPIDEnabled ?? true;
             set 
             {
-                if (DecoderInternal as IPID != null)
+                if (DecoderInternal is IPID decoder)
                 {
-                    ((IPID)DecoderInternal).IsControlTheoryPIDEnabled = value;
+                    decoder.IsControlTheoryPIDEnabled = value;
                 }
 
                 File.Behavior.MotorControlTheory.IsPIDEnabled = value;
@@ -344,9 +344,9 @@ namespace PriteDor.Models.Implementions
             get => File.Behavior.MotorControlTheory.PIDConstantP ?? 100;
             set 
             {
-                if (DecoderInternal as IPID != null)
+                if (DecoderInternal is IPID decoder)
                 {
-                    ((IPID)DecoderInternal).ControlTheoryPIDConstantP = value;
+                    decoder.ControlTheoryPIDConstantP = value;
                 }
 
                 File.Behavior.MotorControlTheory.PIDConstantP = value;
@@ -378,9 +378,9 @@ namespace PriteDor.Models.Implementions
             get => File.Behavior.MotorControlTheory.PIDConstantI ?? 40;
             set 
             {
-                if (DecoderInternal as IPID != null)
+                if (DecoderInternal is IPID decoder)
                 {
-                    ((IPID)DecoderInternal).ControlTheoryPIDConstantI = value;
+                    decoder.ControlTheoryPIDConstantI = value;
                 }
 
                 File.Behavior.MotorControlTheory.PIDConstantI = value;
@@ -412,9 +412,9 @@ namespace PriteDor.Models.Implementions
             get => File.Behavior.MotorControlTheory.PIDConstantD ?? 32;
             set 
             {
-                if (DecoderInternal as IPID != null)
+                if (DecoderInternal is IPID decoder)
                 {
-                    ((IPID)DecoderInternal).ControlTheoryPIDConstantD = value;
+                    decoder.ControlTheoryPIDConstantD = value;
                 }
 
                 File.Behavior.MotorControlTheory.PIDConstantD = value;
@@ -443,8 +443,8 @@ namespace PriteDor.Models.Implementions
         { 
             // The type check runs first and short-circuits, so this is false with no decoder as
             // well as with one that lacks the interface.
-            get => (DecoderInternal as IDynamicPeriode != null) && 
-                    ((IDynamicPeriode)DecoderInternal).HasControlTheoryDynamicPeriode;
+            get => (DecoderInternal is IDynamicPeriode decoder) && 
+                    decoder.HasControlTheoryDynamicPeriode;
         }
 
         /// <summary>
@@ -685,8 +685,8 @@ namespace PriteDor.Models.Implementions
         public bool HasControlTheorySX 
         {
             // This is false both with no decoder and with a decoder that does not implement ISX.
-            get => (DecoderInternal as ISX != null) && 
-                    ((ISX)DecoderInternal).HasControlTheorySX;
+            get => (DecoderInternal is ISX decoder) && 
+                    decoder.HasControlTheorySX;
         }
 
         /// <summary>
@@ -775,8 +775,8 @@ namespace PriteDor.Models.Implementions
         public bool HasControlTheoryPID 
         {
             // This is false both with no decoder and with a decoder that does not implement IPID.
-            get => (DecoderInternal as IPID != null) && 
-                    ((IPID)DecoderInternal).HasControlTheoryPID;
+            get => (DecoderInternal is IPID decoder) && 
+                    decoder.HasControlTheoryPID;
         }
 
         /// <summary>

@@ -426,9 +426,9 @@ namespace PriteDor.Models.Implementions
             // Name, so callers get the object that edits the project file. When the decoder
             // reports an input connector, GetConnectors() must return a non-null array, because
             // the loop does not check for null. The result is null if no wrapper has that name.
-            if (DecoderInternal != null && DecoderInternal is IConnectors && ((IConnectors)DecoderInternal).GetInputConnector1() != null)
+            if (DecoderInternal != null && DecoderInternal is IConnectors decoder && decoder.GetInputConnector1() != null)
             {
-                eConnectorName connectorName = ((IConnectors)DecoderInternal).GetInputConnector1().Name;
+                eConnectorName connectorName = decoder.GetInputConnector1().Name;
                 foreach (IConnector connector in GetConnectors())
                 {
                     if (connector.Name.Equals(connectorName))
@@ -443,9 +443,9 @@ namespace PriteDor.Models.Implementions
         {
             // Same name-based lookup as for input connector 1, using the decoder's second input
             // connector.
-            if (DecoderInternal != null && DecoderInternal is IConnectors && ((IConnectors)DecoderInternal).GetInputConnector2() != null)
+            if (DecoderInternal != null && DecoderInternal is IConnectors decoder && decoder.GetInputConnector2() != null)
             {
-                eConnectorName connectorName = ((IConnectors)DecoderInternal).GetInputConnector2().Name;
+                eConnectorName connectorName = decoder.GetInputConnector2().Name;
                 foreach (IConnector connector in GetConnectors())
                 {
                     if (connector.Name.Equals(connectorName))
@@ -615,9 +615,9 @@ namespace PriteDor.Models.Implementions
                 // The choice is saved to the project file first. It is only forwarded when the
                 // decoder implements IConnectors, so it is still stored when the decoder does not.
                 File.Behavior.UseHighPwmFrequency = value;
-                if (DecoderInternal is IConnectors)
+                if (DecoderInternal is IConnectors decoder)
                 {
-                    ((IConnectors)DecoderInternal).UseHighPwmFrequency = value;
+                    decoder.UseHighPwmFrequency = value;
                 }
             }
         }
@@ -655,9 +655,9 @@ namespace PriteDor.Models.Implementions
                 // Same as the PWM setting: always saved to the file, and forwarded only to an
                 // IConnectors decoder.
                 File.Behavior.AreFrontRearLightsInterchanged = value;
-                if (DecoderInternal is IConnectors)
+                if (DecoderInternal is IConnectors decoder)
                 {
-                    ((IConnectors)DecoderInternal).AreFrontRearLightsInterchanged = value;
+                    decoder.AreFrontRearLightsInterchanged = value;
                 }
             }
         }
@@ -692,9 +692,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.UseHighPwmFrequency = value;
-                if (DecoderInternal is IConnectors)
+                if (DecoderInternal is IConnectors decoder)
                 {
-                    ((IConnectors)DecoderInternal).UseHighPwmFrequency = value;
+                    decoder.UseHighPwmFrequency = value;
                 }
             }
         }
@@ -707,9 +707,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.UseHighPwmFrequency = value;
-                if (DecoderInternal is IConnectors)
+                if (DecoderInternal is IConnectors decoder)
                 {
-                    ((IConnectors)DecoderInternal).UseHighPwmFrequency = value;
+                    decoder.UseHighPwmFrequency = value;
                 }
             }
         }
@@ -740,9 +740,9 @@ namespace PriteDor.Models.Implementions
                 // For example, if the type is LogicOutput and UseSusiConnectorsAsServos is set to
                 // false, the type becomes Susi.
                 File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.LogicOutputs : eConnectorSusiUseType.Susi;
-                if (DecoderInternal is IConnectors)
+                if (DecoderInternal is IConnectors decoder)
                 {
-                    ((IConnectors)DecoderInternal).UseSusiConnectorsAsLogicOutputs = value;
+                    decoder.UseSusiConnectorsAsLogicOutputs = value;
                 }
             }
         }
@@ -780,9 +780,9 @@ namespace PriteDor.Models.Implementions
                 // Same shared SUSI value: true selects LogicInput and false clears every SUSI
                 // mode, not just this one.
                 File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.LogicInputs : eConnectorSusiUseType.Susi;
-                if (DecoderInternal is IConnectors)
+                if (DecoderInternal is IConnectors decoder)
                 {
-                    ((IConnectors)DecoderInternal).UseSusiConnectorsAsLogicInputs = value;
+                    decoder.UseSusiConnectorsAsLogicInputs = value;
                 }
             }
         }
@@ -820,9 +820,9 @@ namespace PriteDor.Models.Implementions
                 // Same shared SUSI value: true selects Servo and false clears every SUSI mode, not
                 // just this one.
                 File.Behavior.UseSusiAsType = value ? eConnectorSusiUseType.Servos : eConnectorSusiUseType.Susi;
-                if (DecoderInternal is IConnectors)
+                if (DecoderInternal is IConnectors decoder)
                 {
-                    ((IConnectors)DecoderInternal).UseSusiConnectorsAsServos = value;
+                    decoder.UseSusiConnectorsAsServos = value;
                 }
             }
         }
@@ -861,9 +861,9 @@ namespace PriteDor.Models.Implementions
                 // Always saved to the file, and forwarded only when the decoder implements
                 // IConnectors.
                 File.Behavior.SmokeUnitCalibrationWheelTrigger = value;
-                if (DecoderInternal is IConnectors)
+                if (DecoderInternal is IConnectors decoder)
                 {
-                    ((IConnectors)DecoderInternal).SmokeUnitCalibrationWheelTrigger = value;
+                    decoder.SmokeUnitCalibrationWheelTrigger = value;
                 }
             }
         }

@@ -50,8 +50,8 @@ namespace PriteDor.Models.Implementions
 				// The project file is written first, so the choice is kept even when the decoder
 				// has no volume control. The decoder then receives the key object itself, not the
 				// stored number.
-				if (DecoderInternal is ISoundVolumeControl)
-					((ISoundVolumeControl)DecoderInternal).FunctionKeyForVolumeControl = value;
+				if (DecoderInternal is ISoundVolumeControl decoder)
+					decoder.FunctionKeyForVolumeControl = value;
 			}
 		}
 
@@ -60,20 +60,20 @@ namespace PriteDor.Models.Implementions
 		// 255 or a null CV array.
 		public virtual bool HasVolumeControlSteps
 		{
-			get { return (DecoderInternal is ISoundVolumeControl) ? ((ISoundVolumeControl)DecoderInternal).HasVolumeControlSteps : false; }
+			get { return (DecoderInternal is ISoundVolumeControl decoder) ? decoder.HasVolumeControlSteps : false; }
 		}
 
 		public virtual uint VolumeControlStepsMaximum
 		{
 			// A maximum of 1 keeps any slider built on this range usable when the decoder has no
 			// volume control.
-			get { return (DecoderInternal is ISoundVolumeControl) ? ((ISoundVolumeControl)DecoderInternal).VolumeControlStepsMaximum : 1; }
+			get { return (DecoderInternal is ISoundVolumeControl decoder) ? decoder.VolumeControlStepsMaximum : 1; }
 		}
 
 		public virtual double VolumeControlStepsMultiplier
 		{
 			// A multiplier of 1 leaves the raw step value unchanged when it is scaled for display.
-			get { return (DecoderInternal is ISoundVolumeControl) ? ((ISoundVolumeControl)DecoderInternal).VolumeControlStepsMultiplier : 1; }
+			get { return (DecoderInternal is ISoundVolumeControl decoder) ? decoder.VolumeControlStepsMultiplier : 1; }
 		}
 
 		// Resets the three steps to 64, 128 and 192, which splits the byte range into quarters.
@@ -94,7 +94,7 @@ namespace PriteDor.Models.Implementions
 
 		public virtual bool HasVolumeControlStep1
 		{
-			get { return (DecoderInternal is ISoundVolumeControl) ? ((ISoundVolumeControl)DecoderInternal).HasVolumeControlStep1 : false; }
+			get { return (DecoderInternal is ISoundVolumeControl decoder) ? decoder.HasVolumeControlStep1 : false; }
 		}
 
 		// The getter falls back to 64 when the project has no stored value. The setter stores the
@@ -111,19 +111,19 @@ namespace PriteDor.Models.Implementions
 			{
 				File.Behavior.Sound.VolumeControlStep1 = value;
 
-				if (DecoderInternal is ISoundVolumeControl)
-					((ISoundVolumeControl)DecoderInternal).VolumeControlStep1 = value;
+				if (DecoderInternal is ISoundVolumeControl decoder)
+					decoder.VolumeControlStep1 = value;
 			}
 		}
 
 		public virtual ConfigurationVariable[] VolumeControlStep1Cv
 		{
-			get { return (DecoderInternal is ISoundVolumeControl) ? ((ISoundVolumeControl)DecoderInternal).VolumeControlStep1Cv : null; }
+			get { return (DecoderInternal is ISoundVolumeControl decoder) ? decoder.VolumeControlStep1Cv : null; }
 		}
 
 		public virtual bool HasVolumeControlStep2
 		{
-			get { return (DecoderInternal is ISoundVolumeControl) ? ((ISoundVolumeControl)DecoderInternal).HasVolumeControlStep2 : false; }
+			get { return (DecoderInternal is ISoundVolumeControl decoder) ? decoder.HasVolumeControlStep2 : false; }
 		}
 
 		// Fallback 128, matching VolumeControlStepsFactoryReset.
@@ -138,19 +138,19 @@ namespace PriteDor.Models.Implementions
 			{
 				File.Behavior.Sound.VolumeControlStep2 = value;
 
-				if (DecoderInternal is ISoundVolumeControl)
-					((ISoundVolumeControl)DecoderInternal).VolumeControlStep2 = value;
+				if (DecoderInternal is ISoundVolumeControl decoder)
+					decoder.VolumeControlStep2 = value;
 			}
 		}
 
 		public virtual ConfigurationVariable[] VolumeControlStep2Cv
 		{
-			get { return (DecoderInternal is ISoundVolumeControl) ? ((ISoundVolumeControl)DecoderInternal).VolumeControlStep2Cv : null; }
+			get { return (DecoderInternal is ISoundVolumeControl decoder) ? decoder.VolumeControlStep2Cv : null; }
 		}
 
 		public virtual bool HasVolumeControlStep3
 		{
-			get { return (DecoderInternal is ISoundVolumeControl) ? ((ISoundVolumeControl)DecoderInternal).HasVolumeControlStep3 : false; }
+			get { return (DecoderInternal is ISoundVolumeControl decoder) ? decoder.HasVolumeControlStep3 : false; }
 		}
 
 		// Fallback 192, matching VolumeControlStepsFactoryReset.
@@ -165,21 +165,21 @@ namespace PriteDor.Models.Implementions
 			{
 				File.Behavior.Sound.VolumeControlStep3 = value;
 
-				if (DecoderInternal is ISoundVolumeControl)
-					((ISoundVolumeControl)DecoderInternal).VolumeControlStep3 = value;
+				if (DecoderInternal is ISoundVolumeControl decoder)
+					decoder.VolumeControlStep3 = value;
 			}
 		}
 
 		public virtual ConfigurationVariable[] VolumeControlStep3Cv
 		{
-			get { return (DecoderInternal is ISoundVolumeControl) ? ((ISoundVolumeControl)DecoderInternal).VolumeControlStep3Cv : null; }
+			get { return (DecoderInternal is ISoundVolumeControl decoder) ? decoder.VolumeControlStep3Cv : null; }
 		}
 
 		public bool HasSoundDucking
 		{
 			get
 			{
-				return (DecoderInternal is ISoundDucking) ? ((ISoundDucking)DecoderInternal).HasSoundDucking : false;
+				return (DecoderInternal is ISoundDucking decoder) ? decoder.HasSoundDucking : false;
 			}
 		}
 
@@ -198,8 +198,8 @@ namespace PriteDor.Models.Implementions
 				// differ until the project is reloaded.
 				File.Behavior.Sound.DuckingAttack = (byte)value;
 
-				if (DecoderInternal is ISoundDucking)
-					((ISoundDucking)DecoderInternal).SoundDuckingAttack = value;
+				if (DecoderInternal is ISoundDucking decoder)
+					decoder.SoundDuckingAttack = value;
 			}
 		}
 
@@ -208,7 +208,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				// Returns 0 when the decoder has no ducking, which gives an empty range.
-				return (ushort)(DecoderInternal is ISoundDucking ? ((ISoundDucking)DecoderInternal).SoundDuckingAttackMaximum : 0);
+				return (ushort)(DecoderInternal is ISoundDucking decoder ? decoder.SoundDuckingAttackMaximum : 0);
 			}
 		}
 
@@ -216,7 +216,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundDucking) ? ((ISoundDucking)DecoderInternal).SoundDuckingAttackCv : null;
+				return (DecoderInternal is ISoundDucking decoder) ? decoder.SoundDuckingAttackCv : null;
 			}
 		}
 
@@ -233,8 +233,8 @@ namespace PriteDor.Models.Implementions
 			{
 				File.Behavior.Sound.DuckingRelease = (byte)value;
 
-				if (DecoderInternal is ISoundDucking)
-					((ISoundDucking)DecoderInternal).SoundDuckingRelease = value;
+				if (DecoderInternal is ISoundDucking decoder)
+					decoder.SoundDuckingRelease = value;
 			}
 		}
 
@@ -243,7 +243,7 @@ namespace PriteDor.Models.Implementions
 			get
 			{
 				// Returns 0 when the decoder has no ducking.
-				return (ushort)(DecoderInternal is ISoundDucking ? ((ISoundDucking)DecoderInternal).SoundDuckingReleaseMaximum : 0);
+				return (ushort)(DecoderInternal is ISoundDucking decoder ? decoder.SoundDuckingReleaseMaximum : 0);
 			}
 		}
 
@@ -251,7 +251,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundDucking) ? ((ISoundDucking)DecoderInternal).SoundDuckingReleaseCv : null;
+				return (DecoderInternal is ISoundDucking decoder) ? decoder.SoundDuckingReleaseCv : null;
 			}
 		}
 
@@ -259,7 +259,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundNoiseGate) ? ((ISoundNoiseGate)DecoderInternal).HasSoundNoiseGate : false;
+				return (DecoderInternal is ISoundNoiseGate decoder) ? decoder.HasSoundNoiseGate : false;
 			}
 		}
 
@@ -267,7 +267,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundNoiseGate) ? ((ISoundNoiseGate)DecoderInternal).HasSoundNoiseGateAttack : false;
+				return (DecoderInternal is ISoundNoiseGate decoder) ? decoder.HasSoundNoiseGateAttack : false;
 			}
 		}
 
@@ -285,8 +285,8 @@ namespace PriteDor.Models.Implementions
 			{
 				File.Behavior.Sound.DuckingAttack = (byte)value;
 
-				if (DecoderInternal is ISoundNoiseGate)
-					((ISoundNoiseGate)DecoderInternal).SoundNoiseGateAttack = value;
+				if (DecoderInternal is ISoundNoiseGate decoder)
+					decoder.SoundNoiseGateAttack = value;
 			}
 		}
 
@@ -294,7 +294,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundNoiseGate) ? ((ISoundNoiseGate)DecoderInternal).SoundNoiseGateAttackMaximum : 0;
+				return (DecoderInternal is ISoundNoiseGate decoder) ? decoder.SoundNoiseGateAttackMaximum : 0;
 			}
 		}
 
@@ -302,7 +302,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundNoiseGate) ? ((ISoundNoiseGate)DecoderInternal).SoundNoiseGateAttackCv : null;
+				return (DecoderInternal is ISoundNoiseGate decoder) ? decoder.SoundNoiseGateAttackCv : null;
 			}
 		}
 
@@ -310,7 +310,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundNoiseGate) ? ((ISoundNoiseGate)DecoderInternal).HasSoundNoiseGateRelease : false;
+				return (DecoderInternal is ISoundNoiseGate decoder) ? decoder.HasSoundNoiseGateRelease : false;
 			}
 		}
 
@@ -327,8 +327,8 @@ namespace PriteDor.Models.Implementions
 			{
 				File.Behavior.Sound.NoiseGateRelease = (byte)value;
 
-				if (DecoderInternal is ISoundNoiseGate)
-					((ISoundNoiseGate)DecoderInternal).SoundNoiseGateRelease = value;
+				if (DecoderInternal is ISoundNoiseGate decoder)
+					decoder.SoundNoiseGateRelease = value;
 			}
 		}
 
@@ -336,7 +336,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundNoiseGate) ? ((ISoundNoiseGate)DecoderInternal).SoundNoiseGateReleaseMaximum : 0;
+				return (DecoderInternal is ISoundNoiseGate decoder) ? decoder.SoundNoiseGateReleaseMaximum : 0;
 			}
 		}
 
@@ -344,7 +344,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundNoiseGate) ? ((ISoundNoiseGate)DecoderInternal).SoundNoiseGateReleaseCv : null;
+				return (DecoderInternal is ISoundNoiseGate decoder) ? decoder.SoundNoiseGateReleaseCv : null;
 			}
 		}
 
@@ -352,7 +352,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundNoiseGate) ? ((ISoundNoiseGate)DecoderInternal).HasSoundNoiseGateThresholdOpen : false;
+				return (DecoderInternal is ISoundNoiseGate decoder) ? decoder.HasSoundNoiseGateThresholdOpen : false;
 			}
 		}
 
@@ -369,8 +369,8 @@ namespace PriteDor.Models.Implementions
 			{
 				File.Behavior.Sound.NoiseGateThresholdOpen = (byte)value;
 
-				if (DecoderInternal is ISoundNoiseGate)
-					((ISoundNoiseGate)DecoderInternal).SoundNoiseGateThresholdOpen = value;
+				if (DecoderInternal is ISoundNoiseGate decoder)
+					decoder.SoundNoiseGateThresholdOpen = value;
 			}
 		}
 
@@ -378,7 +378,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundNoiseGate) ? ((ISoundNoiseGate)DecoderInternal).SoundNoiseGateThresholdOpenMaximum : 0;
+				return (DecoderInternal is ISoundNoiseGate decoder) ? decoder.SoundNoiseGateThresholdOpenMaximum : 0;
 			}
 		}
 
@@ -386,7 +386,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundNoiseGate) ? ((ISoundNoiseGate)DecoderInternal).SoundNoiseGateThresholdOpenCv : null;
+				return (DecoderInternal is ISoundNoiseGate decoder) ? decoder.SoundNoiseGateThresholdOpenCv : null;
 			}
 		}
 
@@ -394,7 +394,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundNoiseGate) ? ((ISoundNoiseGate)DecoderInternal).HasSoundNoiseGateThresholdClose : false;
+				return (DecoderInternal is ISoundNoiseGate decoder) ? decoder.HasSoundNoiseGateThresholdClose : false;
 			}
 		}
 
@@ -411,8 +411,8 @@ namespace PriteDor.Models.Implementions
 			{
 				File.Behavior.Sound.NoiseGateThresholdClose = (byte)value;
 
-				if (DecoderInternal is ISoundNoiseGate)
-					((ISoundNoiseGate)DecoderInternal).SoundNoiseGateThresholdClose = value;
+				if (DecoderInternal is ISoundNoiseGate decoder)
+					decoder.SoundNoiseGateThresholdClose = value;
 			}
 		}
 
@@ -420,7 +420,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundNoiseGate) ? ((ISoundNoiseGate)DecoderInternal).SoundNoiseGateThresholdCloseMaximum : 0;
+				return (DecoderInternal is ISoundNoiseGate decoder) ? decoder.SoundNoiseGateThresholdCloseMaximum : 0;
 			}
 		}
 
@@ -428,13 +428,13 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				return (DecoderInternal is ISoundNoiseGate) ? ((ISoundNoiseGate)DecoderInternal).SoundNoiseGateThresholdCloseCv : null;
+				return (DecoderInternal is ISoundNoiseGate decoder) ? decoder.SoundNoiseGateThresholdCloseCv : null;
 			}
 		}
 
 		public bool HasSoundPitch
 		{
-			get { return (DecoderInternal is ISoundPitch) ? ((ISoundPitch)DecoderInternal).HasSoundPitch : false; }
+			get { return (DecoderInternal is ISoundPitch decoder) ? decoder.HasSoundPitch : false; }
 		}
 
 		// The fallback is 128, unlike the ducking and noise-gate values, which fall back to 0. The
@@ -450,20 +450,20 @@ namespace PriteDor.Models.Implementions
 			{
 				File.Behavior.Sound.PitchMinimum = (byte)value;
 
-				if (DecoderInternal is ISoundPitch)
-					((ISoundPitch)DecoderInternal).SoundPitchMinimum = value;
+				if (DecoderInternal is ISoundPitch decoder)
+					decoder.SoundPitchMinimum = value;
 			}
 		}
 
 		public ConfigurationVariable[] SoundPitchMinimumCv
 		{
-			get { return (DecoderInternal is ISoundPitch) ? ((ISoundPitch)DecoderInternal).SoundPitchMinimumCv : null; }
+			get { return (DecoderInternal is ISoundPitch decoder) ? decoder.SoundPitchMinimumCv : null; }
 		}
 
 		public uint SoundPitchMinimumMaximum
 		{
 			// Without pitch support the range covers a full byte, from 0 to 255.
-			get { return (DecoderInternal is ISoundPitch) ? ((ISoundPitch)DecoderInternal).SoundPitchMinimumMaximum : 255; }
+			get { return (DecoderInternal is ISoundPitch decoder) ? decoder.SoundPitchMinimumMaximum : 255; }
 		}
 
 		// The fallback is also 128, so an unset project reads with the minimum equal to the
@@ -479,24 +479,24 @@ namespace PriteDor.Models.Implementions
 			{
 				File.Behavior.Sound.PitchMaximum = (byte)value;
 
-				if (DecoderInternal is ISoundPitch)
-					((ISoundPitch)DecoderInternal).SoundPitchMaximum = value;
+				if (DecoderInternal is ISoundPitch decoder)
+					decoder.SoundPitchMaximum = value;
 			}
 		}
 
 		public ConfigurationVariable[] SoundPitchMaximumCv
 		{
-			get { return (DecoderInternal is ISoundPitch) ? ((ISoundPitch)DecoderInternal).SoundPitchMaximumCv : null; }
+			get { return (DecoderInternal is ISoundPitch decoder) ? decoder.SoundPitchMaximumCv : null; }
 		}
 
 		public uint SoundPitchMaximumMaximum
 		{
-			get { return (DecoderInternal is ISoundPitch) ? ((ISoundPitch)DecoderInternal).SoundPitchMaximumMaximum : 255; }
+			get { return (DecoderInternal is ISoundPitch decoder) ? decoder.SoundPitchMaximumMaximum : 255; }
 		}
 
 		public bool HasSoundTrigger
 		{
-			get { return (DecoderInternal is ISoundTrigger) ? ((ISoundTrigger)DecoderInternal).HasSoundTrigger : false; }
+			get { return (DecoderInternal is ISoundTrigger decoder) ? decoder.HasSoundTrigger : false; }
 		}
 
 		// This is already a byte, so it is stored without a cast. The fallback is 128.
@@ -511,25 +511,25 @@ namespace PriteDor.Models.Implementions
 			{
 				File.Behavior.Sound.SoundTriggerOffset = value;
 
-				if (DecoderInternal is ISoundTrigger)
-					((ISoundTrigger)DecoderInternal).SoundTriggerOffset = value;
+				if (DecoderInternal is ISoundTrigger decoder)
+					decoder.SoundTriggerOffset = value;
 			}
 		}
 
 		public uint SoundTriggerOffsetMaximum
 		{
-			get { return (DecoderInternal is ISoundTrigger) ? ((ISoundTrigger)DecoderInternal).SoundTriggerOffsetMaximum : 255; }
+			get { return (DecoderInternal is ISoundTrigger decoder) ? decoder.SoundTriggerOffsetMaximum : 255; }
 		}
 
 		public double SoundTriggerOffsetMultiplier
 		{
 			// A multiplier of 1 shows the raw value when the decoder has no sound trigger.
-			get { return (DecoderInternal is ISoundTrigger) ? ((ISoundTrigger)DecoderInternal).SoundTriggerOffsetMultiplier : 1; }
+			get { return (DecoderInternal is ISoundTrigger decoder) ? decoder.SoundTriggerOffsetMultiplier : 1; }
 		}
 
 		public ConfigurationVariable[] SoundTriggerOffsetCv
 		{
-			get { return (DecoderInternal is ISoundTrigger) ? ((ISoundTrigger)DecoderInternal).SoundTriggerOffsetCv : null; }
+			get { return (DecoderInternal is ISoundTrigger decoder) ? decoder.SoundTriggerOffsetCv : null; }
 		}
 
 		// Byte value with a fallback of 128, stored unchanged in the project before it is passed
@@ -545,24 +545,24 @@ namespace PriteDor.Models.Implementions
 			{
 				File.Behavior.Sound.SoundTriggerGain = value;
 
-				if (DecoderInternal is ISoundTrigger)
-					((ISoundTrigger)DecoderInternal).SoundTriggerGain = value;
+				if (DecoderInternal is ISoundTrigger decoder)
+					decoder.SoundTriggerGain = value;
 			}
 		}
 
 		public uint SoundTriggerGainMaximum
 		{
-			get { return (DecoderInternal is ISoundTrigger) ? ((ISoundTrigger)DecoderInternal).SoundTriggerGainMaximum : 255; }
+			get { return (DecoderInternal is ISoundTrigger decoder) ? decoder.SoundTriggerGainMaximum : 255; }
 		}
 
 		public double SoundTriggerGainMultiplier
 		{
-			get { return (DecoderInternal is ISoundTrigger) ? ((ISoundTrigger)DecoderInternal).SoundTriggerGainMultiplier : 1; }
+			get { return (DecoderInternal is ISoundTrigger decoder) ? decoder.SoundTriggerGainMultiplier : 1; }
 		}
 
 		public ConfigurationVariable[] SoundTriggerGainCv
 		{
-			get { return (DecoderInternal is ISoundTrigger) ? ((ISoundTrigger)DecoderInternal).SoundTriggerGainCv : null; }
+			get { return (DecoderInternal is ISoundTrigger decoder) ? decoder.SoundTriggerGainCv : null; }
 		}
 
 		// Byte value with a fallback of 128. It is kept in the project even when the decoder lacks
@@ -578,8 +578,8 @@ namespace PriteDor.Models.Implementions
 			{
 				File.Behavior.Sound.VolumeMinimum = value;
 
-				if (DecoderInternal is ISoundVolume)
-					((ISoundVolume)DecoderInternal).SoundVolumeMinimum = value;
+				if (DecoderInternal is ISoundVolume decoder)
+					decoder.SoundVolumeMinimum = value;
 			}
 		}
 	}

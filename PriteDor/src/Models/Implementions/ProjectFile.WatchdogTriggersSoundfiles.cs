@@ -18,15 +18,15 @@ namespace PriteDor.Models.Implementions
         /// Without watchdog support the multiplier 1 and offset 0 leave a raw value unchanged. For
         /// example, 180 * 1 + 0 shows as 180.
         /// </summary>
-        public virtual double WatchdogAuxiliaryCurrentMultiplier => DecoderInternal is IWatchdog ? ((IWatchdog)DecoderInternal).WatchdogAuxiliaryCurrentMultiplier : 1;
-        public virtual double WatchdogAuxiliaryCurrentOffset => DecoderInternal is IWatchdog ? ((IWatchdog)DecoderInternal).WatchdogAuxiliaryCurrentOffset : 0;
-        public virtual ConfigurationVariable[]? WatchdogAuxiliaryCurrentCv => DecoderInternal is IWatchdog ? ((IWatchdog)DecoderInternal).WatchdogAuxiliaryCurrentCv : null;
+        public virtual double WatchdogAuxiliaryCurrentMultiplier => DecoderInternal is IWatchdog decoder ? decoder.WatchdogAuxiliaryCurrentMultiplier : 1;
+        public virtual double WatchdogAuxiliaryCurrentOffset => DecoderInternal is IWatchdog decoder ? decoder.WatchdogAuxiliaryCurrentOffset : 0;
+        public virtual ConfigurationVariable[]? WatchdogAuxiliaryCurrentCv => DecoderInternal is IWatchdog decoder ? decoder.WatchdogAuxiliaryCurrentCv : null;
         /// <summary>
         /// Assigns through the property rather than the file, so the reset value of 15 is also
         /// handed to the decoder.
         /// </summary>
         public virtual void WatchdogAuxiliaryCurrentFactoryReset() => this.WatchdogAuxiliaryCurrent = 15;
-        public virtual bool HasWatchdogEngineCurrent => DecoderInternal is IWatchdog ? ((IWatchdog)DecoderInternal).HasWatchdogEngineCurrent : false;
+        public virtual bool HasWatchdogEngineCurrent => DecoderInternal is IWatchdog decoder ? decoder.HasWatchdogEngineCurrent : false;
         public virtual byte WatchdogEngineCurrent
         {
             // Reads always come from the project file, not the decoder. 180 is used until a value
@@ -38,23 +38,23 @@ namespace PriteDor.Models.Implementions
                 // decoder with IWatchdog is attached. The decoder is only updated when it supports
                 // the feature.
                 this.File.Behavior.WatchdogEngine = value;
-                if (DecoderInternal is IWatchdog) ((IWatchdog)DecoderInternal).WatchdogEngineCurrent = value;
+                if (DecoderInternal is IWatchdog decoder) decoder.WatchdogEngineCurrent = value;
             }
         }
         /// <summary>
         /// Falls back to 1 when the decoder has no watchdog support.
         /// </summary>
-        public virtual uint WatchdogEngineCurrentMaximum => DecoderInternal is IWatchdog ? ((IWatchdog)DecoderInternal).WatchdogEngineCurrentMaximum : 1;
-        public virtual double WatchdogEngineCurrentMultiplier => DecoderInternal is IWatchdog ? ((IWatchdog)DecoderInternal).WatchdogEngineCurrentMultiplier : 1;
-        public virtual double WatchdogEngineCurrentOffset => DecoderInternal is IWatchdog ? ((IWatchdog)DecoderInternal).WatchdogEngineCurrentOffset : 0;
-        public virtual ConfigurationVariable[]? WatchdogEngineCurrentCv => DecoderInternal is IWatchdog ? ((IWatchdog)DecoderInternal).WatchdogEngineCurrentCv : null;
+        public virtual uint WatchdogEngineCurrentMaximum => DecoderInternal is IWatchdog decoder ? decoder.WatchdogEngineCurrentMaximum : 1;
+        public virtual double WatchdogEngineCurrentMultiplier => DecoderInternal is IWatchdog decoder ? decoder.WatchdogEngineCurrentMultiplier : 1;
+        public virtual double WatchdogEngineCurrentOffset => DecoderInternal is IWatchdog decoder ? decoder.WatchdogEngineCurrentOffset : 0;
+        public virtual ConfigurationVariable[]? WatchdogEngineCurrentCv => DecoderInternal is IWatchdog decoder ? decoder.WatchdogEngineCurrentCv : null;
         /// <summary>
         /// Goes through the property setter so the reset value of 180 reaches the decoder as well
         /// as the file.
         /// </summary>
         public virtual void WatchdogEngineCurrentFactoryReset() => this.WatchdogEngineCurrent = 180;
-        public bool HasConsumption1 => DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 ? ((PriteDor.Interfaces.Project.Effects.IConsumption1)DecoderInternal).HasConsumption1 : false;
-        public bool HasConsumption1Time => DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 ? ((PriteDor.Interfaces.Project.Effects.IConsumption1)DecoderInternal).HasConsumption1Time : false;
+        public bool HasConsumption1 => DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 decoder ? decoder.HasConsumption1 : false;
+        public bool HasConsumption1Time => DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 decoder ? decoder.HasConsumption1Time : false;
         public byte Consumption1Time
         {
             // An unset time reads as 0.
@@ -64,16 +64,16 @@ namespace PriteDor.Models.Implementions
                 // Stored in the project first, then copied to the decoder only if it implements
                 // IConsumption1.
                 this.File.Behavior.Consumption1Time = value;
-                if (DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1) ((PriteDor.Interfaces.Project.Effects.IConsumption1)DecoderInternal).Consumption1Time = value;
+                if (DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 decoder) decoder.Consumption1Time = value;
             }
         }
-        public ConfigurationVariable[]? Consumption1TimeCv => DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 ? ((PriteDor.Interfaces.Project.Effects.IConsumption1)DecoderInternal).Consumption1TimeCv : null;
+        public ConfigurationVariable[]? Consumption1TimeCv => DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 decoder ? decoder.Consumption1TimeCv : null;
         /// <summary>
         /// 255 is the fallback limit when the decoder lacks IConsumption1, matching the byte range
         /// of the value.
         /// </summary>
-        public uint Consumption1TimeMaximum => DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 ? ((PriteDor.Interfaces.Project.Effects.IConsumption1)DecoderInternal).Consumption1TimeMaximum : 255;
-        public bool HasConsumption1EmptySpeed => DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 ? ((PriteDor.Interfaces.Project.Effects.IConsumption1)DecoderInternal).HasConsumption1EmptySpeed : false;
+        public uint Consumption1TimeMaximum => DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 decoder ? decoder.Consumption1TimeMaximum : 255;
+        public bool HasConsumption1EmptySpeed => DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 decoder ? decoder.HasConsumption1EmptySpeed : false;
         public byte Consumption1EmptySpeed
         {
             // An unset empty speed reads as 255, which equals the fallback maximum below.
@@ -81,13 +81,13 @@ namespace PriteDor.Models.Implementions
             set
             {
                 this.File.Behavior.Consumption1EmptySpeed = value;
-                if (DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1) ((PriteDor.Interfaces.Project.Effects.IConsumption1)DecoderInternal).Consumption1EmptySpeed = value;
+                if (DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 decoder) decoder.Consumption1EmptySpeed = value;
             }
         }
-        public ConfigurationVariable[]? Consumption1EmptySpeedCv => DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 ? ((PriteDor.Interfaces.Project.Effects.IConsumption1)DecoderInternal).Consumption1EmptySpeedCv : null;
-        public uint Consumption1EmptySpeedMaximum => DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 ? ((PriteDor.Interfaces.Project.Effects.IConsumption1)DecoderInternal).Consumption1EmptySpeedMaximum : 255;
-        public bool HasFunctionKeyEventTrigger1 => DecoderInternal is IFunctionKeyEventTrigger1 ? ((IFunctionKeyEventTrigger1)DecoderInternal).HasFunctionKeyEventTrigger1 : false;
-        public bool CanFunctionKeyEventTrigger1Enabled => DecoderInternal is IFunctionKeyEventTrigger1 ? ((IFunctionKeyEventTrigger1)DecoderInternal).CanFunctionKeyEventTrigger1Enabled : false;
+        public ConfigurationVariable[]? Consumption1EmptySpeedCv => DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 decoder ? decoder.Consumption1EmptySpeedCv : null;
+        public uint Consumption1EmptySpeedMaximum => DecoderInternal is PriteDor.Interfaces.Project.Effects.IConsumption1 decoder ? decoder.Consumption1EmptySpeedMaximum : 255;
+        public bool HasFunctionKeyEventTrigger1 => DecoderInternal is IFunctionKeyEventTrigger1 decoder ? decoder.HasFunctionKeyEventTrigger1 : false;
+        public bool CanFunctionKeyEventTrigger1Enabled => DecoderInternal is IFunctionKeyEventTrigger1 decoder ? decoder.CanFunctionKeyEventTrigger1Enabled : false;
         public bool IsFunctionKeyEventTrigger1Enabled
         {
             // When the project has stored no choice, a decoder that cannot toggle this trigger
@@ -101,13 +101,13 @@ namespace PriteDor.Models.Implementions
                 if (CanFunctionKeyEventTrigger1Enabled)
                 {
                     this.File.Behavior.IsFunctionKeyEventTrigger1Enabled = value;
-                    if (DecoderInternal is IFunctionKeyEventTrigger1) ((IFunctionKeyEventTrigger1)DecoderInternal).IsFunctionKeyEventTrigger1Enabled = value;
+                    if (DecoderInternal is IFunctionKeyEventTrigger1 decoder) decoder.IsFunctionKeyEventTrigger1Enabled = value;
                 }
                 OnPropertyChanged("IsFunctionKeyEventTrigger1Enabled");
             }
         }
-        public ConfigurationVariable[]? IsFunctionKeyEventTrigger1EnabledCv => DecoderInternal is IFunctionKeyEventTrigger1 ? ((IFunctionKeyEventTrigger1)DecoderInternal).IsFunctionKeyEventTrigger1EnabledCv : null;
-        public IFunctionKey[]? GetFunctionKeyEventTrigger1PossibleFunctionKeys() => DecoderInternal is IFunctionKeyEventTrigger1 && ((IFunctionKeyEventTrigger1)DecoderInternal).HasFunctionKeyEventTrigger1 ? ((IFunctionKeyEventTrigger1)DecoderInternal).GetFunctionKeyEventTrigger1PossibleFunctionKeys() : null;
+        public ConfigurationVariable[]? IsFunctionKeyEventTrigger1EnabledCv => DecoderInternal is IFunctionKeyEventTrigger1 decoder ? decoder.IsFunctionKeyEventTrigger1EnabledCv : null;
+        public IFunctionKey[]? GetFunctionKeyEventTrigger1PossibleFunctionKeys() => DecoderInternal is IFunctionKeyEventTrigger1 decoder && decoder.HasFunctionKeyEventTrigger1 ? decoder.GetFunctionKeyEventTrigger1PossibleFunctionKeys() : null;
         public IFunctionKey? FunctionKeyEventTrigger1FunctionKey
         {
             get
@@ -130,12 +130,12 @@ namespace PriteDor.Models.Implementions
                 // The file keeps just the number, and null clears it. The decoder receives the key
                 // object itself.
                 this.File.Behavior.FunctionKeyEventTrigger1FunctionKey = value is null ? null : value.Number;
-                if (DecoderInternal is IFunctionKeyEventTrigger1) ((IFunctionKeyEventTrigger1)DecoderInternal).FunctionKeyEventTrigger1FunctionKey = value;
+                if (DecoderInternal is IFunctionKeyEventTrigger1 decoder) decoder.FunctionKeyEventTrigger1FunctionKey = value;
             }
         }
-        public ConfigurationVariable[]? FunctionKeyEventTrigger1FunctionKeyCv => DecoderInternal is IFunctionKeyEventTrigger1 ? ((IFunctionKeyEventTrigger1)DecoderInternal).FunctionKeyEventTrigger1FunctionKeyCv : null;
-        public bool HasFunctionKeyEventTrigger2 => DecoderInternal is IFunctionKeyEventTrigger2 ? ((IFunctionKeyEventTrigger2)DecoderInternal).HasFunctionKeyEventTrigger2 : false;
-        public bool CanFunctionKeyEventTrigger2Enabled => DecoderInternal is IFunctionKeyEventTrigger2 ? ((IFunctionKeyEventTrigger2)DecoderInternal).CanFunctionKeyEventTrigger2Enabled : false;
+        public ConfigurationVariable[]? FunctionKeyEventTrigger1FunctionKeyCv => DecoderInternal is IFunctionKeyEventTrigger1 decoder ? decoder.FunctionKeyEventTrigger1FunctionKeyCv : null;
+        public bool HasFunctionKeyEventTrigger2 => DecoderInternal is IFunctionKeyEventTrigger2 decoder ? decoder.HasFunctionKeyEventTrigger2 : false;
+        public bool CanFunctionKeyEventTrigger2Enabled => DecoderInternal is IFunctionKeyEventTrigger2 decoder ? decoder.CanFunctionKeyEventTrigger2Enabled : false;
         public bool IsFunctionKeyEventTrigger2Enabled
         {
             // Same default rule as trigger 1. An unset value reads as the opposite of
@@ -148,13 +148,13 @@ namespace PriteDor.Models.Implementions
                 if (CanFunctionKeyEventTrigger2Enabled)
                 {
                     this.File.Behavior.IsFunctionKeyEventTrigger2Enabled = value;
-                    if (DecoderInternal is IFunctionKeyEventTrigger2) ((IFunctionKeyEventTrigger2)DecoderInternal).IsFunctionKeyEventTrigger2Enabled = value;
+                    if (DecoderInternal is IFunctionKeyEventTrigger2 decoder) decoder.IsFunctionKeyEventTrigger2Enabled = value;
                 }
                 OnPropertyChanged("IsFunctionKeyEventTrigger2Enabled");
             }
         }
-        public ConfigurationVariable[]? IsFunctionKeyEventTrigger2EnabledCv => DecoderInternal is IFunctionKeyEventTrigger2 ? ((IFunctionKeyEventTrigger2)DecoderInternal).IsFunctionKeyEventTrigger2EnabledCv : null;
-        public IFunctionKey[]? GetFunctionKeyEventTrigger2PossibleFunctionKeys() => DecoderInternal is IFunctionKeyEventTrigger2 && ((IFunctionKeyEventTrigger2)DecoderInternal).HasFunctionKeyEventTrigger2 ? ((IFunctionKeyEventTrigger2)DecoderInternal).GetFunctionKeyEventTrigger2PossibleFunctionKeys() : null;
+        public ConfigurationVariable[]? IsFunctionKeyEventTrigger2EnabledCv => DecoderInternal is IFunctionKeyEventTrigger2 decoder ? decoder.IsFunctionKeyEventTrigger2EnabledCv : null;
+        public IFunctionKey[]? GetFunctionKeyEventTrigger2PossibleFunctionKeys() => DecoderInternal is IFunctionKeyEventTrigger2 decoder && decoder.HasFunctionKeyEventTrigger2 ? decoder.GetFunctionKeyEventTrigger2PossibleFunctionKeys() : null;
         public IFunctionKey? FunctionKeyEventTrigger2FunctionKey
         {
             get
@@ -174,54 +174,54 @@ namespace PriteDor.Models.Implementions
             {
                 // Only the number is persisted, and null clears it.
                 this.File.Behavior.FunctionKeyEventTrigger2FunctionKey = value is null ? null : value.Number;
-                if (DecoderInternal is IFunctionKeyEventTrigger2) ((IFunctionKeyEventTrigger2)DecoderInternal).FunctionKeyEventTrigger2FunctionKey = value;
+                if (DecoderInternal is IFunctionKeyEventTrigger2 decoder) decoder.FunctionKeyEventTrigger2FunctionKey = value;
             }
         }
-        public ConfigurationVariable[]? FunctionKeyEventTrigger2FunctionKeyCv => DecoderInternal is IFunctionKeyEventTrigger2 ? ((IFunctionKeyEventTrigger2)DecoderInternal).FunctionKeyEventTrigger2FunctionKeyCv : null;
+        public ConfigurationVariable[]? FunctionKeyEventTrigger2FunctionKeyCv => DecoderInternal is IFunctionKeyEventTrigger2 decoder ? decoder.FunctionKeyEventTrigger2FunctionKeyCv : null;
         #endregion
 
         #region CV
-        public bool HasConfigurationVariables => DecoderInternal is IConfigurationVariables ? ((IConfigurationVariables)DecoderInternal).HasConfigurationVariables : false;
+        public bool HasConfigurationVariables => DecoderInternal is IConfigurationVariables decoder ? decoder.HasConfigurationVariables : false;
         /// <summary>
         /// The Has flag is checked before the call, so a decoder that implements the interface but
         /// reports no support is never asked and null is returned instead.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable? GetConfigurationVariable(byte? page = null, byte? bank = null, ushort? index = null) => DecoderInternal is IConfigurationVariables && ((IConfigurationVariables)DecoderInternal).HasConfigurationVariables ? ((IConfigurationVariables)DecoderInternal).GetConfigurationVariable(page, bank, index) : null;
-        public bool HasSusiConfigurationVariables => DecoderInternal is IConfigurationVariables ? ((IConfigurationVariables)DecoderInternal).HasSusiConfigurationVariables : false;
+        public BrilaTor.Models.Decoders.ConfigurationVariable? GetConfigurationVariable(byte? page = null, byte? bank = null, ushort? index = null) => DecoderInternal is IConfigurationVariables decoder && decoder.HasConfigurationVariables ? decoder.GetConfigurationVariable(page, bank, index) : null;
+        public bool HasSusiConfigurationVariables => DecoderInternal is IConfigurationVariables decoder ? decoder.HasSusiConfigurationVariables : false;
         /// <summary>
         /// Same guard as above. SUSI variables are requested only when the decoder reports having
         /// them.
         /// </summary>
-        public ConfigurationVariableSusi? GetSusiConfigurationVariable(byte? bank = null, ushort? index = null) => DecoderInternal is IConfigurationVariables && ((IConfigurationVariables)DecoderInternal).HasSusiConfigurationVariables ? ((IConfigurationVariables)DecoderInternal).GetSusiConfigurationVariable(bank, index) : null;
-        public bool HasExportConfigurationVariables => DecoderInternal is IConfigurationVariables ? ((IConfigurationVariables)DecoderInternal).HasExportConfigurationVariables : false;
+        public ConfigurationVariableSusi? GetSusiConfigurationVariable(byte? bank = null, ushort? index = null) => DecoderInternal is IConfigurationVariables decoder && decoder.HasSusiConfigurationVariables ? decoder.GetSusiConfigurationVariable(bank, index) : null;
+        public bool HasExportConfigurationVariables => DecoderInternal is IConfigurationVariables decoder ? decoder.HasExportConfigurationVariables : false;
         /// <summary>
         /// Yields null rather than an empty file when export is unsupported.
         /// </summary>
-        public CsvFile? ExportConfigurationVariable() => DecoderInternal is IConfigurationVariables && ((IConfigurationVariables)DecoderInternal).HasExportConfigurationVariables ? ((IConfigurationVariables)DecoderInternal).ExportConfigurationVariable() : null;
-        public bool HasChangedConfigurationVariables => DecoderInternal is IConfigurationVariables ? ((IConfigurationVariables)DecoderInternal).HasChangedConfigurationVariables : false;
+        public CsvFile? ExportConfigurationVariable() => DecoderInternal is IConfigurationVariables decoder && decoder.HasExportConfigurationVariables ? decoder.ExportConfigurationVariable() : null;
+        public bool HasChangedConfigurationVariables => DecoderInternal is IConfigurationVariables decoder ? decoder.HasChangedConfigurationVariables : false;
         public void ResetChangedConfigurationVariablesState()
         {
             // Without the interface or pending changes this does nothing.
-            if (DecoderInternal is IConfigurationVariables && ((IConfigurationVariables)DecoderInternal).HasChangedConfigurationVariables) ((IConfigurationVariables)DecoderInternal).ResetChangedConfigurationVariablesState();
+            if (DecoderInternal is IConfigurationVariables decoder && decoder.HasChangedConfigurationVariables) decoder.ResetChangedConfigurationVariablesState();
         }
         /// <summary>
         /// Null, not an empty array, means either no support or no pending changes.
         /// </summary>
-        public ConfigurationVariable[]? ChangedConfigurationVariables => DecoderInternal is IConfigurationVariables && ((IConfigurationVariables)DecoderInternal).HasChangedConfigurationVariables ? ((IConfigurationVariables)DecoderInternal).ChangedConfigurationVariables : null;
+        public ConfigurationVariable[]? ChangedConfigurationVariables => DecoderInternal is IConfigurationVariables decoder && decoder.HasChangedConfigurationVariables ? decoder.ChangedConfigurationVariables : null;
         #endregion
 
         #region Sound
         /// <summary>
         /// False whenever the decoder does not implement ISounds.
         /// </summary>
-        public bool HasSound => DecoderInternal is ISounds && ((ISounds)DecoderInternal).HasSound;
-        public bool HasVolumeDefault => DecoderInternal is ISounds ? ((ISounds)DecoderInternal).HasVolumeDefault : false;
-        public bool HasSoundVolume => DecoderInternal is ISoundVolume ? ((ISoundVolume)DecoderInternal).HasSoundVolume : false;
+        public bool HasSound => DecoderInternal is ISounds decoder && decoder.HasSound;
+        public bool HasVolumeDefault => DecoderInternal is ISounds decoder ? decoder.HasVolumeDefault : false;
+        public bool HasSoundVolume => DecoderInternal is ISoundVolume decoder ? decoder.HasSoundVolume : false;
         #endregion
 
         #region Sound setting
 
-        public bool HasVolumeMute => DecoderInternal is ISounds ? ((ISounds)DecoderInternal).HasVolumeMute : false;
+        public bool HasVolumeMute => DecoderInternal is ISounds decoder ? decoder.HasVolumeMute : false;
         public byte VolumeMute
         {
             // An unset mute volume reads as 0. Values are kept under the project's sound settings.
@@ -231,14 +231,14 @@ namespace PriteDor.Models.Implementions
                 // Persisted before being handed to the decoder, so it survives even without sound
                 // support.
                 this.File.Behavior.Sound.VolumeMute = value;
-                if (DecoderInternal is ISounds) ((ISounds)DecoderInternal).VolumeMute = value;
+                if (DecoderInternal is ISounds decoder) decoder.VolumeMute = value;
             }
         }
-        public ConfigurationVariable[]? VolumeMuteCv => DecoderInternal is ISounds ? ((ISounds)DecoderInternal).VolumeMuteCv : null;
+        public ConfigurationVariable[]? VolumeMuteCv => DecoderInternal is ISounds decoder ? decoder.VolumeMuteCv : null;
         /// <summary>
         /// Falls back to 1 when the decoder has no ISounds.
         /// </summary>
-        public uint VolumeMuteMaximum => DecoderInternal is ISounds ? ((ISounds)DecoderInternal).VolumeMuteMaximum : 1u;
+        public uint VolumeMuteMaximum => DecoderInternal is ISounds decoder ? decoder.VolumeMuteMaximum : 1u;
         #endregion
 
         #region Soundfile
