@@ -142,24 +142,24 @@ namespace PriteDor.Models.Implementions
         {
             if (DecoderInternal is IFunctionKeys)
             {
-                var fks = (DecoderInternal as IFunctionKeys).GetFunctionKeys();
-                for (var i = 0; i < fks.Length; i++)
+                var functionKeys = (DecoderInternal as IFunctionKeys).GetFunctionKeys();
+                for (var i = 0; i < functionKeys.Length; i++)
                 {
                     // Only keys the project already holds are updated; keys that exist only on the
                     // decoder are not added here. The name is always copied, while the icon fields
                     // are copied only when the decoder's key carries them.
-                    if (File.Functions.ContainsKey(fks[i].Number))
+                    if (File.Functions.ContainsKey(functionKeys[i].Number))
                     {
-                        File.Functions[fks[i].Number].Name.Translation = fks[i].Name;
-                        if (fks[i] is IRailcomFunction)
+                        File.Functions[functionKeys[i].Number].Name.Translation = functionKeys[i].Name;
+                        if (functionKeys[i] is IRailcomFunction)
                         {
                             // The RailCom icon and type are stored as plain integers in the file.
                             // They are read back from the decoder's enum values.
-                            File.Functions[fks[i].Number].RailcomIcon = (int)(fks[i] as IRailcomFunction).FunctionRailComIcon;
-                            File.Functions[fks[i].Number].EsuType = (int)(fks[i] as IRailcomFunction).FunctionRailComType;
+                            File.Functions[functionKeys[i].Number].RailcomIcon = (int)(functionKeys[i] as IRailcomFunction).FunctionRailComIcon;
+                            File.Functions[functionKeys[i].Number].EsuType = (int)(functionKeys[i] as IRailcomFunction).FunctionRailComType;
                         }
-                        if (fks[i] is IMfxFunction)
-                            File.Functions[fks[i].Number].MfxIcon = (int)(fks[i] as IMfxFunction).FunctionMfxIcon;
+                        if (functionKeys[i] is IMfxFunction)
+                            File.Functions[functionKeys[i].Number].MfxIcon = (int)(functionKeys[i] as IMfxFunction).FunctionMfxIcon;
                     }
                 }
             }

@@ -258,26 +258,26 @@ namespace PriteDor.Models.Implementions
                 // New sample Ids start at the highest existing Id plus one. For example, with
                 // existing Ids 3 and 7 the template samples get 8, 9 and so on; with no samples
                 // the first Id is 1.
-                uint lastUinqueId = 1;
+                uint nextSoundsampleId = 1;
 
                 // If Project is not a ProjectFile, the as-cast yields null and this line throws
                 // NullReferenceException.
                 foreach (KeyValuePair<uint, BrilaTor.Files.LocomotiveProgrammingFile.Soundsample> soundSample in (Project as Models.Implementions.ProjectFile).File.Soundsamples)
                 {
-                    if (soundSample.Value.Id >= lastUinqueId)
+                    if (soundSample.Value.Id >= nextSoundsampleId)
                     {
-                        lastUinqueId = soundSample.Value.Id + 1;
+                        nextSoundsampleId = soundSample.Value.Id + 1;
                     }
                 }
 
                 // Add soundsamples from template
                 foreach (BrilaTor.Models.SolderaProductDatabase.Soundsample soundSample in model.SoundsamplesDecrypted)
                 {
-                    (Project as Models.Implementions.ProjectFile).File.Soundsamples.Add(lastUinqueId, BrilaTor.Files.LocomotiveProgrammingFile.Soundsample.FromSolderaProductDatabaseSoundsample(lastUinqueId, soundSample));
+                    (Project as Models.Implementions.ProjectFile).File.Soundsamples.Add(nextSoundsampleId, BrilaTor.Files.LocomotiveProgrammingFile.Soundsample.FromSolderaProductDatabaseSoundsample(nextSoundsampleId, soundSample));
                     // Throws if the template has two samples with the same Id. The stages and
                     // macros below name the samples through this map.
-                    mapSoundsampleIds.Add(soundSample.Id, lastUinqueId);
-                    lastUinqueId++;
+                    mapSoundsampleIds.Add(soundSample.Id, nextSoundsampleId);
+                    nextSoundsampleId++;
                 }
 
                 // Variables

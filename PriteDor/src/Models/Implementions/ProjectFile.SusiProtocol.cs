@@ -24,13 +24,13 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         private DecoderInformationDocument GeneratePrintDocument()
         {
-            var up = new DecoderInformationDocument();
+            var document = new DecoderInformationDocument();
 
-            up.Title = ProjectName;
-            up.Project = SolderaArticleNumber;
-            up.Name = RailComLocomotiveName;
+            document.Title = ProjectName;
+            document.Project = SolderaArticleNumber;
+            document.Name = RailComLocomotiveName;
             // An unset address is printed as 3.
-            up.Address = File.Behavior.Address ?? 3;
+            document.Address = File.Behavior.Address ?? 3;
 
             var connectors = this.GetConnectors();
             for (int i = 0; i < connectors.Length; i++)
@@ -38,7 +38,7 @@ namespace PriteDor.Models.Implementions
                 var connArticle = new DecoderInformationDocument.DocumentConnector();
                 connArticle.Name = connectors[i].Name;
                 connArticle.Description = connectors[i].Description;
-                up.Connectors.Add(connArticle);
+                document.Connectors.Add(connArticle);
             }
 
             var functionKeys = this.GetFunctionKeys();
@@ -58,7 +58,7 @@ namespace PriteDor.Models.Implementions
                     funcArticle.IconPath = SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)(functionKeys[i] as IRailcomFunction).FunctionRailComIcon, true, eIconColor.black);
                 }
 
-                up.Functions.Add(funcArticle);
+                document.Functions.Add(funcArticle);
             }
             // Mappings are converted to the complex form first, because only that form is read
             // below. The async conversion blocks this thread until it finishes.
@@ -66,7 +66,7 @@ namespace PriteDor.Models.Implementions
             var mapping = this.GetFunctionMappings();
             for (int i = 0; i < mapping.Length; i++)
             {
-                for (int j = 0; j < up.Functions.Count; j++)
+                for (int j = 0; j < document.Functions.Count; j++)
                 {
                     // A mapping with no on-keys has no owning function key, so it is left out of
                     // the document.
@@ -77,7 +77,7 @@ namespace PriteDor.Models.Implementions
                     // The last entry of Ons is the function key this output belongs to; the
                     // earlier entries are extra keys that must also be on. For Ons numbers [2, 5],
                     // the output is attached to function 5 with KeysOn [2].
-                    if (up.Functions[j].Number == mapping[i].Ons[mapping[i].Ons.Count - 1].Number)
+                    if (document.Functions[j].Number == mapping[i].Ons[mapping[i].Ons.Count - 1].Number)
                     {
                         var functionOutputArticle = new DecoderInformationDocument.DocumentFunctionOutput();
 
@@ -121,7 +121,7 @@ namespace PriteDor.Models.Implementions
                             }
                         }
 
-                        up.Functions[j].FunctionOutputs.Add(functionOutputArticle);
+                        document.Functions[j].FunctionOutputs.Add(functionOutputArticle);
                         // Each mapping is attached to the first function with a matching number
                         // only, so a number listed twice gets the output once.
                         break;
@@ -141,13 +141,13 @@ namespace PriteDor.Models.Implementions
                     soundslotArticle.Number = soundslots[i].Id;
                     soundslotArticle.Name = soundslots[i].Name;
 
-                    up.Soundslots.Add(soundslotArticle);
+                    document.Soundslots.Add(soundslotArticle);
                 }
             }
 
             GC.Collect();
 
-            return up;
+            return document;
         }
 
         /// <summary>

@@ -410,12 +410,12 @@ namespace PriteDor.Models.Implementions
             {
                 if (File.Connectors != null)
                 {
-                    List<EquipmentsConnector> tmp = new List<EquipmentsConnector>();
+                    List<EquipmentsConnector> connectorList = new List<EquipmentsConnector>();
                     for (int index = 0; index < File.Connectors.Count; index++)
                     {
-                        tmp.Add(new EquipmentsConnector(this, File.Connectors[index]));
+                        connectorList.Add(new EquipmentsConnector(this, File.Connectors[index]));
                     }
-                    connectors = tmp.ToArray();
+                    connectors = connectorList.ToArray();
                 }
             }
             return connectors;
@@ -563,7 +563,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (File.Behavior.BlinkGenerators != null)
                 {
-                    List<EquipmentsBlinkGenerator> tmp = new List<EquipmentsBlinkGenerator>();
+                    List<EquipmentsBlinkGenerator> blinkGeneratorList = new List<EquipmentsBlinkGenerator>();
                     if (File.Behavior.BlinkGenerators.Count == 0)
                     {
                         // An empty generator list is replaced with the default set and written
@@ -574,9 +574,9 @@ namespace PriteDor.Models.Implementions
                     }
                     foreach (var item in File.Behavior.BlinkGenerators)
                     {
-                        tmp.Add(new EquipmentsBlinkGenerator(item));
+                        blinkGeneratorList.Add(new EquipmentsBlinkGenerator(item));
                     }
-                    blinkGenerators = tmp.ToArray();
+                    blinkGenerators = blinkGeneratorList.ToArray();
                 }
             }
             return blinkGenerators;
