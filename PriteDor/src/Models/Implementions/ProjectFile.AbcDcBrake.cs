@@ -21,18 +21,18 @@ namespace PriteDor.Models.Implementions
                 // implements IABC. Otherwise a neutral fallback is returned: false for the Has
                 // flags, null for the CV lists, an empty array for the possibilities, and the
                 // listed defaults for limits.
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return 255;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).AbcBrakeVoltageDifferenceMaximum;
+                    return decoder.AbcBrakeVoltageDifferenceMaximum;
             }
         }
         public bool HasAbcBrakeSpeed
         {
             get
             {
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC)
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).HasAbcBrakeSpeed;
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder)
+                    return decoder.HasAbcBrakeSpeed;
                 else
                     return false;
             }
@@ -71,10 +71,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return false;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).HasAbcUseAbv;
+                    return decoder.HasAbcUseAbv;
             }
         }
         public eConnectorLogical AbcUseAbv
@@ -90,28 +90,28 @@ namespace PriteDor.Models.Implementions
                 // The connector is kept in the project file as its enum name text.
                 File.Behavior.AbcUseAbv = value.ToString();
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC)
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IABC).AbcUseAbv = value;
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder)
+                    decoder.AbcUseAbv = value;
             }
         }
         public eConnectorLogical[] AbcUseAbvPossibility
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return new eConnectorLogical[] { };
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).AbcUseAbvPossibility;
+                    return decoder.AbcUseAbvPossibility;
             }
         }
         public ConfigurationVariable[] AbcUseAbvCv
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return null;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).AbcUseAbvCv;
+                    return decoder.AbcUseAbvCv;
             }
         }
         public void AbcUseAbvFactoryReset()
@@ -122,10 +122,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return false;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).HasAbcShuttleTrainControl;
+                    return decoder.HasAbcShuttleTrainControl;
             }
         }
         public bool IsAbcShuttleTrainControlEnabled
@@ -139,18 +139,18 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.AbcShuttleTrainControlEnabled = value;
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC)
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IABC).IsAbcShuttleTrainControlEnabled = value;
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder)
+                    decoder.IsAbcShuttleTrainControlEnabled = value;
             }
         }
         public ConfigurationVariable[] IsAbcShuttleTrainControlEnabledCv
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return null;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).IsAbcShuttleTrainControlEnabledCv;
+                    return decoder.IsAbcShuttleTrainControlEnabledCv;
             }
         }
         public void IsAbcShuttleTrainControlEnabledFactoryReset()
@@ -161,10 +161,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return false;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).HasAbcDisabledInDirectionOfTravel;
+                    return decoder.HasAbcDisabledInDirectionOfTravel;
             }
         }
         public bool IsAbcDisabledInDirectionOfTravel
@@ -177,18 +177,18 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsAbcDisabledInDirectionOfTravel = value;
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC)
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IABC).IsAbcDisabledInDirectionOfTravel = value;
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder)
+                    decoder.IsAbcDisabledInDirectionOfTravel = value;
             }
         }
         public ConfigurationVariable[] IsAbcDisabledInDirectionOfTravelCv
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return null;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).IsAbcDisabledInDirectionOfTravelCv;
+                    return decoder.IsAbcDisabledInDirectionOfTravelCv;
             }
         }
         public void IsAbcDisabledInDirectionOfTravelFactoryReset()
@@ -199,10 +199,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return false;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).HasAbcDisabledAgainstDirectionOfTravel;
+                    return decoder.HasAbcDisabledAgainstDirectionOfTravel;
             }
         }
         public bool IsAbcDisabledAgainstDirectionOfTravel
@@ -216,18 +216,18 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsAbcDisabledAgainstDirectionOfTravel = value;
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC)
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IABC).IsAbcDisabledAgainstDirectionOfTravel = value;
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder)
+                    decoder.IsAbcDisabledAgainstDirectionOfTravel = value;
             }
         }
         public ConfigurationVariable[] IsAbcDisabledAgainstDirectionOfTravelCv
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return null;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).IsAbcDisabledAgainstDirectionOfTravelCv;
+                    return decoder.IsAbcDisabledAgainstDirectionOfTravelCv;
             }
         }
         public void IsAbcDisabledAgainstDirectionOfTravelFactoryReset()
@@ -238,20 +238,20 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return false;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).HasAbcSlowSpeed;
+                    return decoder.HasAbcSlowSpeed;
             }
         }
         public bool HasAbcDriveSlowAtStopTrack
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return false;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).HasAbcDriveSlowAtStopTrack;
+                    return decoder.HasAbcDriveSlowAtStopTrack;
             }
         }
         public bool IsAbcDriveSlowAtStopTrack
@@ -264,18 +264,18 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.AbcDriveSlowAtStopTrack = value;
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC)
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IABC).IsAbcDriveSlowAtStopTrack = value;
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder)
+                    decoder.IsAbcDriveSlowAtStopTrack = value;
             }
         }
         public ConfigurationVariable[] IsAbcDriveSlowAtStopTrackCv
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return null;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).IsAbcDriveSlowAtStopTrackCv;
+                    return decoder.IsAbcDriveSlowAtStopTrackCv;
             }
         }
         public void IsAbcDriveSlowStStopTrackFactoryReset()
@@ -292,18 +292,18 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.AbcSlowSpeedLeftTrackPositiv = value;
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC)
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IABC).IsAbcSlowSpeedLeftTrackPositiv = value;
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder)
+                    decoder.IsAbcSlowSpeedLeftTrackPositiv = value;
             }
         }
         public ConfigurationVariable[] IsAbcSlowSpeedLeftTrackPositivCv
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return null;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).IsAbcSlowSpeedLeftTrackPositivCv;
+                    return decoder.IsAbcSlowSpeedLeftTrackPositivCv;
             }
         }
         public void IsAbcSlowSpeedLeftTrackPositivFactoryReset()
@@ -320,18 +320,18 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.AbcSlowSpeedRightTrackPositiv = value;
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC)
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IABC).IsAbcSlowSpeedRightTrackPositiv = value;
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder)
+                    decoder.IsAbcSlowSpeedRightTrackPositiv = value;
             }
         }
         public ConfigurationVariable[] IsAbcSlowSpeedRightTrackPositivCv
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return null;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).IsAbcSlowSpeedRightTrackPositivCv;
+                    return decoder.IsAbcSlowSpeedRightTrackPositivCv;
             }
         }
         public void IsAbcSlowSpeedRightTrackPositivFactoryReset()
@@ -342,10 +342,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return null;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).AbcBrakeSpeedCv;
+                    return decoder.AbcBrakeSpeedCv;
             }
         }
         public double AbcBrakeSpeedMultiplier
@@ -354,30 +354,30 @@ namespace PriteDor.Models.Implementions
             {
                 // The multiplier turns a raw CV step into a display value. For example, 100 steps
                 // times 0.1098 gives about 10.98.
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return 0.1098;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).AbcBrakeSpeedMultiplier;
+                    return decoder.AbcBrakeSpeedMultiplier;
             }
         }
         public uint AbcBrakeSpeedMaximum
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return 255;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).AbcBrakeSpeedMaximum;
+                    return decoder.AbcBrakeSpeedMaximum;
             }
         }
         public bool HasAbcWaitTimeOnDirectionChange
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return false;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).HasAbcWaitTimeOnDirectionChange;
+                    return decoder.HasAbcWaitTimeOnDirectionChange;
             }
         }
         public byte AbcWaitTimeOnDirectionChange
@@ -391,8 +391,8 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.AbcWaitTimeOnDirectionChange = value;
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC)
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IABC).AbcWaitTimeOnDirectionChange = value;
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder)
+                    decoder.AbcWaitTimeOnDirectionChange = value;
             }
         }
         public void AbcWaitTimeOnDirectionChangeFactoryReset()
@@ -403,10 +403,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return null;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).AbcWaitTimeOnDirectionChangeCv;
+                    return decoder.AbcWaitTimeOnDirectionChangeCv;
             }
         }
         public double AbcWaitTimeOnDirectionChangeMultiplier
@@ -414,10 +414,10 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // A multiplier of 1 shows the raw CV value unchanged.
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return 1;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).AbcWaitTimeOnDirectionChangeMultiplier;
+                    return decoder.AbcWaitTimeOnDirectionChangeMultiplier;
             }
         }
         public uint AbcWaitTimeOnDirectionChangeMaximum
@@ -425,10 +425,10 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // 255 is the upper limit of a byte CV, and it matches the byte type of the setter.
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IABC decoder))
                     return 255;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IABC).AbcWaitTimeOnDirectionChangeMaximum;
+                    return decoder.AbcWaitTimeOnDirectionChangeMaximum;
             }
         }
 
@@ -436,10 +436,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IDC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IDC decoder))
                     return false;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IDC).HasDcBrakeControl;
+                    return decoder.HasDcBrakeControl;
             }
         }
         public bool IsDcBrakeEnabled
@@ -468,10 +468,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IDC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IDC decoder))
                     return null;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IDC).IsDcBrakeEnabledCv;
+                    return decoder.IsDcBrakeEnabledCv;
             }
         }
         public bool IsDcBrakeInDirection
@@ -486,18 +486,18 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsDcBrakeInDirection = value;
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IDC)
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IDC).IsDcBrakeInDirection = value;
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IDC decoder)
+                    decoder.IsDcBrakeInDirection = value;
             }
         }
         public ConfigurationVariable[] IsDcBrakeInDirectionCv
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IDC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IDC decoder))
                     return null;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IDC).IsDcBrakeInDirectionCv;
+                    return decoder.IsDcBrakeInDirectionCv;
             }
         }
         public void IsDcBrakeInDirectionFactoryReset()
@@ -517,10 +517,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IDC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IDC decoder))
                     return false;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IDC).HasDcBrakeContrariwiseDirection;
+                    return decoder.HasDcBrakeContrariwiseDirection;
             }
         }
         public bool IsDcBrakeContrariwiseDirection
@@ -533,18 +533,18 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.IsDcBrakeContrariwiseDirection = value;
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IDC)
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IDC).IsDcBrakeContrariwiseDirection = value;
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IDC decoder)
+                    decoder.IsDcBrakeContrariwiseDirection = value;
             }
         }
         public ConfigurationVariable[] IsDcBrakeContrariwiseDirectionCv
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IDC))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IDC decoder))
                     return null;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IDC).IsDcBrakeContrariwiseDirectionCv;
+                    return decoder.IsDcBrakeContrariwiseDirectionCv;
             }
         }
         public void IsDcBrakeContrariwiseDirectionFactoryReset()
@@ -566,10 +566,10 @@ namespace PriteDor.Models.Implementions
             {
                 // Without constant braking distance support this reports false, and the matching
                 // CV list is null.
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IConstantBrakingDistance))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IConstantBrakingDistance decoder))
                     return false;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IConstantBrakingDistance).HasConstantBrakingDistance;
+                    return decoder.HasConstantBrakingDistance;
             }
         }
         public bool IsConstantBrakingDistanceEnabled
@@ -629,10 +629,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IConstantBrakingDistance))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IConstantBrakingDistance decoder))
                     return null;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IConstantBrakingDistance).IsConstantBrakingDistanceEnabledCv;
+                    return decoder.IsConstantBrakingDistanceEnabledCv;
             }
         }
         public void IsConstantBrakingDistanceEnabledFactoryReset()
@@ -643,10 +643,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IConstantBrakingDistance))
+                if (!(DecoderInternal is Interfaces.Project.BrakeControl.IConstantBrakingDistance decoder))
                     return false;
                 else
-                    return (DecoderInternal as Interfaces.Project.BrakeControl.IConstantBrakingDistance).HasConstantBrakingDistanceActivatingSpeed0;
+                    return decoder.HasConstantBrakingDistanceActivatingSpeed0;
             }
         }
     }

@@ -25,9 +25,9 @@ namespace PriteDor.Models.Implementions
                 // The file is written before the decoder, so the project keeps the value even when
                 // no DCC decoder is attached.
                 File.Behavior.AckPulseLength = value;
-                if (DecoderInternal is IDcc)
+                if (DecoderInternal is IDcc decoder)
                 {
-                    (DecoderInternal as IDcc).DccAckPulseLength = value;
+                    decoder.DccAckPulseLength = value;
                 }
             }
         }
@@ -81,7 +81,7 @@ namespace PriteDor.Models.Implementions
             {
                 // False when the decoder lacks DCC support, which hides the option rather than
                 // failing.
-                return DecoderInternal is IDcc && (DecoderInternal as IDcc).HasUseDccProgAddress3;
+                return DecoderInternal is IDcc decoder && decoder.HasUseDccProgAddress3;
             }
         }
         public bool UseDccProgAddress3
@@ -95,9 +95,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.UseDccProgAddress3 = value;
-                if (DecoderInternal is IDcc)
+                if (DecoderInternal is IDcc decoder)
                 {
-                    (DecoderInternal as IDcc).UseDccProgAddress3 = value;
+                    decoder.UseDccProgAddress3 = value;
                 }
             }
         }
@@ -122,7 +122,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IDcc && (DecoderInternal as IDcc).HasDccAcceptProgramingCommandWithoutRepeat;
+                return DecoderInternal is IDcc decoder && decoder.HasDccAcceptProgramingCommandWithoutRepeat;
             }
         }
         public bool DccAcceptProgramingCommandWithoutRepeat
@@ -134,9 +134,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.AcceptDccProgramingCommandWithoutRepeat = value;
-                if (DecoderInternal is IDcc)
+                if (DecoderInternal is IDcc decoder)
                 {
-                    (DecoderInternal as IDcc).DccAcceptProgramingCommandWithoutRepeat = value;
+                    decoder.DccAcceptProgramingCommandWithoutRepeat = value;
                 }
             }
         }
@@ -179,9 +179,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.NceAcceptDcc28StopAtDcc128Mode = value;
-                if (DecoderInternal is IDccCommandStationImprovments)
+                if (DecoderInternal is IDccCommandStationImprovments decoder)
                 {
-                    (DecoderInternal as IDccCommandStationImprovments).NceAcceptDcc28StopAtDcc128Mode = value;
+                    decoder.NceAcceptDcc28StopAtDcc128Mode = value;
                 }
             }
         }
@@ -227,9 +227,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.NceDccLegacyCommandRegistrymodeAndPagedMode = value;
-                if (DecoderInternal is IDccCommandStationImprovments)
+                if (DecoderInternal is IDccCommandStationImprovments decoder)
                 {
-                    (DecoderInternal as IDccCommandStationImprovments).NceDccLegacyCommandRegistrymodeAndPagedMode = value;
+                    decoder.NceDccLegacyCommandRegistrymodeAndPagedMode = value;
                 }
             }
         }
@@ -259,7 +259,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase && (DecoderInternal as IEngineBase).HasUsedInternalSpeedCharacteristics;
+                return DecoderInternal is IEngineBase decoder && decoder.HasUsedInternalSpeedCharacteristics;
             }
         }
         public virtual byte UsedInternalSpeedCharacteristics
@@ -272,9 +272,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.UsedInternalSpeedCharacteristics = value;
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).UsedInternalSpeedCharacteristics = value;
+                    decoder.UsedInternalSpeedCharacteristics = value;
                 }
             }
         }
@@ -300,7 +300,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase && (DecoderInternal as IEngineBase).HasUseExtendedSpeedCharacteristics;
+                return DecoderInternal is IEngineBase decoder && decoder.HasUseExtendedSpeedCharacteristics;
             }
         }
         public virtual bool ExtendedSpeedDependsOnEngineVoltageSettings
@@ -308,7 +308,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // Reports false when no engine decoder is attached.
-                return DecoderInternal is IEngineBase && (DecoderInternal as IEngineBase).ExtendedSpeedDependsOnEngineVoltageSettings;
+                return DecoderInternal is IEngineBase decoder && decoder.ExtendedSpeedDependsOnEngineVoltageSettings;
             }
         }
         public bool UseExtendedSpeedCharacteristics
@@ -320,9 +320,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.UseExtendedSpeedCharacteristics = value;
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).UseExtendedSpeedCharacteristics = value;
+                    decoder.UseExtendedSpeedCharacteristics = value;
                 }
             }
         }
@@ -350,7 +350,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase && (DecoderInternal as IEngineBase).HasSpeedTrimForward;
+                return DecoderInternal is IEngineBase decoder && decoder.HasSpeedTrimForward;
             }
         }
         public byte SpeedTrimForward
@@ -362,9 +362,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.SpeedTrimForward = value;
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedTrimForward = value;
+                    decoder.SpeedTrimForward = value;
                 }
             }
         }
@@ -418,7 +418,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase && (DecoderInternal as IEngineBase).HasSpeedTrimReverse;
+                return DecoderInternal is IEngineBase decoder && decoder.HasSpeedTrimReverse;
             }
         }
         public byte SpeedTrimReverse
@@ -430,9 +430,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.SpeedTrimReverse = value;
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedTrimReverse = value;
+                    decoder.SpeedTrimReverse = value;
                 }
             }
         }
@@ -485,7 +485,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IBaseControlTheory && (DecoderInternal as IBaseControlTheory).HasKickPulse;
+                return DecoderInternal is IBaseControlTheory decoder && decoder.HasKickPulse;
             }
         }
         public uint KickPulse
@@ -499,9 +499,9 @@ namespace PriteDor.Models.Implementions
                 // The file keeps only a byte, so values above 255 are truncated when stored while
                 // the decoder receives the full uint; for example 300 is stored as 44.
                 File.Behavior.KickPulse = (byte)value;
-                if (DecoderInternal is IBaseControlTheory)
+                if (DecoderInternal is IBaseControlTheory decoder)
                 {
-                    (DecoderInternal as IBaseControlTheory).KickPulse = value;
+                    decoder.KickPulse = value;
                 }
             }
         }
@@ -556,7 +556,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase && (DecoderInternal as IEngineBase).HasWaitTimeOnDirectionChange;
+                return DecoderInternal is IEngineBase decoder && decoder.HasWaitTimeOnDirectionChange;
             }
         }
         public uint WaitTimeOnDirectionChange
@@ -571,9 +571,9 @@ namespace PriteDor.Models.Implementions
                 // The file keeps only a byte, so values above 255 wrap when stored while the
                 // decoder gets the full value.
                 File.Behavior.WaitTimeOnDirectionChange = (byte)value;
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).WaitTimeOnDirectionChange = value;
+                    decoder.WaitTimeOnDirectionChange = value;
                 }
             }
         }
@@ -704,9 +704,9 @@ namespace PriteDor.Models.Implementions
                     File.Behavior.SpeedSteps.Add(0);
                 }
                 File.Behavior.SpeedSteps[0] = value;
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep1 = value;
+                    decoder.SpeedStep1 = value;
                 }
             }
         }
@@ -727,9 +727,9 @@ namespace PriteDor.Models.Implementions
                     File.Behavior.SpeedSteps.Add(0);
                 }
                 File.Behavior.SpeedSteps[1] = value;
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep2 = value;
+                    decoder.SpeedStep2 = value;
                 }
             }
         }
@@ -749,9 +749,9 @@ namespace PriteDor.Models.Implementions
                     File.Behavior.SpeedSteps.Add(0);
                 }
                 File.Behavior.SpeedSteps[2] = value;
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep3 = value;
+                    decoder.SpeedStep3 = value;
                 }
             }
         }
@@ -770,9 +770,9 @@ namespace PriteDor.Models.Implementions
                     File.Behavior.SpeedSteps.Add(0);
                 }
                 File.Behavior.SpeedSteps[3] = value;
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep4 = value;
+                    decoder.SpeedStep4 = value;
                 }
             }
         }
@@ -791,9 +791,9 @@ namespace PriteDor.Models.Implementions
                     File.Behavior.SpeedSteps.Add(0);
                 }
                 File.Behavior.SpeedSteps[4] = value;
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep5 = value;
+                    decoder.SpeedStep5 = value;
                 }
             }
         }

@@ -14,18 +14,18 @@ namespace PriteDor.Models.Implementions
         /// When the decoder has no coupling support this is null, so callers must check it before
         /// reading CVs.
         /// </summary>
-        public ConfigurationVariable[] CouplingTimeBreakCv => (DecoderInternal is Interfaces.Project.Effects.ICoupling) ? (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingTimeBreakCv : null;
+        public ConfigurationVariable[] CouplingTimeBreakCv => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingTimeBreakCv : null;
 
         /// <summary>
         /// The scale falls back to 1, so a displayed value equals the stored byte when the decoder
         /// gives no scaling.
         /// </summary>
-        public double CouplingTimeBreakMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling) ? (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingTimeBreakMultiplier : (double)1;
+        public double CouplingTimeBreakMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingTimeBreakMultiplier : (double)1;
 
         /// <summary>
         /// Without coupling support the upper limit is 255, the full byte range.
         /// </summary>
-        public uint CouplingTimeBreakMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling) ? (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingTimeBreakMaximum : (uint)255;
+        public uint CouplingTimeBreakMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingTimeBreakMaximum : (uint)255;
         #endregion
 
         #region Pwm Activating
@@ -33,7 +33,7 @@ namespace PriteDor.Models.Implementions
         /// This is false whenever the decoder lacks the coupling interface, whatever the decoder
         /// would report.
         /// </summary>
-        public bool HasCouplingPwmActivating => (DecoderInternal is Interfaces.Project.Effects.ICoupling) && (DecoderInternal as Interfaces.Project.Effects.ICoupling).HasCouplingPwmActivating;
+        public bool HasCouplingPwmActivating => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) && decoder.HasCouplingPwmActivating;
         public byte CouplingPwmActivating
         {
             // Getters always read the saved project settings, never the decoder. A value never set
@@ -47,21 +47,21 @@ namespace PriteDor.Models.Implementions
 
                 // Only decoders that implement the coupling interface receive the value. For
                 // others the setting lives only in the project.
-                if (DecoderInternal is Interfaces.Project.Effects.ICoupling)
+                if (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder)
                 {
-                    (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingPwmActivating = value;
+                    decoder.CouplingPwmActivating = value;
                 }
             }
         }
-        public ConfigurationVariable[] CouplingPwmActivatingCv => (DecoderInternal is Interfaces.Project.Effects.ICoupling) ? (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingPwmActivatingCv : null;
+        public ConfigurationVariable[] CouplingPwmActivatingCv => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmActivatingCv : null;
 
-        public double CouplingPwmActivatingMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling) ? (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingPwmActivatingMultiplier : (double)1;
+        public double CouplingPwmActivatingMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmActivatingMultiplier : (double)1;
 
-        public uint CouplingPwmActivatingMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling) ? (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingPwmActivatingMaximum : (uint)255;
+        public uint CouplingPwmActivatingMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmActivatingMaximum : (uint)255;
         #endregion
 
         #region Pwm Holding
-        public bool HasCouplingPwmHolding => (DecoderInternal is Interfaces.Project.Effects.ICoupling) && (DecoderInternal as Interfaces.Project.Effects.ICoupling).HasCouplingPwmHolding;
+        public bool HasCouplingPwmHolding => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) && decoder.HasCouplingPwmHolding;
         public byte CouplingPwmHolding
         {
             // The saved default is 30 when unset. It is written to the settings first and
@@ -71,21 +71,21 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.CouplingPwmHolding = value;
 
-                if (DecoderInternal is Interfaces.Project.Effects.ICoupling)
+                if (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder)
                 {
-                    (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingPwmHolding = value;
+                    decoder.CouplingPwmHolding = value;
                 }
             }
         }
-        public ConfigurationVariable[] CouplingPwmHoldingCv => (DecoderInternal is Interfaces.Project.Effects.ICoupling) ? (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingPwmHoldingCv : null;
+        public ConfigurationVariable[] CouplingPwmHoldingCv => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmHoldingCv : null;
 
-        public double CouplingPwmHoldingMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling) ? (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingPwmHoldingMultiplier : (double)1;
+        public double CouplingPwmHoldingMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmHoldingMultiplier : (double)1;
 
-        public uint CouplingPwmHoldingMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling) ? (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingPwmHoldingMaximum : (uint)255;
+        public uint CouplingPwmHoldingMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmHoldingMaximum : (uint)255;
         #endregion
 
         #region Current Holding
-        public bool HasCouplingCurrentHolding => (DecoderInternal is Interfaces.Project.Effects.ICoupling) && (DecoderInternal as Interfaces.Project.Effects.ICoupling).HasCouplingCurrentHolding;
+        public bool HasCouplingCurrentHolding => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) && decoder.HasCouplingCurrentHolding;
         public byte CouplingCurrentHolding
         {
             // The saved default is 30 when unset. The setter follows the same store-then-forward
@@ -95,21 +95,21 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.CouplingCurrentHolding = value;
 
-                if (DecoderInternal is Interfaces.Project.Effects.ICoupling)
+                if (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder)
                 {
-                    (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingCurrentHolding = value;
+                    decoder.CouplingCurrentHolding = value;
                 }
             }
         }
-        public ConfigurationVariable[] CouplingCurrentHoldingCv => (DecoderInternal is Interfaces.Project.Effects.ICoupling) ? (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingCurrentHoldingCv : null;
+        public ConfigurationVariable[] CouplingCurrentHoldingCv => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingCurrentHoldingCv : null;
 
-        public double CouplingCurrentHoldingMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling) ? (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingCurrentHoldingMultiplier : (double)1;
+        public double CouplingCurrentHoldingMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingCurrentHoldingMultiplier : (double)1;
 
-        public uint CouplingCurrentHoldingMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling) ? (DecoderInternal as Interfaces.Project.Effects.ICoupling).CouplingCurrentHoldingMaximum : (uint)255;
+        public uint CouplingCurrentHoldingMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingCurrentHoldingMaximum : (uint)255;
         #endregion
 
         #region Interchanged
-        public bool HasCouplingInterchanged => (DecoderInternal is Interfaces.Project.Effects.ICoupling) && (DecoderInternal as Interfaces.Project.Effects.ICoupling).HasCouplingInterchanged;
+        public bool HasCouplingInterchanged => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) && decoder.HasCouplingInterchanged;
         public bool IsCouplingInterchanged
         {
             // The saved default is not interchanged. The value is stored first and forwarded only
@@ -119,9 +119,9 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.CouplingInterchanged = value;
 
-                if (DecoderInternal is Interfaces.Project.Effects.ICoupling)
+                if (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder)
                 {
-                    (DecoderInternal as Interfaces.Project.Effects.ICoupling).IsCouplingInterchanged = value;
+                    decoder.IsCouplingInterchanged = value;
                 }
             }
         }
@@ -130,7 +130,7 @@ namespace PriteDor.Models.Implementions
         /// This is null without coupling support. This setting has no multiplier or maximum, since
         /// it is a flag.
         /// </summary>
-        public ConfigurationVariable[] IsCouplingInterchangedCv => (DecoderInternal is Interfaces.Project.Effects.ICoupling) ? (DecoderInternal as Interfaces.Project.Effects.ICoupling).IsCouplingInterchangedCv : null;
+        public ConfigurationVariable[] IsCouplingInterchangedCv => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.IsCouplingInterchangedCv : null;
         #endregion
         #endregion
 
@@ -139,7 +139,7 @@ namespace PriteDor.Models.Implementions
         /// This is false unless the decoder implements the shuntingTango interface and reports the
         /// feature.
         /// </summary>
-        public bool HasShuntingTango => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) && (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).HasShuntingTango;
+        public bool HasShuntingTango => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) && decoder.HasShuntingTango;
 
         #region IsShuntingTangoEnabled
         public bool IsShuntingTangoEnabled
@@ -157,13 +157,13 @@ namespace PriteDor.Models.Implementions
 
                 // The decoder gets the flag itself, not the byte written above, so it sets its own
                 // speed for the enabled state.
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango)
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder)
                 {
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).IsShuntingTangoEnabled = value;
+                    decoder.IsShuntingTangoEnabled = value;
                 }
             }
         }
-        public ConfigurationVariable[] IsShuntingTangoEnabledCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).IsShuntingTangoEnabledCv : null;
+        public ConfigurationVariable[] IsShuntingTangoEnabledCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.IsShuntingTangoEnabledCv : null;
 
         public virtual void IsShuntingTangoEnabledFactoryReset()
         {
@@ -182,7 +182,7 @@ namespace PriteDor.Models.Implementions
         #endregion
 
         #region Speed
-        public bool HasShuntingTangoSpeed => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) && (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).HasShuntingTangoSpeed;
+        public bool HasShuntingTangoSpeed => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) && decoder.HasShuntingTangoSpeed;
         public byte ShuntingTangoSpeed
         {
             // Reads from the same slot that IsShuntingTangoEnabled writes, so toggling that flag
@@ -192,25 +192,25 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.ShuntingTangoSpeed = value;
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango)
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder)
                 {
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoSpeed = value;
+                    decoder.ShuntingTangoSpeed = value;
                 }
             }
         }
-        public ConfigurationVariable[] ShuntingTangoSpeedCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoSpeedCv : null;
+        public ConfigurationVariable[] ShuntingTangoSpeedCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoSpeedCv : null;
 
         /// <summary>
         /// The limit is 255 when the decoder has no shuntingTango support, which is the byte range
         /// of the stored value.
         /// </summary>
-        public uint ShuntingTangoSpeedMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoSpeedMaximum : (uint)255;
+        public uint ShuntingTangoSpeedMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoSpeedMaximum : (uint)255;
 
         /// <summary>
         /// The fallback is an integer 1, widened to the double 1.0, so it scales the same as the
         /// other multipliers.
         /// </summary>
-        public double ShuntingTangoSpeedMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoSpeedMultiplier : (uint)1;
+        public double ShuntingTangoSpeedMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoSpeedMultiplier : (uint)1;
 
         public virtual void ShuntingTangoSpeedFactoryReset()
         {
@@ -231,7 +231,7 @@ namespace PriteDor.Models.Implementions
         #endregion
 
         #region Time Push
-        public bool HasShuntingTangoTimePush => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) && (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).HasShuntingTangoTimePush;
+        public bool HasShuntingTangoTimePush => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) && decoder.HasShuntingTangoTimePush;
         public byte ShuntingTangoTimePush
         {
             // An unset push time reads as 10. Writes are stored first, then forwarded only to
@@ -241,17 +241,17 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.ShuntingTangoTimePush = value;
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango)
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder)
                 {
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePush = value;
+                    decoder.ShuntingTangoTimePush = value;
                 }
             }
         }
-        public ConfigurationVariable[] ShuntingTangoTimePushCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePushCv : null;
+        public ConfigurationVariable[] ShuntingTangoTimePushCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePushCv : null;
 
-        public double ShuntingTangoTimePushMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePushMultiplier : (double)1;
+        public double ShuntingTangoTimePushMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePushMultiplier : (double)1;
 
-        public uint ShuntingTangoTimePushMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePushMaximum : (uint)255;
+        public uint ShuntingTangoTimePushMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePushMaximum : (uint)255;
 
         public virtual void ShuntingTangoTimePushFactoryReset()
         {
@@ -269,7 +269,7 @@ namespace PriteDor.Models.Implementions
         #endregion
 
         #region Time Pull
-        public bool HasShuntingTangoTimePull => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) && (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).HasShuntingTangoTimePull;
+        public bool HasShuntingTangoTimePull => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) && decoder.HasShuntingTangoTimePull;
         public byte ShuntingTangoTimePull
         {
             // An unset pull time reads as 10, with the same store-then-forward order.
@@ -278,17 +278,17 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.ShuntingTangoTimePull = value;
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango)
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder)
                 {
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePull = value;
+                    decoder.ShuntingTangoTimePull = value;
                 }
             }
         }
-        public ConfigurationVariable[] ShuntingTangoTimePullCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePullCv : null;
+        public ConfigurationVariable[] ShuntingTangoTimePullCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullCv : null;
 
-        public double ShuntingTangoTimePullMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePullMultiplier : (double)1;
+        public double ShuntingTangoTimePullMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullMultiplier : (double)1;
 
-        public uint ShuntingTangoTimePullMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePullMaximum : (uint)255;
+        public uint ShuntingTangoTimePullMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullMaximum : (uint)255;
 
         public virtual void ShuntingTangoTimePullFactoryReset()
         {
@@ -306,7 +306,7 @@ namespace PriteDor.Models.Implementions
         #endregion
 
         #region Time Pull Connect
-        public bool HasShuntingTangoTimePullConnect => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) && (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).HasShuntingTangoTimePullConnect;
+        public bool HasShuntingTangoTimePullConnect => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) && decoder.HasShuntingTangoTimePullConnect;
         public byte ShuntingTangoTimePullConnect
         {
             // An unset connect time reads as 10, with the same store-then-forward order.
@@ -315,17 +315,17 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.ShuntingTangoTimePullConnect = value;
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango)
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder)
                 {
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePullConnect = value;
+                    decoder.ShuntingTangoTimePullConnect = value;
                 }
             }
         }
-        public ConfigurationVariable[] ShuntingTangoTimePullConnectCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePullConnectCv : null;
+        public ConfigurationVariable[] ShuntingTangoTimePullConnectCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullConnectCv : null;
 
-        public double ShuntingTangoTimePullConnectMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePullConnectMultiplier : (double)1;
+        public double ShuntingTangoTimePullConnectMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullConnectMultiplier : (double)1;
 
-        public uint ShuntingTangoTimePullConnectMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePullConnectMaximum : (uint)255;
+        public uint ShuntingTangoTimePullConnectMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullConnectMaximum : (uint)255;
 
         public virtual void ShuntingTangoTimePullConnectFactoryReset()
         {
@@ -343,7 +343,7 @@ namespace PriteDor.Models.Implementions
         #endregion
 
         #region Time Pull Disconnect
-        public bool HasShuntingTangoTimePullDisconnect => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) && (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).HasShuntingTangoTimePullDisconnect;
+        public bool HasShuntingTangoTimePullDisconnect => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) && decoder.HasShuntingTangoTimePullDisconnect;
         public byte ShuntingTangoTimePullDisconnect
         {
             // An unset disconnect time reads as 10, with the same store-then-forward order.
@@ -352,17 +352,17 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.ShuntingTangoTimePullDisconnect = value;
 
-                if (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango)
+                if (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder)
                 {
-                    (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePullDisconnect = value;
+                    decoder.ShuntingTangoTimePullDisconnect = value;
                 }
             }
         }
-        public ConfigurationVariable[] ShuntingTangoTimePullDisconnectCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePullDisconnectCv : null;
+        public ConfigurationVariable[] ShuntingTangoTimePullDisconnectCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullDisconnectCv : null;
 
-        public double ShuntingTangoTimePullDisconnectMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePullDisconnectMultiplier : (double)1;
+        public double ShuntingTangoTimePullDisconnectMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullDisconnectMultiplier : (double)1;
 
-        public uint ShuntingTangoTimePullDisconnectMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango) ? (DecoderInternal as Interfaces.Project.BrakeControl.IShuntingTango).ShuntingTangoTimePullDisconnectMaximum : (uint)255;
+        public uint ShuntingTangoTimePullDisconnectMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullDisconnectMaximum : (uint)255;
 
         public virtual void ShuntingTangoTimePullDisconnectFactoryReset()
         {
@@ -384,8 +384,8 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// This is false unless the decoder implements the smoke unit interface and reports it.
         /// </summary>
-        public bool HasSmokeUnit => (DecoderInternal is Interfaces.Project.Effects.ISmokeUnit) && (DecoderInternal as Interfaces.Project.Effects.ISmokeUnit).HasSmokeUnit;
-        public bool HasSmokeUnitWaitingTime => (DecoderInternal is Interfaces.Project.Effects.ISmokeUnit) && (DecoderInternal as Interfaces.Project.Effects.ISmokeUnit).HasSmokeUnitWaitingTime;
+        public bool HasSmokeUnit => (DecoderInternal is Interfaces.Project.Effects.ISmokeUnit decoder) && decoder.HasSmokeUnit;
+        public bool HasSmokeUnitWaitingTime => (DecoderInternal is Interfaces.Project.Effects.ISmokeUnit decoder) && decoder.HasSmokeUnitWaitingTime;
         public ushort SmokeUnitWaitingTime
         {
             // The waiting time is a ushort, so it is not bound to the byte range of the other
@@ -397,9 +397,9 @@ namespace PriteDor.Models.Implementions
                 // smoke unit.
                 File.Behavior.SmokeUnitWaitingTime = value;
 
-                if (DecoderInternal is Interfaces.Project.Effects.ISmokeUnit)
+                if (DecoderInternal is Interfaces.Project.Effects.ISmokeUnit decoder)
                 {
-                    (DecoderInternal as Interfaces.Project.Effects.ISmokeUnit).SmokeUnitWaitingTime = value;
+                    decoder.SmokeUnitWaitingTime = value;
                 }
             }
         }
@@ -407,7 +407,7 @@ namespace PriteDor.Models.Implementions
         /// This is null when the decoder has no smoke unit support. No multiplier or maximum is
         /// offered for this value.
         /// </summary>
-        public ConfigurationVariable[] SmokeUnitWaitingTimeCv => (DecoderInternal is Interfaces.Project.Effects.ISmokeUnit) ? (DecoderInternal as Interfaces.Project.Effects.ISmokeUnit).SmokeUnitWaitingTimeCv : null;
+        public ConfigurationVariable[] SmokeUnitWaitingTimeCv => (DecoderInternal is Interfaces.Project.Effects.ISmokeUnit decoder) ? decoder.SmokeUnitWaitingTimeCv : null;
         #endregion
     }
 }

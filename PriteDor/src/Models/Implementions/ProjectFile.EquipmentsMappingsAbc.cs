@@ -91,7 +91,7 @@ namespace PriteDor.Models.Implementions {
 
                         // The LocoA outputs are added only when the decoder is a BaseDecoder whose
                         // loco processor is present.
-                        if (DecoderInternal is BaseDecoder && (DecoderInternal as BaseDecoder).LocoProcessor.HasLocoProcessor) {
+                        if (DecoderInternal is BaseDecoder decoder && decoder.LocoProcessor.HasLocoProcessor) {
                             if (connectors[i].Name == eConnectorPhysical.LocoA1 || connectors[i].Name == eConnectorPhysical.LocoA2 || connectors[i].Name == eConnectorPhysical.LocoA3 ||
                                 connectors[i].Name == eConnectorPhysical.LocoA4 || connectors[i].Name == eConnectorPhysical.LocoA5 || connectors[i].Name == eConnectorPhysical.LocoA6 || connectors[i].Name == eConnectorPhysical.LocoA7) {
                                 
@@ -154,15 +154,15 @@ namespace PriteDor.Models.Implementions {
         public bool IsComplexMappingEnabled {
             get => (DecoderInternal as IFunctionMappings)?.IsComplexMappingEnabled ?? false;
             set {
-                if (DecoderInternal is IFunctionMappings) {
-                    (DecoderInternal as IFunctionMappings).IsComplexMappingEnabled = value;
+                if (DecoderInternal is IFunctionMappings decoder) {
+                    decoder.IsComplexMappingEnabled = value;
                 }
             }
         }
         public virtual bool HasMappingSoundFlag => (DecoderInternal as IFunctionMappings)?.HasMappingSoundFlag ?? false;
         public virtual async Task<bool> ConvertSimpleMappingToComplexMapping() {
-            if (DecoderInternal is IFunctionMappings) {
-                return await (DecoderInternal as IFunctionMappings).ConvertSimpleMappingToComplexMapping();
+            if (DecoderInternal is IFunctionMappings decoder) {
+                return await decoder.ConvertSimpleMappingToComplexMapping();
             }
 
             // A decoder without mapping support counts as converted, so callers go on as if the
@@ -198,10 +198,10 @@ namespace PriteDor.Models.Implementions {
         /// lingering.
         /// </summary>
         private void StoreDecoderFunctionMappingToProjectFile() {
-            if (DecoderInternal is IFunctionMappings) {
+            if (DecoderInternal is IFunctionMappings decoder) {
                 File.Mappings.Clear();
 
-                IFunctionMapping[] mappings = (DecoderInternal as IFunctionMappings).GetFunctionMappings();
+                IFunctionMapping[] mappings = decoder.GetFunctionMappings();
                 for (int i = 0; i < mappings.Length; i++) {
                     LocomotiveProgrammingFile.Mapping newMapping = new LocomotiveProgrammingFile.Mapping();
                     // Ons are always copied. Offs, direction and driving are copied only when the
@@ -236,8 +236,8 @@ namespace PriteDor.Models.Implementions {
 
         public IFunctionMapping AddFunctionMapping() {
             IFunctionMapping newMapping = null;
-            if (DecoderInternal is IFunctionMappings) {
-                newMapping = (DecoderInternal as IFunctionMappings).AddFunctionMapping();
+            if (DecoderInternal is IFunctionMappings decoder) {
+                newMapping = decoder.AddFunctionMapping();
             }
             if (newMapping != null) {
                 // The handler is attached before the first save so that later edits to the new
@@ -252,8 +252,8 @@ namespace PriteDor.Models.Implementions {
             return newMapping;
         }
         public void RemoveFunctionMapping(IFunctionMapping functionMapping) {
-            if (DecoderInternal is IFunctionMappings) {
-                (DecoderInternal as IFunctionMappings).RemoveFunctionMapping(functionMapping);
+            if (DecoderInternal is IFunctionMappings decoder) {
+                decoder.RemoveFunctionMapping(functionMapping);
             }
             // The save runs even when the decoder has no mapping support. In that case nothing is
             // removed from the decoder and File.Mappings is left unchanged.
@@ -271,8 +271,8 @@ namespace PriteDor.Models.Implementions {
                 // Both sides are set to the same value before the decoder is told. Writing false
                 // through here loses any earlier one-sided setting.
                 IsAbcLeftTrackPositiv = IsAbcRightTrackPositiv = value;
-                if (DecoderInternal is IABC) {
-                    (DecoderInternal as IABC).IsAbcEnabled = value;
+                if (DecoderInternal is IABC decoder) {
+                    decoder.IsAbcEnabled = value;
                 }
             }
         }
@@ -288,8 +288,8 @@ namespace PriteDor.Models.Implementions {
             get { return File.Behavior.IsAbcLeftTrackPositiv ?? true; }
             set {
                 File.Behavior.IsAbcLeftTrackPositiv = value;
-                if (DecoderInternal is IABC) {
-                    (DecoderInternal as IABC).IsAbcLeftTrackPositiv = value;
+                if (DecoderInternal is IABC decoder) {
+                    decoder.IsAbcLeftTrackPositiv = value;
                 }
 
                 // HasAbcBrakeControlInDirection is raised here because the view binds to it, even
@@ -312,8 +312,8 @@ namespace PriteDor.Models.Implementions {
             get { return File.Behavior.IsAbcRightTrackPositiv ?? true; }
             set {
                 File.Behavior.IsAbcRightTrackPositiv = value;
-                if (DecoderInternal is IABC) {
-                    (DecoderInternal as IABC).IsAbcRightTrackPositiv = value;
+                if (DecoderInternal is IABC decoder) {
+                    decoder.IsAbcRightTrackPositiv = value;
                 }
                 
                 OnPropertyChanged(nameof(HasAbcBrakeControlInDirection));
@@ -334,8 +334,8 @@ namespace PriteDor.Models.Implementions {
             get { return File.Behavior.IsAbcBrakeControlInDirectionEnabled.GetValueOrDefault(); }
             set {
                 File.Behavior.IsAbcBrakeControlInDirectionEnabled = value;
-                if (DecoderInternal is IABC) {
-                    (DecoderInternal as IABC).IsAbcBrakeControlInDirectionEnabled = value;
+                if (DecoderInternal is IABC decoder) {
+                    decoder.IsAbcBrakeControlInDirectionEnabled = value;
                 }
             }
         }
@@ -358,8 +358,8 @@ namespace PriteDor.Models.Implementions {
             get { return File.Behavior.AbcBrakeVoltageDifference ?? 8; }
             set {
                 File.Behavior.AbcBrakeVoltageDifference = value;
-                if (DecoderInternal is IABC) {
-                    (DecoderInternal as IABC).AbcBrakeVoltageDifference = value;
+                if (DecoderInternal is IABC decoder) {
+                    decoder.AbcBrakeVoltageDifference = value;
                 }
             }
         }

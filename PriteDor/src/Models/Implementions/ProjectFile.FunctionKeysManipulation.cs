@@ -19,7 +19,7 @@ namespace PriteDor.Models.Implementions
         /// Every direct-current member returns null, false or a fixed fallback when the decoder
         /// lacks IEngineDirectCurrent. Callers must handle a null Cv array.
         /// </summary>
-        public ConfigurationVariable[] DirectCurrentMinimumVoltageSoundCv => (DecoderInternal is IEngineDirectCurrent ? (DecoderInternal as IEngineDirectCurrent).DirectCurrentMinimumVoltageSoundCv : null);
+        public ConfigurationVariable[] DirectCurrentMinimumVoltageSoundCv => (DecoderInternal is IEngineDirectCurrent decoder ? decoder.DirectCurrentMinimumVoltageSoundCv : null);
         /// <summary>
         /// When the decoder lacks direct-current support, the reset does nothing and the file value
         /// is kept.
@@ -35,19 +35,19 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public bool HasDirectCurrentMaximumVoltage => (DecoderInternal is IEngineDirectCurrent ? (DecoderInternal as IEngineDirectCurrent).HasDirectCurrentMaximumVoltage : false);
+        public bool HasDirectCurrentMaximumVoltage => (DecoderInternal is IEngineDirectCurrent decoder ? decoder.HasDirectCurrentMaximumVoltage : false);
         /// <summary>
         /// The file is written first and the decoder second, so the value is kept even when no
         /// decoder supports the setting. With no stored value, the getter reports 255.
         /// </summary>
-        public short DirectCurrentMaximumVoltage { get => File.Behavior.DirectCurrentMaximumVoltage.GetValueOrDefault(255); set { File.Behavior.DirectCurrentMaximumVoltage = value; if (DecoderInternal is IEngineDirectCurrent) { (DecoderInternal as IEngineDirectCurrent).DirectCurrentMaximumVoltage = value; return; } } }
+        public short DirectCurrentMaximumVoltage { get => File.Behavior.DirectCurrentMaximumVoltage.GetValueOrDefault(255); set { File.Behavior.DirectCurrentMaximumVoltage = value; if (DecoderInternal is IEngineDirectCurrent decoder) { decoder.DirectCurrentMaximumVoltage = value; return; } } }
         /// <summary>
         /// Without direct-current support, the upper bound falls back to 255 and the multiplier to
         /// 1.0. This lets the value still be shown and edited as a raw number.
         /// </summary>
-        public short DirectCurrentMaximumVoltageMaximum => (short)(DecoderInternal is IEngineDirectCurrent ? (DecoderInternal as IEngineDirectCurrent).DirectCurrentMaximumVoltageMaximum : 255);
-        public double DirectCurrentMaximumVoltageMultiplier => (DecoderInternal is IEngineDirectCurrent ? (DecoderInternal as IEngineDirectCurrent).DirectCurrentMaximumVoltageMultiplier : 1.0);
-        public ConfigurationVariable[] DirectCurrentMaximumVoltageCv => (DecoderInternal is IEngineDirectCurrent ? (DecoderInternal as IEngineDirectCurrent).DirectCurrentMaximumVoltageCv : null);
+        public short DirectCurrentMaximumVoltageMaximum => (short)(DecoderInternal is IEngineDirectCurrent decoder ? decoder.DirectCurrentMaximumVoltageMaximum : 255);
+        public double DirectCurrentMaximumVoltageMultiplier => (DecoderInternal is IEngineDirectCurrent decoder ? decoder.DirectCurrentMaximumVoltageMultiplier : 1.0);
+        public ConfigurationVariable[] DirectCurrentMaximumVoltageCv => (DecoderInternal is IEngineDirectCurrent decoder ? decoder.DirectCurrentMaximumVoltageCv : null);
         public void DirectCurrentMaximumVoltageFactoryReset()
         {
             if (DecoderInternal is IEngineDirectCurrent)
@@ -60,13 +60,13 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public bool HasDirectCurrentHysterese => (DecoderInternal is IEngineDirectCurrent ? (DecoderInternal as IEngineDirectCurrent).HasDirectCurrentHysterese : false);
+        public bool HasDirectCurrentHysterese => (DecoderInternal is IEngineDirectCurrent decoder ? decoder.HasDirectCurrentHysterese : false);
         /// <summary>
         /// With no stored value, hysteresis reports 30.
         /// </summary>
-        public short DirectCurrentHysterese { get => File.Behavior.DirectCurrentHysterese.GetValueOrDefault(30); set { File.Behavior.DirectCurrentHysterese = value; if (DecoderInternal is IEngineDirectCurrent) { (DecoderInternal as IEngineDirectCurrent).DirectCurrentHysterese = value; return; } } }
-        public short DirectCurrentHystereseMaximum => (short)(DecoderInternal is IEngineDirectCurrent ? (DecoderInternal as IEngineDirectCurrent).DirectCurrentHystereseMaximum : 255);
-        public ConfigurationVariable[] DirectCurrentHystereseCv => (DecoderInternal is IEngineDirectCurrent ? (DecoderInternal as IEngineDirectCurrent).DirectCurrentHystereseCv : null);
+        public short DirectCurrentHysterese { get => File.Behavior.DirectCurrentHysterese.GetValueOrDefault(30); set { File.Behavior.DirectCurrentHysterese = value; if (DecoderInternal is IEngineDirectCurrent decoder) { decoder.DirectCurrentHysterese = value; return; } } }
+        public short DirectCurrentHystereseMaximum => (short)(DecoderInternal is IEngineDirectCurrent decoder ? decoder.DirectCurrentHystereseMaximum : 255);
+        public ConfigurationVariable[] DirectCurrentHystereseCv => (DecoderInternal is IEngineDirectCurrent decoder ? decoder.DirectCurrentHystereseCv : null);
         public void DirectCurrentHystereseFactoryReset()
         {
             if (DecoderInternal is IEngineDirectCurrent)
@@ -78,14 +78,14 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public bool HasDirectCurrentMaximumSpeed => (DecoderInternal is IEngineDirectCurrent ? (DecoderInternal as IEngineDirectCurrent).HasDirectCurrentMaximumSpeed : false);
+        public bool HasDirectCurrentMaximumSpeed => (DecoderInternal is IEngineDirectCurrent decoder ? decoder.HasDirectCurrentMaximumSpeed : false);
         /// <summary>
         /// With no stored value, the maximum speed reports 255.
         /// </summary>
-        public short DirectCurrentMaximumSpeed { get => File.Behavior.DirectCurrentMaximumSpeed.GetValueOrDefault(255); set { File.Behavior.DirectCurrentMaximumSpeed = value; if (DecoderInternal is IEngineDirectCurrent) { (DecoderInternal as IEngineDirectCurrent).DirectCurrentMaximumSpeed = value; return; } } }
-        public short DirectCurrentMaximumSpeedMaximum => (short)(DecoderInternal is IEngineDirectCurrent ? (DecoderInternal as IEngineDirectCurrent).DirectCurrentMaximumSpeedMaximum : 255);
-        public double DirectCurrentMaximumSpeedMultiplier => (DecoderInternal is IEngineDirectCurrent ? (DecoderInternal as IEngineDirectCurrent).DirectCurrentMaximumSpeedMultiplier : 1.0);
-        public ConfigurationVariable[] DirectCurrentMaximumSpeedCv => (DecoderInternal is IEngineDirectCurrent ? (DecoderInternal as IEngineDirectCurrent).DirectCurrentMaximumSpeedCv : null);
+        public short DirectCurrentMaximumSpeed { get => File.Behavior.DirectCurrentMaximumSpeed.GetValueOrDefault(255); set { File.Behavior.DirectCurrentMaximumSpeed = value; if (DecoderInternal is IEngineDirectCurrent decoder) { decoder.DirectCurrentMaximumSpeed = value; return; } } }
+        public short DirectCurrentMaximumSpeedMaximum => (short)(DecoderInternal is IEngineDirectCurrent decoder ? decoder.DirectCurrentMaximumSpeedMaximum : 255);
+        public double DirectCurrentMaximumSpeedMultiplier => (DecoderInternal is IEngineDirectCurrent decoder ? decoder.DirectCurrentMaximumSpeedMultiplier : 1.0);
+        public ConfigurationVariable[] DirectCurrentMaximumSpeedCv => (DecoderInternal is IEngineDirectCurrent decoder ? decoder.DirectCurrentMaximumSpeedCv : null);
         public void DirectCurrentMaximumSpeedFactoryReset()
         {
             if (DecoderInternal is IEngineDirectCurrent)
@@ -140,9 +140,9 @@ namespace PriteDor.Models.Implementions
 
         private void StoreDecoderFunctionKeysToProjectFile()
         {
-            if (DecoderInternal is IFunctionKeys)
+            if (DecoderInternal is IFunctionKeys decoder)
             {
-                var functionKeys = (DecoderInternal as IFunctionKeys).GetFunctionKeys();
+                var functionKeys = decoder.GetFunctionKeys();
                 for (var i = 0; i < functionKeys.Length; i++)
                 {
                     // Only keys the project already holds are updated; keys that exist only on the
@@ -165,15 +165,15 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public bool CanToggleFunctionKey => (DecoderInternal is IFunctionKeys ? (DecoderInternal as IFunctionKeys).CanToggleFunctionKey : false);
+        public bool CanToggleFunctionKey => (DecoderInternal is IFunctionKeys decoder ? decoder.CanToggleFunctionKey : false);
         /// <summary>
         /// Without function key support, this returns null rather than an empty array.
         /// </summary>
-        public IFunctionKey[] GetToggleFunctionKeyPossibilities(IFunctionKey functionKey) => (DecoderInternal is IFunctionKeys ? (DecoderInternal as IFunctionKeys).GetToggleFunctionKeyPossibilities(functionKey) : null);
+        public IFunctionKey[] GetToggleFunctionKeyPossibilities(IFunctionKey functionKey) => (DecoderInternal is IFunctionKeys decoder ? decoder.GetToggleFunctionKeyPossibilities(functionKey) : null);
         /// <summary>
         /// Without function key support, this returns null rather than an empty array.
         /// </summary>
-        public string[] GetToggleFunctionKeyWarnings(IFunctionKey functionKey1, IFunctionKey functionKey2) => (DecoderInternal is IFunctionKeys ? (DecoderInternal as IFunctionKeys).GetToggleFunctionKeyWarnings(functionKey1, functionKey2) : null);
+        public string[] GetToggleFunctionKeyWarnings(IFunctionKey functionKey1, IFunctionKey functionKey2) => (DecoderInternal is IFunctionKeys decoder ? decoder.GetToggleFunctionKeyWarnings(functionKey1, functionKey2) : null);
         /// <summary>
         /// Without function key support, nothing is swapped and the file is left untouched.
         /// </summary>
@@ -197,14 +197,14 @@ namespace PriteDor.Models.Implementions
         /// Every SUSI manipulation flag reports false when the decoder lacks
         /// IFunctionKeyManipulation. The file value is still readable through the Is… getters.
         /// </summary>
-        public bool HasFunctionKeyManipulation => DecoderInternal is IFunctionKeyManipulation ? (DecoderInternal as IFunctionKeyManipulation).HasFunctionKeyManipulation : false;
+        public bool HasFunctionKeyManipulation => DecoderInternal is IFunctionKeyManipulation decoder ? decoder.HasFunctionKeyManipulation : false;
         /// <summary>
         /// Function 22 is flagged in the file only when the project already has that key. Otherwise
         /// only the decoder receives the new value, and the getter keeps reporting false because
         /// there is no entry to read.
         /// </summary>
-        public bool IsManipulateSusiFunction22 { get => File.Functions.ContainsKey(22) ? File.Functions[22].ManipulateByFunctionMapping.GetValueOrDefault(false) : false; set { if (File.Functions.ContainsKey(22)) File.Functions[22].ManipulateByFunctionMapping = value; if (DecoderInternal is IFunctionKeyManipulation) (DecoderInternal as IFunctionKeyManipulation).IsManipulateSusiFunction22 = value; } }
-        public bool HasManipulateSusiFunction22 => DecoderInternal is IFunctionKeyManipulation ? (DecoderInternal as IFunctionKeyManipulation).HasManipulateSusiFunction22 : false;
+        public bool IsManipulateSusiFunction22 { get => File.Functions.ContainsKey(22) ? File.Functions[22].ManipulateByFunctionMapping.GetValueOrDefault(false) : false; set { if (File.Functions.ContainsKey(22)) File.Functions[22].ManipulateByFunctionMapping = value; if (DecoderInternal is IFunctionKeyManipulation decoder) decoder.IsManipulateSusiFunction22 = value; } }
+        public bool HasManipulateSusiFunction22 => DecoderInternal is IFunctionKeyManipulation decoder ? decoder.HasManipulateSusiFunction22 : false;
         /// <summary>
         /// The caption falls back to the bare "F22" when the project has no such key. With a name
         /// it reads like "F22 - Horn".
@@ -213,35 +213,35 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// This is null when the decoder lacks manipulation support.
         /// </summary>
-        public ConfigurationVariable[] IsManipulateSusiFunction22Cv => DecoderInternal is IFunctionKeyManipulation ? (DecoderInternal as IFunctionKeyManipulation).IsManipulateSusiFunction22Cv : null;
-        public bool IsManipulateSusiFunction23 { get => File.Functions.ContainsKey(23) ? File.Functions[23].ManipulateByFunctionMapping.GetValueOrDefault(false) : false; set { if (File.Functions.ContainsKey(23)) File.Functions[23].ManipulateByFunctionMapping = value; if (DecoderInternal is IFunctionKeyManipulation) (DecoderInternal as IFunctionKeyManipulation).IsManipulateSusiFunction23 = value; } }
-        public bool HasManipulateSusiFunction23 => DecoderInternal is IFunctionKeyManipulation ? (DecoderInternal as IFunctionKeyManipulation).HasManipulateSusiFunction23 : false;
+        public ConfigurationVariable[] IsManipulateSusiFunction22Cv => DecoderInternal is IFunctionKeyManipulation decoder ? decoder.IsManipulateSusiFunction22Cv : null;
+        public bool IsManipulateSusiFunction23 { get => File.Functions.ContainsKey(23) ? File.Functions[23].ManipulateByFunctionMapping.GetValueOrDefault(false) : false; set { if (File.Functions.ContainsKey(23)) File.Functions[23].ManipulateByFunctionMapping = value; if (DecoderInternal is IFunctionKeyManipulation decoder) decoder.IsManipulateSusiFunction23 = value; } }
+        public bool HasManipulateSusiFunction23 => DecoderInternal is IFunctionKeyManipulation decoder ? decoder.HasManipulateSusiFunction23 : false;
         public string IsManipulateSusiFunction23Caption => File.Functions.ContainsKey(23) ? $"F{23} - {File.Functions[23].Name.Translation}" : "F23";
-        public ConfigurationVariable[] IsManipulateSusiFunction23Cv => DecoderInternal is IFunctionKeyManipulation ? (DecoderInternal as IFunctionKeyManipulation).IsManipulateSusiFunction23Cv : null;
+        public ConfigurationVariable[] IsManipulateSusiFunction23Cv => DecoderInternal is IFunctionKeyManipulation decoder ? decoder.IsManipulateSusiFunction23Cv : null;
         /// <summary>
         /// Same rule as function 22: the file keeps the flag only if key 24 exists.
         /// </summary>
-        public bool IsManipulateSusiFunction24 { get => File.Functions.ContainsKey(24) ? File.Functions[24].ManipulateByFunctionMapping.GetValueOrDefault(false) : false; set { if (File.Functions.ContainsKey(24)) File.Functions[24].ManipulateByFunctionMapping = value; if (DecoderInternal is IFunctionKeyManipulation) (DecoderInternal as IFunctionKeyManipulation).IsManipulateSusiFunction24 = value; } }
-        public bool HasManipulateSusiFunction24 => DecoderInternal is IFunctionKeyManipulation ? (DecoderInternal as IFunctionKeyManipulation).HasManipulateSusiFunction24 : false;
+        public bool IsManipulateSusiFunction24 { get => File.Functions.ContainsKey(24) ? File.Functions[24].ManipulateByFunctionMapping.GetValueOrDefault(false) : false; set { if (File.Functions.ContainsKey(24)) File.Functions[24].ManipulateByFunctionMapping = value; if (DecoderInternal is IFunctionKeyManipulation decoder) decoder.IsManipulateSusiFunction24 = value; } }
+        public bool HasManipulateSusiFunction24 => DecoderInternal is IFunctionKeyManipulation decoder ? decoder.HasManipulateSusiFunction24 : false;
         public string IsManipulateSusiFunction24Caption => File.Functions.ContainsKey(24) ? $"F{24} - {File.Functions[24].Name.Translation}" : "F24";
-        public ConfigurationVariable[] IsManipulateSusiFunction24Cv => DecoderInternal is IFunctionKeyManipulation ? (DecoderInternal as IFunctionKeyManipulation).IsManipulateSusiFunction24Cv : null;
-        public bool IsManipulateSusiFunction25 { get => File.Functions.ContainsKey(25) ? File.Functions[25].ManipulateByFunctionMapping.GetValueOrDefault(false) : false; set { if (File.Functions.ContainsKey(25)) File.Functions[25].ManipulateByFunctionMapping = value; if (DecoderInternal is IFunctionKeyManipulation) (DecoderInternal as IFunctionKeyManipulation).IsManipulateSusiFunction25 = value; } }
-        public bool HasManipulateSusiFunction25 => DecoderInternal is IFunctionKeyManipulation ? (DecoderInternal as IFunctionKeyManipulation).HasManipulateSusiFunction25 : false;
+        public ConfigurationVariable[] IsManipulateSusiFunction24Cv => DecoderInternal is IFunctionKeyManipulation decoder ? decoder.IsManipulateSusiFunction24Cv : null;
+        public bool IsManipulateSusiFunction25 { get => File.Functions.ContainsKey(25) ? File.Functions[25].ManipulateByFunctionMapping.GetValueOrDefault(false) : false; set { if (File.Functions.ContainsKey(25)) File.Functions[25].ManipulateByFunctionMapping = value; if (DecoderInternal is IFunctionKeyManipulation decoder) decoder.IsManipulateSusiFunction25 = value; } }
+        public bool HasManipulateSusiFunction25 => DecoderInternal is IFunctionKeyManipulation decoder ? decoder.HasManipulateSusiFunction25 : false;
         public string IsManipulateSusiFunction25Caption => File.Functions.ContainsKey(25) ? $"F{25} - {File.Functions[25].Name.Translation}" : "F25";
-        public ConfigurationVariable[] IsManipulateSusiFunction25Cv => DecoderInternal is IFunctionKeyManipulation ? (DecoderInternal as IFunctionKeyManipulation).IsManipulateSusiFunction25Cv : null;
-        public bool IsManipulateSusiFunction26 { get => File.Functions.ContainsKey(26) ? File.Functions[26].ManipulateByFunctionMapping.GetValueOrDefault(false) : false; set { if (File.Functions.ContainsKey(26)) File.Functions[26].ManipulateByFunctionMapping = value; if (DecoderInternal is IFunctionKeyManipulation) (DecoderInternal as IFunctionKeyManipulation).IsManipulateSusiFunction26 = value; } }
-        public bool HasManipulateSusiFunction26 => DecoderInternal is IFunctionKeyManipulation ? (DecoderInternal as IFunctionKeyManipulation).HasManipulateSusiFunction26 : false;
+        public ConfigurationVariable[] IsManipulateSusiFunction25Cv => DecoderInternal is IFunctionKeyManipulation decoder ? decoder.IsManipulateSusiFunction25Cv : null;
+        public bool IsManipulateSusiFunction26 { get => File.Functions.ContainsKey(26) ? File.Functions[26].ManipulateByFunctionMapping.GetValueOrDefault(false) : false; set { if (File.Functions.ContainsKey(26)) File.Functions[26].ManipulateByFunctionMapping = value; if (DecoderInternal is IFunctionKeyManipulation decoder) decoder.IsManipulateSusiFunction26 = value; } }
+        public bool HasManipulateSusiFunction26 => DecoderInternal is IFunctionKeyManipulation decoder ? decoder.HasManipulateSusiFunction26 : false;
         public string IsManipulateSusiFunction26Caption => File.Functions.ContainsKey(26) ? $"F{26} - {File.Functions[26].Name.Translation}" : "F26";
-        public ConfigurationVariable[] IsManipulateSusiFunction26Cv => DecoderInternal is IFunctionKeyManipulation ? (DecoderInternal as IFunctionKeyManipulation).IsManipulateSusiFunction26Cv : null;
-        public bool IsManipulateSusiFunction27 { get => File.Functions.ContainsKey(27) ? File.Functions[27].ManipulateByFunctionMapping.GetValueOrDefault(false) : false; set { if (File.Functions.ContainsKey(27)) File.Functions[27].ManipulateByFunctionMapping = value; if (DecoderInternal is IFunctionKeyManipulation) (DecoderInternal as IFunctionKeyManipulation).IsManipulateSusiFunction27 = value; } }
-        public bool HasManipulateSusiFunction27 => DecoderInternal is IFunctionKeyManipulation ? (DecoderInternal as IFunctionKeyManipulation).HasManipulateSusiFunction27 : false;
+        public ConfigurationVariable[] IsManipulateSusiFunction26Cv => DecoderInternal is IFunctionKeyManipulation decoder ? decoder.IsManipulateSusiFunction26Cv : null;
+        public bool IsManipulateSusiFunction27 { get => File.Functions.ContainsKey(27) ? File.Functions[27].ManipulateByFunctionMapping.GetValueOrDefault(false) : false; set { if (File.Functions.ContainsKey(27)) File.Functions[27].ManipulateByFunctionMapping = value; if (DecoderInternal is IFunctionKeyManipulation decoder) decoder.IsManipulateSusiFunction27 = value; } }
+        public bool HasManipulateSusiFunction27 => DecoderInternal is IFunctionKeyManipulation decoder ? decoder.HasManipulateSusiFunction27 : false;
         public string IsManipulateSusiFunction27Caption => File.Functions.ContainsKey(27) ? $"F{27} - {File.Functions[27].Name.Translation}" : "F27";
-        public ConfigurationVariable[] IsManipulateSusiFunction27Cv => DecoderInternal is IFunctionKeyManipulation ? (DecoderInternal as IFunctionKeyManipulation).IsManipulateSusiFunction27Cv : null;
+        public ConfigurationVariable[] IsManipulateSusiFunction27Cv => DecoderInternal is IFunctionKeyManipulation decoder ? decoder.IsManipulateSusiFunction27Cv : null;
         /// <summary>
         /// Same rule as function 22: the file keeps the flag only if key 28 exists.
         /// </summary>
-        public bool IsManipulateSusiFunction28 { get => File.Functions.ContainsKey(28) ? File.Functions[28].ManipulateByFunctionMapping.GetValueOrDefault(false) : false; set { if (File.Functions.ContainsKey(28)) File.Functions[28].ManipulateByFunctionMapping = value; if (DecoderInternal is IFunctionKeyManipulation) (DecoderInternal as IFunctionKeyManipulation).IsManipulateSusiFunction28 = value; } }
-        public bool HasManipulateSusiFunction28 => DecoderInternal is IFunctionKeyManipulation ? (DecoderInternal as IFunctionKeyManipulation).HasManipulateSusiFunction28 : false;
+        public bool IsManipulateSusiFunction28 { get => File.Functions.ContainsKey(28) ? File.Functions[28].ManipulateByFunctionMapping.GetValueOrDefault(false) : false; set { if (File.Functions.ContainsKey(28)) File.Functions[28].ManipulateByFunctionMapping = value; if (DecoderInternal is IFunctionKeyManipulation decoder) decoder.IsManipulateSusiFunction28 = value; } }
+        public bool HasManipulateSusiFunction28 => DecoderInternal is IFunctionKeyManipulation decoder ? decoder.HasManipulateSusiFunction28 : false;
 
         #endregion IFunctionKeyManipulation
     }

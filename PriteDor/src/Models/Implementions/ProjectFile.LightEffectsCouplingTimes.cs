@@ -25,9 +25,9 @@ namespace PriteDor.Models.Implementions
             {
                 // Unlike the other capability checks in this file there is no separate null test.
                 // The "is" check is false for null, so a missing decoder also returns null here.
-                if (DecoderInternal is IFade)
+                if (DecoderInternal is IFade decoder)
                 {
-                    return (DecoderInternal as IFade).FadeEffectOutTimeCv;
+                    return decoder.FadeEffectOutTimeCv;
                 }
                 else
                 {
@@ -55,9 +55,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IAutoOff)
+                if (DecoderInternal != null && DecoderInternal is IAutoOff decoder)
                 {
-                    return (DecoderInternal as IAutoOff).HasAutoOffEffectTime;
+                    return decoder.HasAutoOffEffectTime;
                 }
                 else
                 {
@@ -76,9 +76,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.AutoOffTime = value;
-                if (DecoderInternal != null && DecoderInternal is IAutoOff)
+                if (DecoderInternal != null && DecoderInternal is IAutoOff decoder)
                 {
-                    (DecoderInternal as IAutoOff).AutoOffEffectTime = value;
+                    decoder.AutoOffEffectTime = value;
                 }
             }
         }
@@ -87,9 +87,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IAutoOff)
+                if (DecoderInternal != null && DecoderInternal is IAutoOff decoder)
                 {
-                    return (DecoderInternal as IAutoOff).AutoOffEffectTimeCv;
+                    return decoder.AutoOffEffectTimeCv;
                 }
                 else
                 {
@@ -106,9 +106,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IAutoOff)
+                if (DecoderInternal != null && DecoderInternal is IAutoOff decoder)
                 {
-                    return (DecoderInternal as IAutoOff).AutoOffEffectTimeMultiplier;
+                    return decoder.AutoOffEffectTimeMultiplier;
                 }
                 else
                 {
@@ -125,9 +125,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IAutoOff)
+                if (DecoderInternal != null && DecoderInternal is IAutoOff decoder)
                 {
-                    return (DecoderInternal as IAutoOff).AutoOffEffectTimeMaximum;
+                    return decoder.AutoOffEffectTimeMaximum;
                 }
                 else
                 {
@@ -148,9 +148,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IAutoOff)
+                if (DecoderInternal != null && DecoderInternal is IAutoOff decoder)
                 {
-                    return (DecoderInternal as IAutoOff).HasAutoOffEffectSpeed;
+                    return decoder.HasAutoOffEffectSpeed;
                 }
                 else
                 {
@@ -167,9 +167,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.AutoOffSpeed = value;
-                if (DecoderInternal != null && DecoderInternal is IAutoOff)
+                if (DecoderInternal != null && DecoderInternal is IAutoOff decoder)
                 {
-                    (DecoderInternal as IAutoOff).AutoOffEffectSpeed = value;
+                    decoder.AutoOffEffectSpeed = value;
                 }
             }
         }
@@ -178,9 +178,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IAutoOff)
+                if (DecoderInternal != null && DecoderInternal is IAutoOff decoder)
                 {
-                    return (DecoderInternal as IAutoOff).AutoOffEffectSpeedCv;
+                    return decoder.AutoOffEffectSpeedCv;
                 }
                 else
                 {
@@ -196,9 +196,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IAutoOff)
+                if (DecoderInternal != null && DecoderInternal is IAutoOff decoder)
                 {
-                    return (DecoderInternal as IAutoOff).AutoOffEffectSpeedMultiplier;
+                    return decoder.AutoOffEffectSpeedMultiplier;
                 }
                 else
                 {
@@ -211,9 +211,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IAutoOff)
+                if (DecoderInternal != null && DecoderInternal is IAutoOff decoder)
                 {
-                    return (DecoderInternal as IAutoOff).AutoOffEffectSpeedMaximum;
+                    return decoder.AutoOffEffectSpeedMaximum;
                 }
                 else
                 {
@@ -236,9 +236,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp)
+                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp decoder)
                 {
-                    return (DecoderInternal as IEnergySavingLamp).HasEnergySavingLampEffect;
+                    return decoder.HasEnergySavingLampEffect;
                 }
                 else
                 {
@@ -254,9 +254,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.EnergySavingLampEffectBrightness = value;
-                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp)
+                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp decoder)
                 {
-                    (DecoderInternal as IEnergySavingLamp).EnergySavingLampEffectBrightness = value;
+                    decoder.EnergySavingLampEffectBrightness = value;
                 }
             }
         }
@@ -265,9 +265,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp)
+                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp decoder)
                 {
-                    return (DecoderInternal as IEnergySavingLamp).EnergySavingLampEffectBrightnessCv;
+                    return decoder.EnergySavingLampEffectBrightnessCv;
                 }
                 else
                 {
@@ -284,9 +284,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp)
+                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp decoder)
                 {
-                    return (DecoderInternal as IEnergySavingLamp).EnergySavingLampEffectBrightnessMultiplier;
+                    return decoder.EnergySavingLampEffectBrightnessMultiplier;
                 }
                 else
                 {
@@ -299,9 +299,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp)
+                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp decoder)
                 {
-                    return (DecoderInternal as IEnergySavingLamp).EnergySavingLampEffectBrightnessMaximum;
+                    return decoder.EnergySavingLampEffectBrightnessMaximum;
                 }
                 else
                 {
@@ -323,9 +323,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.EnergySavingLampEffectOnTime = value;
-                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp)
+                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp decoder)
                 {
-                    (DecoderInternal as IEnergySavingLamp).EnergySavingLampEffectOnTime = value;
+                    decoder.EnergySavingLampEffectOnTime = value;
                 }
             }
         }
@@ -334,9 +334,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp)
+                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp decoder)
                 {
-                    return (DecoderInternal as IEnergySavingLamp).EnergySavingLampEffectOnTimeCv;
+                    return decoder.EnergySavingLampEffectOnTimeCv;
                 }
                 else
                 {
@@ -349,9 +349,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp)
+                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp decoder)
                 {
-                    return (DecoderInternal as IEnergySavingLamp).EnergySavingLampEffectOnTimeMultiplier;
+                    return decoder.EnergySavingLampEffectOnTimeMultiplier;
                 }
                 else
                 {
@@ -364,9 +364,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp)
+                if (DecoderInternal != null && DecoderInternal is IEnergySavingLamp decoder)
                 {
-                    return (DecoderInternal as IEnergySavingLamp).EnergySavingLampEffectOnTimeMaximum;
+                    return decoder.EnergySavingLampEffectOnTimeMaximum;
                 }
                 else
                 {
@@ -389,9 +389,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is INeonLight)
+                if (DecoderInternal != null && DecoderInternal is INeonLight decoder)
                 {
-                    return (DecoderInternal as INeonLight).HasNeonLightEffect;
+                    return decoder.HasNeonLightEffect;
                 }
                 else
                 {
@@ -407,9 +407,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.NeonLightFlashTime = value;
-                if (DecoderInternal != null && DecoderInternal is INeonLight)
+                if (DecoderInternal != null && DecoderInternal is INeonLight decoder)
                 {
-                    (DecoderInternal as INeonLight).NeonLightFlashTime = value;
+                    decoder.NeonLightFlashTime = value;
                 }
             }
         }
@@ -418,9 +418,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is INeonLight)
+                if (DecoderInternal != null && DecoderInternal is INeonLight decoder)
                 {
-                    return (DecoderInternal as INeonLight).NeonLightFlashTimeCv;
+                    return decoder.NeonLightFlashTimeCv;
                 }
                 else
                 {
@@ -433,9 +433,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is INeonLight)
+                if (DecoderInternal != null && DecoderInternal is INeonLight decoder)
                 {
-                    return (DecoderInternal as INeonLight).NeonLightFlashTimeMultiplier;
+                    return decoder.NeonLightFlashTimeMultiplier;
                 }
                 else
                 {
@@ -449,9 +449,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is INeonLight)
+                if (DecoderInternal != null && DecoderInternal is INeonLight decoder)
                 {
-                    return (DecoderInternal as INeonLight).NeonLightFlashTimeMaximum;
+                    return decoder.NeonLightFlashTimeMaximum;
                 }
                 else
                 {
@@ -466,9 +466,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is INeonLight)
+                if (DecoderInternal != null && DecoderInternal is INeonLight decoder)
                 {
-                    return (DecoderInternal as INeonLight).HasNeonLightFlashCount;
+                    return decoder.HasNeonLightFlashCount;
                 }
                 else
                 {
@@ -487,9 +487,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.NeonLightFlashCount = value;
-                if (DecoderInternal != null && DecoderInternal is INeonLight)
+                if (DecoderInternal != null && DecoderInternal is INeonLight decoder)
                 {
-                    (DecoderInternal as INeonLight).NeonLightFlashCount = value;
+                    decoder.NeonLightFlashCount = value;
                 }
             }
         }
@@ -498,9 +498,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is INeonLight)
+                if (DecoderInternal != null && DecoderInternal is INeonLight decoder)
                 {
-                    return (DecoderInternal as INeonLight).NeonLightFlashCountCv;
+                    return decoder.NeonLightFlashCountCv;
                 }
                 else
                 {
@@ -513,9 +513,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is INeonLight)
+                if (DecoderInternal != null && DecoderInternal is INeonLight decoder)
                 {
-                    return (DecoderInternal as INeonLight).NeonLightFlashCountMaximum;
+                    return decoder.NeonLightFlashCountMaximum;
                 }
                 else
                 {
@@ -538,9 +538,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker)
+                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker decoder)
                 {
-                    return (DecoderInternal as IFireboxesFlicker).HasFireboxesFlicker;
+                    return decoder.HasFireboxesFlicker;
                 }
                 else
                 {
@@ -557,9 +557,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.FireboxesFlickerRhythm = value;
-                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker)
+                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker decoder)
                 {
-                    (DecoderInternal as IFireboxesFlicker).FireboxesFlickerRhythm = value;
+                    decoder.FireboxesFlickerRhythm = value;
                 }
             }
         }
@@ -568,9 +568,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker)
+                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker decoder)
                 {
-                    return (DecoderInternal as IFireboxesFlicker).FireboxesFlickerRhythmCv;
+                    return decoder.FireboxesFlickerRhythmCv;
                 }
                 else
                 {
@@ -585,9 +585,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker)
+                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker decoder)
                 {
-                    return (DecoderInternal as IFireboxesFlicker).FireboxesFlickerRhythmMaximum;
+                    return decoder.FireboxesFlickerRhythmMaximum;
                 }
                 else
                 {
@@ -602,9 +602,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.FireboxesFlickerBrightness = value;
-                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker)
+                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker decoder)
                 {
-                    (DecoderInternal as IFireboxesFlicker).FireboxesFlickerBrightness = value;
+                    decoder.FireboxesFlickerBrightness = value;
                 }
             }
         }
@@ -613,9 +613,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker)
+                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker decoder)
                 {
-                    return (DecoderInternal as IFireboxesFlicker).FireboxesFlickerBrightnessCv;
+                    return decoder.FireboxesFlickerBrightnessCv;
                 }
                 else
                 {
@@ -628,9 +628,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker)
+                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker decoder)
                 {
-                    return (DecoderInternal as IFireboxesFlicker).FireboxesFlickerBrightnessMultiplier;
+                    return decoder.FireboxesFlickerBrightnessMultiplier;
                 }
                 else
                 {
@@ -644,9 +644,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker)
+                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker decoder)
                 {
-                    return (DecoderInternal as IFireboxesFlicker).FireboxesFlickerBrightnessMaximum;
+                    return decoder.FireboxesFlickerBrightnessMaximum;
                 }
                 else
                 {
@@ -662,9 +662,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.IsFireboxesFlickerMaxBrightness = value;
-                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker)
+                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker decoder)
                 {
-                    (DecoderInternal as IFireboxesFlicker).IsFireboxesFlickerMaxBrightness = value;
+                    decoder.IsFireboxesFlickerMaxBrightness = value;
                 }
             }
         }
@@ -673,9 +673,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker)
+                if (DecoderInternal != null && DecoderInternal is IFireboxesFlicker decoder)
                 {
-                    return (DecoderInternal as IFireboxesFlicker).IsFireboxesFlickerMaxBrightnessCv;
+                    return decoder.IsFireboxesFlickerMaxBrightnessCv;
                 }
                 else
                 {
@@ -697,9 +697,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    return (DecoderInternal as ICoupling).HasCoupling;
+                    return decoder.HasCoupling;
                 }
                 else
                 {
@@ -712,9 +712,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    return (DecoderInternal as ICoupling).HasCouplingRepeat;
+                    return decoder.HasCouplingRepeat;
                 }
                 else
                 {
@@ -730,9 +730,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.CouplingRepeat = value;
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    (DecoderInternal as ICoupling).CouplingRepeat = value;
+                    decoder.CouplingRepeat = value;
                 }
             }
         }
@@ -741,9 +741,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    return (DecoderInternal as ICoupling).CouplingRepeatCv;
+                    return decoder.CouplingRepeatCv;
                 }
                 else
                 {
@@ -756,9 +756,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    return (DecoderInternal as ICoupling).CouplingRepeatMaximum;
+                    return decoder.CouplingRepeatMaximum;
                 }
                 else
                 {
@@ -771,9 +771,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    return (DecoderInternal as ICoupling).HasCouplingTimeActivating;
+                    return decoder.HasCouplingTimeActivating;
                 }
                 else
                 {
@@ -789,9 +789,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.CouplingTimeActivating = value;
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    (DecoderInternal as ICoupling).CouplingTimeActivating = value;
+                    decoder.CouplingTimeActivating = value;
                 }
             }
         }
@@ -800,9 +800,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    return (DecoderInternal as ICoupling).CouplingTimeActivatingCv;
+                    return decoder.CouplingTimeActivatingCv;
                 }
                 else
                 {
@@ -815,9 +815,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    return (DecoderInternal as ICoupling).CouplingTimeActivatingMultiplier;
+                    return decoder.CouplingTimeActivatingMultiplier;
                 }
                 else
                 {
@@ -831,9 +831,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    return (DecoderInternal as ICoupling).CouplingTimeActivatingMaximum;
+                    return decoder.CouplingTimeActivatingMaximum;
                 }
                 else
                 {
@@ -846,9 +846,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    return (DecoderInternal as ICoupling).HasCouplingTimeHolding;
+                    return decoder.HasCouplingTimeHolding;
                 }
                 else
                 {
@@ -864,9 +864,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.CouplingTimeHolding = value;
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    (DecoderInternal as ICoupling).CouplingTimeHolding = value;
+                    decoder.CouplingTimeHolding = value;
                 }
             }
         }
@@ -875,9 +875,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    return (DecoderInternal as ICoupling).CouplingTimeHoldingCv;
+                    return decoder.CouplingTimeHoldingCv;
                 }
                 else
                 {
@@ -890,9 +890,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    return (DecoderInternal as ICoupling).CouplingTimeHoldingMultiplier;
+                    return decoder.CouplingTimeHoldingMultiplier;
                 }
                 else
                 {
@@ -905,9 +905,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    return (DecoderInternal as ICoupling).CouplingTimeHoldingMaximum;
+                    return decoder.CouplingTimeHoldingMaximum;
                 }
                 else
                 {
@@ -920,9 +920,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    return (DecoderInternal as ICoupling).HasCouplingTimeBreak;
+                    return decoder.HasCouplingTimeBreak;
                 }
                 else
                 {
@@ -939,9 +939,9 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.CouplingTimeBreak = value;
-                if (DecoderInternal != null && DecoderInternal is ICoupling)
+                if (DecoderInternal != null && DecoderInternal is ICoupling decoder)
                 {
-                    (DecoderInternal as ICoupling).CouplingTimeBreak = value;
+                    decoder.CouplingTimeBreak = value;
                 }
             }
         }

@@ -100,9 +100,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.Sound.VolumeMaximum = value;
 
                 // Set also the decoder info if this is an ISoundVolume.
-                if (DecoderInternal is ISoundVolume)
+                if (DecoderInternal is ISoundVolume decoder)
                 {
-                    (DecoderInternal as ISoundVolume).SoundVolumeMaximum = value;
+                    decoder.SoundVolumeMaximum = value;
                 }
             }
         }
@@ -115,10 +115,10 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // Without an ILoadControl decoder, load control is reported as absent.
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return false;
 
-                return (DecoderInternal as ILoadControl).HasLoadControl;
+                return decoder.HasLoadControl;
             }
         }
 
@@ -128,10 +128,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return false;
 
-                return (DecoderInternal as ILoadControl).CanLoadControlEnabled;
+                return decoder.CanLoadControlEnabled;
             }
         }
 
@@ -150,9 +150,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.Sound.LoadControlZeroEnabled = value;
 
                 // Set also the decoder info if this is an ILoadControl.
-                if (DecoderInternal is ILoadControl)
+                if (DecoderInternal is ILoadControl decoder)
                 {
-                    (DecoderInternal as ILoadControl).IsLoadControlEnabled = value;
+                    decoder.IsLoadControlEnabled = value;
                 }
             }
         }
@@ -161,10 +161,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return null;
 
-                return (DecoderInternal as ILoadControl).IsLoadControlEnabledCv;
+                return decoder.IsLoadControlEnabledCv;
             }
         }
 
@@ -176,10 +176,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return false;
 
-                return (DecoderInternal as ILoadControl).HasLoadControlZeroOffsetSlow;
+                return decoder.HasLoadControlZeroOffsetSlow;
             }
         }
 
@@ -197,9 +197,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.Sound.LoadControlZeroOffsetSlow = value;
 
                 // Set also the decoder info if this is an ILoadControl.
-                if (DecoderInternal is ILoadControl)
+                if (DecoderInternal is ILoadControl decoder)
                 {
-                    (DecoderInternal as ILoadControl).LoadControlZeroOffsetSlow = value;
+                    decoder.LoadControlZeroOffsetSlow = value;
                 }
             }
         }
@@ -211,10 +211,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return 1;
 
-                return (DecoderInternal as ILoadControl).LoadControlZeroOffsetSlowMaximum;
+                return decoder.LoadControlZeroOffsetSlowMaximum;
             }
         }
         // Null when there is no ILoadControl decoder.
@@ -222,10 +222,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return null;
 
-                return (DecoderInternal as ILoadControl).LoadControlZeroOffsetSlowCv;
+                return decoder.LoadControlZeroOffsetSlowCv;
             }
         }
         #endregion
@@ -235,10 +235,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return false;
 
-                return (DecoderInternal as ILoadControl).HasLoadControlZeroOffsetFast;
+                return decoder.HasLoadControlZeroOffsetFast;
             }
         }
 
@@ -254,9 +254,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.Sound.LoadControlZeroOffsetFast = value;
 
                 // Set also the decoder info if this is an ILoadControl.
-                if (DecoderInternal is ILoadControl)
+                if (DecoderInternal is ILoadControl decoder)
                 {
-                    (DecoderInternal as ILoadControl).LoadControlZeroOffsetFast = value;
+                    decoder.LoadControlZeroOffsetFast = value;
                 }
             }
         }
@@ -265,10 +265,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return 1;
 
-                return (DecoderInternal as ILoadControl).LoadControlZeroOffsetFastMaximum;
+                return decoder.LoadControlZeroOffsetFastMaximum;
             }
         }
         // Null when there is no ILoadControl decoder.
@@ -276,10 +276,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return null;
 
-                return (DecoderInternal as ILoadControl).LoadControlZeroOffsetFastCv;
+                return decoder.LoadControlZeroOffsetFastCv;
             }
         }
 
@@ -303,10 +303,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return false;
 
-                return (DecoderInternal as ILoadControl).HasLoadControlZeroHysteresis;
+                return decoder.HasLoadControlZeroHysteresis;
             }
         }
 
@@ -322,9 +322,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.Sound.LoadControlZeroHysteresis = value;
 
                 // Set also the decoder info if this is an ILoadControl.
-                if (DecoderInternal is ILoadControl)
+                if (DecoderInternal is ILoadControl decoder)
                 {
-                    (DecoderInternal as ILoadControl).LoadControlZeroHysteresis = value;
+                    decoder.LoadControlZeroHysteresis = value;
                 }
             }
         }
@@ -332,10 +332,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return 1;
 
-                return (DecoderInternal as ILoadControl).LoadControlZeroHysteresisMaximum;
+                return decoder.LoadControlZeroHysteresisMaximum;
             }
         }
         // Falls back to 1 when the decoder has no load control. Otherwise the factor comes from
@@ -344,10 +344,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return 1;
 
-                return (DecoderInternal as ILoadControl).LoadControlZeroHysteresisMultiplier;
+                return decoder.LoadControlZeroHysteresisMultiplier;
             }
         }
 
@@ -356,10 +356,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return null;
 
-                return (DecoderInternal as ILoadControl).LoadControlZeroHysteresisCv;
+                return decoder.LoadControlZeroHysteresisCv;
             }
         }
 
@@ -381,10 +381,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return false;
 
-                return (DecoderInternal as ILoadControl).HasLoadControlSensitivityGradient;
+                return decoder.HasLoadControlSensitivityGradient;
             }
         }
 
@@ -400,9 +400,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.Sound.LoadControlSensitivityGradient = value;
 
                 // Set also the decoder info if this is an ILoadControl.
-                if (DecoderInternal is ILoadControl)
+                if (DecoderInternal is ILoadControl decoder)
                 {
-                    (DecoderInternal as ILoadControl).LoadControlSensitivityGradient = value;
+                    decoder.LoadControlSensitivityGradient = value;
                 }
             }
         }
@@ -410,10 +410,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return 1;
 
-                return (DecoderInternal as ILoadControl).LoadControlSensitivityGradientMaximum;
+                return decoder.LoadControlSensitivityGradientMaximum;
             }
         }
         // Falls back to 1 without an ILoadControl decoder.
@@ -421,10 +421,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return 1;
 
-                return (DecoderInternal as ILoadControl).LoadControlSensitivityGradientMultiplier;
+                return decoder.LoadControlSensitivityGradientMultiplier;
             }
         }
 
@@ -433,10 +433,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return null;
 
-                return (DecoderInternal as ILoadControl).LoadControlSensitivityGradientCv;
+                return decoder.LoadControlSensitivityGradientCv;
             }
         }
 
@@ -455,10 +455,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return false;
 
-                return (DecoderInternal as ILoadControl).HasLoadControlPeakLoadThreshold;
+                return decoder.HasLoadControlPeakLoadThreshold;
             }
         }
 
@@ -474,9 +474,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.Sound.LoadControlPeakLoadThreshold = value;
 
                 // Set also the decoder info if this is an ILoadControl.
-                if (DecoderInternal is ILoadControl)
+                if (DecoderInternal is ILoadControl decoder)
                 {
-                    (DecoderInternal as ILoadControl).LoadControlPeakLoadThreshold = value;
+                    decoder.LoadControlPeakLoadThreshold = value;
                 }
             }
         }
@@ -485,10 +485,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return 1;
 
-                return (DecoderInternal as ILoadControl).LoadControlPeakLoadThresholdMaximum;
+                return decoder.LoadControlPeakLoadThresholdMaximum;
             }
         }
         // Falls back to 1 without an ILoadControl decoder.
@@ -496,10 +496,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return 1;
 
-                return (DecoderInternal as ILoadControl).LoadControlPeakLoadThresholdMultiplier;
+                return decoder.LoadControlPeakLoadThresholdMultiplier;
             }
         }
 
@@ -508,10 +508,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return null;
 
-                return (DecoderInternal as ILoadControl).LoadControlPeakLoadThresholdCv;
+                return decoder.LoadControlPeakLoadThresholdCv;
             }
         }
 
@@ -530,10 +530,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return false;
 
-                return (DecoderInternal as ILoadControl).HasLoadControlPeakLoadTime;
+                return decoder.HasLoadControlPeakLoadTime;
             }
         }
 
@@ -549,9 +549,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.Sound.LoadControlPeakLoadTime = value;
 
                 // Set also the decoder info if this is an ILoadControl.
-                if (DecoderInternal is ILoadControl)
+                if (DecoderInternal is ILoadControl decoder)
                 {
-                    (DecoderInternal as ILoadControl).LoadControlPeakLoadTime = value;
+                    decoder.LoadControlPeakLoadTime = value;
                 }
             }
         }
@@ -560,10 +560,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return 1;
 
-                return (DecoderInternal as ILoadControl).LoadControlPeakLoadTimeMaximum;
+                return decoder.LoadControlPeakLoadTimeMaximum;
             }
         }
         // Falls back to 1 without an ILoadControl decoder.
@@ -571,10 +571,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return 1;
 
-                return (DecoderInternal as ILoadControl).LoadControlPeakLoadTimeMultiplier;
+                return decoder.LoadControlPeakLoadTimeMultiplier;
             }
         }
 
@@ -583,10 +583,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return null;
 
-                return (DecoderInternal as ILoadControl).LoadControlPeakLoadTimeCv;
+                return decoder.LoadControlPeakLoadTimeCv;
             }
         }
 
@@ -627,10 +627,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return false;
 
-                return (DecoderInternal as ILoadControl).HasLoadControlConfiguration;
+                return decoder.HasLoadControlConfiguration;
             }
         }
 
@@ -649,9 +649,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.Sound.LoadControlConfiguration = value;
 
                 // Set also the decoder info if this is an ILoadControl.
-                if (DecoderInternal is ILoadControl)
+                if (DecoderInternal is ILoadControl decoder)
                 {
-                    (DecoderInternal as ILoadControl).LoadControlConfiguration = value;
+                    decoder.LoadControlConfiguration = value;
                 }
             }
         }
@@ -661,10 +661,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ILoadControl))
+                if (!(DecoderInternal is ILoadControl decoder))
                     return null;
 
-                return (DecoderInternal as ILoadControl).LoadControlConfigurationCv;
+                return decoder.LoadControlConfigurationCv;
             }
         }
 
@@ -678,10 +678,10 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ISoundSpeedStep))
+                if (!(DecoderInternal is ISoundSpeedStep decoder))
                     return false;
 
-                return (DecoderInternal as ISoundSpeedStep).HasSoundSpeedSteps;
+                return decoder.HasSoundSpeedSteps;
             }
         }
 
@@ -691,8 +691,8 @@ namespace PriteDor.Models.Implementions
             {
                 // Without an ISoundSpeedStep decoder the count is fixed at 40, even though
                 // HasSoundSpeedSteps reports false in that case.
-                return (DecoderInternal is ISoundSpeedStep)
-                    ? (DecoderInternal as ISoundSpeedStep).SoundSpeedStepsCount
+                return (DecoderInternal is ISoundSpeedStep decoder)
+                    ? decoder.SoundSpeedStepsCount
                     : (byte)40;
             }
         }
@@ -734,9 +734,9 @@ namespace PriteDor.Models.Implementions
                 SetFileBehaviorSoundSpeedStep(0, value);
 
                 // Set also the decoder info if this is an ISoundSpeedStep.
-                if (DecoderInternal is ISoundSpeedStep)
+                if (DecoderInternal is ISoundSpeedStep decoder)
                 {
-                    (DecoderInternal as ISoundSpeedStep).SoundSpeedStep1 = value;
+                    decoder.SoundSpeedStep1 = value;
                 }
             }
         }
@@ -753,9 +753,9 @@ namespace PriteDor.Models.Implementions
                 SetFileBehaviorSoundSpeedStep(1, value);
 
                 // Set also the decoder info if this is an ISoundSpeedStep.
-                if (DecoderInternal is ISoundSpeedStep)
+                if (DecoderInternal is ISoundSpeedStep decoder)
                 {
-                    (DecoderInternal as ISoundSpeedStep).SoundSpeedStep2 = value;
+                    decoder.SoundSpeedStep2 = value;
                 }
             }
         }
@@ -772,9 +772,9 @@ namespace PriteDor.Models.Implementions
                 SetFileBehaviorSoundSpeedStep(2, value);
 
                 // Set also the decoder info if this is an ISoundSpeedStep.
-                if (DecoderInternal is ISoundSpeedStep)
+                if (DecoderInternal is ISoundSpeedStep decoder)
                 {
-                    (DecoderInternal as ISoundSpeedStep).SoundSpeedStep3 = value;
+                    decoder.SoundSpeedStep3 = value;
                 }
             }
         }
@@ -791,9 +791,9 @@ namespace PriteDor.Models.Implementions
                 SetFileBehaviorSoundSpeedStep(3, value);
 
                 // Set also the decoder info if this is an ISoundSpeedStep.
-                if (DecoderInternal is ISoundSpeedStep)
+                if (DecoderInternal is ISoundSpeedStep decoder)
                 {
-                    (DecoderInternal as ISoundSpeedStep).SoundSpeedStep4 = value;
+                    decoder.SoundSpeedStep4 = value;
                 }
             }
         }
@@ -810,9 +810,9 @@ namespace PriteDor.Models.Implementions
                 SetFileBehaviorSoundSpeedStep(4, value);
 
                 // Set also the decoder info if this is an ISoundSpeedStep.
-                if (DecoderInternal is ISoundSpeedStep)
+                if (DecoderInternal is ISoundSpeedStep decoder)
                 {
-                    (DecoderInternal as ISoundSpeedStep).SoundSpeedStep5 = value;
+                    decoder.SoundSpeedStep5 = value;
                 }
             }
         }
@@ -829,9 +829,9 @@ namespace PriteDor.Models.Implementions
                 SetFileBehaviorSoundSpeedStep(5, value);
 
                 // Set also the decoder info if this is an ISoundSpeedStep.
-                if (DecoderInternal is ISoundSpeedStep)
+                if (DecoderInternal is ISoundSpeedStep decoder)
                 {
-                    (DecoderInternal as ISoundSpeedStep).SoundSpeedStep6 = value;
+                    decoder.SoundSpeedStep6 = value;
                 }
             }
         }
@@ -848,9 +848,9 @@ namespace PriteDor.Models.Implementions
                 SetFileBehaviorSoundSpeedStep(6, value);
 
                 // Set also the decoder info if this is an ISoundSpeedStep.
-                if (DecoderInternal is ISoundSpeedStep)
+                if (DecoderInternal is ISoundSpeedStep decoder)
                 {
-                    (DecoderInternal as ISoundSpeedStep).SoundSpeedStep7 = value;
+                    decoder.SoundSpeedStep7 = value;
                 }
             }
         }

@@ -25,9 +25,9 @@ namespace PriteDor.Models.Implementions
 			set
 			{
 				File.Behavior.Servo4ValueByDccAnalogChannel = value;
-				if (DecoderInternal is IServo4)
+				if (DecoderInternal is IServo4 decoder)
 				{
-					(DecoderInternal as IServo4).Servo4ValueByDccAnalogChannel = value;
+					decoder.Servo4ValueByDccAnalogChannel = value;
 				}
 				OnPropertyChanged(nameof(Servo4ValueByDccAnalogChannel));
 			}
@@ -36,9 +36,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo4)
+				if (DecoderInternal is IServo4 decoder)
 				{
-					return (DecoderInternal as IServo4).Servo4ValueByDccAnalogChannelCv;
+					return decoder.Servo4ValueByDccAnalogChannelCv;
 				}
 				return null;
 			}
@@ -50,9 +50,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).HasServo5;
+					return decoder.HasServo5;
 				}
 				return false;
 			}
@@ -70,9 +70,9 @@ namespace PriteDor.Models.Implementions
 			set
 			{
 				File.Behavior.Servo5PositionA = value;
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					(DecoderInternal as IServo5).Servo5PositionA = value;
+					decoder.Servo5PositionA = value;
 				}
 			}
 		}
@@ -80,9 +80,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).Servo5PositionACv;
+					return decoder.Servo5PositionACv;
 				}
 				return null;
 			}
@@ -95,9 +95,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).Servo5PositionAMaximum;
+					return decoder.Servo5PositionAMaximum;
 				}
 				return 255;
 			}
@@ -108,9 +108,9 @@ namespace PriteDor.Models.Implementions
 			set
 			{
 				File.Behavior.Servo5PositionB = value;
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					(DecoderInternal as IServo5).Servo5PositionB = value;
+					decoder.Servo5PositionB = value;
 				}
 			}
 		}
@@ -118,9 +118,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).Servo5PositionBCv;
+					return decoder.Servo5PositionBCv;
 				}
 				return null;
 			}
@@ -129,9 +129,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).Servo5PositionBMaximum;
+					return decoder.Servo5PositionBMaximum;
 				}
 				return 255;
 			}
@@ -142,9 +142,9 @@ namespace PriteDor.Models.Implementions
 			set
 			{
 				File.Behavior.Servo5Speed = value;
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					(DecoderInternal as IServo5).Servo5Speed = value;
+					decoder.Servo5Speed = value;
 				}
 			}
 		}
@@ -152,9 +152,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).Servo5SpeedCv;
+					return decoder.Servo5SpeedCv;
 				}
 				return null;
 			}
@@ -167,9 +167,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).Servo5SpeedMultiplier;
+					return decoder.Servo5SpeedMultiplier;
 				}
 				return 0.1;
 			}
@@ -178,9 +178,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).Servo5SpeedMaximum;
+					return decoder.Servo5SpeedMaximum;
 				}
 				return 255;
 			}
@@ -193,9 +193,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).HasServo5PositionsSwapped;
+					return decoder.HasServo5PositionsSwapped;
 				}
 				return false;
 			}
@@ -207,9 +207,9 @@ namespace PriteDor.Models.Implementions
 			set
 			{
 				File.Behavior.Servo5PositionsSwapped = value;
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					(DecoderInternal as IServo5).IsServo5PositionsSwapped = value;
+					decoder.IsServo5PositionsSwapped = value;
 				}
 			}
 		}
@@ -217,9 +217,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).IsServo5PositionsSwappedCv;
+					return decoder.IsServo5PositionsSwappedCv;
 				}
 				return null;
 			}
@@ -228,9 +228,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).HasServo5MappedToFunctionKey;
+					return decoder.HasServo5MappedToFunctionKey;
 				}
 				return false;
 			}
@@ -263,9 +263,9 @@ namespace PriteDor.Models.Implementions
 				{
 					File.Behavior.Servo5FunctionKey = value.Number;
 				}
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					(DecoderInternal as IServo5).Servo5MappedToFunctionKey = value;
+					decoder.Servo5MappedToFunctionKey = value;
 				}
 			}
 		}
@@ -273,9 +273,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).Servo5MappedToFunctionKeyCv;
+					return decoder.Servo5MappedToFunctionKeyCv;
 				}
 				return null;
 			}
@@ -284,9 +284,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).HasServo5MappedToConnector;
+					return decoder.HasServo5MappedToConnector;
 				}
 				return false;
 			}
@@ -298,9 +298,9 @@ namespace PriteDor.Models.Implementions
 			set
 			{
 				File.Behavior.Servo5MappedConnector = value;
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					(DecoderInternal as IServo5).Servo5MappedToConnector = value;
+					decoder.Servo5MappedToConnector = value;
 				}
 			}
 		}
@@ -308,9 +308,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).Servo5MappedToConnectorCv;
+					return decoder.Servo5MappedToConnectorCv;
 				}
 				return null;
 			}
@@ -319,9 +319,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).Servo5PossibleMappedToConnector;
+					return decoder.Servo5PossibleMappedToConnector;
 				}
 				// Without an IServo5 decoder this returns an empty array rather than null, so
 				// callers can enumerate it directly.
@@ -332,9 +332,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).HasServo5ValueByConnectorState;
+					return decoder.HasServo5ValueByConnectorState;
 				}
 				return false;
 			}
@@ -353,9 +353,9 @@ namespace PriteDor.Models.Implementions
 				if (value)
 				{
 					File.Behavior.Servo5ValueBy = "connector";
-					if (DecoderInternal is IServo5)
+					if (DecoderInternal is IServo5 decoder)
 					{
-						(DecoderInternal as IServo5).IsServo5ValueByConnectorStateEnabled = true;
+						decoder.IsServo5ValueByConnectorStateEnabled = true;
 					}
 				}
 				OnPropertyChanged(nameof(IsServo5ValueByConnectorStateEnabled));
@@ -365,9 +365,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).IsServo5ValueByConnectorStateEnabledCv;
+					return decoder.IsServo5ValueByConnectorStateEnabledCv;
 				}
 				return null;
 			}
@@ -376,9 +376,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).HasServo5ValueByRailComConsumption;
+					return decoder.HasServo5ValueByRailComConsumption;
 				}
 				return false;
 			}
@@ -393,9 +393,9 @@ namespace PriteDor.Models.Implementions
 				if (value)
 				{
 					File.Behavior.Servo5ValueBy = "consumption";
-					if (DecoderInternal is IServo5)
+					if (DecoderInternal is IServo5 decoder)
 					{
-						(DecoderInternal as IServo5).IsServo5ValueByRailComConsumptionEnabled = true;
+						decoder.IsServo5ValueByRailComConsumptionEnabled = true;
 					}
 				}
 				OnPropertyChanged(nameof(IsServo5ValueByRailComConsumptionEnabled));
@@ -405,9 +405,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).IsServo5ValueByRailComConsumptionEnabledCv;
+					return decoder.IsServo5ValueByRailComConsumptionEnabledCv;
 				}
 				return null;
 			}
@@ -420,9 +420,9 @@ namespace PriteDor.Models.Implementions
 			set
 			{
 				File.Behavior.Servo5ValueByConsumption = value;
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					(DecoderInternal as IServo5).Servo5ValueByRailComConsumption = value;
+					decoder.Servo5ValueByRailComConsumption = value;
 				}
 				OnPropertyChanged(nameof(Servo5ValueByRailComConsumption));
 			}
@@ -431,9 +431,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).Servo5PossibleRailComConsumption;
+					return decoder.Servo5PossibleRailComConsumption;
 				}
 				// Unlike the connector list, this returns null without an IServo5 decoder, so
 				// callers must check before enumerating.
@@ -444,9 +444,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).Servo5ValueByRailComConsumptionCv;
+					return decoder.Servo5ValueByRailComConsumptionCv;
 				}
 				return null;
 			}
@@ -455,9 +455,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).HasServo5ValueByDccAnalogChannel;
+					return decoder.HasServo5ValueByDccAnalogChannel;
 				}
 				return false;
 			}
@@ -471,9 +471,9 @@ namespace PriteDor.Models.Implementions
 				if (value)
 				{
 					File.Behavior.Servo5ValueBy = "dcc_analog_channel";
-					if (DecoderInternal is IServo5)
+					if (DecoderInternal is IServo5 decoder)
 					{
-						(DecoderInternal as IServo5).IsServo5ValueByDccAnalogChannelEnabled = true;
+						decoder.IsServo5ValueByDccAnalogChannelEnabled = true;
 					}
 				}
 				OnPropertyChanged(nameof(IsServo5ValueByDccAnalogChannelEnabled));
@@ -483,9 +483,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).IsServo5ValueByDccAnalogChannelEnabledCv;
+					return decoder.IsServo5ValueByDccAnalogChannelEnabledCv;
 				}
 				return null;
 			}
@@ -497,9 +497,9 @@ namespace PriteDor.Models.Implementions
 			set
 			{
 				File.Behavior.Servo5ValueByDccAnalogChannel = value;
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					(DecoderInternal as IServo5).Servo5ValueByDccAnalogChannel = value;
+					decoder.Servo5ValueByDccAnalogChannel = value;
 				}
 				OnPropertyChanged(nameof(Servo5ValueByDccAnalogChannel));
 			}
@@ -508,9 +508,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo5)
+				if (DecoderInternal is IServo5 decoder)
 				{
-					return (DecoderInternal as IServo5).Servo5ValueByDccAnalogChannelCv;
+					return decoder.Servo5ValueByDccAnalogChannelCv;
 				}
 				return null;
 			}
@@ -519,9 +519,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					return (DecoderInternal as IServo6).HasServo6;
+					return decoder.HasServo6;
 				}
 				return false;
 			}
@@ -534,9 +534,9 @@ namespace PriteDor.Models.Implementions
 			set
 			{
 				File.Behavior.Servo6PositionA = value;
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					(DecoderInternal as IServo6).Servo6PositionA = value;
+					decoder.Servo6PositionA = value;
 				}
 			}
 		}
@@ -544,9 +544,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					return (DecoderInternal as IServo6).Servo6PositionACv;
+					return decoder.Servo6PositionACv;
 				}
 				return null;
 			}
@@ -555,9 +555,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					return (DecoderInternal as IServo6).Servo6PositionAMaximum;
+					return decoder.Servo6PositionAMaximum;
 				}
 				return 255;
 			}
@@ -568,9 +568,9 @@ namespace PriteDor.Models.Implementions
 			set
 			{
 				File.Behavior.Servo6PositionB = value;
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					(DecoderInternal as IServo6).Servo6PositionB = value;
+					decoder.Servo6PositionB = value;
 				}
 			}
 		}
@@ -578,9 +578,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					return (DecoderInternal as IServo6).Servo6PositionBCv;
+					return decoder.Servo6PositionBCv;
 				}
 				return null;
 			}
@@ -589,9 +589,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					return (DecoderInternal as IServo6).Servo6PositionBMaximum;
+					return decoder.Servo6PositionBMaximum;
 				}
 				return 255;
 			}
@@ -602,9 +602,9 @@ namespace PriteDor.Models.Implementions
 			set
 			{
 				File.Behavior.Servo6Speed = value;
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					(DecoderInternal as IServo6).Servo6Speed = value;
+					decoder.Servo6Speed = value;
 				}
 			}
 		}
@@ -612,9 +612,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					return (DecoderInternal as IServo6).Servo6SpeedCv;
+					return decoder.Servo6SpeedCv;
 				}
 				return null;
 			}
@@ -623,9 +623,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					return (DecoderInternal as IServo6).Servo6SpeedMultiplier;
+					return decoder.Servo6SpeedMultiplier;
 				}
 				return 0.1;
 			}
@@ -634,9 +634,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					return (DecoderInternal as IServo6).Servo6SpeedMaximum;
+					return decoder.Servo6SpeedMaximum;
 				}
 				return 255;
 			}
@@ -645,9 +645,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					return (DecoderInternal as IServo6).HasServo6PositionsSwapped;
+					return decoder.HasServo6PositionsSwapped;
 				}
 				return false;
 			}
@@ -658,9 +658,9 @@ namespace PriteDor.Models.Implementions
 			set
 			{
 				File.Behavior.Servo6PositionsSwapped = value;
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					(DecoderInternal as IServo6).IsServo6PositionsSwapped = value;
+					decoder.IsServo6PositionsSwapped = value;
 				}
 			}
 		}
@@ -668,9 +668,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					return (DecoderInternal as IServo6).IsServo6PositionsSwappedCv;
+					return decoder.IsServo6PositionsSwappedCv;
 				}
 				return null;
 			}
@@ -679,9 +679,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					return (DecoderInternal as IServo6).HasServo6MappedToFunctionKey;
+					return decoder.HasServo6MappedToFunctionKey;
 				}
 				return false;
 			}
@@ -712,9 +712,9 @@ namespace PriteDor.Models.Implementions
 				{
 					File.Behavior.Servo6FunctionKey = value.Number;
 				}
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					(DecoderInternal as IServo6).Servo6MappedToFunctionKey = value;
+					decoder.Servo6MappedToFunctionKey = value;
 				}
 			}
 		}
@@ -722,9 +722,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					return (DecoderInternal as IServo6).Servo6MappedToFunctionKeyCv;
+					return decoder.Servo6MappedToFunctionKeyCv;
 				}
 				return null;
 			}
@@ -733,9 +733,9 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				if (DecoderInternal is IServo6)
+				if (DecoderInternal is IServo6 decoder)
 				{
-					return (DecoderInternal as IServo6).HasServo6MappedToConnector;
+					return decoder.HasServo6MappedToConnector;
 				}
 				return false;
 			}

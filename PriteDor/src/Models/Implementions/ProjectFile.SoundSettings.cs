@@ -36,9 +36,9 @@ namespace PriteDor.Models.Implementions
                 // Capability flags fall back to false when the decoder lacks the interface. The UI
                 // can use them to hide a setting whose value would then live only in the project
                 // file.
-                if (!(DecoderInternal is ISoundRandomizer)) return false;
+                if (!(DecoderInternal is ISoundRandomizer decoder)) return false;
 
-                return (DecoderInternal as ISoundRandomizer).HasSoundRandomizer;
+                return decoder.HasSoundRandomizer;
             }
         }
         public double SoundRandomizerMultiplier
@@ -47,9 +47,9 @@ namespace PriteDor.Models.Implementions
             {
                 // Without a randomizer-capable decoder this is 0.1, so a raw value of 40 displays
                 // as 4.
-                if (!(DecoderInternal is ISoundRandomizer)) return 0.1d;
+                if (!(DecoderInternal is ISoundRandomizer decoder)) return 0.1d;
 
-                return (DecoderInternal as ISoundRandomizer).SoundRandomizerMultiplier;
+                return decoder.SoundRandomizerMultiplier;
             }
         }
         public ushort SoundRandomizerMinimum
@@ -64,7 +64,7 @@ namespace PriteDor.Models.Implementions
                 // and the decoder can disagree.
                 File.Behavior.Sound.RandomizerMinimum = (byte)value;
 
-                if (DecoderInternal is ISoundRandomizer) (DecoderInternal as ISoundRandomizer).SoundRandomizerMinimum = value;
+                if (DecoderInternal is ISoundRandomizer decoder) decoder.SoundRandomizerMinimum = value;
             }
         }
         public uint SoundRandomizerMinimumMaximum
@@ -73,9 +73,9 @@ namespace PriteDor.Models.Implementions
             {
                 // Without a randomizer-capable decoder the allowed upper bound defaults to 255,
                 // which matches what fits in the stored byte.
-                if (!(DecoderInternal is ISoundRandomizer)) return 255;
+                if (!(DecoderInternal is ISoundRandomizer decoder)) return 255;
 
-                return (DecoderInternal as ISoundRandomizer).SoundRandomizerMinimumMaximum;
+                return decoder.SoundRandomizerMinimumMaximum;
             }
         }
         public ConfigurationVariable[] SoundRandomizerMinimumCv
@@ -84,9 +84,9 @@ namespace PriteDor.Models.Implementions
             {
                 // Null rather than an empty array when the decoder has no randomizer, so callers
                 // must check for null.
-                if (!(DecoderInternal is ISoundRandomizer)) return null;
+                if (!(DecoderInternal is ISoundRandomizer decoder)) return null;
 
-                return (DecoderInternal as ISoundRandomizer).SoundRandomizerMinimumCv;
+                return decoder.SoundRandomizerMinimumCv;
             }
         }
         public ushort SoundRandomizerMaximum
@@ -100,25 +100,25 @@ namespace PriteDor.Models.Implementions
                 // 256.
                 File.Behavior.Sound.RandomizerMaximum = (byte)value;
 
-                if (DecoderInternal is ISoundRandomizer) (DecoderInternal as ISoundRandomizer).SoundRandomizerMaximum = value;
+                if (DecoderInternal is ISoundRandomizer decoder) decoder.SoundRandomizerMaximum = value;
             }
         }
         public uint SoundRandomizerMaximumMaximum
         {
             get
             {
-                if (!(DecoderInternal is ISoundRandomizer)) return 255;
+                if (!(DecoderInternal is ISoundRandomizer decoder)) return 255;
 
-                return (DecoderInternal as ISoundRandomizer).SoundRandomizerMaximumMaximum;
+                return decoder.SoundRandomizerMaximumMaximum;
             }
         }
         public ConfigurationVariable[] SoundRandomizerMaximumCv
         {
             get
             {
-                if (!(DecoderInternal is ISoundRandomizer)) return null;
+                if (!(DecoderInternal is ISoundRandomizer decoder)) return null;
 
-                return (DecoderInternal as ISoundRandomizer).SoundRandomizerMaximumCv;
+                return decoder.SoundRandomizerMaximumCv;
             }
         }
 
@@ -139,16 +139,16 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.Sound.VolumeDefault = value;
 
-                if (DecoderInternal is ISounds) (DecoderInternal as ISounds).VolumeDefault = value;
+                if (DecoderInternal is ISounds decoder) decoder.VolumeDefault = value;
             }
         }
         public ConfigurationVariable[] VolumeDefaultCv
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return null;
+                if (!(DecoderInternal is ISounds decoder)) return null;
 
-                return (DecoderInternal as ISounds).VolumeDefaultCv;
+                return decoder.VolumeDefaultCv;
             }
         }
         public uint VolumeDefaultMaximum
@@ -156,9 +156,9 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // Without an ISounds decoder the upper bound is 255, the full byte range.
-                if (!(DecoderInternal is ISounds)) return 255;
+                if (!(DecoderInternal is ISounds decoder)) return 255;
 
-                return (DecoderInternal as ISounds).VolumeDefaultMaximum;
+                return decoder.VolumeDefaultMaximum;
             }
         }
         public double VolumeDefaultMultiplier
@@ -167,9 +167,9 @@ namespace PriteDor.Models.Implementions
             {
                 // 0.39215686 is 100/255, so a raw volume of 255 shows as 100 and the fallback of
                 // 128 shows as about 50.2.
-                if (!(DecoderInternal is ISounds)) return 0.39215686d;
+                if (!(DecoderInternal is ISounds decoder)) return 0.39215686d;
 
-                return (DecoderInternal as ISounds).VolumeDefaultMultiplier;
+                return decoder.VolumeDefaultMultiplier;
             }
         }
 
@@ -177,9 +177,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return false;
+                if (!(DecoderInternal is ISounds decoder)) return false;
 
-                return (DecoderInternal as ISounds).HasSoundStorageUsage;
+                return decoder.HasSoundStorageUsage;
             }
         }
         /// <summary>
@@ -188,9 +188,9 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public double GetSoundStorageUsed(ISoundslot[] skipedSoundslots = null)
         {
-            if (!(DecoderInternal is ISounds)) return 0;
+            if (!(DecoderInternal is ISounds decoder)) return 0;
 
-            return (DecoderInternal as ISounds).GetSoundStorageUsed(skipedSoundslots);
+            return decoder.GetSoundStorageUsed(skipedSoundslots);
         }
         public double SoundStorageSize
         {
@@ -198,9 +198,9 @@ namespace PriteDor.Models.Implementions
             {
                 // A size of 0 without an ISounds decoder means any ratio of used to total storage
                 // must guard against division by zero.
-                if (!(DecoderInternal is ISounds)) return 0;
+                if (!(DecoderInternal is ISounds decoder)) return 0;
 
-                return (DecoderInternal as ISounds).SoundStorageSize;
+                return decoder.SoundStorageSize;
             }
         }
 
@@ -208,9 +208,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return false;
+                if (!(DecoderInternal is ISounds decoder)) return false;
 
-                return (DecoderInternal as ISounds).HasSoundSettingDriveLockEnabled;
+                return decoder.HasSoundSettingDriveLockEnabled;
             }
         }
         public bool IsSoundSettingDriveLockEnabled
@@ -223,25 +223,25 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.Sound.SettingDriveLockEnabled = value;
 
-                if (DecoderInternal is ISounds) (DecoderInternal as ISounds).IsSoundSettingDriveLockEnabled = value;
+                if (DecoderInternal is ISounds decoder) decoder.IsSoundSettingDriveLockEnabled = value;
             }
         }
         public ConfigurationVariable[] IsSoundSettingDriveLockEnabledCv
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return null;
+                if (!(DecoderInternal is ISounds decoder)) return null;
 
-                return (DecoderInternal as ISounds).IsSoundSettingDriveLockEnabledCv;
+                return decoder.IsSoundSettingDriveLockEnabledCv;
             }
         }
         public bool HasSoundSettingDriveLockAnalogEnabled
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return false;
+                if (!(DecoderInternal is ISounds decoder)) return false;
 
-                return (DecoderInternal as ISounds).HasSoundSettingDriveLockAnalogEnabled;
+                return decoder.HasSoundSettingDriveLockAnalogEnabled;
             }
         }
         public bool IsSoundSettingDriveLockAnalogEnabled
@@ -251,16 +251,16 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.Sound.SettingDriveLockAnalogEnabled = value;
 
-                if (DecoderInternal is ISounds) (DecoderInternal as ISounds).IsSoundSettingDriveLockAnalogEnabled = value;
+                if (DecoderInternal is ISounds decoder) decoder.IsSoundSettingDriveLockAnalogEnabled = value;
             }
         }
         public ConfigurationVariable[] IsSoundSettingDriveLockAnalogEnabledCv
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return null;
+                if (!(DecoderInternal is ISounds decoder)) return null;
 
-                return (DecoderInternal as ISounds).IsSoundSettingDriveLockAnalogEnabledCv;
+                return decoder.IsSoundSettingDriveLockAnalogEnabledCv;
             }
         }
 
@@ -268,9 +268,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return false;
+                if (!(DecoderInternal is ISounds decoder)) return false;
 
-                return (DecoderInternal as ISounds).HasSoundSettingDriveStopEnabled;
+                return decoder.HasSoundSettingDriveStopEnabled;
             }
         }
         public bool IsSoundSettingDriveStopEnabled
@@ -280,16 +280,16 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.Sound.SettingDriveStopEnabled = value;
 
-                if (DecoderInternal is ISounds) (DecoderInternal as ISounds).IsSoundSettingDriveStopEnabled = value;
+                if (DecoderInternal is ISounds decoder) decoder.IsSoundSettingDriveStopEnabled = value;
             }
         }
         public ConfigurationVariable[] IsSoundSettingDriveStopEnabledCv
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return null;
+                if (!(DecoderInternal is ISounds decoder)) return null;
 
-                return (DecoderInternal as ISounds).IsSoundSettingDriveStopEnabledCv;
+                return decoder.IsSoundSettingDriveStopEnabledCv;
             }
         }
 
@@ -297,9 +297,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return false;
+                if (!(DecoderInternal is ISounds decoder)) return false;
 
-                return (DecoderInternal as ISounds).HasSoundSettingDriveHoldEnabled;
+                return decoder.HasSoundSettingDriveHoldEnabled;
             }
         }
         public bool IsSoundSettingDriveHoldEnabled
@@ -309,16 +309,16 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.Sound.SettingDriveHoldEnabled = value;
 
-                if (DecoderInternal is ISounds) (DecoderInternal as ISounds).IsSoundSettingDriveHoldEnabled = value;
+                if (DecoderInternal is ISounds decoder) decoder.IsSoundSettingDriveHoldEnabled = value;
             }
         }
         public ConfigurationVariable[] IsSoundSettingDriveHoldEnabledCv
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return null;
+                if (!(DecoderInternal is ISounds decoder)) return null;
 
-                return (DecoderInternal as ISounds).IsSoundSettingDriveHoldEnabledCv;
+                return decoder.IsSoundSettingDriveHoldEnabledCv;
             }
         }
 
@@ -326,9 +326,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return false;
+                if (!(DecoderInternal is ISounds decoder)) return false;
 
-                return (DecoderInternal as ISounds).HasSoundSettingDriveSlowEnabled;
+                return decoder.HasSoundSettingDriveSlowEnabled;
             }
         }
         public bool IsSoundSettingDriveSlowEnabled
@@ -338,16 +338,16 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.Sound.SettingDriveSlowEnabled = value;
 
-                if (DecoderInternal is ISounds) (DecoderInternal as ISounds).IsSoundSettingDriveSlowEnabled = value;
+                if (DecoderInternal is ISounds decoder) decoder.IsSoundSettingDriveSlowEnabled = value;
             }
         }
         public ConfigurationVariable[] IsSoundSettingDriveSlowEnabledCv
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return null;
+                if (!(DecoderInternal is ISounds decoder)) return null;
 
-                return (DecoderInternal as ISounds).IsSoundSettingDriveSlowEnabledCv;
+                return decoder.IsSoundSettingDriveSlowEnabledCv;
             }
         }
 
@@ -355,9 +355,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return false;
+                if (!(DecoderInternal is ISounds decoder)) return false;
 
-                return (DecoderInternal as ISounds).HasSoundSettingCouplingEnabled;
+                return decoder.HasSoundSettingCouplingEnabled;
             }
         }
         public bool IsSoundSettingCouplingEnabled
@@ -367,16 +367,16 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.Sound.SettingCouplingEnabled = value;
 
-                if (DecoderInternal is ISounds) (DecoderInternal as ISounds).IsSoundSettingCouplingEnabled = value;
+                if (DecoderInternal is ISounds decoder) decoder.IsSoundSettingCouplingEnabled = value;
             }
         }
         public ConfigurationVariable[] IsSoundSettingCouplingEnabledCv
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return null;
+                if (!(DecoderInternal is ISounds decoder)) return null;
 
-                return (DecoderInternal as ISounds).IsSoundSettingCouplingEnabledCv;
+                return decoder.IsSoundSettingCouplingEnabledCv;
             }
         }
 
@@ -384,9 +384,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return false;
+                if (!(DecoderInternal is ISounds decoder)) return false;
 
-                return (DecoderInternal as ISounds).HasSoundSettingUseWheelSensor;
+                return decoder.HasSoundSettingUseWheelSensor;
             }
         }
         public bool IsSoundSettingUseWheelSensor
@@ -399,16 +399,16 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.LocoHasWheelSensor = value;
 
-                if (DecoderInternal is ISounds) (DecoderInternal as ISounds).IsSoundSettingUseWheelSensor = value;
+                if (DecoderInternal is ISounds decoder) decoder.IsSoundSettingUseWheelSensor = value;
             }
         }
         public ConfigurationVariable[] IsSoundSettingUseWheelSensorCv
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return null;
+                if (!(DecoderInternal is ISounds decoder)) return null;
 
-                return (DecoderInternal as ISounds).IsSoundSettingUseWheelSensorCv;
+                return decoder.IsSoundSettingUseWheelSensorCv;
             }
         }
 
@@ -416,9 +416,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return false;
+                if (!(DecoderInternal is ISounds decoder)) return false;
 
-                return (DecoderInternal as ISounds).HasSoundSettingsCountGears;
+                return decoder.HasSoundSettingsCountGears;
             }
         }
         public byte SoundSettingsCountGears
@@ -430,7 +430,7 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.Sound.GearsCount = value;
 
-                if (DecoderInternal is ISounds) (DecoderInternal as ISounds).SoundSettingsCountGears = value;
+                if (DecoderInternal is ISounds decoder) decoder.SoundSettingsCountGears = value;
             }
         }
         public uint SoundSettingsCountGearsMaximum
@@ -439,18 +439,18 @@ namespace PriteDor.Models.Implementions
             {
                 // A maximum of 0 without an ISounds decoder means no gear count is offered.
                 // Cylinders use the same fallback.
-                if (!(DecoderInternal is ISounds)) return 0;
+                if (!(DecoderInternal is ISounds decoder)) return 0;
 
-                return (DecoderInternal as ISounds).SoundSettingsCountGearsMaximum;
+                return decoder.SoundSettingsCountGearsMaximum;
             }
         }
         public ConfigurationVariable[] SoundSettingsCountGearsCv
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return null;
+                if (!(DecoderInternal is ISounds decoder)) return null;
 
-                return (DecoderInternal as ISounds).SoundSettingsCountGearsCv;
+                return decoder.SoundSettingsCountGearsCv;
             }
         }
 
@@ -458,9 +458,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return false;
+                if (!(DecoderInternal is ISounds decoder)) return false;
 
-                return (DecoderInternal as ISounds).HasSoundSettingsCountCylinders;
+                return decoder.HasSoundSettingsCountCylinders;
             }
         }
         public byte SoundSettingsCountCylinders
@@ -472,25 +472,25 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.Sound.CylindersCount = value;
 
-                if (DecoderInternal is ISounds) (DecoderInternal as ISounds).SoundSettingsCountCylinders = value;
+                if (DecoderInternal is ISounds decoder) decoder.SoundSettingsCountCylinders = value;
             }
         }
         public uint SoundSettingsCountCylindersMaximum
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return 0;
+                if (!(DecoderInternal is ISounds decoder)) return 0;
 
-                return (DecoderInternal as ISounds).SoundSettingsCountCylindersMaximum;
+                return decoder.SoundSettingsCountCylindersMaximum;
             }
         }
         public ConfigurationVariable[] SoundSettingsCountCylindersCv
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return null;
+                if (!(DecoderInternal is ISounds decoder)) return null;
 
-                return (DecoderInternal as ISounds).SoundSettingsCountCylindersCv;
+                return decoder.SoundSettingsCountCylindersCv;
             }
         }
 
@@ -498,9 +498,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return false;
+                if (!(DecoderInternal is ISounds decoder)) return false;
 
-                return (DecoderInternal as ISounds).HasMaxVolumeDefault;
+                return decoder.HasMaxVolumeDefault;
             }
         }
         public byte MaxVolumeDefault
@@ -512,16 +512,16 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.Sound.MaxVolumeDefault = value;
 
-                if (DecoderInternal is ISounds) (DecoderInternal as ISounds).MaxVolumeDefault = value;
+                if (DecoderInternal is ISounds decoder) decoder.MaxVolumeDefault = value;
             }
         }
         public ConfigurationVariable[] MaxVolumeDefaultCv
         {
             get
             {
-                if (!(DecoderInternal is ISounds)) return null;
+                if (!(DecoderInternal is ISounds decoder)) return null;
 
-                return (DecoderInternal as ISounds).MaxVolumeDefaultCv;
+                return decoder.MaxVolumeDefaultCv;
             }
         }
 
@@ -529,9 +529,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ISoundVolumeControl)) return false;
+                if (!(DecoderInternal is ISoundVolumeControl decoder)) return false;
 
-                return (DecoderInternal as ISoundVolumeControl).HasVolumeControlByPotentiometer;
+                return decoder.HasVolumeControlByPotentiometer;
             }
         }
         public bool IsVolumeControlByPotentiometer
@@ -543,17 +543,17 @@ namespace PriteDor.Models.Implementions
             {
                 File.Behavior.Sound.VolumeControlViaPotentiometerEnabled = value;
 
-                if (DecoderInternal is ISoundVolumeControl)
-                    (DecoderInternal as ISoundVolumeControl).IsVolumeControlByPotentiometer = value;
+                if (DecoderInternal is ISoundVolumeControl decoder)
+                    decoder.IsVolumeControlByPotentiometer = value;
             }
         }
         public ConfigurationVariable[] VolumeControlByPotentiometerCv
         {
             get
             {
-                if (!(DecoderInternal is ISoundVolumeControl)) return null;
+                if (!(DecoderInternal is ISoundVolumeControl decoder)) return null;
 
-                return (DecoderInternal as ISoundVolumeControl).VolumeControlByPotentiometerCv;
+                return decoder.VolumeControlByPotentiometerCv;
             }
         }
 
@@ -585,8 +585,8 @@ namespace PriteDor.Models.Implementions
                     File.Behavior.Sound.FunctionKeyForSoundFader = (ushort)value.Number;
 
                 // The decoder receives the key object itself rather than the stored number.
-                if (DecoderInternal is ISoundFader)
-                    (DecoderInternal as ISoundFader).FunctionKeyForSoundFader = value;
+                if (DecoderInternal is ISoundFader decoder)
+                    decoder.FunctionKeyForSoundFader = value;
             }
         }
 
@@ -594,9 +594,9 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is ISoundVolumeControl)) return false;
+                if (!(DecoderInternal is ISoundVolumeControl decoder)) return false;
 
-                return (DecoderInternal as ISoundVolumeControl).HasFunctionKeyForVolumeControl;
+                return decoder.HasFunctionKeyForVolumeControl;
             }
         }
     }

@@ -41,9 +41,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[5] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep6 = value;
+                    decoder.SpeedStep6 = value;
                 }
             }
         }
@@ -74,9 +74,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[6] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep7 = value;
+                    decoder.SpeedStep7 = value;
                 }
             }
         }
@@ -106,9 +106,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[7] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep8 = value;
+                    decoder.SpeedStep8 = value;
                 }
             }
         }
@@ -138,9 +138,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[8] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep9 = value;
+                    decoder.SpeedStep9 = value;
                 }
             }
         }
@@ -170,9 +170,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[9] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep10 = value;
+                    decoder.SpeedStep10 = value;
                 }
             }
         }
@@ -202,9 +202,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[10] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep11 = value;
+                    decoder.SpeedStep11 = value;
                 }
             }
         }
@@ -234,9 +234,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[11] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep12 = value;
+                    decoder.SpeedStep12 = value;
                 }
             }
         }
@@ -266,9 +266,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[12] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep13 = value;
+                    decoder.SpeedStep13 = value;
                 }
             }
         }
@@ -298,9 +298,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[13] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep14 = value;
+                    decoder.SpeedStep14 = value;
                 }
             }
         }
@@ -330,9 +330,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[14] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep15 = value;
+                    decoder.SpeedStep15 = value;
                 }
             }
         }
@@ -362,9 +362,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[15] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep16 = value;
+                    decoder.SpeedStep16 = value;
                 }
             }
         }
@@ -394,9 +394,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[16] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep17 = value;
+                    decoder.SpeedStep17 = value;
                 }
             }
         }
@@ -426,9 +426,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[17] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep18 = value;
+                    decoder.SpeedStep18 = value;
                 }
             }
         }
@@ -458,9 +458,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[18] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep19 = value;
+                    decoder.SpeedStep19 = value;
                 }
             }
         }
@@ -490,9 +490,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[19] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep20 = value;
+                    decoder.SpeedStep20 = value;
                 }
             }
         }
@@ -522,9 +522,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[20] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep21 = value;
+                    decoder.SpeedStep21 = value;
                 }
             }
         }
@@ -554,9 +554,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[21] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep22 = value;
+                    decoder.SpeedStep22 = value;
                 }
             }
         }
@@ -586,9 +586,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[22] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep23 = value;
+                    decoder.SpeedStep23 = value;
                 }
             }
         }
@@ -618,9 +618,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[23] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep24 = value;
+                    decoder.SpeedStep24 = value;
                 }
             }
         }
@@ -650,9 +650,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[24] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep25 = value;
+                    decoder.SpeedStep25 = value;
                 }
             }
         }
@@ -682,9 +682,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[25] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep26 = value;
+                    decoder.SpeedStep26 = value;
                 }
             }
         }
@@ -714,9 +714,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[26] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep27 = value;
+                    decoder.SpeedStep27 = value;
                 }
             }
         }
@@ -748,9 +748,9 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.SpeedSteps[27] = value;
 
                 // sync value to children
-                if (DecoderInternal is IEngineBase)
+                if (DecoderInternal is IEngineBase decoder)
                 {
-                    (DecoderInternal as IEngineBase).SpeedStep28 = value;
+                    decoder.SpeedStep28 = value;
                 }
             }
         }
@@ -766,7 +766,7 @@ namespace PriteDor.Models.Implementions
             {
                 // This returns null whenever there is no decoder or the decoder is not an
                 // IEngineBase, so callers must check for null before indexing the array.
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep1Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep1Cv : null;
             }
         }
 
@@ -775,7 +775,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // This returns null when the decoder is missing or is not an IEngineBase.
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep2Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep2Cv : null;
             }
         }
 
@@ -784,7 +784,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // This returns null when the decoder is missing or is not an IEngineBase.
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep3Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep3Cv : null;
             }
         }
 
@@ -793,7 +793,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // This returns null when the decoder is missing or is not an IEngineBase.
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep4Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep4Cv : null;
             }
         }
 
@@ -802,7 +802,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // This returns null when the decoder is missing or is not an IEngineBase.
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep5Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep5Cv : null;
             }
         }
 
@@ -813,7 +813,7 @@ namespace PriteDor.Models.Implementions
                 // These are the decoder's variables for the value held in SpeedStep6. They reflect
                 // the decoder and not the stored project list, and this returns null without an
                 // IEngineBase decoder.
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep6Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep6Cv : null;
             }
         }
 
@@ -821,7 +821,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep7Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep7Cv : null;
             }
         }
 
@@ -829,7 +829,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep8Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep8Cv : null;
             }
         }
 
@@ -837,7 +837,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep9Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep9Cv : null;
             }
         }
 
@@ -846,7 +846,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // This returns null when the decoder is missing or is not an IEngineBase.
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep10Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep10Cv : null;
             }
         }
 
@@ -854,7 +854,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep11Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep11Cv : null;
             }
         }
 
@@ -862,7 +862,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep12Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep12Cv : null;
             }
         }
 
@@ -870,7 +870,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep13Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep13Cv : null;
             }
         }
 
@@ -878,7 +878,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep14Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep14Cv : null;
             }
         }
 
@@ -887,7 +887,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // This returns null when the decoder is missing or is not an IEngineBase.
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep15Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep15Cv : null;
             }
         }
 
@@ -895,7 +895,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep16Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep16Cv : null;
             }
         }
 
@@ -903,7 +903,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep17Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep17Cv : null;
             }
         }
 
@@ -911,7 +911,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep18Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep18Cv : null;
             }
         }
 
@@ -919,7 +919,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep19Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep19Cv : null;
             }
         }
 
@@ -928,7 +928,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // This returns null when the decoder is missing or is not an IEngineBase.
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep20Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep20Cv : null;
             }
         }
 
@@ -936,7 +936,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep21Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep21Cv : null;
             }
         }
 
@@ -944,7 +944,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep22Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep22Cv : null;
             }
         }
 
@@ -952,7 +952,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep23Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep23Cv : null;
             }
         }
 
@@ -960,7 +960,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep24Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep24Cv : null;
             }
         }
 
@@ -970,7 +970,7 @@ namespace PriteDor.Models.Implementions
             {
                 // This is the last step that exposes configuration variables here, and steps 26 to
                 // 28 have value properties only. It returns null without an IEngineBase decoder.
-                return DecoderInternal is IEngineBase ? (DecoderInternal as IEngineBase).SpeedStep25Cv : null;
+                return DecoderInternal is IEngineBase decoder ? decoder.SpeedStep25Cv : null;
             }
         }
     }

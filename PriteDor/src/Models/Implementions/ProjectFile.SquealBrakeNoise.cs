@@ -42,8 +42,8 @@ namespace PriteDor.Models.Implementions
             set
             {
                 SetFileBehaviorSoundSpeedStep(34, value);
-                if (DecoderInternal is ISoundSpeedStep)
-                    (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep35 = value;
+                if (DecoderInternal is ISoundSpeedStep decoder)
+                    decoder.SoundSpeedStep35 = value;
             }
         }
 
@@ -62,8 +62,8 @@ namespace PriteDor.Models.Implementions
             set
             {
                 SetFileBehaviorSoundSpeedStep(35, value);
-                if (DecoderInternal is ISoundSpeedStep)
-                    (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep36 = value;
+                if (DecoderInternal is ISoundSpeedStep decoder)
+                    decoder.SoundSpeedStep36 = value;
             }
         }
 
@@ -82,8 +82,8 @@ namespace PriteDor.Models.Implementions
             set
             {
                 SetFileBehaviorSoundSpeedStep(36, value);
-                if (DecoderInternal is ISoundSpeedStep)
-                    (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep37 = value;
+                if (DecoderInternal is ISoundSpeedStep decoder)
+                    decoder.SoundSpeedStep37 = value;
             }
         }
 
@@ -102,8 +102,8 @@ namespace PriteDor.Models.Implementions
             set
             {
                 SetFileBehaviorSoundSpeedStep(37, value);
-                if (DecoderInternal is ISoundSpeedStep)
-                    (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep38 = value;
+                if (DecoderInternal is ISoundSpeedStep decoder)
+                    decoder.SoundSpeedStep38 = value;
             }
         }
 
@@ -122,8 +122,8 @@ namespace PriteDor.Models.Implementions
             set
             {
                 SetFileBehaviorSoundSpeedStep(38, value);
-                if (DecoderInternal is ISoundSpeedStep)
-                    (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep39 = value;
+                if (DecoderInternal is ISoundSpeedStep decoder)
+                    decoder.SoundSpeedStep39 = value;
             }
         }
 
@@ -142,18 +142,18 @@ namespace PriteDor.Models.Implementions
             set
             {
                 SetFileBehaviorSoundSpeedStep(39, value);
-                if (DecoderInternal is ISoundSpeedStep)
-                    (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep40 = value;
+                if (DecoderInternal is ISoundSpeedStep decoder)
+                    decoder.SoundSpeedStep40 = value;
             }
         }
 
         public void SoundSpeedStepsFactoryReset()
         {
-            if (DecoderInternal is ISoundSpeedStep)
+            if (DecoderInternal is ISoundSpeedStep decoder)
             {
-                (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStepsFactoryReset();
+                decoder.SoundSpeedStepsFactoryReset();
 
-                SetFileBehaviorSoundSpeedStep(0, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep1);
+                SetFileBehaviorSoundSpeedStep(0, decoder.SoundSpeedStep1);
                 SetFileBehaviorSoundSpeedStep(1, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep2);
                 SetFileBehaviorSoundSpeedStep(2, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep3);
                 SetFileBehaviorSoundSpeedStep(3, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep4);
@@ -214,8 +214,8 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.Sound.SoundSpeedCurveSqueal = (byte?)value;
-                if (DecoderInternal is ISoundSpeedStep)
-                    (DecoderInternal as ISoundSpeedStep)!.SoundSpeedCurveSqueal = value;
+                if (DecoderInternal is ISoundSpeedStep decoder)
+                    decoder.SoundSpeedCurveSqueal = value;
             }
         }
         public ushort SoundSpeedCurveSquealMaximum
@@ -247,10 +247,10 @@ namespace PriteDor.Models.Implementions
 
         public void SoundSpeedCurveSquealFactoryReset()
         {
-            if (DecoderInternal is ISoundSpeedStep)
+            if (DecoderInternal is ISoundSpeedStep decoder)
             {
-                (DecoderInternal as ISoundSpeedStep)!.SoundSpeedCurveSquealFactoryReset();
-                File.Behavior.Sound.SoundSpeedCurveSqueal = (byte?)(DecoderInternal as ISoundSpeedStep)!.SoundSpeedCurveSqueal;
+                decoder.SoundSpeedCurveSquealFactoryReset();
+                File.Behavior.Sound.SoundSpeedCurveSqueal = (byte?)decoder.SoundSpeedCurveSqueal;
             }
         }
 
@@ -273,8 +273,8 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.Sound.SoundSpeedBrakeNoise = (byte?)value;
-                if (DecoderInternal is ISoundSpeedStep)
-                    (DecoderInternal as ISoundSpeedStep)!.SoundSpeedBrakeNoise = value;
+                if (DecoderInternal is ISoundSpeedStep decoder)
+                    decoder.SoundSpeedBrakeNoise = value;
             }
         }
         public ushort SoundSpeedBrakeNoiseMaximum
@@ -306,10 +306,10 @@ namespace PriteDor.Models.Implementions
 
         public void SoundSpeedBrakeNoiseFactoryReset()
         {
-            if (DecoderInternal is ISoundSpeedStep)
+            if (DecoderInternal is ISoundSpeedStep decoder)
             {
-                (DecoderInternal as ISoundSpeedStep)!.SoundSpeedBrakeNoiseFactoryReset();
-                File.Behavior.Sound.SoundSpeedBrakeNoise = (byte?)(DecoderInternal as ISoundSpeedStep)!.SoundSpeedBrakeNoise;
+                decoder.SoundSpeedBrakeNoiseFactoryReset();
+                File.Behavior.Sound.SoundSpeedBrakeNoise = (byte?)decoder.SoundSpeedBrakeNoise;
             }
         }
 
@@ -341,8 +341,8 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.Sound.AlternativeProcessing = (byte?)value;
-                if (DecoderInternal is ISoundStageAlternativeProcessing)
-                    (DecoderInternal as ISoundStageAlternativeProcessing)!.SoundStageAlternativeProcessing1 = value;
+                if (DecoderInternal is ISoundStageAlternativeProcessing decoder)
+                    decoder.SoundStageAlternativeProcessing1 = value;
             }
         }
 
@@ -390,8 +390,8 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.Sound.AlternativeProcessing2 = (byte?)value;
-                if (DecoderInternal is ISoundStageAlternativeProcessing)
-                    (DecoderInternal as ISoundStageAlternativeProcessing)!.SoundStageAlternativeProcessing2 = value;
+                if (DecoderInternal is ISoundStageAlternativeProcessing decoder)
+                    decoder.SoundStageAlternativeProcessing2 = value;
             }
         }
 

@@ -154,9 +154,9 @@ namespace PriteDor.Models.Implementions
         /// Every protocol member below follows the same rule. Without an ISusi decoder, flags read
         /// false, maximums read 0, multipliers read 1 and CV arrays read null.
         /// </summary>
-        public bool HasSusiProtocol => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocol : false;
+        public bool HasSusiProtocol => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocol : false;
 
-        public bool HasSusiProtocolDelayPackets => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocolDelayPackets : false;
+        public bool HasSusiProtocolDelayPackets => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolDelayPackets : false;
 
         public ushort SusiProtocolDelayPackets
         {
@@ -166,69 +166,69 @@ namespace PriteDor.Models.Implementions
             // The file keeps only the low byte of the value while the decoder receives the full
             // ushort. For 300, the file stores 44 and the decoder gets 300. The same applies to
             // the other ushort setters below.
-            set { File.Behavior.SusiProtocolDelayPackets = (byte)value; if (DecoderInternal is ISusi) (DecoderInternal as ISusi).SusiProtocolDelayPackets = value; }
+            set { File.Behavior.SusiProtocolDelayPackets = (byte)value; if (DecoderInternal is ISusi decoder) decoder.SusiProtocolDelayPackets = value; }
         }
 
         /// <summary>
         /// With a maximum of 0 and no ISusi decoder, the setting has no usable range.
         /// </summary>
-        public ushort SusiProtocolDelayPacketsMaximum => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiProtocolDelayPacketsMaximum : (ushort)0;
+        public ushort SusiProtocolDelayPacketsMaximum => DecoderInternal is ISusi decoder ? decoder.SusiProtocolDelayPacketsMaximum : (ushort)0;
 
         /// <summary>
         /// A multiplier of 1 leaves the raw value unscaled when no ISusi decoder is present.
         /// </summary>
-        public double SusiProtocolDelayPacketsMultiplier => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiProtocolDelayPacketsMultiplier : 1d;
+        public double SusiProtocolDelayPacketsMultiplier => DecoderInternal is ISusi decoder ? decoder.SusiProtocolDelayPacketsMultiplier : 1d;
 
         /// <summary>
         /// A null CV array means no configuration variable backs this setting, so callers must
         /// check for null.
         /// </summary>
-        public ConfigurationVariable[] SusiProtocolDelayPacketsCv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiProtocolDelayPacketsCv : null;
+        public ConfigurationVariable[] SusiProtocolDelayPacketsCv => DecoderInternal is ISusi decoder ? decoder.SusiProtocolDelayPacketsCv : null;
 
-        public bool HasSusiProtocolDelayTransmission => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocolDelayTransmission : false;
+        public bool HasSusiProtocolDelayTransmission => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolDelayTransmission : false;
 
         public ushort SusiProtocolDelayTransmission
         {
             get => File.Behavior.SusiProtocolTransmissionDelay ?? 0;
-            set { File.Behavior.SusiProtocolTransmissionDelay = (byte)value; if (DecoderInternal is ISusi) (DecoderInternal as ISusi).SusiProtocolDelayTransmission = value; }
+            set { File.Behavior.SusiProtocolTransmissionDelay = (byte)value; if (DecoderInternal is ISusi decoder) decoder.SusiProtocolDelayTransmission = value; }
         }
 
-        public ushort SusiProtocolDelayTransmissionMaximum => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiProtocolDelayTransmissionMaximum : (ushort)0;
+        public ushort SusiProtocolDelayTransmissionMaximum => DecoderInternal is ISusi decoder ? decoder.SusiProtocolDelayTransmissionMaximum : (ushort)0;
 
-        public double SusiProtocolDelayTransmissionMultiplier => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiProtocolDelayTransmissionMultiplier : 1d;
+        public double SusiProtocolDelayTransmissionMultiplier => DecoderInternal is ISusi decoder ? decoder.SusiProtocolDelayTransmissionMultiplier : 1d;
 
-        public ConfigurationVariable[] SusiProtocolDelayTransmissionCv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiProtocolDelayTransmissionCv : null;
+        public ConfigurationVariable[] SusiProtocolDelayTransmissionCv => DecoderInternal is ISusi decoder ? decoder.SusiProtocolDelayTransmissionCv : null;
 
-        public bool HasSusiProtocolTimeoutResponse => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocolTimeoutResponse : false;
+        public bool HasSusiProtocolTimeoutResponse => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolTimeoutResponse : false;
 
         public ushort SusiProtocolTimeoutResponse
         {
             // An unset timeout reads as 1, whereas the other unset numeric settings read as 0.
             get => File.Behavior.SusiProtocolTransmissionTimeout ?? 1;
-            set { File.Behavior.SusiProtocolTransmissionTimeout = (byte)value; if (DecoderInternal is ISusi) (DecoderInternal as ISusi).SusiProtocolTimeoutResponse = value; }
+            set { File.Behavior.SusiProtocolTransmissionTimeout = (byte)value; if (DecoderInternal is ISusi decoder) decoder.SusiProtocolTimeoutResponse = value; }
         }
 
-        public ushort SusiProtocolTimeoutResponseMaximum => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiProtocolTimeoutResponseMaximum : (ushort)0;
+        public ushort SusiProtocolTimeoutResponseMaximum => DecoderInternal is ISusi decoder ? decoder.SusiProtocolTimeoutResponseMaximum : (ushort)0;
 
-        public double SusiProtocolTimeoutResponseMultiplier => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiProtocolTimeoutResponseMultiplier : 1d;
+        public double SusiProtocolTimeoutResponseMultiplier => DecoderInternal is ISusi decoder ? decoder.SusiProtocolTimeoutResponseMultiplier : 1d;
 
-        public ConfigurationVariable[] SusiProtocolTimeoutResponseCv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiProtocolTimeoutResponseCv : null;
+        public ConfigurationVariable[] SusiProtocolTimeoutResponseCv => DecoderInternal is ISusi decoder ? decoder.SusiProtocolTimeoutResponseCv : null;
 
-        public bool HasSusiProtocolClockSpeed => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocolClockSpeed : false;
+        public bool HasSusiProtocolClockSpeed => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolClockSpeed : false;
 
         public ushort SusiProtocolClockSpeed
         {
             get => File.Behavior.SusiProtocolClockSpeed ?? 0;
-            set { File.Behavior.SusiProtocolClockSpeed = (byte)value; if (DecoderInternal is ISusi) (DecoderInternal as ISusi).SusiProtocolClockSpeed = value; }
+            set { File.Behavior.SusiProtocolClockSpeed = (byte)value; if (DecoderInternal is ISusi decoder) decoder.SusiProtocolClockSpeed = value; }
         }
 
-        public ushort SusiProtocolClockSpeedMaximum => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiProtocolClockSpeedMaximum : (ushort)0;
+        public ushort SusiProtocolClockSpeedMaximum => DecoderInternal is ISusi decoder ? decoder.SusiProtocolClockSpeedMaximum : (ushort)0;
 
-        public double SusiProtocolClockSpeedMultiplier => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiProtocolClockSpeedMultiplier : 1d;
+        public double SusiProtocolClockSpeedMultiplier => DecoderInternal is ISusi decoder ? decoder.SusiProtocolClockSpeedMultiplier : 1d;
 
-        public ConfigurationVariable[] SusiProtocolClockSpeedCv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiProtocolClockSpeedCv : null;
+        public ConfigurationVariable[] SusiProtocolClockSpeedCv => DecoderInternal is ISusi decoder ? decoder.SusiProtocolClockSpeedCv : null;
 
-        public bool HasSusiProtocolSendSpeedTarget => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocolSendSpeedTarget : false;
+        public bool HasSusiProtocolSendSpeedTarget => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolSendSpeedTarget : false;
 
         /// <summary>
         /// Boolean send settings are written to the file first and then mirrored to the decoder
@@ -237,77 +237,77 @@ namespace PriteDor.Models.Implementions
         public bool IsSusiProtocolSendSpeedTarget
         {
             get => File.Behavior.SusiProtocolSendSpeedTarget ?? false;
-            set { File.Behavior.SusiProtocolSendSpeedTarget = value; if (DecoderInternal is ISusi) (DecoderInternal as ISusi).IsSusiProtocolSendSpeedTarget = value; }
+            set { File.Behavior.SusiProtocolSendSpeedTarget = value; if (DecoderInternal is ISusi decoder) decoder.IsSusiProtocolSendSpeedTarget = value; }
         }
 
-        public ConfigurationVariable[] IsSusiProtocolSendSpeedTargetCv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiProtocolSendSpeedTargetCv : null;
+        public ConfigurationVariable[] IsSusiProtocolSendSpeedTargetCv => DecoderInternal is ISusi decoder ? decoder.IsSusiProtocolSendSpeedTargetCv : null;
 
-        public bool HasSusiProtocolSendSpeedActual => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocolSendSpeedActual : false;
+        public bool HasSusiProtocolSendSpeedActual => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolSendSpeedActual : false;
 
         public bool IsSusiProtocolSendSpeedActual
         {
             get => File.Behavior.SusiProtocolSendSpeedActual ?? false;
-            set { File.Behavior.SusiProtocolSendSpeedActual = value; if (DecoderInternal is ISusi) (DecoderInternal as ISusi).IsSusiProtocolSendSpeedActual = value; }
+            set { File.Behavior.SusiProtocolSendSpeedActual = value; if (DecoderInternal is ISusi decoder) decoder.IsSusiProtocolSendSpeedActual = value; }
         }
 
-        public ConfigurationVariable[] IsSusiProtocolSendSpeedActualCv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiProtocolSendSpeedActualCv : null;
+        public ConfigurationVariable[] IsSusiProtocolSendSpeedActualCv => DecoderInternal is ISusi decoder ? decoder.IsSusiProtocolSendSpeedActualCv : null;
 
-        public bool HasSusiSettingsSendSpeedLegacyMode => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiSettingsSendSpeedLegacyMode : false;
+        public bool HasSusiSettingsSendSpeedLegacyMode => DecoderInternal is ISusi decoder ? decoder.HasSusiSettingsSendSpeedLegacyMode : false;
 
         public bool IsSusiSettingsSendSpeedLegacyMode
         {
             get => File.Behavior.IsSusiSettingsSendSpeedLegacyMode ?? false;
-            set { File.Behavior.IsSusiSettingsSendSpeedLegacyMode = value; if (DecoderInternal is ISusi) (DecoderInternal as ISusi).IsSusiSettingsSendSpeedLegacyMode = value; }
+            set { File.Behavior.IsSusiSettingsSendSpeedLegacyMode = value; if (DecoderInternal is ISusi decoder) decoder.IsSusiSettingsSendSpeedLegacyMode = value; }
         }
 
-        public ConfigurationVariable[] IsSusiSettingsSendSpeedLegacyModeCv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiSettingsSendSpeedLegacyModeCv : null;
+        public ConfigurationVariable[] IsSusiSettingsSendSpeedLegacyModeCv => DecoderInternal is ISusi decoder ? decoder.IsSusiSettingsSendSpeedLegacyModeCv : null;
 
-        public bool HasSusiProtocolSendLoad => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocolSendLoad : false;
+        public bool HasSusiProtocolSendLoad => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolSendLoad : false;
 
         public bool IsSusiProtocolSendLoad
         {
             get => File.Behavior.SusiProtocolSendLoad ?? false;
-            set { File.Behavior.SusiProtocolSendLoad = value; if (DecoderInternal is ISusi) (DecoderInternal as ISusi).IsSusiProtocolSendLoad = value; }
+            set { File.Behavior.SusiProtocolSendLoad = value; if (DecoderInternal is ISusi decoder) decoder.IsSusiProtocolSendLoad = value; }
         }
 
-        public ConfigurationVariable[] IsSusiProtocolSendLoadCv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiProtocolSendLoadCv : null;
+        public ConfigurationVariable[] IsSusiProtocolSendLoadCv => DecoderInternal is ISusi decoder ? decoder.IsSusiProtocolSendLoadCv : null;
 
-        public bool HasSusiProtocolSendFunctionGroup1 => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocolSendFunctionGroup1 : false;
+        public bool HasSusiProtocolSendFunctionGroup1 => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolSendFunctionGroup1 : false;
 
         public bool IsSusiProtocolSendFunctionGroup1
         {
             get => File.Behavior.SusiProtocolSendFunctionGroup1 ?? false;
-            set { File.Behavior.SusiProtocolSendFunctionGroup1 = value; if (DecoderInternal is ISusi) (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup1 = value; }
+            set { File.Behavior.SusiProtocolSendFunctionGroup1 = value; if (DecoderInternal is ISusi decoder) decoder.IsSusiProtocolSendFunctionGroup1 = value; }
         }
 
-        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup1Cv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup1Cv : null;
+        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup1Cv => DecoderInternal is ISusi decoder ? decoder.IsSusiProtocolSendFunctionGroup1Cv : null;
 
-        public bool HasSusiProtocolSendFunctionGroup2 => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocolSendFunctionGroup2 : false;
+        public bool HasSusiProtocolSendFunctionGroup2 => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolSendFunctionGroup2 : false;
 
         public bool IsSusiProtocolSendFunctionGroup2
         {
             get => File.Behavior.SusiProtocolSendFunctionGroup2 ?? false;
-            set { File.Behavior.SusiProtocolSendFunctionGroup2 = value; if (DecoderInternal is ISusi) (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup2 = value; }
+            set { File.Behavior.SusiProtocolSendFunctionGroup2 = value; if (DecoderInternal is ISusi decoder) decoder.IsSusiProtocolSendFunctionGroup2 = value; }
         }
 
-        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup2Cv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup2Cv : null;
+        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup2Cv => DecoderInternal is ISusi decoder ? decoder.IsSusiProtocolSendFunctionGroup2Cv : null;
 
-        public bool HasSusiProtocolSendFunctionGroup3 => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocolSendFunctionGroup3 : false;
+        public bool HasSusiProtocolSendFunctionGroup3 => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolSendFunctionGroup3 : false;
 
         public bool IsSusiProtocolSendFunctionGroup3
         {
             get => File.Behavior.SusiProtocolSendFunctionGroup3 ?? false;
-            set { File.Behavior.SusiProtocolSendFunctionGroup3 = value; if (DecoderInternal is ISusi) (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup3 = value; }
+            set { File.Behavior.SusiProtocolSendFunctionGroup3 = value; if (DecoderInternal is ISusi decoder) decoder.IsSusiProtocolSendFunctionGroup3 = value; }
         }
 
-        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup3Cv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup3Cv : null;
+        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup3Cv => DecoderInternal is ISusi decoder ? decoder.IsSusiProtocolSendFunctionGroup3Cv : null;
 
-        public bool HasSusiProtocolSendFunctionGroup4 => DecoderInternal is ISusi ? (DecoderInternal as ISusi).HasSusiProtocolSendFunctionGroup4 : false;
+        public bool HasSusiProtocolSendFunctionGroup4 => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolSendFunctionGroup4 : false;
 
         public bool IsSusiProtocolSendFunctionGroup4
         {
             get => File.Behavior.SusiProtocolSendFunctionGroup4 ?? false;
-            set { File.Behavior.SusiProtocolSendFunctionGroup4 = value; if (DecoderInternal is ISusi) (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup4 = value; }
+            set { File.Behavior.SusiProtocolSendFunctionGroup4 = value; if (DecoderInternal is ISusi decoder) decoder.IsSusiProtocolSendFunctionGroup4 = value; }
         }
     }
 }

@@ -34,72 +34,72 @@ namespace PriteDor.Models.Implementions
         /// setter writes the file first and then the decoder only if it is ISusi. The Cv arrays are
         /// null when there is no SUSI decoder, so callers must check for null.
         /// </summary>
-        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup4Cv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup4Cv : null;
+        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup4Cv => DecoderInternal is ISusi decoder ? decoder.IsSusiProtocolSendFunctionGroup4Cv : null;
 
         public bool HasSusiProtocolSendFunctionGroup5 => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolSendFunctionGroup5 : false;
         /// <summary>
         /// A missing value in the file reads as false, so an unset option and an explicit false
         /// look the same to the UI.
         /// </summary>
-        public bool IsSusiProtocolSendFunctionGroup5 { get => File.Behavior.SusiProtocolSendFunctionGroup5.GetValueOrDefault(); set { File.Behavior.SusiProtocolSendFunctionGroup5 = value; if (DecoderInternal is ISusi) { (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup5 = value; } } }
-        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup5Cv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup5Cv : null;
+        public bool IsSusiProtocolSendFunctionGroup5 { get => File.Behavior.SusiProtocolSendFunctionGroup5.GetValueOrDefault(); set { File.Behavior.SusiProtocolSendFunctionGroup5 = value; if (DecoderInternal is ISusi decoder) { decoder.IsSusiProtocolSendFunctionGroup5 = value; } } }
+        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup5Cv => DecoderInternal is ISusi decoder ? decoder.IsSusiProtocolSendFunctionGroup5Cv : null;
 
         public bool HasSusiProtocolSendFunctionGroup6 => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolSendFunctionGroup6 : false;
-        public bool IsSusiProtocolSendFunctionGroup6 { get => File.Behavior.SusiProtocolSendFunctionGroup6.GetValueOrDefault(); set { File.Behavior.SusiProtocolSendFunctionGroup6 = value; if (DecoderInternal is ISusi) { (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup6 = value; } } }
-        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup6Cv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup6Cv : null;
+        public bool IsSusiProtocolSendFunctionGroup6 { get => File.Behavior.SusiProtocolSendFunctionGroup6.GetValueOrDefault(); set { File.Behavior.SusiProtocolSendFunctionGroup6 = value; if (DecoderInternal is ISusi decoder) { decoder.IsSusiProtocolSendFunctionGroup6 = value; } } }
+        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup6Cv => DecoderInternal is ISusi decoder ? decoder.IsSusiProtocolSendFunctionGroup6Cv : null;
 
         public bool HasSusiProtocolSendFunctionGroup7 => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolSendFunctionGroup7 : false;
-        public bool IsSusiProtocolSendFunctionGroup7 { get => File.Behavior.SusiProtocolSendFunctionGroup7.GetValueOrDefault(); set { File.Behavior.SusiProtocolSendFunctionGroup7 = value; if (DecoderInternal is ISusi) { (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup7 = value; } } }
-        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup7Cv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup7Cv : null;
+        public bool IsSusiProtocolSendFunctionGroup7 { get => File.Behavior.SusiProtocolSendFunctionGroup7.GetValueOrDefault(); set { File.Behavior.SusiProtocolSendFunctionGroup7 = value; if (DecoderInternal is ISusi decoder) { decoder.IsSusiProtocolSendFunctionGroup7 = value; } } }
+        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup7Cv => DecoderInternal is ISusi decoder ? decoder.IsSusiProtocolSendFunctionGroup7Cv : null;
 
         public bool HasSusiProtocolSendFunctionGroup8 => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolSendFunctionGroup8 : false;
-        public bool IsSusiProtocolSendFunctionGroup8 { get => File.Behavior.SusiProtocolSendFunctionGroup8.GetValueOrDefault(); set { File.Behavior.SusiProtocolSendFunctionGroup8 = value; if (DecoderInternal is ISusi) { (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup8 = value; } } }
-        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup8Cv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup8Cv : null;
+        public bool IsSusiProtocolSendFunctionGroup8 { get => File.Behavior.SusiProtocolSendFunctionGroup8.GetValueOrDefault(); set { File.Behavior.SusiProtocolSendFunctionGroup8 = value; if (DecoderInternal is ISusi decoder) { decoder.IsSusiProtocolSendFunctionGroup8 = value; } } }
+        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup8Cv => DecoderInternal is ISusi decoder ? decoder.IsSusiProtocolSendFunctionGroup8Cv : null;
 
         public bool HasSusiProtocolSendFunctionGroup9 => DecoderInternal is ISusi decoder ? decoder.HasSusiProtocolSendFunctionGroup9 : false;
-        public bool IsSusiProtocolSendFunctionGroup9 { get => File.Behavior.SusiProtocolSendFunctionGroup9.GetValueOrDefault(); set { File.Behavior.SusiProtocolSendFunctionGroup9 = value; if (DecoderInternal is ISusi) { (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup9 = value; } } }
-        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup9Cv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiProtocolSendFunctionGroup9Cv : null;
+        public bool IsSusiProtocolSendFunctionGroup9 { get => File.Behavior.SusiProtocolSendFunctionGroup9.GetValueOrDefault(); set { File.Behavior.SusiProtocolSendFunctionGroup9 = value; if (DecoderInternal is ISusi decoder) { decoder.IsSusiProtocolSendFunctionGroup9 = value; } } }
+        public ConfigurationVariable[] IsSusiProtocolSendFunctionGroup9Cv => DecoderInternal is ISusi decoder ? decoder.IsSusiProtocolSendFunctionGroup9Cv : null;
 
         public bool HasSusiEvaluateStateWait => DecoderInternal is ISusi decoder ? decoder.HasSusiEvaluateStateWait : false;
-        public bool IsSusiEvaluateStateWait { get => File.Behavior.IsSusiEvaluateStateWait.GetValueOrDefault(); set { File.Behavior.IsSusiEvaluateStateWait = value; if (DecoderInternal is ISusi) { (DecoderInternal as ISusi).IsSusiEvaluateStateWait = value; } } }
-        public ConfigurationVariable[] IsSusiEvaluateStateWaitCv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiEvaluateStateWaitCv : null;
+        public bool IsSusiEvaluateStateWait { get => File.Behavior.IsSusiEvaluateStateWait.GetValueOrDefault(); set { File.Behavior.IsSusiEvaluateStateWait = value; if (DecoderInternal is ISusi decoder) { decoder.IsSusiEvaluateStateWait = value; } } }
+        public ConfigurationVariable[] IsSusiEvaluateStateWaitCv => DecoderInternal is ISusi decoder ? decoder.IsSusiEvaluateStateWaitCv : null;
 
         public bool HasSusiEvaluateStateSlow => DecoderInternal is ISusi decoder ? decoder.HasSusiEvaluateStateSlow : false;
-        public bool IsSusiEvaluateStateSlow { get => File.Behavior.IsSusiEvaluateStateSlow.GetValueOrDefault(); set { File.Behavior.IsSusiEvaluateStateSlow = value; if (DecoderInternal is ISusi) { (DecoderInternal as ISusi).IsSusiEvaluateStateSlow = value; } } }
-        public ConfigurationVariable[] IsSusiEvaluateStateSlowCv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiEvaluateStateSlowCv : null;
+        public bool IsSusiEvaluateStateSlow { get => File.Behavior.IsSusiEvaluateStateSlow.GetValueOrDefault(); set { File.Behavior.IsSusiEvaluateStateSlow = value; if (DecoderInternal is ISusi decoder) { decoder.IsSusiEvaluateStateSlow = value; } } }
+        public ConfigurationVariable[] IsSusiEvaluateStateSlowCv => DecoderInternal is ISusi decoder ? decoder.IsSusiEvaluateStateSlowCv : null;
 
         public bool HasSusiEvaluateStateHold => DecoderInternal is ISusi decoder ? decoder.HasSusiEvaluateStateHold : false;
-        public bool IsSusiEvaluateStateHold { get => File.Behavior.IsSusiEvaluateStateHold.GetValueOrDefault(); set { File.Behavior.IsSusiEvaluateStateHold = value; if (DecoderInternal is ISusi) { (DecoderInternal as ISusi).IsSusiEvaluateStateHold = value; } } }
-        public ConfigurationVariable[] IsSusiEvaluateStateHoldCv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiEvaluateStateHoldCv : null;
+        public bool IsSusiEvaluateStateHold { get => File.Behavior.IsSusiEvaluateStateHold.GetValueOrDefault(); set { File.Behavior.IsSusiEvaluateStateHold = value; if (DecoderInternal is ISusi decoder) { decoder.IsSusiEvaluateStateHold = value; } } }
+        public ConfigurationVariable[] IsSusiEvaluateStateHoldCv => DecoderInternal is ISusi decoder ? decoder.IsSusiEvaluateStateHoldCv : null;
 
         public bool HasSusiEvaluateStateStop => DecoderInternal is ISusi decoder ? decoder.HasSusiEvaluateStateStop : false;
-        public bool IsSusiEvaluateStateStop { get => File.Behavior.IsSusiEvaluateStateStop.GetValueOrDefault(); set { File.Behavior.IsSusiEvaluateStateStop = value; if (DecoderInternal is ISusi) { (DecoderInternal as ISusi).IsSusiEvaluateStateStop = value; } } }
-        public ConfigurationVariable[] IsSusiEvaluateStateStopCv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).IsSusiEvaluateStateStopCv : null;
+        public bool IsSusiEvaluateStateStop { get => File.Behavior.IsSusiEvaluateStateStop.GetValueOrDefault(); set { File.Behavior.IsSusiEvaluateStateStop = value; if (DecoderInternal is ISusi decoder) { decoder.IsSusiEvaluateStateStop = value; } } }
+        public ConfigurationVariable[] IsSusiEvaluateStateStopCv => DecoderInternal is ISusi decoder ? decoder.IsSusiEvaluateStateStopCv : null;
 
         public bool HasSusiStopFunctionImplementation => DecoderInternal is ISusi decoder ? decoder.HasSusiStopFunctionImplementation : false;
         /// <summary>
         /// A null stored value is shown as an empty string. The setter stores whatever it is given,
         /// including null.
         /// </summary>
-        public string SusiStopFunctionImplementation { get => File.Behavior.SusiStopFunctionImplementation ?? string.Empty; set { File.Behavior.SusiStopFunctionImplementation = value; if (DecoderInternal is ISusi) { (DecoderInternal as ISusi).SusiStopFunctionImplementation = value; } } }
+        public string SusiStopFunctionImplementation { get => File.Behavior.SusiStopFunctionImplementation ?? string.Empty; set { File.Behavior.SusiStopFunctionImplementation = value; if (DecoderInternal is ISusi decoder) { decoder.SusiStopFunctionImplementation = value; } } }
         /// <summary>
         /// With no SUSI decoder there are no options, so this returns an empty array rather than
         /// null.
         /// </summary>
-        public string[] SusiStopFunctionImplementationOptions => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiStopFunctionImplementationOptions : new string[0];
-        public ConfigurationVariable[] SusiStopFunctionImplementationCv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiStopFunctionImplementationCv : null;
+        public string[] SusiStopFunctionImplementationOptions => DecoderInternal is ISusi decoder ? decoder.SusiStopFunctionImplementationOptions : new string[0];
+        public ConfigurationVariable[] SusiStopFunctionImplementationCv => DecoderInternal is ISusi decoder ? decoder.SusiStopFunctionImplementationCv : null;
 
         public bool HasSusiStateReadInterval => DecoderInternal is ISusi decoder ? decoder.HasSusiStateReadInterval : false;
-        public ushort SusiStateReadInterval { get => File.Behavior.SusiStateReadInterval.GetValueOrDefault(); set { File.Behavior.SusiStateReadInterval = value; if (DecoderInternal is ISusi) { (DecoderInternal as ISusi).SusiStateReadInterval = value; } } }
+        public ushort SusiStateReadInterval { get => File.Behavior.SusiStateReadInterval.GetValueOrDefault(); set { File.Behavior.SusiStateReadInterval = value; if (DecoderInternal is ISusi decoder) { decoder.SusiStateReadInterval = value; } } }
         /// <summary>
         /// Without a SUSI decoder these fall back to maximum 1, multiplier 1 and offset 0. A raw
         /// value then shows unscaled, e.g. 1 * 1 + 0 = 1.
         /// </summary>
-        public ushort SusiStateReadIntervalMaximum => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiStateReadIntervalMaximum : (ushort)1;
-        public double SusiStateReadIntervalMultiplier => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiStateReadIntervalMultiplier : 1d;
-        public double SusiStateReadIntervalOffset => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiStateReadIntervalOffset : 0d;
+        public ushort SusiStateReadIntervalMaximum => DecoderInternal is ISusi decoder ? decoder.SusiStateReadIntervalMaximum : (ushort)1;
+        public double SusiStateReadIntervalMultiplier => DecoderInternal is ISusi decoder ? decoder.SusiStateReadIntervalMultiplier : 1d;
+        public double SusiStateReadIntervalOffset => DecoderInternal is ISusi decoder ? decoder.SusiStateReadIntervalOffset : 0d;
 
-        public ConfigurationVariable[] SusiStateReadIntervalCv => DecoderInternal is ISusi ? (DecoderInternal as ISusi).SusiStateReadIntervalCv : null;
+        public ConfigurationVariable[] SusiStateReadIntervalCv => DecoderInternal is ISusi decoder ? decoder.SusiStateReadIntervalCv : null;
 
         /// <summary>
         /// Inverted function keys are read from the file while no decoder is attached or while
