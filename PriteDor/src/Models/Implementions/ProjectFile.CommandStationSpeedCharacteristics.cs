@@ -48,12 +48,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IDcc))
+                if (!(DecoderInternal is IDcc decoder))
                 {
                     return 1;
                 }
 
-                return (DecoderInternal as IDcc).DccAckPulseLengthMultiplier;
+                return decoder.DccAckPulseLengthMultiplier;
             }
         }
         public ConfigurationVariable[] DccAckPulseLengthCv
@@ -105,12 +105,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IDcc))
+                if (!(DecoderInternal is IDcc decoder))
                 {
                     return default;
                 }
 
-                return (DecoderInternal as IDcc).UseDccProgAddress3Cv;
+                return decoder.UseDccProgAddress3Cv;
             }
         }
         public virtual void UseDccProgAddress3FactoryReset()
@@ -144,12 +144,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IDcc))
+                if (!(DecoderInternal is IDcc decoder))
                 {
                     return default;
                 }
 
-                return (DecoderInternal as IDcc).DccAcceptProgramingCommandWithoutRepeatCv;
+                return decoder.DccAcceptProgramingCommandWithoutRepeatCv;
             }
         }
         public virtual void DccAcceptProgramingCommandWithoutRepeatFactoryReset()
@@ -162,12 +162,12 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // Without the command-station interface the option is reported as absent.
-                if (!(DecoderInternal is IDccCommandStationImprovments))
+                if (!(DecoderInternal is IDccCommandStationImprovments decoder))
                 {
                     return false;
                 }
 
-                return (DecoderInternal as IDccCommandStationImprovments).HasNceAcceptDcc28StopAtDcc128Mode;
+                return decoder.HasNceAcceptDcc28StopAtDcc128Mode;
             }
         }
         public bool NceAcceptDcc28StopAtDcc128Mode
@@ -189,12 +189,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IDccCommandStationImprovments))
+                if (!(DecoderInternal is IDccCommandStationImprovments decoder))
                 {
                     return default;
                 }
 
-                return (DecoderInternal as IDccCommandStationImprovments).NceAcceptDcc28StopAtDcc128ModeCv;
+                return decoder.NceAcceptDcc28StopAtDcc128ModeCv;
             }
         }
         /// <summary>
@@ -210,12 +210,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IDccCommandStationImprovments))
+                if (!(DecoderInternal is IDccCommandStationImprovments decoder))
                 {
                     return false;
                 }
 
-                return (DecoderInternal as IDccCommandStationImprovments).HasNceDccLegacyCommandRegistrymodeAndPagedMode;
+                return decoder.HasNceDccLegacyCommandRegistrymodeAndPagedMode;
             }
         }
         public bool NceDccLegacyCommandRegistrymodeAndPagedMode
@@ -237,12 +237,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IDccCommandStationImprovments))
+                if (!(DecoderInternal is IDccCommandStationImprovments decoder))
                 {
                     return default;
                 }
 
-                return (DecoderInternal as IDccCommandStationImprovments).NceDccLegacyCommandRegistrymodeAndPagedModeCv;
+                return decoder.NceDccLegacyCommandRegistrymodeAndPagedModeCv;
             }
         }
         /// <summary>
@@ -283,12 +283,12 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // Returns null when no engine decoder is attached.
-                if (!(DecoderInternal is IEngineBase))
+                if (!(DecoderInternal is IEngineBase decoder))
                 {
                     return default;
                 }
 
-                return (DecoderInternal as IEngineBase).UsedInternalSpeedCharacteristicsCv;
+                return decoder.UsedInternalSpeedCharacteristicsCv;
             }
         }
         public virtual void UsedInternalSpeedCharacteristicsFactoryReset()
@@ -330,12 +330,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IEngineBase))
+                if (!(DecoderInternal is IEngineBase decoder))
                 {
                     return default;
                 }
 
-                return (DecoderInternal as IEngineBase).UseExtendedSpeedCharacteristicsCv;
+                return decoder.UseExtendedSpeedCharacteristicsCv;
             }
         }
         /// <summary>
@@ -386,24 +386,24 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IEngineBase))
+                if (!(DecoderInternal is IEngineBase decoder))
                 {
                     return 255u;
                 }
 
-                return (DecoderInternal as IEngineBase).SpeedTrimForwardMaximum;
+                return decoder.SpeedTrimForwardMaximum;
             }
         }
         public ConfigurationVariable[] SpeedTrimForwardCv
         {
             get
             {
-                if (!(DecoderInternal is IEngineBase))
+                if (!(DecoderInternal is IEngineBase decoder))
                 {
                     return default;
                 }
 
-                return (DecoderInternal as IEngineBase).SpeedTrimForwardCv;
+                return decoder.SpeedTrimForwardCv;
             }
         }
         /// <summary>
@@ -440,37 +440,37 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IEngineBase))
+                if (!(DecoderInternal is IEngineBase decoder))
                 {
                     // Same percent scaling as the forward trim: 255 × 0.3922 ≈ 100.
                     return 0.3922;
                 }
 
-                return (DecoderInternal as IEngineBase).SpeedTrimReverseMultiplier;
+                return decoder.SpeedTrimReverseMultiplier;
             }
         }
         public uint SpeedTrimReverseMaximum
         {
             get
             {
-                if (!(DecoderInternal is IEngineBase))
+                if (!(DecoderInternal is IEngineBase decoder))
                 {
                     return 255u;
                 }
 
-                return (DecoderInternal as IEngineBase).SpeedTrimReverseMaximum;
+                return decoder.SpeedTrimReverseMaximum;
             }
         }
         public ConfigurationVariable[] SpeedTrimReverseCv
         {
             get
             {
-                if (!(DecoderInternal is IEngineBase))
+                if (!(DecoderInternal is IEngineBase decoder))
                 {
                     return default;
                 }
 
-                return (DecoderInternal as IEngineBase).SpeedTrimReverseCv;
+                return decoder.SpeedTrimReverseCv;
             }
         }
         /// <summary>
@@ -536,12 +536,12 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // Returns null when no control-theory decoder is attached.
-                if (!(DecoderInternal is IBaseControlTheory))
+                if (!(DecoderInternal is IBaseControlTheory decoder))
                 {
                     return default;
                 }
 
-                return (DecoderInternal as IBaseControlTheory).KickPulseCv;
+                return decoder.KickPulseCv;
             }
         }
         /// <summary>
@@ -595,24 +595,24 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IEngineBase))
+                if (!(DecoderInternal is IEngineBase decoder))
                 {
                     return 255u;
                 }
 
-                return (DecoderInternal as IEngineBase).WaitTimeOnDirectionChangeMaximum;
+                return decoder.WaitTimeOnDirectionChangeMaximum;
             }
         }
         public ConfigurationVariable[] WaitTimeOnDirectionChangeCv
         {
             get
             {
-                if (!(DecoderInternal is IEngineBase))
+                if (!(DecoderInternal is IEngineBase decoder))
                 {
                     return default;
                 }
 
-                return (DecoderInternal as IEngineBase).WaitTimeOnDirectionChangeCv;
+                return decoder.WaitTimeOnDirectionChangeCv;
             }
         }
         /// <summary>
@@ -627,26 +627,26 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IEngineBase))
+                if (!(DecoderInternal is IEngineBase decoder))
                 {
                     // Same fallback scaling as the speed trims, so step 28 at 255 shows as about
                     // 100.
                     return 0.3922;
                 }
 
-                return (DecoderInternal as IEngineBase).SpeedStepsMultiplier;
+                return decoder.SpeedStepsMultiplier;
             }
         }
         public uint SpeedStepsMaximum
         {
             get
             {
-                if (!(DecoderInternal is IEngineBase))
+                if (!(DecoderInternal is IEngineBase decoder))
                 {
                     return 255;
                 }
 
-                return (DecoderInternal as IEngineBase).SpeedStepsMaximum;
+                return decoder.SpeedStepsMaximum;
             }
         }
         /// <summary>

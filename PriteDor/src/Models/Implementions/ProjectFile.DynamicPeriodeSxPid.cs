@@ -458,12 +458,12 @@ namespace PriteDor.Models.Implementions
                 // Null means no decoder is attached, or the attached one lacks IDynamicPeriode.
                 // Callers of every CV array property here must handle null rather than an empty
                 // array.
-                if(!(DecoderInternal as IDynamicPeriode != null))
+                if(!(DecoderInternal is IDynamicPeriode decoder))
                 {
                     return null;
                 }
 
-                return (DecoderInternal as IDynamicPeriode).IsControlTheoryDynamicPeriodeEnabledCv;
+                return decoder.IsControlTheoryDynamicPeriodeEnabledCv;
             }
         }
 
@@ -474,12 +474,12 @@ namespace PriteDor.Models.Implementions
         {
             get 
             {
-                if (!(DecoderInternal as IDynamicPeriode != null))
+                if (!(DecoderInternal is IDynamicPeriode decoder))
                 {
                     return null;
                 }
 
-                return (DecoderInternal as IDynamicPeriode).ControlTheoryDynamicPeriodeDurationCv;
+                return decoder.ControlTheoryDynamicPeriodeDurationCv;
             }
         }
 
@@ -508,14 +508,14 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IDynamicPeriode != null))
+                if (!(DecoderInternal is IDynamicPeriode decoder))
                 {
                     // A multiplier of 1 means the stored CV value equals the real-world value. For
                     // example, a CV of 40 shows as 40.
                     return 1;
                 }
 
-                return (DecoderInternal as IDynamicPeriode).ControlTheoryDynamicPeriodeDurationMultiplier;
+                return decoder.ControlTheoryDynamicPeriodeDurationMultiplier;
             }
         }
 
@@ -526,12 +526,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IDynamicPeriode != null))
+                if (!(DecoderInternal is IDynamicPeriode decoder))
                 {
                     return null;
                 }
 
-                return (DecoderInternal as IDynamicPeriode).IsControlTheoryDynamicPeriodeSpeedDependentEnabledCv;
+                return decoder.IsControlTheoryDynamicPeriodeSpeedDependentEnabledCv;
             }
         }
 
@@ -542,12 +542,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IDynamicPeriode != null))
+                if (!(DecoderInternal is IDynamicPeriode decoder))
                 {
                     return null;
                 }
 
-                return (DecoderInternal as IDynamicPeriode).ControlTheoryDynamicPeriodeMinimumSpeedCv;
+                return decoder.ControlTheoryDynamicPeriodeMinimumSpeedCv;
             }
         }
 
@@ -558,12 +558,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IDynamicPeriode != null))
+                if (!(DecoderInternal is IDynamicPeriode decoder))
                 {
                     return 255;
                 }
 
-                return (DecoderInternal as IDynamicPeriode).ControlTheoryDynamicPeriodeMinimumSpeedMaximum;
+                return decoder.ControlTheoryDynamicPeriodeMinimumSpeedMaximum;
             }
         }
 
@@ -574,12 +574,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IDynamicPeriode != null))
+                if (!(DecoderInternal is IDynamicPeriode decoder))
                 {
                     return 1;
                 }
 
-                return (DecoderInternal as IDynamicPeriode).ControlTheoryDynamicPeriodeMinimumSpeedMultiplier;
+                return decoder.ControlTheoryDynamicPeriodeMinimumSpeedMultiplier;
             }
         }
 
@@ -590,12 +590,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IDynamicPeriode != null))
+                if (!(DecoderInternal is IDynamicPeriode decoder))
                 {
                     return null;
                 }
 
-                return (DecoderInternal as IDynamicPeriode).ControlTheoryDynamicPeriodeMaximumSpeedCv;
+                return decoder.ControlTheoryDynamicPeriodeMaximumSpeedCv;
             }
         }
 
@@ -606,12 +606,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IDynamicPeriode != null))
+                if (!(DecoderInternal is IDynamicPeriode decoder))
                 {
                     return 255;
                 }
 
-                return (DecoderInternal as IDynamicPeriode).ControlTheoryDynamicPeriodeMaximumSpeedMaximum;
+                return decoder.ControlTheoryDynamicPeriodeMaximumSpeedMaximum;
             }
         }
 
@@ -622,12 +622,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IDynamicPeriode != null))
+                if (!(DecoderInternal is IDynamicPeriode decoder))
                 {
                     return 1;
                 }
 
-                return (DecoderInternal as IDynamicPeriode).ControlTheoryDynamicPeriodeMaximumSpeedMultiplier;
+                return decoder.ControlTheoryDynamicPeriodeMaximumSpeedMultiplier;
             }
         }
 
@@ -638,12 +638,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IDynamicPeriode != null))
+                if (!(DecoderInternal is IDynamicPeriode decoder))
                 {
                     return null;
                 }
 
-                return (DecoderInternal as IDynamicPeriode).ControlTheoryDynamicPeriodeMaximumDurationCv;
+                return decoder.ControlTheoryDynamicPeriodeMaximumDurationCv;
             }
         }
 
@@ -654,12 +654,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IDynamicPeriode != null))
+                if (!(DecoderInternal is IDynamicPeriode decoder))
                 {
                     return 255;
                 }
 
-                return (DecoderInternal as IDynamicPeriode).ControlTheoryDynamicPeriodeMaximumDurationMaximum;
+                return decoder.ControlTheoryDynamicPeriodeMaximumDurationMaximum;
             }
         }
 
@@ -670,12 +670,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IDynamicPeriode != null))
+                if (!(DecoderInternal is IDynamicPeriode decoder))
                 {
                     return 1;
                 }
 
-                return (DecoderInternal as IDynamicPeriode).ControlTheoryDynamicPeriodeMaximumDurationMultiplier;
+                return decoder.ControlTheoryDynamicPeriodeMaximumDurationMultiplier;
             }
         }
 
@@ -696,12 +696,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as ISX != null))
+                if (!(DecoderInternal is ISX decoder))
                 {
                     return null;
                 }
 
-                return (DecoderInternal as ISX).IsControlTheorySXEnabledCv;
+                return decoder.IsControlTheorySXEnabledCv;
             }
         }
 
@@ -712,12 +712,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as ISX != null))
+                if (!(DecoderInternal is ISX decoder))
                 {
                     return null;
                 }
 
-                return (DecoderInternal as ISX).ControlTheorySXConstantPlusCv;
+                return decoder.ControlTheorySXConstantPlusCv;
             }
         }
 
@@ -728,12 +728,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as ISX != null))
+                if (!(DecoderInternal is ISX decoder))
                 {
                     return null;
                 }
 
-                return (DecoderInternal as ISX).ControlTheorySXConstantMinusCv;
+                return decoder.ControlTheorySXConstantMinusCv;
             }
         }
 
@@ -744,12 +744,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as ISX != null))
+                if (!(DecoderInternal is ISX decoder))
                 {
                     return 255;
                 }
 
-                return (DecoderInternal as ISX).ControlTheorySXConstantPlusMaximum;
+                return decoder.ControlTheorySXConstantPlusMaximum;
             }
         }
 
@@ -760,12 +760,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as ISX != null))
+                if (!(DecoderInternal is ISX decoder))
                 {
                     return 255;
                 }
 
-                return (DecoderInternal as ISX).ControlTheorySXConstantMinusMaximum;
+                return decoder.ControlTheorySXConstantMinusMaximum;
             }
         }
 
@@ -786,12 +786,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IPID != null))
+                if (!(DecoderInternal is IPID decoder))
                 {
                     return null;
                 }
 
-                return (DecoderInternal as IPID).IsControlTheoryPIDEnabledCv;
+                return decoder.IsControlTheoryPIDEnabledCv;
             }
         }
 
@@ -802,12 +802,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IPID != null))
+                if (!(DecoderInternal is IPID decoder))
                 {
                     return null;
                 }
 
-                return (DecoderInternal as IPID).ControlTheoryPIDConstantPCv;
+                return decoder.ControlTheoryPIDConstantPCv;
             }
         }
 
@@ -818,12 +818,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IPID != null))
+                if (!(DecoderInternal is IPID decoder))
                 {
                     return 255;
                 }
 
-                return (DecoderInternal as IPID).ControlTheoryPIDConstantPMaximum;
+                return decoder.ControlTheoryPIDConstantPMaximum;
             }
         }
 
@@ -834,12 +834,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IPID != null))
+                if (!(DecoderInternal is IPID decoder))
                 {
                     return null;
                 }
 
-                return (DecoderInternal as IPID).ControlTheoryPIDConstantICv;
+                return decoder.ControlTheoryPIDConstantICv;
             }
         }
 
@@ -850,12 +850,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IPID != null))
+                if (!(DecoderInternal is IPID decoder))
                 {
                     return 255;
                 }
 
-                return (DecoderInternal as IPID).ControlTheoryPIDConstantIMaximum;
+                return decoder.ControlTheoryPIDConstantIMaximum;
             }
         }
 
@@ -866,12 +866,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IPID != null))
+                if (!(DecoderInternal is IPID decoder))
                 {
                     return null;
                 }
 
-                return (DecoderInternal as IPID).ControlTheoryPIDConstantDCv;
+                return decoder.ControlTheoryPIDConstantDCv;
             }
         }
 
@@ -882,12 +882,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IPID != null))
+                if (!(DecoderInternal is IPID decoder))
                 {
                     return 255;
                 }
 
-                return (DecoderInternal as IPID).ControlTheoryPIDConstantDMaximum;
+                return decoder.ControlTheoryPIDConstantDMaximum;
             }
         }
 
@@ -899,12 +899,12 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // With no decoder, or one without ILissy, Lissy is reported as unsupported.
-                if (!(DecoderInternal as ILissy != null))
+                if (!(DecoderInternal is ILissy decoder))
                 {
                     return false;
                 }
 
-                return (DecoderInternal as ILissy).HasLissy;
+                return decoder.HasLissy;
             }
         }
 
@@ -924,9 +924,9 @@ namespace PriteDor.Models.Implementions
                 // even if the decoder write throws.
                 File.Behavior.Lissy = value ? (byte?)1 : null;
 
-                if (DecoderInternal as ILissy != null)
+                if (DecoderInternal is ILissy decoder)
                 {
-                    (DecoderInternal as ILissy).IsLissyEnabled = value;
+                    decoder.IsLissyEnabled = value;
                 }
             }
         }

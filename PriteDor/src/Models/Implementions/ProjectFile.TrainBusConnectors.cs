@@ -394,11 +394,11 @@ namespace PriteDor.Models.Implementions
                 // Capability flags are read from the decoder and are false when the decoder does
                 // not implement IConnectors. Stored settings, in contrast, come from the project
                 // file.
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return false;
                 }
-                return ((IConnectors)DecoderInternal).HasConnectors;
+                return decoder.HasConnectors;
             }
         }
         public IConnector[] GetConnectors()
@@ -460,11 +460,11 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return false;
                 }
-                return ((IConnectors)DecoderInternal).HasConnectorsLogicalSeparateConfiguration;
+                return decoder.HasConnectorsLogicalSeparateConfiguration;
             }
         }
         public bool HasExtendedBlinkGenerators
@@ -472,22 +472,22 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // Reported as false when the decoder has no extended blink generator support.
-                if (!(DecoderInternal is IExtendedBlinkGenerators))
+                if (!(DecoderInternal is IExtendedBlinkGenerators decoder))
                 {
                     return false;
                 }
-                return ((IExtendedBlinkGenerators)DecoderInternal).HasExtendedBlinkGenerators;
+                return decoder.HasExtendedBlinkGenerators;
             }
         }
         public bool HasBlinkGeneratorSpeed
         {
             get
             {
-                if (!(DecoderInternal is IExtendedBlinkGenerators))
+                if (!(DecoderInternal is IExtendedBlinkGenerators decoder))
                 {
                     return false;
                 }
-                return ((IExtendedBlinkGenerators)DecoderInternal).HasBlinkGeneratorSpeed;
+                return decoder.HasBlinkGeneratorSpeed;
             }
         }
         public byte BlinkGeneratorSpeed
@@ -521,37 +521,37 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IExtendedBlinkGenerators))
+                if (!(DecoderInternal is IExtendedBlinkGenerators decoder))
                 {
                     return null;
                 }
-                return ((IExtendedBlinkGenerators)DecoderInternal).BlinkGeneratorSpeedCv;
+                return decoder.BlinkGeneratorSpeedCv;
             }
         }
         public double BlinkGeneratorSpeedMultiplier
         {
             get
             {
-                if (!(DecoderInternal is IExtendedBlinkGenerators))
+                if (!(DecoderInternal is IExtendedBlinkGenerators decoder))
                 {
                     // Without extended blink generator support, the scale is 0.064 per step. For
                     // example, the default 15 gives 15 × 0.064 = 0.96.
                     return 0.064;
                 }
-                return ((IExtendedBlinkGenerators)DecoderInternal).BlinkGeneratorSpeedMultiplier;
+                return decoder.BlinkGeneratorSpeedMultiplier;
             }
         }
         public uint BlinkGeneratorSpeedMaximum
         {
             get
             {
-                if (!(DecoderInternal is IExtendedBlinkGenerators))
+                if (!(DecoderInternal is IExtendedBlinkGenerators decoder))
                 {
                     // Without extended blink generator support, the whole byte range up to 255 is
                     // allowed.
                     return byte.MaxValue;
                 }
-                return ((IExtendedBlinkGenerators)DecoderInternal).BlinkGeneratorSpeedMaximum;
+                return decoder.BlinkGeneratorSpeedMaximum;
             }
         }
         public IExtendedBlinkGenerator[] GetBlinkGenerators()
@@ -585,22 +585,22 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return false;
                 }
-                return ((IConnectors)DecoderInternal).CanUseHighPwmFrequency;
+                return decoder.CanUseHighPwmFrequency;
             }
         }
         public string UseHighPwmFrequencyText
         {
             get
             {
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return string.Empty;
                 }
-                return ((IConnectors)DecoderInternal).UseHighPwmFrequencyText;
+                return decoder.UseHighPwmFrequencyText;
             }
         }
         public bool UseHighPwmFrequency
@@ -625,22 +625,22 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return null;
                 }
-                return ((IConnectors)DecoderInternal).UseHighPwmFrequencyCv;
+                return decoder.UseHighPwmFrequencyCv;
             }
         }
         public bool CanInterchangeFrontRearLights
         {
             get
             {
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return false;
                 }
-                return ((IConnectors)DecoderInternal).CanInterchangeFrontRearLights;
+                return decoder.CanInterchangeFrontRearLights;
             }
         }
         public bool AreFrontRearLightsInterchanged
@@ -665,22 +665,22 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return null;
                 }
-                return ((IConnectors)DecoderInternal).AreFrontRearLightsInterchangedCv;
+                return decoder.AreFrontRearLightsInterchangedCv;
             }
         }
         public bool HasAux8
         {
             get
             {
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return false;
                 }
-                return ((IConnectors)DecoderInternal).HasAux8;
+                return decoder.HasAux8;
             }
         }
         public bool UseAux8ConnectorForLogicOutput
@@ -717,11 +717,11 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return false;
                 }
-                return ((IConnectors)DecoderInternal).CanUseSusiConnectorsAsLogicOutputs;
+                return decoder.CanUseSusiConnectorsAsLogicOutputs;
             }
         }
         public bool UseSusiConnectorsAsLogicOutputs
@@ -750,22 +750,22 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return null;
                 }
-                return ((IConnectors)DecoderInternal).UseSusiConnectorsAsLogicOutputsCv;
+                return decoder.UseSusiConnectorsAsLogicOutputsCv;
             }
         }
         public bool CanUseSusiConnectorsAsLogicInputs
         {
             get
             {
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return false;
                 }
-                return ((IConnectors)DecoderInternal).CanUseSusiConnectorsAsLogicInputs;
+                return decoder.CanUseSusiConnectorsAsLogicInputs;
             }
         }
         public bool UseSusiConnectorsAsLogicInputs
@@ -790,22 +790,22 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return null;
                 }
-                return ((IConnectors)DecoderInternal).SusiConnectorsAsLogicInputsCv;
+                return decoder.SusiConnectorsAsLogicInputsCv;
             }
         }
         public bool CanUseSusiConnectorsAsServos
         {
             get
             {
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return false;
                 }
-                return ((IConnectors)DecoderInternal).CanUseSusiConnectorsAsServos;
+                return decoder.CanUseSusiConnectorsAsServos;
             }
         }
         public bool UseSusiConnectorsAsServos
@@ -830,22 +830,22 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return null;
                 }
-                return ((IConnectors)DecoderInternal).UseSusiConnectorsAsServosCv;
+                return decoder.UseSusiConnectorsAsServosCv;
             }
         }
         public bool HasSmokeUnitCalibrationWheelTrigger
         {
             get
             {
-                if (!(DecoderInternal is IConnectors))
+                if (!(DecoderInternal is IConnectors decoder))
                 {
                     return false;
                 }
-                return ((IConnectors)DecoderInternal).HasSmokeUnitCalibrationWheelTrigger;
+                return decoder.HasSmokeUnitCalibrationWheelTrigger;
             }
         }
         public byte SmokeUnitCalibrationWheelTrigger
