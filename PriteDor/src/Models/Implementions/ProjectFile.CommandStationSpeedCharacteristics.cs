@@ -35,13 +35,13 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IDcc))
+                if (!(DecoderInternal is IDcc decoder))
                 {
                     // Without a DCC decoder the limit is the full byte range.
                     return 255;
                 }
 
-                return (DecoderInternal as IDcc).DccAckPulseLengthMaximum;
+                return decoder.DccAckPulseLengthMaximum;
             }
         }
         public double DccAckPulseLengthMultiplier
@@ -60,14 +60,14 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IDcc))
+                if (!(DecoderInternal is IDcc decoder))
                 {
                     // Returns null, not an empty array, when no DCC decoder is attached, so
                     // callers must check for null.
                     return default;
                 }
 
-                return (DecoderInternal as IDcc).DccAckPulseLengthCv;
+                return decoder.DccAckPulseLengthCv;
             }
         }
         public virtual void DccAckPulseLengthFactoryReset()
@@ -372,14 +372,14 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IEngineBase))
+                if (!(DecoderInternal is IEngineBase decoder))
                 {
                     // Without an engine decoder 0.3922 scales the byte range to percent: 255 ×
                     // 0.3922 ≈ 100.
                     return 0.3922;
                 }
 
-                return (DecoderInternal as IEngineBase).SpeedTrimForwardMultiplier;
+                return decoder.SpeedTrimForwardMultiplier;
             }
         }
         public uint SpeedTrimForwardMaximum
@@ -509,26 +509,26 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IBaseControlTheory))
+                if (!(DecoderInternal is IBaseControlTheory decoder))
                 {
                     // Without a control-theory decoder one raw step is shown as one unit.
                     return 1;
                 }
 
-                return (DecoderInternal as IBaseControlTheory).KickPulseMultiplier;
+                return decoder.KickPulseMultiplier;
             }
         }
         public uint KickPulseMaximum
         {
             get
             {
-                if (!(DecoderInternal is IBaseControlTheory))
+                if (!(DecoderInternal is IBaseControlTheory decoder))
                 {
                     // Without a control-theory decoder the limit is the full byte range.
                     return 255u;
                 }
 
-                return (DecoderInternal as IBaseControlTheory).KickPulseMaximum;
+                return decoder.KickPulseMaximum;
             }
         }
         public ConfigurationVariable[] KickPulseCv
@@ -581,14 +581,14 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal is IEngineBase))
+                if (!(DecoderInternal is IEngineBase decoder))
                 {
                     // Without an engine decoder each raw step counts as 0.01; for example the
                     // default 50 gives 0.5.
                     return 0.01;
                 }
 
-                return (DecoderInternal as IEngineBase).WaitTimeOnDirectionChangeMultiplier;
+                return decoder.WaitTimeOnDirectionChangeMultiplier;
             }
         }
         public uint WaitTimeOnDirectionChangeMaximum

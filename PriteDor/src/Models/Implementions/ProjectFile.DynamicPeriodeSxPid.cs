@@ -490,14 +490,14 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (!(DecoderInternal as IDynamicPeriode != null))
+                if (!(DecoderInternal is IDynamicPeriode decoder))
                 {
                     // Without a decoder that provides its own limit, the full byte range 0 to 255
                     // is offered.
                     return 255;
                 }
 
-                return (DecoderInternal as IDynamicPeriode).ControlTheoryDynamicPeriodeDurationMaximum;
+                return decoder.ControlTheoryDynamicPeriodeDurationMaximum;
             }
         }
 

@@ -26,12 +26,12 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public void DirectCurrentMinimumVoltageSoundFactoryReset()
         {
-            if (DecoderInternal is IEngineDirectCurrent)
+            if (DecoderInternal is IEngineDirectCurrent decoder)
             {
-                (DecoderInternal as IEngineDirectCurrent).DirectCurrentMinimumVoltageSoundFactoryReset();
+                decoder.DirectCurrentMinimumVoltageSoundFactoryReset();
                 // The reset is followed by a read-back, so the stored value takes the decoder's
                 // default and not the file's old value.
-                DirectCurrentMinimumVoltageSound = (DecoderInternal as IEngineDirectCurrent).DirectCurrentMinimumVoltageSound;
+                DirectCurrentMinimumVoltageSound = decoder.DirectCurrentMinimumVoltageSound;
             }
         }
 
@@ -50,13 +50,13 @@ namespace PriteDor.Models.Implementions
         public ConfigurationVariable[] DirectCurrentMaximumVoltageCv => (DecoderInternal is IEngineDirectCurrent decoder ? decoder.DirectCurrentMaximumVoltageCv : null);
         public void DirectCurrentMaximumVoltageFactoryReset()
         {
-            if (DecoderInternal is IEngineDirectCurrent)
+            if (DecoderInternal is IEngineDirectCurrent decoder)
             {
-                (DecoderInternal as IEngineDirectCurrent).DirectCurrentMaximumVoltageFactoryReset();
+                decoder.DirectCurrentMaximumVoltageFactoryReset();
                 // The decoder restores its own default first, and that default is then read back
                 // through this setter. The setter stores it in the file and sends it to the
                 // decoder again, so the file matches the decoder after a reset.
-                DirectCurrentMaximumVoltage = (DecoderInternal as IEngineDirectCurrent).DirectCurrentMaximumVoltage;
+                DirectCurrentMaximumVoltage = decoder.DirectCurrentMaximumVoltage;
             }
         }
 
@@ -69,12 +69,12 @@ namespace PriteDor.Models.Implementions
         public ConfigurationVariable[] DirectCurrentHystereseCv => (DecoderInternal is IEngineDirectCurrent decoder ? decoder.DirectCurrentHystereseCv : null);
         public void DirectCurrentHystereseFactoryReset()
         {
-            if (DecoderInternal is IEngineDirectCurrent)
+            if (DecoderInternal is IEngineDirectCurrent decoder)
             {
-                (DecoderInternal as IEngineDirectCurrent).DirectCurrentHystereseFactoryReset();
+                decoder.DirectCurrentHystereseFactoryReset();
                 // Same read-back as the other resets: the decoder default passes through the
                 // setter into the file.
-                DirectCurrentHysterese = (DecoderInternal as IEngineDirectCurrent).DirectCurrentHysterese;
+                DirectCurrentHysterese = decoder.DirectCurrentHysterese;
             }
         }
 
@@ -88,12 +88,12 @@ namespace PriteDor.Models.Implementions
         public ConfigurationVariable[] DirectCurrentMaximumSpeedCv => (DecoderInternal is IEngineDirectCurrent decoder ? decoder.DirectCurrentMaximumSpeedCv : null);
         public void DirectCurrentMaximumSpeedFactoryReset()
         {
-            if (DecoderInternal is IEngineDirectCurrent)
+            if (DecoderInternal is IEngineDirectCurrent decoder)
             {
-                (DecoderInternal as IEngineDirectCurrent).DirectCurrentMaximumSpeedFactoryReset();
+                decoder.DirectCurrentMaximumSpeedFactoryReset();
                 // Same read-back as the other resets: the decoder default passes through the
                 // setter into the file.
-                DirectCurrentMaximumSpeed = (DecoderInternal as IEngineDirectCurrent).DirectCurrentMaximumSpeed;
+                DirectCurrentMaximumSpeed = decoder.DirectCurrentMaximumSpeed;
             }
         }
 
@@ -179,9 +179,9 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public void ToggleFunctionKey(IFunctionKey functionKey1, IFunctionKey functionKey2)
         {
-            if (DecoderInternal is IFunctionKeys)
+            if (DecoderInternal is IFunctionKeys decoder)
             {
-                (DecoderInternal as IFunctionKeys).ToggleFunctionKey(functionKey1, functionKey2);
+                decoder.ToggleFunctionKey(functionKey1, functionKey2);
                 // Swapping keys on the decoder changes both the key descriptions and the mapping.
                 // Both are copied back so the file describes the decoder after the swap.
                 StoreDecoderFunctionKeysToProjectFile();

@@ -154,45 +154,45 @@ namespace PriteDor.Models.Implementions
                 decoder.SoundSpeedStepsFactoryReset();
 
                 SetFileBehaviorSoundSpeedStep(0, decoder.SoundSpeedStep1);
-                SetFileBehaviorSoundSpeedStep(1, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep2);
-                SetFileBehaviorSoundSpeedStep(2, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep3);
-                SetFileBehaviorSoundSpeedStep(3, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep4);
-                SetFileBehaviorSoundSpeedStep(4, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep5);
-                SetFileBehaviorSoundSpeedStep(5, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep6);
-                SetFileBehaviorSoundSpeedStep(6, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep7);
-                SetFileBehaviorSoundSpeedStep(7, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep8);
-                SetFileBehaviorSoundSpeedStep(8, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep9);
-                SetFileBehaviorSoundSpeedStep(9, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep10);
-                SetFileBehaviorSoundSpeedStep(10, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep11);
-                SetFileBehaviorSoundSpeedStep(11, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep12);
-                SetFileBehaviorSoundSpeedStep(12, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep13);
-                SetFileBehaviorSoundSpeedStep(13, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep14);
-                SetFileBehaviorSoundSpeedStep(14, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep15);
-                SetFileBehaviorSoundSpeedStep(15, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep16);
-                SetFileBehaviorSoundSpeedStep(16, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep17);
-                SetFileBehaviorSoundSpeedStep(17, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep18);
-                SetFileBehaviorSoundSpeedStep(18, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep19);
-                SetFileBehaviorSoundSpeedStep(19, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep20);
-                SetFileBehaviorSoundSpeedStep(20, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep21);
-                SetFileBehaviorSoundSpeedStep(21, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep22);
-                SetFileBehaviorSoundSpeedStep(22, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep23);
-                SetFileBehaviorSoundSpeedStep(23, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep24);
-                SetFileBehaviorSoundSpeedStep(24, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep25);
-                SetFileBehaviorSoundSpeedStep(25, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep26);
-                SetFileBehaviorSoundSpeedStep(26, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep27);
-                SetFileBehaviorSoundSpeedStep(27, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep28);
-                SetFileBehaviorSoundSpeedStep(28, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep29);
-                SetFileBehaviorSoundSpeedStep(29, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep30);
-                SetFileBehaviorSoundSpeedStep(30, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep31);
-                SetFileBehaviorSoundSpeedStep(31, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep32);
-                SetFileBehaviorSoundSpeedStep(32, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep33);
-                SetFileBehaviorSoundSpeedStep(33, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep34);
-                SetFileBehaviorSoundSpeedStep(34, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep35);
-                SetFileBehaviorSoundSpeedStep(35, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep36);
-                SetFileBehaviorSoundSpeedStep(36, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep37);
-                SetFileBehaviorSoundSpeedStep(37, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep38);
-                SetFileBehaviorSoundSpeedStep(38, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep39);
-                SetFileBehaviorSoundSpeedStep(39, (DecoderInternal as ISoundSpeedStep)!.SoundSpeedStep40);
+                SetFileBehaviorSoundSpeedStep(1, decoder.SoundSpeedStep2);
+                SetFileBehaviorSoundSpeedStep(2, decoder.SoundSpeedStep3);
+                SetFileBehaviorSoundSpeedStep(3, decoder.SoundSpeedStep4);
+                SetFileBehaviorSoundSpeedStep(4, decoder.SoundSpeedStep5);
+                SetFileBehaviorSoundSpeedStep(5, decoder.SoundSpeedStep6);
+                SetFileBehaviorSoundSpeedStep(6, decoder.SoundSpeedStep7);
+                SetFileBehaviorSoundSpeedStep(7, decoder.SoundSpeedStep8);
+                SetFileBehaviorSoundSpeedStep(8, decoder.SoundSpeedStep9);
+                SetFileBehaviorSoundSpeedStep(9, decoder.SoundSpeedStep10);
+                SetFileBehaviorSoundSpeedStep(10, decoder.SoundSpeedStep11);
+                SetFileBehaviorSoundSpeedStep(11, decoder.SoundSpeedStep12);
+                SetFileBehaviorSoundSpeedStep(12, decoder.SoundSpeedStep13);
+                SetFileBehaviorSoundSpeedStep(13, decoder.SoundSpeedStep14);
+                SetFileBehaviorSoundSpeedStep(14, decoder.SoundSpeedStep15);
+                SetFileBehaviorSoundSpeedStep(15, decoder.SoundSpeedStep16);
+                SetFileBehaviorSoundSpeedStep(16, decoder.SoundSpeedStep17);
+                SetFileBehaviorSoundSpeedStep(17, decoder.SoundSpeedStep18);
+                SetFileBehaviorSoundSpeedStep(18, decoder.SoundSpeedStep19);
+                SetFileBehaviorSoundSpeedStep(19, decoder.SoundSpeedStep20);
+                SetFileBehaviorSoundSpeedStep(20, decoder.SoundSpeedStep21);
+                SetFileBehaviorSoundSpeedStep(21, decoder.SoundSpeedStep22);
+                SetFileBehaviorSoundSpeedStep(22, decoder.SoundSpeedStep23);
+                SetFileBehaviorSoundSpeedStep(23, decoder.SoundSpeedStep24);
+                SetFileBehaviorSoundSpeedStep(24, decoder.SoundSpeedStep25);
+                SetFileBehaviorSoundSpeedStep(25, decoder.SoundSpeedStep26);
+                SetFileBehaviorSoundSpeedStep(26, decoder.SoundSpeedStep27);
+                SetFileBehaviorSoundSpeedStep(27, decoder.SoundSpeedStep28);
+                SetFileBehaviorSoundSpeedStep(28, decoder.SoundSpeedStep29);
+                SetFileBehaviorSoundSpeedStep(29, decoder.SoundSpeedStep30);
+                SetFileBehaviorSoundSpeedStep(30, decoder.SoundSpeedStep31);
+                SetFileBehaviorSoundSpeedStep(31, decoder.SoundSpeedStep32);
+                SetFileBehaviorSoundSpeedStep(32, decoder.SoundSpeedStep33);
+                SetFileBehaviorSoundSpeedStep(33, decoder.SoundSpeedStep34);
+                SetFileBehaviorSoundSpeedStep(34, decoder.SoundSpeedStep35);
+                SetFileBehaviorSoundSpeedStep(35, decoder.SoundSpeedStep36);
+                SetFileBehaviorSoundSpeedStep(36, decoder.SoundSpeedStep37);
+                SetFileBehaviorSoundSpeedStep(37, decoder.SoundSpeedStep38);
+                SetFileBehaviorSoundSpeedStep(38, decoder.SoundSpeedStep39);
+                SetFileBehaviorSoundSpeedStep(39, decoder.SoundSpeedStep40);
             }
         }
 
@@ -203,8 +203,8 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal is not ISoundSpeedStep) return false;
-                return (DecoderInternal as ISoundSpeedStep)!.HasSoundSpeedCurveSqueal;
+                if (DecoderInternal is not ISoundSpeedStep decoder) return false;
+                return decoder.HasSoundSpeedCurveSqueal;
             }
         }
 
@@ -222,8 +222,8 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal is not ISoundSpeedStep) return 1;
-                return (DecoderInternal as ISoundSpeedStep)!.SoundSpeedCurveSquealMaximum;
+                if (DecoderInternal is not ISoundSpeedStep decoder) return 1;
+                return decoder.SoundSpeedCurveSquealMaximum;
             }
         }
 
@@ -231,8 +231,8 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal is not ISoundSpeedStep) return 1.0;
-                return (DecoderInternal as ISoundSpeedStep)!.SoundSpeedCurveSquealMultiplier;
+                if (DecoderInternal is not ISoundSpeedStep decoder) return 1.0;
+                return decoder.SoundSpeedCurveSquealMultiplier;
             }
         }
 
@@ -240,8 +240,8 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal is not ISoundSpeedStep) return default!;
-                return (DecoderInternal as ISoundSpeedStep)!.SoundSpeedCurveSquealCv;
+                if (DecoderInternal is not ISoundSpeedStep decoder) return default!;
+                return decoder.SoundSpeedCurveSquealCv;
             }
         }
 
@@ -262,8 +262,8 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal is not ISoundSpeedStep) return false;
-                return (DecoderInternal as ISoundSpeedStep)!.HasSoundSpeedBrakeNoise;
+                if (DecoderInternal is not ISoundSpeedStep decoder) return false;
+                return decoder.HasSoundSpeedBrakeNoise;
             }
         }
 
@@ -281,8 +281,8 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal is not ISoundSpeedStep) return 1;
-                return (DecoderInternal as ISoundSpeedStep)!.SoundSpeedBrakeNoiseMaximum;
+                if (DecoderInternal is not ISoundSpeedStep decoder) return 1;
+                return decoder.SoundSpeedBrakeNoiseMaximum;
             }
         }
 
@@ -290,8 +290,8 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal is not ISoundSpeedStep) return 1.0;
-                return (DecoderInternal as ISoundSpeedStep)!.SoundSpeedBrakeNoiseMultiplier;
+                if (DecoderInternal is not ISoundSpeedStep decoder) return 1.0;
+                return decoder.SoundSpeedBrakeNoiseMultiplier;
             }
         }
 
@@ -299,8 +299,8 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal is not ISoundSpeedStep) return default!;
-                return (DecoderInternal as ISoundSpeedStep)!.SoundSpeedBrakeNoiseCv;
+                if (DecoderInternal is not ISoundSpeedStep decoder) return default!;
+                return decoder.SoundSpeedBrakeNoiseCv;
             }
         }
 
@@ -321,8 +321,8 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal is not ISoundStageAlternativeProcessing) return false;
-                return (DecoderInternal as ISoundStageAlternativeProcessing)!.HasSoundStageAlternativeProcessing;
+                if (DecoderInternal is not ISoundStageAlternativeProcessing decoder) return false;
+                return decoder.HasSoundStageAlternativeProcessing;
             }
         }
 
@@ -330,8 +330,8 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal is not ISoundStageAlternativeProcessing) return false;
-                return (DecoderInternal as ISoundStageAlternativeProcessing)!.HasSoundStageAlternativeProcessing1;
+                if (DecoderInternal is not ISoundStageAlternativeProcessing decoder) return false;
+                return decoder.HasSoundStageAlternativeProcessing1;
             }
         }
 
@@ -350,7 +350,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is not ISoundStageAlternativeProcessing ? string.Empty : (DecoderInternal as ISoundStageAlternativeProcessing)!.SoundStageAlternativeProcessing1Information;
+                return DecoderInternal is not ISoundStageAlternativeProcessing decoder ? string.Empty : decoder.SoundStageAlternativeProcessing1Information;
             }
         }
 
@@ -358,7 +358,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is not ISoundStageAlternativeProcessing ? default! : (DecoderInternal as ISoundStageAlternativeProcessing)!.SoundStageAlternativeProcessing1Cv;
+                return DecoderInternal is not ISoundStageAlternativeProcessing decoder ? default! : decoder.SoundStageAlternativeProcessing1Cv;
             }
         }
 
@@ -366,7 +366,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return (DecoderInternal is not ISoundStageAlternativeProcessing) ? byte.MaxValue : (DecoderInternal as ISoundStageAlternativeProcessing)!.SoundStageAlternativeProcessing1Maximum;
+                return (DecoderInternal is not ISoundStageAlternativeProcessing decoder) ? byte.MaxValue : decoder.SoundStageAlternativeProcessing1Maximum;
             }
         }
 
@@ -379,8 +379,8 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                if (DecoderInternal is not ISoundStageAlternativeProcessing) return false;
-                return (DecoderInternal as ISoundStageAlternativeProcessing)!.HasSoundStageAlternativeProcessing2;
+                if (DecoderInternal is not ISoundStageAlternativeProcessing decoder) return false;
+                return decoder.HasSoundStageAlternativeProcessing2;
             }
         }
 
@@ -399,7 +399,7 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return DecoderInternal is not ISoundStageAlternativeProcessing ? default! : (DecoderInternal as ISoundStageAlternativeProcessing)!.SoundStageAlternativeProcessing2Cv;
+                return DecoderInternal is not ISoundStageAlternativeProcessing decoder ? default! : decoder.SoundStageAlternativeProcessing2Cv;
             }
         }
 
