@@ -29,15 +29,15 @@ namespace PriteDor.Models.Implementions
         /// When the decoder does not implement IConnectors the maximum falls back to 1 and the
         /// multiplier to 1, so the calibration wheel offers only the range 0 to 1 unscaled.
         /// </summary>
-        public uint SmokeUnitCalibrationWheelTriggerMaximum => (DecoderInternal is IConnectors decoder && DecoderInternal as IConnectors != null) ? decoder.SmokeUnitCalibrationWheelTriggerMaximum : 1;
+        public uint SmokeUnitCalibrationWheelTriggerMaximum => (DecoderInternal is IConnectors decoder) ? decoder.SmokeUnitCalibrationWheelTriggerMaximum : 1;
 
-        public double SmokeUnitCalibrationWheelTriggerMultiplier => (DecoderInternal is IConnectors decoder && DecoderInternal as IConnectors != null) ? decoder.SmokeUnitCalibrationWheelTriggerMultiplier : 1;
+        public double SmokeUnitCalibrationWheelTriggerMultiplier => (DecoderInternal is IConnectors decoder) ? decoder.SmokeUnitCalibrationWheelTriggerMultiplier : 1;
 
         /// <summary>
         /// Null when the decoder has no IConnectors support; nothing is written to a register in
         /// that case.
         /// </summary>
-        public ConfigurationVariable[] SmokeUnitCalibrationWheelTriggerCv => (DecoderInternal is IConnectors decoder && DecoderInternal as IConnectors != null) ? decoder.SmokeUnitCalibrationWheelTriggerCv : null;
+        public ConfigurationVariable[] SmokeUnitCalibrationWheelTriggerCv => (DecoderInternal is IConnectors decoder) ? decoder.SmokeUnitCalibrationWheelTriggerCv : null;
 
         public void SmokeUnitCalibrationWheelTriggerFactoryReset()
         {
@@ -53,7 +53,7 @@ namespace PriteDor.Models.Implementions
         /// False unless the attached decoder implements IBlinkGenerator1 and reports the generator
         /// itself, so the UI can hide these settings for other decoders.
         /// </summary>
-        public bool HasBlinkGenerator1 => (DecoderInternal is IBlinkGenerator1 decoder && DecoderInternal as IBlinkGenerator1 != null) ? decoder.HasBlinkGenerator1 : false;
+        public bool HasBlinkGenerator1 => (DecoderInternal is IBlinkGenerator1 decoder) ? decoder.HasBlinkGenerator1 : false;
 
         public byte BlinkGenerator1OnTime
         {
@@ -70,7 +70,7 @@ namespace PriteDor.Models.Implementions
                 File.Behavior.BlinkGeneratorOnTime = value;
                 // The "is" test already rules out null, so the extra "!= null" never changes the
                 // result; either way a decoder without this interface is skipped without error.
-                if (DecoderInternal is IBlinkGenerator1 decoder && DecoderInternal as IBlinkGenerator1 != null)
+                if (DecoderInternal is IBlinkGenerator1 decoder)
                 {
                     decoder.BlinkGenerator1OnTime = value;
                 }
@@ -81,19 +81,19 @@ namespace PriteDor.Models.Implementions
         /// Null when the decoder lacks the interface; callers must check before reading register
         /// addresses from it.
         /// </summary>
-        public ConfigurationVariable[] BlinkGenerator1OnTimeCv => (DecoderInternal is IBlinkGenerator1 decoder && DecoderInternal as IBlinkGenerator1 != null) ? decoder.BlinkGenerator1OnTimeCv : null;
+        public ConfigurationVariable[] BlinkGenerator1OnTimeCv => (DecoderInternal is IBlinkGenerator1 decoder) ? decoder.BlinkGenerator1OnTimeCv : null;
 
         /// <summary>
         /// Without a decoder that supports this generator the raw byte is scaled by 0.01, so a
         /// stored 5 shows as 0.05 and the maximum 255 as 2.55.
         /// </summary>
-        public double BlinkGenerator1OnTimeMultiplier => (DecoderInternal is IBlinkGenerator1 decoder && DecoderInternal as IBlinkGenerator1 != null) ? decoder.BlinkGenerator1OnTimeMultiplier : (double)0.01;
+        public double BlinkGenerator1OnTimeMultiplier => (DecoderInternal is IBlinkGenerator1 decoder) ? decoder.BlinkGenerator1OnTimeMultiplier : 0.01;
 
         /// <summary>
         /// 255 is the largest value the byte property can hold, so this fallback never lets the UI
         /// offer a value that cannot be stored.
         /// </summary>
-        public uint BlinkGenerator1OnTimeMaximum => (DecoderInternal is IBlinkGenerator1 decoder && DecoderInternal as IBlinkGenerator1 != null) ? decoder.BlinkGenerator1OnTimeMaximum : (uint)255;
+        public uint BlinkGenerator1OnTimeMaximum => (DecoderInternal is IBlinkGenerator1 decoder) ? decoder.BlinkGenerator1OnTimeMaximum : 255;
 
         public void BlinkGenerator1OnTimeFactoryReset()
         {
@@ -115,7 +115,7 @@ namespace PriteDor.Models.Implementions
         /// The off time has its own availability flag, so a decoder may expose the on time of a
         /// generator without its off time.
         /// </summary>
-        public bool HasBlinkGenerator1OffTime => (DecoderInternal is IBlinkGenerator1 decoder && DecoderInternal as IBlinkGenerator1 != null) ? decoder.HasBlinkGenerator1OffTime : false;
+        public bool HasBlinkGenerator1OffTime => (DecoderInternal is IBlinkGenerator1 decoder) ? decoder.HasBlinkGenerator1OffTime : false;
 
         public byte BlinkGenerator1OffTime
         {
@@ -126,17 +126,17 @@ namespace PriteDor.Models.Implementions
                 // Same order as the on time: project file first, then the decoder if it supports
                 // IBlinkGenerator1.
                 File.Behavior.BlinkGeneratorOffTime = value;
-                if (DecoderInternal is IBlinkGenerator1 decoder && DecoderInternal as IBlinkGenerator1 != null)
+                if (DecoderInternal is IBlinkGenerator1 decoder)
                 {
                     decoder.BlinkGenerator1OffTime = value;
                 }
             }
         }
-        public ConfigurationVariable[] BlinkGenerator1OffTimeCv => (DecoderInternal is IBlinkGenerator1 decoder && DecoderInternal as IBlinkGenerator1 != null) ? decoder.BlinkGenerator1OffTimeCv : null;
+        public ConfigurationVariable[] BlinkGenerator1OffTimeCv => (DecoderInternal is IBlinkGenerator1 decoder) ? decoder.BlinkGenerator1OffTimeCv : null;
 
-        public double BlinkGenerator1OffTimeMultiplier => (DecoderInternal is IBlinkGenerator1 decoder && DecoderInternal as IBlinkGenerator1 != null) ? decoder.BlinkGenerator1OffTimeMultiplier : (double)0.01;
+        public double BlinkGenerator1OffTimeMultiplier => (DecoderInternal is IBlinkGenerator1 decoder) ? decoder.BlinkGenerator1OffTimeMultiplier : 0.01;
 
-        public uint BlinkGenerator1OffTimeMaximum => (DecoderInternal is IBlinkGenerator1 decoder && DecoderInternal as IBlinkGenerator1 != null) ? decoder.BlinkGenerator1OffTimeMaximum : (uint)255;
+        public uint BlinkGenerator1OffTimeMaximum => (DecoderInternal is IBlinkGenerator1 decoder) ? decoder.BlinkGenerator1OffTimeMaximum : 255;
 
         public void BlinkGenerator1OffTimeFactoryReset()
         {
@@ -157,7 +157,7 @@ namespace PriteDor.Models.Implementions
         /// Generators 2 to 4 repeat the pattern of generator 1, each gated by its own interface, so
         /// a decoder can support any subset of them.
         /// </summary>
-        public bool HasBlinkGenerator2 => (DecoderInternal is IBlinkGenerator2 decoder && DecoderInternal as IBlinkGenerator2 != null) ? decoder.HasBlinkGenerator2 : false;
+        public bool HasBlinkGenerator2 => (DecoderInternal is IBlinkGenerator2 decoder) ? decoder.HasBlinkGenerator2 : false;
 
         public byte BlinkGenerator2OnTime
         {
@@ -168,18 +168,18 @@ namespace PriteDor.Models.Implementions
                 // Stored in the project file even when the decoder lacks IBlinkGenerator2, so the
                 // setting survives a later switch to a decoder that has it.
                 File.Behavior.BlinkGenerator2OnTime = value;
-                if (DecoderInternal is IBlinkGenerator2 decoder && DecoderInternal as IBlinkGenerator2 != null)
+                if (DecoderInternal is IBlinkGenerator2 decoder)
                 {
                     decoder.BlinkGenerator2OnTime = value;
                 }
             }
         }
 
-        public ConfigurationVariable[] BlinkGenerator2OnTimeCv => (DecoderInternal is IBlinkGenerator2 decoder && DecoderInternal as IBlinkGenerator2 != null) ? decoder.BlinkGenerator2OnTimeCv : null;
+        public ConfigurationVariable[] BlinkGenerator2OnTimeCv => (DecoderInternal is IBlinkGenerator2 decoder) ? decoder.BlinkGenerator2OnTimeCv : null;
 
-        public double BlinkGenerator2OnTimeMultiplier => (DecoderInternal is IBlinkGenerator2 decoder && DecoderInternal as IBlinkGenerator2 != null) ? decoder.BlinkGenerator2OnTimeMultiplier : (double)0.01;
+        public double BlinkGenerator2OnTimeMultiplier => (DecoderInternal is IBlinkGenerator2 decoder) ? decoder.BlinkGenerator2OnTimeMultiplier : 0.01;
 
-        public uint BlinkGenerator2OnTimeMaximum => (DecoderInternal is IBlinkGenerator2 decoder && DecoderInternal as IBlinkGenerator2 != null) ? decoder.BlinkGenerator2OnTimeMaximum : (uint)255;
+        public uint BlinkGenerator2OnTimeMaximum => (DecoderInternal is IBlinkGenerator2 decoder) ? decoder.BlinkGenerator2OnTimeMaximum : 255;
 
         public void BlinkGenerator2OnTimeFactoryReset()
         {
@@ -194,7 +194,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public bool HasBlinkGenerator2OffTime => (DecoderInternal is IBlinkGenerator2 decoder && DecoderInternal as IBlinkGenerator2 != null) ? decoder.HasBlinkGenerator2OffTime : false;
+        public bool HasBlinkGenerator2OffTime => (DecoderInternal is IBlinkGenerator2 decoder) ? decoder.HasBlinkGenerator2OffTime : false;
 
         public byte BlinkGenerator2OffTime
         {
@@ -203,7 +203,7 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.BlinkGenerator2OffTime = value;
-                if (DecoderInternal is IBlinkGenerator2 decoder && DecoderInternal as IBlinkGenerator2 != null)
+                if (DecoderInternal is IBlinkGenerator2 decoder)
                 {
                     decoder.BlinkGenerator2OffTime = value;
                 }
@@ -211,11 +211,11 @@ namespace PriteDor.Models.Implementions
         }
 
 
-        public ConfigurationVariable[] BlinkGenerator2OffTimeCv => (DecoderInternal is IBlinkGenerator2 decoder && DecoderInternal as IBlinkGenerator2 != null) ? decoder.BlinkGenerator2OffTimeCv : null;
+        public ConfigurationVariable[] BlinkGenerator2OffTimeCv => (DecoderInternal is IBlinkGenerator2 decoder) ? decoder.BlinkGenerator2OffTimeCv : null;
 
-        public double BlinkGenerator2OffTimeMultiplier => (DecoderInternal is IBlinkGenerator2 decoder && DecoderInternal as IBlinkGenerator2 != null) ? decoder.BlinkGenerator2OffTimeMultiplier : (double)0.01;
+        public double BlinkGenerator2OffTimeMultiplier => (DecoderInternal is IBlinkGenerator2 decoder) ? decoder.BlinkGenerator2OffTimeMultiplier : 0.01;
 
-        public uint BlinkGenerator2OffTimeMaximum => (DecoderInternal is IBlinkGenerator2 decoder && DecoderInternal as IBlinkGenerator2 != null) ? decoder.BlinkGenerator2OffTimeMaximum : (uint)255;
+        public uint BlinkGenerator2OffTimeMaximum => (DecoderInternal is IBlinkGenerator2 decoder) ? decoder.BlinkGenerator2OffTimeMaximum : 255;
 
         public void BlinkGenerator2OffTimeFactoryReset()
         {
@@ -229,7 +229,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public bool HasBlinkGenerator3 => (DecoderInternal is IBlinkGenerator3 decoder && DecoderInternal as IBlinkGenerator3 != null) ? decoder.HasBlinkGenerator3 : false;
+        public bool HasBlinkGenerator3 => (DecoderInternal is IBlinkGenerator3 decoder) ? decoder.HasBlinkGenerator3 : false;
 
 
         public byte BlinkGenerator3OnTime
@@ -240,17 +240,17 @@ namespace PriteDor.Models.Implementions
             {
                 // Project file first, then the decoder only if it implements IBlinkGenerator3.
                 File.Behavior.BlinkGenerator3OnTime = value;
-                if (DecoderInternal is IBlinkGenerator3 decoder && DecoderInternal as IBlinkGenerator3 != null)
+                if (DecoderInternal is IBlinkGenerator3 decoder)
                 {
                     decoder.BlinkGenerator3OnTime = value;
                 }
             }
         }
-        public ConfigurationVariable[] BlinkGenerator3OnTimeCv => (DecoderInternal is IBlinkGenerator3 decoder && DecoderInternal as IBlinkGenerator3 != null) ? decoder.BlinkGenerator3OnTimeCv : null;
+        public ConfigurationVariable[] BlinkGenerator3OnTimeCv => (DecoderInternal is IBlinkGenerator3 decoder) ? decoder.BlinkGenerator3OnTimeCv : null;
 
-        public double BlinkGenerator3OnTimeMultiplier => (DecoderInternal is IBlinkGenerator3 decoder && DecoderInternal as IBlinkGenerator3 != null) ? decoder.BlinkGenerator3OnTimeMultiplier : (double)0.01;
+        public double BlinkGenerator3OnTimeMultiplier => (DecoderInternal is IBlinkGenerator3 decoder) ? decoder.BlinkGenerator3OnTimeMultiplier : 0.01;
 
-        public uint BlinkGenerator3OnTimeMaximum => (DecoderInternal is IBlinkGenerator3 decoder && DecoderInternal as IBlinkGenerator3 != null) ? decoder.BlinkGenerator3OnTimeMaximum : (uint)255;
+        public uint BlinkGenerator3OnTimeMaximum => (DecoderInternal is IBlinkGenerator3 decoder) ? decoder.BlinkGenerator3OnTimeMaximum : 255;
 
         public void BlinkGenerator3OnTimeFactoryReset()
         {
@@ -264,7 +264,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public bool HasBlinkGenerator3OffTime => (DecoderInternal is IBlinkGenerator3 decoder && DecoderInternal as IBlinkGenerator3 != null) ? decoder.HasBlinkGenerator3OffTime : false;
+        public bool HasBlinkGenerator3OffTime => (DecoderInternal is IBlinkGenerator3 decoder) ? decoder.HasBlinkGenerator3OffTime : false;
 
         public byte BlinkGenerator3OffTime
         {
@@ -273,17 +273,17 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.BlinkGenerator3OffTime = value;
-                if (DecoderInternal is IBlinkGenerator3 decoder && DecoderInternal as IBlinkGenerator3 != null)
+                if (DecoderInternal is IBlinkGenerator3 decoder)
                 {
                     decoder.BlinkGenerator3OffTime = value;
                 }
             }
         }
-        public ConfigurationVariable[] BlinkGenerator3OffTimeCv => (DecoderInternal is IBlinkGenerator3 decoder && DecoderInternal as IBlinkGenerator3 != null) ? decoder.BlinkGenerator3OffTimeCv : null;
+        public ConfigurationVariable[] BlinkGenerator3OffTimeCv => (DecoderInternal is IBlinkGenerator3 decoder) ? decoder.BlinkGenerator3OffTimeCv : null;
 
-        public double BlinkGenerator3OffTimeMultiplier => (DecoderInternal is IBlinkGenerator3 decoder && DecoderInternal as IBlinkGenerator3 != null) ? decoder.BlinkGenerator3OffTimeMultiplier : (double)0.01;
+        public double BlinkGenerator3OffTimeMultiplier => (DecoderInternal is IBlinkGenerator3 decoder) ? decoder.BlinkGenerator3OffTimeMultiplier : 0.01;
 
-        public uint BlinkGenerator3OffTimeMaximum => (DecoderInternal is IBlinkGenerator3 decoder && DecoderInternal as IBlinkGenerator3 != null) ? decoder.BlinkGenerator3OffTimeMaximum : (uint)255;
+        public uint BlinkGenerator3OffTimeMaximum => (DecoderInternal is IBlinkGenerator3 decoder) ? decoder.BlinkGenerator3OffTimeMaximum : 255;
 
         public void BlinkGenerator3OffTimeFactoryReset()
         {
@@ -297,7 +297,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public bool HasBlinkGenerator4 => (DecoderInternal is IBlinkGenerator4 decoder && DecoderInternal as IBlinkGenerator4 != null) ? decoder.HasBlinkGenerator4 : false;
+        public bool HasBlinkGenerator4 => (DecoderInternal is IBlinkGenerator4 decoder) ? decoder.HasBlinkGenerator4 : false;
 
         public byte BlinkGenerator4OnTime
         {
@@ -307,18 +307,18 @@ namespace PriteDor.Models.Implementions
             {
                 // Project file first, then the decoder only if it implements IBlinkGenerator4.
                 File.Behavior.BlinkGenerator4OnTime = value;
-                if (DecoderInternal is IBlinkGenerator4 decoder && DecoderInternal as IBlinkGenerator4 != null)
+                if (DecoderInternal is IBlinkGenerator4 decoder)
                 {
                     decoder.BlinkGenerator4OnTime = value;
                 }
             }
         }
 
-        public ConfigurationVariable[] BlinkGenerator4OnTimeCv => (DecoderInternal is IBlinkGenerator4 decoder && DecoderInternal as IBlinkGenerator4 != null) ? decoder.BlinkGenerator4OnTimeCv : null;
+        public ConfigurationVariable[] BlinkGenerator4OnTimeCv => (DecoderInternal is IBlinkGenerator4 decoder) ? decoder.BlinkGenerator4OnTimeCv : null;
 
-        public double BlinkGenerator4OnTimeMultiplier => (DecoderInternal is IBlinkGenerator4 decoder && DecoderInternal as IBlinkGenerator4 != null) ? decoder.BlinkGenerator4OnTimeMultiplier : (double)0.01;
+        public double BlinkGenerator4OnTimeMultiplier => (DecoderInternal is IBlinkGenerator4 decoder) ? decoder.BlinkGenerator4OnTimeMultiplier : 0.01;
 
-        public uint BlinkGenerator4OnTimeMaximum => (DecoderInternal is IBlinkGenerator4 decoder && DecoderInternal as IBlinkGenerator4 != null) ? decoder.BlinkGenerator4OnTimeMaximum : (uint)255;
+        public uint BlinkGenerator4OnTimeMaximum => (DecoderInternal is IBlinkGenerator4 decoder) ? decoder.BlinkGenerator4OnTimeMaximum : 255;
 
         public void BlinkGenerator4OnTimeFactoryReset()
         {
@@ -332,7 +332,7 @@ namespace PriteDor.Models.Implementions
             }
         }
 
-        public bool HasBlinkGenerator4OffTime => (DecoderInternal is IBlinkGenerator4 decoder && DecoderInternal as IBlinkGenerator4 != null) ? decoder.HasBlinkGenerator4OffTime : false;
+        public bool HasBlinkGenerator4OffTime => (DecoderInternal is IBlinkGenerator4 decoder) ? decoder.HasBlinkGenerator4OffTime : false;
 
         public byte BlinkGenerator4OffTime
         {
@@ -341,18 +341,18 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.BlinkGenerator4OffTime = value;
-                if (DecoderInternal is IBlinkGenerator4 decoder && DecoderInternal as IBlinkGenerator4 != null)
+                if (DecoderInternal is IBlinkGenerator4 decoder)
                 {
                     decoder.BlinkGenerator4OffTime = value;
                 }
             }
         }
 
-        public ConfigurationVariable[] BlinkGenerator4OffTimeCv => (DecoderInternal is IBlinkGenerator4 decoder && DecoderInternal as IBlinkGenerator4 != null) ? decoder.BlinkGenerator4OffTimeCv : null;
+        public ConfigurationVariable[] BlinkGenerator4OffTimeCv => (DecoderInternal is IBlinkGenerator4 decoder) ? decoder.BlinkGenerator4OffTimeCv : null;
 
-        public double BlinkGenerator4OffTimeMultiplier => (DecoderInternal is IBlinkGenerator4 decoder && DecoderInternal as IBlinkGenerator4 != null) ? decoder.BlinkGenerator4OffTimeMultiplier : (double)0.01;
+        public double BlinkGenerator4OffTimeMultiplier => (DecoderInternal is IBlinkGenerator4 decoder) ? decoder.BlinkGenerator4OffTimeMultiplier : 0.01;
 
-        public uint BlinkGenerator4OffTimeMaximum => (DecoderInternal is IBlinkGenerator4 decoder && DecoderInternal as IBlinkGenerator4 != null) ? decoder.BlinkGenerator4OffTimeMaximum : (uint)255;
+        public uint BlinkGenerator4OffTimeMaximum => (DecoderInternal is IBlinkGenerator4 decoder) ? decoder.BlinkGenerator4OffTimeMaximum : 255;
 
         public void BlinkGenerator4OffTimeFactoryReset()
         {
@@ -371,7 +371,7 @@ namespace PriteDor.Models.Implementions
         /// Fade in and fade out share the IFade interface but have separate availability flags,
         /// HasFadeEffect and HasFadeEffectOutTime.
         /// </summary>
-        public bool HasFadeEffect => (DecoderInternal is IFade decoder && DecoderInternal as IFade != null) ? decoder.HasFadeEffect : false;
+        public bool HasFadeEffect => (DecoderInternal is IFade decoder) ? decoder.HasFadeEffect : false;
 
         public byte FadeEffectTime
         {
@@ -380,21 +380,21 @@ namespace PriteDor.Models.Implementions
             set
             {
                 File.Behavior.FadeTime = value;
-                if (DecoderInternal is IFade decoder && DecoderInternal as IFade != null)
+                if (DecoderInternal is IFade decoder)
                 {
                     decoder.FadeEffectTime = value;
                 }
             }
         }
 
-        public ConfigurationVariable[] FadeEffectTimeCv => (DecoderInternal is IFade decoder && DecoderInternal as IFade != null) ? decoder.FadeEffectTimeCv : null;
+        public ConfigurationVariable[] FadeEffectTimeCv => (DecoderInternal is IFade decoder) ? decoder.FadeEffectTimeCv : null;
 
         /// <summary>
         /// With the 0.01 fallback scaling, the default 30 shows as 0.3 and the maximum 255 as 2.55.
         /// </summary>
-        public double FadeEffectTimeMultiplier => (DecoderInternal is IFade decoder && DecoderInternal as IFade != null) ? decoder.FadeEffectTimeMultiplier : (double)0.01;
+        public double FadeEffectTimeMultiplier => (DecoderInternal is IFade decoder) ? decoder.FadeEffectTimeMultiplier : 0.01;
 
-        public uint FadeEffectTimeMaximum => (DecoderInternal is IFade decoder && DecoderInternal as IFade != null) ? decoder.FadeEffectTimeMaximum : (uint)255;
+        public uint FadeEffectTimeMaximum => (DecoderInternal is IFade decoder) ? decoder.FadeEffectTimeMaximum : 255;
 
         public void FadeEffectTimeFactoryReset()
         {
@@ -403,7 +403,7 @@ namespace PriteDor.Models.Implementions
             FadeEffectTime = 30;
         }
 
-        public bool HasFadeEffectOutTime => (DecoderInternal is IFade decoder && DecoderInternal as IFade != null) ? decoder.HasFadeEffectOutTime : false;
+        public bool HasFadeEffectOutTime => (DecoderInternal is IFade decoder) ? decoder.HasFadeEffectOutTime : false;
 
         public byte FadeEffectOutTime
         {
@@ -415,7 +415,7 @@ namespace PriteDor.Models.Implementions
                 // Written to the project file before the decoder, as with every setting here, so
                 // an unsupported decoder never loses the value.
                 File.Behavior.FadeTimeOut = value;
-                if (DecoderInternal is IFade decoder && DecoderInternal as IFade != null)
+                if (DecoderInternal is IFade decoder)
                 {
                     decoder.FadeEffectOutTime = value;
                 }

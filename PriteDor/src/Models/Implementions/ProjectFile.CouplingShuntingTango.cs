@@ -20,12 +20,12 @@ namespace PriteDor.Models.Implementions
         /// The scale falls back to 1, so a displayed value equals the stored byte when the decoder
         /// gives no scaling.
         /// </summary>
-        public double CouplingTimeBreakMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingTimeBreakMultiplier : (double)1;
+        public double CouplingTimeBreakMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingTimeBreakMultiplier : 1;
 
         /// <summary>
         /// Without coupling support the upper limit is 255, the full byte range.
         /// </summary>
-        public uint CouplingTimeBreakMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingTimeBreakMaximum : (uint)255;
+        public uint CouplingTimeBreakMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingTimeBreakMaximum : 255;
         #endregion
 
         #region Pwm Activating
@@ -55,9 +55,9 @@ namespace PriteDor.Models.Implementions
         }
         public ConfigurationVariable[] CouplingPwmActivatingCv => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmActivatingCv : null;
 
-        public double CouplingPwmActivatingMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmActivatingMultiplier : (double)1;
+        public double CouplingPwmActivatingMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmActivatingMultiplier : 1;
 
-        public uint CouplingPwmActivatingMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmActivatingMaximum : (uint)255;
+        public uint CouplingPwmActivatingMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmActivatingMaximum : 255;
         #endregion
 
         #region Pwm Holding
@@ -79,9 +79,9 @@ namespace PriteDor.Models.Implementions
         }
         public ConfigurationVariable[] CouplingPwmHoldingCv => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmHoldingCv : null;
 
-        public double CouplingPwmHoldingMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmHoldingMultiplier : (double)1;
+        public double CouplingPwmHoldingMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmHoldingMultiplier : 1;
 
-        public uint CouplingPwmHoldingMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmHoldingMaximum : (uint)255;
+        public uint CouplingPwmHoldingMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingPwmHoldingMaximum : 255;
         #endregion
 
         #region Current Holding
@@ -103,9 +103,9 @@ namespace PriteDor.Models.Implementions
         }
         public ConfigurationVariable[] CouplingCurrentHoldingCv => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingCurrentHoldingCv : null;
 
-        public double CouplingCurrentHoldingMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingCurrentHoldingMultiplier : (double)1;
+        public double CouplingCurrentHoldingMultiplier => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingCurrentHoldingMultiplier : 1;
 
-        public uint CouplingCurrentHoldingMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingCurrentHoldingMaximum : (uint)255;
+        public uint CouplingCurrentHoldingMaximum => (DecoderInternal is Interfaces.Project.Effects.ICoupling decoder) ? decoder.CouplingCurrentHoldingMaximum : 255;
         #endregion
 
         #region Interchanged
@@ -204,13 +204,13 @@ namespace PriteDor.Models.Implementions
         /// The limit is 255 when the decoder has no shuntingTango support, which is the byte range
         /// of the stored value.
         /// </summary>
-        public uint ShuntingTangoSpeedMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoSpeedMaximum : (uint)255;
+        public uint ShuntingTangoSpeedMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoSpeedMaximum : 255;
 
         /// <summary>
         /// The fallback is an integer 1, widened to the double 1.0, so it scales the same as the
         /// other multipliers.
         /// </summary>
-        public double ShuntingTangoSpeedMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoSpeedMultiplier : (uint)1;
+        public double ShuntingTangoSpeedMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoSpeedMultiplier : 1;
 
         public virtual void ShuntingTangoSpeedFactoryReset()
         {
@@ -249,9 +249,9 @@ namespace PriteDor.Models.Implementions
         }
         public ConfigurationVariable[] ShuntingTangoTimePushCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePushCv : null;
 
-        public double ShuntingTangoTimePushMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePushMultiplier : (double)1;
+        public double ShuntingTangoTimePushMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePushMultiplier : 1;
 
-        public uint ShuntingTangoTimePushMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePushMaximum : (uint)255;
+        public uint ShuntingTangoTimePushMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePushMaximum : 255;
 
         public virtual void ShuntingTangoTimePushFactoryReset()
         {
@@ -286,9 +286,9 @@ namespace PriteDor.Models.Implementions
         }
         public ConfigurationVariable[] ShuntingTangoTimePullCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullCv : null;
 
-        public double ShuntingTangoTimePullMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullMultiplier : (double)1;
+        public double ShuntingTangoTimePullMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullMultiplier : 1;
 
-        public uint ShuntingTangoTimePullMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullMaximum : (uint)255;
+        public uint ShuntingTangoTimePullMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullMaximum : 255;
 
         public virtual void ShuntingTangoTimePullFactoryReset()
         {
@@ -323,9 +323,9 @@ namespace PriteDor.Models.Implementions
         }
         public ConfigurationVariable[] ShuntingTangoTimePullConnectCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullConnectCv : null;
 
-        public double ShuntingTangoTimePullConnectMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullConnectMultiplier : (double)1;
+        public double ShuntingTangoTimePullConnectMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullConnectMultiplier : 1;
 
-        public uint ShuntingTangoTimePullConnectMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullConnectMaximum : (uint)255;
+        public uint ShuntingTangoTimePullConnectMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullConnectMaximum : 255;
 
         public virtual void ShuntingTangoTimePullConnectFactoryReset()
         {
@@ -360,9 +360,9 @@ namespace PriteDor.Models.Implementions
         }
         public ConfigurationVariable[] ShuntingTangoTimePullDisconnectCv => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullDisconnectCv : null;
 
-        public double ShuntingTangoTimePullDisconnectMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullDisconnectMultiplier : (double)1;
+        public double ShuntingTangoTimePullDisconnectMultiplier => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullDisconnectMultiplier : 1;
 
-        public uint ShuntingTangoTimePullDisconnectMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullDisconnectMaximum : (uint)255;
+        public uint ShuntingTangoTimePullDisconnectMaximum => (DecoderInternal is Interfaces.Project.BrakeControl.IShuntingTango decoder) ? decoder.ShuntingTangoTimePullDisconnectMaximum : 255;
 
         public virtual void ShuntingTangoTimePullDisconnectFactoryReset()
         {
