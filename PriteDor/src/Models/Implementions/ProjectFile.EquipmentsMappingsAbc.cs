@@ -44,18 +44,18 @@ namespace PriteDor.Models.Implementions {
         public Graphic EquipmentsBaseImage => SolderaArticleInformation?.Schematic;
 
         /// <summary>
-        /// The result is computed once and cached in getEquipments. A missing article returns an
+        /// The result is computed once and cached in equipments. A missing article returns an
         /// empty array and is not cached, so a later call can still build the list.
         /// </summary>
         public IEquipment[] GetEquipments() {
-            if (getEquipments == null) {
+            if (equipments == null) {
                 if (SolderaArticleInformation == null)
                     return new IEquipment[0];
 
-                getEquipments = ProjectEquipment.FromDatabaseEquipments(Decoder, SolderaArticleInformation.Equipments);
+                equipments = ProjectEquipment.FromDatabaseEquipments(Decoder, SolderaArticleInformation.Equipments);
             }
 
-            return getEquipments;
+            return equipments;
         }
 
         /// <summary>

@@ -120,7 +120,7 @@ namespace PriteDor.Models.Implementions {
         }
 
         private SolderaProductInformation solderaArticleInformation;
-        private IEquipment[] getEquipments;
+        private IEquipment[] equipments;
         private EquipmentsConnector[] connectors;
         private EquipmentsBlinkGenerator[] blinkGenerators;
     }
