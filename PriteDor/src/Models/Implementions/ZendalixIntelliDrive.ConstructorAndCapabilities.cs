@@ -28,7 +28,7 @@ namespace PriteDor.Models.Implementions
         public virtual uint PowerLostBatteryTimeoutMaximum => 255;
         public virtual double PowerLostBatteryTimeoutMultiplier => 1;
 
-        #region RailCom (the IRailcom members the pieces lack; CV 28 and CV 29 as the sibling XP5.1 reads them)
+        #region RailCom (CV 28 and CV 29, read as the XP5.1 decoder reads them)
 
         private BrilaTor.Models.Decoders.ConfigurationVariable isRailcomChannel1EnabledConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable isRailcomChannel1AutoOffEnabledConfigurationVariable = null;
@@ -122,7 +122,7 @@ namespace PriteDor.Models.Implementions
         #region Flags and scales the interfaces ask for
 
         // Present wherever this decoder has the setting itself (the Is.../value members in the
-        // other pieces); scales as the XP5.1 sibling declares them.
+        // other files of this class); scales as the XP5.1 decoder declares them.
         public bool HasAbcBrakeControl => true;
         public bool HasAbcBrakeSpeed => true;
         public bool HasAbcBrakeVoltageDifference => true;
@@ -186,7 +186,7 @@ namespace PriteDor.Models.Implementions
         public bool HasSimulationSpeed => true;
 
         /// <summary>
-        /// Both run in the other pieces (ResetBasicSettings, CopyActiveSettingsToFactorySettings).
+        /// Both are in other files of this class (ResetBasicSettings, CopyActiveSettingsToFactorySettings).
         /// </summary>
         public virtual bool CanResetBasicSettings => true;
         public virtual bool CanCopyActiveSettingsToFactorySettings => true;
@@ -203,8 +203,8 @@ namespace PriteDor.Models.Implementions
             }
 
             /// <summary>
-            /// The output's dim 1 value, which the coupling and steam power levels read. No piece
-            /// names a dim CV for this decoder's outputs, so it stays null and those levels take
+            /// The output's dim 1 value, which the coupling and steam power levels read. This class
+            /// names no dim CV for this decoder's outputs, so it stays null and those levels take
             /// their "no dim value" branch (read 0, drop writes, no CV).
             /// </summary>
             public BrilaTor.Models.Decoders.ConfigurationVariable Dim1ConfigurationVariable => null;
@@ -213,13 +213,13 @@ namespace PriteDor.Models.Implementions
         #region Motor control settings without a CV in this decoder (PID, SX, dynamic periode, DC voltages)
 
         /// <summary>
-        /// The max-speed check that the check-voltage setting clears. No piece names its CV (CV 102
+        /// The max-speed check that the check-voltage setting clears. This class names no CV for it (CV 102
         /// bits 1 to 4 hold the other analog settings), so it stays null and the check reads off.
         /// </summary>
         public BrilaTor.Models.Decoders.ConfigurationVariable UseMotorControlTheoryAnalogMaxSpeedCheckConfigurationVariable => null;
 
-        // No piece of this class names a CV for these settings, so they report absent (Has... is
-        // false), read 0 and keep no write, as the pieces do for the settings this decoder lacks.
+        // This class names no CV for these settings, so they report absent (Has... is false),
+        // read 0 and keep no write, as it does elsewhere for the settings this decoder lacks.
         public virtual bool HasControlTheoryPID => false;
         public virtual bool IsControlTheoryPIDEnabled { get => false; set => OnPropertyChanged(); }
         public virtual ConfigurationVariable[] IsControlTheoryPIDEnabledCv => null;

@@ -3,7 +3,7 @@ using PriteDor.Interfaces.Project;
 
 namespace PriteDor.Models.Implementions
 {
-    // Backing fields that the pieces of this class read and write but none of them declares.
+    // Backing fields that the other files of this class read and write.
     public partial class ZendalixIntelliDrive
     {
         private BrilaTor.Models.Decoders.ConfigurationVariable abcBrakeControlInDirectionConfigurationVariable = null;
