@@ -79,7 +79,7 @@ namespace PriteDor.Models.Implementions
                             // All outputs use the same number 109 and are told apart only by the
                             // type, which picks the output. Two outputs given the same type would
                             // share one value.
-                            blinkGenerator1ConfigurationVariable = ((iDecoder)((ZendalixIntelliDrive)Decoder).Decoder).GetConfigurationVariable(0, 0, 109, configurationVariableTypeID, $"Zuordnung {Name.ToString()} Blink Generator 1", "0 = aus, 1 = aktiv", (byte)0);
+                            blinkGenerator1ConfigurationVariable = ((ZendalixIntelliDrive)Decoder).Decoder.GetConfigurationVariable(0, 0, 109, configurationVariableTypeID, $"Zuordnung {Name.ToString()} Blink Generator 1", "0 = aus, 1 = aktiv", 0);
                         }
                     }
 
@@ -132,7 +132,7 @@ namespace PriteDor.Models.Implementions
                         {
                             // Same number for every output, with the type picking the output, as
                             // for generator 1, but with number 110.
-                            blinkGenerator2ConfigurationVariable = ((iDecoder)((ZendalixIntelliDrive)Decoder).Decoder).GetConfigurationVariable(0, 0, 110, configurationVariableTypeID, $"Zuordnung {Name.ToString()} Blink Generator 2", "0 = aus, 1 = aktiv", (byte)0);
+                            blinkGenerator2ConfigurationVariable = ((ZendalixIntelliDrive)Decoder).Decoder.GetConfigurationVariable(0, 0, 110, configurationVariableTypeID, $"Zuordnung {Name.ToString()} Blink Generator 2", "0 = aus, 1 = aktiv", 0);
                         }
                     }
 
@@ -197,7 +197,7 @@ namespace PriteDor.Models.Implementions
 
                         // Every output uses the same number 179 and the same label, and the type
                         // tells the outputs apart.
-                        isExtendedBlinkGeneratorCrossConfigurationVariable = ((iDecoder)((ZendalixIntelliDrive)Decoder).Decoder).GetConfigurationVariable(0, 0, 179, configurationVariableTypeID, $"Blink Generator Extended Phasenlage", "0 = 0°, 1 = 180°", (byte)0);
+                        isExtendedBlinkGeneratorCrossConfigurationVariable = ((ZendalixIntelliDrive)Decoder).Decoder.GetConfigurationVariable(0, 0, 179, configurationVariableTypeID, $"Blink Generator Extended Phasenlage", "0 = 0°, 1 = 180°", 0);
                     }
 
                     return isExtendedBlinkGeneratorCrossConfigurationVariable;
@@ -278,7 +278,7 @@ namespace PriteDor.Models.Implementions
                         {
                             // Unlike the other effects, the type here is the same for every
                             // output, and the number is what picks the output.
-                            blinkGeneratorExtendedConfigurationVariable = ((iDecoder)((ZendalixIntelliDrive)Decoder).Decoder).GetConfigurationVariable(0, 0, cvNummer, eConfigurationVariableType.Byte8, $"Zuordnung {Name.ToString()} Blink Generator Extended", "0 = aus, 1 = aktiv", (byte)0);
+                            blinkGeneratorExtendedConfigurationVariable = ((ZendalixIntelliDrive)Decoder).Decoder.GetConfigurationVariable(0, 0, cvNummer, eConfigurationVariableType.Byte8, $"Zuordnung {Name.ToString()} Blink Generator Extended", "0 = aus, 1 = aktiv", 0);
                         }
                     }
 
@@ -330,7 +330,7 @@ namespace PriteDor.Models.Implementions
                         if (configurationVariableTypeID != (eConfigurationVariableType)254)
                         {
                             // Number 181, with the type picking the output.
-                            fireboxFlickerConfigurationVariable = ((iDecoder)((ZendalixIntelliDrive)Decoder).Decoder).GetConfigurationVariable(0, 0, 181, configurationVariableTypeID, $"Zuordnung {Name.ToString()} Firebox Flicker", "0 = aus, 1 = aktiv", (byte)0);
+                            fireboxFlickerConfigurationVariable = ((ZendalixIntelliDrive)Decoder).Decoder.GetConfigurationVariable(0, 0, 181, configurationVariableTypeID, $"Zuordnung {Name.ToString()} Firebox Flicker", "0 = aus, 1 = aktiv", 0);
 
                         }
                     }
@@ -496,7 +496,7 @@ namespace PriteDor.Models.Implementions
                         if (configurationVariableTypeID != (eConfigurationVariableType)254)
                         {
                             // Number 129, with the type picking the output, from AUX1 to AUX7.
-                            couplingConfigurationVariable = ((iDecoder)((ZendalixIntelliDrive)Decoder).Decoder).GetConfigurationVariable(0, 0, 129, configurationVariableTypeID, $"Zuordnung {Name.ToString()} elektrische Kupplungen", "0 = aus, 1 = aktiv", (byte)0);
+                            couplingConfigurationVariable = ((ZendalixIntelliDrive)Decoder).Decoder.GetConfigurationVariable(0, 0, 129, configurationVariableTypeID, $"Zuordnung {Name.ToString()} elektrische Kupplungen", "0 = aus, 1 = aktiv", 0);
                         }
                     }
 
@@ -646,7 +646,7 @@ namespace PriteDor.Models.Implementions
                             // All these outputs share number 130 as one whole byte (the low three bits pick the output), so they all
                             // get the same value, and a change made through one output shows up in
                             // all of them.
-                            steamConfigurationVariable = ((iDecoder)((ZendalixIntelliDrive)Decoder).Decoder).GetConfigurationVariable(0, 0, 130, eConfigurationVariableType.Byte8, "Zuordnung Ausgang Dynamische Rauchgeneratoransteuerung", "", (byte)0);
+                            steamConfigurationVariable = ((ZendalixIntelliDrive)Decoder).Decoder.GetConfigurationVariable(0, 0, 130, eConfigurationVariableType.Byte8, "Zuordnung Ausgang Dynamische Rauchgeneratoransteuerung", "", 0);
                         }
                     }
 

@@ -611,8 +611,8 @@ namespace PriteDor.Models.Implementions
             {
                 // The low nibble is at most 15, so the key index always stays inside the F0 to F28
                 // range.
-                byte FLogicalValForward = (byte)(cv107val & (byte)0x0f);
-                byte FLogicalValBackward = (byte)(cv108val & (byte)0x0f);
+                byte FLogicalValForward = (byte)(cv107val & 0x0f);
+                byte FLogicalValBackward = (byte)(cv108val & 0x0f);
 
                 // The output is the enum value 10 plus the high nibble. Example: CV107 = 0x25
                 // gives key F5 and enum value 12.
@@ -744,10 +744,10 @@ namespace PriteDor.Models.Implementions
                     // Connectors are cast straight to eConnectorName, so the logical and physical
                     // enum values must line up with eConnectorName.
                     foreach (var connector in dummyMappings[i].ForwardsConnectorsLogical)
-                        mapping.OutsLogical.Add((eConnectorName)connector);
+                        mapping.OutsLogical.Add(connector);
 
                     foreach (var connector in dummyMappings[i].ForwardsConnectorsPhysical)
-                        mapping.OutsPhysical.Add((eConnectorName)connector);
+                        mapping.OutsPhysical.Add(connector);
 
                     // The name shows the key and direction, for example "F3: onlyForwards".
                     mapping.Name = $"F{i}: {mapping.Direction.ToString()}";
@@ -768,10 +768,10 @@ namespace PriteDor.Models.Implementions
                         mappingf.Direction = eDirections.Forward;
 
                         foreach (var connector in dummyMappings[i].ForwardsConnectorsLogical)
-                            mappingf.OutsLogical.Add((eConnectorName)connector);
+                            mappingf.OutsLogical.Add(connector);
 
                         foreach (var connector in dummyMappings[i].ForwardsConnectorsPhysical)
-                            mappingf.OutsPhysical.Add((eConnectorName)connector);
+                            mappingf.OutsPhysical.Add(connector);
 
                         mappingf.Name = $"F{i}: {mappingf.Direction.ToString()}";
                     }
@@ -788,10 +788,10 @@ namespace PriteDor.Models.Implementions
                         mappingb.Direction = eDirections.Backward;
 
                         foreach (var connector in dummyMappings[i].BackwardsConnectorsLogical)
-                            mappingb.OutsLogical.Add((eConnectorName)connector);
+                            mappingb.OutsLogical.Add(connector);
 
                         foreach (var connector in dummyMappings[i].BackwardsConnectorsPhysical)
-                            mappingb.OutsPhysical.Add((eConnectorName)connector);
+                            mappingb.OutsPhysical.Add(connector);
 
                         mappingb.Name = $"F{i}: {mappingb.Direction.ToString()}";
                     }

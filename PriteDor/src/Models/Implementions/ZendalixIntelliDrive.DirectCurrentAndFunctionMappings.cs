@@ -82,7 +82,7 @@ namespace PriteDor.Models.Implementions
                 this.HasMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable.Value = (byte)(value ? 1 : 0);
                 
                 if (value)
-                    this.UseMotorControlTheoryAnalogMaxSpeedCheckConfigurationVariable?.Value = (byte)0;
+                    this.UseMotorControlTheoryAnalogMaxSpeedCheckConfigurationVariable?.Value = 0;
             }
         }
 
@@ -616,29 +616,29 @@ namespace PriteDor.Models.Implementions
         {
             BrilaTor.Enums.eConfigurationVariableType? eConfigurationVariableType = null;
 
-            if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX1))
+            if (connector.Equals(BrilaTor.Enums.eConnectorPhysical.AUX1))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit1;
-            else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX2))
+            else if (connector.Equals(BrilaTor.Enums.eConnectorPhysical.AUX2))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit2;
-            else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX3))
+            else if (connector.Equals(BrilaTor.Enums.eConnectorPhysical.AUX3))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit3;
-            else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX4))
+            else if (connector.Equals(BrilaTor.Enums.eConnectorPhysical.AUX4))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit4;
-            else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX5))
+            else if (connector.Equals(BrilaTor.Enums.eConnectorPhysical.AUX5))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit5;
-            else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX6))
+            else if (connector.Equals(BrilaTor.Enums.eConnectorPhysical.AUX6))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit6;
-            else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX7))
+            else if (connector.Equals(BrilaTor.Enums.eConnectorPhysical.AUX7))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit7;
 
             if (eConfigurationVariableType != null)
             {
                 //DirectionForwardDisabled = false;  = 113  FXf_f
-                if ((byte?)this.Decoder.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType.Value, null, null, 0).Value == 1)
+                if (this.Decoder.GetConfigurationVariable(0, 0, 113, eConfigurationVariableType.Value, null, null, 0).Value == 1)
                     return false;
 
                 //DirectionBackwardDisabled = true; 114  FXf_b
-                if ((byte?)this.Decoder.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType.Value, null, null, 0).Value == 1)
+                if (this.Decoder.GetConfigurationVariable(0, 0, 114, eConfigurationVariableType.Value, null, null, 0).Value == 1)
                     return true;
             }
 
@@ -651,19 +651,19 @@ namespace PriteDor.Models.Implementions
         {
             BrilaTor.Enums.eConfigurationVariableType? eConfigurationVariableType = null;
 
-            if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX1))
+            if (connector.Equals(BrilaTor.Enums.eConnectorPhysical.AUX1))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit1;
-            else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX2))
+            else if (connector.Equals(BrilaTor.Enums.eConnectorPhysical.AUX2))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit2;
-            else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX3))
+            else if (connector.Equals(BrilaTor.Enums.eConnectorPhysical.AUX3))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit3;
-            else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX4))
+            else if (connector.Equals(BrilaTor.Enums.eConnectorPhysical.AUX4))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit4;
-            else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX5))
+            else if (connector.Equals(BrilaTor.Enums.eConnectorPhysical.AUX5))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit5;
-            else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX6))
+            else if (connector.Equals(BrilaTor.Enums.eConnectorPhysical.AUX6))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit6;
-            else if (connector.Equals((BrilaTor.Enums.eConnectorName)BrilaTor.Enums.eConnectorPhysical.AUX7))
+            else if (connector.Equals(BrilaTor.Enums.eConnectorPhysical.AUX7))
                 eConfigurationVariableType = BrilaTor.Enums.eConfigurationVariableType.Bit7;
 
             if (eConfigurationVariableType != null)

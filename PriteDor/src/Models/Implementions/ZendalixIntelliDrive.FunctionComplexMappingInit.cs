@@ -75,11 +75,11 @@ namespace PriteDor.Models.Implementions
                             // other type.
                             if (((DrateViaDecoder4_1Sound)this.Decoder).FunctionKeyForVolumeControl is not null)
                                 if (((DrateViaDecoder4_1Sound)this.Decoder).FunctionKeyForVolumeControl!.Number.Equals(this.Ons[0].Number))
-                                    this.OutsLogical.Add((eConnectorName)eConnectorLogical.VolumeControl);
+                                    this.OutsLogical.Add(eConnectorLogical.VolumeControl);
 
                             if (((DrateViaDecoder4_1Sound)this.Decoder).FunctionKeyForSoundFader is not null)
                                 if (((DrateViaDecoder4_1Sound)this.Decoder).FunctionKeyForSoundFader!.Number.Equals(this.Ons[0].Number))
-                                    this.OutsLogical.Add((eConnectorName)eConnectorLogical.Mute);
+                                    this.OutsLogical.Add(eConnectorLogical.Mute);
 
                             var soundItems = ((DrateViaDecoder4_1Sound)this.Decoder).GetSoundslots();
                             for (int i = 0; i < soundItems.Length; i++)
@@ -91,7 +91,7 @@ namespace PriteDor.Models.Implementions
                                 {
                                     // A slot with a null Function casts to a null int? and never
                                     // equals the key number, so it is not added.
-                                    if ((int?)((DrateViaDecoder4_1Sound.Soundslot)soundItems[i]).Function ==
+                                    if (((DrateViaDecoder4_1Sound.Soundslot)soundItems[i]).Function ==
                                         this.Ons[0].Number)
                                     {
                                         this.OutsSound.Add(soundItems[i]);

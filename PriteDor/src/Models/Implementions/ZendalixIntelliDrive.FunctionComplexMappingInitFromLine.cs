@@ -338,112 +338,112 @@ namespace PriteDor.Models.Implementions
                 // SUSIF28. Neither list is cleared here.
                 if ((FunctionComplexMappingLine.OutAUX1ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX1ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.AUX1);
+                    OutsPhysical.Add(eConnectorPhysical.AUX1);
                 }
                 if ((FunctionComplexMappingLine.OutAUX2ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX2ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.AUX2);
+                    OutsPhysical.Add(eConnectorPhysical.AUX2);
                 }
                 if ((FunctionComplexMappingLine.OutAUX3ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX3ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.AUX3);
+                    OutsPhysical.Add(eConnectorPhysical.AUX3);
                 }
                 if ((FunctionComplexMappingLine.OutAUX4ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX4ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.AUX4);
+                    OutsPhysical.Add(eConnectorPhysical.AUX4);
                 }
                 if ((FunctionComplexMappingLine.OutAUX5ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX5ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.AUX5);
+                    OutsPhysical.Add(eConnectorPhysical.AUX5);
                 }
                 if ((FunctionComplexMappingLine.OutAUX6ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX6ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.AUX6);
+                    OutsPhysical.Add(eConnectorPhysical.AUX6);
                 }
                 if ((FunctionComplexMappingLine.OutAUX7ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX7ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.AUX7);
+                    OutsPhysical.Add(eConnectorPhysical.AUX7);
                 }
                 if ((FunctionComplexMappingLine.OutAUX8ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX8ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.AUX8);
+                    OutsPhysical.Add(eConnectorPhysical.AUX8);
                 }
                 // AUX0_FRONT and AUX0_REAR are checked after AUX1 to AUX8, so they appear after
                 // those outputs in OutsPhysical.
                 if ((FunctionComplexMappingLine.OutAUX0_FRONTConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX0_FRONTConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.AUX0_FRONT);
+                    OutsPhysical.Add(eConnectorPhysical.AUX0_FRONT);
                 }
                 if ((FunctionComplexMappingLine.OutAUX0_REARConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX0_REARConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.AUX0_REAR);
+                    OutsPhysical.Add(eConnectorPhysical.AUX0_REAR);
                 }
                 // SUSICLK and SUSIDATA are physical outputs, even though they sit between the AUX
                 // outputs and the logical ones in this sequence.
                 if ((FunctionComplexMappingLine.OutSUSICLKConfigurationVariable.Value ?? FunctionComplexMappingLine.OutSUSICLKConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.SUSICLK);
+                    OutsPhysical.Add(eConnectorPhysical.SUSICLK);
                 }
                 if ((FunctionComplexMappingLine.OutSUSIDATAConfigurationVariable.Value ?? FunctionComplexMappingLine.OutSUSIDATAConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.SUSIDATA);
+                    OutsPhysical.Add(eConnectorPhysical.SUSIDATA);
                 }
                 // From here the flags are logical outputs and go into OutsLogical. They are added
                 // in this order: ABV1 to ABV3, Staging, CROSS, then AUX0_P2 to AUX7_P2.
                 if ((FunctionComplexMappingLine.OutABV1ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutABV1ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsLogical.Add((eConnectorName)eConnectorLogical.ABV1);
+                    OutsLogical.Add(eConnectorLogical.ABV1);
                 }
                 if ((FunctionComplexMappingLine.OutABV2ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutABV2ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsLogical.Add((eConnectorName)eConnectorLogical.ABV2);
+                    OutsLogical.Add(eConnectorLogical.ABV2);
                 }
                 if ((FunctionComplexMappingLine.OutABV3ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutABV3ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsLogical.Add((eConnectorName)eConnectorLogical.ABV3);
+                    OutsLogical.Add(eConnectorLogical.ABV3);
                 }
                 if ((FunctionComplexMappingLine.OutStagingConfigurationVariable.Value ?? FunctionComplexMappingLine.OutStagingConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsLogical.Add((eConnectorName)eConnectorLogical.Staging);
+                    OutsLogical.Add(eConnectorLogical.Staging);
                 }
                 if ((FunctionComplexMappingLine.OutCROSSConfigurationVariable.Value ?? FunctionComplexMappingLine.OutCROSSConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsLogical.Add((eConnectorName)eConnectorLogical.CROSS);
+                    OutsLogical.Add(eConnectorLogical.CROSS);
                 }
                 // The AUX_P2 entries are logical outputs, distinct from the physical AUX outputs
                 // with the same number. Each has its own flag, so AUX1 and AUX1_P2 can both be set
                 // on one line.
                 if ((FunctionComplexMappingLine.OutAUX0_P2ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX0_P2ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsLogical.Add((eConnectorName)eConnectorLogical.AUX0_P2);
+                    OutsLogical.Add(eConnectorLogical.AUX0_P2);
                 }
                 if ((FunctionComplexMappingLine.OutAUX1_P2ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX1_P2ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsLogical.Add((eConnectorName)eConnectorLogical.AUX1_P2);
+                    OutsLogical.Add(eConnectorLogical.AUX1_P2);
                 }
                 if ((FunctionComplexMappingLine.OutAUX2_P2ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX2_P2ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsLogical.Add((eConnectorName)eConnectorLogical.AUX2_P2);
+                    OutsLogical.Add(eConnectorLogical.AUX2_P2);
                 }
                 if ((FunctionComplexMappingLine.OutAUX3_P2ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX3_P2ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsLogical.Add((eConnectorName)eConnectorLogical.AUX3_P2);
+                    OutsLogical.Add(eConnectorLogical.AUX3_P2);
                 }
                 if ((FunctionComplexMappingLine.OutAUX4_P2ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX4_P2ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsLogical.Add((eConnectorName)eConnectorLogical.AUX4_P2);
+                    OutsLogical.Add(eConnectorLogical.AUX4_P2);
                 }
                 if ((FunctionComplexMappingLine.OutAUX5_P2ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX5_P2ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsLogical.Add((eConnectorName)eConnectorLogical.AUX5_P2);
+                    OutsLogical.Add(eConnectorLogical.AUX5_P2);
                 }
                 if ((FunctionComplexMappingLine.OutAUX6_P2ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX6_P2ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsLogical.Add((eConnectorName)eConnectorLogical.AUX6_P2);
+                    OutsLogical.Add(eConnectorLogical.AUX6_P2);
                 }
                 if ((FunctionComplexMappingLine.OutAUX7_P2ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutAUX7_P2ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsLogical.Add((eConnectorName)eConnectorLogical.AUX7_P2);
+                    OutsLogical.Add(eConnectorLogical.AUX7_P2);
                 }
                 // SUSIF22 to SUSIF28 are added to OutsPhysical, not OutsLogical, even though they
                 // follow the logical block. As a result they come after SUSIDATA in the physical
@@ -451,31 +451,31 @@ namespace PriteDor.Models.Implementions
                 // in.
                 if ((FunctionComplexMappingLine.OutSUSIF22ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutSUSIF22ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.SUSIF22);
+                    OutsPhysical.Add(eConnectorPhysical.SUSIF22);
                 }
                 if ((FunctionComplexMappingLine.OutSUSIF23ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutSUSIF23ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.SUSIF23);
+                    OutsPhysical.Add(eConnectorPhysical.SUSIF23);
                 }
                 if ((FunctionComplexMappingLine.OutSUSIF24ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutSUSIF24ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.SUSIF24);
+                    OutsPhysical.Add(eConnectorPhysical.SUSIF24);
                 }
                 if ((FunctionComplexMappingLine.OutSUSIF25ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutSUSIF25ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.SUSIF25);
+                    OutsPhysical.Add(eConnectorPhysical.SUSIF25);
                 }
                 if ((FunctionComplexMappingLine.OutSUSIF26ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutSUSIF26ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.SUSIF26);
+                    OutsPhysical.Add(eConnectorPhysical.SUSIF26);
                 }
                 if ((FunctionComplexMappingLine.OutSUSIF27ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutSUSIF27ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.SUSIF27);
+                    OutsPhysical.Add(eConnectorPhysical.SUSIF27);
                 }
                 if ((FunctionComplexMappingLine.OutSUSIF28ConfigurationVariable.Value ?? FunctionComplexMappingLine.OutSUSIF28ConfigurationVariable.DefaultValue) == 1)
                 {
-                    OutsPhysical.Add((eConnectorName)eConnectorPhysical.SUSIF28);
+                    OutsPhysical.Add(eConnectorPhysical.SUSIF28);
                 }
                 #endregion
             }

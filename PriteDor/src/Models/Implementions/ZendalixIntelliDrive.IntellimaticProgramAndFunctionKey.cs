@@ -185,7 +185,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (functionRailComType6ConfigurationVariable == null)
                     {
-                        functionRailComType6ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, (ushort)(railCoimFunctionIndex), eConfigurationVariableType.Bit6, "RailCom Plus F" + Function.Number.ToString(), "Kategorie2", 0);
+                        functionRailComType6ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railCoimFunctionIndex, eConfigurationVariableType.Bit6, "RailCom Plus F" + Function.Number.ToString(), "Kategorie2", 0);
                     }
                     return functionRailComType6ConfigurationVariable;
                 }
@@ -198,7 +198,7 @@ namespace PriteDor.Models.Implementions
             {
                 // The type is rebuilt from two single bits: bit 5 gives 1 and bit 6 gives 2. For
                 // example, bit 5 clear and bit 6 set give type 2, and both set give type 3.
-                get => (eFunctionType)((byte)0 | (byte)(FunctionRailComType5ConfigurationVariable.Value ?? FunctionRailComType5ConfigurationVariable.DefaultValue) | (byte)((FunctionRailComType6ConfigurationVariable.Value ?? FunctionRailComType6ConfigurationVariable.DefaultValue) << 1));
+                get => (eFunctionType)(0 | (FunctionRailComType5ConfigurationVariable.Value ?? FunctionRailComType5ConfigurationVariable.DefaultValue) | (byte)((FunctionRailComType6ConfigurationVariable.Value ?? FunctionRailComType6ConfigurationVariable.DefaultValue) << 1));
                 set
                 {
                     // Only the two lowest bits of the type are stored. Any higher bits are

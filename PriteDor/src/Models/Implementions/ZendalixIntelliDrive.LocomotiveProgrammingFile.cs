@@ -411,7 +411,7 @@ namespace PriteDor.Models.Implementions
                     file.Functions[function1.Number].Type = ((IRailcomFunction)function1).FunctionRailComType;
                     // The icon is first narrowed to a byte, so only its low eight bits reach the
                     // int field. For example, a value of 300 is written as 44.
-                    file.Functions[function1.Number].RailcomIcon = (int)(byte)((IRailcomFunction)function1).FunctionRailComIcon;
+                    file.Functions[function1.Number].RailcomIcon = (byte)((IRailcomFunction)function1).FunctionRailComIcon;
 
                     file.Functions[function1.Number].IsMoment = ((IRailcomFunction)function1).IsFunctionMoment;
                     file.Functions[function1.Number].IsInverted = ((IRailcomFunction)function1).IsFunctionInverse;

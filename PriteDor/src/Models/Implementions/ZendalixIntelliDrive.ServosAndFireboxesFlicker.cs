@@ -918,7 +918,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // Only a stored 1 counts as true. An unread bit (null) reads as false.
-                return ((int?)IsFireboxesFlickerMaxBrightnessConfigurationVariable.Value) == 1;
+                return IsFireboxesFlickerMaxBrightnessConfigurationVariable.Value == 1;
             }
 
             set

@@ -307,7 +307,7 @@ namespace PriteDor.Models.Implementions
       // Any connector other than AUX1 to AUX7 is stored as 0, which reads back as no output.
       set
       {
-        byte identifier = (byte)0;
+        byte identifier = 0;
         if (value.Equals(eConnectorPhysical.AUX1))
         {
           identifier = 1;

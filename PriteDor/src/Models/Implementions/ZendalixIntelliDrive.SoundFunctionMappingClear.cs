@@ -35,147 +35,147 @@ namespace PriteDor.Models.Implementions
                     // For example, with key 5, slots holding 5 or 254 become 255, and a slot
                     // holding 7 is kept.
                     if ((Soundslot01ConfigurationVariable.Value ?? Soundslot01ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot01ConfigurationVariable.Value ?? Soundslot01ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot01ConfigurationVariable.Value ?? Soundslot01ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot01ConfigurationVariable.Value = 255;
 
                     // Same rule as slot 01. Each of the 32 slots repeats this check, so a slot
                     // added or renamed here must also be added to this list, or Clear will leave
                     // it bound to the key.
                     if ((Soundslot02ConfigurationVariable.Value ?? Soundslot02ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot02ConfigurationVariable.Value ?? Soundslot02ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot02ConfigurationVariable.Value ?? Soundslot02ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot02ConfigurationVariable.Value = 255;
 
                     if ((Soundslot03ConfigurationVariable.Value ?? Soundslot03ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot03ConfigurationVariable.Value ?? Soundslot03ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot03ConfigurationVariable.Value ?? Soundslot03ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot03ConfigurationVariable.Value = 255;
 
                     if ((Soundslot04ConfigurationVariable.Value ?? Soundslot04ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot04ConfigurationVariable.Value ?? Soundslot04ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot04ConfigurationVariable.Value ?? Soundslot04ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot04ConfigurationVariable.Value = 255;
 
                     if ((Soundslot05ConfigurationVariable.Value ?? Soundslot05ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot05ConfigurationVariable.Value ?? Soundslot05ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot05ConfigurationVariable.Value ?? Soundslot05ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot05ConfigurationVariable.Value = 255;
 
                     if ((Soundslot06ConfigurationVariable.Value ?? Soundslot06ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot06ConfigurationVariable.Value ?? Soundslot06ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot06ConfigurationVariable.Value ?? Soundslot06ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot06ConfigurationVariable.Value = 255;
 
                     if ((Soundslot07ConfigurationVariable.Value ?? Soundslot07ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot07ConfigurationVariable.Value ?? Soundslot07ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot07ConfigurationVariable.Value ?? Soundslot07ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot07ConfigurationVariable.Value = 255;
 
                     if ((Soundslot08ConfigurationVariable.Value ?? Soundslot08ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot08ConfigurationVariable.Value ?? Soundslot08ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot08ConfigurationVariable.Value ?? Soundslot08ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot08ConfigurationVariable.Value = 255;
 
                     if ((Soundslot09ConfigurationVariable.Value ?? Soundslot09ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot09ConfigurationVariable.Value ?? Soundslot09ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot09ConfigurationVariable.Value ?? Soundslot09ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot09ConfigurationVariable.Value = 255;
 
                     if ((Soundslot10ConfigurationVariable.Value ?? Soundslot10ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot10ConfigurationVariable.Value ?? Soundslot10ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot10ConfigurationVariable.Value ?? Soundslot10ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot10ConfigurationVariable.Value = 255;
 
                     if ((Soundslot11ConfigurationVariable.Value ?? Soundslot11ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot11ConfigurationVariable.Value ?? Soundslot11ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot11ConfigurationVariable.Value ?? Soundslot11ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot11ConfigurationVariable.Value = 255;
 
                     if ((Soundslot12ConfigurationVariable.Value ?? Soundslot12ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot12ConfigurationVariable.Value ?? Soundslot12ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot12ConfigurationVariable.Value ?? Soundslot12ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot12ConfigurationVariable.Value = 255;
 
                     if ((Soundslot13ConfigurationVariable.Value ?? Soundslot13ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot13ConfigurationVariable.Value ?? Soundslot13ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot13ConfigurationVariable.Value ?? Soundslot13ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot13ConfigurationVariable.Value = 255;
 
                     if ((Soundslot14ConfigurationVariable.Value ?? Soundslot14ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot14ConfigurationVariable.Value ?? Soundslot14ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot14ConfigurationVariable.Value ?? Soundslot14ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot14ConfigurationVariable.Value = 255;
 
                     if ((Soundslot15ConfigurationVariable.Value ?? Soundslot15ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot15ConfigurationVariable.Value ?? Soundslot15ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot15ConfigurationVariable.Value ?? Soundslot15ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot15ConfigurationVariable.Value = 255;
 
                     if ((Soundslot16ConfigurationVariable.Value ?? Soundslot16ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot16ConfigurationVariable.Value ?? Soundslot16ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot16ConfigurationVariable.Value ?? Soundslot16ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot16ConfigurationVariable.Value = 255;
 
                     if ((Soundslot17ConfigurationVariable.Value ?? Soundslot17ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot17ConfigurationVariable.Value ?? Soundslot17ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot17ConfigurationVariable.Value ?? Soundslot17ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot17ConfigurationVariable.Value = 255;
 
                     if ((Soundslot18ConfigurationVariable.Value ?? Soundslot18ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot18ConfigurationVariable.Value ?? Soundslot18ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot18ConfigurationVariable.Value ?? Soundslot18ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot18ConfigurationVariable.Value = 255;
 
                     if ((Soundslot19ConfigurationVariable.Value ?? Soundslot19ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot19ConfigurationVariable.Value ?? Soundslot19ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot19ConfigurationVariable.Value ?? Soundslot19ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot19ConfigurationVariable.Value = 255;
 
                     if ((Soundslot20ConfigurationVariable.Value ?? Soundslot20ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot20ConfigurationVariable.Value ?? Soundslot20ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot20ConfigurationVariable.Value ?? Soundslot20ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot20ConfigurationVariable.Value = 255;
 
                     if ((Soundslot21ConfigurationVariable.Value ?? Soundslot21ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot21ConfigurationVariable.Value ?? Soundslot21ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot21ConfigurationVariable.Value ?? Soundslot21ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot21ConfigurationVariable.Value = 255;
 
                     if ((Soundslot22ConfigurationVariable.Value ?? Soundslot22ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot22ConfigurationVariable.Value ?? Soundslot22ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot22ConfigurationVariable.Value ?? Soundslot22ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot22ConfigurationVariable.Value = 255;
 
                     if ((Soundslot23ConfigurationVariable.Value ?? Soundslot23ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot23ConfigurationVariable.Value ?? Soundslot23ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot23ConfigurationVariable.Value ?? Soundslot23ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot23ConfigurationVariable.Value = 255;
 
                     if ((Soundslot24ConfigurationVariable.Value ?? Soundslot24ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot24ConfigurationVariable.Value ?? Soundslot24ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot24ConfigurationVariable.Value ?? Soundslot24ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot24ConfigurationVariable.Value = 255;
 
                     if ((Soundslot25ConfigurationVariable.Value ?? Soundslot25ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot25ConfigurationVariable.Value ?? Soundslot25ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot25ConfigurationVariable.Value ?? Soundslot25ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot25ConfigurationVariable.Value = 255;
 
                     if ((Soundslot26ConfigurationVariable.Value ?? Soundslot26ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot26ConfigurationVariable.Value ?? Soundslot26ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot26ConfigurationVariable.Value ?? Soundslot26ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot26ConfigurationVariable.Value = 255;
 
                     if ((Soundslot27ConfigurationVariable.Value ?? Soundslot27ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot27ConfigurationVariable.Value ?? Soundslot27ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot27ConfigurationVariable.Value ?? Soundslot27ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot27ConfigurationVariable.Value = 255;
 
                     if ((Soundslot28ConfigurationVariable.Value ?? Soundslot28ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot28ConfigurationVariable.Value ?? Soundslot28ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot28ConfigurationVariable.Value ?? Soundslot28ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot28ConfigurationVariable.Value = 255;
 
                     if ((Soundslot29ConfigurationVariable.Value ?? Soundslot29ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot29ConfigurationVariable.Value ?? Soundslot29ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot29ConfigurationVariable.Value ?? Soundslot29ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot29ConfigurationVariable.Value = 255;
 
                     if ((Soundslot30ConfigurationVariable.Value ?? Soundslot30ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot30ConfigurationVariable.Value ?? Soundslot30ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot30ConfigurationVariable.Value ?? Soundslot30ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot30ConfigurationVariable.Value = 255;
 
                     if ((Soundslot31ConfigurationVariable.Value ?? Soundslot31ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot31ConfigurationVariable.Value ?? Soundslot31ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot31ConfigurationVariable.Value ?? Soundslot31ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot31ConfigurationVariable.Value = 255;
 
                     if ((Soundslot32ConfigurationVariable.Value ?? Soundslot32ConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (Soundslot32ConfigurationVariable.Value ?? Soundslot32ConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (Soundslot32ConfigurationVariable.Value ?? Soundslot32ConfigurationVariable.DefaultValue).Equals(254))
                         Soundslot32ConfigurationVariable.Value = 255;
 
                     // The volume regulation control follows the same match rule as the sound
                     // slots, including the reset of 254. This means clearing a key can also free
                     // this control.
                     if ((VolumeRegulationConfigurationVariable.Value ?? VolumeRegulationConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (VolumeRegulationConfigurationVariable.Value ?? VolumeRegulationConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (VolumeRegulationConfigurationVariable.Value ?? VolumeRegulationConfigurationVariable.DefaultValue).Equals(254))
                         VolumeRegulationConfigurationVariable.Value = 255;
 
                     // The mute control is handled last. The order of these checks does not matter,
                     // because each one reads and writes only its own configuration variable.
                     if ((VolumeMuteConfigurationVariable.Value ?? VolumeMuteConfigurationVariable.DefaultValue).Equals(FunctionKey.Number) ||
-                        (VolumeMuteConfigurationVariable.Value ?? VolumeMuteConfigurationVariable.DefaultValue).Equals((byte)254))
+                        (VolumeMuteConfigurationVariable.Value ?? VolumeMuteConfigurationVariable.DefaultValue).Equals(254))
                         VolumeMuteConfigurationVariable.Value = 255;
                 }
             }

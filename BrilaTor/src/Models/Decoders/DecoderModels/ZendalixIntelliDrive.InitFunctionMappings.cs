@@ -111,28 +111,28 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                     // *******************************
                     // Welche Licht-/Scheinwerferconnectors sollen einer Function Mapping zugeordnet werden?
                     // *******************************
-                    if (GetConfigurationVariable((ushort)cv, eConfigurationVariableType.Bit0).Value == 1)
+                    if (GetConfigurationVariable(cv, eConfigurationVariableType.Bit0).Value == 1)
                         fmConnectors.Add(GetConnectorByName(eConnectorPhysical.AUX0_FRONT));
 
-                    if (GetConfigurationVariable((ushort)cv, eConfigurationVariableType.Bit1).Value == 1)
+                    if (GetConfigurationVariable(cv, eConfigurationVariableType.Bit1).Value == 1)
                         fmConnectors.Add(GetConnectorByName(eConnectorPhysical.AUX0_REAR));
 
-                    if (GetConfigurationVariable((ushort)cv, eConfigurationVariableType.Bit2).Value == 1)
+                    if (GetConfigurationVariable(cv, eConfigurationVariableType.Bit2).Value == 1)
                         fmConnectors.Add(GetConnectorByName(eConnectorPhysical.AUX1));
 
-                    if (GetConfigurationVariable((ushort)cv, eConfigurationVariableType.Bit3).Value == 1)
+                    if (GetConfigurationVariable(cv, eConfigurationVariableType.Bit3).Value == 1)
                         fmConnectors.Add(GetConnectorByName(eConnectorPhysical.AUX2));
 
-                    if (GetConfigurationVariable((ushort)cv, eConfigurationVariableType.Bit4).Value == 1)
+                    if (GetConfigurationVariable(cv, eConfigurationVariableType.Bit4).Value == 1)
                         fmConnectors.Add(GetConnectorByName(eConnectorPhysical.AUX3));
 
-                    if (GetConfigurationVariable((ushort)cv, eConfigurationVariableType.Bit5).Value == 1)
+                    if (GetConfigurationVariable(cv, eConfigurationVariableType.Bit5).Value == 1)
                         fmConnectors.Add(GetConnectorByName(eConnectorPhysical.AUX4));
 
-                    if (GetConfigurationVariable((ushort)cv, eConfigurationVariableType.Bit6).Value == 1)
+                    if (GetConfigurationVariable(cv, eConfigurationVariableType.Bit6).Value == 1)
                         fmConnectors.Add(GetConnectorByName(eConnectorPhysical.AUX5));
 
-                    if (GetConfigurationVariable((ushort)cv, eConfigurationVariableType.Bit7).Value == 1)
+                    if (GetConfigurationVariable(cv, eConfigurationVariableType.Bit7).Value == 1)
                         fmConnectors.Add(GetConnectorByName(eConnectorPhysical.AUX6));
 
                     // *******************************

@@ -99,25 +99,25 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                         // 600 - 512 + 1 = 89. Bytes from 2560 on match no branch and are not
                         // stored.
                         if (x < 256)
-                            SetConfigurationVariableStorage(0, (byte)0, (ushort)(x + 1), data[x], dataDefault[x]);
+                            SetConfigurationVariableStorage(0, 0, (ushort)(x + 1), data[x], dataDefault[x]);
                         else if (x < 256 * 2)
-                            SetConfigurationVariableStorage(0, (byte)255, (ushort)(x + 1), data[x], dataDefault[x]);
+                            SetConfigurationVariableStorage(0, 255, (ushort)(x + 1), data[x], dataDefault[x]);
                         else if (x < 256 * 3)
-                            SetConfigurationVariableStorage(1, (byte)0, (ushort)(x - 256 + 1), data[x], dataDefault[x]);
+                            SetConfigurationVariableStorage(1, 0, (ushort)(x - 256 + 1), data[x], dataDefault[x]);
                         else if (x < 256 * 4)
-                            SetConfigurationVariableStorage(1, (byte)1, (ushort)(x - (256 * 2) + 1), data[x], dataDefault[x]);
+                            SetConfigurationVariableStorage(1, 1, (ushort)(x - (256 * 2) + 1), data[x], dataDefault[x]);
                         else if (x < 256 * 5)
-                            SetConfigurationVariableStorage(8, (byte)0, (ushort)(x - (256 * 3) + 1), data[x], dataDefault[x]);
+                            SetConfigurationVariableStorage(8, 0, (ushort)(x - (256 * 3) + 1), data[x], dataDefault[x]);
                         else if (x < 256 * 6)
-                            SetConfigurationVariableStorage(8, (byte)1, (ushort)(x - (256 * 4) + 1), data[x], dataDefault[x]);
+                            SetConfigurationVariableStorage(8, 1, (ushort)(x - (256 * 4) + 1), data[x], dataDefault[x]);
                         else if (x < 256 * 7)
-                            SetConfigurationVariableStorage(8, (byte)3, (ushort)(x - (256 * 5) + 1), data[x], dataDefault[x]);
+                            SetConfigurationVariableStorage(8, 3, (ushort)(x - (256 * 5) + 1), data[x], dataDefault[x]);
                         else if (x < 256 * 8)
-                            SetConfigurationVariableStorage(8, (byte)4, (ushort)(x - (256 * 6) + 1), data[x], dataDefault[x]);
+                            SetConfigurationVariableStorage(8, 4, (ushort)(x - (256 * 6) + 1), data[x], dataDefault[x]);
                         else if (x < 256 * 9)
-                            SetConfigurationVariableStorage(8, (byte)5, (ushort)(x - (256 * 7) + 1), data[x], dataDefault[x]);
+                            SetConfigurationVariableStorage(8, 5, (ushort)(x - (256 * 7) + 1), data[x], dataDefault[x]);
                         else if (x < 256 * 10)
-                            SetConfigurationVariableStorage(8, (byte)6, (ushort)(x - (256 * 8) + 1), data[x], dataDefault[x]);
+                            SetConfigurationVariableStorage(8, 6, (ushort)(x - (256 * 8) + 1), data[x], dataDefault[x]);
                     }
                     // Raised only after every stored value has been written, and only on success.
                     OnBlockCvsReaded(this, new System.EventArgs());

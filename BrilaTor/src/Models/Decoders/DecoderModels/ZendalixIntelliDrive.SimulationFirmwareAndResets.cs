@@ -246,10 +246,10 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 
             // A state whose byte value is zero always passes, even with no dim level, so switching
             // off is never dropped.
-            if (diimmung != null || (byte)e.NewValue == 0)
+            if (diimmung != null || e.NewValue == 0)
             {
                 eConnectorState state = eConnectorState.On;
-                if ((byte)e.NewValue == 0)
+                if (e.NewValue == 0)
                 {
                     state = eConnectorState.Off;
                 }
