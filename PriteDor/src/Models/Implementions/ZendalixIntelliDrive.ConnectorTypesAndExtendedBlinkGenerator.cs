@@ -391,7 +391,7 @@ namespace PriteDor.Models.Implementions
             public ZendalixIntelliDrive Decoder { get; private set; }
 
             /// <summary>
-            /// Every mapping here has a shift-mode CV, which is cv0 in the initializer.
+            /// Every mapping here has a shift-mode CV, which is shiftModeCv in the initializer.
             /// </summary>
             public bool HasShiftMode { get; } = true;
 
@@ -455,7 +455,7 @@ namespace PriteDor.Models.Implementions
                 // Each mapping is switched by its own key only.
                 Ons.Add(Key);
                 PossibleSwitchingFunctions = new IFunctionKey[] { Key };
-                IniInitializeComponent();
+                InitializeConfigurationVariables();
             }
 
             /// <summary>
@@ -467,98 +467,98 @@ namespace PriteDor.Models.Implementions
             /// staging and ABV1 are told apart by type. ABV2, ABV3 and both servos use fixed CVs
             /// 148, 149, 167 and 168 for every key. The outs are built only after all CVs are set.
             /// </summary>
-            private void IniInitializeComponent()
+            private void InitializeConfigurationVariables()
             {
                 //function mapping
-                ushort cv0 = 0; //link
-                ushort required_A_bit = 0; //required A-function
-                eConfigurationVariableType eConfigurationVariableType2 = eConfigurationVariableType.Byte8;
+                ushort shiftModeCv = 0; //link
+                ushort outputsCv = 0; //required A-function
+                eConfigurationVariableType shiftModeBit = eConfigurationVariableType.Byte8;
                 switch (Key.Number)
                 {
                     case 0:
-                        cv0 = 100;
-                        required_A_bit = (ushort)((Direction == eDirections.Forward) ? 33 : 34);
-                        eConfigurationVariableType2 = ((Direction == eDirections.Backward) ? (eConfigurationVariableType.Bit4) : (eConfigurationVariableType.Bit5));
+                        shiftModeCv = 100;
+                        outputsCv = (ushort)((Direction == eDirections.Forward) ? 33 : 34);
+                        shiftModeBit = ((Direction == eDirections.Backward) ? (eConfigurationVariableType.Bit4) : (eConfigurationVariableType.Bit5));
                         break;
                     case 1:
-                        cv0 = 100;
-                        required_A_bit = 35; //F1
-                        eConfigurationVariableType2 = eConfigurationVariableType.Bit0;
+                        shiftModeCv = 100;
+                        outputsCv = 35; //F1
+                        shiftModeBit = eConfigurationVariableType.Bit0;
                         break;
                     case 2:
-                        cv0 = 100;
-                        required_A_bit = 36; //F2
-                        eConfigurationVariableType2 = eConfigurationVariableType.Bit1;
+                        shiftModeCv = 100;
+                        outputsCv = 36; //F2
+                        shiftModeBit = eConfigurationVariableType.Bit1;
                         break;
                     case 3:
-                        cv0 = 100;
-                        required_A_bit = 37; //F3
-                        eConfigurationVariableType2 = eConfigurationVariableType.Bit2;
+                        shiftModeCv = 100;
+                        outputsCv = 37; //F3
+                        shiftModeBit = eConfigurationVariableType.Bit2;
                         break;
                     case 4:
-                        cv0 = 100;
-                        required_A_bit = 38; //F4
-                        eConfigurationVariableType2 = eConfigurationVariableType.Bit3;
+                        shiftModeCv = 100;
+                        outputsCv = 38; //F4
+                        shiftModeBit = eConfigurationVariableType.Bit3;
                         break;
                     case 5:
-                        cv0 = 101;
-                        required_A_bit = 39; //F5
-                        eConfigurationVariableType2 = eConfigurationVariableType.Bit0;
+                        shiftModeCv = 101;
+                        outputsCv = 39; //F5
+                        shiftModeBit = eConfigurationVariableType.Bit0;
                         break;
                     case 6:
-                        cv0 = 101;
-                        required_A_bit = 40;
-                        eConfigurationVariableType2 = eConfigurationVariableType.Bit1;
+                        shiftModeCv = 101;
+                        outputsCv = 40;
+                        shiftModeBit = eConfigurationVariableType.Bit1;
                         break;
                     case 7:
-                        cv0 = 101;
-                        required_A_bit = 41;
-                        eConfigurationVariableType2 = eConfigurationVariableType.Bit2;
+                        shiftModeCv = 101;
+                        outputsCv = 41;
+                        shiftModeBit = eConfigurationVariableType.Bit2;
                         break;
                     case 8:
-                        cv0 = 101;
-                        required_A_bit = 42;
-                        eConfigurationVariableType2 = eConfigurationVariableType.Bit3;
+                        shiftModeCv = 101;
+                        outputsCv = 42;
+                        shiftModeBit = eConfigurationVariableType.Bit3;
                         break;
                     case 9:
-                        cv0 = 101;
-                        required_A_bit = 43;
-                        eConfigurationVariableType2 = eConfigurationVariableType.Bit4;
+                        shiftModeCv = 101;
+                        outputsCv = 43;
+                        shiftModeBit = eConfigurationVariableType.Bit4;
                         break;
                     case 10:
-                        cv0 = 101;
-                        required_A_bit = 44;
-                        eConfigurationVariableType2 = eConfigurationVariableType.Bit5;
+                        shiftModeCv = 101;
+                        outputsCv = 44;
+                        shiftModeBit = eConfigurationVariableType.Bit5;
                         break;
                     case 11:
-                        cv0 = 101;
-                        required_A_bit = 45;
-                        eConfigurationVariableType2 = eConfigurationVariableType.Bit6;
+                        shiftModeCv = 101;
+                        outputsCv = 45;
+                        shiftModeBit = eConfigurationVariableType.Bit6;
                         break;
                     case 12:
-                        cv0 = 101;
-                        required_A_bit = 46;
-                        eConfigurationVariableType2 = eConfigurationVariableType.Bit7;
+                        shiftModeCv = 101;
+                        outputsCv = 46;
+                        shiftModeBit = eConfigurationVariableType.Bit7;
                         break;
                     default:
                         return;
                 }
-                if (cv0 > 0)
+                if (shiftModeCv > 0)
                 {
-                    IsShiftModeConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, cv0, eConfigurationVariableType2);
-                    AUX0_FRONTConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit0);
-                    AUX0_REARConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit1);
-                    AUX1ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit2);
-                    AUX2ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit3);
-                    AUX3ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit4);
-                    AUX4ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit5);
-                    ABV1ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit7);
+                    IsShiftModeConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, shiftModeCv, shiftModeBit);
+                    AUX0_FRONTConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, outputsCv, eConfigurationVariableType.Bit0);
+                    AUX0_REARConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, outputsCv, eConfigurationVariableType.Bit1);
+                    AUX1ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, outputsCv, eConfigurationVariableType.Bit2);
+                    AUX2ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, outputsCv, eConfigurationVariableType.Bit3);
+                    AUX3ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, outputsCv, eConfigurationVariableType.Bit4);
+                    AUX4ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, outputsCv, eConfigurationVariableType.Bit5);
+                    ABV1ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, outputsCv, eConfigurationVariableType.Bit7);
                     ABV2ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 148, eConfigurationVariableType.Byte8);
                     ABV3ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 149, eConfigurationVariableType.Byte8);
-                    StagingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, required_A_bit, eConfigurationVariableType.Bit6);
+                    StagingConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, outputsCv, eConfigurationVariableType.Bit6);
                     Servo1ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 167, eConfigurationVariableType.Byte8);
                     Servo2ConfigurationVariable = Decoder.Decoder.GetConfigurationVariable(0, 0, 168, eConfigurationVariableType.Byte8);
-                    IniInitializeOuts();
+                    InitializeOuts();
                 }
             }
         }

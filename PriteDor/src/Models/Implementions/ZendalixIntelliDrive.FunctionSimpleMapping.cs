@@ -26,7 +26,7 @@ namespace PriteDor.Models.Implementions
             /// <summary>
             /// Re-Initializes the output configuration
             /// </summary>
-            private void IniInitializeOuts()
+            private void InitializeOuts()
             {
                 // Handlers are detached before clearing and refilling so that rebuilding the
                 // collections does not write back to the configuration variables while they are
@@ -249,7 +249,7 @@ namespace PriteDor.Models.Implementions
                     // Changing the mode rebuilds the output lists, because the same variables are
                     // shown under different connector names in each mode.
                     IsShiftModeConfigurationVariable.Value = (byte)(value ? 1 : 0);
-                    IniInitializeOuts();
+                    InitializeOuts();
                 }
             }
             /// <summary>
