@@ -171,7 +171,7 @@ namespace PriteDor.Models.Implementions
                         functionKey2ConfigurationVariable.Value = 0;
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
 
                 }
@@ -204,7 +204,7 @@ namespace PriteDor.Models.Implementions
                         functionKey2ConfigurationVariable.Value = 0;
                     }
                 }
-                catch (Exception ex) { }
+                catch (Exception) { }
 
                 return true;
             }

@@ -44,7 +44,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                             }
                         }
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     { }
                 }
 
@@ -120,7 +120,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                     // reserializes DataJSON unless the decoder is in batch mode.
                     this.dataStore.Data.Add(new DataKeyStringPair(key, name));
                 }
-                catch (Exception ex)
+                catch (Exception)
                 { }
             }
         }
