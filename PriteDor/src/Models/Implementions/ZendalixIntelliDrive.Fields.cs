@@ -93,7 +93,7 @@ namespace PriteDor.Models.Implementions
         private BrilaTor.Models.Decoders.ConfigurationVariable shuntingTangoTimePushConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitLoadThresholdConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitPwmDrivingModeConfigurationVariable = null;
-        private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitPwmIdleModeconfigurationVariable = null;
+        private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitPwmIdleModeConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitStartingTimeConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitWaitingTime130_0TimeConfigurationVariable = null;
         private BrilaTor.Models.Decoders.ConfigurationVariable smokeUnitWaitingTime130_1TimeConfigurationVariable = null;

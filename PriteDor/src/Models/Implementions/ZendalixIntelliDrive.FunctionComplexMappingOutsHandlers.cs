@@ -116,26 +116,26 @@ namespace PriteDor.Models.Implementions
                         // type throws InvalidCastException here.
                         foreach (eConnectorName connectorName in e.NewItems)
                         {
-                            SolderaLocoProcessorFunctionMapping oLocoLine = Decoder.LocoProcessor.GetFunctionMappingForConnector(connectorName) as SolderaLocoProcessorFunctionMapping;
+                            SolderaLocoProcessorFunctionMapping locoLine = Decoder.LocoProcessor.GetFunctionMappingForConnector(connectorName) as SolderaLocoProcessorFunctionMapping;
 
                             // add locomotive processor mappings for new connectors 
-                            if (oLocoLine != null && !oLocoLine.IsUsed)
+                            if (locoLine != null && !locoLine.IsUsed)
                             {
                                 for (int onsIndex = 0; onsIndex < Ons.Count; onsIndex++)
                                 {
-                                    oLocoLine.Ons.Add(Ons[onsIndex]);
+                                    locoLine.Ons.Add(Ons[onsIndex]);
                                 }
 
                                 for (int offsIndex = 0; offsIndex < Offs.Count; offsIndex++)
                                 {
-                                    oLocoLine.Offs.Add(Offs[offsIndex]);
+                                    locoLine.Offs.Add(Offs[offsIndex]);
                                 }
 
-                                oLocoLine.Direction = Direction;
+                                locoLine.Direction = Direction;
 
                                 // InitFromLocoMapping raises no OnsCv/OffsCv notifications; this
                                 // handler raises them itself once all connectors are handled.
-                                InitFromLocoMapping(oLocoLine);
+                                InitFromLocoMapping(locoLine);
 
                                 onsOffsChanged = true;
                             }

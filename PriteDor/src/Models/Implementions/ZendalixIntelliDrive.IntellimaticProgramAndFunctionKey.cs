@@ -114,7 +114,7 @@ namespace PriteDor.Models.Implementions
                 // Each key takes two consecutive indexes starting at 257: the flag byte at 257 +
                 // 2n and the icon byte after it. For F3 that is 263 for flags and 264 for the
                 // icon, and for F0 it is 257 and 258.
-                railCoimFunctionIndex = (ushort)(257 + (function.Number * 2));
+                railComFunctionIndex = (ushort)(257 + (function.Number * 2));
                 // The name is replaced by the translated icon name only while it is still the
                 // default "F<number>" and an icon is set, so a user-given name is kept.
                 if (Name.Equals($"F{function.Number}") && FunctionRailComIcon != eFunctionIcon.NoSet)
@@ -152,12 +152,12 @@ namespace PriteDor.Models.Implementions
 
             #region IRailComFunction
 
-            private readonly ushort railCoimFunctionIndex = 0;
+            private readonly ushort railComFunctionIndex = 0;
             public bool HasRailcomFunction { get => true; }
 
             private BrilaTor.Models.Decoders.ConfigurationVariable functionRailComType5ConfigurationVariable;
             /// <summary>
-            /// Bit 5 of the flag byte at railCoimFunctionIndex; it is the low bit of the RailCom
+            /// Bit 5 of the flag byte at railComFunctionIndex; it is the low bit of the RailCom
             /// function type. The same byte also carries the inverse flag in bit 4, the second type
             /// bit in bit 6 and the moment flag in bit 7.
             /// </summary>
@@ -169,7 +169,7 @@ namespace PriteDor.Models.Implementions
                     {
                         // Created on first use and cached, so all later reads and writes go
                         // through the same configuration variable object.
-                        functionRailComType5ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railCoimFunctionIndex, eConfigurationVariableType.Bit5, "RailCom Plus F" + Function.Number.ToString(), "Kategorie1", 0);
+                        functionRailComType5ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railComFunctionIndex, eConfigurationVariableType.Bit5, "RailCom Plus F" + Function.Number.ToString(), "Kategorie1", 0);
                     }
                     return functionRailComType5ConfigurationVariable;
                 }
@@ -185,7 +185,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (functionRailComType6ConfigurationVariable == null)
                     {
-                        functionRailComType6ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railCoimFunctionIndex, eConfigurationVariableType.Bit6, "RailCom Plus F" + Function.Number.ToString(), "Kategorie2", 0);
+                        functionRailComType6ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railComFunctionIndex, eConfigurationVariableType.Bit6, "RailCom Plus F" + Function.Number.ToString(), "Kategorie2", 0);
                     }
                     return functionRailComType6ConfigurationVariable;
                 }
@@ -225,7 +225,7 @@ namespace PriteDor.Models.Implementions
 
             private BrilaTor.Models.Decoders.ConfigurationVariable functionRailComIconConfigurationVariable;
             /// <summary>
-            /// A full byte at railCoimFunctionIndex + 1, directly after the flag byte; for F1 that
+            /// A full byte at railComFunctionIndex + 1, directly after the flag byte; for F1 that
             /// is 260.
             /// </summary>
             private BrilaTor.Models.Decoders.ConfigurationVariable FunctionRailComIconConfigurationVariable
@@ -235,7 +235,7 @@ namespace PriteDor.Models.Implementions
                     if (functionRailComIconConfigurationVariable == null)
                     {
                         // Created on first use and cached.
-                        functionRailComIconConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, (ushort)(railCoimFunctionIndex + 1), eConfigurationVariableType.Byte8, "F" + Function.Number.ToString() + " Railcom Icon", "", 0);
+                        functionRailComIconConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, (ushort)(railComFunctionIndex + 1), eConfigurationVariableType.Byte8, "F" + Function.Number.ToString() + " Railcom Icon", "", 0);
                     }
                     return functionRailComIconConfigurationVariable;
                 }
@@ -289,7 +289,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (isFunctionMomentConfigurationVariable == null)
                     {
-                        isFunctionMomentConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railCoimFunctionIndex, eConfigurationVariableType.Bit7, "F" + Function.Number.ToString() + "RailCom Moment");
+                        isFunctionMomentConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railComFunctionIndex, eConfigurationVariableType.Bit7, "F" + Function.Number.ToString() + "RailCom Moment");
                     }
                     return isFunctionMomentConfigurationVariable;
                 }
@@ -339,7 +339,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (isFunctionInverseConfigurationVariable == null)
                     {
-                        isFunctionInverseConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railCoimFunctionIndex, eConfigurationVariableType.Bit4, "F" + Function.Number.ToString() + "RailCom Inverse");
+                        isFunctionInverseConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1, railComFunctionIndex, eConfigurationVariableType.Bit4, "F" + Function.Number.ToString() + "RailCom Inverse");
                     }
                     return isFunctionInverseConfigurationVariable;
                 }

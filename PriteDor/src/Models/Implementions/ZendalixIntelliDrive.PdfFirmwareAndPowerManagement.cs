@@ -587,7 +587,7 @@ namespace PriteDor.Models.Implementions
             shuntingTangoTimePushConfigurationVariable = null;
             smokeUnitLoadThresholdConfigurationVariable = null;
             smokeUnitPwmDrivingModeConfigurationVariable = null;
-            smokeUnitPwmIdleModeconfigurationVariable = null;
+            smokeUnitPwmIdleModeConfigurationVariable = null;
             smokeUnitWaitingTime130_0TimeConfigurationVariable = null;
             smokeUnitWaitingTime130_1TimeConfigurationVariable = null;
             smokeUnitWaitingTime130_2TimeConfigurationVariable = null;

@@ -201,11 +201,11 @@ namespace PriteDor.Models.Implementions
     {
       get
       {
-        if (smokeUnitPwmIdleModeconfigurationVariable is null)
+        if (smokeUnitPwmIdleModeConfigurationVariable is null)
         {
-          smokeUnitPwmIdleModeconfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 133, type: eConfigurationVariableType.Byte8, name: "Blinkgenerator Ausschaltzeit", description: "In 100ms Schritten", defaultValue: 5);
+          smokeUnitPwmIdleModeConfigurationVariable = Decoder.GetConfigurationVariable(page: 0, bank: 0, index: 133, type: eConfigurationVariableType.Byte8, name: "Blinkgenerator Ausschaltzeit", description: "In 100ms Schritten", defaultValue: 5);
         }
-        return smokeUnitPwmIdleModeconfigurationVariable;
+        return smokeUnitPwmIdleModeConfigurationVariable;
       }
     }
 

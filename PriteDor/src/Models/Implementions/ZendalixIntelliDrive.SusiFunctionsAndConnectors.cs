@@ -211,18 +211,18 @@ namespace PriteDor.Models.Implementions
         {
             if (connectors == null)
             {
-                var connec = new List<IConnector>();
-                foreach (var connec2 in Decoder.Connectors)
+                var connectorList = new List<IConnector>();
+                foreach (var decoderConnector in Decoder.Connectors)
                 {
-                    connec.Add(new Connector(this, connec2));
+                    connectorList.Add(new Connector(this, decoderConnector));
                 }
 
                 if (LocoProcessor.HasLocoProcessor)
                 {
-                    connec.AddRange(LocoProcessor.GetConnectors());
+                    connectorList.AddRange(LocoProcessor.GetConnectors());
                 }
 
-                connectors = connec.ToArray();
+                connectors = connectorList.ToArray();
             }
 
             return connectors;

@@ -26,10 +26,10 @@ namespace BrilaTor.Models.Decoders.DecoderModels
             // CV 96 bit 0 selects the mode: 0 means simple mapping, 1 means extended mapping. A
             // missing value is treated as 0 by GetValueOrDefault, so an unread CV falls back to
             // simple mode.
-            bool b_simpleFunctionMaping = (GetConfigurationVariable(0, 0, 96, eConfigurationVariableType.Bit0, "Art des Function Mappings", "0: einfaches Function Mapping, 1: erweitertes Function Mapping", 0).Value.GetValueOrDefault() == 0);
+            bool isSimpleFunctionMapping = (GetConfigurationVariable(0, 0, 96, eConfigurationVariableType.Bit0, "Art des Function Mappings", "0: einfaches Function Mapping, 1: erweitertes Function Mapping", 0).Value.GetValueOrDefault() == 0);
             // Keys are 1-based positions in the old list. They match functionMappingNummer in the
             // extended loop, which is how names survive the rebuild.
-            Dictionary<int, TranslationDictionary> td_functionName = new Dictionary<int, TranslationDictionary>();
+            Dictionary<int, TranslationDictionary> functionNames = new Dictionary<int, TranslationDictionary>();
 
             #region Functionsnamen sichern
             // *******************************
@@ -46,9 +46,9 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                     // "FM3" for position 3. This keeps later positions aligned with their mapping
                     // numbers.
                     if (fm == null)
-                        td_functionName.Add(index, new TranslationDictionary(String.Format("FM{0}", index)));
+                        functionNames.Add(index, new TranslationDictionary(String.Format("FM{0}", index)));
                     else
-                        td_functionName.Add(index, fm.Name);
+                        functionNames.Add(index, fm.Name);
                     // Advanced for every entry, null or not, so the key always equals the entry's
                     // 1-based position.
                     index++;
@@ -67,7 +67,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 
             // Simple mode reads CVs 33 to 42 with one rule per CV. Extended mode reads 32 rules
             // from an indexed CV block.
-            if (b_simpleFunctionMaping)
+            if (isSimpleFunctionMapping)
             {
                 #region Einfaches Function Mapping
                 // *******************************
@@ -575,8 +575,8 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                     FunctionMapping fm = new FunctionMapping(fmCoditions.ToArray(), fmExtendedConnector.ToArray(), fmConnectors.ToArray(), null);
                     // The old name is reused only when the previous list had an entry at this
                     // position. Otherwise the rule keeps whatever name the constructor gave it.
-                    if (td_functionName.ContainsKey(functionMappingNummer))
-                        fm.Name = td_functionName[functionMappingNummer];
+                    if (functionNames.ContainsKey(functionMappingNummer))
+                        fm.Name = functionNames[functionMappingNummer];
 
                     // Rules are appended in mapping-number order, so list position n - 1 holds
                     // rule n. This alignment is what lets names carry over on the next rebuild.

@@ -103,7 +103,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 
         private void DrateViaDecoder4_1_ConnectorStateChanged(object sender, EventArgs.ConnectorStateChangedEventArgs e)
         {
-            byte? diimmung = null;
+            byte? dimming = null;
 
             if (e.NewValue == eConnectorState.On)
             {
@@ -112,66 +112,66 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 {
                     if (e.Connector.NamePhysical.Equals(eConnectorPhysical.AUX0_FRONT) || e.Connector.NamePhysical.Equals(eConnectorPhysical.AUX0_REAR))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.Byte7, "Dimmung A0", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 116, eConfigurationVariableType.Byte7, "Dimmung A0", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 63;
+                            dimming = 63;
                         }
                     }
                     else if (e.Connector.NamePhysical.Equals(eConnectorPhysical.AUX1))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 117, eConfigurationVariableType.Byte7, "Dimmung A1", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 117, eConfigurationVariableType.Byte7, "Dimmung A1", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 63;
+                            dimming = 63;
                         }
                     }
                     else if (e.Connector.NamePhysical.Equals(eConnectorPhysical.AUX2))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 118, eConfigurationVariableType.Byte7, "Dimmung A2", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 118, eConfigurationVariableType.Byte7, "Dimmung A2", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 63;
+                            dimming = 63;
                         }
                     }
                     else if (e.Connector.NamePhysical.Equals(eConnectorPhysical.AUX3))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 119, eConfigurationVariableType.Byte7, "Dimmung A3", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 119, eConfigurationVariableType.Byte7, "Dimmung A3", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 63;
+                            dimming = 63;
                         }
                     }
                     else if (e.Connector.NamePhysical.Equals(eConnectorPhysical.AUX4))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 120, eConfigurationVariableType.Byte7, "Dimmung A4", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 120, eConfigurationVariableType.Byte7, "Dimmung A4", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 63;
+                            dimming = 63;
                         }
                     }
                     else if (e.Connector.NamePhysical.Equals(eConnectorPhysical.AUX5))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 121, eConfigurationVariableType.Byte7, "Dimmung A5", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 121, eConfigurationVariableType.Byte7, "Dimmung A5", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 63;
+                            dimming = 63;
                         }
                     }
                     else if (e.Connector.NamePhysical.Equals(eConnectorPhysical.AUX6))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 122, eConfigurationVariableType.Byte7, "Dimmung A6", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 122, eConfigurationVariableType.Byte7, "Dimmung A6", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 63;
+                            dimming = 63;
                         }
                     }
                     else if (e.Connector.NamePhysical.Equals(eConnectorPhysical.AUX7))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 123, eConfigurationVariableType.Byte7, "Dimmung A7", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 123, eConfigurationVariableType.Byte7, "Dimmung A7", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 63;
+                            dimming = 63;
                         }
                     }
                 }
@@ -179,66 +179,66 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 {
                     if (e.Connector.NameLogical.Equals(eConnectorLogical.AUX0_P2))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 150, eConfigurationVariableType.Byte7, "2. Dimmung A0", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 150, eConfigurationVariableType.Byte7, "2. Dimmung A0", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 32;
+                            dimming = 32;
                         }
                     }
                     else if (e.Connector.NameLogical.Equals(eConnectorLogical.AUX1_P2))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 151, eConfigurationVariableType.Byte7, "2. Dimmung A1", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 151, eConfigurationVariableType.Byte7, "2. Dimmung A1", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 32;
+                            dimming = 32;
                         }
                     }
                     else if (e.Connector.NameLogical.Equals(eConnectorLogical.AUX2_P2))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 152, eConfigurationVariableType.Byte7, "2. Dimmung A2", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 152, eConfigurationVariableType.Byte7, "2. Dimmung A2", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 32;
+                            dimming = 32;
                         }
                     }
                     else if (e.Connector.NameLogical.Equals(eConnectorLogical.AUX3_P2))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 153, eConfigurationVariableType.Byte7, "2. Dimmung A3", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 153, eConfigurationVariableType.Byte7, "2. Dimmung A3", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 32;
+                            dimming = 32;
                         }
                     }
                     else if (e.Connector.NameLogical.Equals(eConnectorLogical.AUX4_P2))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 154, eConfigurationVariableType.Byte7, "2. Dimmung A4", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 154, eConfigurationVariableType.Byte7, "2. Dimmung A4", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 32;
+                            dimming = 32;
                         }
                     }
                     else if (e.Connector.NameLogical.Equals(eConnectorLogical.AUX5_P2))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 155, eConfigurationVariableType.Byte7, "2. Dimmung A5", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 155, eConfigurationVariableType.Byte7, "2. Dimmung A5", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 32;
+                            dimming = 32;
                         }
                     }
                     else if (e.Connector.NameLogical.Equals(eConnectorLogical.AUX6_P2))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 156, eConfigurationVariableType.Byte7, "2. Dimmung A6", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 156, eConfigurationVariableType.Byte7, "2. Dimmung A6", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 32;
+                            dimming = 32;
                         }
                     }
                     else if (e.Connector.NameLogical.Equals(eConnectorLogical.AUX7_P2))
                     {
-                        diimmung = this.GetConfigurationVariable(0, 0, 157, eConfigurationVariableType.Byte7, "2. Dimmung A7", "1 = aus, 64 = 100 %").Value;
-                        if (diimmung == null)
+                        dimming = this.GetConfigurationVariable(0, 0, 157, eConfigurationVariableType.Byte7, "2. Dimmung A7", "1 = aus, 64 = 100 %").Value;
+                        if (dimming == null)
                         {
-                            diimmung = 32;
+                            dimming = 32;
                         }
                     }
                 }
@@ -246,46 +246,46 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 
             // A state whose byte value is zero always passes, even with no dim level, so switching
             // off is never dropped.
-            if (diimmung != null || e.NewValue == 0)
+            if (dimming != null || e.NewValue == 0)
             {
                 eConnectorState state = eConnectorState.On;
                 if (e.NewValue == 0)
                 {
                     state = eConnectorState.Off;
                 }
-                else if (diimmung < 7)
+                else if (dimming < 7)
                 {
                     state = eConnectorState.On10;
                 }
-                else if (diimmung < 14)
+                else if (dimming < 14)
                 {
                     state = eConnectorState.On20;
                 }
-                else if (diimmung < 20)
+                else if (dimming < 20)
                 {
                     state = eConnectorState.On30;
                 }
-                else if (diimmung < 27)
+                else if (dimming < 27)
                 {
                     state = eConnectorState.On40;
                 }
-                else if (diimmung < 34)
+                else if (dimming < 34)
                 {
                     state = eConnectorState.On50;
                 }
-                else if (diimmung < 41)
+                else if (dimming < 41)
                 {
                     state = eConnectorState.On60;
                 }
-                else if (diimmung < 48)
+                else if (dimming < 48)
                 {
                     state = eConnectorState.On70;
                 }
-                else if (diimmung < 54)
+                else if (dimming < 54)
                 {
                     state = eConnectorState.On80;
                 }
-                else if (diimmung < 61)
+                else if (dimming < 61)
                 {
                     state = eConnectorState.On90;
                 }
