@@ -76,7 +76,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// CV49 bit 4 is inverted: 0 means DCC is on. Setting true writes 0.
         /// </summary>
-        public override bool IsDccEnabled { get { var value = this.IsDccEnabledConfigurationVariable.Value; int num = (value.HasValue ? value.GetValueOrDefault() : this.IsDccEnabledConfigurationVariable.DefaultValue); return num == 0; } set { this.IsDccEnabledConfigurationVariable.Value = (value ? ((byte)0) : ((byte)1)); } }
+        public override bool IsDccEnabled { get { return (this.IsDccEnabledConfigurationVariable.Value ?? this.IsDccEnabledConfigurationVariable.DefaultValue) == 0; } set { this.IsDccEnabledConfigurationVariable.Value = (value ? ((byte)0) : ((byte)1)); } }
         public override ConfigurationVariable[] IsDccEnabledCv
         {
             get
@@ -156,7 +156,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// CV49 bit 0, where 1 means DC operation is on. The default is 1.
         /// </summary>
-        public override bool IsDirectCurrentEnabled { get { var value = this.IsDirectCurrentEnabledConfigurationVariable.Value; int num = (value.HasValue ? value.GetValueOrDefault() : this.IsDirectCurrentEnabledConfigurationVariable.DefaultValue); return num == 1; } set { this.IsDirectCurrentEnabledConfigurationVariable.Value = ((byte)((value ? 1 : 0))); } }
+        public override bool IsDirectCurrentEnabled { get { return (this.IsDirectCurrentEnabledConfigurationVariable.Value ?? this.IsDirectCurrentEnabledConfigurationVariable.DefaultValue) == 1; } set { this.IsDirectCurrentEnabledConfigurationVariable.Value = (byte)(value ? 1 : 0); } }
         public override ConfigurationVariable[] IsDirectCurrentEnabledCv
         {
             get
@@ -188,7 +188,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// CV49 bit 1, where 1 means AC operation is on. The default is 1.
         /// </summary>
-        public override bool IsAlternatingCurrentEnabled { get { var value = this.IsAlternatingCurrentEnabledConfigurationVariable.Value; int num = (value.HasValue ? value.GetValueOrDefault() : this.IsAlternatingCurrentEnabledConfigurationVariable.DefaultValue); return num == 1; } set { this.IsAlternatingCurrentEnabledConfigurationVariable.Value = ((byte)((value ? 1 : 0))); } }
+        public override bool IsAlternatingCurrentEnabled { get { return (this.IsAlternatingCurrentEnabledConfigurationVariable.Value ?? this.IsAlternatingCurrentEnabledConfigurationVariable.DefaultValue) == 1; } set { this.IsAlternatingCurrentEnabledConfigurationVariable.Value = (byte)(value ? 1 : 0); } }
         public override ConfigurationVariable[] IsAlternatingCurrentEnabledCv
         {
             get
@@ -217,7 +217,7 @@ namespace PriteDor.Models.Implementions
                 return this.isDirectCurrentAutomaticSwitchConfigurationVariable;
             }
         }
-        public override bool IsDirectCurrentAutomaticSwitchEnabled { get { var value = this.IsDirectCurrentAutomaticSwitchConfigurationVariable.Value; int num = (value.HasValue ? value.GetValueOrDefault() : this.IsDirectCurrentAutomaticSwitchConfigurationVariable.DefaultValue); return num == 1; } set { this.IsDirectCurrentAutomaticSwitchConfigurationVariable.Value = ((byte)((value ? 1 : 0))); } }
+        public override bool IsDirectCurrentAutomaticSwitchEnabled { get { return (this.IsDirectCurrentAutomaticSwitchConfigurationVariable.Value ?? this.IsDirectCurrentAutomaticSwitchConfigurationVariable.DefaultValue) == 1; } set { this.IsDirectCurrentAutomaticSwitchConfigurationVariable.Value = (byte)(value ? 1 : 0); } }
         public override ConfigurationVariable[] IsDirectCurrentAutomaticSwitchEnabledCv
         {
             get
@@ -249,7 +249,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// CV49 bit 3 is also inverted: 0 means Motorola is on.
         /// </summary>
-        public override bool IsMotorolaEnabled { get { var value = this.IsMotorolaEnabledConfigurationVariable.Value; int num = (value.HasValue ? value.GetValueOrDefault() : this.IsMotorolaEnabledConfigurationVariable.DefaultValue); return num == 0; } set { this.IsMotorolaEnabledConfigurationVariable.Value = ((byte)((value ? 0 : 1))); } }
+        public override bool IsMotorolaEnabled { get { return (this.IsMotorolaEnabledConfigurationVariable.Value ?? this.IsMotorolaEnabledConfigurationVariable.DefaultValue) == 0; } set { this.IsMotorolaEnabledConfigurationVariable.Value = (byte)(value ? 0 : 1); } }
         public override ConfigurationVariable[] IsMotorolaEnabledCv
         {
             get
@@ -280,7 +280,7 @@ namespace PriteDor.Models.Implementions
                 return this.areFrontRearLightsInterchangedConfigurationVariable;
             }
         }
-        public override bool AreFrontRearLightsInterchanged { get { var value = this.AreFrontRearLightsInterchangedConfigurationVariable.Value; int num = (value.HasValue ? value.GetValueOrDefault() : this.AreFrontRearLightsInterchangedConfigurationVariable.DefaultValue); return num == 1; } set { this.AreFrontRearLightsInterchangedConfigurationVariable.Value = ((byte)((value ? 1 : 0))); } }
+        public override bool AreFrontRearLightsInterchanged { get { return (this.AreFrontRearLightsInterchangedConfigurationVariable.Value ?? this.AreFrontRearLightsInterchangedConfigurationVariable.DefaultValue) == 1; } set { this.AreFrontRearLightsInterchangedConfigurationVariable.Value = (byte)(value ? 1 : 0); } }
         public override ConfigurationVariable[] AreFrontRearLightsInterchangedCv
         {
             get
@@ -1060,7 +1060,7 @@ namespace PriteDor.Models.Implementions
                     {
                         // An unset Value reads as off here, rather than falling back to
                         // DefaultValue as the other getters do.
-                        return (int)(this.EnabledAtDirectCurrentConfigurationVariable.Value ?? 0) == 1;
+                        return (this.EnabledAtDirectCurrentConfigurationVariable.Value ?? 0) == 1;
                     }
                     else
                     {
