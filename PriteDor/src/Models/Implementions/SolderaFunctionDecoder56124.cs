@@ -2044,45 +2044,45 @@ namespace PriteDor.Models.Implementions
                 {
                     if (functionKeyHighConfigurationVariable == null)
                     {
-                        byte num = 0x00;
+                        byte cvNumber = 0x00;
                         if (ConnectorName.Equals(eConnectorPhysical.AUX1))
                         {
-                            num = 35;
+                            cvNumber = 35;
                         }
                         else if (ConnectorName.Equals(eConnectorLogical.AUX1_P2))
                         {
-                            num = 107;
+                            cvNumber = 107;
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX2))
                         {
-                            num = 37;
+                            cvNumber = 37;
                         }
                         else if (ConnectorName.Equals(eConnectorLogical.AUX2_P2))
                         {
-                            num = 109;
+                            cvNumber = 109;
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX3))
                         {
-                            num = 39;
+                            cvNumber = 39;
                         }
                         else if (ConnectorName.Equals(eConnectorLogical.AUX3_P2))
                         {
-                            num = 111;
+                            cvNumber = 111;
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX4))
                         {
-                            num = 41;
+                            cvNumber = 41;
                         }
                         else if (ConnectorName.Equals(eConnectorLogical.AUX4_P2))
                         {
-                            num = 113;
+                            cvNumber = 113;
                         }
                         
                         // 0 marks a connector with no pair. The CV stays null and the lookup is
                         // retried on every access.
-                        if (num > 0x00)
+                        if (cvNumber > 0x00)
                         {
-                            functionKeyHighConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, num, eConfigurationVariableType.Byte8, "FunctionMapping High", ConnectorName.ToString(), 0x80);
+                            functionKeyHighConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, cvNumber, eConfigurationVariableType.Byte8, "FunctionMapping High", ConnectorName.ToString(), 0x80);
                         }
                     }
 
@@ -2097,43 +2097,43 @@ namespace PriteDor.Models.Implementions
                 {
                     if (functionKeyLowConfigurationVariable == null)
                     {
-                        byte num = 0x00;
+                        byte cvNumber = 0x00;
                         if (ConnectorName.Equals(eConnectorPhysical.AUX1))
                         {
-                            num = 36;
+                            cvNumber = 36;
                         }
                         else if (ConnectorName.Equals(eConnectorLogical.AUX1_P2))
                         {
-                            num = 108;
+                            cvNumber = 108;
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX2))
                         {
-                            num = 38;
+                            cvNumber = 38;
                         }
                         else if (ConnectorName.Equals(eConnectorLogical.AUX2_P2))
                         {
-                            num = 110;
+                            cvNumber = 110;
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX3))
                         {
-                            num = 40;
+                            cvNumber = 40;
                         }
                         else if (ConnectorName.Equals(eConnectorLogical.AUX3_P2))
                         {
-                            num = 112;
+                            cvNumber = 112;
                         }
                         else if (ConnectorName.Equals(eConnectorPhysical.AUX4))
                         {
-                            num = 42;
+                            cvNumber = 42;
                         }
                         else if (ConnectorName.Equals(eConnectorLogical.AUX4_P2))
                         {
-                            num = 114;
+                            cvNumber = 114;
                         }
                         
-                        if (num > 0x00)
+                        if (cvNumber > 0x00)
                         {
-                            functionKeyLowConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, num, eConfigurationVariableType.Byte8, "FunctionMapping Low", ConnectorName.ToString(), 0xFF);
+                            functionKeyLowConfigurationVariable = FunctionDecoder.Decoder.GetConfigurationVariable(0, 0, cvNumber, eConfigurationVariableType.Byte8, "FunctionMapping Low", ConnectorName.ToString(), 0xFF);
                         }
                     }
 
