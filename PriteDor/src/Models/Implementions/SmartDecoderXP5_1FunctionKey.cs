@@ -144,9 +144,8 @@ public partial class DrateViaDecoderXP5_1
                 byte b = 0;
                 try
                 {
-                    b = (byte) ((uint) b | (uint) (int) FunctionRailComType5ConfigurationVariable.Value);
-                    b = (byte) ((uint) b |
-                                (uint) ((int) FunctionRailComType6ConfigurationVariable.Value << 1));
+                    b = (byte) (b | (int) FunctionRailComType5ConfigurationVariable.Value);
+                    b = (byte) (b | ((int) FunctionRailComType6ConfigurationVariable.Value << 1));
                 }
                 catch (Exception)
                 {
