@@ -141,17 +141,17 @@ public partial class DrateViaDecoderXP5_1
         {
             get
             {
-                byte b = 0;
+                byte type = 0;
                 try
                 {
-                    b = (byte) (b | (int) FunctionRailComType5ConfigurationVariable.Value);
-                    b = (byte) (b | ((int) FunctionRailComType6ConfigurationVariable.Value << 1));
+                    type = (byte) (type | (int) FunctionRailComType5ConfigurationVariable.Value);
+                    type = (byte) (type | ((int) FunctionRailComType6ConfigurationVariable.Value << 1));
                 }
                 catch (Exception)
                 {
                 }
 
-                return (eFunctionType) b;
+                return (eFunctionType) type;
             }
             // Each bit of the type is written separately as 0 or 1. For example, a type value of 2
             // clears bit 5 and sets bit 6.
