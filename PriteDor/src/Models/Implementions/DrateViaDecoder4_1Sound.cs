@@ -1521,7 +1521,7 @@ namespace PriteDor.Models.Implementions
                 if (DecoderSoundSlot.Function != null)
                 {
                     if (DecoderSoundSlot.Decoder.Car.CommandStation is BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)
-                        (DecoderSoundSlot.Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).PowerMode = 2;
+                        (DecoderSoundSlot.Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalMain;
                     if (DecoderSoundSlot.Function.IsMoment)
                     {
                         // A momentary key is held on for 3 s on a background thread, then

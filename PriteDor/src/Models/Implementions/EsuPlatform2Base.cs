@@ -61,8 +61,8 @@ namespace PriteDor.Models.Implementions
         {
             // Track power counts as on when bit 1 (value 2) or bit 2 (value 4) of PowerMode is
             // set. For example, PowerMode 6 reads as on and PowerMode 1 reads as off.
-            get => ((CommandStation.PowerMode & 2) > 0)
-                || ((CommandStation.PowerMode & 4) > 0);
+            get => ((CommandStation.PowerMode & (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalMain) > 0)
+                || ((CommandStation.PowerMode & (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg) > 0);
             set
             {
                 if(value != TrackPowerState)
@@ -70,7 +70,7 @@ namespace PriteDor.Models.Implementions
                     // The setter writes only when the requested state differs from the state read.
                     // Switching on always writes 2 and switching off always writes 0, so any other
                     // bits that were set in PowerMode are cleared by either write.
-                    CommandStation.PowerMode = value ? (ushort)2 : (ushort)0;
+                    CommandStation.PowerMode = value ? (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalMain : (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
                 }
             }
         }
