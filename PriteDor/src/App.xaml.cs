@@ -431,7 +431,7 @@ namespace PriteDor
 								await MainPage.Navigation.PushPopupAsync(popupPage);
 								break;
 							default:
-								popupPage = popupPage = new TextPopupPage(e);
+								popupPage = new TextPopupPage(e);
 								await MainPage.Navigation.PushPopupAsync(popupPage);
 								break;
 						}
@@ -482,7 +482,7 @@ namespace PriteDor
 									await MainPage.Navigation.PushPopupAsync(popupPage);
 									break;
 								default:
-									popupPage = popupPage = new TextPopupPage(e);
+									popupPage = new TextPopupPage(e);
 									await MainPage.Navigation.PushPopupAsync(popupPage);
 									break;
 							}
