@@ -69,11 +69,11 @@ namespace PriteDor
 					var keyValue = AsyncHelpers.RunSync(async () => await KeyValue.GetKey("smartProgrammer.loglevel"));
 					if (keyValue != null)
 					{
-						int temp;
+						int logLevel;
 						// A negative stored value wraps when cast to uint. For example, "-1"
 						// becomes 4294967295.
-						if (int.TryParse(keyValue.Value, out temp))
-							BrilaTor.Models.App.LogLevel = (uint)temp;
+						if (int.TryParse(keyValue.Value, out logLevel))
+							BrilaTor.Models.App.LogLevel = (uint)logLevel;
 					}
 				}
 			}
