@@ -60,7 +60,7 @@ namespace PriteDor.Droid
                 AndroidX.Core.App.ActivityCompat.RequestPermissions(this, new string[] { Manifest.Permission.ReadExternalStorage}, 0);
 
             //colored systembar
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 // Status bar styling errors are swallowed so start-up continues with the default
                 // bar.
@@ -104,7 +104,7 @@ namespace PriteDor.Droid
 
             // Only SEND carrying a STREAM extra is handled here; the URI string is passed as is,
             // without copying its content.
-            if (Intent.Action == "android.intent.action.SEND" && Intent.Extras.ContainsKey("android.intent.extra.STREAM"))
+            if (Intent.Action == Intent.ActionSend && Intent.Extras.ContainsKey("android.intent.extra.STREAM"))
             {
                 app.StartupArguments = new string[] { (Intent.Extras.GetParcelable("android.intent.extra.STREAM") as Android.Net.Uri).ToString() };
             }

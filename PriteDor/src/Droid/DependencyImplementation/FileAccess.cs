@@ -66,7 +66,7 @@ namespace PriteDor.Droid.DependencyImplementation
                 }
                 // From API 29 on, Downloads is written through MediaStore, since direct paths on
                 // shared storage are restricted.
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 29)
+                if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Q)
                 {
                     Android.Content.ContentValues contentValues = new Android.Content.ContentValues();
                     //Used for API 29 and above (Android 10 Q and later)
