@@ -119,8 +119,8 @@ namespace PriteDor.Droid.DependencyImplementation
                                     // The frame holds 4 hex id characters, 2 hex length
                                     // characters, then 2 characters per byte. For example, a
                                     // length of "03" gives an expected size of 6 + 3 * 2 = 12.
-                                    int pos = 6 + ((int.Parse($"{Convert.ToChar(packetData[4])}{Convert.ToChar(packetData[5])}", System.Globalization.NumberStyles.HexNumber)) * 2);
-                                    if (packetData.Count() == pos) // CRC
+                                    int expectedLength = 6 + ((int.Parse($"{Convert.ToChar(packetData[4])}{Convert.ToChar(packetData[5])}", System.Globalization.NumberStyles.HexNumber)) * 2);
+                                    if (packetData.Count() == expectedLength) // CRC
                                     {
                                         receivedData = "|PSP|";
                                         // Cancelling the token releases the wait below early,
