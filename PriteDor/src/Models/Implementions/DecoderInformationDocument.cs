@@ -90,29 +90,29 @@ namespace PriteDor.Models
 
         public IPrintDocumentWebView RenderHTML()
         {
-            string E(string s) => WebUtility.HtmlEncode(s ?? string.Empty);
+            string Encode(string s) => WebUtility.HtmlEncode(s ?? string.Empty);
             var html = new StringBuilder();
-            html.Append("<html><head><meta charset=\"utf-8\"/><title>").Append(E(Title)).Append("</title></head><body>");
-            html.Append("<h1>").Append(E(Title)).Append("</h1><table>");
+            html.Append("<html><head><meta charset=\"utf-8\"/><title>").Append(Encode(Title)).Append("</title></head><body>");
+            html.Append("<h1>").Append(Encode(Title)).Append("</h1><table>");
             foreach (var line in HeaderLines())
-                html.Append("<tr><th>").Append(E(line.Key)).Append("</th><td>").Append(E(line.Value)).Append("</td></tr>");
+                html.Append("<tr><th>").Append(Encode(line.Key)).Append("</th><td>").Append(Encode(line.Value)).Append("</td></tr>");
             html.Append("</table>");
 
             html.Append("<h2>Connectors</h2><table>");
             foreach (var c in Connectors)
-                html.Append("<tr><td>").Append(E(c.Name.ToString())).Append("</td><td>").Append(E(c.Description)).Append("</td></tr>");
+                html.Append("<tr><td>").Append(Encode(c.Name.ToString())).Append("</td><td>").Append(Encode(c.Description)).Append("</td></tr>");
             html.Append("</table>");
 
             html.Append("<h2>Functions</h2><table>");
             foreach (var f in Functions)
             {
                 html.Append("<tr><td>");
-                if (!string.IsNullOrEmpty(f.IconPath)) html.Append("<img src=\"").Append(E(f.IconPath)).Append("\" width=\"24\"/>");
-                html.Append("</td><td>F").Append(f.Number).Append("</td><td>").Append(E(f.Name)).Append("</td><td>");
+                if (!string.IsNullOrEmpty(f.IconPath)) html.Append("<img src=\"").Append(Encode(f.IconPath)).Append("\" width=\"24\"/>");
+                html.Append("</td><td>F").Append(f.Number).Append("</td><td>").Append(Encode(f.Name)).Append("</td><td>");
                 if (f.IsMoment) html.Append("moment ");
                 if (f.IsInverse) html.Append("inverse ");
                 if (f.IsAnalog) html.Append("analog");
-                html.Append("</td><td>").Append(string.Join("<br/>", f.FunctionOutputs.Select(o => E(o.ToString())))).Append("</td></tr>");
+                html.Append("</td><td>").Append(string.Join("<br/>", f.FunctionOutputs.Select(o => Encode(o.ToString())))).Append("</td></tr>");
             }
             html.Append("</table>");
 
@@ -120,7 +120,7 @@ namespace PriteDor.Models
             {
                 html.Append("<h2>Sounds</h2><table>");
                 foreach (var s in Soundslots)
-                    html.Append("<tr><td>").Append(s.Number).Append("</td><td>").Append(E(s.Name)).Append("</td></tr>");
+                    html.Append("<tr><td>").Append(s.Number).Append("</td><td>").Append(Encode(s.Name)).Append("</td></tr>");
                 html.Append("</table>");
             }
             html.Append("</body></html>");
