@@ -25,7 +25,7 @@ public partial class DrateViaDecoderXP5_1
         public SmartDecoderXP5_1FunctionKey(DrateViaDecoderXP5_1 decoder, BrilaTor.Models.Decoders.Function function) : base(function)
         {
             Decoder = decoder;
-            railCoimFunctionIndex = (ushort) (257 + function.Number * 2);
+            railComFunctionIndex = (ushort) (257 + function.Number * 2);
             // A name still equal to its default "F{n}" is replaced. If the RailCom icon is 0 or 1,
             // or the function is above F63 (where there is no RailCom slot), the name becomes "-".
             // Otherwise it becomes the translated icon name. Setting Name also stores the decoder
@@ -81,7 +81,7 @@ public partial class DrateViaDecoderXP5_1
             }
         }
 
-        private ushort railCoimFunctionIndex;
+        private ushort railComFunctionIndex;
 
         /// <summary>
         /// RailCom slots exist only for F0 to F63.
@@ -102,7 +102,7 @@ public partial class DrateViaDecoderXP5_1
                 {
                     functionRailComType5ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1,
                         1,
-                        railCoimFunctionIndex,
+                        railComFunctionIndex,
                         eConfigurationVariableType.Bit5,
                         $"RailCom Plus F{Function.Number}",
                         "Kategorie1");
@@ -122,7 +122,7 @@ public partial class DrateViaDecoderXP5_1
                 {
                     functionRailComType6ConfigurationVariable = Function.Decoder.GetConfigurationVariable(1,
                         1,
-                        railCoimFunctionIndex,
+                        railComFunctionIndex,
                         eConfigurationVariableType.Bit6,
                         $"RailCom Plus F{Function.Number}",
                         "Kategorie2");
@@ -188,7 +188,7 @@ public partial class DrateViaDecoderXP5_1
                 if (functionRailComIconConfigurationVariable == null)
                 {
                     functionRailComIconConfigurationVariable = Function.Decoder.GetConfigurationVariable(1, 1,
-                        (ushort) (railCoimFunctionIndex + 1), eConfigurationVariableType.Byte8,
+                        (ushort) (railComFunctionIndex + 1), eConfigurationVariableType.Byte8,
                         "F" + Function.Number + " Railcom Icon");
                 }
 
@@ -240,7 +240,7 @@ public partial class DrateViaDecoderXP5_1
                 {
                     isFunctionMomentRailComConfigurationVariable = Function.Decoder.GetConfigurationVariable(1,
                         1,
-                        railCoimFunctionIndex,
+                        railComFunctionIndex,
                         eConfigurationVariableType.Bit7,
                         "F" + Function.Number + "RailCom Moment");
                 }
@@ -339,7 +339,7 @@ public partial class DrateViaDecoderXP5_1
                 {
                     isFunctionInverseConfigurationVariable = Function.Decoder.GetConfigurationVariable(1,
                         1,
-                        railCoimFunctionIndex,
+                        railComFunctionIndex,
                         eConfigurationVariableType.Bit4,
                         $"F{Function.Number}RailCom Inverse");
                 }
