@@ -104,7 +104,7 @@ namespace PriteDor.Tests
             Assert.Equal("011002001D", Encoding.ASCII.GetString(request.Data));
             var reply = DrateViaProgrammerMessage.FromByteArray(request.Data);
             Assert.Equal(eDrateViaProgrammerCommands.DccConfigurationVariablePomModeRead, reply.Command);
-            Assert.Equal((eDrateViaProgrammerResponseCodes)0, reply.ResponseCode);
+            Assert.Equal(eDrateViaProgrammerResponseCodes.NoError, reply.ResponseCode);
             Assert.Equal(new byte[] { 0x1D }, reply.Parameter);
             Assert.Null(DrateViaProgrammerMessage.FromByteArray(Encoding.ASCII.GetBytes("011000")));
         }

@@ -595,7 +595,7 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
         // response was collected.
         throw new SolderaBatchTesterException((eSolderaBatchTesterResponseCodes)response[response.Length-1].ResponseCode);
       }
-      throw new SolderaBatchTesterException((eSolderaBatchTesterResponseCodes)0xFE);
+      throw new SolderaBatchTesterException(eSolderaBatchTesterResponseCodes.WrongResponse);
     }
 
     public async System.Threading.Tasks.Task<KeyValuePair<byte, eSolderaBatchTesterRelaisState>> RelaisStateGet(byte index)
@@ -612,7 +612,7 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
         }
         throw new SolderaBatchTesterException((eSolderaBatchTesterResponseCodes)response[response.Length - 1].ResponseCode);
       }
-      throw new SolderaBatchTesterException((eSolderaBatchTesterResponseCodes)0xFE);
+      throw new SolderaBatchTesterException(eSolderaBatchTesterResponseCodes.WrongResponse);
     }
 
     public async System.Threading.Tasks.Task<eSolderaBatchTesterBoardIdentification> BoardIdentification()
@@ -629,7 +629,7 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
           }
         }
       }
-      throw new SolderaBatchTesterException((eSolderaBatchTesterResponseCodes)0xFE);
+      throw new SolderaBatchTesterException(eSolderaBatchTesterResponseCodes.WrongResponse);
     }
 
     public async System.Threading.Tasks.Task<bool> BoardLedSet(byte index, byte r, byte g, byte b)
@@ -646,7 +646,7 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
           }
         }
       }
-      throw new SolderaBatchTesterException((eSolderaBatchTesterResponseCodes)0xFE);
+      throw new SolderaBatchTesterException(eSolderaBatchTesterResponseCodes.WrongResponse);
     }
 
     public async System.Threading.Tasks.Task<bool> BoardLedClear()
@@ -662,7 +662,7 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
           }
         }
       }
-      throw new SolderaBatchTesterException((eSolderaBatchTesterResponseCodes)0xFE);
+      throw new SolderaBatchTesterException(eSolderaBatchTesterResponseCodes.WrongResponse);
     }
 
     public async System.Threading.Tasks.Task<InternalGetStateResponse> InternalGetState()
@@ -687,7 +687,7 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
         // Uses the code of the first response, unlike the relay methods.
         throw new SolderaBatchTesterException((eSolderaBatchTesterResponseCodes)response[0].ResponseCode);
       }
-      throw new SolderaBatchTesterException((eSolderaBatchTesterResponseCodes)0xFE);
+      throw new SolderaBatchTesterException(eSolderaBatchTesterResponseCodes.WrongResponse);
     }
 
     public async System.Threading.Tasks.Task<Version> InternalGetFirmware()
@@ -703,7 +703,7 @@ namespace BrilaTor.Models.CommandStations.SolderaBatchTester
         }
         throw new SolderaBatchTesterException((eSolderaBatchTesterResponseCodes)response[0].ResponseCode);
       }
-      throw new SolderaBatchTesterException((eSolderaBatchTesterResponseCodes)0xFE);
+      throw new SolderaBatchTesterException(eSolderaBatchTesterResponseCodes.WrongResponse);
     }
 
     /// <summary>

@@ -222,7 +222,7 @@ namespace BrilaTor.Models.CommandStations.SolderaProgrammerBoard
             if (car.GetType() == typeof(Locomotive))
             {
                 // Direction is sent in bit 7 of the speed byte, e.g. step 10 reversed gives "8A".
-                if ((byte)(car as Locomotive).Speed.Direction == 0)
+                if ((car as Locomotive).Speed.Direction == eDirections.Forward)
                 {
                     data.Append((car as Locomotive).Speed.Step.ToString("X2"));
                 }

@@ -1254,8 +1254,8 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
             }
             else
             {
-                // Direction 0 is sent as "0", and any other value as "1".
-                SendCommand(eEsuPlatform2Commands.set, e.Locomotive.Id, "dir[" + ((byte)(e.Value).Direction == 0 ? "0" : "1") + "], speedstep[" + (e.Value).Step + "]");
+                // Forward is sent as "0", and any other direction as "1".
+                SendCommand(eEsuPlatform2Commands.set, e.Locomotive.Id, "dir[" + ((e.Value).Direction == eDirections.Forward ? "0" : "1") + "], speedstep[" + (e.Value).Step + "]");
             }
         }
 
