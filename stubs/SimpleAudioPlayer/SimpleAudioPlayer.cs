@@ -125,7 +125,7 @@ namespace Plugin.SimpleAudioPlayer
                 if (id == "fmt " && offset + 16 <= wave.Length)
                     byteRate = BitConverter.ToUInt32(wave, offset + 16);
                 else if (id == "data")
-                    dataSize = (uint)Math.Min(size, (uint)(wave.Length - offset - 8));
+                    dataSize = Math.Min(size, (uint)(wave.Length - offset - 8));
                 offset += 8 + (int)size + (int)(size & 1);
             }
             return byteRate == 0 ? 0 : (double)dataSize / byteRate;

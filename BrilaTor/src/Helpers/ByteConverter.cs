@@ -64,7 +64,7 @@ namespace BrilaTor.Helpers
 
             // Encoding.Default depends on the platform and must match the encoding used by
             // StringToArray on the writing side.
-            string ret = Encoding.Default.GetString(array, (int)offset, (int)stringLenthg);
+            string ret = Encoding.Default.GetString(array, (int)offset, stringLenthg);
 
             offset = offset + stringLenthg;
             return ret;

@@ -1111,7 +1111,7 @@ namespace BrilaTor.Models.Abstracts
                 // setter assigns a value.
                 if(manufacturer == null && AutomaticReadConfigurationVariable)
                 {
-                    manufacturer = new byte[]{ (GetConfigurationVariable(0,0,(ushort)8)).Value.GetValueOrDefault() };
+                    manufacturer = new byte[]{ (GetConfigurationVariable(0,0,8)).Value.GetValueOrDefault() };
                 }
                 return manufacturer;
             }
@@ -1144,7 +1144,7 @@ namespace BrilaTor.Models.Abstracts
             {
                 if (firmwareVersion == null && AutomaticReadConfigurationVariable)
                 {
-                    firmwareVersion = new byte[]{ (GetConfigurationVariable(0, 0, (ushort)7 )).Value.GetValueOrDefault() };
+                    firmwareVersion = new byte[]{ (GetConfigurationVariable(0, 0, 7 )).Value.GetValueOrDefault() };
                 }
                 return firmwareVersion;
             }
@@ -1203,7 +1203,7 @@ namespace BrilaTor.Models.Abstracts
             // gives 140737488355328 + 549755813888 + 257 = 141287244169473. Every page/bank
             // overload below builds its key the same way, and ResetToBasicCvsToFactory relies on
             // this layout, so a change here has to be made in all of them.
-            ulong key = (ulong)index;
+            ulong key = index;
             key |= ((ulong)cv31) << 47;
             key |= ((ulong)cv32) << 39;
             if (this.configurationVariableStorage.ContainsKey(key))
@@ -1219,7 +1219,7 @@ namespace BrilaTor.Models.Abstracts
             // SUSI keys put the index in bits 0–15 and the cv1021 bank in bits 23–30. They share
             // one dictionary with the page/bank keys. For example, cv1021 1 with index 900 gives
             // 8388608 + 900 = 8389508.
-            ulong key = (ulong)index;
+            ulong key = index;
             key |= ((ulong)cv1021) << 23;
             if (this.configurationVariableStorage.ContainsKey(key))
             {
@@ -1230,7 +1230,7 @@ namespace BrilaTor.Models.Abstracts
 
         public void LoadConfigurationVariableStorage(byte cv31, byte cv32, ushort index, ConfigurationVariableValue value)
         {
-            ulong key = (ulong)index;
+            ulong key = index;
             key |= ((ulong)cv31) << 47;
             key |= ((ulong)cv32) << 39;
             // Removing and then adding replaces an existing entry without throwing on a duplicate
@@ -1240,7 +1240,7 @@ namespace BrilaTor.Models.Abstracts
         }
         public void LoadConfigurationVariableStorage(byte cv1021, ushort index, ConfigurationVariableValue value)
         {
-            ulong key = (ulong)index;
+            ulong key = index;
             key |= ((ulong)cv1021) << 23;
             this.configurationVariableStorage.Remove(key);
             this.configurationVariableStorage.Add(key, value);
@@ -1248,7 +1248,7 @@ namespace BrilaTor.Models.Abstracts
 
         public void SaveConfigurationVariableStorage(byte cv31, byte cv32, ushort index, byte? value)
         {
-            ulong key = (ulong)index;
+            ulong key = index;
             key |= ((ulong)cv31) << 47;
             key |= ((ulong)cv32) << 39;
             if (this.configurationVariableStorage.ContainsKey(key))
@@ -1275,7 +1275,7 @@ namespace BrilaTor.Models.Abstracts
         }
         public void SaveConfigurationVariableStorage(byte cv1021, ushort index, byte? value)
         {
-            ulong key = (ulong)index;
+            ulong key = index;
             key |= ((ulong)cv1021) << 23;
             if (this.configurationVariableStorage.ContainsKey(key))
             {
@@ -1302,7 +1302,7 @@ namespace BrilaTor.Models.Abstracts
         /// </summary>
         public void SetConfigurationVariableStorage(byte cv31, byte cv32, ushort index, byte value, byte? factoryDefault = null)
         {
-            ulong key = (ulong)index;
+            ulong key = index;
             key |= ((ulong)cv31) << 47;
             key |= ((ulong)cv32) << 39;
             if (this.configurationVariableStorage.ContainsKey(key))
@@ -1331,7 +1331,7 @@ namespace BrilaTor.Models.Abstracts
         /// </summary>
         public void SetConfigurationVariableStorageDefault(byte cv31, byte cv32, ushort index, byte factoryDefault)
         {
-            ulong key = (ulong)index;
+            ulong key = index;
             key |= ((ulong)cv31) << 47;
             key |= ((ulong)cv32) << 39;
             if (this.configurationVariableStorage.ContainsKey(key))
@@ -1351,7 +1351,7 @@ namespace BrilaTor.Models.Abstracts
         /// </summary>
         public void SetConfigurationVariableStorage(byte cv1021, ushort index, byte value)
         {
-            ulong key = (ulong)index;
+            ulong key = index;
             key |= ((ulong)cv1021) << 23;
             if (this.configurationVariableStorage.ContainsKey(key))
             {
@@ -1370,14 +1370,14 @@ namespace BrilaTor.Models.Abstracts
         /// </summary>
         public void ClearConfigurationVariableStorage(byte cv31, byte cv32, ushort index)
         {
-            ulong key = (ulong)index;
+            ulong key = index;
             key |= ((ulong)cv31) << 47;
             key |= ((ulong)cv32) << 39;
             this.configurationVariableStorage.Remove(key);
         }
         public void ClearConfigurationVariableStorage(byte cv1021, ushort index)
         {
-            ulong key = (ulong)index;
+            ulong key = index;
             key |= ((ulong)cv1021) << 23;
             this.configurationVariableStorage.Remove(key);
         }

@@ -199,7 +199,7 @@ namespace BrilaTor.Models.Decoders
                     return DecoderValue;
                 }
                 if (storage == null)
-                    return ByteToConfigurationVariableValue(Type, (byte)0);
+                    return ByteToConfigurationVariableValue(Type, 0);
                 else
                     return ByteToConfigurationVariableValue(Type, storage.Default);
             }
@@ -217,7 +217,7 @@ namespace BrilaTor.Models.Decoders
                 // The new value is compared with this variable's field of the current raw byte,
                 // not the whole byte. If there is no pending or device byte, it always counts as a
                 // change, even if it equals the default.
-                if(current != null ? ByteToConfigurationVariableValue(Type, current) != (int?)value : true)
+                if(current != null ? ByteToConfigurationVariableValue(Type, current) != value : true)
                 { 
                     IsValueChangedInSession = true;
                     // The pending value is stored before the timer starts, because the delayed
@@ -322,62 +322,62 @@ namespace BrilaTor.Models.Decoders
                 {
                     case eConfigurationVariableType.Bit0:
                         storageValue &= 0xFE;
-                        if (value != (int?)0)
+                        if (value != 0)
                             storageValue |= 0x01;
                         break;
                     case eConfigurationVariableType.Bit1:
                         storageValue &= 0xFD;
-                        if (value != (int?)0)
+                        if (value != 0)
                             storageValue |= 0x02;
                         break;
                     case eConfigurationVariableType.Bit2:
                         storageValue &= 0xFB;
-                        if (value != (int?)0)
+                        if (value != 0)
                             storageValue |= 0x04;
                         break;
                     case eConfigurationVariableType.Bit3:
                         storageValue &= 0xF7;
-                        if (value != (int?)0)
+                        if (value != 0)
                             storageValue |= 0x08;
                         break;
                     case eConfigurationVariableType.Bit4:
                         storageValue &= 0xEF;
-                        if (value != (int?)0)
+                        if (value != 0)
                             storageValue |= 0x10;
                         break;
                     case eConfigurationVariableType.Bit5:
                         storageValue &= 0xDF;
-                        if (value != (int?)0)
+                        if (value != 0)
                             storageValue |= 0x20;
                         break;
                     case eConfigurationVariableType.Bit6:
                         storageValue &= 0xBF;
-                        if (value != (int?)0)
+                        if (value != 0)
                             storageValue |= 0x40;
                         break;
                     case eConfigurationVariableType.Bit7:
                         storageValue &= 0x7F;
-                        if (value != (int?)0)
+                        if (value != 0)
                             storageValue |= 0x80;
                         break;
                     case eConfigurationVariableType.Byte7:
                         storageValue &= 0x80;
-                        if (value != (int?)0)
+                        if (value != 0)
                             storageValue |= (byte)(value & 0x7F);
                         break;
                     case eConfigurationVariableType.Byte6:
                         storageValue &= 0xC0;
-                        if (value != (int?)0)
+                        if (value != 0)
                             storageValue |= (byte)(value & 0x3F);
                         break;
                     case eConfigurationVariableType.LowNib:
                         storageValue &= 0xF0;
-                        if (value != (int?)0)
+                        if (value != 0)
                             storageValue |= (byte)(value & 0xF);
                         break;
                     case eConfigurationVariableType.HighNib:
                         storageValue &= 0x0F;
-                        if (value != (int?)0)
+                        if (value != 0)
                             storageValue |= (byte)((value & 0xF) << 4);
                         break;
                 }

@@ -406,7 +406,7 @@ namespace BrilaTor.Models.SolderaProductDatabase
                             bytes.AddRange(new byte[] { (byte)((condition.TimerId ?? 1) - 1), 0, 0, 0 });
                             break;
                         case eAutoConditionType.AUTO_COND_USER:
-                            bytes.AddRange(new byte[] { (byte)((condition.UserId ?? 1) - 1), (byte)(condition.UserValue ?? 0), 0, 0 });
+                            bytes.AddRange(new byte[] { (byte)((condition.UserId ?? 1) - 1), (condition.UserValue ?? 0), 0, 0 });
                             break;
                         default:
                             bytes.AddRange(new byte[] { 0, 0, 0, 0 });
@@ -433,41 +433,41 @@ namespace BrilaTor.Models.SolderaProductDatabase
                             // arrive as long, hence the casts.
                             if (action.LocomotiveSpeed["direction"].Equals("stop"))
                             {
-                                bytes.AddRange(new byte[] { (byte)(action.LocomotiveIndex ?? 0), 129, 0, 0 });
+                                bytes.AddRange(new byte[] { (action.LocomotiveIndex ?? 0), 129, 0, 0 });
                             }
                             else if (action.LocomotiveSpeed["direction"].Equals("forward"))
                             {
                                 if ((long)action.LocomotiveSpeed["step"] == 0)
                                 {
-                                    bytes.AddRange(new byte[] { (byte)(action.LocomotiveIndex ?? 0), 128, 0, 0 });//Forward;
+                                    bytes.AddRange(new byte[] { (action.LocomotiveIndex ?? 0), 128, 0, 0 });//Forward;
                                 }
                                 else
                                 {
-                                    bytes.AddRange(new byte[] { (byte)(action.LocomotiveIndex ?? 0), (byte)((long)action.LocomotiveSpeed["step"] + 129), 0, 0 });//Forward;
+                                    bytes.AddRange(new byte[] { (action.LocomotiveIndex ?? 0), (byte)((long)action.LocomotiveSpeed["step"] + 129), 0, 0 });//Forward;
                                 }
                             }
                             else
                             {
                                 if ((long)action.LocomotiveSpeed["step"] == 0)
                                 {
-                                    bytes.AddRange(new byte[] { (byte)(action.LocomotiveIndex ?? 0), 0, 0, 0 }); // Backward;
+                                    bytes.AddRange(new byte[] { (action.LocomotiveIndex ?? 0), 0, 0, 0 }); // Backward;
                                 }
                                 else
                                 {
-                                    bytes.AddRange(new byte[] { (byte)(action.LocomotiveIndex ?? 0), (byte)((long)action.LocomotiveSpeed["step"] + 1), 0, 0 }); // Backward;
+                                    bytes.AddRange(new byte[] { (action.LocomotiveIndex ?? 0), (byte)((long)action.LocomotiveSpeed["step"] + 1), 0, 0 }); // Backward;
                                 }
                             }
                             break;
                         case eAutoActionType.AUTO_ACT_LOCO_FUNCTION:
                             // The function number is the second byte; "on" is written as 1 and
                             // anything else as 0.
-                            bytes.AddRange(new byte[] { (byte)(action.LocomotiveIndex ?? 0), (byte)(long)action.LocomotiveFunction["function"], (byte)(action.LocomotiveFunction["state"].Equals("on") ? 1 : 0), 0 });
+                            bytes.AddRange(new byte[] { (action.LocomotiveIndex ?? 0), (byte)(long)action.LocomotiveFunction["function"], (byte)(action.LocomotiveFunction["state"].Equals("on") ? 1 : 0), 0 });
                             break;
                         case eAutoActionType.AUTO_ACT_SWITCH:
-                            bytes.AddRange(new byte[] { (byte)(action.AccessoryId ?? 0), (byte)(action.AccessoryState ?? 0), 0, 0 });
+                            bytes.AddRange(new byte[] { (action.AccessoryId ?? 0), (action.AccessoryState ?? 0), 0, 0 });
                             break;
                         case eAutoActionType.AUTO_ACT_USER:
-                            bytes.AddRange(new byte[] { (byte)((action.UserId ?? 1) - 1), (byte)(action.UserValue ?? 0), 0, 0 });
+                            bytes.AddRange(new byte[] { (byte)((action.UserId ?? 1) - 1), (action.UserValue ?? 0), 0, 0 });
                             break;
                         default:
                             bytes.AddRange(new byte[] { 0, 0, 0, 0 });

@@ -70,13 +70,13 @@ namespace BrilaTor.Models.CommandStations.SolderaProgrammerBoard
 
             List<byte> commandBytes = new List<byte>();
             // The frame is STX, the ASCII hex command and data, then ETX.
-            commandBytes.Add((byte)2); // STX
+            commandBytes.Add(2); // STX
             commandBytes.AddRange(Encoding.Default.GetBytes(command));
             if (data != null)
             {
                 commandBytes.AddRange(Encoding.Default.GetBytes(data));
             }
-            commandBytes.Add((byte)3); // ETX
+            commandBytes.Add(3); // ETX
         }
 
         public async Task<string> Send(string command, string data = null, int timeout = 10)

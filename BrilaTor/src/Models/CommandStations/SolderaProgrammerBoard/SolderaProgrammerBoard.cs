@@ -377,7 +377,7 @@ namespace BrilaTor.Models.CommandStations.SolderaProgrammerBoard
         {
             // Reads CV 1, which holds the short address, through a temporary decoder and builds a
             // locomotive with that address.
-            ConfigurationVariable dummyCV = new ConfigurationVariable(new UnknowDecoder(new Locomotive(this, "3")), (ushort)1);
+            ConfigurationVariable dummyCV = new ConfigurationVariable(new UnknowDecoder(new Locomotive(this, "3")), 1);
             if (await dummyCV.Read())
             {
                 return new Locomotive(this, dummyCV.Value.ToString());

@@ -182,14 +182,14 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                             result.Add((byte)ValueRegister);
                             break;
                         case eComparerValueType.Constant:
-                            result.Add((byte)((byte)Operation));
-                            result.Add((byte)ValueConst);
+                            result.Add((byte)Operation);
+                            result.Add(ValueConst);
                             break;
                         // A variable is written as a constant holding its value at build time.
                         // Variable 7 produces the same bytes as constant 7, so a later change to
                         // the variable does not reach already built data.
                         case eComparerValueType.Variable:
-                            result.Add((byte)((byte)Operation));
+                            result.Add((byte)Operation);
                             result.Add(ValueVariable.Value);
                             break;
                         default:
@@ -397,13 +397,13 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                             result.Add((byte)ValueRegister);
                             break;
                         case eComparerValueType.Constant:
-                            result.Add((byte)((byte)Comparer));
-                            result.Add((byte)ValueConst);
+                            result.Add((byte)Comparer);
+                            result.Add(ValueConst);
                             break;
                         // As in Action, the variable's current value is written as a plain
                         // constant.
                         case eComparerValueType.Variable:
-                            result.Add((byte)((byte)Comparer));
+                            result.Add((byte)Comparer);
                             result.Add(ValueVariable.Value);
                             break;
                         default:
@@ -1951,7 +1951,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 
             public static Variable FromLocomotiveProgrammingFileSoundslotVariable(LocomotiveProgrammingFile.SoundslotVariable soundslotVariable, DrateViaDecoder4_1Soundslot soundslot)
             {
-                return new Variable((byte)soundslotVariable.Id, soundslotVariable.Name, soundslotVariable.Value);
+                return new Variable(soundslotVariable.Id, soundslotVariable.Name, soundslotVariable.Value);
             }
 
             public static Variable FromSolderaProductDatabaseVariable(Soundtemplate.SoundslotVariable soundslotVariable, DrateViaDecoder4_1Soundslot soundslot)

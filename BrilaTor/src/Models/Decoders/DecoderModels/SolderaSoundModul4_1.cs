@@ -1118,7 +1118,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                         }
                         else
                         {
-                            cvs.Add((byte)0);
+                            cvs.Add(0);
                         }
                     }
 
@@ -1370,7 +1370,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 
             if (configurationVariableStorage.ContainsKey(key))
             {
-                if ((int?)configurationVariableStorage[key].Decoder == (int?)value)
+                if (configurationVariableStorage[key].Decoder == value)
                 {
                     configurationVariableStorage[key].Temporary = null;
                 }
