@@ -96,8 +96,7 @@ namespace BrilaTor.Files
         {
             try
             {
-                OfflineData response = JsonConvert.DeserializeObject<OfflineData>(System.Text.Encoding.Default.GetString(Properties.Resources.OfflineData));
-                return response;
+                return JsonConvert.DeserializeObject<OfflineData>(System.Text.Encoding.Default.GetString(Properties.Resources.OfflineData));
             }
             catch (Exception)
             {

@@ -36,8 +36,7 @@ namespace BrilaTor.Files
         {
             try
             {
-                var response = new SolderaTrainBusFirmwareFile(fileData);
-                return response;
+                return new SolderaTrainBusFirmwareFile(fileData);
             }
             catch (Exception) { }
             return null;

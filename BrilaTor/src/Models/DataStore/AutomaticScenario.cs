@@ -184,8 +184,7 @@ namespace BrilaTor.Models.DataStore
                 isInitialized = true;
             }
 
-            var scenarios = await App.Database.Table<AutomaticScenario>().ToArrayAsync();
-            return scenarios;
+            return await App.Database.Table<AutomaticScenario>().ToArrayAsync();
         }
 
         /// <summary>

@@ -352,8 +352,7 @@ namespace BrilaTor.Models.DataStore
                     await App.Database.CreateTableAsync<Models.DataStore.Decoder>();
                     isInitialized = true;
                 }
-                var decoder = await App.Database.Table<Models.DataStore.Decoder>().Where(i => i.Id == serial).FirstOrDefaultAsync();
-                return decoder;
+                return await App.Database.Table<Models.DataStore.Decoder>().Where(i => i.Id == serial).FirstOrDefaultAsync();
             }
             return null;
         }

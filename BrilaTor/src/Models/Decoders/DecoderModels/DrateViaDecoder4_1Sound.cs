@@ -72,8 +72,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 		public iSoundSlot[] Soundslots { 
 			get
             {
-				DrateViaDecoder4_1Soundslot[] tmpSoundSlots = soundslots.ToArray();
-				return (iSoundSlot[])tmpSoundSlots;
+				return soundslots.ToArray();
             } 
 			set
             {

@@ -112,8 +112,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
         {
             get
             {
-                iSoundSlot[] result = soundslots.ToArray();
-                return result;
+                return soundslots.ToArray();
             }
             set
             {
