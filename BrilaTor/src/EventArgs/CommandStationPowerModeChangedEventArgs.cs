@@ -33,13 +33,13 @@ namespace BrilaTor.EventArgs
             // Treats the value as a bit field. Every enum member that shares a bit with it is
             // included. Example: with members 1 and 4, the value 5 yields both. An enum member of
             // 0 is never included.
-            var tmp = new List<eCommandStationPowerMode>();
+            var modes = new List<eCommandStationPowerMode>();
             var values = (eCommandStationPowerMode[])Enum.GetValues(typeof(eCommandStationPowerMode));
-            foreach (var value2 in values)
+            foreach (var mode in values)
             {
-                if ((value & (ushort)value2) > 0) tmp.Add(value2);
+                if ((value & (ushort)mode) > 0) modes.Add(mode);
             }
-            Modes = tmp.ToArray();
+            Modes = modes.ToArray();
         }
     }
 }

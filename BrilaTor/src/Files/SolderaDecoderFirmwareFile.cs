@@ -49,8 +49,8 @@ namespace BrilaTor.Files
                 // therefore depends on the first entry being MAIN.PFD or SUB.HEX, compared without
                 // regard to case. Input shorter than 100 bytes throws, which is caught, and it is
                 // then treated as a single image.
-                var tmp = System.Text.Encoding.ASCII.GetString(fileData, 0, 100).Trim('\0').ToUpper();
-                isTar = tmp.Equals("MAIN.PFD") || tmp.Equals("SUB.HEX");
+                var firstEntryName = System.Text.Encoding.ASCII.GetString(fileData, 0, 100).Trim('\0').ToUpper();
+                isTar = firstEntryName.Equals("MAIN.PFD") || firstEntryName.Equals("SUB.HEX");
             }
             catch (Exception) { }
             if (isTar)

@@ -2343,14 +2343,14 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                         {
                             if (actStageOrMacro.Transitions[i].IsConditionsTrue)
                             {
-                                var tmp = actStageOrMacro.Transitions[i].Target;
-                                if (tmp != null)
+                                var target = actStageOrMacro.Transitions[i].Target;
+                                if (target != null)
                                 {
                                     foreach (var action in actStageOrMacro.Transitions[i].Actions)
                                     {
                                         action.Execute();
                                     }
-                                    actStageOrMacro = tmp;
+                                    actStageOrMacro = target;
                                     foundTrans = true;
                                     break;
                                 }

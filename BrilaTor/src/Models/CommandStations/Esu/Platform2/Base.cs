@@ -156,9 +156,9 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
             }
             else
             {
-                T obj = (T)typeof(T).GetConstructor(new Type[] { typeof(IPAddress), typeof(Dictionary<string, string>) }).Invoke(new object[] { ipAddress, data });
-                OnCommandStationFound(new EsuCommandStationFoundEventArgs(obj));
-                return obj;
+                T commandStation = (T)typeof(T).GetConstructor(new Type[] { typeof(IPAddress), typeof(Dictionary<string, string>) }).Invoke(new object[] { ipAddress, data });
+                OnCommandStationFound(new EsuCommandStationFoundEventArgs(commandStation));
+                return commandStation;
             }
         }
 
@@ -368,25 +368,25 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
 
                 // The answer is read by position: the first line must hold "speedstep" and the
                 // second "dir". A dir of "1" means backward.
-                Dictionary<string, string[]>[] list2 = SendCommand(eEsuPlatform2Commands.get, item[""][0], "speedstep, dir").Result.parseMessage();
-                locomotive.Decoder.SetSpeed(new Speed(byte.Parse(list2[0]["speedstep"][0]), (list2[1]["dir"][0].Equals("1") ? eDirections.Backward : eDirections.Forward)));
+                Dictionary<string, string[]>[] speedAnswer = SendCommand(eEsuPlatform2Commands.get, item[""][0], "speedstep, dir").Result.parseMessage();
+                locomotive.Decoder.SetSpeed(new Speed(byte.Parse(speedAnswer[0]["speedstep"][0]), (speedAnswer[1]["dir"][0].Equals("1") ? eDirections.Backward : eDirections.Forward)));
 
                 // Queries functions 0 to 28, one round trip each.
                 for (byte Index=0; Index<29; Index++)
                 {
                     Function function = locomotive.GetFunction(Index);
-                    Dictionary<string, string[]>[] list3 = SendCommand(eEsuPlatform2Commands.get, item[""][0], "func[" + Index.ToString() + "], funcicon[" + Index.ToString() + "], funcexists[" + Index.ToString() + "]").Result.parseMessage();
-                    foreach (Dictionary<string, string[]> item3 in list3)
+                    Dictionary<string, string[]>[] functionAnswer = SendCommand(eEsuPlatform2Commands.get, item[""][0], "func[" + Index.ToString() + "], funcicon[" + Index.ToString() + "], funcexists[" + Index.ToString() + "]").Result.parseMessage();
+                    foreach (Dictionary<string, string[]> functionLine in functionAnswer)
                     {
-                        if (item3.ContainsKey("func"))
+                        if (functionLine.ContainsKey("func"))
                         {
                             // The func answer is [number, state], so index 1 holds the state.
-                            function.SetState(item3["func"][1].Equals("1"));
+                            function.SetState(functionLine["func"][1].Equals("1"));
                         }
-                        else if (item3.ContainsKey("funcicon"))
+                        else if (functionLine.ContainsKey("funcicon"))
                         {
-                            String value = String.Join(",", item3["funcicon"]);
-                            Int32 iconInt = Int32.Parse(item3["funcicon"][1]);
+                            String value = String.Join(",", functionLine["funcicon"]);
+                            Int32 iconInt = Int32.Parse(functionLine["funcicon"][1]);
 
                             // Only the low byte selects the icon, so 0x0123 gives 0x23. The button
                             // type and the flags come from words in the same answer.
@@ -419,7 +419,7 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
                                 function.IsInverted = true;
                             }
                         }
-                        else if (item3.ContainsKey("funcexists") && item3["funcexists"][1].Equals("-1"))
+                        else if (functionLine.ContainsKey("funcexists") && functionLine["funcexists"][1].Equals("-1"))
                         {
                             function.ButtonType = eFunctionButtonType.Hidden;
                         }
