@@ -377,10 +377,10 @@ namespace BrilaTor.Models.CommandStations.SolderaProgrammerBoard
         {
             // Reads CV 1, which holds the short address, through a temporary decoder and builds a
             // locomotive with that address.
-            ConfigurationVariable dummyCV = new ConfigurationVariable(new UnknowDecoder(new Locomotive(this, "3")), 1);
-            if (await dummyCV.Read())
+            ConfigurationVariable addressCV = new ConfigurationVariable(new UnknowDecoder(new Locomotive(this, "3")), 1);
+            if (await addressCV.Read())
             {
-                return new Locomotive(this, dummyCV.Value.ToString());
+                return new Locomotive(this, addressCV.Value.ToString());
             }
             return null;
         }
