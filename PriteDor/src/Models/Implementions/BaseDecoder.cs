@@ -1610,7 +1610,7 @@ namespace PriteDor.Models.Implementions
             {
                 if (isComplexMappingEnabledConfigurationVariable == null)
                 {
-                    // CV 96, as the repeat in BaseDecoder.4 had it (CV 29 holds direction and protocol bits).
+                    // CV 96, as the repeat in BaseDecoder.ProjectInterfaces.cs had it (CV 29 holds direction and protocol bits).
                     isComplexMappingEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 96, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Is Complex Function Mapping Enabled", "");
                 }
                 return isComplexMappingEnabledConfigurationVariable;
