@@ -42,10 +42,10 @@ namespace PriteDor.Models.Implementions
                     await Task.Delay(1000);
                 });
 
-                // The pauses around setting PowerMode to 128 space out consecutive commands to the
+                // The pauses around switching to automatic mode space out consecutive commands to the
                 // station: 500 ms before, 1000 ms after.
                 await Task.Delay(500);
-                CommandStation.PowerMode = 128;
+                CommandStation.PowerMode = (ushort)eCommandStationPowerMode.AutomaticMode;
                 await Task.Delay(1000);
 
                 Device.BeginInvokeOnMainThread(async () =>

@@ -236,7 +236,7 @@ namespace PriteDor.Models.Implementions
                         // other station makes the cast null and this line throws.
                         if (!(((DecoderSoundSlot.Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).Mode == BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.Sound) && ((DecoderSoundSlot.Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).SusiDevice == (DecoderSoundSlot.Decoder as BrilaTor.Models.Decoders.DecoderModels.SolderaSoundModul4_1).SusiDevice)))
                         {
-                            (DecoderSoundSlot.Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).PowerMode = 0;
+                            (DecoderSoundSlot.Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
                             // The programmer is first powered off, then after 500 ms switched back
                             // on with a mode chosen by whether a SUSI device is known; it only
                             // runs when the programmer is not already in Sound mode with this
@@ -244,10 +244,10 @@ namespace PriteDor.Models.Implementions
                             System.Threading.Tasks.Task.Delay(500).Wait(); //https://docs.microsoft.com/de-de/dotnet/api/system.threading.tasks.task.delay?view=net-5.0
                             if ((DecoderSoundSlot.Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).SusiDevice != BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerSusiPowerDevice.Unknown)
                             {
-                                (DecoderSoundSlot.Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).PowerMode = 64;
+                                (DecoderSoundSlot.Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.SusiSecondary;
                             } else
                             {
-                                (DecoderSoundSlot.Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).PowerMode = 32;
+                                (DecoderSoundSlot.Decoder.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer).PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.SusiMain;
                             }
                             // One second is given after switching power before the function state
                             // is sent.

@@ -1,3 +1,4 @@
+using BrilaTor.Enums;
 using BrilaTor.Models.Abstracts;
 using BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums;
 using System;
@@ -106,9 +107,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         // PowerMode is a bit mask; bit 0x02 is checked here, and if clear the
                         // whole mode is replaced with 0x02 rather than OR-ed in, which switches
                         // off any other output.
-                        if ((CommandStation.PowerMode & 0x02) == 0)
+                        if ((CommandStation.PowerMode & (byte)eDrateViaProgrammerPowerMode.PomMain) == 0)
                         {
-                            CommandStation.PowerMode = 0x02;
+                            CommandStation.PowerMode = (byte)eDrateViaProgrammerPowerMode.PomMain;
                             // Gives the output time to come up before the first command.
                             await Task.Delay(1500);
                         }
@@ -162,9 +163,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     }
                     else
                     {
-                        if ((CommandStation.PowerMode & 0x04) == 0)
+                        if ((CommandStation.PowerMode & (byte)eDrateViaProgrammerPowerMode.PomProgram) == 0)
                         {
-                            CommandStation.PowerMode = 0x04; // turn on power at programming track
+                            CommandStation.PowerMode = (byte)eDrateViaProgrammerPowerMode.PomProgram; // turn on power at programming track
                             await Task.Delay(1500);
                         }
 
@@ -181,10 +182,10 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                             // count against the four.
                             if (CommandStation.hasReadDigitalProgOk && retry == 3 && !hasPowerCycled)
                             {
-                                CommandStation.PowerMode = 0x00;
+                                CommandStation.PowerMode = (byte)eDrateViaProgrammerPowerMode.Idle;
                                 await Task.Delay(1500);
 
-                                CommandStation.PowerMode = 0x04; // turn on power at programming track
+                                CommandStation.PowerMode = (byte)eDrateViaProgrammerPowerMode.PomProgram; // turn on power at programming track
                                 await Task.Delay(1500);
                                 retry--;
                                 hasPowerCycled = true;
@@ -264,17 +265,17 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     // otherwise.
                     if (Car.SusiModul.SusiDevice == eDrateViaProgrammerSusiPowerDevice.DrateViaTester)
                     {
-                        if ((CommandStation.PowerMode & 0x40) == 0)
+                        if ((CommandStation.PowerMode & (ushort)eCommandStationPowerMode.SusiSecondary) == 0)
                         {
-                            CommandStation.PowerMode = 0x40; // turn on power at DrateViaTester
+                            CommandStation.PowerMode = (ushort)eCommandStationPowerMode.SusiSecondary; // turn on power at DrateViaTester
                             await Task.Delay(1500);
                         }
                     }
                     else
                     {
-                        if ((CommandStation.PowerMode & 0x20) == 0)
+                        if ((CommandStation.PowerMode & (ushort)eCommandStationPowerMode.SusiMain) == 0)
                         {
-                            CommandStation.PowerMode = 0x20; // turn on power at SusiModul
+                            CommandStation.PowerMode = (ushort)eCommandStationPowerMode.SusiMain; // turn on power at SusiModul
                             await Task.Delay(1500);
                         }
                     }

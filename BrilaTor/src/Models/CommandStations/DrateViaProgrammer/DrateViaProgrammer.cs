@@ -351,34 +351,34 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             {
                 if (this.Mode == eDrateViaProgrammerPowerMode.TrackAnalog)
                 {
-                    return 0x01;
+                    return (ushort)eCommandStationPowerMode.TrackAnalog;
                 }
                 else if (this.Mode == eDrateViaProgrammerPowerMode.TrackDigital)
                 {
-                    return 0x02;
+                    return (ushort)eCommandStationPowerMode.TrackDigitalMain;
                 }
                 else if (this.Mode == eDrateViaProgrammerPowerMode.TrackDigitalProg)
                 {
-                    return 0x04;
+                    return (ushort)eCommandStationPowerMode.TrackDigitalProg;
                 }
                 else if (this.Mode == eDrateViaProgrammerPowerMode.AutomaticMode)
                 {
-                    return 0x80;
+                    return (ushort)eCommandStationPowerMode.AutomaticMode;
                 }
                 else if (this.Mode == eDrateViaProgrammerPowerMode.SusiConfigurationVariable || this.Mode == eDrateViaProgrammerPowerMode.SusiSimulation)
                 {
                     if (this.SusiDevice == eDrateViaProgrammerSusiPowerDevice.DrateViaTester)
                     {
-                        return 0x40;
+                        return (ushort)eCommandStationPowerMode.SusiSecondary;
                     }
                     else
                     {
-                        return 0x20;
+                        return (ushort)eCommandStationPowerMode.SusiMain;
                     }
                 }
                 else
                 {
-                    return 0;
+                    return (ushort)eCommandStationPowerMode.PowerOff;
                 }
             }
 
@@ -390,34 +390,34 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 this.hasWriteDigitalProgOk = false;
 
 
-                if (value == 0)
+                if (value == (ushort)eCommandStationPowerMode.PowerOff)
                 {
                     this.Mode = eDrateViaProgrammerPowerMode.PowerOff;
                 }
-                else if (value == 0x01)
+                else if (value == (ushort)eCommandStationPowerMode.TrackAnalog)
                 {
                     this.Mode = eDrateViaProgrammerPowerMode.TrackAnalog;
                 }
-                else if (value == 0x02)
+                else if (value == (ushort)eCommandStationPowerMode.TrackDigitalMain)
                 {
                     this.Mode = eDrateViaProgrammerPowerMode.TrackDigital;
                 }
-                else if (value == 0x04)
+                else if (value == (ushort)eCommandStationPowerMode.TrackDigitalProg)
                 {
                     this.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;
                 }
-                else if (value == 0x80)
+                else if (value == (ushort)eCommandStationPowerMode.AutomaticMode)
                 {
                     this.Mode = eDrateViaProgrammerPowerMode.AutomaticMode;
                 }
-                else if (value == 0x20)
+                else if (value == (ushort)eCommandStationPowerMode.SusiMain)
                 {
                     // SusiDevice is set before Mode, so the device choice is in place when the
                     // SUSI mode is applied.
                     this.SusiDevice = eDrateViaProgrammerSusiPowerDevice.DrateViaProgrammer;
                     this.Mode = eDrateViaProgrammerPowerMode.SusiSimulation;
                 }
-                else if (value == 0x40)
+                else if (value == (ushort)eCommandStationPowerMode.SusiSecondary)
                 {
                     this.SusiDevice = eDrateViaProgrammerSusiPowerDevice.DrateViaTester;
                     this.Mode = eDrateViaProgrammerPowerMode.SusiSimulation;
