@@ -240,9 +240,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         // The echoed index is rebuilt from two bytes, high byte first: parameters
                         // 0x04 and 0x01 give 0x0400 + 0x01 = 1025. The value is read from the
                         // third parameter byte.
-                        ushort rIndex = (ushort)(response.Parameter[0] << 8);
-                        rIndex += response.Parameter[1];
-                        return new KeyValuePair<ushort, byte>(rIndex, response.Parameter[2]);
+                        ushort responseIndex = (ushort)(response.Parameter[0] << 8);
+                        responseIndex += response.Parameter[1];
+                        return new KeyValuePair<ushort, byte>(responseIndex, response.Parameter[2]);
                     }
                 }
                 // The 250 ms wait runs before the exception is thrown on every failed
@@ -283,9 +283,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         // The read result comes from the device's response, so both the index and
                         // the value are taken from what the device sends back, not from the
                         // request.
-                        ushort rIndex = (ushort)(response.Parameter[0] << 8);
-                        rIndex += response.Parameter[1];
-                        return new KeyValuePair<ushort, byte>(rIndex, response.Parameter[2]);
+                        ushort responseIndex = (ushort)(response.Parameter[0] << 8);
+                        responseIndex += response.Parameter[1];
+                        return new KeyValuePair<ushort, byte>(responseIndex, response.Parameter[2]);
                     }
                 }
                 // Failed reads wait 250 ms just like failed writes before the exception reaches
@@ -348,13 +348,13 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     if (response.ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
                     {
-                        ushort rIndex = (ushort)(response.Parameter[0] << 8);
-                        rIndex += response.Parameter[1];
+                        ushort responseIndex = (ushort)(response.Parameter[0] << 8);
+                        responseIndex += response.Parameter[1];
                         // The 50 ms pause only happens after a successful main-track write. Failed
                         // main-track writes throw at once with no delay, unlike the
                         // programming-track methods.
                         await Task.Delay(50); //Las die Zentrale einmal schnaufen
-                        return new KeyValuePair<ushort, byte>(rIndex, response.Parameter[2]);
+                        return new KeyValuePair<ushort, byte>(responseIndex, response.Parameter[2]);
                     }
                 }
                 throw new DrateViaProgrammerException(responses[responses.Length - 1].ResponseCode.Value);
@@ -384,12 +384,12 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     if (response.ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
                     {
-                        ushort rIndex = (ushort)(response.Parameter[0] << 8);
-                        rIndex += response.Parameter[1];
+                        ushort responseIndex = (ushort)(response.Parameter[0] << 8);
+                        responseIndex += response.Parameter[1];
                         // A successful main-track read pauses only 10 ms, shorter than the 50 ms
                         // after a main-track write.
                         await Task.Delay(10); //Las die Zentrale einmal schnaufen
-                        return new KeyValuePair<ushort, byte>(rIndex, response.Parameter[2]);
+                        return new KeyValuePair<ushort, byte>(responseIndex, response.Parameter[2]);
                     }
                 }
                 throw new DrateViaProgrammerException(responses[responses.Length - 1].ResponseCode.Value);

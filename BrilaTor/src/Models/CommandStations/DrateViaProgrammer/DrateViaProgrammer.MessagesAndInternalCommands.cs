@@ -294,7 +294,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 			if (response.Length > 0)
 				if (response[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
 				{
-					byte pm = response[0].Parameter[0];
+					byte powerMode = response[0].Parameter[0];
 
 					eDrateViaProgrammerSusiPowerDevice susi = (eDrateViaProgrammerSusiPowerDevice)response[0].Parameter[2];
 
@@ -322,7 +322,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
 					WiFiState = response[0].Parameter[13];
 
-					InternalGetConfigurationResponse result = new InternalGetConfigurationResponse((eDrateViaProgrammerPowerMode)pm, susi, maxPower, maxI2C, voltage, current, response[0].Parameter[11] == 1, isAutoSendVoltage, isAutoSendTester, isAutoSendTesterSusi, isAutoSendTesterRailcom);
+					InternalGetConfigurationResponse result = new InternalGetConfigurationResponse((eDrateViaProgrammerPowerMode)powerMode, susi, maxPower, maxI2C, voltage, current, response[0].Parameter[11] == 1, isAutoSendVoltage, isAutoSendTester, isAutoSendTesterSusi, isAutoSendTesterRailcom);
 					Configuration = result;
 
 					availableExtensions.Clear();

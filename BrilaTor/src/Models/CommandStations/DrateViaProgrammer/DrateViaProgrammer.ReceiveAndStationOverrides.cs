@@ -522,52 +522,52 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
         /// </summary>
         public override Task<bool> ReadCV(iCar car, ConfigurationVariable cv)
         {
-            ExecuteCvDummy dummy = new ExecuteCvDummy()
+            CvRequest request = new CvRequest()
             {
-                Command = ExecuteCvDummy.eExecuteCvCommands.ReadCv,
+                Command = CvRequest.eExecuteCvCommands.ReadCv,
                 CommandStation = this,
                 Car = car,
                 Cv = cv
             };
-            executeCvStack.Enqueue(dummy);
+            executeCvQueue.Enqueue(request);
             ExecuteCV();
-            return dummy.TaskCompletionCode.Task;
+            return request.TaskCompletionCode.Task;
         }
 
         public override Task<bool> ReadSusiCV(iCar car, ConfigurationVariableSusi cv)
         {
-            ExecuteCvDummy dummy = new ExecuteCvDummy()
+            CvRequest request = new CvRequest()
             {
-                Command = ExecuteCvDummy.eExecuteCvCommands.ReadSusiCv,
+                Command = CvRequest.eExecuteCvCommands.ReadSusiCv,
                 CommandStation = this,
                 Car = car,
                 SusiCv = cv
             };
-            executeCvStack.Enqueue(dummy);
+            executeCvQueue.Enqueue(request);
             ExecuteCV();
-            return dummy.TaskCompletionCode.Task;
+            return request.TaskCompletionCode.Task;
         }
 
         public int CvQueryStackCount
         {
             get
             {
-                return executeCvStack.Count;
+                return executeCvQueue.Count;
             }
         }
 
         public override Task<bool> WriteCV(iCar car, ConfigurationVariable cv)
         {
-            ExecuteCvDummy dummy = new ExecuteCvDummy()
+            CvRequest request = new CvRequest()
             {
-                Command = ExecuteCvDummy.eExecuteCvCommands.WriteCv,
+                Command = CvRequest.eExecuteCvCommands.WriteCv,
                 CommandStation = this,
                 Car = car,
                 Cv = cv
             };
-            executeCvStack.Enqueue(dummy);
+            executeCvQueue.Enqueue(request);
             ExecuteCV();
-            return dummy.TaskCompletionCode.Task;
+            return request.TaskCompletionCode.Task;
         }
 
         /// <summary>
@@ -583,18 +583,18 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     // On app shutdown the queue is emptied; tasks of items that were dropped are
                     // never completed here.
-                    if (App.AppRunning.IsCancellationRequested) executeCvStack.Clear();
-                    if (executeCvStack.Count > 0)
+                    if (App.AppRunning.IsCancellationRequested) executeCvQueue.Clear();
+                    if (executeCvQueue.Count > 0)
                     {
                         try
                         {
                             ((ExecuteCvTimerStateInfo)stateInfo).ExecutingCv = true;
-                            ExecuteCvDummy dummy = executeCvStack.Dequeue();
-                            dummy.Completed += (sender, e) =>
+                            CvRequest request = executeCvQueue.Dequeue();
+                            request.Completed += (sender, e) =>
                             {
                                 ((ExecuteCvTimerStateInfo)stateInfo).ExecutingCv = false;
                             };
-                            await dummy.Execute();
+                            await request.Execute();
                         }
                         catch (Exception exception)
                         {
@@ -602,23 +602,23 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         }
                     }
                     else
-                        ExecuteCvDummy.ResetLastCV();
+                        CvRequest.ResetLastCV();
                 }, new ExecuteCvTimerStateInfo(), 50, 50);
             }
         }
 
         public override Task<bool> WriteSusiCV(iCar car, ConfigurationVariableSusi cv)
         {
-            ExecuteCvDummy dummy = new ExecuteCvDummy()
+            CvRequest request = new CvRequest()
             {
-                Command = ExecuteCvDummy.eExecuteCvCommands.WriteSusiCv,
+                Command = CvRequest.eExecuteCvCommands.WriteSusiCv,
                 CommandStation = this,
                 Car = car,
                 SusiCv = cv
             };
-            executeCvStack.Enqueue(dummy);
+            executeCvQueue.Enqueue(request);
             ExecuteCV();
-            return dummy.TaskCompletionCode.Task;
+            return request.TaskCompletionCode.Task;
         }
 
         public Locomotive DetectLocomotive()

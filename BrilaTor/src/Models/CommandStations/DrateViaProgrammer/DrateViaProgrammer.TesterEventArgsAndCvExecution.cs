@@ -88,7 +88,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
         #endregion
 
-        private partial class ExecuteCvDummy
+        private partial class CvRequest
         {
             public enum eExecuteCvCommands
             {

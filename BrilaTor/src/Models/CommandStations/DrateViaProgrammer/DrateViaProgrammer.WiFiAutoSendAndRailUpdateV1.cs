@@ -393,11 +393,11 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         // Parameter[4]. Example: bytes 00 00 01 00 give 256. The handler reads
                         // indexes up to 4, so every state event must carry at least 5 parameter
                         // bytes.
-                        uint _tempUpdadeState = ((uint)e.Parameter[1] << 24);
-                        _tempUpdadeState |= ((uint)e.Parameter[2] << 16);
-                        _tempUpdadeState |= ((uint)e.Parameter[3] << 8);
-                        _tempUpdadeState |= ((uint)e.Parameter[4]);
-                        state.Current = _tempUpdadeState;
+                        uint progress = ((uint)e.Parameter[1] << 24);
+                        progress |= ((uint)e.Parameter[2] << 16);
+                        progress |= ((uint)e.Parameter[3] << 8);
+                        progress |= ((uint)e.Parameter[4]);
+                        state.Current = progress;
                     }
 
                     switch (e.RailUpdateState)
@@ -527,11 +527,11 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     if (state != null)
                     {
-                        uint _tempUpdadeState = ((uint)e.Parameter[1] << 24);
-                        _tempUpdadeState |= ((uint)e.Parameter[2] << 16);
-                        _tempUpdadeState |= ((uint)e.Parameter[3] << 8);
-                        _tempUpdadeState |= ((uint)e.Parameter[4]);
-                        state.Current = _tempUpdadeState;
+                        uint progress = ((uint)e.Parameter[1] << 24);
+                        progress |= ((uint)e.Parameter[2] << 16);
+                        progress |= ((uint)e.Parameter[3] << 8);
+                        progress |= ((uint)e.Parameter[4]);
+                        state.Current = progress;
                     }
 
                     switch (e.RailUpdateState)
@@ -653,11 +653,11 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     if (state != null)
                     {
-                        uint _tempUpdadeState = ((uint)e.Parameter[1] << 24);
-                        _tempUpdadeState |= ((uint)e.Parameter[2] << 16);
-                        _tempUpdadeState |= ((uint)e.Parameter[3] << 8);
-                        _tempUpdadeState |= ((uint)e.Parameter[4]);
-                        state.Current = _tempUpdadeState;
+                        uint progress = ((uint)e.Parameter[1] << 24);
+                        progress |= ((uint)e.Parameter[2] << 16);
+                        progress |= ((uint)e.Parameter[3] << 8);
+                        progress |= ((uint)e.Parameter[4]);
+                        state.Current = progress;
                     }
 
                     switch (e.RailUpdateState)

@@ -197,7 +197,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
         Queue<DrateViaProgrammerCommand> commands = new Queue<DrateViaProgrammerCommand>();
         private bool watchdogEnabled = true;
 
-        Queue<ExecuteCvDummy> executeCvStack = new Queue<ExecuteCvDummy>();
+        Queue<CvRequest> executeCvQueue = new Queue<CvRequest>();
 
         public DrateViaProgrammer(IDrateViaProgrammerConnection connection, DeviceInformation deviceInformation = null)
         {
