@@ -44,9 +44,9 @@ namespace PriteDor.Models.Implementions
         /// operation through response and cancellationTokenSource.
         /// </summary>
         private async Task
-    AbortTask()
+    WriteChangedConfigurationVariables()
         {
-            List<KeyValuePair<ulong, byte>> grp = new List<KeyValuePair<ulong, byte>>
+            List<KeyValuePair<ulong, byte>> changedVariables = new List<KeyValuePair<ulong, byte>>
             (DecoderInternal.GetConfigurationVariablesWithChange());
 
             // POM is only considered when the decoder reports RailCom support; any single variable
@@ -58,7 +58,7 @@ namespace PriteDor.Models.Implementions
             byte cvMsbOld = 0, cvLsbOld = 0, cvIdx = 0;
 
 
-            foreach (KeyValuePair<ulong, byte> dataRow in grp)
+            foreach (KeyValuePair<ulong, byte> dataRow in changedVariables)
             {
 
                 // The low 16 bits of the key hold the variable number, e.g. key 0x1D gives
@@ -88,7 +88,7 @@ namespace PriteDor.Models.Implementions
 
             if (isPomConform)
             {
-                foreach (KeyValuePair<ulong, byte> dataRow in grp)
+                foreach (KeyValuePair<ulong, byte> dataRow in changedVariables)
                 {
 
 
@@ -169,7 +169,7 @@ namespace PriteDor.Models.Implementions
             {
 
 
-                foreach (KeyValuePair<ulong, byte> dataRow in grp)
+                foreach (KeyValuePair<ulong, byte> dataRow in changedVariables)
                 {
 
 

@@ -173,15 +173,15 @@ namespace PriteDor.Models.Implementions
                     // If the value at index 257 on page 255 is zero, the id is the two hex digits
                     // of CV 8, so 0x0D gives "0D". Otherwise it is eight hex digits taken from
                     // indices 257 to 260 in that order. An unset value counts as 00.
-                    String manufacturerIdOne =
+                    String manufacturerIdFirstByte =
                         DecoderInternal.GetConfigurationVariable(0, 255, 257, eConfigurationVariableType.Byte8).Value
                             .GetValueOrDefault().ToString("X2");
-                    if (manufacturerIdOne.Equals("00"))
+                    if (manufacturerIdFirstByte.Equals("00"))
                         manufacturerId =
                             DecoderInternal.GetConfigurationVariable(0, 0, 8, eConfigurationVariableType.Byte8).Value
                                 .GetValueOrDefault().ToString("X2");
                     else
-                        manufacturerId = manufacturerIdOne +
+                        manufacturerId = manufacturerIdFirstByte +
                                          DecoderInternal
                                              .GetConfigurationVariable(0, 255, 258, eConfigurationVariableType.Byte8).Value
                                              .GetValueOrDefault().ToString("X2") +
@@ -263,14 +263,14 @@ namespace PriteDor.Models.Implementions
                     // This follows the same pattern as ManufacturerId. If the value at index 261
                     // is zero, CV 7 is used as two hex digits. Otherwise eight hex digits come
                     // from indices 261 to 264.
-                    String modelOne = 
+                    String modelFirstByte = 
                         DecoderInternal.GetConfigurationVariable(0, 255, 261, eConfigurationVariableType.Byte8).Value
                             .GetValueOrDefault().ToString("X2");
-                    if (modelOne.Equals("00"))
+                    if (modelFirstByte.Equals("00"))
                         model = DecoderInternal.GetConfigurationVariable(0, 0, 7, eConfigurationVariableType.Byte8).Value
                             .GetValueOrDefault().ToString("X2");
                     else
-                        model = modelOne +
+                        model = modelFirstByte +
                                 DecoderInternal.GetConfigurationVariable(0, 255, 262, eConfigurationVariableType.Byte8)
                                     .Value.GetValueOrDefault().ToString("X2") +
                                 DecoderInternal.GetConfigurationVariable(0, 255, 263, eConfigurationVariableType.Byte8)

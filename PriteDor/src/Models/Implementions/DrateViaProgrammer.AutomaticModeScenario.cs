@@ -20,7 +20,7 @@ namespace PriteDor.Models.Implementions
             /// </summary>
             public Dictionary<byte, KeyValuePair<ushort, bool>?> GetAutomaticModeMappingCars()
             {
-                Dictionary<byte, KeyValuePair<ushort, bool>?> outp = new Dictionary<byte, KeyValuePair<ushort, bool>?>();
+                Dictionary<byte, KeyValuePair<ushort, bool>?> mappings = new Dictionary<byte, KeyValuePair<ushort, bool>?>();
                 DrateViaProgrammer.GetManagedCars();
 
                 foreach (int car in AutomaticModeScenarioModel.GetLocomotiveIds())
@@ -48,15 +48,15 @@ namespace PriteDor.Models.Implementions
 
                         // The id is cut to a byte, so ids 0 and 256 would give the same key, and
                         // Add throws on a duplicate key.
-                        outp.Add((byte)car, new KeyValuePair<ushort, bool>(address, inverted));
+                        mappings.Add((byte)car, new KeyValuePair<ushort, bool>(address, inverted));
                     }
                     else
                     {
-                        outp.Add((byte)car, null);
+                        mappings.Add((byte)car, null);
                     }
                 }
 
-                return outp;
+                return mappings;
             }
 
             public void SetAutomaticModeMappingCar(byte car_id, ushort car_address, bool is_inverted)
@@ -80,7 +80,7 @@ namespace PriteDor.Models.Implementions
             /// </summary>
             public Dictionary<byte, KeyValuePair<ushort, bool>?> GetAutomaticModeMappingAccessories()
             {
-                Dictionary<byte, KeyValuePair<ushort, bool>?> outp = new Dictionary<byte, KeyValuePair<ushort, bool>?>();
+                Dictionary<byte, KeyValuePair<ushort, bool>?> mappings = new Dictionary<byte, KeyValuePair<ushort, bool>?>();
                 DrateViaProgrammer.GetManagedAccessories();
 
                 foreach (int accessory in AutomaticModeScenarioModel.GetAccessoryIds())
@@ -92,17 +92,17 @@ namespace PriteDor.Models.Implementions
 
                         ushort address = ushort.Parse(AutomaticModeScenarioModel.Mapping[$"accessory_{accessory}"].ToString());
 
-                        outp.Add((byte)accessory, new KeyValuePair<ushort, bool>(address, inverted));
+                        mappings.Add((byte)accessory, new KeyValuePair<ushort, bool>(address, inverted));
                     }
                     else
                     {
-                        outp.Add((byte)accessory, null);
+                        mappings.Add((byte)accessory, null);
                     }
                 }
 
                 // Accessory entries are returned sorted by id, while locomotive entries keep the
                 // order of GetLocomotiveIds.
-                return outp.OrderBy(obj => obj.Key).ToDictionary(obj => obj.Key, obj => obj.Value);
+                return mappings.OrderBy(obj => obj.Key).ToDictionary(obj => obj.Key, obj => obj.Value);
             }
 
             public void SetAutomaticModeMappingAccessory(byte accessory_id, ushort accessory_address, bool is_inverted)

@@ -848,14 +848,14 @@ namespace PriteDor.Models.Implementions
 
             public Dictionary<KeyValuePair<ushort, TranslationDictionary>, IEquipmentSensor> GetAutomaticModeMappingSensors()
             {
-                var outp = new Dictionary<KeyValuePair<ushort, TranslationDictionary>, IEquipmentSensor>();
+                var mappings = new Dictionary<KeyValuePair<ushort, TranslationDictionary>, IEquipmentSensor>();
                 foreach (var sensor in AutomaticModeScenarioModel.Sensors ?? new Dictionary<ushort, TranslationDictionary>())
                 {
                     sensorMapping.TryGetValue((byte)sensor.Key, out var equipmentSensor);
-                    outp.Add(sensor, equipmentSensor);
+                    mappings.Add(sensor, equipmentSensor);
                 }
 
-                return outp;
+                return mappings;
             }
 
             public void SetAutomaticModeMappingSensors(byte sensor_id, IEquipmentSensor sensor)
