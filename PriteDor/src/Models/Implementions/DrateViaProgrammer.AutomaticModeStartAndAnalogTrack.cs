@@ -27,10 +27,6 @@ namespace PriteDor.Models.Implementions
         /// <inheritdoc />
         public async Task AutomaticModeStart()
         {
-            // The source is cancelled at the end but its token is never handed to any call here,
-            // so cancelling it stops none of the HUD steps.
-            var ctsShowHud = new CancellationTokenSource();
-
             try
             {
                 // HUD calls run on the UI thread and are not awaited, so the delays inside these
@@ -82,8 +78,6 @@ namespace PriteDor.Models.Implementions
                     await Application.Current.MainPage.DisplayAlert(Translation.GetTranslation("dialog.automaticModeInvalidConfigurationTitle"), Translation.GetTranslation("dialog.automaticModeInvalidConfigurationMessage"), Translation.GetTranslation("dialog.ok"));
                 });
             }
-
-            ctsShowHud.Cancel();
         }
 
         /// <inheritdoc />

@@ -366,8 +366,7 @@ namespace PriteDor.Models.Implementions
             public Interfaces.Project.Sound.ISoundslotPart[] GetSoundslotParts()
             {
                 // Always returns an empty array; parts are reached through AddSoundslotPart.
-                Interfaces.Project.Sound.ISoundslotPart[] ret = new Models.Implementions.SolderaSoundModul4_1.SoundslotPart[0];
-                return ret;
+                return new Models.Implementions.SolderaSoundModul4_1.SoundslotPart[0];
             }
             protected bool SetProperty<T>(ref T backingStore, T value, [CallerMemberName] string propertyName = "", System.Action onChanged = null)
             {

@@ -695,22 +695,22 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                         if (this.Cv.Index < 257)
                                         {
                                             // main cv.
-                                            defaults = (byte)0;
+                                            defaults = 0;
                                         }
                                         else if (this.Cv.Page == 1 && this.Cv.Bank == 0)
                                         {
                                             // second configuration.
-                                            defaults = (byte)2;
+                                            defaults = 2;
                                         }
                                         else if (this.Cv.Page == 1 && this.Cv.Bank == 1)
                                         {
                                             // third configuration.
-                                            defaults = (byte)3;
+                                            defaults = 3;
                                         }
                                         else if (this.Cv.Page == 255 && this.Cv.Bank == 8)
                                         {
                                             // speed table.
-                                            defaults = (byte)4;
+                                            defaults = 4;
                                         }
                                         else if (this.Cv.Page == 16 && this.Cv.Bank == 0)
                                         {

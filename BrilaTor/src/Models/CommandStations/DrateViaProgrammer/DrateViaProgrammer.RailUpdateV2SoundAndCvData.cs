@@ -488,7 +488,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     buffer.Add((byte)(pointer >> 16));
                     buffer.Add((byte)(pointer >> 8));
                     buffer.Add((byte)(pointer));
-                    buffer.Add((byte)0);
+                    buffer.Add(0);
 
                     for (var i = 0; i <= 63; i++)
                     {

@@ -163,8 +163,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             {
                 if (_send[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
                 {
-                    SettingGetWiFiClientResponse settingGetWiFiClientResponse = new SettingGetWiFiClientResponse(_send[0]);
-                    return settingGetWiFiClientResponse;
+                    return new SettingGetWiFiClientResponse(_send[0]);
                 }
                 else
                     throw new DrateViaProgrammerException(_send[0].ResponseCode.Value);
@@ -436,7 +435,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     _data = new List<byte>();
                     _data.Add((byte)(_pointer >> 8));
                     _data.Add((byte)(_pointer));
-                    _data.Add((byte)0);
+                    _data.Add(0);
                     // The loop bound 0x3F is inclusive, so a chunk holds at most 64 bytes.
                     // Example: 100 bytes of firmware give chunk 1 at offset 0x0000 with count 64,
                     // and chunk 2 at offset 0x0040 with count 36.
