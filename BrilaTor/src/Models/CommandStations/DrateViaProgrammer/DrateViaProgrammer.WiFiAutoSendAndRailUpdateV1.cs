@@ -54,10 +54,10 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             _data.Add((byte)(isAutoChannel ? 1 : 0));
             // An empty reply array means the programmer did not answer. Changing the access point
             // can drop the link, so the code reconnects before it reports a timeout.
-            DrateViaProgrammerMessage[] _send = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingSetWiFiAccessPoint, _data.ToArray(), true);
+            DrateViaProgrammerMessage[] response = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingSetWiFiAccessPoint, _data.ToArray(), true);
             // Wenn es eine Fehlermeldung gibt und der Programmer sich nicht mehr meldet, dann wird die WiFi-AccessPoint-corruppt sein und muss neu gestartet werden.
             // Versuche 10mal zu verbinden, wenn das nicht funktioniert, dann werfe eine Exception.
-            if (_send.Length == 0)
+            if (response.Length == 0)
             {
                 await Connection.Disconnect();
                 int _reconnectCounter = 0;
@@ -84,13 +84,13 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 }
                 // After a reconnect the settings are not sent again. The device is queried, so the
                 // returned values are whatever it actually holds now.
-                _send = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingGetWiFiAccessPoint, new byte[] { }, true);
+                response = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingGetWiFiAccessPoint, new byte[] { }, true);
             }
-            if (_send.Length > 0)
+            if (response.Length > 0)
             {
-                if (_send[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
+                if (response[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
                 {
-                    SettingGetWiFiAccessPointResponse settingGetWiFiAccessPointResponse = new SettingGetWiFiAccessPointResponse(_send[0]);
+                    SettingGetWiFiAccessPointResponse settingGetWiFiAccessPointResponse = new SettingGetWiFiAccessPointResponse(response[0]);
                     // WiFiState is a bit field: bit 0x01 means the access point is on, bit 0x02
                     // means the client is on. Example: access point on and client off gives 0x01.
                     // The client bit is taken from IsWiFiClientEnabled, not from this reply.
@@ -98,7 +98,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     return settingGetWiFiAccessPointResponse;
                 }
                 else
-                    throw new DrateViaProgrammerException(_send[0].ResponseCode.Value);
+                    throw new DrateViaProgrammerException(response[0].ResponseCode.Value);
             }
             else
                 throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.errorTimeout);
@@ -131,10 +131,10 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             _data.AddRange(_ssidFill.ToArray());
             _data.AddRange(Encoding.ASCII.GetBytes(password));
             _data.AddRange(_passwordFill.ToArray());
-            DrateViaProgrammerMessage[] _send = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingSetWiFiClient, _data.ToArray(), true);
+            DrateViaProgrammerMessage[] response = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingSetWiFiClient, _data.ToArray(), true);
             // Wenn es eine Fehlermeldung gibt und der Programmer sich nicht mehr meldet, dann wird die WiFi-AccessPoint-corruppt sein und muss neu gestartet werden.
             // Versuche 10mal zu verbinden, wenn das nicht funktioniert, dann werfe eine Exception.
-            if (_send.Length == 0)
+            if (response.Length == 0)
             {
                 // An empty reply array means the programmer did not answer. The code reconnects up
                 // to 11 times, one second apart, before it throws errorTimeout.
@@ -157,16 +157,16 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         continue;
                     }
                 }
-                _send = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingGetWiFiAccessPoint, new byte[] { }, true);
+                response = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingGetWiFiAccessPoint, new byte[] { }, true);
             }
-            if (_send.Length > 0)
+            if (response.Length > 0)
             {
-                if (_send[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
+                if (response[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
                 {
-                    return new SettingGetWiFiClientResponse(_send[0]);
+                    return new SettingGetWiFiClientResponse(response[0]);
                 }
                 else
-                    throw new DrateViaProgrammerException(_send[0].ResponseCode.Value);
+                    throw new DrateViaProgrammerException(response[0].ResponseCode.Value);
             }
             else
                 throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.errorTimeout);
@@ -301,22 +301,22 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 _data |= 0x40;
 
             // The second payload byte is always sent as 0x00.
-            DrateViaProgrammerMessage[] _send = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingSetAutoSend, new byte[] { _data, 0x00 }, true);
-            if (_send.Length > 0)
+            DrateViaProgrammerMessage[] response = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingSetAutoSend, new byte[] { _data, 0x00 }, true);
+            if (response.Length > 0)
             {
-                if (_send[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
+                if (response[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
                 {
                     // The flags are taken from the device's reply, not from the arguments, so the
                     // properties show what the programmer accepted. SetProperty raises change
                     // notifications only for values that changed.
-                    this.SetProperty(ref this.isAutoSendVoltage, (_send[0].Parameter[0] & 0x01) != 0, nameof(IsAutoSendVoltage));
-                    this.SetProperty(ref this.isAutoSendLed, (_send[0].Parameter[0] & 0x02) != 0, nameof(IsAutoSendLed));
-                    this.SetProperty(ref this.isAutoSendLoco, (_send[0].Parameter[0] & 0x04) != 0, nameof(IsAutoSendLoco));
-                    this.SetProperty(ref this.isAutoSendTester, (_send[0].Parameter[0] & 0x10) != 0, nameof(IsAutoSendTester));
-                    this.SetProperty(ref this.isAutoSendTesterSusi, (_send[0].Parameter[0] & 0x40) != 0, nameof(IsAutoSendTesterSusi));
+                    this.SetProperty(ref this.isAutoSendVoltage, (response[0].Parameter[0] & 0x01) != 0, nameof(IsAutoSendVoltage));
+                    this.SetProperty(ref this.isAutoSendLed, (response[0].Parameter[0] & 0x02) != 0, nameof(IsAutoSendLed));
+                    this.SetProperty(ref this.isAutoSendLoco, (response[0].Parameter[0] & 0x04) != 0, nameof(IsAutoSendLoco));
+                    this.SetProperty(ref this.isAutoSendTester, (response[0].Parameter[0] & 0x10) != 0, nameof(IsAutoSendTester));
+                    this.SetProperty(ref this.isAutoSendTesterSusi, (response[0].Parameter[0] & 0x40) != 0, nameof(IsAutoSendTesterSusi));
                 }
                 else
-                    throw new DrateViaProgrammerException(_send[0].ResponseCode.Value);
+                    throw new DrateViaProgrammerException(response[0].ResponseCode.Value);
             }
         }
 
@@ -327,21 +327,21 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
         {
             // This is async void. The properties update later, when the reply arrives, and not
             // when the call returns.
-            DrateViaProgrammerMessage[] _send = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingGetAutoSend, new byte[] { }, true);
-            if (_send.Length > 0)
+            DrateViaProgrammerMessage[] response = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingGetAutoSend, new byte[] { }, true);
+            if (response.Length > 0)
             {
-                if (_send[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
+                if (response[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
                 {
                     // These flags are decoded from the first reply parameter byte. A reply with no
                     // parameters would make Parameter[0] throw.
-                    this.SetProperty(ref this.isAutoSendVoltage, (_send[0].Parameter[0] & 0x01) != 0, nameof(IsAutoSendVoltage));
-                    this.SetProperty(ref this.isAutoSendLed, (_send[0].Parameter[0] & 0x02) != 0, nameof(IsAutoSendLed));
-                    this.SetProperty(ref this.isAutoSendLoco, (_send[0].Parameter[0] & 0x04) != 0, nameof(IsAutoSendLoco));
-                    this.SetProperty(ref this.isAutoSendTester, (_send[0].Parameter[0] & 0x08) != 0, nameof(IsAutoSendTester));
-                    this.SetProperty(ref this.isAutoSendTesterSusi, (_send[0].Parameter[0] & 0x10) != 0, nameof(IsAutoSendTesterSusi));
+                    this.SetProperty(ref this.isAutoSendVoltage, (response[0].Parameter[0] & 0x01) != 0, nameof(IsAutoSendVoltage));
+                    this.SetProperty(ref this.isAutoSendLed, (response[0].Parameter[0] & 0x02) != 0, nameof(IsAutoSendLed));
+                    this.SetProperty(ref this.isAutoSendLoco, (response[0].Parameter[0] & 0x04) != 0, nameof(IsAutoSendLoco));
+                    this.SetProperty(ref this.isAutoSendTester, (response[0].Parameter[0] & 0x08) != 0, nameof(IsAutoSendTester));
+                    this.SetProperty(ref this.isAutoSendTesterSusi, (response[0].Parameter[0] & 0x10) != 0, nameof(IsAutoSendTesterSusi));
                 }
                 else
-                    throw new DrateViaProgrammerException(_send[0].ResponseCode.Value);
+                    throw new DrateViaProgrammerException(response[0].ResponseCode.Value);
             }
         }
 
