@@ -109,7 +109,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 return locomotives.ToArray();
             }
             else
-                throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)254);
+                throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.WrongResponse);
         }
 
         /// <summary>
@@ -157,7 +157,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             }
 
             // No NoError message, including an empty reply, ends in response code 254.
-            throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)254);
+            throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.WrongResponse);
         }
 
         /// <summary>
@@ -266,7 +266,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             }
 
             // This is reached when no message reports NoError.
-            throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)254);
+            throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.WrongResponse);
         }
 
         /// <summary>
@@ -294,7 +294,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)messages[0].ResponseCode);
             }
             else
-                throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)254);
+                throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.WrongResponse);
         }
         
         /// <summary>
@@ -323,7 +323,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)messages[0].ResponseCode);
             }
             else
-                throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)254);
+                throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.WrongResponse);
         }
 
         public bool DccSusiState
@@ -369,7 +369,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)messages[0].ResponseCode);
             }
             else
-                throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)254);
+                throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.WrongResponse);
         }
 
         public byte SusiRequestedSpeed
@@ -418,7 +418,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)messages[0].ResponseCode);
             }
             else
-                throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)254);
+                throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.WrongResponse);
         }
         public byte SusiSpeed
         {
@@ -453,7 +453,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
             }
             else
-                throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)254);
+                throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.WrongResponse);
 
         }
         public byte SusiRegulation
@@ -516,7 +516,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)messages[0].ResponseCode);
             }
             else
-                throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)254);
+                throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.WrongResponse);
         }
 
         /// <summary>
@@ -543,7 +543,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
             }
             else
-                throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)254);
+                throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.WrongResponse);
         }
 
         public bool AutomaticModeStatus
@@ -657,7 +657,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)messages[0].ResponseCode);
             }
             else
-                throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)254);
+                throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.WrongResponse);
         }
         /// <summary>
         /// This method can be used to check status of an attached DC- or PWM motor (DCM def pin 3 & 6).
@@ -678,7 +678,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)messages[0].ResponseCode);
             }
             else
-                throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)254);
+                throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.WrongResponse);
         }
         /// <summary>
         /// This method can be used to check if a SUSI decoder is connected with the SmartProgrammer. 
@@ -698,7 +698,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)messages[0].ResponseCode);
             }
             else
-                throw new DrateViaProgrammerException((eDrateViaProgrammerResponseCodes)254);
+                throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.WrongResponse);
         }
         #endregion
     }
