@@ -239,22 +239,22 @@ namespace PriteDor.Models.Implementions
             {
                 // A function entry is created the first time its number appears. Later keys with
                 // the same number overwrite the fields of that entry.
-                if (!programmingFile.Functions.ContainsKey((int)fk.Number))
+                if (!programmingFile.Functions.ContainsKey(fk.Number))
                 {
-                    programmingFile.Functions.Add((int)fk.Number, new LocomotiveProgrammingFile.Function(fk.Number));
+                    programmingFile.Functions.Add(fk.Number, new LocomotiveProgrammingFile.Function(fk.Number));
                 }
-                programmingFile.Functions[(int)fk.Number].Name.Translation = fk.Name;
+                programmingFile.Functions[fk.Number].Name.Translation = fk.Name;
                 if (fk.CanEnabledAtDirectCurrent)
                 {
-                    programmingFile.Functions[(int)fk.Number].IsAnalog = fk.EnabledAtDirectCurrent;
+                    programmingFile.Functions[fk.Number].IsAnalog = fk.EnabledAtDirectCurrent;
                 }
 
                 if(fk is IRailcomFunction)
                 {
-                    programmingFile.Functions[(int)fk.Number].Type = (fk as IRailcomFunction).FunctionRailComType;
-                    programmingFile.Functions[(int)fk.Number].RailcomIcon = (int)(fk as IRailcomFunction).FunctionRailComIcon;
-                    programmingFile.Functions[(int)fk.Number].IsMoment = (fk as IRailcomFunction).IsFunctionMoment;
-                    programmingFile.Functions[(int)fk.Number].IsInverted = (fk as IRailcomFunction).IsFunctionInverse;
+                    programmingFile.Functions[fk.Number].Type = (fk as IRailcomFunction).FunctionRailComType;
+                    programmingFile.Functions[fk.Number].RailcomIcon = (int)(fk as IRailcomFunction).FunctionRailComIcon;
+                    programmingFile.Functions[fk.Number].IsMoment = (fk as IRailcomFunction).IsFunctionMoment;
+                    programmingFile.Functions[fk.Number].IsInverted = (fk as IRailcomFunction).IsFunctionInverse;
                 }
             }
 
