@@ -69,7 +69,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 				// The common plug and the raw values 999 and 36511 share one branch. In this
 				// branch XP5_1 entries must have socket "36511", and the sound flag picks the
 				// sound or no-sound variant.
-				if (ConnectorPlug == eConnectorPlug.COMMON_MOTOTOLA_NMRA_DCC || (int)ConnectorPlug == 999 || (int)ConnectorPlug == 36511)
+				if (ConnectorPlug == eConnectorPlug.COMMON_MOTOTOLA_NMRA_DCC || ConnectorPlug == eConnectorPlug.Special || ConnectorPlug == eConnectorPlug.G_PCB)
 				{
 					if (DecoderType == eDecoderModel.SolderaXP5_1S && d.Class.Equals("XP5_1") && d.Socket.Equals("36511") && d.HasFeatureSolderaSound)
 					{
@@ -95,7 +95,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 				}
 				// For the socket-specific branches, the plug number and the entry's socket string
 				// have to agree. For example, plug 651 only matches entries whose socket is "651".
-				if ((int)ConnectorPlug == 651 && d.Socket.Equals("651"))
+				if (ConnectorPlug == eConnectorPlug.NMRA_NEM651 && d.Socket.Equals("651"))
 				{
 					if (DecoderType == eDecoderModel.Soldera4_1S)
 					{
@@ -111,7 +111,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 					decoderInternal = new DrateViaDecoder4_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 					break;
 				}
-				if ((int)ConnectorPlug == 652 && d.Socket.Equals("652"))
+				if (ConnectorPlug == eConnectorPlug.NMRA_NEM652 && d.Socket.Equals("652"))
 				{
 					if (DecoderType == eDecoderModel.SolderaXP5_1S && d.Class.Equals("XP5_1") && d.HasFeatureSolderaSound)
 					{
@@ -138,7 +138,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 					decoderInternal = new DrateViaDecoder4_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 					break;
 				}
-				if ((int)ConnectorPlug == 65812 && d.Socket.Equals("65812"))
+				if (ConnectorPlug == eConnectorPlug.NMRA_PluX12 && d.Socket.Equals("65812"))
 				{
 					if (DecoderType == eDecoderModel.SolderaXP5_1S && d.Class.Equals("XP5_1") && d.HasFeatureSolderaSound)
 					{
@@ -162,7 +162,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 					decoderInternal = new DrateViaDecoder4_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 					break;
 				}
-				if ((int)ConnectorPlug == 65816 && d.Socket.Equals("65816"))
+				if (ConnectorPlug == eConnectorPlug.NMRA_PluX16 && d.Socket.Equals("65816"))
 				{
 					if (DecoderType == eDecoderModel.SolderaXP5_1S && d.Class.Equals("XP5_1") && d.HasFeatureSolderaSound)
 					{
@@ -186,7 +186,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 					decoderInternal = new DrateViaDecoder4_1(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1(new Locomotive(new VirtualCommandStation(), "3"), d));
 					break;
 				}
-				if ((int)ConnectorPlug == 65822 && d.Socket.Equals("65822"))
+				if (ConnectorPlug == eConnectorPlug.NMRA_PluX22 && d.Socket.Equals("65822"))
 				{
 					if (DecoderType == eDecoderModel.SolderaXP5_1S && d.Class.Equals("XP5_1") && d.HasFeatureSolderaSound)
 					{
@@ -212,7 +212,7 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 				}
 				// Plugs 662 and 6621 are treated as interchangeable, and both accept entries with
 				// either socket string.
-				if ((int)ConnectorPlug == 662 || (int)ConnectorPlug == 6621)
+				if (ConnectorPlug == eConnectorPlug.NMRA_Next18 || ConnectorPlug == eConnectorPlug.NMRA_Next18S)
 				{
 					if (!d.Socket.Equals("662") && !d.Socket.Equals("6621"))
 					{
