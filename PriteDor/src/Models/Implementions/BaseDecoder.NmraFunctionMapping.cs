@@ -136,7 +136,7 @@ namespace PriteDor.Models.Implementions
             /// Only F0 is tied to a direction, because it alone has separate forward and reverse
             /// variables.
             /// </summary>
-            public bool HasDirection => FunctionKey.Number == 0 ? true : false;
+            public bool HasDirection => FunctionKey.Number == 0;
             /// <summary>
             /// The setter never changes the stored direction, so it stays as it was given to the
             /// constructor.
