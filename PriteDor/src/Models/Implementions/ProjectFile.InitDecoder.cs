@@ -950,27 +950,27 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 			{
 				// Project keys are added to the decoder by number. A null result means the decoder
 				// rejected that key, and the key is then skipped.
-				IFunctionKey functionKey2 = (DecoderInternal as IFunctionKeys).AddFunctionKey(functionKey.Number);
-				if (functionKey2 != null)
+				IFunctionKey decoderFunctionKey = (DecoderInternal as IFunctionKeys).AddFunctionKey(functionKey.Number);
+				if (decoderFunctionKey != null)
 				{
-					functionKey2.Name = functionKey.Name;
-					if (functionKey2.CanEnabledAtDirectCurrent)
+					decoderFunctionKey.Name = functionKey.Name;
+					if (decoderFunctionKey.CanEnabledAtDirectCurrent)
 					{
-						functionKey2.EnabledAtDirectCurrent = functionKey.EnabledAtDirectCurrent;
+						decoderFunctionKey.EnabledAtDirectCurrent = functionKey.EnabledAtDirectCurrent;
 					}
-					functionKey2.IsControlledByConsistAddress = functionKey.IsControlledByConsistAddress;
-					functionKey2.IsControlledByConsistAddressBackwards = functionKey.IsControlledByConsistAddressBackwards;
-					if (functionKey2 is IRailcomFunction && (functionKey2 as IRailcomFunction).HasRailcomFunction)
+					decoderFunctionKey.IsControlledByConsistAddress = functionKey.IsControlledByConsistAddress;
+					decoderFunctionKey.IsControlledByConsistAddressBackwards = functionKey.IsControlledByConsistAddressBackwards;
+					if (decoderFunctionKey is IRailcomFunction && (decoderFunctionKey as IRailcomFunction).HasRailcomFunction)
 					{
-						(functionKey2 as IRailcomFunction).FunctionRailComType = functionKey.FunctionRailComType;
-						(functionKey2 as IRailcomFunction).IsFunctionInverse = functionKey.IsFunctionInverse;
-						(functionKey2 as IRailcomFunction).IsFunctionMoment = functionKey.IsFunctionMoment;
-						(functionKey2 as IRailcomFunction).FunctionRailComIcon = functionKey.FunctionRailComIcon;
+						(decoderFunctionKey as IRailcomFunction).FunctionRailComType = functionKey.FunctionRailComType;
+						(decoderFunctionKey as IRailcomFunction).IsFunctionInverse = functionKey.IsFunctionInverse;
+						(decoderFunctionKey as IRailcomFunction).IsFunctionMoment = functionKey.IsFunctionMoment;
+						(decoderFunctionKey as IRailcomFunction).FunctionRailComIcon = functionKey.FunctionRailComIcon;
 					}
-					if (functionKey2 is IMfxFunction && (functionKey2 as IMfxFunction).HasMfxFunction)
+					if (decoderFunctionKey is IMfxFunction && (decoderFunctionKey as IMfxFunction).HasMfxFunction)
 					{
-						(functionKey2 as IMfxFunction).FunctionMfxIcon = functionKey.FunctionMfxIcon;
-						(functionKey2 as IMfxFunction).IsFunctionMoment = functionKey.IsFunctionMoment;
+						(decoderFunctionKey as IMfxFunction).FunctionMfxIcon = functionKey.FunctionMfxIcon;
+						(decoderFunctionKey as IMfxFunction).IsFunctionMoment = functionKey.IsFunctionMoment;
 					}
 				}
 			}
@@ -994,9 +994,9 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 			{
 				// Sound files are added before the sound slots, since each slot is built against
 				// the decoder that already holds those files.
-				ISoundfile soundfile2 = (DecoderInternal as ISounds).AddSoundfile(soundfile.Id);
-				soundfile2.Name = soundfile.Name;
-				soundfile2.Data = soundfile.Data;
+				ISoundfile decoderSoundfile = (DecoderInternal as ISounds).AddSoundfile(soundfile.Id);
+				decoderSoundfile.Name = soundfile.Name;
+				decoderSoundfile.Data = soundfile.Data;
 			}
 			foreach (byte key in File.Soundslots.Keys)
 			{
@@ -1089,63 +1089,61 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 				}
 				// All existing mappings are removed before the project's mappings are added, so
 				// nothing from a previous layout remains.
-				IFunctionMapping[] functionMappings2 = (DecoderInternal as IFunctionMappings).GetFunctionMappings();
-				for (int k = 0; k < functionMappings2.Length; k++)
+				IFunctionMapping[] decoderFunctionMappings = (DecoderInternal as IFunctionMappings).GetFunctionMappings();
+				for (int k = 0; k < decoderFunctionMappings.Length; k++)
 				{
-					(DecoderInternal as IFunctionMappings).RemoveFunctionMapping(functionMappings2[k]);
+					(DecoderInternal as IFunctionMappings).RemoveFunctionMapping(decoderFunctionMappings[k]);
 				}
-				foreach (Mapping mapping2 in File.Mappings)
+				foreach (Mapping projectMapping in File.Mappings)
 				{
-					if (mapping2.Ons.Count == 0)
+					if (projectMapping.Ons.Count == 0)
 					{
 						continue;
 					}
 					// A null result means the decoder has no free mapping, and the rest of this
 					// project mapping is skipped.
-					IFunctionMapping functionMapping2 = (DecoderInternal as IFunctionMappings).AddFunctionMapping();
-					if (functionMapping2 == null)
+					IFunctionMapping decoderFunctionMapping = (DecoderInternal as IFunctionMappings).AddFunctionMapping();
+					if (decoderFunctionMapping == null)
 					{
 						continue;
 					}
-					functionMapping2.Name = mapping2.Name.Translation;
-					eConnectorName[] possibleOutsPhysical = functionMapping2.PossibleOutsPhysical;
-					eConnectorName[] possibleOutsLogical = functionMapping2.PossibleOutsLogical;
-					foreach (byte on in mapping2.Ons)
+					decoderFunctionMapping.Name = projectMapping.Name.Translation;
+					eConnectorName[] possibleOutsPhysical = decoderFunctionMapping.PossibleOutsPhysical;
+					eConnectorName[] possibleOutsLogical = decoderFunctionMapping.PossibleOutsLogical;
+					foreach (byte on in projectMapping.Ons)
 					{
 						// AddFunctionKey is called here to get the decoder key for each number,
 						// adding the key first if needed.
-						functionMapping2.Ons.Add((DecoderInternal as IFunctionKeys).AddFunctionKey(on));
+						decoderFunctionMapping.Ons.Add((DecoderInternal as IFunctionKeys).AddFunctionKey(on));
 					}
-					if (functionMapping2.HasOffs)
+					if (decoderFunctionMapping.HasOffs)
 					{
-						foreach (byte off in mapping2.Offs)
+						foreach (byte off in projectMapping.Offs)
 						{
-							functionMapping2.Offs.Add((DecoderInternal as IFunctionKeys).AddFunctionKey(off));
+							decoderFunctionMapping.Offs.Add((DecoderInternal as IFunctionKeys).AddFunctionKey(off));
 						}
 					}
-					if (functionMapping2.HasDirection)
+					if (decoderFunctionMapping.HasDirection)
 					{
-						bool? direction = mapping2.Direction;
+						bool? direction = projectMapping.Direction;
 						if (direction.HasValue)
 						{
-							functionMapping2.Direction = (direction.Value ? eDirections.Forward : eDirections.Backward);
+							decoderFunctionMapping.Direction = (direction.Value ? eDirections.Forward : eDirections.Backward);
 						}
 					}
-					if (functionMapping2.HasDriving)
+					if (decoderFunctionMapping.HasDriving)
 					{
-						bool? driving = mapping2.Driving;
+						bool? driving = projectMapping.Driving;
 						if (driving.HasValue)
 						{
-							IFunctionMapping functionMapping3 = functionMapping2;
-							driving = mapping2.Driving;
 							// Driving is set only when the project gives a value. A null value
 							// leaves the decoder default unchanged.
-							functionMapping3.Driving = driving == true;
+							decoderFunctionMapping.Driving = driving == true;
 						}
 					}
-					if (functionMapping2.OutsPhysical != null)
+					if (decoderFunctionMapping.OutsPhysical != null)
 					{
-						foreach (eConnectorName item in mapping2.OutsPhysical)
+						foreach (eConnectorName item in projectMapping.OutsPhysical)
 						{
 							// For model "2E281429", AUX3 is remapped to SUSICLK and AUX4 to
 							// SUSIDATA, which matches the forced SUSI logic outputs above.
@@ -1153,22 +1151,22 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 							{
 								if (Array.IndexOf(possibleOutsLogical, eConnectorPhysical.SUSICLK) > -1)
 								{
-									functionMapping2.OutsLogical.Add(eConnectorPhysical.SUSICLK);
+									decoderFunctionMapping.OutsLogical.Add(eConnectorPhysical.SUSICLK);
 								}
 								if (Array.IndexOf(possibleOutsPhysical, eConnectorPhysical.SUSICLK) > -1)
 								{
-									functionMapping2.OutsPhysical.Add(eConnectorPhysical.SUSICLK);
+									decoderFunctionMapping.OutsPhysical.Add(eConnectorPhysical.SUSICLK);
 								}
 							}
 							else if (decoderInternal.Decoder.Model.Model.Equals("2E281429") && item == eConnectorPhysical.AUX4)
 							{
 								if (Array.IndexOf(possibleOutsLogical, eConnectorPhysical.SUSIDATA) > -1)
 								{
-									functionMapping2.OutsLogical.Add(eConnectorPhysical.SUSIDATA);
+									decoderFunctionMapping.OutsLogical.Add(eConnectorPhysical.SUSIDATA);
 								}
 								if (Array.IndexOf(possibleOutsPhysical, eConnectorPhysical.SUSIDATA) > -1)
 								{
-									functionMapping2.OutsPhysical.Add(eConnectorPhysical.SUSIDATA);
+									decoderFunctionMapping.OutsPhysical.Add(eConnectorPhysical.SUSIDATA);
 								}
 							}
 							else
@@ -1177,35 +1175,35 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 								// valid as both logical and physical is added to both lists.
 								if (Array.IndexOf(possibleOutsLogical, item) > -1)
 								{
-									functionMapping2.OutsLogical.Add(item);
+									decoderFunctionMapping.OutsLogical.Add(item);
 								}
 								if (Array.IndexOf(possibleOutsPhysical, item) > -1)
 								{
-									functionMapping2.OutsPhysical.Add(item);
+									decoderFunctionMapping.OutsPhysical.Add(item);
 								}
 							}
 						}
 					}
-					if (functionMapping2.OutsLogical != null)
+					if (decoderFunctionMapping.OutsLogical != null)
 					{
-						foreach (eConnectorName item2 in mapping2.OutsLogical)
+						foreach (eConnectorName item in projectMapping.OutsLogical)
 						{
-							if (Array.IndexOf(possibleOutsLogical, item2) > -1)
+							if (Array.IndexOf(possibleOutsLogical, item) > -1)
 							{
-								functionMapping2.OutsLogical.Add(item2);
+								decoderFunctionMapping.OutsLogical.Add(item);
 							}
-							if (Array.IndexOf(possibleOutsPhysical, item2) > -1)
+							if (Array.IndexOf(possibleOutsPhysical, item) > -1)
 							{
-								functionMapping2.OutsPhysical.Add(item2);
+								decoderFunctionMapping.OutsPhysical.Add(item);
 							}
 						}
 					}
-					if (functionMapping2.OutsSound != null)
+					if (decoderFunctionMapping.OutsSound != null)
 					{
-						ISoundslot[] possibleOutsSound = functionMapping2.PossibleOutsSound;
+						ISoundslot[] possibleOutsSound = decoderFunctionMapping.PossibleOutsSound;
 						if (possibleOutsSound != null)
 						{
-							foreach (byte sound in mapping2.OutsSound)
+							foreach (byte sound in projectMapping.OutsSound)
 							{
 								// Sound outputs are resolved by slot id against the decoder's
 								// possible slots. Unknown ids are dropped.
@@ -1213,16 +1211,16 @@ public partial class ProjectFile : INotifyPropertyChanged, IProject, IProjectInf
 								{
 									if (possibleOutsSound[l].Id == sound)
 									{
-										functionMapping2.OutsSound.Add(possibleOutsSound[l]);
+										decoderFunctionMapping.OutsSound.Add(possibleOutsSound[l]);
 									}
 								}
 							}
 						}
 					}
-					functionMapping2.OutSoundFlag = mapping2.OutsSoundFlag;
+					decoderFunctionMapping.OutSoundFlag = projectMapping.OutsSoundFlag;
 					// Truncate runs after all lists are filled, so the decoder trims the mapping
 					// to its limits at the end.
-					functionMapping2.Truncate();
+					decoderFunctionMapping.Truncate();
 				}
 			}
 		}
