@@ -59,12 +59,12 @@ namespace PriteDor.Models.Implementions
                 {
                     DecoderInformationDocument.DocumentFunction pdfFunction = new DecoderInformationDocument.DocumentFunction();
                     pdfFunction.Number = functionKeys[i].Number;
-                    if (functionKeys[i] is IRailcomFunction rcFunction1)
+                    if (functionKeys[i] is IRailcomFunction railcomFunction)
                     {
-                        pdfFunction.IsMoment = rcFunction1.IsFunctionMoment;
-                        pdfFunction.IsInverse = rcFunction1.IsFunctionInverse;
+                        pdfFunction.IsMoment = railcomFunction.IsFunctionMoment;
+                        pdfFunction.IsInverse = railcomFunction.IsFunctionInverse;
                         pdfFunction.IconPath =
-                            SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)rcFunction1.FunctionRailComIcon, true);
+                            SolderaFunctionSymbol.GetSolderaFunctionSymbolIconPath((byte)railcomFunction.FunctionRailComIcon, true);
                     }
 
                     pdfFunction.IsAnalog = functionKeys[i].EnabledAtDirectCurrent;

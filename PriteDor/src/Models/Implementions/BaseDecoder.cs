@@ -708,12 +708,12 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                var b1 = LongDccAddress17ConfigurationVariable.Value ?? LongDccAddress17ConfigurationVariable.DefaultValue;
-                var b2 = LongDccAddress18ConfigurationVariable.Value ?? LongDccAddress18ConfigurationVariable.DefaultValue;
+                var cv17 = LongDccAddress17ConfigurationVariable.Value ?? LongDccAddress17ConfigurationVariable.DefaultValue;
+                var cv18 = LongDccAddress18ConfigurationVariable.Value ?? LongDccAddress18ConfigurationVariable.DefaultValue;
 
                 // Each part falls back to its default on its own, so one part read from the
                 // decoder can be combined with the other part's default.
-                return BrilaTor.Models.Abstracts.iDecoder.ConvertLongAddress(b1, b2);
+                return BrilaTor.Models.Abstracts.iDecoder.ConvertLongAddress(cv17, cv18);
             }
             set
             {
