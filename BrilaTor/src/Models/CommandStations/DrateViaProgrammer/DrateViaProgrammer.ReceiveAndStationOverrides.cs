@@ -522,9 +522,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
         /// </summary>
         public override Task<bool> ReadCV(iCar car, ConfigurationVariable cv)
         {
-            CvRequest request = new CvRequest()
+            ExecuteCvDummy request = new ExecuteCvDummy()
             {
-                Command = CvRequest.eExecuteCvCommands.ReadCv,
+                Command = ExecuteCvDummy.eExecuteCvCommands.ReadCv,
                 CommandStation = this,
                 Car = car,
                 Cv = cv
@@ -536,9 +536,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
         public override Task<bool> ReadSusiCV(iCar car, ConfigurationVariableSusi cv)
         {
-            CvRequest request = new CvRequest()
+            ExecuteCvDummy request = new ExecuteCvDummy()
             {
-                Command = CvRequest.eExecuteCvCommands.ReadSusiCv,
+                Command = ExecuteCvDummy.eExecuteCvCommands.ReadSusiCv,
                 CommandStation = this,
                 Car = car,
                 SusiCv = cv
@@ -558,9 +558,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
         public override Task<bool> WriteCV(iCar car, ConfigurationVariable cv)
         {
-            CvRequest request = new CvRequest()
+            ExecuteCvDummy request = new ExecuteCvDummy()
             {
-                Command = CvRequest.eExecuteCvCommands.WriteCv,
+                Command = ExecuteCvDummy.eExecuteCvCommands.WriteCv,
                 CommandStation = this,
                 Car = car,
                 Cv = cv
@@ -589,7 +589,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         try
                         {
                             ((ExecuteCvTimerStateInfo)stateInfo).ExecutingCv = true;
-                            CvRequest request = executeCvQueue.Dequeue();
+                            ExecuteCvDummy request = executeCvQueue.Dequeue();
                             request.Completed += (sender, e) =>
                             {
                                 ((ExecuteCvTimerStateInfo)stateInfo).ExecutingCv = false;
@@ -602,16 +602,16 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         }
                     }
                     else
-                        CvRequest.ResetLastCV();
+                        ExecuteCvDummy.ResetLastCV();
                 }, new ExecuteCvTimerStateInfo(), 50, 50);
             }
         }
 
         public override Task<bool> WriteSusiCV(iCar car, ConfigurationVariableSusi cv)
         {
-            CvRequest request = new CvRequest()
+            ExecuteCvDummy request = new ExecuteCvDummy()
             {
-                Command = CvRequest.eExecuteCvCommands.WriteSusiCv,
+                Command = ExecuteCvDummy.eExecuteCvCommands.WriteSusiCv,
                 CommandStation = this,
                 Car = car,
                 SusiCv = cv

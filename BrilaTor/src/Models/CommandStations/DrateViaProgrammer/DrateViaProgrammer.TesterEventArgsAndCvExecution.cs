@@ -88,7 +88,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
         #endregion
 
-        private partial class CvRequest
+        private partial class ExecuteCvDummy
         {
             public enum eExecuteCvCommands
             {

@@ -197,7 +197,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
         Queue<DrateViaProgrammerCommand> commands = new Queue<DrateViaProgrammerCommand>();
         private bool watchdogEnabled = true;
 
-        Queue<CvRequest> executeCvQueue = new Queue<CvRequest>();
+        Queue<ExecuteCvDummy> executeCvQueue = new Queue<ExecuteCvDummy>();
 
         public DrateViaProgrammer(IDrateViaProgrammerConnection connection, DeviceInformation deviceInformation = null)
         {

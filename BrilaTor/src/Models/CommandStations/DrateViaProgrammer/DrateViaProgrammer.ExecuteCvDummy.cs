@@ -10,7 +10,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 {
     public partial class DrateViaProgrammer : iCommandStation
     {
-        private partial class CvRequest
+        private partial class ExecuteCvDummy
         {
             /// <summary>
             /// Cached page (CV31), bank (CV32) and SUSI bank values last sent. They are static, so
