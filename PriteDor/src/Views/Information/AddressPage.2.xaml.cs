@@ -1,9 +1,0 @@
-using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
-
-namespace PriteDor.Views.Information
-{
-    public partial class AddressPage : ContentPage
-    {
-    }
-}
