@@ -10,7 +10,7 @@ namespace PriteDor.Views.CV
         /// Handler for the read button; it takes no parameter and delegates to the view model's
         /// read command.
         /// </summary>
-        private void bwn(object sender1, EventArgs e1)
+        private void ReadButton_Clicked(object sender1, EventArgs e1)
         {
             ViewModel.ReadCvCommand.Execute(null);
         }
@@ -18,7 +18,7 @@ namespace PriteDor.Views.CV
         /// <summary>
         /// Handler for the write button, delegating to the write command.
         /// </summary>
-        private void bwo(object sender1, EventArgs e1)
+        private void WriteButton_Clicked(object sender1, EventArgs e1)
         {
             ViewModel.WriteCvCommand.Execute(null);
         }

@@ -13,7 +13,7 @@ namespace PriteDor.Views.Engine
         /// Click handler for the reset button; it only forwards to the view model and holds no
         /// reset logic itself.
         /// </summary>
-        private void btz(Object sender1, EventArgs e1)
+        private void ResetButton_Clicked(Object sender1, EventArgs e1)
         {
             // Passes this page as the command parameter, so the reset command receives the page.
             ViewModel.ResetCommand.Execute(this);

@@ -9,7 +9,7 @@ namespace PriteDor.Views.Engine
         /// <summary>
         /// Event-handler signature so XAML can wire it; restores defaults through the view model.
         /// </summary>
-        void bua(object sender1, System.EventArgs e1)
+        void ResetButton_Clicked(object sender1, System.EventArgs e1)
         {
             // The page itself is passed as the command parameter.
             ViewModel.ResetCommand.Execute(this);

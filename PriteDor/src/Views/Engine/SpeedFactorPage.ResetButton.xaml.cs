@@ -9,7 +9,7 @@ namespace PriteDor.Views.Engine
         /// <summary>
         /// Event handler for the reset control; it defers the reset to the view model.
         /// </summary>
-        private void buc(object sender1, EventArgs e1)
+        private void ResetButton_Clicked(object sender1, EventArgs e1)
         {
             // The page itself is passed as the command parameter.
             ViewModel.ResetCommand.Execute(this);

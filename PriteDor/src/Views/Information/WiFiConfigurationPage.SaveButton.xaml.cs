@@ -13,7 +13,7 @@ namespace PriteDor.Views.Information
         /// Handler wired from the page markup; it runs the store command with true as its
         /// parameter.
         /// </summary>
-        private void btd(object sender1, EventArgs e1)
+        private void SaveButton_Clicked(object sender1, EventArgs e1)
         {
             ViewModel.StoreConfigurationCommand.Execute(true);
         }

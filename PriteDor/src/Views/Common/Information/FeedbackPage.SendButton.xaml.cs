@@ -9,7 +9,7 @@ namespace PriteDor.Views.Common.Information
         /// <summary>
         /// Button handler; sending is left to the view model's command.
         /// </summary>
-        private void cat(object sender1, EventArgs e1)
+        private void SendButton_Clicked(object sender1, EventArgs e1)
         {
             // The command gets a null parameter and runs without a CanExecute check.
             this.ViewModel.SendFeedbackCommand.Execute(null);
