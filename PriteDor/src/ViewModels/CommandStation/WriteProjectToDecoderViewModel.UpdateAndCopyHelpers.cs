@@ -2,7 +2,7 @@ namespace PriteDor.ViewModels.CommandStation
 {
     public partial class WriteProjectToDecoderViewModel : BaseViewModel
     {
-        private sealed partial class abl
+        private sealed partial class UpdateSoundFirmwareWork
         {
             /// <summary>
             /// Reads the decoder's version as two bytes, compares it with the published firmware
@@ -10,7 +10,7 @@ namespace PriteDor.ViewModels.CommandStation
             /// response as true when nothing needed installing, as the installer's own result
             /// otherwise, and as false when progressState raises Error.
             /// </summary>
-            internal async System.Threading.Tasks.Task fwx()
+            internal async System.Threading.Tasks.Task RunAsync()
             {
 hudEventArgs.ShowPercentage = true;
 BrilaTor.Models.DataStore.SoftwareVersion availableFirmware = await BrilaTor.Models.DataStore.SoftwareVersion.GetSoftwareVersion("cb4a0545-3261-c82d-a60d-000000032510");
@@ -199,7 +199,7 @@ catch (System.Exception)
             }
         }
 
-        private sealed class abp
+        private sealed class CopySoundDataWork
         {
             public BrilaTor.EventArgs.ShowHudEventArgs hudEventArgs;
             public BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer drateViaProgrammer;
@@ -207,14 +207,14 @@ catch (System.Exception)
             public System.Nullable<BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerSusiPowerDevice> device;
             public byte[] data;
             public System.EventHandler<System.EventArgs> fxx;
-            public abp()
+            public CopySoundDataWork()
             {
             }
             /// <summary>
             /// Writes sound data: through the rail-update path when device is null, otherwise
             /// through the chosen SUSI device. Any exception ends with response set to false.
             /// </summary>
-            internal async System.Threading.Tasks.Task fxy()
+            internal async System.Threading.Tasks.Task RunAsync()
             {
 await System.Threading.Tasks.Task.Delay(300);
 hudEventArgs.ShowPercentage = true;
@@ -275,7 +275,7 @@ catch (System.Exception)
             }
         }
 
-        private sealed class abv
+        private sealed class CopySoundDataXP5_1Work
         {
             public BrilaTor.EventArgs.ShowHudEventArgs hudEventArgs;
             public BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer drateViaProgrammer;
@@ -284,14 +284,14 @@ catch (System.Exception)
             public byte[] data;
             public bool hasPowerPackConnected;
             public System.EventHandler<System.EventArgs> fzb;
-            public abv()
+            public CopySoundDataXP5_1Work()
             {
             }
             /// <summary>
             /// Writes sound data over Rail V2. A device selects the high-speed variant, while no
             /// device passes address 0 to the standard variant.
             /// </summary>
-            internal async System.Threading.Tasks.Task fzc()
+            internal async System.Threading.Tasks.Task RunAsync()
             {
 await System.Threading.Tasks.Task.Delay(300);
 hudEventArgs.ShowPercentage = true;
@@ -340,7 +340,7 @@ catch (System.Exception)
             }
         }
 
-        private sealed class act
+        private sealed class HudProgressHandlers
         {
             public BrilaTor.EventArgs.ShowHudEventArgs hudEventArgs;
             public BrilaTor.Models.ProgressStateInfo progressState;
@@ -348,7 +348,7 @@ catch (System.Exception)
             /// This is the same HUD update as the inline handlers. The async void delay does not
             /// hold up whoever raised the event.
             /// </summary>
-            internal async void gca(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+            internal async void OnProgressChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
             {
 Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
 {
@@ -358,7 +358,7 @@ Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
 
 await System.Threading.Tasks.Task.Delay(100);
             }
-            internal void gcc(object sender, System.EventArgs e)
+            internal void OnError(object sender, System.EventArgs e)
             {
 hudEventArgs.ShowPercentage = false;
             }
@@ -368,7 +368,7 @@ hudEventArgs.ShowPercentage = false;
             public BrilaTor.EventArgs.ShowHudEventArgs hudEventArgs;
             public BrilaTor.Models.ProgressStateInfo progressState;
             public BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer commandStation;
-            internal async void gci(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+            internal async void OnProgressChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
             {
 Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
 {
@@ -381,7 +381,7 @@ await System.Threading.Tasks.Task.Delay(100);
             /// <summary>
             /// On error, power is stopped before the percentage display is hidden.
             /// </summary>
-            internal void gck(object sender, System.EventArgs e)
+            internal void OnError(object sender, System.EventArgs e)
             {
 commandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
 hudEventArgs.ShowPercentage = false;
@@ -392,7 +392,7 @@ hudEventArgs.ShowPercentage = false;
             public BrilaTor.EventArgs.ShowHudEventArgs hudEventArgs;
             public BrilaTor.Models.ProgressStateInfo progressState;
             public BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer commandStation;
-            internal async void gcq(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+            internal async void OnProgressChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
             {
 Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
 {
@@ -402,7 +402,7 @@ Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
 
 await System.Threading.Tasks.Task.Delay(100);
             }
-            internal void gcs(object sender, System.EventArgs e)
+            internal void OnError(object sender, System.EventArgs e)
             {
 commandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
 hudEventArgs.ShowPercentage = false;
@@ -413,7 +413,7 @@ hudEventArgs.ShowPercentage = false;
             public BrilaTor.EventArgs.ShowHudEventArgs hudEventArgs;
             public BrilaTor.Models.ProgressStateInfo progressState;
             public BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer commandStation;
-            internal async void gcy(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+            internal async void OnProgressChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
             {
 Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
 {
@@ -423,7 +423,7 @@ Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
 
 await System.Threading.Tasks.Task.Delay(100);
             }
-            internal void gda(object sender, System.EventArgs e)
+            internal void OnError(object sender, System.EventArgs e)
             {
 commandStation.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.EmergencyStop;
 hudEventArgs.ShowPercentage = false;
