@@ -44,7 +44,7 @@ namespace PriteDor.Views
             SearchBarSearchTerm.SetBinding(VisualElement.IsVisibleProperty, "HasSearchBar");
             SearchBarSearchTerm.BackgroundColor = GetColor("LabelActive");
             SearchBarSearchTerm.SetBinding(SearchBar.TextProperty, "SearchTerm");
-            SearchBarSearchTerm.Placeholder = (string)((IMarkupExtension)new TranslateExtension { TranslationKey = "placeholder.findSetting" }).ProvideValue(null);
+            SearchBarSearchTerm.Placeholder = (string)(new TranslateExtension { TranslationKey = "placeholder.findSetting" }).ProvideValue(null);
             SearchBarSearchTerm.TextColor = GetColor("TextActive");
             SearchBarSearchTerm.PlaceholderColor = GetColor("TextInactive");
             SearchBarSearchTerm.WidthRequest = 500;

@@ -215,7 +215,7 @@ namespace PriteDor.Views
             if (Device.RuntimePlatform != "Android") // On android, we do not do this, because of screen lock events
             {
                 // Check if we are entering the master menu
-                if (((Xamarin.Forms.Application)Application.Current).MainPage.Navigation.NavigationStack.Count == 2)
+                if (Application.Current.MainPage.Navigation.NavigationStack.Count == 2)
                 {
                     // The current object is either a command station or a decoder. A decoder is
                     // disconnected through its car's command station.

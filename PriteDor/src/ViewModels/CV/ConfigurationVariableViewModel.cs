@@ -674,7 +674,7 @@ namespace PriteDor.ViewModels.CV
                         switch (configurationVariable.Type)
                         {
                             case eConfigurationVariableType.Bit0:
-                                cvIndexValue += (byte)(configurationVariable.Value ?? configurationVariable.DefaultValue);
+                                cvIndexValue += configurationVariable.Value ?? configurationVariable.DefaultValue;
                                 break;
                             case eConfigurationVariableType.Bit1:
                                 cvIndexValue += (byte)((configurationVariable.Value ?? configurationVariable.DefaultValue) << 1);
@@ -699,7 +699,7 @@ namespace PriteDor.ViewModels.CV
                                 break;
                             // Whole-byte entries are used as they are.
                             default:
-                                cvIndexValue += (byte)((configurationVariable.Value ?? configurationVariable.DefaultValue));
+                                cvIndexValue += configurationVariable.Value ?? configurationVariable.DefaultValue;
                                 break;
                         }
                     }

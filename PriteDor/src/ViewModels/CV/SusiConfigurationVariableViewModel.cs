@@ -231,7 +231,7 @@ namespace PriteDor.ViewModels.CV
             }
             else
             {
-                CvValue |= (Byte)(1 << 0);
+                CvValue |= 1 << 0;
             }
             OnPropertyChanged(nameof(CvValueBin0));
         }
@@ -244,7 +244,7 @@ namespace PriteDor.ViewModels.CV
             }
             else
             {
-                CvValue |= (Byte)(1 << 1);
+                CvValue |= 1 << 1;
             }
             OnPropertyChanged(nameof(CvValueBin1));
         }
@@ -257,7 +257,7 @@ namespace PriteDor.ViewModels.CV
             }
             else
             {
-                CvValue |= (Byte)(1 << 2);
+                CvValue |= 1 << 2;
             }
             OnPropertyChanged(nameof(CvValueBin2));
         }
@@ -270,7 +270,7 @@ namespace PriteDor.ViewModels.CV
             }
             else
             {
-                CvValue |= (Byte)(1 << 3);
+                CvValue |= 1 << 3;
             }
             OnPropertyChanged(nameof(CvValueBin3));
         }
@@ -283,7 +283,7 @@ namespace PriteDor.ViewModels.CV
             }
             else
             {
-                CvValue |= (Byte)(1 << 4);
+                CvValue |= 1 << 4;
             }
             OnPropertyChanged(nameof(CvValueBin4));
         }
@@ -296,7 +296,7 @@ namespace PriteDor.ViewModels.CV
             }
             else
             {
-                CvValue |= (Byte)(1 << 5);
+                CvValue |= 1 << 5;
             }
             OnPropertyChanged(nameof(CvValueBin5));
         }
@@ -309,7 +309,7 @@ namespace PriteDor.ViewModels.CV
             }
             else
             {
-                CvValue |= (Byte)(1 << 6);
+                CvValue |= 1 << 6;
             }
             OnPropertyChanged(nameof(CvValueBin6));
         }
@@ -322,7 +322,7 @@ namespace PriteDor.ViewModels.CV
             }
             else
             {
-                CvValue |= (Byte)(1 << 7);
+                CvValue |= 1 << 7;
             }
             OnPropertyChanged(nameof(CvValueBin7));
         }

@@ -248,7 +248,7 @@ namespace PriteDor.ViewModels.CommandStation
                             // 4 Versuche unternehmen
                             int errorCounter = 0;
 
-                            ((BrilaTor.Models.Abstracts.iCommandStation)SmartProgrammer.CommandStation).PowerMode = 4;
+                            SmartProgrammer.CommandStation.PowerMode = 4;
                             await Task.Delay(300);
 
                             // Makes up to 4 attempts. A failed write of CV 1021 is ignored, and
@@ -271,7 +271,7 @@ namespace PriteDor.ViewModels.CommandStation
                                     await Task.Delay(100);
                                     var s = await SmartProgrammer.CommandStation.DccConfigurationVariableProgModeRead(900);
                                     cv_susi_900 = s.Value;
-                                    if ((int?)cv_susi_900 == 0)
+                                    if (cv_susi_900 == 0)
                                     {
                                         cv_susi_900 = null;
                                     }
@@ -283,7 +283,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 break;
                             }
 
-                            ((BrilaTor.Models.Abstracts.iCommandStation)SmartProgrammer.CommandStation).PowerMode = 0;
+                            SmartProgrammer.CommandStation.PowerMode = 0;
 
                             // Nichts gefunden:
                             if (cv_susi_900 == null)
@@ -372,7 +372,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                             // A value of 162 from CV 900 or SUSI CV 3 adds the matching module
                             // name to the product text. Any other value leaves Product unchanged.
-                            if ((int?)cv_susi_900 == 162)
+                            if (cv_susi_900 == 162)
                             {
                                 var databaseEntry = await DecoderModel.GetDecoderModel("A2000000", "24165000");
                                 Product = $"{Product}\n + {databaseEntry.Name}";

@@ -90,9 +90,9 @@ namespace PriteDor.ViewModels.CommandStation
       var rnd = new Random();
       // Serial bytes 264 to 266 are random. Random.Next excludes its upper bound, so bytes 264 and
       // 265 fall in 1..254 and byte 266 in 224..238. Byte 267 is always 0x55.
-      activeCvBlock[264] = (byte)rnd.Next((int)1, (int)255);
-      activeCvBlock[265] = (byte)rnd.Next((int)1, (int)255);
-      activeCvBlock[266] = (byte)rnd.Next((int)224, (int)239);
+      activeCvBlock[264] = (byte)rnd.Next(1, 255);
+      activeCvBlock[265] = (byte)rnd.Next(1, 255);
+      activeCvBlock[266] = (byte)rnd.Next(224, 239);
       activeCvBlock[267] = 0x55;
 
       // The serial is read back little-endian from bytes 264..267. For example, bytes 0x10, 0x20,
@@ -101,7 +101,7 @@ namespace PriteDor.ViewModels.CommandStation
       serial += ((uint)activeCvBlock[267]) << 24;
       serial += ((uint)activeCvBlock[266]) << 16;
       serial += ((uint)activeCvBlock[265] << 8);
-      serial += ((uint)activeCvBlock[264]);
+      serial += activeCvBlock[264];
 
       // The production date is whole seconds since 2000-01-01 00:00 in local time. It is stored
       // little-endian in bytes 268..271. For example, one day later gives 86400 = 0x00015180, so
@@ -294,7 +294,7 @@ namespace PriteDor.ViewModels.CommandStation
           // Register CV-59
           try
           {
-            await commandStation.DccConfigurationVariableProgModeWrite((ushort)59, i);
+            await commandStation.DccConfigurationVariableProgModeWrite(59, i);
           }
           catch (Exception)
           {
@@ -305,16 +305,16 @@ namespace PriteDor.ViewModels.CommandStation
         // Write address to CV-1 (7 bit addresses) or CV-17/-18 (14 bit addresses)
         if (projectDecoder.Address < 100)
         {
-          await commandStation.DccConfigurationVariableProgModeWrite((ushort)1, (byte)projectDecoder.Address);
+          await commandStation.DccConfigurationVariableProgModeWrite(1, (byte)projectDecoder.Address);
         }
         else
         {
           var longAddress = BrilaTor.Models.Abstracts.iDecoder.ConvertLongAddress(projectDecoder.Address);
-          await commandStation.DccConfigurationVariableProgModeWrite((ushort)17, longAddress.Key);
-          await commandStation.DccConfigurationVariableProgModeWrite((ushort)18, longAddress.Value);
+          await commandStation.DccConfigurationVariableProgModeWrite(17, longAddress.Key);
+          await commandStation.DccConfigurationVariableProgModeWrite(18, longAddress.Value);
           // Index 0x1c is CV-29, the same value that was masked above. Setting bit 5 here selects
           // the long address written to CV-17 and CV-18.
-          await commandStation.DccConfigurationVariableProgModeWrite((ushort)29, (byte)(cvBlockDefault[0x1c] | 0b00100000));
+          await commandStation.DccConfigurationVariableProgModeWrite(29, (byte)(cvBlockDefault[0x1c] | 0b00100000));
         }
       }
       // Power is switched off whether or not the write succeeded.
@@ -365,7 +365,7 @@ namespace PriteDor.ViewModels.CommandStation
         // Register CV-59
         try
         {
-          await commandStation.DccConfigurationVariableProgModeWrite((ushort)59, i);
+          await commandStation.DccConfigurationVariableProgModeWrite(59, i);
         }
         catch (Exception)
         {
@@ -379,8 +379,8 @@ namespace PriteDor.ViewModels.CommandStation
       // change in the loop is then detected against what the decoder really holds.
       var lastCV31 = (byte)0;
       var lastCV32 = (byte)0xff;
-      await commandStation.DccConfigurationVariableProgModeWrite((ushort)31, lastCV31);
-      await commandStation.DccConfigurationVariableProgModeWrite((ushort)32, lastCV32);
+      await commandStation.DccConfigurationVariableProgModeWrite(31, lastCV31);
+      await commandStation.DccConfigurationVariableProgModeWrite(32, lastCV32);
       commandStation.Mode = eDrateViaProgrammerPowerMode.PowerOff;
 
       // Write configuration variables
@@ -401,7 +401,7 @@ namespace PriteDor.ViewModels.CommandStation
           {
             if (cv < 257)
             {
-              await commandStation.DccConfigurationVariablePomModeWrite((ushort)0, cv, cvs[o].Value);
+              await commandStation.DccConfigurationVariablePomModeWrite(0, cv, cvs[o].Value);
               await Task.Delay(50);
             }
             else if (cv < 513)
@@ -411,18 +411,18 @@ namespace PriteDor.ViewModels.CommandStation
               {
                 // CV-31 and CV-32 are resent only when the page changes. Each is followed by a 100
                 // ms pause before the CV write.
-                await commandStation.DccConfigurationVariablePomModeWrite((ushort)0, (ushort)31, cv31);
+                await commandStation.DccConfigurationVariablePomModeWrite(0, 31, cv31);
                 lastCV31 = cv31;
                 await Task.Delay(100);
               }
               if (lastCV32 != cv32)
               {
-                await commandStation.DccConfigurationVariablePomModeWrite((ushort)0, (ushort)32, cv32);
+                await commandStation.DccConfigurationVariablePomModeWrite(0, 32, cv32);
                 lastCV32 = cv32;
                 await Task.Delay(100);
               }
               // Write CV
-              await commandStation.DccConfigurationVariablePomModeWrite((ushort)0, cv, cvs[o].Value);
+              await commandStation.DccConfigurationVariablePomModeWrite(0, cv, cvs[o].Value);
               await Task.Delay(50);
             }
           }
@@ -600,7 +600,7 @@ namespace PriteDor.ViewModels.CommandStation
           // Write address to CV-1 (7 bit addresses) or CV-17/-18 (14 bit addresses)
           if (projectDecoder.Address < 100)
           {
-            await commandStation.DccConfigurationVariablePomModeWrite((ushort)0, (ushort)1, (byte)projectDecoder.Address);
+            await commandStation.DccConfigurationVariablePomModeWrite(0, 1, (byte)projectDecoder.Address);
           }
           else
           {

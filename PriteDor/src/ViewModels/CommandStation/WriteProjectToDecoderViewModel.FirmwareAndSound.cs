@@ -125,7 +125,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                 bool globalCancel = false;
 
-                ((iCommandStation)SmartProgrammer.CommandStation).PowerMode = 0;
+                SmartProgrammer.CommandStation.PowerMode = 0;
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -203,7 +203,7 @@ namespace PriteDor.ViewModels.CommandStation
                     hudEventArgs.Message = Translation.GetTranslation("process.writing");
                 });
 
-                ((iCommandStation)SmartProgrammer.CommandStation).PowerMode = 4;
+                SmartProgrammer.CommandStation.PowerMode = 4;
 
                 await Task.Delay(500);
 
@@ -637,7 +637,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                 // Nothing is read when the serial is already known. In every path the task still
                 // completes with true, even if the reads failed.
-                if(((iDecoder)soundDecoder.Decoder).Serial == null)
+                if(soundDecoder.Decoder.Serial == null)
                 {
                     if (device == null)
                     {
@@ -685,7 +685,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 serial += (UInt32)(await SmartProgrammer.CommandStation.DccConfigurationVariableProgModeRead(909)).Value << 8;
                                 serial += (await SmartProgrammer.CommandStation.DccConfigurationVariableProgModeRead(908)).Value;
 
-                                ((iDecoder)soundDecoder.Decoder).SetSerial(serial);
+                                soundDecoder.Decoder.SetSerial(serial);
                             }
                             catch (Exception e)
                             {
@@ -712,7 +712,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 serial |= (UInt32)(await SmartProgrammer.CommandStation.DccConfigurationVariableProgModeRead(913)).Value << 8;
                                 serial |= (await SmartProgrammer.CommandStation.DccConfigurationVariableProgModeRead(912)).Value;
 
-                                ((iDecoder)soundDecoder.Decoder).SetAssembledDate(new DateTime(2000, 1, 1, 0, 0, 0).AddSeconds(serial));
+                                soundDecoder.Decoder.SetAssembledDate(new DateTime(2000, 1, 1, 0, 0, 0).AddSeconds(serial));
                             }
                             catch (Exception e)
                             {
@@ -771,7 +771,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 serial += (UInt32)(await SmartProgrammer.CommandStation.SusiConfigurationVariableRead(0x0C)).Value << 8;
                                 serial += (await SmartProgrammer.CommandStation.SusiConfigurationVariableRead(0x0B)).Value;
 
-                                ((iDecoder)soundDecoder.Decoder).SetSerial(serial);
+                                soundDecoder.Decoder.SetSerial(serial);
                             }
                             catch (Exception e)
                             {
@@ -798,7 +798,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 serial |= (UInt32)(await SmartProgrammer.CommandStation.SusiConfigurationVariableRead(0x10)).Value << 8;
                                 serial |= (await SmartProgrammer.CommandStation.SusiConfigurationVariableRead(0x0F)).Value;
 
-                                ((iDecoder)soundDecoder.Decoder).SetAssembledDate(new DateTime(2000, 1, 1, 0, 0, 0).AddSeconds(serial));
+                                soundDecoder.Decoder.SetAssembledDate(new DateTime(2000, 1, 1, 0, 0, 0).AddSeconds(serial));
                             }
                             catch (Exception e)
                             {

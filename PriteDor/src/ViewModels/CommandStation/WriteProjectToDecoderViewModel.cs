@@ -506,7 +506,7 @@ namespace PriteDor.ViewModels.CommandStation
                                                         serialId |= (uint)(read_decoderSerial.Value << 8);
                                                         read_decoderSerial = await SmartProgrammer.CommandStation
                                                             .DccConfigurationVariablePomModeRead(0, 265);
-                                                        serialId |= (uint)read_decoderSerial.Value;
+                                                        serialId |= read_decoderSerial.Value;
                                                     }
                                                 }
                                             }
@@ -599,7 +599,7 @@ namespace PriteDor.ViewModels.CommandStation
                                             serialId |= (uint)(read_decoderSerial.Value << 8);
                                             read_decoderSerial = await SmartProgrammer.CommandStation
                                                 .DccConfigurationVariablePomModeRead(0, 265);
-                                            serialId |= (uint)read_decoderSerial.Value;
+                                            serialId |= read_decoderSerial.Value;
 
                                             // Any failure before this line, including a throw from
                                             // the lookup, repeats all the reads.
@@ -724,7 +724,7 @@ namespace PriteDor.ViewModels.CommandStation
                                                         serialId |= (uint)(read_decoderSerial.Value << 8);
                                                         read_decoderSerial = await SmartProgrammer.CommandStation
                                                             .DccConfigurationVariableProgModeRead(265);
-                                                        serialId |= (uint)read_decoderSerial.Value;
+                                                        serialId |= read_decoderSerial.Value;
                                                     }
                                                 }
                                             }
@@ -795,7 +795,7 @@ namespace PriteDor.ViewModels.CommandStation
                                             read_decoderSerial = await SmartProgrammer.CommandStation.DccConfigurationVariableProgModeRead(266);
                                             serialId |= (uint)(read_decoderSerial.Value << 8);
                                             read_decoderSerial = await SmartProgrammer.CommandStation.DccConfigurationVariableProgModeRead(265);
-                                            serialId |= (uint)read_decoderSerial.Value;
+                                            serialId |= read_decoderSerial.Value;
 
                                             decoderModel = await DecoderModel.GetDecoderModel(manufacturerId, modelId);
                                         }
@@ -1951,7 +1951,7 @@ namespace PriteDor.ViewModels.CommandStation
                                         decoderSerial |= (uint)(read_decoderSerial.Value << 8);
                                         read_decoderSerial = await SmartProgrammer.CommandStation
                                             .DccConfigurationVariablePomModeRead(0, 265);
-                                        decoderSerial |= (uint)read_decoderSerial.Value;
+                                        decoderSerial |= read_decoderSerial.Value;
                                     }
                                     catch (Exception)
                                     {
@@ -1984,7 +1984,7 @@ namespace PriteDor.ViewModels.CommandStation
                                         decoderAssemblyDate |= (uint)(read_decoderSerial.Value << 8);
                                         read_decoderSerial = await SmartProgrammer.CommandStation
                                             .DccConfigurationVariablePomModeRead(0, 269);
-                                        decoderAssemblyDate |= (uint)read_decoderSerial.Value;
+                                        decoderAssemblyDate |= read_decoderSerial.Value;
                                     }
                                     catch (Exception)
                                     {
@@ -2396,7 +2396,7 @@ namespace PriteDor.ViewModels.CommandStation
                                         serialId = decoderSerial;
                                         read_decoderSerial =
                                             await SmartProgrammer.CommandStation.SusiConfigurationVariableRead(11);
-                                        decoderSerial = serialId | (uint)read_decoderSerial.Value;
+                                        decoderSerial = serialId | read_decoderSerial.Value;
 
                                         decoderAssemblyDate = 0;
 
@@ -2417,7 +2417,7 @@ namespace PriteDor.ViewModels.CommandStation
                                         serialId = decoderAssemblyDate;
                                         read_decoderSerial =
                                             await SmartProgrammer.CommandStation.SusiConfigurationVariableRead(15);
-                                        decoderAssemblyDate = serialId | (uint)read_decoderSerial.Value;
+                                        decoderAssemblyDate = serialId | read_decoderSerial.Value;
                                     }
 
                                     SmartProgrammer.CommandStation.Mode = eDrateViaProgrammerPowerMode.TrackDigitalProg;

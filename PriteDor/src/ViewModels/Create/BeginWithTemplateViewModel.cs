@@ -160,7 +160,7 @@ namespace PriteDor.ViewModels.Create
         private void ExecuteSetFilterSoundCommand()
         {
             // all -> with sound -> without sound -> all
-            filterSound = !filterSound.HasValue ? true : (filterSound.Value ? false : (bool?)null);
+            filterSound = !filterSound.HasValue ? true : (filterSound.Value ? false : null);
             OnPropertyChanged(nameof(FilterSoundText));
             OnPropertyChanged(nameof(FilterSoundIcon));
             ApplyFilter();
@@ -201,7 +201,7 @@ namespace PriteDor.ViewModels.Create
             if (project == null)
                 return;
 
-            Page page = Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Expert ? (Page)new MainPage(project) : new MainCompactPage(project);
+            Page page = Datastore.ApplicationUserInterfaceMode == eUserInterfaceMode.Expert ? new MainPage(project) : new MainCompactPage(project);
             Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.Navigation.PushAsync(page));
         }
 

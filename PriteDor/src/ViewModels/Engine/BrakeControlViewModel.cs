@@ -2100,7 +2100,7 @@ namespace PriteDor.ViewModels.Engine
 		{
 			// A null speed (never read) compares unequal to 0, so that case also uses the setter
 			// path.
-			if ((int?)constantBrakingDistanceTestSpeed == 0)
+			if (constantBrakingDistanceTestSpeed == 0)
 			{
 				constantBrakingDistanceTestSpeed = 0;
 

@@ -48,7 +48,7 @@ namespace PriteDor.ViewModels.FunctionKeys
                     {
                         // A null result marks an unassigned slot, which gets a placeholder row
                         // holding the slot number instead of being skipped.
-                        Function temp = ((iCar)currentLocomotive).GetFunction(i);
+                        Function temp = currentLocomotive.GetFunction(i);
                         if (temp == null)
                         {
                             Functions.Add(new FunctionLineDummyItem(i));//create empty lines

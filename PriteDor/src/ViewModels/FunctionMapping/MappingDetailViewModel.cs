@@ -987,7 +987,7 @@ namespace PriteDor.ViewModels.FunctionMapping
                 Model.OutsPhysical.Clear();
                 foreach (var item in value)
                 {
-                    Model.OutsPhysical.Add((eConnectorName)item);
+                    Model.OutsPhysical.Add(item);
                 }
 
                 OnPropertyChanged(nameof(HasNoListResult));
@@ -1012,7 +1012,7 @@ namespace PriteDor.ViewModels.FunctionMapping
                 Model.OutsLogical.Clear();
                 foreach (var item in value)
                 {
-                    Model.OutsLogical.Add((eConnectorName)item);
+                    Model.OutsLogical.Add(item);
                 }
 
                 OnPropertyChanged(nameof(HasNoListResult));

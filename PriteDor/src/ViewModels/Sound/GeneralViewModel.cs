@@ -478,7 +478,7 @@ namespace PriteDor.ViewModels.Sound
             {
                 // 128 counts as 100 %. For example, 64 gives 50 %, and values above 128 give more
                 // than 100 %, such as 192 giving 150 %. The result is truncated toward zero.
-                return string.Format("{0} %", (int)((double)this.VolumeMin / 128.0 * 100.0));
+                return string.Format("{0} %", (int)(this.VolumeMin / 128.0 * 100.0));
             }
         }
 
@@ -527,7 +527,7 @@ namespace PriteDor.ViewModels.Sound
             get
             {
                 // Same scale as VolumeMinText, where 128 is 100 %. For example, 96 gives 75 %.
-                return string.Format("{0} %", (int)((double)this.VolumeMax / 128.0 * 100.0));
+                return string.Format("{0} %", (int)(this.VolumeMax / 128.0 * 100.0));
             }
         }
         #endregion
@@ -1781,7 +1781,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is IConnectors) ? (CurrentObject as IConnectors).SmokeUnitCalibrationWheelTrigger : 0);
+                return (CurrentObject is IConnectors) ? (CurrentObject as IConnectors).SmokeUnitCalibrationWheelTrigger : 0;
             }
             set
             {
@@ -1834,7 +1834,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is ISoundSpeedStep) ? (CurrentObject as ISoundSpeedStep).SoundSpeedCurveSquealMaximum : 1);
+                return (CurrentObject is ISoundSpeedStep) ? (CurrentObject as ISoundSpeedStep).SoundSpeedCurveSquealMaximum : 1;
             }
         }
 
@@ -1845,7 +1845,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is ISoundSpeedStep) ? (CurrentObject as ISoundSpeedStep).SoundSpeedCurveSqueal : 0);
+                return (CurrentObject is ISoundSpeedStep) ? (CurrentObject as ISoundSpeedStep).SoundSpeedCurveSqueal : 0;
             }
             set
             {
@@ -1904,7 +1904,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is ISoundSpeedStep) ? (CurrentObject as ISoundSpeedStep).SoundSpeedBrakeNoiseMaximum : 1);
+                return (CurrentObject is ISoundSpeedStep) ? (CurrentObject as ISoundSpeedStep).SoundSpeedBrakeNoiseMaximum : 1;
             }
         }
         
@@ -1915,7 +1915,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is ISoundSpeedStep) ? (CurrentObject as ISoundSpeedStep).SoundSpeedBrakeNoise : 0);
+                return (CurrentObject is ISoundSpeedStep) ? (CurrentObject as ISoundSpeedStep).SoundSpeedBrakeNoise : 0;
             }
             set
             {
@@ -1993,7 +1993,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is ISoundDucking) ? (CurrentObject as ISoundDucking).SoundDuckingAttackMaximum : 1);
+                return (CurrentObject is ISoundDucking) ? (CurrentObject as ISoundDucking).SoundDuckingAttackMaximum : 1;
             }
         }
         /// <summary>
@@ -2003,7 +2003,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is ISoundDucking) ? (CurrentObject as ISoundDucking).SoundDuckingAttack : 0);
+                return (CurrentObject is ISoundDucking) ? (CurrentObject as ISoundDucking).SoundDuckingAttack : 0;
             }
             set
             {
@@ -2037,7 +2037,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is ISoundDucking) ? (CurrentObject as ISoundDucking).SoundDuckingReleaseMaximum : 1);
+                return (CurrentObject is ISoundDucking) ? (CurrentObject as ISoundDucking).SoundDuckingReleaseMaximum : 1;
             }
         }
 
@@ -2048,7 +2048,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is ISoundDucking) ? (CurrentObject as ISoundDucking).SoundDuckingRelease : 0);
+                return (CurrentObject is ISoundDucking) ? (CurrentObject as ISoundDucking).SoundDuckingRelease : 0;
             }
             set
             {
@@ -2126,7 +2126,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is ISoundNoiseGate) ? (CurrentObject as ISoundNoiseGate).SoundNoiseGateAttack : 0);
+                return (CurrentObject is ISoundNoiseGate) ? (CurrentObject as ISoundNoiseGate).SoundNoiseGateAttack : 0;
             }
             set
             {
@@ -2171,7 +2171,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is ISoundNoiseGate) ? (CurrentObject as ISoundNoiseGate).SoundNoiseGateRelease : 0);
+                return (CurrentObject is ISoundNoiseGate) ? (CurrentObject as ISoundNoiseGate).SoundNoiseGateRelease : 0;
             }
             set
             {
@@ -2215,7 +2215,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is ISoundNoiseGate) ? (CurrentObject as ISoundNoiseGate).SoundNoiseGateThresholdClose : 0);
+                return (CurrentObject is ISoundNoiseGate) ? (CurrentObject as ISoundNoiseGate).SoundNoiseGateThresholdClose : 0;
             }
             set
             {
@@ -2259,7 +2259,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is ISoundNoiseGate) ? (CurrentObject as ISoundNoiseGate).SoundNoiseGateThresholdOpen : 0);
+                return (CurrentObject is ISoundNoiseGate) ? (CurrentObject as ISoundNoiseGate).SoundNoiseGateThresholdOpen : 0;
             }
             set
             {
@@ -2660,7 +2660,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is ISounds) ? (CurrentObject as ISounds).SoundSettingsCountCylinders : 0);
+                return (CurrentObject is ISounds) ? (CurrentObject as ISounds).SoundSettingsCountCylinders : 0;
             }
             set
             {
@@ -2715,7 +2715,7 @@ namespace PriteDor.ViewModels.Sound
         {
             get
             {
-                return (int)((CurrentObject is ISounds) ? (CurrentObject as ISounds).SoundSettingsCountGears : 0);
+                return (CurrentObject is ISounds) ? (CurrentObject as ISounds).SoundSettingsCountGears : 0;
             }
             set
             {

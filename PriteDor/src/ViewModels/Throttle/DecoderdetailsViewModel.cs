@@ -45,7 +45,7 @@ namespace PriteDor.ViewModels.Throttle
             {
                 List<ICar> cars = new List<ICar>();
                 if (CurrentObject is IProgramingTrack)
-                    cars.Add((ICar)(CurrentObject as IProgramingTrack).GetCar());
+                    cars.Add((CurrentObject as IProgramingTrack).GetCar());
 
                 if (CurrentObject is IManagedCars)
                     cars.AddRange((CurrentObject as IManagedCars).GetManagedCars());

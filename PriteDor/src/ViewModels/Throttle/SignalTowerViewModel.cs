@@ -250,7 +250,7 @@ namespace PriteDor.ViewModels.Throttle
 					}
 					else if (symbols.Count > 0)
 					{
-						return this.symbols[(byte)0];
+						return this.symbols[0];
 					}
 
 					return null;

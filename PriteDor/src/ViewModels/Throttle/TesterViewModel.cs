@@ -638,16 +638,16 @@ namespace PriteDor.ViewModels.Throttle
                                 (App.Current as App).TemporaryCar = new Locomotive((CurrentObject as DrateViaProgrammer).CommandStation, "3");
                             }
 
-                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector((eConnectorName)eConnectorPhysical.AUX0_FRONT, eConnectorType.None, eConnectorState.AuxStep_0));
-                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector((eConnectorName)eConnectorPhysical.AUX0_REAR, eConnectorType.None, eConnectorState.AuxStep_0));
-                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector((eConnectorName)eConnectorPhysical.AUX1, eConnectorType.None, eConnectorState.AuxStep_0));
-                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector((eConnectorName)eConnectorPhysical.AUX2, eConnectorType.None, eConnectorState.AuxStep_0));
-                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector((eConnectorName)eConnectorPhysical.AUX3, eConnectorType.None, eConnectorState.AuxStep_0));
-                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector((eConnectorName)eConnectorPhysical.AUX4, eConnectorType.None, eConnectorState.AuxStep_0));
-                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector((eConnectorName)eConnectorPhysical.AUX5, eConnectorType.None, eConnectorState.AuxStep_0));
-                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector((eConnectorName)eConnectorPhysical.AUX6, eConnectorType.None, eConnectorState.AuxStep_0));
-                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector((eConnectorName)eConnectorPhysical.AUX7, eConnectorType.None, eConnectorState.AuxStep_0));
-                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector((eConnectorName)eConnectorPhysical.AUX8, eConnectorType.None, eConnectorState.AuxStep_0));
+                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector(eConnectorPhysical.AUX0_FRONT, eConnectorType.None, eConnectorState.AuxStep_0));
+                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector(eConnectorPhysical.AUX0_REAR, eConnectorType.None, eConnectorState.AuxStep_0));
+                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector(eConnectorPhysical.AUX1, eConnectorType.None, eConnectorState.AuxStep_0));
+                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector(eConnectorPhysical.AUX2, eConnectorType.None, eConnectorState.AuxStep_0));
+                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector(eConnectorPhysical.AUX3, eConnectorType.None, eConnectorState.AuxStep_0));
+                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector(eConnectorPhysical.AUX4, eConnectorType.None, eConnectorState.AuxStep_0));
+                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector(eConnectorPhysical.AUX5, eConnectorType.None, eConnectorState.AuxStep_0));
+                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector(eConnectorPhysical.AUX6, eConnectorType.None, eConnectorState.AuxStep_0));
+                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector(eConnectorPhysical.AUX7, eConnectorType.None, eConnectorState.AuxStep_0));
+                            (App.Current as App).TemporaryCar.Connectors.Add(new Connector(eConnectorPhysical.AUX8, eConnectorType.None, eConnectorState.AuxStep_0));
 
                             // This set comes after the new car is built, so the next keystroke
                             // takes the re-address path instead of creating yet another car.

@@ -421,11 +421,11 @@ namespace PriteDor.ViewModels.Throttle
                 // reaches the locomotive while loaded.
                 if (speed == 0)
                 {
-                    this.speed = (byte)0;
+                    this.speed = 0;
 
                     if (this.Car is Locomotive)
                     {
-                        (this.Car as Locomotive).Speed = new Speed((byte)0, eDirections.Any);
+                        (this.Car as Locomotive).Speed = new Speed(0, eDirections.Any);
                     }
 
                     OnPropertyChanged(nameof(Speed));

@@ -156,7 +156,7 @@ namespace PriteDor.ViewModels.Throttle
                                                 // direction at step zero on this thread, then start
                                                 // at step 1 (or stay at 0 if 0 is requested)
                                                 // through the setter on the main thread.
-                                                this.speedIs = new Speed((byte)0, this.speedToBe.Direction);
+                                                this.speedIs = new Speed(0, this.speedToBe.Direction);
 
                                                 Device.BeginInvokeOnMainThread(() =>
                                                 {

@@ -4,7 +4,7 @@ namespace PriteDor.Views.CV {
     public partial class BasicConfigurationPage : global::Xamarin.Forms.ContentPage {
 
         private void StoreConfigurationClicked(object sender, System.EventArgs e) {
-            this.ViewModel.StoreConfigurationCommand.Execute((object)true);
+            this.ViewModel.StoreConfigurationCommand.Execute(true);
         }
         
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]

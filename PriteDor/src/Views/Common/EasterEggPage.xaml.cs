@@ -25,7 +25,7 @@ namespace PriteDor.Views.Common
                     label.Margin = new Thickness(0.0);
                     // Letter is from y, number from x: y=2, x=5 binds "FieldC5"; the view model
                     // needs a property with each such name.
-                    string field = string.Format("Field{0}{1}", (char)((int)'A' + y), x);
+                    string field = string.Format("Field{0}{1}", (char)('A' + y), x);
                     label.SetBinding(Label.BackgroundColorProperty, field);
                     // Grid.Add takes (left, top), so y picks the column and x the row.
                     GameGrid.Children.Add(label, y, x);

@@ -168,7 +168,7 @@ namespace PriteDor.Views.Engine
                 );
 
                 // A missing distance reading counts as 0.
-                ulong dist = (ulong)(ViewModel.SmartMeasureCar.Distance.GetValueOrDefault());
+                ulong dist = ViewModel.SmartMeasureCar.Distance.GetValueOrDefault();
                 // The start voltage rises one step per attempt until the measured distance
                 // changes, which means the locomotive moved. The loop also ends at CV05 (63) or on
                 // cancel.
@@ -213,14 +213,14 @@ namespace PriteDor.Views.Engine
                 (CurrentObject as PriteDor.Interfaces.Project.IEngineBase).EngineVoltageMedium = (byte)(current - 1);
                 (CurrentObject as PriteDor.Interfaces.Project.IEngineBase).EngineVoltageMaximum = current;
 
-                dist = (ulong)(ViewModel.SmartMeasureCar.Distance.GetValueOrDefault());
+                dist = ViewModel.SmartMeasureCar.Distance.GetValueOrDefault();
                 // This is a bisection on EngineVoltageMaximum. It ends on a speed match, when
                 // current reaches either bound, or on cancel.
                 while (current > currentMin && current < currentMax && cancellationTokenSource.IsCancellationRequested == false)
                 {
                     // dist is re-read on every pass, so the braking-distance step below measures
                     // only the distance covered after the last pass began.
-                    dist = (ulong)(ViewModel.SmartMeasureCar.Distance.GetValueOrDefault());
+                    dist = ViewModel.SmartMeasureCar.Distance.GetValueOrDefault();
                     (CurrentObject as PriteDor.Models.Implementions.BaseDecoder).Decoder.Car.CommandStation.PowerMode = (ushort)eProjectPowerMode.Off;
                     Device.BeginInvokeOnMainThread(
                         () => ViewModel.EditorLog += $"Starte Messung:\n"
@@ -301,9 +301,9 @@ namespace PriteDor.Views.Engine
                 // This applies only to decoders with constant braking distance, and only if the
                 // car moved during the last pass. The distance gained is divided by the 60 s
                 // duration, for example 3000 / 60 = 50 per second.
-                if(CurrentObject is PriteDor.Interfaces.Project.BrakeControl.IConstantBrakingDistance && dist != (ulong)(ViewModel.SmartMeasureCar.Distance.GetValueOrDefault()))
+                if(CurrentObject is PriteDor.Interfaces.Project.BrakeControl.IConstantBrakingDistance && dist != ViewModel.SmartMeasureCar.Distance.GetValueOrDefault())
                 {
-                    ulong distanceIn1Second = ((ulong)(ViewModel.SmartMeasureCar.Distance.GetValueOrDefault()) - dist) / duration;
+                    ulong distanceIn1Second = (ViewModel.SmartMeasureCar.Distance.GetValueOrDefault() - dist) / duration;
 
                     Device.BeginInvokeOnMainThread(
                     () => ViewModel.EditorLog += $"Distance in 1 Second: {distanceIn1Second}\n"

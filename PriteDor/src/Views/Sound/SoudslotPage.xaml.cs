@@ -24,7 +24,7 @@ public partial class SoudslotPage : ContentPage
   {
     // The view model is created before InitializeComponent so the XAML bindings to ViewModel
     // resolve on first load.
-    this.BindingContext = (object) (this.ViewModel = new SoundslotViewModel(iProject, soundslot));
+    this.BindingContext = this.ViewModel = new SoundslotViewModel(iProject, soundslot);
     this.InitializeComponent();
     if (this.ViewModel.IsRunnable)
     {
@@ -36,8 +36,8 @@ public partial class SoudslotPage : ContentPage
       // binding context; without this the icon binding to TriggerFunctionKeyIcon would have no
       // source.
       this.ToolbarItemTriggerFunctionKey.BindingContext = this.BindingContext;
-      this.ToolbarItemTriggerFunctionKey.SetBinding(MenuItem.IconImageSourceProperty, (BindingBase) new Binding("TriggerFunctionKeyIcon"));
-      this.ToolbarItemTriggerFunctionKey.Clicked += (EventHandler) ((sender1, e1) => this.ViewModel.RunSoundOnLocomotiveCommand.Execute((object) null));
+      this.ToolbarItemTriggerFunctionKey.SetBinding(MenuItem.IconImageSourceProperty, new Binding("TriggerFunctionKeyIcon"));
+      this.ToolbarItemTriggerFunctionKey.Clicked += (sender1, e1) => this.ViewModel.RunSoundOnLocomotiveCommand.Execute(null);
     }
     if (!this.ViewModel.IsReplaceable)
       return;
@@ -46,7 +46,7 @@ public partial class SoudslotPage : ContentPage
       Text = Translation.GetTranslation("toolbar.replace"),
       IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.navigation, "transform", eIconColor.grey)
     };
-    this.ToolbarItemReplaceSoundslot.Clicked += (EventHandler) ((sender1, e1) => this.ViewModel.ReplaceSoundslotCommand.Execute((object) null));
+    this.ToolbarItemReplaceSoundslot.Clicked += (sender1, e1) => this.ViewModel.ReplaceSoundslotCommand.Execute(null);
   }
 
   protected override void OnAppearing()
