@@ -621,9 +621,9 @@ namespace PriteDor.ViewModels
                                 // new source.
                                 cts = new CancellationTokenSource();
 
-                                // Power is set to 0 and then the code pauses before switching to
+                                // Power is switched off and then the code pauses before switching to
                                 // direct programming mode.
-                                e.DrateViaProgrammer.CommandStation.PowerMode = 0;
+                                e.DrateViaProgrammer.CommandStation.PowerMode = (ushort)eCommandStationPowerMode.PowerOff;
                                 Nullable<byte> toolwerkEgrsValue = null;
                                 Nullable<eDrateViaProgrammerSusiPowerDevice> ausgangValue = null;
                                 await Task.Delay(500);
@@ -943,7 +943,7 @@ namespace PriteDor.ViewModels
                                             {
                                                 // The power mode is changed, then the code waits 1.5
                                                 // s before automatic CV reads are enabled.
-                                                e.DrateViaProgrammer.CommandStation.PowerMode = 0x04;
+                                                e.DrateViaProgrammer.CommandStation.PowerMode = (ushort)eCommandStationPowerMode.TrackDigitalProg;
                                                 await Task.Delay(1500);
                                                 ((App)Application.Current).TemporaryCar.Decoder.AutomaticReadConfigurationVariable = true;
                                             }
@@ -1291,7 +1291,7 @@ namespace PriteDor.ViewModels
                         }
                         else
                         {
-                            e.DrateViaProgrammer.CommandStation.PowerMode = 0x04;
+                            e.DrateViaProgrammer.CommandStation.PowerMode = (ushort)eCommandStationPowerMode.TrackDigitalProg;
                             await Task.Delay(1500);
                             ((App)Application.Current).TemporaryCar.Decoder.AutomaticReadConfigurationVariable = true;
                         }

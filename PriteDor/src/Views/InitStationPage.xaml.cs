@@ -69,9 +69,9 @@ namespace PriteDor.Views
             locomotive.Decoder.Functions.Add(new BrilaTor.Models.Decoders.Function(locomotive.Decoder, 1, new BrilaTor.Translation.TranslationDictionary("Licht1"), BrilaTor.Enums.RailCom.eFunctionIcon.fnIconLight, false, false));
             BrilaTor.Models.Decoders.ConfigurationVariable configurationVariable = new BrilaTor.Models.Decoders.ConfigurationVariable(new BrilaTor.Models.Decoders.UnknowDecoder(locomotive), 0x0001);
 
-            // Track power goes on before any function or speed change; 0x00 at the end switches it
+            // Track power goes on before any function or speed change; PowerOff at the end switches it
             // off again.
-            e.CommandStation.PowerMode = 0x02;
+            e.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalMain;
             locomotive.GetFunction(0).State = true;
             await System.Threading.Tasks.Task.Delay(1000);
             locomotive.GetFunction(0).State = false;
@@ -95,7 +95,7 @@ namespace PriteDor.Views
 
             locomotive.Speed = new BrilaTor.Models.Cars.Speed(20, BrilaTor.Enums.eDirections.dirForward);
             await System.Threading.Tasks.Task.Delay(5000);
-            e.CommandStation.PowerMode = 0x00;
+            e.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
             await DisplayAlert("Ende", e.CommandStation.GetType().ToString(), "OK");
         }

@@ -137,7 +137,7 @@ namespace PriteDor.Views {
 
                 if (ViewModel.CurrentObject is PriteDor.Models.Implementions.BaseDecoder)
                 {
-                    (ViewModel.CurrentObject as PriteDor.Models.Implementions.BaseDecoder).Decoder.Car.CommandStation.PowerMode = 0;
+                    (ViewModel.CurrentObject as PriteDor.Models.Implementions.BaseDecoder).Decoder.Car.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
                     (ViewModel.CurrentObject as PriteDor.Models.Implementions.BaseDecoder).Decoder.Car.CommandStation.Disconnect();
                 }
             }

@@ -248,7 +248,7 @@ namespace PriteDor.ViewModels.CommandStation
                             // 4 Versuche unternehmen
                             int errorCounter = 0;
 
-                            SmartProgrammer.CommandStation.PowerMode = 4;
+                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg;
                             await Task.Delay(300);
 
                             // Makes up to 4 attempts. A failed write of CV 1021 is ignored, and
@@ -283,7 +283,7 @@ namespace PriteDor.ViewModels.CommandStation
                                 break;
                             }
 
-                            SmartProgrammer.CommandStation.PowerMode = 0;
+                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                             // Nichts gefunden:
                             if (cv_susi_900 == null)

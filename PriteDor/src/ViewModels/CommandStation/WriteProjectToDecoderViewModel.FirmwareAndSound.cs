@@ -125,7 +125,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                 bool globalCancel = false;
 
-                SmartProgrammer.CommandStation.PowerMode = 0;
+                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
@@ -203,7 +203,7 @@ namespace PriteDor.ViewModels.CommandStation
                     hudEventArgs.Message = Translation.GetTranslation("process.writing");
                 });
 
-                SmartProgrammer.CommandStation.PowerMode = 4;
+                SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg;
 
                 await Task.Delay(500);
 

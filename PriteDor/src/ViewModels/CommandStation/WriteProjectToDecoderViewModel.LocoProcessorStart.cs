@@ -46,11 +46,11 @@ namespace PriteDor.ViewModels.CommandStation
                         // not-found path switches power off with mode 0.
                         if ((projectFile.DecoderInternal as BaseDecoder).Decoder.IsSupportingSusiOverPom)
                         {
-                            SmartProgrammer.CommandStation.PowerMode = 2;
+                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalMain;
                         }
                         else
                         {
-                            SmartProgrammer.CommandStation.PowerMode = 4;
+                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalProg;
                         }
                         await Task.Delay(300);
 
@@ -116,7 +116,7 @@ namespace PriteDor.ViewModels.CommandStation
                             Device.BeginInvokeOnMainThread(() => App.OnRemoveHud(this, new EventArgs()));
                             // Track power is switched off and the HUD removed while the user
                             // decides.
-                            SmartProgrammer.CommandStation.PowerMode = 0;
+                            SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
                             await Task.Delay(300);
 
                             Device.BeginInvokeOnMainThread(async () =>
@@ -222,7 +222,7 @@ namespace PriteDor.ViewModels.CommandStation
 
                         Device.BeginInvokeOnMainThread(() => hudEventArgs.Message = Translation.GetTranslation("process.finishing"));
 
-                        SmartProgrammer.CommandStation.PowerMode = 0;
+                        SmartProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
                         // After power off, the task waits five seconds before reporting
                         // completion.
                         await Task.Delay(5000);

@@ -535,7 +535,7 @@ namespace PriteDor.ViewModels.Throttle
                     else
                     {
                         (App.Current as App).TemporaryCar.Decoder.ConnectorPlug = eConnectorPlug.NemMotor;
-                        (CurrentObject as DrateViaProgrammer).CommandStation.PowerMode = 4;
+                        (CurrentObject as DrateViaProgrammer).CommandStation.PowerMode = (ushort)eCommandStationPowerMode.TrackDigitalProg;
                         // The delay gives the device time to settle after the power mode changes,
                         // before further reads.
                         await Task.Delay(1500);
@@ -571,7 +571,7 @@ namespace PriteDor.ViewModels.Throttle
                         }
                     }
 
-                    (CurrentObject as DrateViaProgrammer).CommandStation.PowerMode = 2;
+                    (CurrentObject as DrateViaProgrammer).CommandStation.PowerMode = (ushort)eCommandStationPowerMode.TrackDigitalMain;
                     (CurrentObject as DrateViaProgrammer).CommandStation.IsAutoSendLoco = true;
                     await Task.Delay(500);
 

@@ -69,7 +69,7 @@ namespace PriteDor.Views.CV
 			// Power mode 4 is set before base.OnAppearing, so track power is in programming mode
 			// before the page starts loading.
 			if (ViewModel.CurrentObject is BaseDecoder)
-				(ViewModel.CurrentObject as BaseDecoder).Decoder.Car.CommandStation.PowerMode = 4;
+				(ViewModel.CurrentObject as BaseDecoder).Decoder.Car.CommandStation.PowerMode = (ushort)eCommandStationPowerMode.TrackDigitalProg;
 
 			base.OnAppearing();
 
@@ -94,7 +94,7 @@ namespace PriteDor.Views.CV
 			ViewModel.IsLoaded = false;
 
 			if (ViewModel.CurrentObject is BaseDecoder)
-				(ViewModel.CurrentObject as BaseDecoder).Decoder.Car.CommandStation.PowerMode = 0;
+				(ViewModel.CurrentObject as BaseDecoder).Decoder.Car.CommandStation.PowerMode = (ushort)eCommandStationPowerMode.PowerOff;
 
 			// Removing the save button from the shared list keeps it from appearing on the next
 			// page.

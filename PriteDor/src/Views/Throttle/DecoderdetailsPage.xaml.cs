@@ -123,7 +123,7 @@ namespace PriteDor.Views.Throttle {
             {
                 // Switches programming-track power on while this page is showing. OnDisappearing
                 // sets it back to 0, so the two values must be changed together.
-                drateViaProgrammer.CommandStation.PowerMode = 2;
+                drateViaProgrammer.CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.TrackDigitalMain;
             }
             
             if (ViewModel.DecoderUpdateAvailable)
@@ -166,7 +166,7 @@ namespace PriteDor.Views.Throttle {
             // track stays powered after the user leaves the page.
             if (ViewModel.CurrentObject is PriteDor.Models.Implementions.DrateViaProgrammer)
             {
-                ((PriteDor.Models.Implementions.DrateViaProgrammer)ViewModel.CurrentObject).CommandStation.PowerMode = 0;
+                ((PriteDor.Models.Implementions.DrateViaProgrammer)ViewModel.CurrentObject).CommandStation.PowerMode = (ushort)BrilaTor.Enums.eCommandStationPowerMode.PowerOff;
             }
             
             ViewModel.IsLoaded = false;
