@@ -332,8 +332,8 @@ namespace PriteDor.ViewModels.Engine
 					// HLU
 					if (CurrentObject is Interfaces.Project.BrakeControl.IHLU && (CurrentObject as Interfaces.Project.BrakeControl.IHLU).HasHluBrake == true)
 					{
-						Interfaces.Project.BrakeControl.IHLU abc = CurrentObject as Interfaces.Project.BrakeControl.IHLU;
-						abc.IsHluBrakeEnabledFactoryReset();
+						Interfaces.Project.BrakeControl.IHLU hlu = CurrentObject as Interfaces.Project.BrakeControl.IHLU;
+						hlu.IsHluBrakeEnabledFactoryReset();
 
 						OnPropertyChanged("IsHluEnabled");
 					}
@@ -341,22 +341,22 @@ namespace PriteDor.ViewModels.Engine
 					// Constant braking distance
 					if (CurrentObject is Interfaces.Project.BrakeControl.IConstantBrakingDistance && (CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance).HasConstantBrakingDistance == true)
 					{
-						Interfaces.Project.BrakeControl.IConstantBrakingDistance abc = CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance;
+						Interfaces.Project.BrakeControl.IConstantBrakingDistance constantBrakingDistance = CurrentObject as Interfaces.Project.BrakeControl.IConstantBrakingDistance;
 
-						abc.IsConstantBrakingDistanceEnabledFactoryReset();
-						abc.IsConstantBrakingDistanceActivatingSpeed0FactoryReset();
-						abc.IsConstantBrakingDistanceActivatingAbcFactoryReset();
-						abc.IsConstantBrakingDistanceActivatingDcFactoryReset();
-						abc.IsConstantBrakingDistanceActivatingDccFactoryReset();
+						constantBrakingDistance.IsConstantBrakingDistanceEnabledFactoryReset();
+						constantBrakingDistance.IsConstantBrakingDistanceActivatingSpeed0FactoryReset();
+						constantBrakingDistance.IsConstantBrakingDistanceActivatingAbcFactoryReset();
+						constantBrakingDistance.IsConstantBrakingDistanceActivatingDcFactoryReset();
+						constantBrakingDistance.IsConstantBrakingDistanceActivatingDccFactoryReset();
 
-						abc.ConstantBrakingDistanceSpeedFactoryReset();
-						abc.ConstantBrakingDistanceSpeedThresholdFactoryReset();
-						abc.ConstantBrakingDistanceStoppingDistanceFactoryReset();
-						abc.ConstantBrakingDistanceAlternativeStoppingDistanceFactoryReset();
-						abc.ConstantBrakingDistanceSlowSpeedDistanceFactoryReset();
-						abc.ConstantBrakingDistanceMaxSpeedDistanceFactoryReset();
-						abc.ConstantBrakingDistanceCalibrationHighSpeedFactoryReset();
-						abc.ConstantBrakingDistanceCalibrationSlowSpeedFactoryReset();
+						constantBrakingDistance.ConstantBrakingDistanceSpeedFactoryReset();
+						constantBrakingDistance.ConstantBrakingDistanceSpeedThresholdFactoryReset();
+						constantBrakingDistance.ConstantBrakingDistanceStoppingDistanceFactoryReset();
+						constantBrakingDistance.ConstantBrakingDistanceAlternativeStoppingDistanceFactoryReset();
+						constantBrakingDistance.ConstantBrakingDistanceSlowSpeedDistanceFactoryReset();
+						constantBrakingDistance.ConstantBrakingDistanceMaxSpeedDistanceFactoryReset();
+						constantBrakingDistance.ConstantBrakingDistanceCalibrationHighSpeedFactoryReset();
+						constantBrakingDistance.ConstantBrakingDistanceCalibrationSlowSpeedFactoryReset();
 
 						OnPropertyChanged("IsConstantBrakingDistanceEnabled");
 						OnPropertyChanged("IsConstantBrakingDistanceActivatingSpeed0");

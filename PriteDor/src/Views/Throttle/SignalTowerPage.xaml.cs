@@ -213,17 +213,17 @@ namespace PriteDor.Views.Throttle
             tapedit.Tapped += async (sender, e) =>
             {
                 // navigate to accessory edit page
-                AccessoryItemPage loc = new AccessoryItemPage(new AccessoryListViewModel.AccessoryItem(accessory.Accessory));
+                AccessoryItemPage accessoryPage = new AccessoryItemPage(new AccessoryListViewModel.AccessoryItem(accessory.Accessory));
                 // With no modal open, the page is pushed on the main navigation stack. Inside a
                 // modal, it is wrapped in its own NavigationPage and shown modally, so it stays on
                 // top.
                 if (Application.Current.MainPage.Navigation.ModalStack.Count == 0)
                 {
-                    await (Application.Current as App).MainPage.Navigation.PushAsync(loc);
+                    await (Application.Current as App).MainPage.Navigation.PushAsync(accessoryPage);
                 }
                 else
                 {
-                    await (Application.Current as App).MainPage.Navigation.PushModalAsync(new NavigationPage(loc));
+                    await (Application.Current as App).MainPage.Navigation.PushModalAsync(new NavigationPage(accessoryPage));
                 }
             };
             edit.GestureRecognizers.Add(tapedit);

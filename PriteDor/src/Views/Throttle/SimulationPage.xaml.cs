@@ -124,7 +124,7 @@ namespace PriteDor.Views.Throttle
                 var icon = new Image {BindingContext = equip, HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center};
                 icon.SetBinding(Image.SourceProperty, "Image");
 
-                Grid loc = new Grid
+                Grid connectorGrid = new Grid
                 {
                     WidthRequest = 75,
                     BindingContext = equip,
@@ -132,7 +132,7 @@ namespace PriteDor.Views.Throttle
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
-                loc.Children.Add(icon, 0, 0);
+                connectorGrid.Children.Add(icon, 0, 0);
 
                 var pwmLabel = new Label
                 {
@@ -160,9 +160,9 @@ namespace PriteDor.Views.Throttle
                 pwmLabel.SetBinding(Label.TextColorProperty, "TextColor");
                 pwmLabel.SetBinding(Label.TextProperty, "PwmText");
                 connectorTitle.SetBinding(Label.TextColorProperty, "TextColor");
-                loc.Children.Add(pwmLabel, 0, 0);
-                loc.Children.Add(connectorTitle, 0, 0);
-                loc.SetBinding(Grid.BackgroundColorProperty, "BackgroundColor");
+                connectorGrid.Children.Add(pwmLabel, 0, 0);
+                connectorGrid.Children.Add(connectorTitle, 0, 0);
+                connectorGrid.SetBinding(Grid.BackgroundColorProperty, "BackgroundColor");
 
                 WrapLayoutConnectors.Children.Add(
                     new Frame
@@ -171,7 +171,7 @@ namespace PriteDor.Views.Throttle
                         HeightRequest = 75,
                         Padding = 0,
                         Margin = 10,
-                        Content = loc
+                        Content = connectorGrid
                     }
                 );
             }
