@@ -14,7 +14,7 @@ namespace PriteDor.Views
         /// <summary>
         /// The main view's flag is the inverse of the search view's, so exactly one of them shows.
         /// </summary>
-        void OnSearchTrem(object sender, PropertyChangedEventArgs e)
+        void OnSearchTerm(object sender, PropertyChangedEventArgs e)
         {
             // Show Tthe Search Result view ?
             ViewModel.SearchResultNotVisible = !SearchViewModel.SearchResultVisible;
