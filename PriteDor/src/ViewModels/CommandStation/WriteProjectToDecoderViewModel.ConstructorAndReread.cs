@@ -438,12 +438,12 @@ namespace PriteDor.ViewModels.CommandStation
                                         CanWriteToDecoder = true;
                                     }
 
-                                    if (decoderDetail.ConnectorPlug == BrilaTor.Enums.eConnectorPlug.Full && (int)(Project as ProjectFile).ConnectorPlug == 999)
+                                    if (decoderDetail.ConnectorPlug == BrilaTor.Enums.eConnectorPlug.Full && (Project as ProjectFile).ConnectorPlug == BrilaTor.Enums.eConnectorPlug.Special)
                                     {
                                         CanWriteToDecoder = true;
                                     }
 
-                                    if ((int)decoderDetail.ConnectorPlug == 65816 && (int)(Project as ProjectFile).ConnectorPlug == 652)
+                                    if (decoderDetail.ConnectorPlug == BrilaTor.Enums.eConnectorPlug.NMRA_PluX16 && (Project as ProjectFile).ConnectorPlug == BrilaTor.Enums.eConnectorPlug.NMRA_NEM652)
                                     {
                                         CanWriteToDecoder = true;
                                     }
@@ -467,17 +467,17 @@ namespace PriteDor.ViewModels.CommandStation
                                         CanWriteToDecoder = true;
                                     }
 
-                                    if (decoderDetail.ConnectorPlug == BrilaTor.Enums.eConnectorPlug.Full && (int)(Project as ProjectFile).ConnectorPlug == 999)
+                                    if (decoderDetail.ConnectorPlug == BrilaTor.Enums.eConnectorPlug.Full && (Project as ProjectFile).ConnectorPlug == BrilaTor.Enums.eConnectorPlug.Special)
                                     {
                                         CanWriteToDecoder = true;
                                     }
 
-                                    if ((int)decoderDetail.ConnectorPlug == 65822 && (int)(Project as ProjectFile).ConnectorPlug == 652)
+                                    if (decoderDetail.ConnectorPlug == BrilaTor.Enums.eConnectorPlug.NMRA_PluX22 && (Project as ProjectFile).ConnectorPlug == BrilaTor.Enums.eConnectorPlug.NMRA_NEM652)
                                     {
                                         CanWriteToDecoder = true;
                                     }
 
-                                    if ((int)decoderDetail.ConnectorPlug == 65822 && (int)(Project as ProjectFile).ConnectorPlug == 65816)
+                                    if (decoderDetail.ConnectorPlug == BrilaTor.Enums.eConnectorPlug.NMRA_PluX22 && (Project as ProjectFile).ConnectorPlug == BrilaTor.Enums.eConnectorPlug.NMRA_PluX16)
                                     {
                                         CanWriteToDecoder = true;
                                     }

@@ -1036,12 +1036,12 @@ namespace PriteDor.ViewModels.CommandStation
                                 // strings must be numeric, because int.Parse throws otherwise.
                                 if (
                                     (int.Parse(decoderModel.Socket) != (int)(Project as ProjectFile).ConnectorPlug && 
-                                    (int)(Project as ProjectFile).ConnectorPlug != 999) &&
-                                    !(decoderModel.Socket.Equals("6621") && (int)(Project as ProjectFile).ConnectorPlug == 662) &&
-                                    !(decoderModel.Socket.Equals("662") && (int)(Project as ProjectFile).ConnectorPlug == 6621) &&
-                                    !(decoderModel.Socket.Equals("65822") && (int)(Project as ProjectFile).ConnectorPlug == 652) &&
-                                    !(decoderModel.Socket.Equals("65816") && (int)(Project as ProjectFile).ConnectorPlug == 652) &&
-                                    !(decoderModel.Socket.Equals("65822") && (int)(Project as ProjectFile).ConnectorPlug == 65816)
+                                    (Project as ProjectFile).ConnectorPlug != eConnectorPlug.Special) &&
+                                    !(decoderModel.Socket.Equals("6621") && (Project as ProjectFile).ConnectorPlug == eConnectorPlug.NMRA_Next18) &&
+                                    !(decoderModel.Socket.Equals("662") && (Project as ProjectFile).ConnectorPlug == eConnectorPlug.NMRA_Next18S) &&
+                                    !(decoderModel.Socket.Equals("65822") && (Project as ProjectFile).ConnectorPlug == eConnectorPlug.NMRA_NEM652) &&
+                                    !(decoderModel.Socket.Equals("65816") && (Project as ProjectFile).ConnectorPlug == eConnectorPlug.NMRA_NEM652) &&
+                                    !(decoderModel.Socket.Equals("65822") && (Project as ProjectFile).ConnectorPlug == eConnectorPlug.NMRA_PluX16)
                                     ) {
                                     //soundmodul steckverbinder-indifferent
 
