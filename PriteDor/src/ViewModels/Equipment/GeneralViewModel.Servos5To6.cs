@@ -58,18 +58,18 @@ namespace PriteDor.ViewModels.Equipment
         {
             get
             {
-                var x = CurrentObject as IServo5;
-                if (x != null)
+                var servo5 = CurrentObject as IServo5;
+                if (servo5 != null)
                 {
                     initServo5MappedToFunctionKeySource();
-                    if (x.Servo5MappedToFunctionKey != null)
+                    if (servo5.Servo5MappedToFunctionKey != null)
                     {
                         foreach (var i in servo5MappedToFunctionKeySource)
                         {
                             // Matches on Number, not on object identity, so a function key
                             // instance that differs from the cached one but has the same number
                             // still selects the right label.
-                            if (i.Key.Number.Equals(x.Servo5MappedToFunctionKey.Number))
+                            if (i.Key.Number.Equals(servo5.Servo5MappedToFunctionKey.Number))
                             {
                                 return i.Value;
                             }
@@ -85,8 +85,8 @@ namespace PriteDor.ViewModels.Equipment
                 // still raised either way, so the control re-reads the stored value.
                 if (IsLoaded)
                 {
-                    var x = CurrentObject as IServo5;
-                    if (x != null)
+                    var servo5 = CurrentObject as IServo5;
+                    if (servo5 != null)
                     {
                         // The setter maps the displayed label back to a key by exact string match.
                         // It relies on the getter or Source having filled the cache first; the
@@ -96,7 +96,7 @@ namespace PriteDor.ViewModels.Equipment
                         {
                             if (i.Value.Equals(value))
                             {
-                                x.Servo5MappedToFunctionKey = i.Key;
+                                servo5.Servo5MappedToFunctionKey = i.Key;
                                 break;
                             }
                         }
@@ -117,15 +117,15 @@ namespace PriteDor.ViewModels.Equipment
             get
             {
                 var items = new List<string>();
-                var x = CurrentObject as IServo5;
-                if (x != null)
+                var servo5 = CurrentObject as IServo5;
+                if (servo5 != null)
                 {
-                    if (x.Servo5PossibleMappedToConnector != null)
+                    if (servo5.Servo5PossibleMappedToConnector != null)
                     {
                         // Labels are translated connector names; the setter below translates each
                         // candidate again and compares strings, so both sides must use the same
                         // translation call for a match.
-                        foreach (var connectorName in x.Servo5PossibleMappedToConnector) items.Add(Translation.GetTranslation($"eConnectorName.{connectorName}", false));
+                        foreach (var connectorName in servo5.Servo5PossibleMappedToConnector) items.Add(Translation.GetTranslation($"eConnectorName.{connectorName}", false));
                     }
                 }
                 return items.ToArray();
@@ -136,25 +136,25 @@ namespace PriteDor.ViewModels.Equipment
         {
             get
             {
-                var x = CurrentObject as IServo5;
-                if (x != null && x.Servo5MappedToConnector != null) return Translation.GetTranslation($"eConnectorName.{x.Servo5MappedToConnector}", false);
+                var servo5 = CurrentObject as IServo5;
+                if (servo5 != null && servo5.Servo5MappedToConnector != null) return Translation.GetTranslation($"eConnectorName.{servo5.Servo5MappedToConnector}", false);
                 return string.Empty;
             }
             set
             {
                 if (IsLoaded)
                 {
-                    var x = CurrentObject as IServo5;
-                    if (x != null && x.Servo5PossibleMappedToConnector != null)
+                    var servo5 = CurrentObject as IServo5;
+                    if (servo5 != null && servo5.Servo5PossibleMappedToConnector != null)
                     {
-                        foreach (var connectorName in x.Servo5PossibleMappedToConnector)
+                        foreach (var connectorName in servo5.Servo5PossibleMappedToConnector)
                         {
                             // Reverse lookup by translated text. If two connectors translate to
                             // the same text, the first in the list is chosen. An unmatched value
                             // leaves the mapping unchanged.
                             if (Translation.GetTranslation($"eConnectorName.{connectorName}", false).Equals(value))
                             {
-                                x.Servo5MappedToConnector = connectorName;
+                                servo5.Servo5MappedToConnector = connectorName;
                                 break;
                             }
                         }
@@ -373,17 +373,17 @@ namespace PriteDor.ViewModels.Equipment
         {
             get
             {
-                var x = CurrentObject as IServo6;
-                return x != null ? x.Servo6PositionA : 0u;
+                var servo6 = CurrentObject as IServo6;
+                return servo6 != null ? servo6.Servo6PositionA : 0u;
             }
             set
             {
                 if (IsLoaded)
                 {
-                    var x = CurrentObject as IServo6;
+                    var servo6 = CurrentObject as IServo6;
                     // The UI range is uint but storage is a byte, so anything over 255 wraps. The
                     // Maximum property below is meant to limit the slider.
-                    if (x != null) x.Servo6PositionA = (byte)value;
+                    if (servo6 != null) servo6.Servo6PositionA = (byte)value;
                 }
                 OnPropertyChanged(nameof(Servo6PositionA));
             }
@@ -393,10 +393,10 @@ namespace PriteDor.ViewModels.Equipment
         {
             get
             {
-                var x = CurrentObject as IServo6;
+                var servo6 = CurrentObject as IServo6;
                 // Falls back to 1 rather than 0 when there is no servo, which keeps the slider
                 // range non-empty.
-                return x != null ? x.Servo6PositionAMaximum : 1;
+                return servo6 != null ? servo6.Servo6PositionAMaximum : 1;
             }
         }
 
@@ -408,15 +408,15 @@ namespace PriteDor.ViewModels.Equipment
         {
             get
             {
-                var x = CurrentObject as IServo6;
-                return x != null ? x.Servo6PositionB : 0u;
+                var servo6 = CurrentObject as IServo6;
+                return servo6 != null ? servo6.Servo6PositionB : 0u;
             }
             set
             {
                 if (IsLoaded)
                 {
-                    var x = CurrentObject as IServo6;
-                    if (x != null) x.Servo6PositionB = (byte)value;
+                    var servo6 = CurrentObject as IServo6;
+                    if (servo6 != null) servo6.Servo6PositionB = (byte)value;
                 }
                 OnPropertyChanged(nameof(Servo6PositionB));
             }
@@ -426,8 +426,8 @@ namespace PriteDor.ViewModels.Equipment
         {
             get
             {
-                var x = CurrentObject as IServo6;
-                return x != null ? x.Servo6PositionBMaximum : 1;
+                var servo6 = CurrentObject as IServo6;
+                return servo6 != null ? servo6.Servo6PositionBMaximum : 1;
             }
         }
 
@@ -439,15 +439,15 @@ namespace PriteDor.ViewModels.Equipment
         {
             get
             {
-                var x = CurrentObject as IServo6;
-                return x != null ? x.Servo6Speed : 0u;
+                var servo6 = CurrentObject as IServo6;
+                return servo6 != null ? servo6.Servo6Speed : 0u;
             }
             set
             {
                 if (IsLoaded)
                 {
-                    var x = CurrentObject as IServo6;
-                    if (x != null) x.Servo6Speed = (byte)value;
+                    var servo6 = CurrentObject as IServo6;
+                    if (servo6 != null) servo6.Servo6Speed = (byte)value;
                 }
                 OnPropertyChanged(nameof(Servo6Speed));
             }
@@ -465,8 +465,8 @@ namespace PriteDor.ViewModels.Equipment
         {
             get
             {
-                var x = CurrentObject as IServo6;
-                return x != null ? x.Servo6SpeedMaximum : 1;
+                var servo6 = CurrentObject as IServo6;
+                return servo6 != null ? servo6.Servo6SpeedMaximum : 1;
             }
         }
 
@@ -476,8 +476,8 @@ namespace PriteDor.ViewModels.Equipment
         {
             get
             {
-                var x = CurrentObject as IServo6;
-                return x != null && x.HasServo6PositionsSwapped;
+                var servo6 = CurrentObject as IServo6;
+                return servo6 != null && servo6.HasServo6PositionsSwapped;
             }
         }
 
@@ -485,15 +485,15 @@ namespace PriteDor.ViewModels.Equipment
         {
             get
             {
-                var x = CurrentObject as IServo6;
-                return x != null && x.IsServo6PositionsSwapped;
+                var servo6 = CurrentObject as IServo6;
+                return servo6 != null && servo6.IsServo6PositionsSwapped;
             }
             set
             {
-                var x = CurrentObject as IServo6;
+                var servo6 = CurrentObject as IServo6;
                 // The null check comes before IsLoaded, but neither write happens before the page
                 // has loaded.
-                if (x != null && IsLoaded) x.IsServo6PositionsSwapped = value;
+                if (servo6 != null && IsLoaded) servo6.IsServo6PositionsSwapped = value;
                 OnPropertyChanged(nameof(Servo6PositionsSwapped));
             }
         }
@@ -541,15 +541,15 @@ namespace PriteDor.ViewModels.Equipment
         {
             get
             {
-                var x = CurrentObject as IServo6;
-                if (x != null)
+                var servo6 = CurrentObject as IServo6;
+                if (servo6 != null)
                 {
                     initServo6MappedToFunctionKeySource();
-                    if (x.Servo6MappedToFunctionKey != null)
+                    if (servo6.Servo6MappedToFunctionKey != null)
                     {
                         foreach (var i in servo6MappedToFunctionKeySource)
                         {
-                            if (i.Key.Number.Equals(x.Servo6MappedToFunctionKey.Number))
+                            if (i.Key.Number.Equals(servo6.Servo6MappedToFunctionKey.Number))
                             {
                                 return i.Value;
                             }
@@ -562,8 +562,8 @@ namespace PriteDor.ViewModels.Equipment
             {
                 if (IsLoaded)
                 {
-                    var x = CurrentObject as IServo6;
-                    if (x != null)
+                    var servo6 = CurrentObject as IServo6;
+                    if (servo6 != null)
                     {
                         // Relies on the cache having been filled by the getter or Source; if
                         // servo6MappedToFunctionKeySource is still null this loop throws.
@@ -571,7 +571,7 @@ namespace PriteDor.ViewModels.Equipment
                         {
                             if (i.Value.Equals(value))
                             {
-                                x.Servo6MappedToFunctionKey = i.Key;
+                                servo6.Servo6MappedToFunctionKey = i.Key;
                                 break;
                             }
                         }
@@ -592,12 +592,12 @@ namespace PriteDor.ViewModels.Equipment
             get
             {
                 var items = new List<string>();
-                var x = CurrentObject as IServo6;
-                if (x != null)
+                var servo6 = CurrentObject as IServo6;
+                if (servo6 != null)
                 {
-                    if (x.Servo6PossibleMappedToConnector != null)
+                    if (servo6.Servo6PossibleMappedToConnector != null)
                     {
-                        foreach (var connectorName in x.Servo6PossibleMappedToConnector) items.Add(Translation.GetTranslation($"eConnectorName.{connectorName}", false));
+                        foreach (var connectorName in servo6.Servo6PossibleMappedToConnector) items.Add(Translation.GetTranslation($"eConnectorName.{connectorName}", false));
                     }
                 }
                 return items.ToArray();
@@ -608,24 +608,24 @@ namespace PriteDor.ViewModels.Equipment
         {
             get
             {
-                var x = CurrentObject as IServo6;
-                if (x != null && x.Servo6MappedToConnector != null) return Translation.GetTranslation($"eConnectorName.{x.Servo6MappedToConnector}", false);
+                var servo6 = CurrentObject as IServo6;
+                if (servo6 != null && servo6.Servo6MappedToConnector != null) return Translation.GetTranslation($"eConnectorName.{servo6.Servo6MappedToConnector}", false);
                 return string.Empty;
             }
             set
             {
                 if (IsLoaded)
                 {
-                    var x = CurrentObject as IServo6;
-                    if (x != null && x.Servo6PossibleMappedToConnector != null)
+                    var servo6 = CurrentObject as IServo6;
+                    if (servo6 != null && servo6.Servo6PossibleMappedToConnector != null)
                     {
-                        foreach (var connectorName in x.Servo6PossibleMappedToConnector)
+                        foreach (var connectorName in servo6.Servo6PossibleMappedToConnector)
                         {
                             // Reverse lookup by translated connector name; the first connector
                             // whose translation equals the value wins.
                             if (Translation.GetTranslation($"eConnectorName.{connectorName}", false).Equals(value))
                             {
-                                x.Servo6MappedToConnector = connectorName;
+                                servo6.Servo6MappedToConnector = connectorName;
                                 break;
                             }
                         }

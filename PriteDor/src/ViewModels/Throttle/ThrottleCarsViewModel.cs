@@ -77,12 +77,12 @@ namespace PriteDor.ViewModels.Throttle
                     }
 
                     // Wir haben eine verwalltenden Autokatalog
-                    if (this.CurrentObject is IManagedCars omc)
+                    if (this.CurrentObject is IManagedCars managedCars)
                     {
                         // The list is rebuilt from the catalog on every load, so cars removed from
                         // the catalog do not linger.
                         this.Cars.Clear();
-                        foreach (var item in omc.GetManagedCars())
+                        foreach (var item in managedCars.GetManagedCars())
                         {
                             this.Cars.Add(new CarButtonViewModel(item.Locomotive));
                         }
@@ -91,15 +91,15 @@ namespace PriteDor.ViewModels.Throttle
                         // Subscribed only while loaded and removed again on unload; setting
                         // IsLoaded to true twice without a false in between would subscribe the
                         // handler twice.
-                        omc.NewCarDetected += this.CommandStation_NewCarDetected;
+                        managedCars.NewCarDetected += this.CommandStation_NewCarDetected;
                     }
                 }
                 else
                 {
                     // Wir haben eine verwalltenden Autokatalog
-                    if (this.CurrentObject is IManagedCars omc)
+                    if (this.CurrentObject is IManagedCars managedCars)
                     {
-                        omc.NewCarDetected -= this.CommandStation_NewCarDetected;
+                        managedCars.NewCarDetected -= this.CommandStation_NewCarDetected;
                         // Clearing fires CollectionChanged, which refreshes HasCars and HasNoCars.
                         this.Cars.Clear();
                     }
