@@ -42,8 +42,7 @@ namespace PriteDor.Views.AutomaticMode
             // null result throws here.
             if((ViewModel.CurrentObject as Interfaces.CommandStation.ICommandStation).HasTrackPowerState)
             {
-                var i = new ToolbarItem() { Text = Translation.GetTranslation(("toolbar.power")), IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.device, ViewModel.TrackPowerState ? "flash_on" : "flash_off", eIconColor.white) };
-                this.ToolbarItemTrackPowerState = i;
+                this.ToolbarItemTrackPowerState = new ToolbarItem() { Text = Translation.GetTranslation(("toolbar.power")), IconImageSource = MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.device, ViewModel.TrackPowerState ? "flash_on" : "flash_off", eIconColor.white) };
 
                 this.ToolbarItemTrackPowerState.Clicked += (sender1, e1) => { ViewModel.ToogleTrackPowerState.Execute(null); };
             }
@@ -59,10 +58,10 @@ namespace PriteDor.Views.AutomaticMode
             base.OnAppearing();
             // The shared toolbar holds the button only while this page is visible, so it is added
             // here and removed in OnDisappearing.
-            var tivm = ToolbarItemsViewModel.GetInstance();
+            var toolbarItemsViewModel = ToolbarItemsViewModel.GetInstance();
 
             if (ToolbarItemTrackPowerState != null)
-                tivm.ToolbarItems.Add(ToolbarItemTrackPowerState);
+                toolbarItemsViewModel.ToolbarItems.Add(ToolbarItemTrackPowerState);
 
             // Set after the toolbar item is added.
             ViewModel.IsLoaded = true;
@@ -70,10 +69,10 @@ namespace PriteDor.Views.AutomaticMode
 
         protected override void OnDisappearing()
         {
-            var tivm = ToolbarItemsViewModel.GetInstance();
+            var toolbarItemsViewModel = ToolbarItemsViewModel.GetInstance();
 
             if (ToolbarItemTrackPowerState != null)
-                tivm.ToolbarItems.Remove(ToolbarItemTrackPowerState);
+                toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemTrackPowerState);
 
             ViewModel.IsLoaded = false;
             base.OnDisappearing();
