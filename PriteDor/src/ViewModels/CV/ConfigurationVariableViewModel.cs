@@ -478,8 +478,7 @@ namespace PriteDor.ViewModels.CV
                                             {
                                                 // Addressed by the managed car's own decoder
                                                 // address, not by the CarAddress entry.
-                                                byte cvLocalValue = await (this.CurrentObject as IConfigurationVariable).ReadConfigurationVariableMainMode(selectableCar.Locomotive.Decoder.Address, cv31, cv32, cvIndex);
-                                                this.CvValue = cvLocalValue;
+                                                this.CvValue = await (this.CurrentObject as IConfigurationVariable).ReadConfigurationVariableMainMode(selectableCar.Locomotive.Decoder.Address, cv31, cv32, cvIndex);
                                             }
                                             catch (Exception)
                                             {
@@ -491,8 +490,7 @@ namespace PriteDor.ViewModels.CV
                                                     // Try it 2nd time
                                                     try
                                                     {
-                                                        byte cvLocalValue = await (this.CurrentObject as IConfigurationVariable).ReadConfigurationVariableMainMode(selectableCar.Locomotive.Decoder.Address, cv31, cv32, cvIndex);
-                                                        this.CvValue = cvLocalValue;
+                                                        this.CvValue = await (this.CurrentObject as IConfigurationVariable).ReadConfigurationVariableMainMode(selectableCar.Locomotive.Decoder.Address, cv31, cv32, cvIndex);
                                                     }
                                                     catch (Exception)
                                                     {
@@ -590,8 +588,7 @@ namespace PriteDor.ViewModels.CV
                             }
                             else
                             {
-                                byte cvLocalValue = await (this.CurrentObject as IConfigurationVariable).ReadConfigurationVariableMainMode(loco_address, cv31, cv32, cvIndex);
-                                this.CvValue = cvLocalValue;
+                                this.CvValue = await (this.CurrentObject as IConfigurationVariable).ReadConfigurationVariableMainMode(loco_address, cv31, cv32, cvIndex);
                             }
                         }
                     }
@@ -644,8 +641,7 @@ namespace PriteDor.ViewModels.CV
                             }
                             else
                             {
-                                byte cvIndexLokalValue = await (this.CurrentObject as IConfigurationVariable).ReadConfigurationVariableProgMode(cv31, cv32, cvIndex);
-                                this.CvValue = cvIndexLokalValue;
+                                this.CvValue = await (this.CurrentObject as IConfigurationVariable).ReadConfigurationVariableProgMode(cv31, cv32, cvIndex);
                             }
                         }
                     }
@@ -796,8 +792,7 @@ namespace PriteDor.ViewModels.CV
 
                                             // Read the value back from Lokresource into cvValue10xx
                                             await Task.Delay(300);
-                                            byte cvIndexLokalValue = await (this.CurrentObject as IConfigurationVariable).ReadConfigurationVariableMainMode(selectableCar.Locomotive.Decoder.Address, cv31, cv32, cvIndex);
-                                            this.CvValue = cvIndexLokalValue;
+                                            this.CvValue = await (this.CurrentObject as IConfigurationVariable).ReadConfigurationVariableMainMode(selectableCar.Locomotive.Decoder.Address, cv31, cv32, cvIndex);
                                         }
                                     }
                                     // Break foreach because we got the loco
@@ -831,8 +826,7 @@ namespace PriteDor.ViewModels.CV
                                     await (CurrentObject as IConfigurationVariable).WriteConfigurationVariableProgMode(cv31, cv32, cvIndex, cvValue10);
                                     // Read the value back from Lokresource into cvValue10xx
                                     await Task.Delay(300);
-                                    byte cvIndexLocalValue = await (this.CurrentObject as IConfigurationVariable).ReadConfigurationVariableProgMode(cv31, cv32, cvIndex);
-                                    this.CvValue = cvIndexLocalValue;
+                                    this.CvValue = await (this.CurrentObject as IConfigurationVariable).ReadConfigurationVariableProgMode(cv31, cv32, cvIndex);
                                 }
                             }
                         }
@@ -852,8 +846,7 @@ namespace PriteDor.ViewModels.CV
                         {
                             // RailCom write has no separate read-back. The shown value becomes
                             // whatever byte the station returns for the write.
-                            byte cvIndexLocalValue = await (this.CurrentObject as IConfigurationVariable).WriteConfigurationVariableMainMode(loco_address, cv31, cv32, cvIndex, cvValue10);
-                            this.CvValue = cvIndexLocalValue;
+                            this.CvValue = await (this.CurrentObject as IConfigurationVariable).WriteConfigurationVariableMainMode(loco_address, cv31, cv32, cvIndex, cvValue10);
                         }
                     }
                     catch (Exception)
@@ -903,8 +896,7 @@ namespace PriteDor.ViewModels.CV
                             }
                             else
                             {
-                                byte cvIndexLokalValue = await (this.CurrentObject as IConfigurationVariable).WriteConfigurationVariableProgMode(cv31, cv32, cvIndex, cvValue10);
-                                this.CvValue = cvIndexLokalValue;
+                                this.CvValue = await (this.CurrentObject as IConfigurationVariable).WriteConfigurationVariableProgMode(cv31, cv32, cvIndex, cvValue10);
                             }
                         }
                     }
