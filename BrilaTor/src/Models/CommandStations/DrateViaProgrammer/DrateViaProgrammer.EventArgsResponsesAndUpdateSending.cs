@@ -69,7 +69,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     // Bytes 1 to 4 are read big-endian, most significant first. For example 00 01
                     // 02 03 gives 0x00010203, which is 66051.
-                    Data = (UInt32)((((UInt32)parameter[1]) << 24) + (((UInt32)parameter[2]) << 16) + (((UInt32)parameter[3]) << 8) + (parameter[4]));
+                    Data = (((UInt32)parameter[1]) << 24) + (((UInt32)parameter[2]) << 16) + (((UInt32)parameter[3]) << 8) + (parameter[4]);
                 }
             }
         }

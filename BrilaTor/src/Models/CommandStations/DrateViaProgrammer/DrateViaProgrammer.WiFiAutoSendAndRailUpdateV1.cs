@@ -395,7 +395,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         uint progress = ((uint)e.Parameter[1] << 24);
                         progress |= ((uint)e.Parameter[2] << 16);
                         progress |= ((uint)e.Parameter[3] << 8);
-                        progress |= ((uint)e.Parameter[4]);
+                        progress |= e.Parameter[4];
                         state.Current = progress;
                     }
 
@@ -439,7 +439,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     // The loop bound 0x3F is inclusive, so a chunk holds at most 64 bytes.
                     // Example: 100 bytes of firmware give chunk 1 at offset 0x0000 with count 64,
                     // and chunk 2 at offset 0x0040 with count 36.
-                    for (int _dataCounter = 0; _dataCounter <= (int)(0x3f); _dataCounter++)
+                    for (int _dataCounter = 0; _dataCounter <= 0x3f; _dataCounter++)
                     {
                         if (_pointer >= firmware.Length)
                             break;
@@ -529,7 +529,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         uint progress = ((uint)e.Parameter[1] << 24);
                         progress |= ((uint)e.Parameter[2] << 16);
                         progress |= ((uint)e.Parameter[3] << 8);
-                        progress |= ((uint)e.Parameter[4]);
+                        progress |= e.Parameter[4];
                         state.Current = progress;
                     }
 
@@ -575,7 +575,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                     // Stream chunks carry up to 64 raw bytes with no offset or
                                     // count header. The device depends on the order in which they
                                     // are sent.
-                                    for (int _dataCounter = 0; _dataCounter <= (int)(0x3f); _dataCounter++)
+                                    for (int _dataCounter = 0; _dataCounter <= 0x3f; _dataCounter++)
                                     {
                                         if (_pointer >= firmware.Length)
                                             break;
@@ -655,7 +655,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         uint progress = ((uint)e.Parameter[1] << 24);
                         progress |= ((uint)e.Parameter[2] << 16);
                         progress |= ((uint)e.Parameter[3] << 8);
-                        progress |= ((uint)e.Parameter[4]);
+                        progress |= e.Parameter[4];
                         state.Current = progress;
                     }
 
@@ -695,7 +695,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                         break;
 
                                     List<byte> _dataSub = new List<byte>();
-                                    for (int _dataCounter = 0; _dataCounter <= (int)(0x3f); _dataCounter++)
+                                    for (int _dataCounter = 0; _dataCounter <= 0x3f; _dataCounter++)
                                     {
                                         if (_pointer >= susiData.Length)
                                             break;

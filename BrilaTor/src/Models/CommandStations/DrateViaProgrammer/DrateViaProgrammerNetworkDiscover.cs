@@ -148,7 +148,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     // The payload is the sender's own IPv4 address as ASCII text.
                     byte[] sendBytes = Encoding.ASCII.GetBytes(IpAddress.ToString());
 
-                    udpClient.Send(sendBytes, sendBytes.Length, new IPEndPoint(DrateViaProgrammer.DrateViaProgrammerDiscoverAddress, (int)DrateViaProgrammer.DrateViaProgrammerNetworkPort));
+                    udpClient.Send(sendBytes, sendBytes.Length, new IPEndPoint(DrateViaProgrammer.DrateViaProgrammerDiscoverAddress, DrateViaProgrammer.DrateViaProgrammerNetworkPort));
                 }
                 catch (Exception)
                 {
@@ -191,7 +191,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 {
                     // Receive overwrites this endpoint with the sender, which is then used as the
                     // device address.
-                    IPEndPoint remoteIPEndPoint = new IPEndPoint(IPAddress.Any, (int)DrateViaProgrammer.DrateViaProgrammerNetworkPort);
+                    IPEndPoint remoteIPEndPoint = new IPEndPoint(IPAddress.Any, DrateViaProgrammer.DrateViaProgrammerNetworkPort);
 
                     while (!DiscoveringCancellationTokenSource.Token.IsCancellationRequested)
                     {
@@ -336,7 +336,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     {
                         // Probes the gateway itself on the programmer port, for setups where the
                         // device is the gateway.
-                        await tcpClient.ConnectAsync(IpAddress, (int)DrateViaProgrammer.DrateViaProgrammerNetworkPort);
+                        await tcpClient.ConnectAsync(IpAddress, DrateViaProgrammer.DrateViaProgrammerNetworkPort);
 
                         tcpClientStream = tcpClient.GetStream();
                         threadReceive = new System.Threading.Thread(Receive);

@@ -193,7 +193,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             tcpClient = new TcpClient();
             try
             {
-                await tcpClient.ConnectAsync(IPAddress, (int)DrateViaProgrammer.DrateViaProgrammerNetworkPort);
+                await tcpClient.ConnectAsync(IPAddress, DrateViaProgrammer.DrateViaProgrammerNetworkPort);
 
                 tcpClientStream = tcpClient.GetStream();
                 threadReceive = new System.Threading.Thread(Receive);
