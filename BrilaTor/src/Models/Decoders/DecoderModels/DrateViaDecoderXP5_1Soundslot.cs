@@ -205,7 +205,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
             get
             {
                 if (volumeDefaultConfigurationVariable == null)
-                    volumeDefaultConfigurationVariable = ((IDecoder)Decoder).GetConfigurationVariable(16, 0, (ushort)(288 + Number), Enums.eConfigurationVariableType.slu8, "Lautstärke Soundslot " + Number.ToString(), "128 = 100%", 128);
+                    volumeDefaultConfigurationVariable = Decoder.GetConfigurationVariable(16, 0, (ushort)(288 + Number), Enums.eConfigurationVariableType.slu8, "Lautstärke Soundslot " + Number.ToString(), "128 = 100%", 128);
                 return volumeDefaultConfigurationVariable;
             }
         }
@@ -1317,22 +1317,22 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                     if (IsAuxiliaryDimRandom) flags2 |= 0b00100000;
 
                     // Connectors map to bits 0 to 10, from AUX0_FRONT at bit 0 through AUX9 at bit
-                    // 10. AUX0_REAR plus AUX2 gives 2 + 8 = 10. Each eConnectorPhysical value is
-                    // cast to eConnectorName for Contains, so both enums need the same numbers for
-                    // these connectors. A connector listed twice still counts once.
+                    // 10. AUX0_REAR plus AUX2 gives 2 + 8 = 10. Contains compares each eConnectorPhysical
+                    // value as an eConnectorName, so both need the same numbers for these
+                    // connectors. A connector listed twice still counts once.
                     if (Auxiliaries != null)
                     {
-                        if (Auxiliaries.Contains((eConnectorName)eConnectorPhysical.AUX0_FRONT)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 0));
-                        if (Auxiliaries.Contains((eConnectorName)eConnectorPhysical.AUX0_REAR)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 1));
-                        if (Auxiliaries.Contains((eConnectorName)eConnectorPhysical.AUX1)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 2));
-                        if (Auxiliaries.Contains((eConnectorName)eConnectorPhysical.AUX2)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 3));
-                        if (Auxiliaries.Contains((eConnectorName)eConnectorPhysical.AUX3)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 4));
-                        if (Auxiliaries.Contains((eConnectorName)eConnectorPhysical.AUX4)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 5));
-                        if (Auxiliaries.Contains((eConnectorName)eConnectorPhysical.AUX5)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 6));
-                        if (Auxiliaries.Contains((eConnectorName)eConnectorPhysical.AUX6)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 7));
-                        if (Auxiliaries.Contains((eConnectorName)eConnectorPhysical.AUX7)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 8));
-                        if (Auxiliaries.Contains((eConnectorName)eConnectorPhysical.AUX8)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 9));
-                        if (Auxiliaries.Contains((eConnectorName)eConnectorPhysical.AUX9)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 10));
+                        if (Auxiliaries.Contains(eConnectorPhysical.AUX0_FRONT)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 0));
+                        if (Auxiliaries.Contains(eConnectorPhysical.AUX0_REAR)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 1));
+                        if (Auxiliaries.Contains(eConnectorPhysical.AUX1)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 2));
+                        if (Auxiliaries.Contains(eConnectorPhysical.AUX2)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 3));
+                        if (Auxiliaries.Contains(eConnectorPhysical.AUX3)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 4));
+                        if (Auxiliaries.Contains(eConnectorPhysical.AUX4)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 5));
+                        if (Auxiliaries.Contains(eConnectorPhysical.AUX5)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 6));
+                        if (Auxiliaries.Contains(eConnectorPhysical.AUX6)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 7));
+                        if (Auxiliaries.Contains(eConnectorPhysical.AUX7)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 8));
+                        if (Auxiliaries.Contains(eConnectorPhysical.AUX8)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 9));
+                        if (Auxiliaries.Contains(eConnectorPhysical.AUX9)) auxiliaryEnableFlags += (uint)(Math.Pow(2, 10));
                     }
 
                     // Zero or one sample: one record made of the 11-byte header, a one-byte length
@@ -1858,7 +1858,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 if (state.SoundsampleId != null)
                 {
                     if (sampleIdTranslation == null)
-                        result.soundsampleIds = new int[] { (int)state.SoundsampleId.Value };
+                        result.soundsampleIds = new int[] { state.SoundsampleId.Value };
                     else
                         result.soundsampleIds = new int[] { (int)sampleIdTranslation[(int)state.SoundsampleId] };
                 }
@@ -2063,7 +2063,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
             {
                 get
                 {
-                    if (TargetState != null) return TargetState as IPlayAble;
+                    if (TargetState != null) return TargetState;
 
                     return null;
                 }
@@ -2359,15 +2359,15 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                             result.Add((byte)(ValueRegister));
                             break;
                         case eComparerValueType.Constant:
-                            result.Add((byte)((byte)Comparer));
-                            result.Add((byte)(ValueConst));
+                            result.Add((byte)Comparer);
+                            result.Add(ValueConst);
                             break;
                         // A variable is written as its current value without bit 7, so the decoder
                         // receives it as a constant, and later changes need a re-encode. A null
                         // ValueVariable throws.
                         case eComparerValueType.Variable:
-                            result.Add((byte)((byte)Comparer));
-                            result.Add((byte)(ValueVariable.Value));
+                            result.Add((byte)Comparer);
+                            result.Add(ValueVariable.Value);
                             break;
                     }
 
@@ -2590,12 +2590,12 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                             result.Add((byte)(ValueRegister));
                             break;
                         case eComparerValueType.Constant:
-                            result.Add((byte)((byte)Operation));
-                            result.Add((byte)(ValueConst));
+                            result.Add((byte)Operation);
+                            result.Add(ValueConst);
                             break;
                         case eComparerValueType.Variable:
-                            result.Add((byte)((byte)Operation));
-                            result.Add((byte)(ValueVariable.Value));
+                            result.Add((byte)Operation);
+                            result.Add(ValueVariable.Value);
                             break;
                     }
 
@@ -2762,7 +2762,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 
             public static Variable FromLocomotiveProgrammingFileSoundslotVariable(LocomotiveProgrammingFile.SoundslotVariable soundslotVariable, DrateViaDecoderXP5_1Soundslot soundslot)
             {
-                return new Variable((byte)soundslotVariable.Id, soundslotVariable.Name, soundslotVariable.Value);
+                return new Variable(soundslotVariable.Id, soundslotVariable.Name, soundslotVariable.Value);
             }
 
             public static Variable FromSolderaProductDatabaseVariable(Soundtemplate.SoundslotVariable soundslotVariable, DrateViaDecoderXP5_1Soundslot soundslot)
