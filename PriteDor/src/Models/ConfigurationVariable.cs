@@ -65,7 +65,7 @@ namespace PriteDor.Models
                     if (cv.Type == BrilaTor.Enums.eConfigurationVariableType.Byte8)
                         ValueFull = Value;
                     else
-                        ValueFull = response?.Temporary ?? response?.Decoder ?? response?.Default ?? (byte)0;
+                        ValueFull = response?.Temporary ?? response?.Decoder ?? response?.Default ?? 0;
                     
                     // Only types 0 to 7 are treated as single bits, so the text pairs the bit
                     // value with the whole byte, for example "1 (CV = 34)".
