@@ -24,8 +24,7 @@ namespace PriteDor.Droid.DependencyImplementation
         {
             usbManager = (Android.Hardware.Usb.UsbManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.UsbService);
             var prober = new UsbSerialProber(UsbSerialProber.DefaultProbeTable);
-            var drivers = prober.FindAllDriversAsync(usbManager);
-            return drivers;
+            return prober.FindAllDriversAsync(usbManager);
         }
 
         /// <summary>
