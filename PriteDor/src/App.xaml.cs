@@ -965,16 +965,14 @@ namespace PriteDor
 			// No extra data is sent with sleep and resume events. The library App is notified
 			// after the telemetry entry has been created.
 			BrilaTor.Models.DataStore.Telemetry.CreateEntry("app.sleep", null);
-			EventArgs e = new EventArgs();
-			BrilaTor.Models.App.OnSleep(this, e);
+			BrilaTor.Models.App.OnSleep(this, new EventArgs());
 		}
 
 
 		protected override void OnResume ()
 		{
 			BrilaTor.Models.DataStore.Telemetry.CreateEntry("app.resume", null);
-			EventArgs e = new EventArgs();
-			BrilaTor.Models.App.OnResume(this, e);
+			BrilaTor.Models.App.OnResume(this, new EventArgs());
 		}
 		#endregion
 		

@@ -316,8 +316,7 @@ namespace PriteDor.Models
                 {
                     // Stored text that is empty or not a version string ends up at the catch and
                     // gives 0.0.0.0. So a fresh install compares lower than any real version.
-                    var v = new Version(ApplicationFirstRunVersionKeyValue.Value);
-                    return v;
+                    return new Version(ApplicationFirstRunVersionKeyValue.Value);
                 }
                 catch (Exception)
                 {
