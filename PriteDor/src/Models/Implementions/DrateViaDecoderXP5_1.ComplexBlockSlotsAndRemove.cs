@@ -36,8 +36,8 @@ namespace PriteDor.Models.Implementions
             /// </summary>
             private bool UseLocoMappingLines()
             {
-                return OutsPhysical.Contains((eConnectorName)eConnectorPhysical.LocoA1) || OutsPhysical.Contains((eConnectorName)eConnectorPhysical.LocoA2) || OutsPhysical.Contains((eConnectorName)eConnectorPhysical.LocoA3) || OutsPhysical.Contains((eConnectorName)eConnectorPhysical.LocoA4)
-                    || OutsPhysical.Contains((eConnectorName)eConnectorPhysical.LocoA5) || OutsPhysical.Contains((eConnectorName)eConnectorPhysical.LocoA6) || OutsPhysical.Contains((eConnectorName)eConnectorPhysical.LocoA7);
+                return OutsPhysical.Contains(eConnectorPhysical.LocoA1) || OutsPhysical.Contains(eConnectorPhysical.LocoA2) || OutsPhysical.Contains(eConnectorPhysical.LocoA3) || OutsPhysical.Contains(eConnectorPhysical.LocoA4)
+                    || OutsPhysical.Contains(eConnectorPhysical.LocoA5) || OutsPhysical.Contains(eConnectorPhysical.LocoA6) || OutsPhysical.Contains(eConnectorPhysical.LocoA7);
             }
             /// <summary>
             /// Checks both physical outputs (A9, A10, A12, A13) and logical train-bus schemes 1 to
@@ -45,7 +45,7 @@ namespace PriteDor.Models.Implementions
             /// </summary>
             private bool UseTrainBusMappingLines()
             {
-                return OutsPhysical.Contains((eConnectorName)eConnectorPhysical.TrainBusA9) || OutsPhysical.Contains((eConnectorName)eConnectorPhysical.TrainBusA10) || OutsPhysical.Contains((eConnectorName)eConnectorPhysical.TrainBusA12) || OutsPhysical.Contains((eConnectorName)eConnectorPhysical.TrainBusA13) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme1) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme2) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme3) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme4) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme5) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme6) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme7) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme8) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme9) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme10) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme11) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme12) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme13) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme14) || OutsLogical.Contains((eConnectorName)eConnectorLogical.TrainBusScheme15);
+                return OutsPhysical.Contains(eConnectorPhysical.TrainBusA9) || OutsPhysical.Contains(eConnectorPhysical.TrainBusA10) || OutsPhysical.Contains(eConnectorPhysical.TrainBusA12) || OutsPhysical.Contains(eConnectorPhysical.TrainBusA13) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme1) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme2) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme3) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme4) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme5) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme6) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme7) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme8) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme9) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme10) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme11) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme12) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme13) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme14) || OutsLogical.Contains(eConnectorLogical.TrainBusScheme15);
             }
 
             /// <summary>

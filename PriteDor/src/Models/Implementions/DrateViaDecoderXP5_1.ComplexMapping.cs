@@ -583,13 +583,13 @@ namespace PriteDor.Models.Implementions
                         fEntry.Ons.Add(fkey);
                         foreach (eConnectorLogical connector in functions[i].Value.ForwardsConnectorsLogical)
                         {
-                            // Logical and physical connectors are cast to eConnectorName, so both
+                            // Logical and physical connectors are stored as eConnectorName, so both
                             // enums must keep values that line up with it.
-                            fEntry.OutsLogical.Add((eConnectorName)connector);
+                            fEntry.OutsLogical.Add(connector);
                         }
                         foreach (eConnectorPhysical connector in functions[i].Value.ForwardsConnectorsPhysical)
                         {
-                            fEntry.OutsPhysical.Add((eConnectorName)connector);
+                            fEntry.OutsPhysical.Add(connector);
                         }
                     }
                     else
@@ -606,11 +606,11 @@ namespace PriteDor.Models.Implementions
                             fEntry.Ons.Add(fkey);
                             foreach (eConnectorLogical connector in functions[i].Value.ForwardsConnectorsLogical)
                             {
-                                fEntry.OutsLogical.Add((eConnectorName)connector);
+                                fEntry.OutsLogical.Add(connector);
                             }
                             foreach (eConnectorPhysical connector in functions[i].Value.ForwardsConnectorsPhysical)
                             {
-                                fEntry.OutsPhysical.Add((eConnectorName)connector);
+                                fEntry.OutsPhysical.Add(connector);
                             }
                         }
                         if (functions[i].Value.BackwardsConnectorsLogical.Count > 0
@@ -622,11 +622,11 @@ namespace PriteDor.Models.Implementions
                             fEntry.Ons.Add(fkey);
                             foreach (eConnectorLogical connector in functions[i].Value.BackwardsConnectorsLogical)
                             {
-                                fEntry.OutsLogical.Add((eConnectorName)connector);
+                                fEntry.OutsLogical.Add(connector);
                             }
                             foreach (eConnectorPhysical connector in functions[i].Value.BackwardsConnectorsPhysical)
                             {
-                                fEntry.OutsPhysical.Add((eConnectorName)connector);
+                                fEntry.OutsPhysical.Add(connector);
                             }
                         }
                     }

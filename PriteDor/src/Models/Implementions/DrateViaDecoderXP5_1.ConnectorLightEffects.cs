@@ -62,43 +62,43 @@ namespace PriteDor.Models.Implementions
                         // Any connector not matched below keeps address 180; the rear output uses
                         // 181 and AUX1 to AUX9 use 182 to 190, one address per output in order.
                         ushort offset = 180;
-                        if (Name.Equals((eConnectorName)eConnectorPhysical.AUX0_REAR))
+                        if (Name.Equals(eConnectorPhysical.AUX0_REAR))
                         {
                             offset = 181;
                         }
-                        else if (Name.Equals((eConnectorName)eConnectorPhysical.AUX1))
+                        else if (Name.Equals(eConnectorPhysical.AUX1))
                         {
                             offset = 182;
                         }
-                        else if (Name.Equals((eConnectorName)eConnectorPhysical.AUX2))
+                        else if (Name.Equals(eConnectorPhysical.AUX2))
                         {
                             offset = 183;
                         }
-                        else if (Name.Equals((eConnectorName)eConnectorPhysical.AUX3))
+                        else if (Name.Equals(eConnectorPhysical.AUX3))
                         {
                             offset = 184;
                         }
-                        else if (Name.Equals((eConnectorName)eConnectorPhysical.AUX4))
+                        else if (Name.Equals(eConnectorPhysical.AUX4))
                         {
                             offset = 185;
                         }
-                        else if (Name.Equals((eConnectorName)eConnectorPhysical.AUX5))
+                        else if (Name.Equals(eConnectorPhysical.AUX5))
                         {
                             offset = 186;
                         }
-                        else if (Name.Equals((eConnectorName)eConnectorPhysical.AUX6))
+                        else if (Name.Equals(eConnectorPhysical.AUX6))
                         {
                             offset = 187;
                         }
-                        else if (Name.Equals((eConnectorName)eConnectorPhysical.AUX7))
+                        else if (Name.Equals(eConnectorPhysical.AUX7))
                         {
                             offset = 188;
                         }
-                        else if (Name.Equals((eConnectorName)eConnectorPhysical.AUX8))
+                        else if (Name.Equals(eConnectorPhysical.AUX8))
                         {
                             offset = 189;
                         }
-                        else if (Name.Equals((eConnectorName)eConnectorPhysical.AUX9))
+                        else if (Name.Equals(eConnectorPhysical.AUX9))
                         {
                             offset = 190;
                         }

@@ -228,7 +228,7 @@ namespace PriteDor.Models.Implementions
             /// Only the physical IN1 connector has an input use. Every other connector reads as
             /// Disabled, and its setter changes nothing but still notifies.
             /// </summary>
-            public override bool HasConnectorInputUsing => Name.Equals((eConnectorName)eConnectorPhysical.IN1);
+            public override bool HasConnectorInputUsing => Name.Equals(eConnectorPhysical.IN1);
 
             public override eConnectorInputUsing ConnectorInputUsing
             {
@@ -296,7 +296,7 @@ namespace PriteDor.Models.Implementions
             /// </summary>
             public override ConfigurationVariable[] ConnectorInputUsingCv => new ConfigurationVariable[] { new ConfigurationVariable(((DrateViaDecoderXP5_1)Decoder).IsSoundSettingUseWheelSensorConfigurationVariable, true), new ConfigurationVariable(EffectAConfigurationVariable, true), new ConfigurationVariable(FlagsAConfigurationVariable, true) };
 
-            public override bool HasConnectorInputPullUpPullDown => Name.Equals((eConnectorName)eConnectorPhysical.IN1);
+            public override bool HasConnectorInputPullUpPullDown => Name.Equals(eConnectorPhysical.IN1);
             public override eConnectorInputPullUpPullDown ConnectorInputPullUpPullDown
             {
                 get
@@ -345,7 +345,7 @@ namespace PriteDor.Models.Implementions
             /// <summary>
             /// As with input use, only IN1 has a trigger.
             /// </summary>
-            public override bool HasConnectorInputTrigger => Name.Equals((eConnectorName)eConnectorPhysical.IN1);
+            public override bool HasConnectorInputTrigger => Name.Equals(eConnectorPhysical.IN1);
         }
     }
 }

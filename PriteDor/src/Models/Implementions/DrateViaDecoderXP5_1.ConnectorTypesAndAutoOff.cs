@@ -92,7 +92,7 @@ namespace PriteDor.Models.Implementions
             /// Coupling is limited to the two connectors whose bits exist in the coupling CV (see
             /// IsConnectorTypeCoupling).
             /// </summary>
-            public override bool HasConnectorTypeCoupling => this.Name.Equals((eConnectorName)eConnectorPhysical.AUX4) || this.Name.Equals((eConnectorName)eConnectorPhysical.AUX5);
+            public override bool HasConnectorTypeCoupling => this.Name.Equals(eConnectorPhysical.AUX4) || this.Name.Equals(eConnectorPhysical.AUX5);
 
             public override bool HasConnectorTypeLight => true;
 
@@ -110,9 +110,9 @@ namespace PriteDor.Models.Implementions
             /// The servo capability is reported for these four connectors. Selecting servo here
             /// still doesn't write any CV (see IsConnectorTypeServo).
             /// </summary>
-            public override bool HasConnectorTypeServo => this.Name.Equals((eConnectorName)eConnectorPhysical.AUX8) || this.Name.Equals((eConnectorName)eConnectorPhysical.AUX9) || this.Name.Equals((eConnectorName)eConnectorPhysical.ExtendedIO1) || this.Name.Equals((eConnectorName)eConnectorPhysical.ExtendedIO2);
+            public override bool HasConnectorTypeServo => this.Name.Equals(eConnectorPhysical.AUX8) || this.Name.Equals(eConnectorPhysical.AUX9) || this.Name.Equals(eConnectorPhysical.ExtendedIO1) || this.Name.Equals(eConnectorPhysical.ExtendedIO2);
 
-            public override bool HasConnectorTypeSteam => this.Name.Equals((eConnectorName)eConnectorPhysical.AUX1) || this.Name.Equals((eConnectorName)eConnectorPhysical.AUX2) || this.Name.Equals((eConnectorName)eConnectorPhysical.AUX3) || this.Name.Equals((eConnectorName)eConnectorPhysical.AUX4) || this.Name.Equals((eConnectorName)eConnectorPhysical.AUX5) || this.Name.Equals((eConnectorName)eConnectorPhysical.AUX6) || this.Name.Equals((eConnectorName)eConnectorPhysical.AUX7);
+            public override bool HasConnectorTypeSteam => this.Name.Equals(eConnectorPhysical.AUX1) || this.Name.Equals(eConnectorPhysical.AUX2) || this.Name.Equals(eConnectorPhysical.AUX3) || this.Name.Equals(eConnectorPhysical.AUX4) || this.Name.Equals(eConnectorPhysical.AUX5) || this.Name.Equals(eConnectorPhysical.AUX6) || this.Name.Equals(eConnectorPhysical.AUX7);
 
             public override bool HasConnectorTypeSusi => false;
 
@@ -121,14 +121,14 @@ namespace PriteDor.Models.Implementions
                 // Only AUX4 and AUX5 report coupling: AUX4 reads bit 4 (0x04) of the shared
                 // coupling CV and AUX5 reads bit 8 (0x08). Every other connector returns false
                 // here even when those bits are set.
-                get => this.Name.Equals((eConnectorName)eConnectorPhysical.AUX4) ? ((this.CouplingConfigurationVariable.Value ?? this.CouplingConfigurationVariable.DefaultValue) & 4) > 0 : this.Name.Equals((eConnectorName)eConnectorPhysical.AUX5) && ((this.CouplingConfigurationVariable.Value ?? this.CouplingConfigurationVariable.DefaultValue) & 8) > 0;
+                get => this.Name.Equals(eConnectorPhysical.AUX4) ? ((this.CouplingConfigurationVariable.Value ?? this.CouplingConfigurationVariable.DefaultValue) & 4) > 0 : this.Name.Equals(eConnectorPhysical.AUX5) && ((this.CouplingConfigurationVariable.Value ?? this.CouplingConfigurationVariable.DefaultValue) & 8) > 0;
                 set
                 {
                     // Passing false never clears the coupling bit. Coupling ends only when another
                     // type's setter calls SetConnectorTypeCouplingOff.
                     if (value)
                     {
-                        if (this.Name.Equals((eConnectorName)eConnectorPhysical.AUX4))
+                        if (this.Name.Equals(eConnectorPhysical.AUX4))
                         {
                             // Both effect CVs are cleared first. Otherwise an old off (255), motor
                             // (80), steam (40-42) or servo (50-55) value in effect A would still
@@ -140,7 +140,7 @@ namespace PriteDor.Models.Implementions
                             // left as it is; for example, 8 | 4 gives 12, and both stay couplings.
                             CouplingConfigurationVariable.Value = (byte)((this.CouplingConfigurationVariable.Value ?? this.CouplingConfigurationVariable.DefaultValue) | 4);
                         }
-                        else if (this.Name.Equals((eConnectorName)eConnectorPhysical.AUX5))
+                        else if (this.Name.Equals(eConnectorPhysical.AUX5))
                         {
                             EffectAConfigurationVariable.Value = 0;
                             EffectBConfigurationVariable.Value = 0;
@@ -166,12 +166,12 @@ namespace PriteDor.Models.Implementions
             /// </summary>
             private void SetConnectorTypeCouplingOff()
             {
-                if (this.Name.Equals((eConnectorName)eConnectorPhysical.AUX4))
+                if (this.Name.Equals(eConnectorPhysical.AUX4))
                 {
                     CouplingConfigurationVariable.Value = (byte)((this.CouplingConfigurationVariable.Value ?? this.CouplingConfigurationVariable.DefaultValue) & 251);
                     return;
                 }
-                if (this.Name.Equals((eConnectorName)eConnectorPhysical.AUX5))
+                if (this.Name.Equals(eConnectorPhysical.AUX5))
                     CouplingConfigurationVariable.Value = (byte)((this.CouplingConfigurationVariable.Value ?? this.CouplingConfigurationVariable.DefaultValue) & 247);
             }
 

@@ -252,7 +252,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
         // over RailCom consumption, and "connector" is the fallback when neither is enabled.
         file.Behavior.Servo1ValueBy = ((IServo1)this).IsServo1ValueByDccAnalogChannelEnabled ? "dcc_analog_channel" : ((IServo1)this).IsServo1ValueByRailComConsumptionEnabled ? "consumption" : "connector";
         file.Behavior.Servo1ValueByDccAnalogChannel = ((IServo1)this).Servo1ValueByDccAnalogChannel;
-        file.Behavior.Servo1ValueByConsumption = (eConnectorName?)((IServo1)this).Servo1ValueByRailComConsumption;
+        file.Behavior.Servo1ValueByConsumption = ((IServo1)this).Servo1ValueByRailComConsumption;
 
         file.Behavior.Servo2PositionA = ((IServo2)this).Servo2PositionA;
         file.Behavior.Servo2PositionB = ((IServo2)this).Servo2PositionB;
@@ -261,7 +261,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
         file.Behavior.Servo2MappedConnector = ((IServo2)this).Servo2MappedToConnector;
         file.Behavior.Servo2ValueBy = ((IServo2)this).IsServo2ValueByDccAnalogChannelEnabled ? "dcc_analog_channel" : ((IServo2)this).IsServo2ValueByRailComConsumptionEnabled ? "consumption" : "connector";
         file.Behavior.Servo2ValueByDccAnalogChannel = ((IServo2)this).Servo2ValueByDccAnalogChannel;
-        file.Behavior.Servo2ValueByConsumption = (eConnectorName?)((IServo2)this).Servo2ValueByRailComConsumption;
+        file.Behavior.Servo2ValueByConsumption = ((IServo2)this).Servo2ValueByRailComConsumption;
 
         // This class implements IServo3 to IServo6, so these type checks succeed here. The checks
         // only matter to code that reuses the block for a type without those servos.
@@ -274,7 +274,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
             file.Behavior.Servo3MappedConnector = servo3.Servo3MappedToConnector;
             file.Behavior.Servo3ValueBy = servo3.IsServo3ValueByDccAnalogChannelEnabled ? "dcc_analog_channel" : servo3.IsServo3ValueByRailComConsumptionEnabled ? "consumption" : "connector";
             file.Behavior.Servo3ValueByDccAnalogChannel = servo3.Servo3ValueByDccAnalogChannel;
-            file.Behavior.Servo3ValueByConsumption = (eConnectorName?)servo3.Servo3ValueByRailComConsumption;
+            file.Behavior.Servo3ValueByConsumption = servo3.Servo3ValueByRailComConsumption;
         }
 
         if (this is IServo4 servo4)
@@ -286,7 +286,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
             file.Behavior.Servo4MappedConnector = servo4.Servo4MappedToConnector;
             file.Behavior.Servo4ValueBy = servo4.IsServo4ValueByDccAnalogChannelEnabled ? "dcc_analog_channel" : servo4.IsServo4ValueByRailComConsumptionEnabled ? "consumption" : "connector";
             file.Behavior.Servo4ValueByDccAnalogChannel = servo4.Servo4ValueByDccAnalogChannel;
-            file.Behavior.Servo4ValueByConsumption = (eConnectorName?)servo4.Servo4ValueByRailComConsumption;
+            file.Behavior.Servo4ValueByConsumption = servo4.Servo4ValueByRailComConsumption;
         }
 
         if (this is IServo5 servo5)
@@ -298,7 +298,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
             file.Behavior.Servo5MappedConnector = servo5.Servo5MappedToConnector;
             file.Behavior.Servo5ValueBy = servo5.IsServo5ValueByDccAnalogChannelEnabled ? "dcc_analog_channel" : servo5.IsServo5ValueByRailComConsumptionEnabled ? "consumption" : "connector";
             file.Behavior.Servo5ValueByDccAnalogChannel = servo5.Servo5ValueByDccAnalogChannel;
-            file.Behavior.Servo5ValueByConsumption = (eConnectorName?)servo5.Servo5ValueByRailComConsumption;
+            file.Behavior.Servo5ValueByConsumption = servo5.Servo5ValueByRailComConsumption;
         }
 
         if (this is IServo6 servo6)
@@ -310,7 +310,7 @@ public partial class DrateViaDecoderXP5_1 : BaseDecoder,
             file.Behavior.Servo6MappedConnector = servo6.Servo6MappedToConnector;
             file.Behavior.Servo6ValueBy = servo6.IsServo6ValueByDccAnalogChannelEnabled ? "dcc_analog_channel" : servo6.IsServo6ValueByRailComConsumptionEnabled ? "consumption" : "connector";
             file.Behavior.Servo6ValueByDccAnalogChannel = servo6.Servo6ValueByDccAnalogChannel;
-            file.Behavior.Servo6ValueByConsumption = (eConnectorName?)servo6.Servo6ValueByRailComConsumption;
+            file.Behavior.Servo6ValueByConsumption = servo6.Servo6ValueByRailComConsumption;
         }
 
         // Each generator's Index is the list count taken before it is added, so indices run 0, 1,

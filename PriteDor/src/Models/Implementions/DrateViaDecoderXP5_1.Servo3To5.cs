@@ -227,29 +227,29 @@ namespace PriteDor.Models.Implementions
                 // The mode is switched to power draw before the channel is written. If the value
                 // is not a known channel, the else branch below handles it.
                 IsServo4ValueByRailComConsumptionEnabled = true;
-                if (((eConnectorLogical)BrilaTor.Enums.eConnectorLogical.Consumption1).Equals(value))
+                if (eConnectorLogical.Consumption1.Equals(value))
                     Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)8;
-                else if (((eConnectorLogical)BrilaTor.Enums.eConnectorLogical.Consumption2).Equals(value))
+                else if (eConnectorLogical.Consumption2.Equals(value))
                     Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)9;
-                else if (((eConnectorLogical)BrilaTor.Enums.eConnectorLogical.Consumption3).Equals(value))
+                else if (eConnectorLogical.Consumption3.Equals(value))
                     Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)10;
-                else if (((eConnectorLogical)BrilaTor.Enums.eConnectorLogical.Consumption4).Equals(value))
+                else if (eConnectorLogical.Consumption4.Equals(value))
                     Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)11;
-                else if (((eConnectorLogical)BrilaTor.Enums.eConnectorLogical.Consumption5).Equals(value))
+                else if (eConnectorLogical.Consumption5.Equals(value))
                     Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)12;
-                else if (((eConnectorLogical)BrilaTor.Enums.eConnectorLogical.Consumption6).Equals(value))
+                else if (eConnectorLogical.Consumption6.Equals(value))
                     Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)13;
-                else if (((eConnectorLogical)BrilaTor.Enums.eConnectorLogical.Consumption7).Equals(value))
+                else if (eConnectorLogical.Consumption7.Equals(value))
                     Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)14;
-                else if (((eConnectorLogical)BrilaTor.Enums.eConnectorLogical.Consumption8).Equals(value))
+                else if (eConnectorLogical.Consumption8.Equals(value))
                     Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)15;
-                else if (((eConnectorLogical)BrilaTor.Enums.eConnectorLogical.Consumption9).Equals(value))
+                else if (eConnectorLogical.Consumption9.Equals(value))
                     Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)16;
-                else if (((eConnectorLogical)BrilaTor.Enums.eConnectorLogical.Consumption10).Equals(value))
+                else if (eConnectorLogical.Consumption10.Equals(value))
                     Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)17;
-                else if (((eConnectorLogical)BrilaTor.Enums.eConnectorLogical.Consumption11).Equals(value))
+                else if (eConnectorLogical.Consumption11.Equals(value))
                     Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)18;
-                else if (((eConnectorLogical)BrilaTor.Enums.eConnectorLogical.Consumption12).Equals(value))
+                else if (eConnectorLogical.Consumption12.Equals(value))
                     Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)19;
                 else
                 {

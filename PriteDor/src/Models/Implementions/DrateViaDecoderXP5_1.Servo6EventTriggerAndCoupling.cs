@@ -54,21 +54,21 @@ namespace PriteDor.Models.Implementions
             {
                 IsServo6ValueByRailComConsumptionEnabled = true;
 
-                // Each comparison casts both sides to eConnectorName, so a logical consumption
+                // Each comparison uses eConnectorName equality, so a logical consumption
                 // value is matched by connector-name equality rather than by enum ordinal.
                 if (value is null) { IsServo6ValueByRailComConsumptionEnabled = false; Servo6ValueByRailComConsumptionConfigurationVariable.Value = 0; }
-                else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption1)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 8;
-                else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption2)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 9;
-                else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption3)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 10;
-                else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption4)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 11;
-                else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption5)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 12;
-                else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption6)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 13;
-                else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption7)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 14;
-                else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption8)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 15;
-                else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption9)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 16;
-                else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption10)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 17;
-                else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption11)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 18;
-                else if (((eConnectorName)value).Equals((eConnectorName)eConnectorLogical.Consumption12)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 19;
+                else if (value.Equals(eConnectorLogical.Consumption1)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 8;
+                else if (value.Equals(eConnectorLogical.Consumption2)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 9;
+                else if (value.Equals(eConnectorLogical.Consumption3)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 10;
+                else if (value.Equals(eConnectorLogical.Consumption4)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 11;
+                else if (value.Equals(eConnectorLogical.Consumption5)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 12;
+                else if (value.Equals(eConnectorLogical.Consumption6)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 13;
+                else if (value.Equals(eConnectorLogical.Consumption7)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 14;
+                else if (value.Equals(eConnectorLogical.Consumption8)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 15;
+                else if (value.Equals(eConnectorLogical.Consumption9)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 16;
+                else if (value.Equals(eConnectorLogical.Consumption10)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 17;
+                else if (value.Equals(eConnectorLogical.Consumption11)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 18;
+                else if (value.Equals(eConnectorLogical.Consumption12)) Servo6ValueByRailComConsumptionConfigurationVariable.Value = 19;
                 else
                 {
                     // Clearing the flag only raises notifications: the setter writes the settings

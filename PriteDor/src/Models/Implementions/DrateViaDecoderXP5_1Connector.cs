@@ -139,7 +139,7 @@ public partial class DrateViaDecoderXP5_1
         /// A timeout applies only to physical input IN1 when it is used as a control signal.
         /// </summary>
         public override bool HasConnectorInputTriggerTimeout =>
-            Name.Equals((eConnectorName) eConnectorPhysical.IN1) && ConnectorInputUsing == eConnectorInputUsing.ControlSignal;
+            Name.Equals(eConnectorPhysical.IN1) && ConnectorInputUsing == eConnectorInputUsing.ControlSignal;
 
         public override int ConnectorInputTriggerTimeout
         {
