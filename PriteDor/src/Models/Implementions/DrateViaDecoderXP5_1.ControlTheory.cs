@@ -43,7 +43,7 @@ namespace PriteDor.Models.Implementions
 		/// the configuration variable type.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable IsControlTheoryIsMinMaxAdaptivEnabledConfigurationVariable
-		{ get { if (isControlTheoryIsMinMaxAdaptivEnabledConfigurationVariable == null) { isControlTheoryIsMinMaxAdaptivEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 62, eConfigurationVariableType.Bit3, "Reglerkonfiguration", "Min/Max Adaptiv"); }; return isControlTheoryIsMinMaxAdaptivEnabledConfigurationVariable; } }
+		{ get { if (isControlTheoryIsMinMaxAdaptivEnabledConfigurationVariable == null) { isControlTheoryIsMinMaxAdaptivEnabledConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 62, eConfigurationVariableType.Bit3, "Reglerkonfiguration", "Min/Max Adaptiv"); }; return isControlTheoryIsMinMaxAdaptivEnabledConfigurationVariable; } }
 
 		public bool IsControlTheoryIsMinMaxAdaptivEnabled
 		{
@@ -73,7 +73,7 @@ namespace PriteDor.Models.Implementions
 		/// the same instance and values written to it persist.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryMeasurementOffsetMotorBEMFConfigurationVariable
-		{ get { if (controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable == null) { controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 240, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Messung BEMF Motor Offset", 12); }; return controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable; } }
+		{ get { if (controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable == null) { controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 240, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Messung BEMF Motor Offset", 12); }; return controlTheoryMeasurementOffsetMotorBEMFConfigurationVariable; } }
 
 		public byte ControlTheoryMeasurementOffsetMotorBEMF
 		{
@@ -101,7 +101,7 @@ namespace PriteDor.Models.Implementions
 		/// reports whatever GetConfigurationVariable uses as its default.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryMinimumPwmPacketLengthConfigurationVariable
-		{ get { if (controlTheoryMinimumPwmPacketLengthConfigurationVariable == null) { controlTheoryMinimumPwmPacketLengthConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 243, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Minimale Steuerpaketbreite, Offset, Regler, Ansteuerung"); }; return controlTheoryMinimumPwmPacketLengthConfigurationVariable; } }
+		{ get { if (controlTheoryMinimumPwmPacketLengthConfigurationVariable == null) { controlTheoryMinimumPwmPacketLengthConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 243, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Minimale Steuerpaketbreite, Offset, Regler, Ansteuerung"); }; return controlTheoryMinimumPwmPacketLengthConfigurationVariable; } }
 
 		public byte ControlTheoryMinimumPwmPacketLength
 		{
@@ -128,7 +128,7 @@ namespace PriteDor.Models.Implementions
 		/// is the minimum packet length, and 244 and 245 are the falling limits.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryProportionalRisingLimitDigitalConfigurationVariable
-		{ get { if (controlTheoryProportionalRisingLimitDigitalConfigurationVariable == null) { controlTheoryProportionalRisingLimitDigitalConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 241, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Proportional steigend Limit digital / DC", 128); }; return controlTheoryProportionalRisingLimitDigitalConfigurationVariable; } }
+		{ get { if (controlTheoryProportionalRisingLimitDigitalConfigurationVariable == null) { controlTheoryProportionalRisingLimitDigitalConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 241, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Proportional steigend Limit digital / DC", 128); }; return controlTheoryProportionalRisingLimitDigitalConfigurationVariable; } }
 
 		public byte ControlTheoryProportionalRisingLimitDigital
 		{
@@ -154,7 +154,7 @@ namespace PriteDor.Models.Implementions
 		/// The analog rising limit defaults to 64, while the other three limits default to 128.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryProportionalRisingLimitAnalogConfigurationVariable
-		{ get { if (controlTheoryProportionalRisingLimitAnalogConfigurationVariable == null) { controlTheoryProportionalRisingLimitAnalogConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 242, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Proportional steigend Limit AC analog", 64); }; return controlTheoryProportionalRisingLimitAnalogConfigurationVariable; } }
+		{ get { if (controlTheoryProportionalRisingLimitAnalogConfigurationVariable == null) { controlTheoryProportionalRisingLimitAnalogConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 242, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Proportional steigend Limit AC analog", 64); }; return controlTheoryProportionalRisingLimitAnalogConfigurationVariable; } }
 
 		public byte ControlTheoryProportionalRisingLimitAnalog
 		{
@@ -181,7 +181,7 @@ namespace PriteDor.Models.Implementions
 		/// digital limit.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryProportionalFallingLimitDigitalConfigurationVariable
-		{ get { if (controlTheoryProportionalFallingLimitDigitalConfigurationVariable == null) { controlTheoryProportionalFallingLimitDigitalConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 244, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Proportional steigend Limit digital / DC", 128); }; return controlTheoryProportionalFallingLimitDigitalConfigurationVariable; } }
+		{ get { if (controlTheoryProportionalFallingLimitDigitalConfigurationVariable == null) { controlTheoryProportionalFallingLimitDigitalConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 244, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Proportional steigend Limit digital / DC", 128); }; return controlTheoryProportionalFallingLimitDigitalConfigurationVariable; } }
 
 		public byte ControlTheoryProportionalFallingLimitDigital
 		{
@@ -208,7 +208,7 @@ namespace PriteDor.Models.Implementions
 		/// limit.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryProportionalFallingLimitAnalogConfigurationVariable
-		{ get { if (controlTheoryProportionalFallingLimitAnalogConfigurationVariable == null) { controlTheoryProportionalFallingLimitAnalogConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 245, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Proportional steigend Limit AC analog", 128); }; return controlTheoryProportionalFallingLimitAnalogConfigurationVariable; } }
+		{ get { if (controlTheoryProportionalFallingLimitAnalogConfigurationVariable == null) { controlTheoryProportionalFallingLimitAnalogConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 245, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Proportional steigend Limit AC analog", 128); }; return controlTheoryProportionalFallingLimitAnalogConfigurationVariable; } }
 
 		public byte ControlTheoryProportionalFallingLimitAnalog
 		{
@@ -238,7 +238,7 @@ namespace PriteDor.Models.Implementions
 		public bool HasControlTheoryOffsetFastPushDown => Decoder.Car.CommandStation is VirtualCommandStation || FirmwareVersionXP5_1 > new Version(1, 1, 11);
 
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryOffsetFastPushDownConfigurationVariable
-		{ get { if (controlTheoryOffsetFastPushDownConfigurationVariable == null) { controlTheoryOffsetFastPushDownConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 246, eConfigurationVariableType.Byte8, "Differenz Schnelles Absenken des Steuerstroms", "Regelfaktor Digital / DC", 0); }; return controlTheoryOffsetFastPushDownConfigurationVariable; } }
+		{ get { if (controlTheoryOffsetFastPushDownConfigurationVariable == null) { controlTheoryOffsetFastPushDownConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 246, eConfigurationVariableType.Byte8, "Differenz Schnelles Absenken des Steuerstroms", "Regelfaktor Digital / DC", 0); }; return controlTheoryOffsetFastPushDownConfigurationVariable; } }
 
 		public byte ControlTheoryOffsetFastPushDown
 		{
@@ -250,7 +250,7 @@ namespace PriteDor.Models.Implementions
 			set
 			{
 				if (value > 0 && value < 10)
-					value = (byte)10;
+					value = 10;
 
 				ControlTheoryOffsetFastPushDownConfigurationVariable.Value = value;
 				this.OnPropertyChanged("ControlTheoryOffsetFastPushDown");
@@ -270,7 +270,7 @@ namespace PriteDor.Models.Implementions
 		public bool HasControlTheoryDampingWhenSlipping => Decoder.Car.CommandStation is VirtualCommandStation || FirmwareVersionXP5_1 > new Version(1, 1, 11);
 
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryDampingWhenSlippingConfigurationVariable
-		{ get { if (controlTheoryDampingWhenSlippingConfigurationVariable == null) { controlTheoryDampingWhenSlippingConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 247, eConfigurationVariableType.Byte8, "Dämpfen von Aufschwingen bei Schleudern", "Regelfaktor Digital / DC", 0); }; return controlTheoryDampingWhenSlippingConfigurationVariable; } }
+		{ get { if (controlTheoryDampingWhenSlippingConfigurationVariable == null) { controlTheoryDampingWhenSlippingConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 247, eConfigurationVariableType.Byte8, "Dämpfen von Aufschwingen bei Schleudern", "Regelfaktor Digital / DC", 0); }; return controlTheoryDampingWhenSlippingConfigurationVariable; } }
 
 		public byte ControlTheoryDampingWhenSlipping
 		{
@@ -281,7 +281,7 @@ namespace PriteDor.Models.Implementions
 			set
 			{
 				if (value > 0 && value < 10)
-					value = (byte)10;
+					value = 10;
 
 				ControlTheoryDampingWhenSlippingConfigurationVariable.Value = value;
 				this.OnPropertyChanged("ControlTheoryDampingWhenSlipping");
@@ -299,7 +299,7 @@ namespace PriteDor.Models.Implementions
 		}
 
 		public BrilaTor.Models.Decoders.ConfigurationVariable IsControlTheoryIncreaseMinimumControlVoltageConfigurationVariable
-		{ get { if (isControlTheoryIncreaseMinimumControlVoltageConfigurationVariable == null) { isControlTheoryIncreaseMinimumControlVoltageConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 62, eConfigurationVariableType.Bit4, "Reglerkonfiguration", "Erhöhte Minimale Steuerspannung"); }; return isControlTheoryIncreaseMinimumControlVoltageConfigurationVariable; } }
+		{ get { if (isControlTheoryIncreaseMinimumControlVoltageConfigurationVariable == null) { isControlTheoryIncreaseMinimumControlVoltageConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 62, eConfigurationVariableType.Bit4, "Reglerkonfiguration", "Erhöhte Minimale Steuerspannung"); }; return isControlTheoryIncreaseMinimumControlVoltageConfigurationVariable; } }
 
 		public bool HasControlTheoryIncreaseMinimumControlVoltage => Decoder.Car.CommandStation is VirtualCommandStation || FirmwareVersionXP5_1 > new Version(1, 4, 6, 0);
 
@@ -324,7 +324,7 @@ namespace PriteDor.Models.Implementions
 		}
 
 		public BrilaTor.Models.Decoders.ConfigurationVariable IsControlTheorySlowerAutomaticAdaptationOfParameterPConfigurationVariable
-		{ get { if (isControlTheorySlowerAutomaticAdaptationOfParameterPConfigurationVariable == null) { isControlTheorySlowerAutomaticAdaptationOfParameterPConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 62, eConfigurationVariableType.Bit5, "Reglerkonfiguration", "Trägere Anpassung von Parameter P"); }; return isControlTheorySlowerAutomaticAdaptationOfParameterPConfigurationVariable; } }
+		{ get { if (isControlTheorySlowerAutomaticAdaptationOfParameterPConfigurationVariable == null) { isControlTheorySlowerAutomaticAdaptationOfParameterPConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 62, eConfigurationVariableType.Bit5, "Reglerkonfiguration", "Trägere Anpassung von Parameter P"); }; return isControlTheorySlowerAutomaticAdaptationOfParameterPConfigurationVariable; } }
 
 		public bool HasControlTheorySlowerAutomaticAdaptationOfParameterP => Decoder.Car.CommandStation is VirtualCommandStation || FirmwareVersionXP5_1 > new Version(1, 4, 6, 0);
 
@@ -349,7 +349,7 @@ namespace PriteDor.Models.Implementions
 		}
 
 		public BrilaTor.Models.Decoders.ConfigurationVariable IsControlTheoryDisableMotorConfigurationVariable
-		{ get { if (isControlTheoryDisableMotorConfigurationVariable == null) { isControlTheoryDisableMotorConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 62, eConfigurationVariableType.Bit7, "Reglerkonfiguration", "Motor aus"); }; return isControlTheoryDisableMotorConfigurationVariable; } }
+		{ get { if (isControlTheoryDisableMotorConfigurationVariable == null) { isControlTheoryDisableMotorConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 62, eConfigurationVariableType.Bit7, "Reglerkonfiguration", "Motor aus"); }; return isControlTheoryDisableMotorConfigurationVariable; } }
 
 		public bool HasControlTheoryDisableMotor => Decoder.Car.CommandStation is VirtualCommandStation || FirmwareVersionXP5_1 > new Version(1, 6, 6, 0);
 
@@ -380,7 +380,7 @@ namespace PriteDor.Models.Implementions
 		public virtual bool HasControlTheoryFlatteningCharacteristicCurveNearTargetSpeed => FirmwareVersionXP5_1 > new Version(1, 4, 0, 0);
 
 		public BrilaTor.Models.Decoders.ConfigurationVariable ControlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable
-		{ get { if (controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable == null) { controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable = DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, 248, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Abflachen Kennlinie Nähe Sollgeschwindigkeit"); }; return controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable; } }
+		{ get { if (controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable == null) { controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable = DecoderInternal.GetConfigurationVariable(0, 0, 248, eConfigurationVariableType.Byte8, "Reglerkonfiguration", "Abflachen Kennlinie Nähe Sollgeschwindigkeit"); }; return controlTheoryFlatteningCharacteristicCurveNearTargetSpeedConfigurationVariable; } }
 
 		/// <summary>
 		/// Upper bound offered for the flattening setting. The setter does not enforce it, so any
@@ -415,7 +415,7 @@ namespace PriteDor.Models.Implementions
 		/// default of 64.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable SpeedRateSmoothAccelerationConfigurationVariable
-		{ get { if (speedRateSmoothAccelerationConfigurationVariable == null) { speedRateSmoothAccelerationConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, 53, eConfigurationVariableType.Byte8, "StartStoppSmallestAcceleration", "", 64); }; return speedRateSmoothAccelerationConfigurationVariable; } }
+		{ get { if (speedRateSmoothAccelerationConfigurationVariable == null) { speedRateSmoothAccelerationConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 53, eConfigurationVariableType.Byte8, "StartStoppSmallestAcceleration", "", 64); }; return speedRateSmoothAccelerationConfigurationVariable; } }
 
 		/// <summary>
 		/// This overrides the base member so the value is backed by slot 53 of this decoder.
@@ -456,6 +456,6 @@ namespace PriteDor.Models.Implementions
 		/// expected to change only bit 3.
 		/// </summary>
 		public BrilaTor.Models.Decoders.ConfigurationVariable IsRailcomEnabledConfigurationVariable
-		{ get { if (isRailcomEnabledConfigurationVariable == null) { isRailcomEnabledConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, 29, eConfigurationVariableType.Bit3, "Use Railcom", "", 0); }; return isRailcomEnabledConfigurationVariable; } }
+		{ get { if (isRailcomEnabledConfigurationVariable == null) { isRailcomEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 29, eConfigurationVariableType.Bit3, "Use Railcom", "", 0); }; return isRailcomEnabledConfigurationVariable; } }
 	}
 }

@@ -69,55 +69,55 @@ namespace PriteDor.Models.Implementions
                 {
                     IsServo1ValueByRailComConsumptionEnabled = false;
                     // Value not used
-                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0;
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = 0x0;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption1))
                 {
-                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x08;
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = 0x08;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption2))
                 {
-                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x09;
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = 0x09;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption3))
                 {
-                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0A;
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = 0x0A;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption4))
                 {
-                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0B;
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = 0x0B;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption5))
                 {
-                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0C;
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = 0x0C;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption6))
                 {
-                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0D;
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = 0x0D;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption7))
                 {
-                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0E;
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = 0x0E;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption8))
                 {
-                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0F;
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = 0x0F;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption9))
                 {
-                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x10;
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = 0x10;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption10))
                 {
-                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x11;
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = 0x11;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption11))
                 {
-                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x12;
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = 0x12;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption12))
                 {
-                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x13;
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = 0x13;
                 }
                 else
                 {
@@ -126,7 +126,7 @@ namespace PriteDor.Models.Implementions
                     // null.
                     IsServo1ValueByRailComConsumptionEnabled = false;
                     // Value not used
-                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0;
+                    Servo1ValueByRailComConsumptionConfigurationVariable.Value = 0x0;
                 }
 
 
@@ -423,7 +423,7 @@ namespace PriteDor.Models.Implementions
                             // Assigning servo 1 to a connector means writing effect 50 into that
                             // connector's effect A CV. This CV is then recorded as the CV list for
                             // the mapping.
-                            decoderConnector.EffectAConfigurationVariable.Value = (byte)50;
+                            decoderConnector.EffectAConfigurationVariable.Value = 50;
                             Servo1MappedToConnectorCv = new ConfigurationVariable[] { new ConfigurationVariable(decoderConnector.EffectAConfigurationVariable, true) };
                         }
                         else if (connector is DrateViaDecoderXP5_1Connector otherConnector
@@ -677,55 +677,55 @@ namespace PriteDor.Models.Implementions
                 {
                     IsServo2ValueByRailComConsumptionEnabled = false;
                     // Value not used
-                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0;
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = 0x0;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption1))
                 {
-                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x08;
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = 0x08;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption2))
                 {
-                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x09;
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = 0x09;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption3))
                 {
-                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0A;
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = 0x0A;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption4))
                 {
-                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0B;
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = 0x0B;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption5))
                 {
-                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0C;
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = 0x0C;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption6))
                 {
-                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0D;
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = 0x0D;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption7))
                 {
-                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0E;
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = 0x0E;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption8))
                 {
-                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0F;
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = 0x0F;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption9))
                 {
-                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x10;
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = 0x10;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption10))
                 {
-                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x11;
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = 0x11;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption11))
                 {
-                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x12;
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = 0x12;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption12))
                 {
-                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x13;
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = 0x13;
                 }
                 else
                 {
@@ -734,7 +734,7 @@ namespace PriteDor.Models.Implementions
                     IsServo2ValueByRailComConsumptionEnabled = false;
 
                     // Value not used
-                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = (byte)0x0;
+                    Servo2ValueByRailComConsumptionConfigurationVariable.Value = 0x0;
                 }
 
 

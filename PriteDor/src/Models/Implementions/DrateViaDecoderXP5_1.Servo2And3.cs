@@ -126,7 +126,7 @@ namespace PriteDor.Models.Implementions
                 // The direction CV is the fixed number 211, not an offset from servo2CvBase.
                 // Moving the base does not move this CV.
                 return isServo2PositionsSwappedConfigurationVariable ?? (isServo2PositionsSwappedConfigurationVariable
-                    = Decoder.GetConfigurationVariable(0, 0, (ushort)211, eConfigurationVariableType.Bool, "Servo2 Konfiguration", "Servorichtung ", 0));
+                    = Decoder.GetConfigurationVariable(0, 0, 211, eConfigurationVariableType.Bool, "Servo2 Konfiguration", "Servorichtung ", 0));
             }
         }
 
@@ -157,7 +157,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // Effect code 51 in a connector's effect A CV marks that connector as driving
                     // servo 2. The first matching connector in GetConnectors order is returned.
-                    if (connector is DrateViaDecoderXP5_1Connector decoderConnector && decoderConnector.EffectAConfigurationVariable.Value == (byte)51)
+                    if (connector is DrateViaDecoderXP5_1Connector decoderConnector && decoderConnector.EffectAConfigurationVariable.Value == 51)
                     {
                         Servo2MappedToConnectorCv = new[] { new ConfigurationVariable(decoderConnector.EffectAConfigurationVariable, true) };
                         return decoderConnector.Name;
@@ -182,7 +182,7 @@ namespace PriteDor.Models.Implementions
                             decoderConnector.EffectAConfigurationVariable.Value = 51;
                             Servo2MappedToConnectorCv = new[] { new ConfigurationVariable(decoderConnector.EffectAConfigurationVariable, true) };
                         }
-                        else if (connectors[i] is DrateViaDecoderXP5_1Connector otherConnector && otherConnector.EffectAConfigurationVariable.Value == (byte)51)
+                        else if (connectors[i] is DrateViaDecoderXP5_1Connector otherConnector && otherConnector.EffectAConfigurationVariable.Value == 51)
                         {
                             otherConnector.EffectAConfigurationVariable.Value = otherConnector.EffectAConfigurationVariable.DefaultValue;
                         }
@@ -351,62 +351,62 @@ namespace PriteDor.Models.Implementions
                 if (value is null)
                 {
                     IsServo3ValueByRailComConsumptionEnabled = false;
-                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)0;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = 0;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption1))
                 {
-                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)8;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = 8;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption2))
                 {
-                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)9;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = 9;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption3))
                 {
-                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)10;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = 10;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption4))
                 {
-                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)11;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = 11;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption5))
                 {
-                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)12;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = 12;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption6))
                 {
-                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)13;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = 13;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption7))
                 {
-                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)14;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = 14;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption8))
                 {
-                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)15;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = 15;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption9))
                 {
-                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)16;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = 16;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption10))
                 {
-                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)17;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = 17;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption11))
                 {
-                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)18;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = 18;
                 }
                 else if (value.Equals(eConnectorLogical.Consumption12))
                 {
-                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)19;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = 19;
                 }
                 else
                 {
                     // Any value outside the twelve consumptions stores 0, which the getter reads
                     // back as null. Passing false does not rewrite the mode bits.
                     IsServo3ValueByRailComConsumptionEnabled = false;
-                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = (byte)0;
+                    Servo3ValueByRailComConsumptionConfigurationVariable.Value = 0;
                 }
                 OnPropertyChanged(nameof(Servo3ValueByRailComConsumption));
             }
@@ -508,7 +508,7 @@ namespace PriteDor.Models.Implementions
                 // The servo 3 direction is the fixed CV 217, independent of servo3CvBase. As with
                 // servo 2, only a stored 1 reads as swapped.
                 return isServo3PositionsSwappedConfigurationVariable ?? (isServo3PositionsSwappedConfigurationVariable
-                    = Decoder.GetConfigurationVariable(0, 0, (ushort)217, eConfigurationVariableType.Bool, "Servo3 Konfiguration", "Servorichtung ", 0));
+                    = Decoder.GetConfigurationVariable(0, 0, 217, eConfigurationVariableType.Bool, "Servo3 Konfiguration", "Servorichtung ", 0));
             }
         }
 

@@ -52,11 +52,11 @@ namespace PriteDor.Models.Implementions
                                 // Writing 51 into the chosen connector's effect-A variable is what
                                 // ties the servo to it. This is the same value the getter looks
                                 // for.
-                                decoderConnector.EffectAConfigurationVariable.Value = (byte)51;
+                                decoderConnector.EffectAConfigurationVariable.Value = 51;
                                 Servo3MappedToConnectorCv = new ConfigurationVariable[1] { new ConfigurationVariable(decoderConnector.EffectAConfigurationVariable, true) };
                             }
                             else if (decoderConnector.EffectAConfigurationVariable.Value == 51)
-                                decoderConnector.EffectAConfigurationVariable.Value = (byte)0;
+                                decoderConnector.EffectAConfigurationVariable.Value = 0;
                         }
                     }
                 }
@@ -228,36 +228,36 @@ namespace PriteDor.Models.Implementions
                 // is not a known channel, the else branch below handles it.
                 IsServo4ValueByRailComConsumptionEnabled = true;
                 if (eConnectorLogical.Consumption1.Equals(value))
-                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)8;
+                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = 8;
                 else if (eConnectorLogical.Consumption2.Equals(value))
-                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)9;
+                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = 9;
                 else if (eConnectorLogical.Consumption3.Equals(value))
-                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)10;
+                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = 10;
                 else if (eConnectorLogical.Consumption4.Equals(value))
-                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)11;
+                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = 11;
                 else if (eConnectorLogical.Consumption5.Equals(value))
-                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)12;
+                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = 12;
                 else if (eConnectorLogical.Consumption6.Equals(value))
-                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)13;
+                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = 13;
                 else if (eConnectorLogical.Consumption7.Equals(value))
-                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)14;
+                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = 14;
                 else if (eConnectorLogical.Consumption8.Equals(value))
-                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)15;
+                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = 15;
                 else if (eConnectorLogical.Consumption9.Equals(value))
-                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)16;
+                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = 16;
                 else if (eConnectorLogical.Consumption10.Equals(value))
-                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)17;
+                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = 17;
                 else if (eConnectorLogical.Consumption11.Equals(value))
-                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)18;
+                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = 18;
                 else if (eConnectorLogical.Consumption12.Equals(value))
-                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)19;
+                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = 19;
                 else
                 {
                     // An unknown or null value stores 0, which the getter reads back as null.
                     // Setting the enable flag to false leaves the mode bits untouched, so the
                     // settings variable can still say power-draw mode.
                     IsServo4ValueByRailComConsumptionEnabled = false;
-                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = (byte)0;
+                    Servo4ValueByRailComConsumptionConfigurationVariable.Value = 0;
                 }
                 OnPropertyChanged("Servo4ValueByRailComConsumption");
             }
@@ -374,7 +374,7 @@ namespace PriteDor.Models.Implementions
                     isServo4PositionsSwappedConfigurationVariable = Decoder.GetConfigurationVariable(
                         0,
                         0,
-                        (ushort)0xdf,
+                        0xdf,
                         BrilaTor.Enums.eConfigurationVariableType.BinaryArray,
                         "Servo4 Konfiguration",
                         "Servorichtung ",
@@ -428,11 +428,11 @@ namespace PriteDor.Models.Implementions
                             if (decoderConnector.Name == value)
                             {
                                 // This writes 51 into the selected connector's effect-A variable.
-                                decoderConnector.EffectAConfigurationVariable.Value = (byte)51;
+                                decoderConnector.EffectAConfigurationVariable.Value = 51;
                                 Servo4MappedToConnectorCv = new ConfigurationVariable[1] { new ConfigurationVariable(decoderConnector.EffectAConfigurationVariable, true) };
                             }
                             else if (decoderConnector.EffectAConfigurationVariable.Value == 51)
-                                decoderConnector.EffectAConfigurationVariable.Value = (byte)0;
+                                decoderConnector.EffectAConfigurationVariable.Value = 0;
                         }
                     }
                 }

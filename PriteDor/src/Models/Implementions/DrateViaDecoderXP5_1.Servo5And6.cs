@@ -27,7 +27,7 @@ namespace PriteDor.Models.Implementions
                 // The two low bits of the settings CV select the servo value source: 00 is
                 // connector state, bit 0 set is RailCom consumption, bit 1 set is DCC analog
                 // channel. This getter tests bit 0 only.
-                return (((byte)(Servo5SettingsConfigurationVariable.Value ?? Servo5SettingsConfigurationVariable.DefaultValue) & 0b00000001) > 0);
+                return (((Servo5SettingsConfigurationVariable.Value ?? Servo5SettingsConfigurationVariable.DefaultValue) & 0b00000001) > 0);
             }
             set
             {
@@ -35,7 +35,7 @@ namespace PriteDor.Models.Implementions
                 // upper six bits as they were; for example 0b10100010 becomes 0b10100001. Setting
                 // to false writes nothing, because another source has to be chosen to leave this
                 // one.
-                if (value) Servo5SettingsConfigurationVariable.Value = (byte)(((byte)(Servo5SettingsConfigurationVariable.Value ?? Servo5SettingsConfigurationVariable.DefaultValue) & 0b11111100) + 0b00000001);
+                if (value) Servo5SettingsConfigurationVariable.Value = (byte)(((Servo5SettingsConfigurationVariable.Value ?? Servo5SettingsConfigurationVariable.DefaultValue) & 0b11111100) + 0b00000001);
                 // All three source flags are raised together because changing the shared bits can
                 // switch any one of them on or off.
                 OnPropertyChanged(nameof(IsServo5ValueByConnectorStateEnabled));
@@ -150,13 +150,13 @@ namespace PriteDor.Models.Implementions
             {
                 // Tests bit 1 only. With the masking setters only one of bits 0 and 1 is ever set
                 // at a time, so this flag and the RailCom flag exclude each other.
-                return (((byte)(Servo5SettingsConfigurationVariable.Value ?? Servo5SettingsConfigurationVariable.DefaultValue) & 0b00000010) > 0);
+                return (((Servo5SettingsConfigurationVariable.Value ?? Servo5SettingsConfigurationVariable.DefaultValue) & 0b00000010) > 0);
             }
             set
             {
                 // Same masking as the RailCom setter, but it sets bit 1; for example 0b00000001
                 // becomes 0b00000010, while upper bits such as 0b11000000 are kept.
-                if (value) Servo5SettingsConfigurationVariable.Value = (byte)(((byte)(Servo5SettingsConfigurationVariable.Value ?? Servo5SettingsConfigurationVariable.DefaultValue) & 0b11111100) + 0b00000010);
+                if (value) Servo5SettingsConfigurationVariable.Value = (byte)(((Servo5SettingsConfigurationVariable.Value ?? Servo5SettingsConfigurationVariable.DefaultValue) & 0b11111100) + 0b00000010);
                 OnPropertyChanged(nameof(IsServo5ValueByConnectorStateEnabled));
                 OnPropertyChanged(nameof(IsServo5ValueByRailComConsumptionEnabled));
                 OnPropertyChanged(nameof(IsServo5ValueByDccAnalogChannelEnabled));
@@ -506,13 +506,13 @@ namespace PriteDor.Models.Implementions
             {
                 // Connector state is the source when both low bits are 0; for example 0b11111100
                 // still reads true.
-                return (((byte)(Servo6SettingsConfigurationVariable.Value ?? Servo6SettingsConfigurationVariable.DefaultValue) & 0b00000011) == 0);
+                return (((Servo6SettingsConfigurationVariable.Value ?? Servo6SettingsConfigurationVariable.DefaultValue) & 0b00000011) == 0);
             }
             set
             {
                 // Adding zero after the mask simply clears both source bits, which selects
                 // connector state while keeping the upper six bits.
-                if (value) Servo6SettingsConfigurationVariable.Value = (byte)(((byte)(Servo6SettingsConfigurationVariable.Value ?? Servo6SettingsConfigurationVariable.DefaultValue) & 0b11111100) + 0b00000000);
+                if (value) Servo6SettingsConfigurationVariable.Value = (byte)(((Servo6SettingsConfigurationVariable.Value ?? Servo6SettingsConfigurationVariable.DefaultValue) & 0b11111100) + 0b00000000);
                 OnPropertyChanged(nameof(IsServo6ValueByConnectorStateEnabled));
                 OnPropertyChanged(nameof(IsServo6ValueByRailComConsumptionEnabled));
                 OnPropertyChanged(nameof(IsServo6ValueByDccAnalogChannelEnabled));
@@ -529,13 +529,13 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return (((byte)(Servo6SettingsConfigurationVariable.Value ?? Servo6SettingsConfigurationVariable.DefaultValue) & 0b00000001) > 0);
+                return (((Servo6SettingsConfigurationVariable.Value ?? Servo6SettingsConfigurationVariable.DefaultValue) & 0b00000001) > 0);
             }
             set
             {
                 // Selects RailCom for servo 6 by clearing bits 0 and 1 and then setting bit 0, the
                 // same layout as for servo 5.
-                if (value) Servo6SettingsConfigurationVariable.Value = (byte)(((byte)(Servo6SettingsConfigurationVariable.Value ?? Servo6SettingsConfigurationVariable.DefaultValue) & 0b11111100) + 0b00000001);
+                if (value) Servo6SettingsConfigurationVariable.Value = (byte)(((Servo6SettingsConfigurationVariable.Value ?? Servo6SettingsConfigurationVariable.DefaultValue) & 0b11111100) + 0b00000001);
                 OnPropertyChanged(nameof(IsServo6ValueByConnectorStateEnabled));
                 OnPropertyChanged(nameof(IsServo6ValueByRailComConsumptionEnabled));
                 OnPropertyChanged(nameof(IsServo6ValueByDccAnalogChannelEnabled));

@@ -100,13 +100,13 @@ namespace PriteDor.Models.Implementions
             {
                 // Tests bit 1 only. With the masking setters only one of bits 0 and 1 is ever set
                 // at a time, so this flag and the RailCom flag exclude each other.
-                return (((byte)(Servo6SettingsConfigurationVariable.Value ?? Servo6SettingsConfigurationVariable.DefaultValue) & 0b00000010) > 0);
+                return (((Servo6SettingsConfigurationVariable.Value ?? Servo6SettingsConfigurationVariable.DefaultValue) & 0b00000010) > 0);
             }
             set
             {
                 // Same masking as the RailCom setter, but it sets bit 1; for example 0b00000001
                 // becomes 0b00000010, while upper bits such as 0b11000000 are kept.
-                if (value) Servo6SettingsConfigurationVariable.Value = (byte)(((byte)(Servo6SettingsConfigurationVariable.Value ?? Servo6SettingsConfigurationVariable.DefaultValue) & 0b11111100) + 0b00000010);
+                if (value) Servo6SettingsConfigurationVariable.Value = (byte)(((Servo6SettingsConfigurationVariable.Value ?? Servo6SettingsConfigurationVariable.DefaultValue) & 0b11111100) + 0b00000010);
                 OnPropertyChanged(nameof(IsServo6ValueByConnectorStateEnabled));
                 OnPropertyChanged(nameof(IsServo6ValueByRailComConsumptionEnabled));
                 OnPropertyChanged(nameof(IsServo6ValueByDccAnalogChannelEnabled));

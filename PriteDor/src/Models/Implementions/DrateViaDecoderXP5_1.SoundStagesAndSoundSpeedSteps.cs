@@ -779,7 +779,7 @@ namespace PriteDor.Models.Implementions
                 // Only a stored byte of exactly 1 reads as enabled. Any other value, such as 2 or
                 // 255, reads as false. When nothing has been read or written, the default value is
                 // compared instead.
-                byte? value = this.IsLoadControlEnabledConfigurationVariable.Value; return (value.HasValue ? value.GetValueOrDefault() : this.IsLoadControlEnabledConfigurationVariable.DefaultValue) == (byte)1;
+                byte? value = this.IsLoadControlEnabledConfigurationVariable.Value; return (value.HasValue ? value.GetValueOrDefault() : this.IsLoadControlEnabledConfigurationVariable.DefaultValue) == 1;
             }
             set {
                 // The flag is written as 1 or 0, so a value stored here always reads back

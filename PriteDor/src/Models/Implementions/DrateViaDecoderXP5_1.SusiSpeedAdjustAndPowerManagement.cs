@@ -456,7 +456,7 @@ namespace PriteDor.Models.Implementions
                 // to the first option instead of throwing.
                 if (SusiStopFunctionImplementationOptions.Length > (SusiStopFunctionImplementationConfigurationVariable.Value ?? SusiStopFunctionImplementationConfigurationVariable.DefaultValue))
                 {
-                    return SusiStopFunctionImplementationOptions[(int)(SusiStopFunctionImplementationConfigurationVariable.Value ?? SusiStopFunctionImplementationConfigurationVariable.DefaultValue)];
+                    return SusiStopFunctionImplementationOptions[SusiStopFunctionImplementationConfigurationVariable.Value ?? SusiStopFunctionImplementationConfigurationVariable.DefaultValue];
                 }
 
                 return SusiStopFunctionImplementationOptions[0];

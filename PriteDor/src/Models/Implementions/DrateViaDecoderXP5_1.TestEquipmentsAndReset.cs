@@ -224,7 +224,7 @@ namespace PriteDor.Models.Implementions
                         {
                             // Writes value 8 to CV 8 in programming mode. This is the reset
                             // command named in the comment above.
-                            await commandStation.DccConfigurationVariableProgModeWrite((ushort)8, (byte)8);
+                            await commandStation.DccConfigurationVariableProgModeWrite(8, 8);
                             // A 500 ms pause separates the two reset writes.
                             await Task.Delay(500);
                         }

@@ -35,9 +35,9 @@ namespace PriteDor.Models.Implementions
         /// Created lazily on first access and cached. The test against default is a null check, so
         /// creation happens at most once per instance.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable IsVolumeControlByPotentiometerConfigurationVariable { get { if (isVolumeControlByPotentiometerConfigurationVariable == null) isVolumeControlByPotentiometerConfigurationVariable = this.DecoderInternal.GetConfigurationVariable((byte)0, (byte)0, (ushort)236, eConfigurationVariableType.Byte8, "G-Decoder Konfiguration", "Analog Volume"); return isVolumeControlByPotentiometerConfigurationVariable; } }
-        public BrilaTor.Models.Decoders.ConfigurationVariable IsVolumeControlByPotentiometerIO4EffectConfigurationVariable { get { if (isVolumeControlByPotentiometerIO4EffectConfigurationVariable == null) isVolumeControlByPotentiometerIO4EffectConfigurationVariable = this.DecoderInternal.GetConfigurationVariable((byte)18, (byte)1, (ushort)287, eConfigurationVariableType.Byte8, "Aux IO4", "Effect"); return isVolumeControlByPotentiometerIO4EffectConfigurationVariable; } }
-        public BrilaTor.Models.Decoders.ConfigurationVariable IsVolumeControlByPotentiometerIO4FlagsConfigurationVariable { get { if (isVolumeControlByPotentiometerIO4FlagsConfigurationVariable == null) isVolumeControlByPotentiometerIO4FlagsConfigurationVariable = this.DecoderInternal.GetConfigurationVariable((byte)18, (byte)1, (ushort)289, eConfigurationVariableType.Byte8, "Aux IO4", "Flags"); return isVolumeControlByPotentiometerIO4FlagsConfigurationVariable; } }
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsVolumeControlByPotentiometerConfigurationVariable { get { if (isVolumeControlByPotentiometerConfigurationVariable == null) isVolumeControlByPotentiometerConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 236, eConfigurationVariableType.Byte8, "G-Decoder Konfiguration", "Analog Volume"); return isVolumeControlByPotentiometerConfigurationVariable; } }
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsVolumeControlByPotentiometerIO4EffectConfigurationVariable { get { if (isVolumeControlByPotentiometerIO4EffectConfigurationVariable == null) isVolumeControlByPotentiometerIO4EffectConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(18, 1, 287, eConfigurationVariableType.Byte8, "Aux IO4", "Effect"); return isVolumeControlByPotentiometerIO4EffectConfigurationVariable; } }
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsVolumeControlByPotentiometerIO4FlagsConfigurationVariable { get { if (isVolumeControlByPotentiometerIO4FlagsConfigurationVariable == null) isVolumeControlByPotentiometerIO4FlagsConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(18, 1, 289, eConfigurationVariableType.Byte8, "Aux IO4", "Flags"); return isVolumeControlByPotentiometerIO4FlagsConfigurationVariable; } }
 
         /// <summary>
         /// Potentiometer volume control is offered only on sound decoders.
@@ -79,7 +79,7 @@ namespace PriteDor.Models.Implementions
         /// different names and types. How they share that CV is decided by
         /// GetConfigurationVariable, so a change to one type or name can affect the others.
         /// </summary>
-        public BrilaTor.Models.Decoders.ConfigurationVariable PowerLostBatteryTimeoutConfigurationVariable { get { if (powerLostBatteryTimeoutConfigurationVariable == null) powerLostBatteryTimeoutConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, (ushort)251, eConfigurationVariableType.Byte8, "Energiespeicher Steuerung", "Energiespeicher Offset"); return powerLostBatteryTimeoutConfigurationVariable; } }
+        public BrilaTor.Models.Decoders.ConfigurationVariable PowerLostBatteryTimeoutConfigurationVariable { get { if (powerLostBatteryTimeoutConfigurationVariable == null) powerLostBatteryTimeoutConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 251, eConfigurationVariableType.Byte8, "Energiespeicher Steuerung", "Energiespeicher Offset"); return powerLostBatteryTimeoutConfigurationVariable; } }
         public override byte PowerLostBatteryTimeout
         {
             // An unset timeout falls back to the value last read from the decoder, and to 0 if
@@ -107,7 +107,7 @@ namespace PriteDor.Models.Implementions
 
         public override bool HasPowerBatteryChargingEnabled { get { return true; } }
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable IsPowerBatteryChargingEnabledConfigurationVariable { get { if (isPowerBatteryChargingEnabledConfigurationVariable == null) isPowerBatteryChargingEnabledConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, (ushort)251, eConfigurationVariableType.Byte8, "Energiespeicher Steuerung", "Energiespeicher ein"); return isPowerBatteryChargingEnabledConfigurationVariable; } }
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsPowerBatteryChargingEnabledConfigurationVariable { get { if (isPowerBatteryChargingEnabledConfigurationVariable == null) isPowerBatteryChargingEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 251, eConfigurationVariableType.Byte8, "Energiespeicher Steuerung", "Energiespeicher ein"); return isPowerBatteryChargingEnabledConfigurationVariable; } }
         public override bool IsPowerBatteryChargingEnabled
         {
             get { return (this.IsPowerBatteryChargingEnabledConfigurationVariable.Value.GetValueOrDefault(this.IsPowerBatteryChargingEnabledConfigurationVariable.DefaultValue) > 0); }
@@ -130,7 +130,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public override bool HasPowerBatteryFastChargingEnabled { get { return false; } }
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable IsPowerBatteryFastChargingEnabledConfigurationVariable { get { if (isPowerBatteryFastChargingEnabledConfigurationVariable == null) isPowerBatteryFastChargingEnabledConfigurationVariable = Decoder.GetConfigurationVariable((byte)0, (byte)0, (ushort)251, eConfigurationVariableType.Byte8, "Energiespeicher Steuerung", "Schnell-Laden"); return isPowerBatteryFastChargingEnabledConfigurationVariable; } }
+        public BrilaTor.Models.Decoders.ConfigurationVariable IsPowerBatteryFastChargingEnabledConfigurationVariable { get { if (isPowerBatteryFastChargingEnabledConfigurationVariable == null) isPowerBatteryFastChargingEnabledConfigurationVariable = Decoder.GetConfigurationVariable(0, 0, 251, eConfigurationVariableType.Byte8, "Energiespeicher Steuerung", "Schnell-Laden"); return isPowerBatteryFastChargingEnabledConfigurationVariable; } }
         public override bool IsPowerBatteryFastChargingEnabled
         {
             get { return (this.IsPowerBatteryFastChargingEnabledConfigurationVariable.Value.GetValueOrDefault(this.IsPowerBatteryFastChargingEnabledConfigurationVariable.DefaultValue) > 0); }
@@ -177,7 +177,7 @@ namespace PriteDor.Models.Implementions
             get { return this.ConnectorIn1 != default(DrateViaDecoderXP5_1Connector) ? this.GetFunctionKey(this.ConnectorIn1.Param1AConfigurationVariable.Value.GetValueOrDefault(this.ConnectorIn1.Param1AConfigurationVariable.DefaultValue)) : default(IFunctionKey); }
             // A null function key is stored as 255. Otherwise the key's Number goes into parameter
             // 1A.
-            set { if (this.ConnectorIn1 != default(DrateViaDecoderXP5_1Connector)) { if (value == default(IFunctionKey)) this.ConnectorIn1.Param1AConfigurationVariable.Value = (byte)255; else this.ConnectorIn1.Param1AConfigurationVariable.Value = value.Number; } OnPropertyChanged("FunctionKeyEventTrigger1FunctionKey"); }
+            set { if (this.ConnectorIn1 != default(DrateViaDecoderXP5_1Connector)) { if (value == default(IFunctionKey)) this.ConnectorIn1.Param1AConfigurationVariable.Value = 255; else this.ConnectorIn1.Param1AConfigurationVariable.Value = value.Number; } OnPropertyChanged("FunctionKeyEventTrigger1FunctionKey"); }
         }
         /// <summary>
         /// Unlike the enable Cv array, this always returns a one-element array, whose single entry
@@ -220,7 +220,7 @@ namespace PriteDor.Models.Implementions
             get { return this.ConnectorIn2 != default(DrateViaDecoderXP5_1Connector) ? this.GetFunctionKey(this.ConnectorIn2.Param1AConfigurationVariable.Value.GetValueOrDefault(this.ConnectorIn2.Param1AConfigurationVariable.DefaultValue)) : default(IFunctionKey); }
             // A null key is stored as 255. As with trigger 1, nothing is written without a
             // connector, but the notification is still raised.
-            set { if (this.ConnectorIn2 != default(DrateViaDecoderXP5_1Connector)) { if (value == default(IFunctionKey)) this.ConnectorIn2.Param1AConfigurationVariable.Value = (byte)255; else this.ConnectorIn2.Param1AConfigurationVariable.Value = value.Number; } OnPropertyChanged("FunctionKeyEventTrigger2FunctionKey"); }
+            set { if (this.ConnectorIn2 != default(DrateViaDecoderXP5_1Connector)) { if (value == default(IFunctionKey)) this.ConnectorIn2.Param1AConfigurationVariable.Value = 255; else this.ConnectorIn2.Param1AConfigurationVariable.Value = value.Number; } OnPropertyChanged("FunctionKeyEventTrigger2FunctionKey"); }
         }
         /// <summary>
         /// Always returns a one-element array, whose entry is null without an IN2 connector.
