@@ -74,7 +74,7 @@ namespace PriteDor.Models.Implementions
 		public override bool HasDecoderDetail => true;
 
 		public override string DecoderAddress =>
-		((iDecoder)Decoder).Address.ToString();
+		Decoder.Address.ToString();
 
 		/// <summary>
 		/// Takes the first two characters of the manufacturer string as hex and reports them in
@@ -82,7 +82,7 @@ namespace PriteDor.Models.Implementions
 		/// </summary>
 		public override string ManufacturerId =>
 			Convert.ToInt32(
-	        ((iDecoder)Decoder).Model.Manufacturer.Substring(0, 2),
+	        Decoder.Model.Manufacturer.Substring(0, 2),
 		        16
 		    ).ToString();
 
@@ -95,7 +95,7 @@ namespace PriteDor.Models.Implementions
 		{
 			get
 			{
-				string product = ((iDecoder)Decoder).Model.Name;
+				string product = Decoder.Model.Name;
 				// The extra model lookup is awaited synchronously inside a getter. Its name, if
 				// found, is appended on a new line.
 				if (LocoProcessor.HasLocoProcessor)
@@ -117,7 +117,7 @@ namespace PriteDor.Models.Implementions
 		/// Always eight uppercase hex digits. A missing serial shows as 00000000.
 		/// </summary>
 		public override string Serial =>
-			((iDecoder)Decoder).Serial.GetValueOrDefault().ToString("X8");
+			Decoder.Serial.GetValueOrDefault().ToString("X8");
 
 		public override string Firmware
 		{
@@ -159,19 +159,19 @@ namespace PriteDor.Models.Implementions
 								int
 									.Parse(
 										""
-												+ ((iDecoder)Decoder)
+												+ Decoder
 													.GetConfigurationVariable(0, 255, 272)
 													.Value.GetValueOrDefault()
 													.ToString("X2")
-												+ ((iDecoder)Decoder)
+												+ Decoder
 													.GetConfigurationVariable(0, 255, 271)
 													.Value.GetValueOrDefault()
 													.ToString("X2")
-												+ ((iDecoder)Decoder)
+												+ Decoder
 													.GetConfigurationVariable(0, 255, 270)
 													.Value.GetValueOrDefault()
 													.ToString("X2")
-												+ ((iDecoder)Decoder)
+												+ Decoder
 													.GetConfigurationVariable(0, 255, 269)
 													.Value.GetValueOrDefault()
 													.ToString("X2"),
@@ -398,7 +398,7 @@ namespace PriteDor.Models.Implementions
 			{
 				if (dccAckPulseLengthConfigurationVariable == null)
 				{
-					dccAckPulseLengthConfigurationVariable = ((iDecoder)Decoder).GetConfigurationVariable(
+					dccAckPulseLengthConfigurationVariable = Decoder.GetConfigurationVariable(
 						0x00, 0x00, 125, eConfigurationVariableType.Byte8, "ACK Puls Länge Programmiergleis", "");
 				}
 				return dccAckPulseLengthConfigurationVariable;
@@ -449,7 +449,7 @@ namespace PriteDor.Models.Implementions
 				{
 					// Bit 4 of CV 28. Its default is 1, which matches the factory reset setting it
 					// true.
-					useDccProgAddress3ConfigurationVariable = ((iDecoder)Decoder).GetConfigurationVariable(
+					useDccProgAddress3ConfigurationVariable = Decoder.GetConfigurationVariable(
 						0x00, 0x00, 28, eConfigurationVariableType.Bit4, "Konfiguration Zwei-Wege-Kommunikation", "Prog.Adr. 0003", 1);
 				}
 				return useDccProgAddress3ConfigurationVariable;
@@ -501,7 +501,7 @@ namespace PriteDor.Models.Implementions
 					// CV 250 holds three independent compatibility flags: bit 2 here, bit 1 and
 					// bit 0 below. Each wrapper writes only its own bit.
 					dccAcceptProgramingCommandWithoutRepeatConfigurationVariable =
-				((iDecoder)Decoder).GetConfigurationVariable(
+				Decoder.GetConfigurationVariable(
 						   0x00, 0x00, 250, eConfigurationVariableType.Bit2, "Kompatibilität mit verschiedenen Zentralen",
 							"Prog.-Kommandos 1x");
 				}
@@ -554,7 +554,7 @@ namespace PriteDor.Models.Implementions
 				if (nceAcceptDcc28StopAtDcc128ModeConfigurationVariable == null)
 				{
 					nceAcceptDcc28StopAtDcc128ModeConfigurationVariable =
-				((iDecoder)Decoder).GetConfigurationVariable(
+				Decoder.GetConfigurationVariable(
 						   0x00, 0x00, 250, eConfigurationVariableType.Bit1, "Kompatibilität mit verschiedenen Zentralen",
 							"Stopp nur 28-Stufen");
 				}
@@ -603,7 +603,7 @@ namespace PriteDor.Models.Implementions
 				if (nceDccLegacyCommandRegistrymodeAndPagedModeConfigurationVariable == null)
 				{
 					nceDccLegacyCommandRegistrymodeAndPagedModeConfigurationVariable =
-				((iDecoder)Decoder).GetConfigurationVariable(
+				Decoder.GetConfigurationVariable(
 						   0x00, 0x00, 250, eConfigurationVariableType.Bit0, "Kompatibilität mit verschiedenen Zentralen",
 							"Funktionen erhalten");
 				}
@@ -683,7 +683,7 @@ namespace PriteDor.Models.Implementions
 				if (controlTheoryOffsetConfigurationVariable == null)
 				{
 					// Backed by CV 9. The member name and the CV label describe the same CV.
-					controlTheoryOffsetConfigurationVariable = ((iDecoder)Decoder).GetConfigurationVariable(
+					controlTheoryOffsetConfigurationVariable = Decoder.GetConfigurationVariable(
 						0x00, 0x00, 9, eConfigurationVariableType.Byte8, "Periode Pulsweite", "");
 				}
 				return controlTheoryOffsetConfigurationVariable;
@@ -728,7 +728,7 @@ namespace PriteDor.Models.Implementions
 				if (controlTheoryMeasurementGapEMFConfigurationVariable == null)
 				{
 					// Backed by CV 10.
-					controlTheoryMeasurementGapEMFConfigurationVariable = ((iDecoder)Decoder).GetConfigurationVariable(
+					controlTheoryMeasurementGapEMFConfigurationVariable = Decoder.GetConfigurationVariable(
 						0x00, 0x00, 10, eConfigurationVariableType.Byte8, "Regelung Cutoff", "");
 				}
 				return controlTheoryMeasurementGapEMFConfigurationVariable;

@@ -835,7 +835,7 @@ namespace PriteDor.Models.Implementions
                 if (this.useMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable == null)
                 {
                     this.useMotorControlTheoryAnalogMaxSpeedCheckVoltageConfigurationVariable =
-                        ((iDecoder) this.Decoder).GetConfigurationVariable(0, 0, 100, // CVs
+                        Decoder.GetConfigurationVariable(0, 0, 100, // CVs
                             eConfigurationVariableType.Byte8,
                             "Analogspannung im  Direktmodus / DM aktiv", "1= Direkt-Modus", 0b00010000);
                 }
@@ -875,7 +875,7 @@ namespace PriteDor.Models.Implementions
                 if (this.directCurrentMinimumVoltageConfigurationVariable == null)
                 {
                     this.directCurrentMinimumVoltageConfigurationVariable =
-                        ((iDecoder) this.Decoder).GetConfigurationVariable(0, 0, 103, // CVs
+                        Decoder.GetConfigurationVariable(0, 0, 103, // CVs
                             eConfigurationVariableType.Byte8,
                             "Analogspannung Schwellwert Motor starten", "Spannungsdifferenz in 100mV", 10);
                 }
@@ -924,7 +924,7 @@ namespace PriteDor.Models.Implementions
                 if (this.directCurrentMinimumVoltageSoundConfigurationVariable == null)
                 {
                     this.directCurrentMinimumVoltageSoundConfigurationVariable =
-                        ((iDecoder) this.Decoder).GetConfigurationVariable(0, 0, 102, // CVs
+                        Decoder.GetConfigurationVariable(0, 0, 102, // CVs
                             eConfigurationVariableType.Byte8,
                             "Analogspannung Schwellwert Sound starten", "Spannungsdifferenz in 100mV", 10);
                 }
@@ -971,7 +971,7 @@ namespace PriteDor.Models.Implementions
                 if (this.directCurrentMaximumVoltageConfigurationVariable == null)
                 {
                     this.directCurrentMaximumVoltageConfigurationVariable =
-                        ((iDecoder) this.Decoder).GetConfigurationVariable(0, 0, 104, // CVs
+                        Decoder.GetConfigurationVariable(0, 0, 104, // CVs
                             eConfigurationVariableType.Byte8,
                             "Analogspannung für Höchsgeschwindigkeit", "Spannungsdifferenz in 100mV", 130);
                 }

@@ -297,7 +297,7 @@ namespace PriteDor.Models.Implementions
                 }
             });
 
-            ((DecoderXP5_1)Decoder).SoundDataCouldNotLoaded += sounddatatoLarge;
+            Decoder.SoundDataCouldNotLoaded += sounddatatoLarge;
 
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -315,7 +315,7 @@ namespace PriteDor.Models.Implementions
             // them.
             progressState.PropertyChanged += ProgressStateChangeHandler;
             bool testOk = await WriteDefaultConfigurationVariablesOnlyProcessAsync(cts1, progressState, testWaitTime);
-            ((DecoderXP5_1)Decoder).SoundDataCouldNotLoaded -= sounddatatoLarge;
+            Decoder.SoundDataCouldNotLoaded -= sounddatatoLarge;
             // The HUD is removed and the warning unsubscribed even when the test failed.
             Device.BeginInvokeOnMainThread(() =>
             {

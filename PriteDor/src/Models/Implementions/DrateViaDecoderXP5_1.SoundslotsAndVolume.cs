@@ -269,7 +269,7 @@ namespace PriteDor.Models.Implementions
             {
                 // The gear count applies only when the model's socket string is exactly "65822".
                 // The comparison is ordinal and needs Socket to be non-null.
-                return ((iDecoder)this.Decoder).Model.Socket.Equals("65822");
+                return Decoder.Model.Socket.Equals("65822");
             }
         }
         protected BrilaTor.Models.Decoders.ConfigurationVariable SoundSettingsCountGearsConfigurationVariable
