@@ -108,14 +108,14 @@ namespace PriteDor.Models.Implementions
             public virtual byte ExtendedBlinkGenerator2Index { get => 0; set => OnPropertyChanged(); }
             public virtual ConfigurationVariable[] ExtendedBlinkGenertator2PickerCv => null;
             public virtual bool HasTurnOnEffect2 => false;
-            public virtual eConnectorTurnOnEffect TurnOnEffect2 { get => (eConnectorTurnOnEffect)0; set => OnPropertyChanged(); }
+            public virtual eConnectorTurnOnEffect TurnOnEffect2 { get => 0; set => OnPropertyChanged(); }
             /// <summary>
             /// An empty list rather than null, so pickers can bind to it without a null check.
             /// </summary>
             public virtual eConnectorTurnOnEffect[] PossibleTurnOnEffects2 => Array.Empty<eConnectorTurnOnEffect>();
             public virtual ConfigurationVariable[] TurnOnEffect2Cv => null;
             public virtual bool HasLightEffect2 => false;
-            public virtual eConnectorEffect LightEffect2 { get => (eConnectorEffect)0; set => OnPropertyChanged(); }
+            public virtual eConnectorEffect LightEffect2 { get => 0; set => OnPropertyChanged(); }
             public virtual eConnectorEffect[] PossibleLightEffects2 => Array.Empty<eConnectorEffect>();
             public virtual ConfigurationVariable[] LightEffect2Cv => null;
             public virtual bool HasCurrentLightEffect2Parameter1 => false;
@@ -217,15 +217,15 @@ namespace PriteDor.Models.Implementions
             public virtual void AutoOff2TimeFactoryReset() { }
 
             public virtual bool HasConnectorInputUsing => false;
-            public virtual eConnectorInputUsing ConnectorInputUsing { get => (eConnectorInputUsing)0; set => OnPropertyChanged(); }
+            public virtual eConnectorInputUsing ConnectorInputUsing { get => 0; set => OnPropertyChanged(); }
             public virtual eConnectorInputUsing[] ConnectorInputUsings => Array.Empty<eConnectorInputUsing>();
             public virtual ConfigurationVariable[] ConnectorInputUsingCv { get; }
             public virtual bool HasConnectorInputPullUpPullDown => false;
-            public virtual eConnectorInputPullUpPullDown ConnectorInputPullUpPullDown { get => (eConnectorInputPullUpPullDown)0; set => OnPropertyChanged(); }
+            public virtual eConnectorInputPullUpPullDown ConnectorInputPullUpPullDown { get => 0; set => OnPropertyChanged(); }
             public virtual eConnectorInputPullUpPullDown[] ConnectorInputPullUpPullDowns => Array.Empty<eConnectorInputPullUpPullDown>();
             public virtual ConfigurationVariable[] ConnectorInputPullUpPullDownCv { get; }
             public virtual bool HasConnectorInputTrigger => false;
-            public virtual eConnectorInputTrigger ConnectorInputTrigger { get => (eConnectorInputTrigger)0; set => OnPropertyChanged(); }
+            public virtual eConnectorInputTrigger ConnectorInputTrigger { get => 0; set => OnPropertyChanged(); }
             public virtual eConnectorInputTrigger[] ConnectorInputTriggers => Array.Empty<eConnectorInputTrigger>();
             public virtual ConfigurationVariable[] ConnectorInputTriggerCv { get; }
             public virtual bool HasConnectorInputTriggerTimeout => false;

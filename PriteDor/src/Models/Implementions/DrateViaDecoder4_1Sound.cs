@@ -1496,7 +1496,7 @@ namespace PriteDor.Models.Implementions
             public byte? Function
             {
                 // 254 and 255 both mean "no key", and setting null writes 255.
-                get => (DecoderSoundSlot.FunctionKey == 254 || DecoderSoundSlot.FunctionKey == 255) ? (byte?)null : DecoderSoundSlot.FunctionKey;
+                get => (DecoderSoundSlot.FunctionKey == 254 || DecoderSoundSlot.FunctionKey == 255) ? null : DecoderSoundSlot.FunctionKey;
                 set => DecoderSoundSlot.FunctionKey = value ?? 255;
             }
             /// <summary>

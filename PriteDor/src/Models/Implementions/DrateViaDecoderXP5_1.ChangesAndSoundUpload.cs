@@ -205,7 +205,7 @@ namespace PriteDor.Models.Implementions
 
                 if (new Version(((this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!).Firmware.Programmer.ToString())> new Version("0.66.0.0"))
                 {
-                    powerDevice = (this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!.AvailableExtensions.Contains(eDrateViaProgrammerExtensions.BoosterUDB) ? (eDrateViaProgrammerSusiPowerDevice?)eDrateViaProgrammerSusiPowerDevice.UDB_3A : null;
+                    powerDevice = (this.DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)!.AvailableExtensions.Contains(eDrateViaProgrammerExtensions.BoosterUDB) ? eDrateViaProgrammerSusiPowerDevice.UDB_3A : null;
                 }
 
                 Device.BeginInvokeOnMainThread(() =>

@@ -147,7 +147,7 @@ namespace PriteDor.Models.Implementions
         /// on a match, so if no IN1 connector exists the whole list is scanned again on every
         /// access and null is returned.
         /// </summary>
-        public DrateViaDecoderXP5_1Connector ConnectorIn1 { get { if (connectorIn1 == default(DrateViaDecoderXP5_1Connector)) { for (int i = 0; i < GetConnectors().Length; i++) { DrateViaDecoderXP5_1Connector connector = this.GetConnectors()[i] as DrateViaDecoderXP5_1Connector; if (connector != null && connector.DecoderConnector.NamePhysical.Equals((eConnectorName)eConnectorPhysical.IN1)) { this.connectorIn1 = connector; break; } } } return connectorIn1; } }
+        public DrateViaDecoderXP5_1Connector ConnectorIn1 { get { if (connectorIn1 == default(DrateViaDecoderXP5_1Connector)) { for (int i = 0; i < GetConnectors().Length; i++) { DrateViaDecoderXP5_1Connector connector = this.GetConnectors()[i] as DrateViaDecoderXP5_1Connector; if (connector != null && connector.DecoderConnector.NamePhysical.Equals(eConnectorPhysical.IN1)) { this.connectorIn1 = connector; break; } } } return connectorIn1; } }
         private DrateViaDecoderXP5_1Connector connectorIn1;
 
         public override bool HasFunctionKeyEventTrigger1 { get { return true; } }
@@ -191,7 +191,7 @@ namespace PriteDor.Models.Implementions
         /// <summary>
         /// Same lookup and caching rules as ConnectorIn1, applied to IN2.
         /// </summary>
-        public DrateViaDecoderXP5_1Connector ConnectorIn2 { get { if (connectorIn2 == default(DrateViaDecoderXP5_1Connector)) { for (int i = 0; i < GetConnectors().Length; i++) { DrateViaDecoderXP5_1Connector connector = this.GetConnectors()[i] as DrateViaDecoderXP5_1Connector; if (connector != null && connector.DecoderConnector.NamePhysical.Equals((eConnectorName)eConnectorPhysical.IN2)) { this.connectorIn2 = connector; break; } } } return connectorIn2; } }
+        public DrateViaDecoderXP5_1Connector ConnectorIn2 { get { if (connectorIn2 == default(DrateViaDecoderXP5_1Connector)) { for (int i = 0; i < GetConnectors().Length; i++) { DrateViaDecoderXP5_1Connector connector = this.GetConnectors()[i] as DrateViaDecoderXP5_1Connector; if (connector != null && connector.DecoderConnector.NamePhysical.Equals(eConnectorPhysical.IN2)) { this.connectorIn2 = connector; break; } } } return connectorIn2; } }
         private DrateViaDecoderXP5_1Connector connectorIn2;
 
         /// <summary>
