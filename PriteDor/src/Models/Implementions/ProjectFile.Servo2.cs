@@ -236,7 +236,7 @@ namespace PriteDor.Models.Implementions
             get => (eConnectorLogical) File.Behavior.Servo2ValueByConsumption;
             set
             {
-                File.Behavior.Servo2ValueByConsumption = (eConnectorName) value;
+                File.Behavior.Servo2ValueByConsumption = value;
                 if ((DecoderInternal as IServo2) != null)
                     (DecoderInternal as IServo2)!.Servo2ValueByRailComConsumption = value;
 

@@ -234,7 +234,7 @@ namespace PriteDor.Models.Implementions
 
             set
             {
-                this.File.Behavior.Servo3ValueByConsumption = (eConnectorName)value;
+                this.File.Behavior.Servo3ValueByConsumption = value;
 
                 if (this.DecoderInternal is PriteDor.Interfaces.Project.Effects.IServo3)
                     ((PriteDor.Interfaces.Project.Effects.IServo3)this.DecoderInternal).Servo3ValueByRailComConsumption = value;
@@ -740,7 +740,7 @@ namespace PriteDor.Models.Implementions
 
             set
             {
-                this.File.Behavior.Servo4ValueByConsumption = (eConnectorName)value;
+                this.File.Behavior.Servo4ValueByConsumption = value;
 
                 if (this.DecoderInternal is PriteDor.Interfaces.Project.Effects.IServo4)
                     ((PriteDor.Interfaces.Project.Effects.IServo4)this.DecoderInternal).Servo4ValueByRailComConsumption = value;

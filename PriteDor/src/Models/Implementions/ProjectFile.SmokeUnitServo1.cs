@@ -321,9 +321,9 @@ namespace PriteDor.Models.Implementions
             get => (eConnectorLogical)File.Behavior.Servo1ValueByConsumption;
             set
             {
-                // Cast back to eConnectorName for storage; the decoder gets the eConnectorLogical
+                // Stored as eConnectorName; the decoder gets the eConnectorLogical
                 // value unchanged.
-                File.Behavior.Servo1ValueByConsumption = (eConnectorName)value;
+                File.Behavior.Servo1ValueByConsumption = value;
                 if (DecoderInternal is IServo1 aServo1)
                     aServo1.Servo1ValueByRailComConsumption = value;
                 OnPropertyChanged(nameof(Servo1ValueByRailComConsumption));
