@@ -692,7 +692,7 @@ namespace PriteDor.Models.Implementions
             {
                 // The fallback 1 applies only while the list has no first entry; a stored null
                 // element would make .Value throw.
-                return (File.Behavior.SpeedSteps.Count > 0 ? File.Behavior.SpeedSteps[0] : (byte?)1).Value;
+                return (File.Behavior.SpeedSteps.Count > 0 ? File.Behavior.SpeedSteps[0] : 1).Value;
             }
             set
             {
@@ -716,7 +716,7 @@ namespace PriteDor.Models.Implementions
             {
                 // The fallback 2 differs from the factory reset value 9, so an empty list shows a
                 // different curve than a reset one.
-                return (File.Behavior.SpeedSteps.Count > 1 ? File.Behavior.SpeedSteps[1] : (byte?)2).Value;
+                return (File.Behavior.SpeedSteps.Count > 1 ? File.Behavior.SpeedSteps[1] : 2).Value;
             }
             set
             {
@@ -738,7 +738,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // Fallback 4 is used only when fewer than three steps are stored.
-                return (File.Behavior.SpeedSteps.Count > 2 ? File.Behavior.SpeedSteps[2] : (byte?)4).Value;
+                return (File.Behavior.SpeedSteps.Count > 2 ? File.Behavior.SpeedSteps[2] : 4).Value;
             }
             set
             {
@@ -760,7 +760,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // Fallback 7 is used only when fewer than four steps are stored.
-                return (File.Behavior.SpeedSteps.Count > 3 ? File.Behavior.SpeedSteps[3] : (byte?)7).Value;
+                return (File.Behavior.SpeedSteps.Count > 3 ? File.Behavior.SpeedSteps[3] : 7).Value;
             }
             set
             {
@@ -781,7 +781,7 @@ namespace PriteDor.Models.Implementions
             get
             {
                 // Fallback 10 is used only when fewer than five steps are stored.
-                return (File.Behavior.SpeedSteps.Count > 4 ? File.Behavior.SpeedSteps[4] : (byte?)10).Value;
+                return (File.Behavior.SpeedSteps.Count > 4 ? File.Behavior.SpeedSteps[4] : 10).Value;
             }
             set
             {

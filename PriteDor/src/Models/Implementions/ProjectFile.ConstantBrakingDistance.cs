@@ -138,7 +138,7 @@ namespace PriteDor.Models.Implementions
         /// only the low 8 bits survive. A stored 300 reads as 44. The default 128 fits in a byte,
         /// and values set through this setter are always bytes.
         /// </summary>
-        public byte ConstantBrakingDistanceSpeed { get => (byte)(File.Behavior.ConstantBrakingDistanceSpeed ?? 128); set { File.Behavior.ConstantBrakingDistanceSpeed = (ushort)value; if (DecoderInternal is IConstantBrakingDistance decoder) decoder.ConstantBrakingDistanceSpeed = value; } }
+        public byte ConstantBrakingDistanceSpeed { get => (byte)(File.Behavior.ConstantBrakingDistanceSpeed ?? 128); set { File.Behavior.ConstantBrakingDistanceSpeed = value; if (DecoderInternal is IConstantBrakingDistance decoder) decoder.ConstantBrakingDistanceSpeed = value; } }
         public ConfigurationVariable[] ConstantBrakingDistanceSpeedCv { get => (DecoderInternal is IConstantBrakingDistance decoder) ? decoder.ConstantBrakingDistanceSpeedCv : null; }
         public double ConstantBrakingDistanceSpeedMultiplier { get => (DecoderInternal is IConstantBrakingDistance decoder) ? decoder.ConstantBrakingDistanceSpeedMultiplier : 0.1098d; }
         public uint ConstantBrakingDistanceSpeedMaximum { get => (DecoderInternal is IConstantBrakingDistance decoder) ? decoder.ConstantBrakingDistanceSpeedMaximum : 255; }

@@ -922,7 +922,7 @@ namespace PriteDor.Models.Implementions
                 // Enabling stores 1 and disabling clears the value to null. Unlike the other
                 // setters, the file is updated before the decoder, so the file keeps the new state
                 // even if the decoder write throws.
-                File.Behavior.Lissy = value ? (byte?)1 : null;
+                File.Behavior.Lissy = value ? 1 : null;
 
                 if (DecoderInternal is ILissy decoder)
                 {

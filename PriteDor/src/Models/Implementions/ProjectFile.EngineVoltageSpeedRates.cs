@@ -154,7 +154,7 @@ namespace PriteDor.Models.Implementions
             // With nothing stored, the minimum voltage reads as 1; this matches the fallback used
             // by the factory reset below.
             get {
-                return File.Behavior.EngineVoltageMinimum ?? (byte)1;
+                return File.Behavior.EngineVoltageMinimum ?? 1;
             }
             set {
                 File.Behavior.EngineVoltageMinimum = value;
@@ -204,7 +204,7 @@ namespace PriteDor.Models.Implementions
         {
             try
             {
-                EngineVoltageMinimum = File.SolderaProduct.CVs.EngineVoltageMinimum ?? (byte)1;
+                EngineVoltageMinimum = File.SolderaProduct.CVs.EngineVoltageMinimum ?? 1;
             }
             catch(Exception)
             {
@@ -229,7 +229,7 @@ namespace PriteDor.Models.Implementions
                 // The unset default of 24 here and 48 for the maximum voltage are the same values
                 // the factory resets fall back to. Keep each pair in step when changing one of
                 // them.
-                return File.Behavior.EngineVoltageMedium ?? (byte)24;
+                return File.Behavior.EngineVoltageMedium ?? 24;
             }
             set {
                 File.Behavior.EngineVoltageMedium = value;
@@ -276,7 +276,7 @@ namespace PriteDor.Models.Implementions
         {
             try
             {
-                EngineVoltageMedium = File.SolderaProduct.CVs.EngineVoltageMedium ?? (byte)24;
+                EngineVoltageMedium = File.SolderaProduct.CVs.EngineVoltageMedium ?? 24;
             }
             catch(Exception)
             {
@@ -298,7 +298,7 @@ namespace PriteDor.Models.Implementions
         public byte EngineVoltageMaximum
         {
             get {
-                return File.Behavior.EngineVoltageMaximum ?? (byte)48;
+                return File.Behavior.EngineVoltageMaximum ?? 48;
             }
             set {
                 File.Behavior.EngineVoltageMaximum = value;
@@ -348,7 +348,7 @@ namespace PriteDor.Models.Implementions
             // alternative values are left as they are.
             try
             {
-                EngineVoltageMaximum = File.SolderaProduct.CVs.EngineVoltageMaximum ?? (byte)48;
+                EngineVoltageMaximum = File.SolderaProduct.CVs.EngineVoltageMaximum ?? 48;
             }
             catch(Exception)
             {
@@ -405,7 +405,7 @@ namespace PriteDor.Models.Implementions
             get {
                 // The unset default here is 48, unlike the forward direction, whose unset default
                 // is 0.
-                return File.Behavior.EngineVoltageMaximumAlternativeBackward ?? (byte)48;
+                return File.Behavior.EngineVoltageMaximumAlternativeBackward ?? 48;
             }
             set {
                 File.Behavior.EngineVoltageMaximumAlternativeBackward = value;
@@ -605,7 +605,7 @@ namespace PriteDor.Models.Implementions
         public byte SpeedRateAcceleration
         {
             get {
-                return File.Behavior.SpeedRateAcceleration ?? (byte)5;
+                return File.Behavior.SpeedRateAcceleration ?? 5;
             }
             set {
                 File.Behavior.SpeedRateAcceleration = value;
@@ -652,7 +652,7 @@ namespace PriteDor.Models.Implementions
         {
             try
             {
-                SpeedRateAcceleration = File.SolderaProduct.CVs.SpeedRateAcceleration ?? (byte)5;
+                SpeedRateAcceleration = File.SolderaProduct.CVs.SpeedRateAcceleration ?? 5;
             }
             catch(Exception)
             {
@@ -669,7 +669,7 @@ namespace PriteDor.Models.Implementions
         public byte SpeedRateDeceleration
         {
             get {
-                return File.Behavior.SpeedRateDeceleration ?? (byte)5;
+                return File.Behavior.SpeedRateDeceleration ?? 5;
             }
             set {
                 File.Behavior.SpeedRateDeceleration = value;
@@ -716,7 +716,7 @@ namespace PriteDor.Models.Implementions
         {
             try
             {
-                SpeedRateDeceleration = File.SolderaProduct.CVs.SpeedRateDeceleration ?? (byte)5;
+                SpeedRateDeceleration = File.SolderaProduct.CVs.SpeedRateDeceleration ?? 5;
             }
             catch(Exception)
             {
@@ -741,7 +741,7 @@ namespace PriteDor.Models.Implementions
                 // This value is stored in the project file under StartStoppSmallestAcceleration,
                 // not under a field named after this property. Renaming either side breaks reading
                 // of existing files.
-                return File.Behavior.StartStoppSmallestAcceleration ?? (byte)64;
+                return File.Behavior.StartStoppSmallestAcceleration ?? 64;
             }
             set {
                 File.Behavior.StartStoppSmallestAcceleration = value;

@@ -517,7 +517,7 @@ namespace PriteDor.Models.Implementions
                     // value reads as 0.
                     return Connector.SteamPwmDrive2 == null
                         ? (byte)0
-                        : (byte)Connector.SteamPwmDrive2;
+                        : Connector.SteamPwmDrive2;
                 }
                 set
                 {
@@ -591,7 +591,7 @@ namespace PriteDor.Models.Implementions
                     // value reads as 0.
                     return Connector.SteamSpeedThreshold2 == null
                         ? (byte)0
-                        : (byte)Connector.SteamSpeedThreshold2;
+                        : Connector.SteamSpeedThreshold2;
                 }
                 set
                 {
@@ -758,7 +758,7 @@ namespace PriteDor.Models.Implementions
                         // maximum is 1, so this default lies outside the offline range.
                         return Connector.MotorPwm == null
                             ? (byte)63
-                            : (byte)Connector.MotorPwm;
+                            : Connector.MotorPwm;
                     }
 
                     return DecoderConnector.MotorPwm;
@@ -838,7 +838,7 @@ namespace PriteDor.Models.Implementions
                         // settings in this section.
                         return Connector.MotorStartUpTime == null
                             ? (byte)63
-                            : (byte)Connector.MotorStartUpTime;
+                            : Connector.MotorStartUpTime;
                     }
 
                     return DecoderConnector.MotorStartUpTime;
@@ -916,7 +916,7 @@ namespace PriteDor.Models.Implementions
                         // A missing stored stopping time reads as 63.
                         return Connector.MotorStoppingTime == null
                             ? (byte)63
-                            : (byte)Connector.MotorStoppingTime;
+                            : Connector.MotorStoppingTime;
                     }
 
                     return DecoderConnector.MotorStoppingTime;
@@ -1011,7 +1011,7 @@ namespace PriteDor.Models.Implementions
                         // it is connected and initialisation is finished.
                         return Connector.IsAutoOffTimeEnabled == null
                             ? false
-                            : (bool)Connector.IsAutoOffTimeEnabled;
+                            : Connector.IsAutoOffTimeEnabled;
                     }
 
                     return DecoderConnector.IsAutoOffTimeEnabled;
@@ -1063,7 +1063,7 @@ namespace PriteDor.Models.Implementions
                         // A missing stored direction stays null instead of taking a default, so
                         // callers must handle "no direction set".
                         return Connector.AutoOffTimeDirectional == null
-                            ? (eDirections?)null
+                            ? null
                             : (eDirections)Connector.AutoOffTimeDirectional;
                     }
 
@@ -1279,7 +1279,7 @@ namespace PriteDor.Models.Implementions
                         // No stored value falls back to 6. The literal is a byte but is widened to
                         // uint, so the getter yields 6u.
                         return Connector.AutoOffTime == null
-                            ? (byte)6
+                            ? 6
                             : (uint)Connector.AutoOffTime;
                     }
 
@@ -1379,7 +1379,7 @@ namespace PriteDor.Models.Implementions
                         // the project copy is shown.
                         return Connector.IsAutoOff2TimeEnabled == null
                             ? false
-                            : (bool)Connector.IsAutoOff2TimeEnabled;
+                            : Connector.IsAutoOff2TimeEnabled;
                     }
 
                     return DecoderConnector.IsAutoOff2TimeEnabled;
@@ -1429,7 +1429,7 @@ namespace PriteDor.Models.Implementions
                         // A missing stored direction stays null here too, so callers must treat
                         // null as "not configured".
                         return Connector.AutoOff2TimeDirectional == null
-                            ? (eDirections?)null
+                            ? null
                             : (eDirections)Connector.AutoOff2TimeDirectional;
                     }
 

@@ -214,7 +214,7 @@ namespace PriteDor.Models.Implementions {
                     if (mappings[i].HasDirection) {
                         // Direction is stored as true for forwards and false for any other value.
                         // A mapping with no direction is stored as null.
-                        newMapping.Direction = mappings[i].Direction.HasValue ? (bool?)(mappings[i].Direction.Value == eDirections.Forward) : null;
+                        newMapping.Direction = mappings[i].Direction.HasValue ? mappings[i].Direction.Value == eDirections.Forward : null;
                     }
                     if (mappings[i].HasDriving) {
                         newMapping.Driving = mappings[i].Driving;

@@ -124,7 +124,7 @@ namespace PriteDor.Models.Implementions
                 {
                     // The file is written first and the decoder second, so the file keeps the
                     // value even when no RailCom-capable decoder is attached.
-                    FileFunction.RailcomIcon = (int)(byte)value;
+                    FileFunction.RailcomIcon = (byte)value;
                     if (DecoderFunction is IRailcomFunction) (DecoderFunction as IRailcomFunction).FunctionRailComIcon = value;
                 }
             }

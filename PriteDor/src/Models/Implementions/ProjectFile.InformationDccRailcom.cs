@@ -149,7 +149,7 @@ namespace PriteDor.Models.Implementions
 
                 // The whole dictionary is written back, because changing the TranslationDictionary
                 // object alone would not update File.Information.Name.
-                File.Information.Name = (Dictionary<string, string>)name;
+                File.Information.Name = name;
                 OnPropertyChanged();
             }
         }

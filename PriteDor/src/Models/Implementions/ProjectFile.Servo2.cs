@@ -147,7 +147,7 @@ namespace PriteDor.Models.Implementions
                 // key 9 when none is stored. If no key from GetFunctionKeys has that number, the
                 // result is null.
                 foreach (var functionKey in GetFunctionKeys())
-                    if (functionKey.Number.Equals(File.Behavior.Servo2FunctionKey ?? (byte)9))
+                    if (functionKey.Number.Equals(File.Behavior.Servo2FunctionKey ?? 9))
                         return functionKey;
 
                 return null;

@@ -582,7 +582,7 @@ namespace PriteDor.Models.Implementions
                 if (value == null)
                     File.Behavior.Sound.FunctionKeyForSoundFader = 0xFF;
                 else
-                    File.Behavior.Sound.FunctionKeyForSoundFader = (ushort)value.Number;
+                    File.Behavior.Sound.FunctionKeyForSoundFader = value.Number;
 
                 // The decoder receives the key object itself rather than the stored number.
                 if (DecoderInternal is ISoundFader decoder)

@@ -340,7 +340,7 @@ namespace PriteDor.Models.Implementions
             get { return File.Behavior.Sound.AlternativeProcessing ?? default; }
             set
             {
-                File.Behavior.Sound.AlternativeProcessing = (byte?)value;
+                File.Behavior.Sound.AlternativeProcessing = value;
                 if (DecoderInternal is ISoundStageAlternativeProcessing decoder)
                     decoder.SoundStageAlternativeProcessing1 = value;
             }
@@ -389,7 +389,7 @@ namespace PriteDor.Models.Implementions
             get { return File.Behavior.Sound.AlternativeProcessing2 ?? default; }
             set
             {
-                File.Behavior.Sound.AlternativeProcessing2 = (byte?)value;
+                File.Behavior.Sound.AlternativeProcessing2 = value;
                 if (DecoderInternal is ISoundStageAlternativeProcessing decoder)
                     decoder.SoundStageAlternativeProcessing2 = value;
             }

@@ -35,7 +35,7 @@ namespace PriteDor.Models.Implementions
 			}
 
 			// A null value is stored as 255, which the getter reads back as no key. Any other
-			// value stores the key's number cast to ushort.
+			// value stores the key's number.
 			set
 			{
 				//
@@ -45,7 +45,7 @@ namespace PriteDor.Models.Implementions
 				if (value == null)
 					File.Behavior.Sound.FunctionKeyForVolumeControl = 255;
 				else
-					File.Behavior.Sound.FunctionKeyForVolumeControl = (ushort)value.Number;
+					File.Behavior.Sound.FunctionKeyForVolumeControl = value.Number;
 
 				// The project file is written first, so the choice is kept even when the decoder
 				// has no volume control. The decoder then receives the key object itself, not the

@@ -31,7 +31,7 @@ namespace PriteDor.Models.Implementions
         {
             // Reads always come from the project file, not the decoder. 180 is used until a value
             // has been stored.
-            get => this.File.Behavior.WatchdogEngine ?? (byte)180;
+            get => this.File.Behavior.WatchdogEngine ?? 180;
             set
             {
                 // The file is written first, so the value is kept in the project even when no
