@@ -46,7 +46,7 @@ public partial class DrateViaDecoderXP5_1
             // virtual command station, and 15 on older firmware. For F2 the first mfx CV is 263
             // with the newer layout and 287 with the older one. This condition must stay the same
             // as the one in HasMfxFunction.
-            if (((iDecoder) Decoder.Decoder).Car.CommandStation is VirtualCommandStation ||
+            if (Decoder.Decoder.Car.CommandStation is VirtualCommandStation ||
                 Decoder.FirmwareVersionXP5_1 >= new Version(1, 4, 18))
             {
                 mfxFunctionIndex = (ushort) (257 + function.Number * 3);
@@ -76,7 +76,7 @@ public partial class DrateViaDecoderXP5_1
             {
                 Function.Name ??= new TranslationDictionary();
                 Function.Name.Translation = value;
-                ((iDecoder) (Function.Decoder as BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1)).StoreDecoderDetails();
+                (Function.Decoder as BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1).StoreDecoderDetails();
                 OnPropertyChanged(nameof(Name));
             }
         }
@@ -551,7 +551,7 @@ public partial class DrateViaDecoderXP5_1
         public bool HasMfxFunction =>
             !Decoder.HasMfx
                 ? false
-                : Number < ((((iDecoder) Decoder.Decoder).Car.CommandStation is VirtualCommandStation ||
+                : Number < ((Decoder.Decoder.Car.CommandStation is VirtualCommandStation ||
                              Decoder.FirmwareVersionXP5_1 >= new Version(1, 4, 18) ? 32 : 16));
 
         private ushort mfxFunctionIndex;
