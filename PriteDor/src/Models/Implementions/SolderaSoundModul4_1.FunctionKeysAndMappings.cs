@@ -248,14 +248,14 @@ namespace PriteDor.Models.Implementions
                         if ((Modul.FunctionKeyForSoundFaderConfigurationVariable.Value ?? Modul.FunctionKeyForSoundFaderConfigurationVariable.DefaultValue) == 255 ||
                             (Modul.FunctionKeyForSoundFaderConfigurationVariable.Value ?? Modul.FunctionKeyForSoundFaderConfigurationVariable.DefaultValue) == FunctionKey.Number)
                         {
-                            elements.Add((eConnectorName)eConnectorLogical.Mute);
+                            elements.Add(eConnectorLogical.Mute);
                         }
                         // Same rule as for Mute: 255 leaves volume control free for any key, any
                         // other value reserves it for that key number.
                         if ((Modul.FunctionKeyForVolumeControlConfigurationVariable.Value ?? Modul.FunctionKeyForVolumeControlConfigurationVariable.DefaultValue) == 255 ||
                             (Modul.FunctionKeyForVolumeControlConfigurationVariable.Value ?? Modul.FunctionKeyForVolumeControlConfigurationVariable.DefaultValue) == FunctionKey.Number)
                         {
-                            elements.Add((eConnectorName)eConnectorLogical.VolumeControl);
+                            elements.Add(eConnectorLogical.VolumeControl);
                         }
                         if (elements.Count > 0) { return elements.ToArray(); }
                     }
@@ -271,11 +271,11 @@ namespace PriteDor.Models.Implementions
                 if (e.NewItems != null && e.NewItems.Count == 1)
                 {
                     FunctionKey = (IFunctionKey)e.NewItems[0];
-                    if (OutsLogical.Contains((eConnectorName)eConnectorLogical.Mute))
+                    if (OutsLogical.Contains(eConnectorLogical.Mute))
                     {
                         Modul.FunctionKeyForSoundFaderConfigurationVariable.Value = FunctionKey.Number;
                     }
-                    if (OutsLogical.Contains((eConnectorName)eConnectorLogical.VolumeControl))
+                    if (OutsLogical.Contains(eConnectorLogical.VolumeControl))
                     {
                         Modul.FunctionKeyForVolumeControlConfigurationVariable.Value = FunctionKey.Number;
                     }
@@ -297,7 +297,7 @@ namespace PriteDor.Models.Implementions
             /// </summary>
             private void OutsLogical_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
             {
-                if (OutsLogical.Contains((eConnectorName)eConnectorLogical.Mute))
+                if (OutsLogical.Contains(eConnectorLogical.Mute))
                 {
                     Modul.FunctionKeyForSoundFaderConfigurationVariable.Value = Ons[0].Number;
                 }
@@ -305,7 +305,7 @@ namespace PriteDor.Models.Implementions
                 {
                     Modul.FunctionKeyForSoundFaderConfigurationVariable.Value = 0xFF;
                 }
-                if (OutsLogical.Contains((eConnectorName)eConnectorLogical.VolumeControl))
+                if (OutsLogical.Contains(eConnectorLogical.VolumeControl))
                 {
                     Modul.FunctionKeyForVolumeControlConfigurationVariable.Value = Ons[0].Number;
                 }
@@ -384,11 +384,11 @@ namespace PriteDor.Models.Implementions
 
                     if (Modul.FunctionKeyForVolumeControl != null && Modul.FunctionKeyForVolumeControl.Number == FunctionKey.Number)
                     {
-                        OutsLogical.Add((eConnectorName)eConnectorLogical.VolumeControl);
+                        OutsLogical.Add(eConnectorLogical.VolumeControl);
                     }
                     if (Modul.FunctionKeyForSoundFader != null && Modul.FunctionKeyForSoundFader.Number == FunctionKey.Number)
                     {
-                        OutsLogical.Add((eConnectorName)eConnectorLogical.Mute);
+                        OutsLogical.Add(eConnectorLogical.Mute);
                     }
                     var soundSlot = Modul.GetSoundslots();
 

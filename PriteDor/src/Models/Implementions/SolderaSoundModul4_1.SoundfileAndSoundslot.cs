@@ -402,7 +402,7 @@ namespace PriteDor.Models.Implementions
                     uint max = 1;
                     foreach (var item in DecoderSoundSlot.Decoder.Soundsamples)
                     {
-                        if (item.Value.Id >= max) max = (uint)(item.Value.Id + 1);
+                        if (item.Value.Id >= max) max = item.Value.Id + 1;
                     }
                     foreach (var item in model.SoundsamplesDecrypted)
                     {
@@ -564,16 +564,16 @@ namespace PriteDor.Models.Implementions
                         var fConfigurationVariableSoundslot = Modul.GetFunctionKeyForSoundslotConfigurationVariable(i);
                         // An unset value falls back to the variable's default before comparing.
                         if (fConfigurationVariableSoundslot.Value.GetValueOrDefault(fConfigurationVariableSoundslot.DefaultValue).Equals(FunctionKey.Number)
-                            || fConfigurationVariableSoundslot.Value.GetValueOrDefault(fConfigurationVariableSoundslot.DefaultValue).Equals((byte)254))
+                            || fConfigurationVariableSoundslot.Value.GetValueOrDefault(fConfigurationVariableSoundslot.DefaultValue).Equals(254))
                         {
                             fConfigurationVariableSoundslot.Value = 255;
                         }
                     }
                     if (Modul.FunctionKeyForVolumeControlConfigurationVariable.Value.GetValueOrDefault(Modul.FunctionKeyForVolumeControlConfigurationVariable.DefaultValue).Equals(FunctionKey.Number)
-                        || Modul.FunctionKeyForVolumeControlConfigurationVariable.Value.GetValueOrDefault(Modul.FunctionKeyForVolumeControlConfigurationVariable.DefaultValue).Equals((byte)254))
+                        || Modul.FunctionKeyForVolumeControlConfigurationVariable.Value.GetValueOrDefault(Modul.FunctionKeyForVolumeControlConfigurationVariable.DefaultValue).Equals(254))
                         Modul.FunctionKeyForVolumeControlConfigurationVariable.Value = 255;
                     if (Modul.FunctionKeyForSoundFaderConfigurationVariable.Value.GetValueOrDefault(Modul.FunctionKeyForSoundFaderConfigurationVariable.DefaultValue).Equals(FunctionKey.Number)
-                        || Modul.FunctionKeyForSoundFaderConfigurationVariable.Value.GetValueOrDefault(Modul.FunctionKeyForSoundFaderConfigurationVariable.DefaultValue).Equals((byte)254))
+                        || Modul.FunctionKeyForSoundFaderConfigurationVariable.Value.GetValueOrDefault(Modul.FunctionKeyForSoundFaderConfigurationVariable.DefaultValue).Equals(254))
                         Modul.FunctionKeyForSoundFaderConfigurationVariable.Value = 255;
                     return true;
                 }

@@ -301,8 +301,8 @@ namespace PriteDor.Models.Implementions
             }
 
             // Allgemeines
-            programmingFile.Behavior.Sound.FunctionKeyForSoundFader = FunctionKeyForSoundFader == null ? (ushort?)null : (ushort)FunctionKeyForSoundFader.Number;
-            programmingFile.Behavior.Sound.FunctionKeyForVolumeControl = FunctionKeyForVolumeControl == null ? (ushort?)null : (ushort)FunctionKeyForVolumeControl.Number;
+            programmingFile.Behavior.Sound.FunctionKeyForSoundFader = FunctionKeyForSoundFader == null ? (ushort?)null : FunctionKeyForSoundFader.Number;
+            programmingFile.Behavior.Sound.FunctionKeyForVolumeControl = FunctionKeyForVolumeControl == null ? (ushort?)null : FunctionKeyForVolumeControl.Number;
             programmingFile.Behavior.Sound.VolumeControlViaPotentiometerEnabled = IsVolumeControlByPotentiometer;
             programmingFile.Behavior.Sound.VolumeMaximum = MaxVolumeDefault;
             programmingFile.Behavior.Sound.VolumeDefault = VolumeDefault;

@@ -133,7 +133,7 @@ namespace PriteDor.Models.Implementions
 
                                                 if (cv_susi_1005_last_value != null)
                                                 {
-                                                    if ((int?)cv_susi_1005_last_value != (int?)cv1005.Value)
+                                                    if (cv_susi_1005_last_value != cv1005.Value)
                                                     {
                                                         is_cv_susi_1005_alternating = true;
                                                         break;
@@ -2127,7 +2127,7 @@ namespace PriteDor.Models.Implementions
                 if (Ons.Count > 0)
                     ConfigurationVariable.Value = (byte)(Ons[0].Number + (HasAnalog ? (IsAnalog ? 32 : 0) : 0));
                 else
-                    ConfigurationVariable.Value = (byte)31;
+                    ConfigurationVariable.Value = 31;
             }
 
             public virtual byte OutSoundFlag
