@@ -1631,8 +1631,7 @@ namespace PriteDor.Models.Implementions
 
             public ISoundslotPart[] GetSoundslotParts()
             {
-                var list = new SoundslotPart[0];
-                return list;
+                return new SoundslotPart[0];
             }
 
             public Task<bool> Play(CancellationToken cancellationToken)

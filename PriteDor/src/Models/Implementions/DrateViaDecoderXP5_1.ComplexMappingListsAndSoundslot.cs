@@ -613,9 +613,7 @@ namespace PriteDor.Models.Implementions
             /// </summary>
             public ISoundslotPart[] GetSoundslotParts()
             {
-                DrateViaDecoderXP5_1.SoundslotPart[] soundslotParts = new DrateViaDecoderXP5_1.SoundslotPart[0];
-
-                return soundslotParts;
+                return new DrateViaDecoderXP5_1.SoundslotPart[0];
             }
 
             #region imeplement interface for INotifyPropertyChanged

@@ -243,14 +243,10 @@ namespace PriteDor.Models.Implementions
                 // values as they are.
                 if (value)
                 {
-                    BrilaTor.Models.Decoders.ConfigurationVariable effectAConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(18, 0, 367, eConfigurationVariableType.Byte8, "IN 1", "Effect A", 0);
-                    effectAConfigurationVariable.Value = 71;
-                    BrilaTor.Models.Decoders.ConfigurationVariable flagsAConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(18, 0, 369, eConfigurationVariableType.Byte8, "IN 1", "Flags A", 0);
-                    flagsAConfigurationVariable.Value = 128;
-                    BrilaTor.Models.Decoders.ConfigurationVariable param1Variable = this.DecoderInternal.GetConfigurationVariable(18, 0, 370, eConfigurationVariableType.Byte8, "IN 1", "Param 1", 0);
-                    param1Variable.Value = 0;
-                    BrilaTor.Models.Decoders.ConfigurationVariable param2Variable = this.DecoderInternal.GetConfigurationVariable(18, 0, 371, eConfigurationVariableType.Byte8, "IN 1", "Param 2", 0);
-                    param2Variable.Value = 0;
+                    this.DecoderInternal.GetConfigurationVariable(18, 0, 367, eConfigurationVariableType.Byte8, "IN 1", "Effect A", 0).Value = 71;
+                    this.DecoderInternal.GetConfigurationVariable(18, 0, 369, eConfigurationVariableType.Byte8, "IN 1", "Flags A", 0).Value = 128;
+                    this.DecoderInternal.GetConfigurationVariable(18, 0, 370, eConfigurationVariableType.Byte8, "IN 1", "Param 1", 0).Value = 0;
+                    this.DecoderInternal.GetConfigurationVariable(18, 0, 371, eConfigurationVariableType.Byte8, "IN 1", "Param 2", 0).Value = 0;
                 }
                 this.OnPropertyChanged(nameof(IsSoundSettingUseWheelSensor));
             }
