@@ -129,8 +129,7 @@ namespace PriteDor.Models.Implementions
             // depth is copied; only redirect conditions are cleared beforehand, not sub-parts.
             foreach (var sourcePart in source.GetSubParts())
             {
-                var destinationPart = destination.AddSubPart(sourcePart.Id);
-                CopySoundslotPart(sourcePart, destinationPart);
+                CopySoundslotPart(sourcePart, destination.AddSubPart(sourcePart.Id));
             }
         }
 

@@ -369,9 +369,7 @@ namespace PriteDor.Models.Implementions
 
                 // Unlike the condition key, this builds result entries as typed pairs rather than
                 // plain strings.
-                SoundslotRedirectConditionActionKey key1 = new SoundslotRedirectConditionActionKey(register, registerName, operators.ToArray(), results.ToArray());
-
-                return key1;
+                return new SoundslotRedirectConditionActionKey(register, registerName, operators.ToArray(), results.ToArray());
             }
 
             public string Name

@@ -230,8 +230,7 @@ namespace PriteDor.Models.Implementions
 				{
 					if (!DecoderInternal.Soundsamples.ContainsKey(newId))
 					{
-						Soundsample soundsample = new Soundsample(newId, newId.ToString(), null);
-						DecoderInternal.Soundsamples.Add(newId, soundsample);
+						DecoderInternal.Soundsamples.Add(newId, new Soundsample(newId, newId.ToString(), null));
 						return new Soundfile(DecoderInternal.Soundsamples[newId]);
 					}
 				}
@@ -243,8 +242,7 @@ namespace PriteDor.Models.Implementions
 		{
 			if (id != null)
 			{
-				DrateViaDecoder4_1Soundslot decoderSoundslot = DecoderInternal.GetSoundslot(id.Value) as DrateViaDecoder4_1Soundslot;
-				return new Soundslot(this, decoderSoundslot);
+				return new Soundslot(this, DecoderInternal.GetSoundslot(id.Value) as DrateViaDecoder4_1Soundslot);
 			}
 			else
 			{

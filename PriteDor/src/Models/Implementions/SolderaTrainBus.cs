@@ -2393,9 +2393,7 @@ namespace PriteDor.Models.Implementions
                         l.Add(ConfigurationVariableBankAndIndexToKeyValuePair(connector.Dim1ConfigurationVariable));
                 }
 
-            var pairs = l.ToArray();
-
-            return pairs;
+            return l.ToArray();
         }
 
         private KeyValuePair<ulong, byte> ConfigurationVariableBankAndIndexToKeyValuePair(ConfigurationVariableSusi configurationVariable)
