@@ -50,5 +50,21 @@ namespace PriteDor.Tests
 
             Assert.Equal((byte?)0xA5, decoder.GetConfigurationVariableStorage(0, 0, 49).Temporary);
         }
+
+        [Fact]
+        public void SoundDecoder41ArticleVersionKeepsTheArticleNumber()
+        {
+            BrilaTor.Translation.Translation.Language = new CultureInfo("de");
+            // As the write page builds the decoder it writes a 4.1 Sound project into.
+            var decoder = new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Sound(new Locomotive(new VirtualCommandStation(), "3"), null);
+
+            decoder.SetSolderaArticleNumber("12345678");
+            decoder.SetSolderaArticleVersion(258);
+
+            Assert.Equal((byte?)56, decoder.GetSusiConfigurationVariable(2, 936).Value);
+            Assert.Equal((byte?)78, decoder.GetSusiConfigurationVariable(2, 937).Value);
+            Assert.Equal((byte?)1, decoder.GetSusiConfigurationVariable(2, 938).Value);
+            Assert.Equal((byte?)2, decoder.GetSusiConfigurationVariable(2, 939).Value);
+        }
     }
 }

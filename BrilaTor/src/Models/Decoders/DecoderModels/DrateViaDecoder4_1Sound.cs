@@ -51,10 +51,9 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 		public override void SetSolderaArticleVersion(int version)
 		{
 			base.SetSolderaArticleVersion(version);
-			// This writes the same indices 936 and 937 as the article number, so whichever of the
-			// two setters runs last decides those two registers.
-			GetSusiConfigurationVariable(2, 936, "Soldera Article Version #1").Value = (byte)(version / 256);
-			GetSusiConfigurationVariable(2, 937, "Soldera Article Version #2").Value = (byte)(version & 0xFF);
+			// The high byte goes to 938 and the low byte to 939, after the article number's 934 to 937.
+			GetSusiConfigurationVariable(2, 938, "Soldera Article Version #1").Value = (byte)(version / 256);
+			GetSusiConfigurationVariable(2, 939, "Soldera Article Version #2").Value = (byte)(version & 0xFF);
 		}
 
 
