@@ -100,5 +100,17 @@ namespace PriteDor.Tests
             Android.Runtime.AndroidSystem.RunPending(TimeSpan.FromSeconds(1));
             Assert.Contains(firmware.ToolbarInstallUpdate, firmware.ToolbarItems);
         }
+
+        [Fact]
+        public void LabelControlSetDisabledIsDisabled()
+        {
+            if (!(Xamarin.Forms.Application.Current is PriteDor.App))
+                OpenApp();
+            var label = new PriteDor.Controls.PropertyLabelControl();
+
+            label.SetValue(PriteDor.Controls.PropertyLabelControl.IsEnabledProperty, false);
+
+            Assert.False(label.IsEnabled);
+        }
     }
 }

@@ -37,8 +37,8 @@ namespace PriteDor.Controls
         public string Title { get => (string)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
         private static void OnTitleChanged(BindableObject bindable, object oldValue, object newValue) => ((PropertyLabelControl)bindable).ViewModel.Title = (string)newValue;
 
-        public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(PropertyNumericControl), true, BindingMode.OneWay, propertyChanged: OnIsEnabledChanged);
-        private static void OnIsEnabledChanged(BindableObject bindable, object oldValue, object newValue) => ((PropertyNumericControl)bindable).ViewModel.IsEnabled = (bool)newValue;
+        public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(PropertyLabelControl), true, BindingMode.OneWay, propertyChanged: OnIsEnabledChanged);
+        private static void OnIsEnabledChanged(BindableObject bindable, object oldValue, object newValue) => ((PropertyLabelControl)bindable).IsEnabled = (bool)newValue;
 
         /// <summary>
         /// A null default means no lookups run until a key is set.
