@@ -112,5 +112,24 @@ namespace PriteDor.Tests
 
             Assert.False(label.IsEnabled);
         }
+
+        [Fact]
+        public void TextControlCommitsAKeyTypedWhileItCommits()
+        {
+            if (!(Xamarin.Forms.Application.Current is PriteDor.App))
+                OpenApp();
+            var text = new PriteDor.Controls.PropertyTextControl();
+            bool writing = false, typed = false;
+            text.PropertyChanged += (s, e) => writing |= e.PropertyName == "Value";
+            // The key comes while the automatic write commits "2", after the write.
+            text.ViewModel.PropertyChanged += (s, e) =>
+            {
+                if (writing && !typed && e.PropertyName == "TextValue") { typed = true; text.ViewModel.TextValue = "22"; }
+            };
+
+            text.ViewModel.TextValue = "2";
+
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => text.Value == "22", 3000));
+        }
     }
 }

@@ -203,18 +203,18 @@ namespace PriteDor.Controls
                             {
                                 if ((state as AutomaticWriteTimerStatus).WriteNext)
                                 {
-                                    // Reads TextValue when it fires, not when the timer was made,
-                                    // so the latest typed text is committed.
-                                    Value = TextValue;
-                                    
                                     try
                                     {
-                                        // The timer disposes and clears itself after one write, so
-                                        // the next edit starts a fresh one.
+                                        // The timer disposes and clears itself before its write, so
+                                        // an edit made during the write starts a fresh one.
                                         automaticWriteTimer.Dispose();
                                         automaticWriteTimer = null;
                                     }
                                     catch (Exception) { }
+
+                                    // Reads TextValue when it fires, not when the timer was made,
+                                    // so the latest typed text is committed.
+                                    Value = TextValue;
                                 }
                             }, automaticWriteTimerStatus, 300, 300);
                         }
