@@ -11,7 +11,7 @@ namespace PriteDor.Interfaces.CommandStation
         //
         // Properties (general)
         //
-        public AutomaticModeScenarioStateConditionTypes Type { get; }
+        public AutomaticModeScenarioStateActionTypes Type { get; }
         //
         // Properties (Timer)
         //
