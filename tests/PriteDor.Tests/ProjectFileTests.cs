@@ -98,6 +98,18 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void SoundslotAddedToTheProjectIsRemovedAgain()
+        {
+            var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S));
+            var kept = project.AddSoundslot(null);
+            var removed = project.AddSoundslot(null);
+
+            project.RemoveSoundslot(removed);
+
+            Assert.Equal(new[] { kept.Id }, project.GetSoundslots().Select(s => s.Id));
+        }
+
+        [Fact]
         public void PeakLoadTimeResetPutsBackTheDefault100()
         {
             var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S));

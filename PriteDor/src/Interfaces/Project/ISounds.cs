@@ -43,9 +43,9 @@ namespace PriteDor.Interfaces.Project
         /// </summary>
         ISoundslot AddSoundslot(byte? id);
         /// <summary>
-        /// Takes an ISoundfile, not an ISoundslot, even though the method removes a soundslot.
+        /// Takes a soundslot obtained from GetSoundslots or AddSoundslot.
         /// </summary>
-        void RemoveSoundslot(ISoundfile soundfile);
+        void RemoveSoundslot(ISoundslot soundslot);
 
 
         // === General settings ===

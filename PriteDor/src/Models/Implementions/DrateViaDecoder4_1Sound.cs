@@ -499,7 +499,7 @@ namespace PriteDor.Models.Implementions
         {
         }
 
-        public void RemoveSoundslot(ISoundfile soundfile)
+        public void RemoveSoundslot(ISoundslot soundslot)
         {
         }
 

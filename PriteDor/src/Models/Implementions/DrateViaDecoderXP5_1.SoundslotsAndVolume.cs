@@ -131,7 +131,7 @@ namespace PriteDor.Models.Implementions
             // Not supported in DrateViaDecoderXP5.1
             return null;
         }
-        public virtual void RemoveSoundslot(ISoundfile soundfile)
+        public virtual void RemoveSoundslot(ISoundslot soundslot)
         {
         }
 

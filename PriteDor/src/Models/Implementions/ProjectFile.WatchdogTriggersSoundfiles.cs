@@ -311,9 +311,9 @@ namespace PriteDor.Models.Implementions
             return new Soundslot(this, this.File.Soundslots[slotId]);
         }
 
-        public void RemoveSoundslot(PriteDor.Interfaces.Project.Sound.ISoundfile soundfile)
+        public void RemoveSoundslot(PriteDor.Interfaces.Project.Sound.ISoundslot soundslot)
         {
-            this.File.Soundslots.Remove((byte)soundfile.Id);
+            this.File.Soundslots.Remove(soundslot.Id);
         }
 
         #endregion

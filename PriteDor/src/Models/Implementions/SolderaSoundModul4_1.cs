@@ -285,7 +285,7 @@ namespace PriteDor.Models.Implementions
 
 		public void RemoveSoundfile(ISoundfile soundfile) { }
 
-		public void RemoveSoundslot(ISoundfile soundfile) { }
+		public void RemoveSoundslot(ISoundslot soundslot) { }
 
 
 		public bool HasSoundStorageUsage { get; } = true;
