@@ -97,7 +97,7 @@ namespace PriteDor.Models.Implementions
                     // CV32 before the target variable.
                     byte cvMsb = (byte)((dataRow.Key >> 47) & 0xFF),
                      cvLsb = (byte)((dataRow.Key >> 39) & 0xFF);
-                    int errorDelay = 0;
+                    int errorDelay = 0, error = 0;
 
 
                     // Up to four attempts per variable; a successful write leaves the loop through
@@ -105,7 +105,7 @@ namespace PriteDor.Models.Implementions
                     while (errorDelay < 4)
                     {
                         errorDelay++;
-                        int error = 0;
+                        error = 0;
 
                         try
                         {
@@ -154,7 +154,7 @@ namespace PriteDor.Models.Implementions
 
                     }
 
-                    if (errorDelay >= 3)
+                    if (error == 1)
                     {
 
                         response = false;
@@ -177,11 +177,11 @@ namespace PriteDor.Models.Implementions
                     byte cvMsb = (byte)((dataRow.Key >> 47) & 0xFF),
                      cvLsb = (byte)((dataRow.Key >> 39) & 0xFF),
                      index = (byte)((dataRow.Key >> 23) & 0xFF);
-                    int errorDelay = 0;
+                    int errorDelay = 0, error = 0;
                     while (errorDelay < 4)
                     {
                         errorDelay++;
-                        int error = 0;
+                        error = 0;
 
                         try
                         {
@@ -257,7 +257,7 @@ namespace PriteDor.Models.Implementions
 
                     }
 
-                    if (errorDelay >= 3)
+                    if (error == 1)
                     {
 
                         response = false;
