@@ -259,8 +259,8 @@ namespace PriteDor.Models.Implementions
                 });
 
                 // This blocks the calling thread, not just the task, until the worker cancels the
-                // token.
-                WaitHandle.WaitAny(new[] { cts.Token.WaitHandle });
+                // token or ends, also when a step of it threw.
+                WaitHandle.WaitAny(new[] { cts.Token.WaitHandle, ((IAsyncResult)t).AsyncWaitHandle });
 
                 // Every cached CV field is set to null, so none of them still holds a value read
                 // before the reset.
@@ -461,8 +461,8 @@ namespace PriteDor.Models.Implementions
                 this.directCurrentMaximumVoltageConfigurationVariable = null;
                 this.directCurrentHystereseConfigurationVariable = null;
 
-                // True only means the reset sequence ran to the end. The CV writes above report no
-                // result of their own.
+                // True only means the reset sequence has ended (a step that throws ends it early).
+                // The CV writes above report no result of their own.
                 return true;
             }
 
