@@ -67,8 +67,8 @@ namespace PriteDor.Models.Implementions
 
         /// <summary>
         /// The wrappers are built once and cached in soundslots, and later calls return the cached
-        /// array. When HasSound is false nothing is loaded and the field stays as it was, so the
-        /// result is null until something else sets it.
+        /// array. When HasSound is false, or loading fails, nothing is loaded and the field stays
+        /// as it was, so the result is null until something else sets it.
         /// </summary>
         public ISoundslot[] GetSoundslots()
         {
@@ -81,23 +81,31 @@ namespace PriteDor.Models.Implementions
                 if (this.HasSound)
                 {
                     // Loading runs on its own thread while this caller blocks on the token's wait
-                    // handle. The caller therefore only returns once soundslots has been filled.
+                    // handle. The caller therefore only returns once loading has ended.
                     new Thread(new ThreadStart(async () =>
                     {
+                        try
+                        {
 #if SOUNDSLOT_WEB_DATA
-                        await LoadSoundslotWebData();
+                            await LoadSoundslotWebData();
 #endif
 
-                        List<SmartDecoderXP5_1Soundslot> smartDecoderXP5_1Soundslots = new List<SmartDecoderXP5_1Soundslot>();
-                        // The cast requires this.Decoder.Soundslots to be a
-                        // DrateViaDecoderXP5_1Soundslot array. Any other array type throws
-                        // here.
-                        foreach (DrateViaDecoderXP5_1Soundslot drateViaDecoderXP5_1Soundslot in (DrateViaDecoderXP5_1Soundslot[])this.Decoder.Soundslots)
-                        {
-                            smartDecoderXP5_1Soundslots.Add(new SmartDecoderXP5_1Soundslot(this, drateViaDecoderXP5_1Soundslot));
-                        }
+                            List<SmartDecoderXP5_1Soundslot> smartDecoderXP5_1Soundslots = new List<SmartDecoderXP5_1Soundslot>();
+                            // The cast requires this.Decoder.Soundslots to be a
+                            // DrateViaDecoderXP5_1Soundslot array. Any other array type throws
+                            // here.
+                            foreach (DrateViaDecoderXP5_1Soundslot drateViaDecoderXP5_1Soundslot in (DrateViaDecoderXP5_1Soundslot[])this.Decoder.Soundslots)
+                            {
+                                smartDecoderXP5_1Soundslots.Add(new SmartDecoderXP5_1Soundslot(this, drateViaDecoderXP5_1Soundslot));
+                            }
 
-                        this.soundslots = smartDecoderXP5_1Soundslots.ToArray();
+                            this.soundslots = smartDecoderXP5_1Soundslots.ToArray();
+                        }
+                        catch (Exception)
+                        {
+                            // A failure leaves soundslots as it was, as for a decoder without
+                            // sound; thrown out of this async lambda it would end the app.
+                        }
 
                         // This must stay the last step. Cancelling before soundslots is assigned
                         // would let the waiting caller return the old value.
