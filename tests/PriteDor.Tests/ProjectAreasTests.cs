@@ -169,6 +169,32 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void Xp51MappingNeedingTwoSlotsAmongScatteredFreeOnesLeavesTheOthersListed()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            Start();
+            var file = new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1);
+            file.Information.Plug = eConnectorPlug.NMRA_PluX22;
+            var read = (BrilaTor.Models.Abstracts.iDecoder)new PriteDor.Models.Implementions.ProjectFile(file).DecoderInternal.Decoder;
+            // A decoder read with 62 of its 64 mapping slots used (F1 switching AUX0), slots 10 and 20 free, as the app
+            // loads a decoder it has read.
+            for (int slot = 0; slot < 64; slot++)
+                for (int i = 0; i < 8 && slot != 10 && slot != 20; i++)
+                    read.GetConfigurationVariable(0x11, (byte)(slot / 32), (ushort)(0x101 - slot / 32 * 0x100 + slot * 8 + i)).Value = new byte[] { 0x10, 1, 127, 127, 1, 0, 0, 0 }[i];
+            var decoder = (PriteDor.Interfaces.Project.IFunctionMappings)PriteDor.Models.Implementions.BaseDecoder.Load(read);
+            Assert.Equal(62, decoder.GetFunctionMappings().Length);
+
+            // Four keys take two neighbouring slots: the used slots are packed to free two, and all stay listed.
+            var mapping = decoder.AddFunctionMapping();
+            for (byte key = 1; key <= 4; key++)
+                mapping.Ons.Add(((PriteDor.Interfaces.Project.IFunctionKeys)decoder).AddFunctionKey(key));
+            mapping.OutsPhysical.Add(eConnectorPhysical.AUX1);
+            Run(() => mapping.OutsCv != null);
+            Assert.Equal(63, decoder.GetFunctionMappings().Length);
+        }
+
+        [Fact]
         public void SoundslotAddedAndNamedIsInTheSavedFile()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))

@@ -95,11 +95,16 @@ namespace PriteDor.Models.Implementions
             // once more, so the partner slot is never turned into a second block.
             for (int counter = 0; counter < functionMappingSlots.Length; counter++)
             {
-                // A slot linked to another one is already covered by the block built from its
-                // partner, so it gets no block of its own.
+                // A slot already linked to a block (the partner of a two-slot block, or every used
+                // slot when the list is rebuilt after FunctionMappingSlotDefrag) gets no block of
+                // its own; the block it is linked to is listed once.
                 if (functionMappingSlots[counter].ConnectedFunctionMapping != null)
                 {
                     // Combined function mapping slot
+                    if (!functionMappings.Contains(functionMappingSlots[counter].ConnectedFunctionMapping))
+                    {
+                        functionMappings.Add(functionMappingSlots[counter].ConnectedFunctionMapping);
+                    }
                     continue;
                 }
 
@@ -360,8 +365,9 @@ namespace PriteDor.Models.Implementions
             // Clear list
             functionMappings = null;
 
-            // For each free slot, the used slots after it are copied into it. The loop stops at
-            // the first copy that fails.
+            // Each free slot takes the first used slot after it, which CloneTo frees, so the used
+            // slots end up packed at the front in their order. The loop stops at the first copy
+            // that fails.
             for (int counter = 0; counter < functionMappingSlots.Length; counter++)
             {
                 if (functionMappingSlots[counter].IsUsed)
@@ -386,6 +392,9 @@ namespace PriteDor.Models.Implementions
                     {
                         return false;
                     }
+
+                    // The free slot is taken now; the next one is found by the outer loop.
+                    break;
                 }
             }
 
