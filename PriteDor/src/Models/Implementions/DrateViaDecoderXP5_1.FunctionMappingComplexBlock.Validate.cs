@@ -133,14 +133,36 @@ namespace PriteDor.Models.Implementions
                     }
                 }
 
-                // Train bus lines are only torn down here and never rebuilt in this method. After
-                // this step TrainBusMappingLines is always empty.
+                // Train bus lines are rebuilt the same way, on the train bus the old lines belong
+                // to: an entry gets its train bus outputs only together with their lines
+                // (AddTrainBusMapping).
                 if (UseTrainBusMappingLines() || TrainBusMappingLines.Count > 0)
                 {
+                    SolderaTrainBus trainBus = TrainBusMappingLines.Count > 0 ? TrainBusMappingLines[0].Decoder : null;
                     while (TrainBusMappingLines.Count > 0)
                     {
                         TrainBusMappingLines[0].Remove();
                         TrainBusMappingLines.RemoveAt(0);
+                    }
+
+                    // The train bus has a line for each of its outputs and schemes, and none for
+                    // any other output.
+                    foreach (eConnectorName eCurrentTrainBusOut in OutsPhysical.Concat(OutsLogical))
+                    {
+                        if (trainBus?.GetFunctionMappingForConnector(eCurrentTrainBusOut) is SolderaTrainBus.SolderaTrainBusFunctionMapping trainBusFunctionMapping)
+                        {
+                            trainBusFunctionMapping.Remove();
+                            for (int i = 0; i < Ons.Count; i++)
+                            {
+                                trainBusFunctionMapping.Ons.Add(Ons[i]);
+                            }
+
+                            // The line keeps its key in its own variable, which Ons alone does
+                            // not set.
+                            trainBusFunctionMapping.SetFunctionKeyConfigurationVariable();
+
+                            TrainBusMappingLines.Add(trainBusFunctionMapping);
+                        }
                     }
                 }
 
