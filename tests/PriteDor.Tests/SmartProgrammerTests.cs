@@ -4,7 +4,10 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
 using Android.Runtime;
+using BrilaTor.Models.CommandStations.DrateViaProgrammer;
 using PriteDor.Views;
 using PriteDor.Views.Common;
 using Xamarin.Forms;
@@ -701,6 +704,55 @@ namespace PriteDor.Tests
             // The decoder read: its details shown with the progress closed.
             Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CommandStation.WriteProjectToDecoderPage page && page.ViewModel.HasDecoderDetails, 120);
             Assert.IsType<PriteDor.Views.CommandStation.WriteProjectToDecoderPage>(AndroidScreen.CurrentPage);
+        }
+
+        /// <summary>A programmer link that answers each request with the frames <see cref="Replies"/> gives and keeps what
+        /// the library sends: for what the stand-in does not do (a SUSI module's update, a link dropped on a setting).</summary>
+        class ScriptedLink : IDrateViaProgrammerConnection
+        {
+            public string Identifier { get; } = Guid.NewGuid().ToString("N");
+            public ConcurrentQueue<string> Sent { get; } = new ConcurrentQueue<string>();
+            public Func<string, string[]> Replies { get; set; } = request => new string[0];
+            public Task<bool> Connect() { Connected?.Invoke(this, EventArgs.Empty); return Task.FromResult(true); }
+            public Task<bool> Disconnect() { Disconnected?.Invoke(this, EventArgs.Empty); return Task.FromResult(true); }
+            public Task<bool> Send(byte[] data, bool withPrefix = true)
+            {
+                string request = Encoding.ASCII.GetString(data);
+                Sent.Enqueue(request);
+                string[] replies = Replies(request);
+                Task.Run(async () =>
+                {
+                    foreach (string reply in replies)
+                    {
+                        await Task.Delay(20);
+                        ReceiveData?.Invoke(this, new DrateViaProgrammerReceiveDataEventArgs(Encoding.ASCII.GetBytes(reply)));
+                    }
+                });
+                return Task.FromResult(true);
+            }
+            public uint? Baudrate { get; set; }
+            public event EventHandler<EventArgs> Connected;
+            public event EventHandler<EventArgs> Disconnected;
+            public event EventHandler<DrateViaProgrammerReceiveDataEventArgs> ReceiveData;
+        }
+
+        static BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer Programmer(ScriptedLink link)
+        {
+            var programmer = new BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer(link, new BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer.DeviceInformation("SmartProgrammer", "1", "1.5", "1.0"));
+            link.Connect().Wait();
+            return programmer;
+        }
+
+        [Fact]
+        public async Task SusiFirmwareUpdateStreamsTheImageOnceTheModuleIsReady()
+        {
+            // The module takes the update command and reports its bootloader ready (0x020C state 0x04).
+            var link = new ScriptedLink { Replies = request => request.StartsWith("020A") ? new[] { "020A0100", "020C020004" } : new string[0] };
+            var programmer = Programmer(link);
+
+            Assert.True(await programmer.SusiUpdateFirmware(new byte[100]));
+            // The image goes out in blocks of 65 bytes: 65 and 35.
+            Assert.Equal(new[] { 65, 35 }, link.Sent.Where(r => r.StartsWith("020F")).Select(r => Convert.ToInt32(r.Substring(4, 2), 16)));
         }
     }
 }

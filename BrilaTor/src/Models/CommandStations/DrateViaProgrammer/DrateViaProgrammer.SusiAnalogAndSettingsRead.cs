@@ -163,7 +163,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         int pointer = 0;
                         while (pointer < data.Length)
                         {
-                            if (cts == null || cts.IsCancellationRequested)
+                            if (cts == null || !finished)
                                 break;
 
                             List<byte> list = new List<byte>();
