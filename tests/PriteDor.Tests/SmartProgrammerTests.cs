@@ -743,6 +743,10 @@ namespace PriteDor.Tests
             return programmer;
         }
 
+        /// <summary>A Wi-Fi setting's reply payload: enabled, SSID (32 bytes) and password (64 bytes), as hex.</summary>
+        static string WiFi(string ssid, string password) =>
+            "01" + string.Concat(Encoding.ASCII.GetBytes(ssid.PadRight(32, '\0') + password.PadRight(64, '\0')).Select(b => b.ToString("X2")));
+
         [Fact]
         public async Task SusiFirmwareUpdateStreamsTheImageOnceTheModuleIsReady()
         {
@@ -753,6 +757,21 @@ namespace PriteDor.Tests
             Assert.True(await programmer.SusiUpdateFirmware(new byte[100]));
             // The image goes out in blocks of 65 bytes: 65 and 35.
             Assert.Equal(new[] { 65, 35 }, link.Sent.Where(r => r.StartsWith("020F")).Select(r => Convert.ToInt32(r.Substring(4, 2), 16)));
+        }
+
+        [Fact]
+        public async Task WiFiClientSetOnALinkTheProgrammerDropsGivesTheClientsSettings()
+        {
+            // The programmer drops the link on the client's setting (no reply); asked again, it holds client and access point.
+            var link = new ScriptedLink
+            {
+                Replies = request => request.StartsWith("040F") ? new[] { "040F6200" + WiFi("Club", "Geheim2024") }
+                    : request.StartsWith("040A") ? new[] { "040A6400" + WiFi("SmartProgrammer", "12345678") + "0101" } : new string[0]
+            };
+            var programmer = Programmer(link);
+
+            var client = await programmer.SettingSetWiFiClient(true, "Club", "Geheim2024");
+            Assert.Equal(("Club", "Geheim2024"), (client.ClientSSID, client.ClientPassword));
         }
     }
 }

@@ -157,7 +157,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         continue;
                     }
                 }
-                response = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingGetWiFiAccessPoint, new byte[] { }, true);
+                response = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingGetWiFiClient, new byte[] { }, true);
             }
             if (response.Length > 0)
             {
