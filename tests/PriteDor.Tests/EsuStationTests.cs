@@ -203,6 +203,9 @@ namespace PriteDor.Tests
             Assert.Null(AndroidScreen.Touch("type 2 speedstep, dir"));
             Touch("tap dialog.send", "1000 speedstep[0]");
             Shows("1000 dir[0]");
+            // An answer longer than one read (2048 bytes) arrives in parts.
+            Assert.Null(AndroidScreen.Touch("type 2 " + string.Join(", ", new[] { "func", "funcicon", "funcexists" }.SelectMany(o => Enumerable.Range(0, 29).Select(n => $"{o}[{n}]")))));
+            Touch("tap dialog.send", "1000 funcexists[28,-1]");
         }
 
         [Fact]

@@ -583,9 +583,10 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
                 // bad data. Messages in it are lost.
                 networkBufferInCache = String.Empty;
             }
-            // Recursion continues until both buffers are empty, so several messages from one read
-            // are all dispatched.
-            if (networkBufferIn.Length > 0 || networkBufferInCache.Length > 0)
+            // Recursion continues while a message was dispatched (isProcessing cleared at its END
+            // line) and the cache holds more, so several messages from one read are all
+            // dispatched; a partial message waits for the next read.
+            if (networkBufferIn.Length > 0 || (!isProcessing && networkBufferInCache.Length > 0))
             {
                 ProcessData();
             }
