@@ -159,6 +159,21 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void AnAccessorysSymbolChangedIsSentToTheStation()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
+                return;
+            using var station = Open("ecos2");
+            Touch("tap button.managedObjects", "menu.managedAccessories");
+            Touch("tap menu.managedAccessories", "Weiche 1");
+            Touch("tap Weiche 1", "eEsuAccessoryIcon.Ape");
+
+            Touch("pick 1 eEsuAccessoryIcon.Ape", "<eEsuAccessoryIcon.Ape>");
+            Touch("back", "title.accessories");
+            station.Expect("> set(20000, symbol[43]");
+        }
+
+        [Fact]
         public void TheCvTileReadsALocomotivesDecoder()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))

@@ -1457,7 +1457,7 @@ namespace PriteDor.Models.Implementions
                 {
                     if (this.Accessory.CommandStation is Base)
                     {
-                        (this.Accessory.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.set, this.Accessory.Id, "locodesc[IMAGE_TYPE_INT, " + this.SymbolIndex + "]");
+                        (this.Accessory.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.set, this.Accessory.Id, "symbol[" + this.SymbolIndex + "]");
                     }
                     this.symbolIndexOriginal = this.SymbolIndex;
                 }
