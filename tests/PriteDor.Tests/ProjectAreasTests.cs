@@ -277,6 +277,29 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void FourOneGServo3AndServo4KeepTheirOwnPositionsAndSpeed()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))
+                return;
+            Start();
+            // The 4.1 G on its own board, as the product service lists it.
+            BrilaTor.Models.DataStore.DecoderModel.CreateFromWebserviceDecoderModel(Newtonsoft.Json.JsonConvert.DeserializeObject<BrilaTor.Models.SolderaProductDatabase.DecoderModel>(
+                "{\"id\":\"A2000000240C3229\",\"manufacturer\":\"A2000000\",\"model\":\"240C3229\",\"name\":\"4.1 G\",\"class\":\"IntelliDrive2\",\"socket\":{\"id\":36511}}"));
+            MainPage main = OpenNew(eDecoderModel.Soldera4_1, (int)eConnectorPlug.G_PCB);
+            var project = (PriteDor.Models.Implementions.ProjectFile)main.ViewModel.CurrentObject;
+            var decoder = Assert.IsType<PriteDor.Models.Implementions.DrateViaDecoder4_1G>(project.DecoderInternal);
+
+            project.Servo3PositionA = 10;
+            project.Servo3PositionB = 11;
+            project.Servo3Speed = 12;
+            project.Servo4PositionA = 40;
+            project.Servo4PositionB = 41;
+            project.Servo4Speed = 42;
+
+            Assert.Equal(new byte[] { 10, 11, 12, 40, 41, 42 }, new[] { decoder.Servo3PositionA, decoder.Servo3PositionB, decoder.Servo3Speed, decoder.Servo4PositionA, decoder.Servo4PositionB, decoder.Servo4Speed });
+        }
+
+        [Fact]
         public void SpeedCurveChosenAgainAfterAStepWasEditedIsInTheSavedFile()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(ProjectAreasTests)))

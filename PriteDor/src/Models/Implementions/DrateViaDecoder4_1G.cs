@@ -832,7 +832,7 @@ namespace PriteDor.Models.Implementions
         /// </summary>
         public bool HasServo4 => true;
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4PositionAConfigurationVariable => servo4PositionAConfigurationVariable ?? (servo4PositionAConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D2, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Stellung 1", "Funktionstaste aus", 5));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4PositionAConfigurationVariable => servo4PositionAConfigurationVariable ?? (servo4PositionAConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D5, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 4 Stellung 1", "Funktionstaste aus", 5));
         public byte Servo4PositionA
         {
             get => Servo4PositionAConfigurationVariable.Value ?? 5;
@@ -845,7 +845,7 @@ namespace PriteDor.Models.Implementions
 
 
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4PositionBConfigurationVariable => servo4PositionBConfigurationVariable ?? (servo4PositionBConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D3, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Stellung 2", "Funktionstaste aus", 30));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4PositionBConfigurationVariable => servo4PositionBConfigurationVariable ?? (servo4PositionBConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D6, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 4 Stellung 2", "Funktionstaste aus", 30));
 
         public byte Servo4PositionB
         {
@@ -860,7 +860,7 @@ namespace PriteDor.Models.Implementions
 
 
 
-        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4SpeedConfigurationVariable => servo4SpeedConfigurationVariable ?? (servo4SpeedConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D4, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 3 Umlaufzeit", "In 100ms Schritten", 5));
+        public BrilaTor.Models.Decoders.ConfigurationVariable Servo4SpeedConfigurationVariable => servo4SpeedConfigurationVariable ?? (servo4SpeedConfigurationVariable = Decoder.GetConfigurationVariable(0x00, 0x00, 0x00D7, BrilaTor.Enums.eConfigurationVariableType.Byte8, "Servosteuerung, Servo 4 Umlaufzeit", "In 100ms Schritten", 5));
         public byte Servo4Speed
         {
             get => Servo4SpeedConfigurationVariable.Value ?? 5;
