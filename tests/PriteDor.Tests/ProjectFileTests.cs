@@ -86,6 +86,24 @@ namespace PriteDor.Tests
             Assert.True(aux4.IsConnectorTypeLight);
         }
 
+        [Fact]
+        public void Xp51LoadControlStaysOnWhenItsZeroOffsetIsSetOrReset()
+        {
+            var project = Xp51Project();
+            var decoder = (PriteDor.Interfaces.Project.Sound.ILoadControl)project.DecoderInternal;
+
+            project.LoadControlZeroOffsetSlow = 20;
+            project.IsLoadControlEnabled = true;
+            Assert.Equal((byte)20, decoder.LoadControlZeroOffsetSlow);
+            project.LoadControlZeroOffsetSlow = 30;
+            Assert.True(decoder.IsLoadControlEnabled);
+
+            // The page's reset puts the offsets back and leaves the switch as it is.
+            project.LoadControlZeroOffsetFactoryReset();
+            Assert.True(decoder.IsLoadControlEnabled);
+            Assert.Equal((byte)0, decoder.LoadControlZeroOffsetSlow);
+        }
+
         /// <summary>A new XP5.1 project on PluX22, once the decoder models of the library's offline snapshot are stored
         /// (as the app's first start does).</summary>
         private static ProjectFile Xp51Project()

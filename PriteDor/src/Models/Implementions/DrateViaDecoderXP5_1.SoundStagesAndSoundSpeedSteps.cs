@@ -767,18 +767,17 @@ namespace PriteDor.Models.Implementions
         public BrilaTor.Models.Decoders.ConfigurationVariable IsLoadControlEnabledConfigurationVariable
         {
             get {
-                 // The variable is created on first access as a toggle with a default of 0, so an
-                 // unread decoder reports load control as disabled.
-                 if (this.isLoadControlEnabledConfigurationVariable == null) { this.isLoadControlEnabledConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Toggle, "Load-dependent sound control", "Is Enabled", 0); }; return this.isLoadControlEnabledConfigurationVariable;
+                 // The variable is created on first access as bit 7 of variable 54 with a default
+                 // of 0, so an unread decoder reports load control as disabled.
+                 if (this.isLoadControlEnabledConfigurationVariable == null) { this.isLoadControlEnabledConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Bit7, "Load-dependent sound control", "Is Enabled", 0); }; return this.isLoadControlEnabledConfigurationVariable;
             }
         }
         
         public bool IsLoadControlEnabled
         {
             get {
-                // Only a stored byte of exactly 1 reads as enabled. Any other value, such as 2 or
-                // 255, reads as false. When nothing has been read or written, the default value is
-                // compared instead.
+                // A set bit 7 reads as enabled, whatever the zero offset in bits 0-6 holds. When
+                // nothing has been read or written, the default value is compared instead.
                 byte? value = this.IsLoadControlEnabledConfigurationVariable.Value; return (value.HasValue ? value.GetValueOrDefault() : this.IsLoadControlEnabledConfigurationVariable.DefaultValue) == 1;
             }
             set {
@@ -799,9 +798,9 @@ namespace PriteDor.Models.Implementions
         public BrilaTor.Models.Decoders.ConfigurationVariable LoadControlZeroOffsetSlowConfigurationVariable
         {
             get {
-                 // The variable is created on first access with a default of 0. It is held in its
-                 // own field, separate from the enable flag above.
-                 if (this.loadControlZeroOffsetSlowConfigurationVariable == null) { this.loadControlZeroOffsetSlowConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Byte8, "Load-dependent sound control", "Zero offset parameter", 0); }; return this.loadControlZeroOffsetSlowConfigurationVariable;
+                 // The variable is created on first access with a default of 0. It is bits 0-6 of
+                 // variable 54, so the enable flag above in bit 7 keeps its state.
+                 if (this.loadControlZeroOffsetSlowConfigurationVariable == null) { this.loadControlZeroOffsetSlowConfigurationVariable = this.DecoderInternal.GetConfigurationVariable(0, 0, 54, eConfigurationVariableType.Byte7, "Load-dependent sound control", "Zero offset parameter", 0); }; return this.loadControlZeroOffsetSlowConfigurationVariable;
             }
         }
         
