@@ -128,6 +128,19 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void RailComFactoryResetsPutBackTheirOwnDefaults()
+        {
+            var project = Xp51Project();
+            project.IsRailcomChannel1AutoOffEnabled = true;
+
+            project.IsRailcomChannel1AutoOffEnabledFactoryReset();
+
+            Assert.True(project.IsRailcomChannel1Enabled);
+            Assert.False(project.IsRailcomChannel1AutoOffEnabled);
+            Assert.False(((IRailcom)project.DecoderInternal).IsRailcomChannel1AutoOffEnabled);
+        }
+
+        [Fact]
         public void PeakLoadTimeResetPutsBackTheDefault100()
         {
             var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S));

@@ -466,8 +466,8 @@ namespace PriteDor.Models.Implementions
         /// <inheritdoc/>
         public virtual void IsRailcomChannel1AutoOffEnabledFactoryReset()
         {
-            IsRailcomChannel1Enabled = false;
-            if (DecoderInternal is IRailcom decoder) { decoder.IsRailcomChannel1AutoOffEnabled = true; }
+            IsRailcomChannel1AutoOffEnabled = false;
+            if (DecoderInternal is IRailcom decoder) { decoder.IsRailcomChannel1AutoOffEnabled = false; }
         }
 
         /// <inheritdoc/>
