@@ -138,6 +138,12 @@ namespace PriteDor.Tests
             Assert.True(project.IsRailcomChannel1Enabled);
             Assert.False(project.IsRailcomChannel1AutoOffEnabled);
             Assert.False(((IRailcom)project.DecoderInternal).IsRailcomChannel1AutoOffEnabled);
+
+            // A steam locomotive product whose RailCom icon default is another number than its type's.
+            project.File.SolderaProduct = Newtonsoft.Json.JsonConvert.DeserializeObject<BrilaTor.Models.SolderaProductDatabase.Product>(
+                "{\"cvs\": {\"RailComLocomotiveType\": 32, \"RailComLocomotiveIcon\": 5}}");
+            project.RailComLocomotiveTypeFactoryReset();
+            Assert.Equal(BrilaTor.Enums.RailCom.eEsuLocoType.Steam, project.RailComLocomotiveType);
         }
 
         [Fact]

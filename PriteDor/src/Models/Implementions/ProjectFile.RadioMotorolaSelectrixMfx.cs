@@ -24,9 +24,9 @@ public partial class ProjectFile : object, System.ComponentModel.INotifyProperty
 	{
 		try
 		{
-			// This reads the product's RailComLocomotiveIcon default and casts it through int into
+			// This reads the product's RailComLocomotiveType default and casts it through int into
 			// the type enum.
-			RailComLocomotiveType = (eEsuLocoType)(int)File.SolderaProduct.CVs.RailComLocomotiveIcon.GetValueOrDefault();
+			RailComLocomotiveType = (eEsuLocoType)(int)File.SolderaProduct.CVs.RailComLocomotiveType.GetValueOrDefault();
 		}
 		catch (Exception)
 		{
