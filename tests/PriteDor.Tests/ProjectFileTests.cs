@@ -147,6 +147,20 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void NoiseGateAndDuckingAttackKeepTheirOwnValuesThroughSaveAndReload()
+        {
+            var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S));
+            project.SoundNoiseGateAttack = 10;
+            project.SoundDuckingAttack = 20;
+
+            // Saved as the app saves it (the file's JSON) and opened again.
+            var reloaded = new ProjectFile(LocomotiveProgrammingFile.LoadFromSteam(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(project.File.Json))));
+
+            Assert.Equal((ushort)10, reloaded.SoundNoiseGateAttack);
+            Assert.Equal((ushort)20, reloaded.SoundDuckingAttack);
+        }
+
+        [Fact]
         public void PeakLoadTimeResetPutsBackTheDefault100()
         {
             var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S));

@@ -271,19 +271,16 @@ namespace PriteDor.Models.Implementions
 			}
 		}
 
-		// This reads and writes the same stored field as SoundDuckingAttack, so changing one
-		// changes the other in the project. Only the decoder call differs, since it goes through
-		// ISoundNoiseGate.
 		public ushort SoundNoiseGateAttack
 		{
 			get
 			{
-				return File.Behavior.Sound.DuckingAttack.GetValueOrDefault();
+				return File.Behavior.Sound.NoiseGateAttack.GetValueOrDefault();
 			}
 
 			set
 			{
-				File.Behavior.Sound.DuckingAttack = (byte)value;
+				File.Behavior.Sound.NoiseGateAttack = (byte)value;
 
 				if (DecoderInternal is ISoundNoiseGate decoder)
 					decoder.SoundNoiseGateAttack = value;
