@@ -161,6 +161,17 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void IntellimaticProgramAddedToAProjectWithoutAProgramListIsListed()
+        {
+            var file = new LocomotiveProgrammingFile(eDecoderModel.Soldera4_1) { Intellimatic = null };
+            var project = new ProjectFile(file);
+
+            project.AddIntellimaticProgram();
+
+            Assert.Equal("Programm 1", Assert.Single(project.GetIntellimaticPrograms()).Name);
+        }
+
+        [Fact]
         public void PeakLoadTimeResetPutsBackTheDefault100()
         {
             var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S));

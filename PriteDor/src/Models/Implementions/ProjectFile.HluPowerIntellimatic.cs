@@ -764,6 +764,8 @@ namespace PriteDor.Models.Implementions
             // The new program is added straight to the project file's list. The returned wrapper
             // points at that same entry, so edits through it land in the file.
             BrilaTor.Files.LocomotiveProgrammingFile.IntellimaticProgram _Temp0 = new BrilaTor.Files.LocomotiveProgrammingFile.IntellimaticProgram();
+            if (File.Intellimatic == null)
+                File.Intellimatic = new List<BrilaTor.Files.LocomotiveProgrammingFile.IntellimaticProgram>();
             // The program is appended before it is named, so the count already includes it. The
             // first program becomes "Programm 1", the third "Programm 3".
             File.Intellimatic.Add(_Temp0);
