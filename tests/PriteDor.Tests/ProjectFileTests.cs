@@ -104,6 +104,22 @@ namespace PriteDor.Tests
             Assert.Equal((byte)0, decoder.LoadControlZeroOffsetSlow);
         }
 
+        [Fact]
+        public void Aux8SetAsLogicOutputOrInputLeavesTheHighPwmFrequencyAlone()
+        {
+            Xp51Project(); // stores the catalogue's decoder models, the 4.1 on PluX22 among them
+            var file = new LocomotiveProgrammingFile(eDecoderModel.Soldera4_1);
+            file.Information.Plug = eConnectorPlug.NMRA_PluX22;
+            var project = new ProjectFile(file);
+            Assert.True(project.HasAux8);
+
+            project.UseAux8ConnectorForLogicOutput = true;
+            Assert.False(project.UseHighPwmFrequency);
+
+            project.UseAux8ConnectorForLogicInput = true;
+            Assert.False(project.UseAux8ConnectorForLogicOutput);
+        }
+
         /// <summary>A new XP5.1 project on PluX22, once the decoder models of the library's offline snapshot are stored
         /// (as the app's first start does).</summary>
         private static ProjectFile Xp51Project()

@@ -687,14 +687,13 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return File.Behavior.UseHighPwmFrequency != null && File.Behavior.UseHighPwmFrequency.Value;
+                return DecoderInternal is IConnectors decoder && decoder.UseAux8ConnectorForLogicOutput;
             }
             set
             {
-                File.Behavior.UseHighPwmFrequency = value;
                 if (DecoderInternal is IConnectors decoder)
                 {
-                    decoder.UseHighPwmFrequency = value;
+                    decoder.UseAux8ConnectorForLogicOutput = value;
                 }
             }
         }
@@ -702,14 +701,13 @@ namespace PriteDor.Models.Implementions
         {
             get
             {
-                return File.Behavior.UseHighPwmFrequency != null && File.Behavior.UseHighPwmFrequency.Value;
+                return DecoderInternal is IConnectors decoder && decoder.UseAux8ConnectorForLogicInput;
             }
             set
             {
-                File.Behavior.UseHighPwmFrequency = value;
                 if (DecoderInternal is IConnectors decoder)
                 {
-                    decoder.UseHighPwmFrequency = value;
+                    decoder.UseAux8ConnectorForLogicInput = value;
                 }
             }
         }
