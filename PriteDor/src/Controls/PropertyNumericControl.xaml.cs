@@ -398,29 +398,29 @@ namespace PriteDor.Controls
                             {
                                 // A timer is created only when none exists and the text is an
                                 // in-range number. It first fires after 300 ms and then every 300
-                                // ms until WriteNext is true. It then writes once, disposes itself
-                                // and clears the field, so the next valid entry starts a new
+                                // ms until WriteNext is true. It then disposes itself, clears the
+                                // field and writes once, so the next valid entry starts a new
                                 // timer.
                                 automaticWriteTimer = new Timer(new TimerCallback((state) =>
                                 {
                                     if ((state as AutomaticWriteTimerStatus).WriteNext == true)
                                     {
+                                        try
+                                        {
+                                            // Disposing from inside its own callback and clearing
+                                            // the field before the write lets an entry made during
+                                            // the write start a new timer.
+                                            automaticWriteTimer.Dispose();
+                                            automaticWriteTimer = null;
+                                        }
+                                        catch (Exception) { }
+
                                         // This re-reads TextValue when the timer fires rather than
                                         // using val, so the text typed last is what gets written.
                                         if (int.TryParse(TextValue.Trim(), out int newValue))
                                         {
                                             Value = newValue;
                                         }
-
-                                        try
-                                        {
-                                            // Disposing from inside its own callback and clearing
-                                            // the field lets the next valid entry start a new
-                                            // timer.
-                                            automaticWriteTimer.Dispose();
-                                            automaticWriteTimer = null;
-                                        }
-                                        catch (Exception) { }
                                     }
                                 }), automaticWriteTimerStatus, 300, 300);
                             }
