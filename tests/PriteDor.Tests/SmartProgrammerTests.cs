@@ -760,6 +760,18 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public async Task SusiSoundUpdateTheModuleAbortsEndsAsFailed()
+        {
+            // The module takes the sound update command and reports the update aborted (0x020C state 0xFF).
+            var link = new ScriptedLink { Replies = request => request.StartsWith("020B") ? new[] { "020B0100", "020C0200FF" } : new string[0] };
+            var programmer = Programmer(link);
+
+            var update = Task.Run(() => programmer.SusiUpdateSounddata(new byte[100]));
+            Assert.Same(update, await Task.WhenAny(update, Task.Delay(10000)));
+            Assert.False(await update);
+        }
+
+        [Fact]
         public async Task WiFiClientSetOnALinkTheProgrammerDropsGivesTheClientsSettings()
         {
             // The programmer drops the link on the client's setting (no reply); asked again, it holds client and access point.

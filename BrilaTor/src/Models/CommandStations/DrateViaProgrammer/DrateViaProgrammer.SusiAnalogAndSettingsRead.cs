@@ -237,6 +237,8 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
 
                 CancellationTokenSource cts = new CancellationTokenSource();
+
+                bool finished = false;
                 
                 // This handler drives the whole sound update, and each state the module reports
                 // moves the process on by one step.
@@ -260,8 +262,8 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 int pointer = 0;
                                 while (pointer < data.Length)
                                 {
-                                    // The token is cancelled on UpdateComplete, and the stream
-                                    // loop then stops sending further blocks.
+                                    // The token is cancelled on UpdateComplete or UpdateAborted, and
+                                    // the stream loop then stops sending further blocks.
                                     if (cts == null || cts.IsCancellationRequested)
                                         break;
 
@@ -300,8 +302,8 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 state.Message = Translation.Translation.GetTranslation("process.erase");
                             }
                             break;
-                        // The error is reported to state before the throw. The exception leaves
-                        // through the code that raised the event, not through this method.
+                        // The error is reported to state and the wait ended before the throw. The
+                        // exception leaves through the code that raised the event, not through this method.
                         case eDrateViaProgrammerSusiUpdateStates.UpdateAborted:
                             if (state != null)
                             {
@@ -309,6 +311,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 state.OnError(this, new System.EventArgs());
                             }
 
+                            cts.Cancel();
                             throw new Exception();
                         case eDrateViaProgrammerSusiUpdateStates.UpdateComplete:
                             if (state != null)
@@ -320,6 +323,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                 state.OnFinish(this, new System.EventArgs());
                             }
 
+                            finished = true;
                             cts.Cancel();
                             break;
                     }
@@ -348,15 +352,15 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 await ExecuteCommand(eDrateViaProgrammerCommands.SusiUpdateSounddata, new byte[] { (byte)((size >> 16) & 0xff), (byte)((size >> 8) & 0xff), (byte)(size & 0xff) }, true);
 
                 // There is no time limit here. The wait ends only when the handler cancels the
-                // token on UpdateComplete.
+                // token on UpdateComplete or UpdateAborted.
                 WaitHandle.WaitAny(new WaitHandle[] { cts.Token.WaitHandle });
 
                 watchdogEnabled = true;
                 
                 SusiUpdateStateChanged -= susiUpdateStateChanged;
 
-                // Reaching this line means UpdateComplete was handled, so true is returned.
-                return true;
+                // The result is true only if UpdateComplete was handled; an aborted update returns false.
+                return finished;
             }
             catch (Exception ex)
             {
