@@ -772,6 +772,20 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public async Task AutoSendAskedOfTheProgrammerShowsItsTesterAndSusiTesterFlags()
+        {
+            // The programmer sends tester (0x10) and SUSI tester (0x40) data, the bits the set command uses.
+            var link = new ScriptedLink { Replies = request => request.StartsWith("0414") ? new[] { "0414030050" + "00" } : new string[0] };
+            var programmer = Programmer(link);
+
+            programmer.SettingGetAutoSend();
+            // The reply sets bit 0x10 either way, so the wait ends once it has been read.
+            for (int i = 0; i < 250 && !programmer.IsAutoSendTesterSusi && !programmer.IsAutoSendTester; i++)
+                await Task.Delay(20);
+            Assert.Equal((true, true, false), (programmer.IsAutoSendTester, programmer.IsAutoSendTesterSusi, programmer.IsAutoSendLoco));
+        }
+
+        [Fact]
         public async Task WiFiClientSetOnALinkTheProgrammerDropsGivesTheClientsSettings()
         {
             // The programmer drops the link on the client's setting (no reply); asked again, it holds client and access point.

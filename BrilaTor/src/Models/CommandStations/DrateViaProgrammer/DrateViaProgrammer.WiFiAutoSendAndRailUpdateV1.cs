@@ -337,8 +337,8 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     this.SetProperty(ref this.isAutoSendVoltage, (response[0].Parameter[0] & 0x01) != 0, nameof(IsAutoSendVoltage));
                     this.SetProperty(ref this.isAutoSendLed, (response[0].Parameter[0] & 0x02) != 0, nameof(IsAutoSendLed));
                     this.SetProperty(ref this.isAutoSendLoco, (response[0].Parameter[0] & 0x04) != 0, nameof(IsAutoSendLoco));
-                    this.SetProperty(ref this.isAutoSendTester, (response[0].Parameter[0] & 0x08) != 0, nameof(IsAutoSendTester));
-                    this.SetProperty(ref this.isAutoSendTesterSusi, (response[0].Parameter[0] & 0x10) != 0, nameof(IsAutoSendTesterSusi));
+                    this.SetProperty(ref this.isAutoSendTester, (response[0].Parameter[0] & 0x10) != 0, nameof(IsAutoSendTester));
+                    this.SetProperty(ref this.isAutoSendTesterSusi, (response[0].Parameter[0] & 0x40) != 0, nameof(IsAutoSendTesterSusi));
                 }
                 else
                     throw new DrateViaProgrammerException(response[0].ResponseCode.Value);
