@@ -171,6 +171,27 @@ namespace PriteDor.Tests
             public void RaiseConnected() => Connected?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>A programmer board on which no decoder answers: every awaited request gets the empty answer.</summary>
+        class SilentBoard : BrilaTor.Interfaces.ISolderaProgrammerBoardHardware
+        {
+            public string Id { get; } = Guid.NewGuid().ToString("N");
+            public Task<bool> Connect() => Task.FromResult(true);
+            public Task<bool> Disconnect() => Task.FromResult(true);
+            public bool IsConnected => true;
+            public void Send(string command, string data = null) { }
+            public Task<string> Send(string command, string data = null, int timeout = 10) => Task.FromResult("");
+            public event EventHandler<EventArgs> Connected { add { } remove { } }
+            public event EventHandler<EventArgs> Disconnected { add { } remove { } }
+        }
+
+        [Fact]
+        public async Task ProgrammerBoardWithNoDecoderOnItsTrackDetectsNoLocomotive()
+        {
+            var board = new BrilaTor.Models.CommandStations.SolderaProgrammerBoard.SolderaProgrammerBoard(new SilentBoard());
+
+            Assert.Null(await board.DetectLocomotive());
+        }
+
         [Fact]
         public async Task ProgrammerCommandWhoseSendFailsCompletesAndTheQueueGoesOn()
         {

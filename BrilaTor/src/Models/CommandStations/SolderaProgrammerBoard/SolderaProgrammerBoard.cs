@@ -329,7 +329,7 @@ namespace BrilaTor.Models.CommandStations.SolderaProgrammerBoard
                 cv.SetValueFromRead((byte)int.Parse(answer.Substring(7), System.Globalization.NumberStyles.HexNumber), true);
                 return true;
             }
-            return true;
+            return false;
         }
 
         public override async Task<bool> ReadSusiCV(iCar car, ConfigurationVariableSusi cv)
