@@ -653,10 +653,10 @@ namespace PriteDor.Models.Implementions
                     {
                         locomotiveTypeOriginal = BrilaTor.Enums.RailCom.eEsuLocoType.LOCO_TYPE_MISC;
                     }
-                    // Group 4 is optional and can be empty, in which case int.Parse throws inside
-                    // the constructor. When the reply does not match, the image index stays at the
-                    // default of 3.
-                    imageIndexOriginal = int.Parse(importExport.Groups[4].Value);
+                    // Group 4 is optional and can be empty. When it is empty or the reply does not
+                    // match, the image index stays at the default of 3.
+                    if (importExport.Groups[4].Value.Length > 0)
+                        imageIndexOriginal = int.Parse(importExport.Groups[4].Value);
                 }
             }
 

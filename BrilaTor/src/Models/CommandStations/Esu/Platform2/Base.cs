@@ -359,9 +359,9 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
                         locomotive.Decoder.Protocol = eLocomotiveSpeedSteps.MFX;
                         break;
                 }
-                // locodesc is read as [type, kind, value], and only an integer image type sets the
-                // icon.
-                if (item["locodesc"].Length > 0 && item["locodesc"][1].Equals("IMAGE_TYPE_INT"))
+                // locodesc is read as [type, kind, value], and only an integer image type with its
+                // value sets the icon.
+                if (item["locodesc"].Length > 2 && item["locodesc"][1].Equals("IMAGE_TYPE_INT"))
                 {
                     locomotive.RailcomIcon = (eEsuLocoIcon)uint.Parse(item["locodesc"][2]);
                 }
