@@ -85,7 +85,8 @@ namespace PriteDor.Models.Implementions
                 }
             }
 
-
+            // True unless a variable fails all its attempts below; that false is kept to the end.
+            response = true;
             if (isPomConform)
             {
                 foreach (KeyValuePair<ulong, byte> dataRow in changedVariables)
@@ -268,9 +269,6 @@ namespace PriteDor.Models.Implementions
                 }
 
             }
-            // Runs after every variable has been processed and overwrites any earlier false, so
-            // the waiting side sees true whenever this point is reached.
-            response = true;
             cancellationTokenSource.Cancel();
 
         }
