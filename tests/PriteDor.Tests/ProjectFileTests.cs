@@ -217,5 +217,24 @@ namespace PriteDor.Tests
 
             Assert.Equal((ushort)1, Assert.Single(soundslot.GetSoundslotParts()).Id);
         }
+
+        [Fact]
+        public void Xp51SoundslotRecordKeepsPlayIfDriveNoiseApartFromRandomAtDriveNoise()
+        {
+            var decoder = (BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1)Xp51Project().Decoder;
+            var slot = new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoderXP5_1Soundslot(1, null, decoder);
+            uint position = 0;
+            slot.DecoderDataPositionSet(ref position);
+
+            // Played only with the drive noise: flags2 bit 3, and no random play at the drive noise (flags3 bit 2).
+            slot.PlayIfDriveNoise = true;
+            Assert.Equal(0b00001000, slot.DecoderDataSlot[1]);
+            Assert.Equal(0, slot.DecoderDataSlot[19]);
+
+            slot.PlayIfDriveNoise = false;
+            slot.IsRandomAtDriveNoise = true;
+            Assert.Equal(0, slot.DecoderDataSlot[1]);
+            Assert.Equal(0b00000100, slot.DecoderDataSlot[19]);
+        }
     }
 }

@@ -721,8 +721,7 @@ namespace BrilaTor.Models.Decoders.DecoderModels
                 if (!IsUnlimited) flags2 |= 0b00000001;
                 if (IsGlobalAbort) flags2 |= 0b00000010;
                 if (IsDriveNoise) flags2 |= 0b00000100;
-                // IsRandomAtDriveNoise is encoded twice: as flags2 bit 3 here and as flags3 bit 2.
-                if (IsRandomAtDriveNoise) flags2 |= 0b00001000;
+                if (PlayIfDriveNoise) flags2 |= 0b00001000;
 
                 if (IsRandomAtStand) flags3 |= 0b00000001;
                 if (IsRandomAtDrive) flags3 |= 0b00000010;
