@@ -236,5 +236,13 @@ namespace PriteDor.Tests
             Assert.Equal(0, slot.DecoderDataSlot[1]);
             Assert.Equal(0b00000100, slot.DecoderDataSlot[19]);
         }
+
+        [Fact]
+        public void Xp51WithoutSoundHasNoSoundslotOfAnId()
+        {
+            var decoder = (PriteDor.Models.Implementions.DrateViaDecoderXP5_1)Xp51Project().DecoderInternal;
+
+            Assert.Null(decoder.GetSoundslot(1));
+        }
     }
 }

@@ -125,7 +125,7 @@ namespace PriteDor.Models.Implementions
         public virtual ISoundslot GetSoundslot(byte id)
         {
             ISoundslot[] soundslots = this.GetSoundslots();
-            for (int i = 0; i < soundslots.Length; i++)
+            for (int i = 0; soundslots != null && i < soundslots.Length; i++)
             {
                 if (soundslots[i].Id == id)
                 {
