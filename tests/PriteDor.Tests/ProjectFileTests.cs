@@ -163,6 +163,20 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void DcBrakeContrariwiseFactoryResetPutsBackItsOwnDefault()
+        {
+            var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S));
+            project.IsDcBrakeContrariwiseDirection = false;
+            // A product whose factory DC brake is on against the direction of travel only.
+            project.File.SolderaProduct = Newtonsoft.Json.JsonConvert.DeserializeObject<BrilaTor.Models.SolderaProductDatabase.Product>(
+                "{\"cvs\": {\"IsDcBrakeInDirection\": false, \"IsDcBrakeContrariwiseDirection\": true}}");
+
+            project.IsDcBrakeContrariwiseDirectionFactoryReset();
+
+            Assert.True(project.IsDcBrakeContrariwiseDirection);
+        }
+
+        [Fact]
         public void NoiseGateAndDuckingAttackKeepTheirOwnValuesThroughSaveAndReload()
         {
             var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S));

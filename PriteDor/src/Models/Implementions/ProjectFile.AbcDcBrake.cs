@@ -553,7 +553,7 @@ namespace PriteDor.Models.Implementions
             {
                 // The factory value is read from the product CV table, and false is used if it
                 // cannot be read.
-                IsDcBrakeContrariwiseDirection = File.SolderaProduct.CVs.IsDcBrakeInDirection.GetValueOrDefault();
+                IsDcBrakeContrariwiseDirection = File.SolderaProduct.CVs.IsDcBrakeContrariwiseDirection.GetValueOrDefault();
             }
             catch (Exception)
             {
