@@ -177,6 +177,25 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void SoundModuleTransitionPointedAtAMacroReportsTheMacro()
+        {
+            var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaSoundModul_4_1));
+            var soundslot = ((PriteDor.Interfaces.Project.ISounds)project.DecoderInternal).AddSoundslot(1);
+            var source = (SolderaSoundModul4_1.SoundslotPart)soundslot.AddSoundslotPart(null, PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Stage);
+            var target = (SolderaSoundModul4_1.SoundslotPart)soundslot.AddSoundslotPart(null, PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Stage);
+            var macro = soundslot.AddSoundslotPart(null, PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Macro);
+            var sourceStage = source.SoundslotStage;
+            var targetStage = target.SoundslotStage;
+            sourceStage.Transitions.Add(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.Transition(ref sourceStage, ref targetStage));
+            var transition = Assert.Single(source.GetRedirectConditions());
+
+            transition.Destination = macro;
+
+            Assert.Equal(PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Macro, transition.Destination.SoundslotPartType);
+            Assert.Equal(macro.Id, transition.Destination.Id);
+        }
+
+        [Fact]
         public void NoiseGateAndDuckingAttackKeepTheirOwnValuesThroughSaveAndReload()
         {
             var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S));

@@ -167,7 +167,8 @@ namespace PriteDor.Models.Implementions
             }
 
             /// <summary>
-            /// Each read builds a new SoundslotPart around the target stage, so two reads never
+            /// Each read builds a new SoundslotPart around the target stage, or the target macro
+            /// when there is no stage (null when neither), so two reads never
             /// return the same instance and reference comparison between them is false.
             /// </summary>
             public ISoundslotPart Destination
@@ -175,19 +176,25 @@ namespace PriteDor.Models.Implementions
                 get 
                 {
                     var targetStage = this.Redirect.TargetStage;
-                    return new SoundslotPart((Soundslot) this.SoundslotPart.Soundslot, this.Redirect.TargetStage);
+                    if (targetStage == null)
+                        return this.Redirect.TargetMacro == null ? null : new SoundslotPart((Soundslot) this.SoundslotPart.Soundslot, this.Redirect.TargetMacro);
+                    return new SoundslotPart((Soundslot) this.SoundslotPart.Soundslot, targetStage);
                 }
                 // The destination is stored only by id; a part whose type is neither Stage nor
                 // Macro leaves the transition unchanged. A null value throws before any check.
                 set
                 {
-                    // Setting a stage id does not clear an earlier macro id, and setting a macro
-                    // id does not clear a stage id.
+                    // Setting a stage id clears an earlier macro id, and setting a macro id
+                    // clears a stage id, so the transition has one target.
                     if (value.SoundslotPartType == eSoundslotPartType.Stage)
+                    {
                         this.Redirect.TargetStageId = value.Id;
+                        this.Redirect.TargetMacroId = 0;
+                    }
                     else if (value.SoundslotPartType == eSoundslotPartType.Macro)
                     {
                         this.Redirect.TargetMacroId = value.Id;
+                        this.Redirect.TargetStageId = 0;
                     }
                 }
             }
