@@ -163,6 +163,39 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void DcBrakeContrariwiseFactoryResetPutsBackItsOwnDefault()
+        {
+            var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S));
+            project.IsDcBrakeContrariwiseDirection = false;
+            // A product whose factory DC brake is on against the direction of travel only.
+            project.File.SolderaProduct = Newtonsoft.Json.JsonConvert.DeserializeObject<BrilaTor.Models.SolderaProductDatabase.Product>(
+                "{\"cvs\": {\"IsDcBrakeInDirection\": false, \"IsDcBrakeContrariwiseDirection\": true}}");
+
+            project.IsDcBrakeContrariwiseDirectionFactoryReset();
+
+            Assert.True(project.IsDcBrakeContrariwiseDirection);
+        }
+
+        [Fact]
+        public void SoundModuleTransitionPointedAtAMacroReportsTheMacro()
+        {
+            var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaSoundModul_4_1));
+            var soundslot = ((PriteDor.Interfaces.Project.ISounds)project.DecoderInternal).AddSoundslot(1);
+            var source = (SolderaSoundModul4_1.SoundslotPart)soundslot.AddSoundslotPart(null, PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Stage);
+            var target = (SolderaSoundModul4_1.SoundslotPart)soundslot.AddSoundslotPart(null, PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Stage);
+            var macro = soundslot.AddSoundslotPart(null, PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Macro);
+            var sourceStage = source.SoundslotStage;
+            var targetStage = target.SoundslotStage;
+            sourceStage.Transitions.Add(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.Transition(ref sourceStage, ref targetStage));
+            var transition = Assert.Single(source.GetRedirectConditions());
+
+            transition.Destination = macro;
+
+            Assert.Equal(PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Macro, transition.Destination.SoundslotPartType);
+            Assert.Equal(macro.Id, transition.Destination.Id);
+        }
+
+        [Fact]
         public void NoiseGateAndDuckingAttackKeepTheirOwnValuesThroughSaveAndReload()
         {
             var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S));
