@@ -81,9 +81,15 @@ namespace PriteDor.ViewModels.CV
             // CvValue is already a byte; the round trip through text and int.Parse yields the same
             // number, e.g. 0x2A gives "042" and then 42.
             byte writeValue = (byte)int.Parse("0" + CvValue);
-            // The write result replaces the shown value. A thrown exception is not caught here and
-            // escapes an async void method.
-            CvValue = await CurrentObject.SusiConfigurationVariableWrite(cv, cvIndex, writeValue);
+            // The write result replaces the shown value; a failed write shows 0, as a failed read does.
+            try
+            {
+                CvValue = await CurrentObject.SusiConfigurationVariableWrite(cv, cvIndex, writeValue);
+            }
+            catch (Exception)
+            {
+                CvValue = 0;
+            }
         }
         #endregion ReadCv
 
