@@ -393,6 +393,39 @@ namespace PriteDor.Tests
             Assert.Equal("dialog.finish", Dialog<AlertArguments>().Title);
         }
 
+        [Fact]
+        public void WriteToDecoderCancelledAtTheFactorySettingsQuestionEndsTheWrite()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("function-decoder.txt");
+            var (app, welcome) = StartAtWelcome(programmer);
+            app.MainPage.Navigation.PushAsync(new PriteDor.Views.Create.BeginWithTemplatePage(BrilaTor.Enums.eDecoderModel.SolderaFunctionDecoder8_5_9));
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Create.BeginWithTemplatePage);
+            var templates = (PriteDor.Views.Create.BeginWithTemplatePage)AndroidScreen.CurrentPage;
+            ((IMenuItemController)templates.ToolbarCreateWithoutTemplate).Activate();
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Create.BeginWithEmptyPage);
+            var empty = (PriteDor.Views.Create.BeginWithEmptyPage)AndroidScreen.CurrentPage;
+            List<Entry> entries = Tree(empty).OfType<Entry>().ToList();
+            entries[0].Text = "Wagen";
+            entries[1].Text = "7";
+            ((IMenuItemController)empty.ToolbarItemGoToMainForm).Activate();
+            Run(() => AndroidScreen.CurrentPage is MainPage);
+            var main = Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
+            ((IMenuItemController)main.ToolbarItems.Single(t => t.Text == "toolbar.saveLoco")).Activate();
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CommandStation.WriteProjectToDecoderPage page && page.ViewModel.CanWriteToDecoder, 120);
+            var write = Assert.IsType<PriteDor.Views.CommandStation.WriteProjectToDecoderPage>(AndroidScreen.CurrentPage);
+
+            // "next", and the loss of the factory settings cancelled: nothing is written and the write ends as not
+            // written (it waited on the cancelled write for ever, and said nothing).
+            ((IMenuItemController)write.ToolbarItems.Single(t => t.Text == "toolbar.next")).Activate();
+            Assert.Equal("dialog.factorySettingsCannotStoreTitle", Dialog<AlertArguments>().Title);
+            Dialog<AlertArguments>().SetResult(false);
+            Assert.Equal("dialog.error", Dialog<AlertArguments>().Title);
+            Assert.DoesNotContain("> 010A03000107", programmer.Log);
+        }
+
         /// <summary>A new XP5.1 project file opened in expert mode (its main page offers "write to decoder"), and "write to
         /// decoder" pressed: the programmer connected and the write page reading the decoder.</summary>
         static void WriteNewXP51Project()

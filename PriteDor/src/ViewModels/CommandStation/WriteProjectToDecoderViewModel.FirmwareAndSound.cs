@@ -113,7 +113,7 @@ namespace PriteDor.ViewModels.CommandStation
         /// <summary>
         /// Shows a confirmation dialog, then writes and verifies the project's CVs. Completes with
         /// false on the first verify mismatch and with true after a 5 s finishing pause. If the
-        /// user cancels, the method returns before any CV is written.
+        /// user cancels, it completes with false before any CV is written.
         /// </summary>
         private Task<bool> WriteProjectToFunctionDecoder(ShowHudEventArgs hudEventArgs)
         {
@@ -153,6 +153,8 @@ namespace PriteDor.ViewModels.CommandStation
 
                 if (globalCancel)
                 {
+                    response.SetResult(false);
+
                     return;
                 }
 
