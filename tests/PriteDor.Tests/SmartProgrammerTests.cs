@@ -393,6 +393,39 @@ namespace PriteDor.Tests
             Assert.Equal("dialog.finish", Dialog<AlertArguments>().Title);
         }
 
+        [Fact]
+        public void WriteToDecoderCancelledAtTheFactorySettingsQuestionEndsTheWrite()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("function-decoder.txt");
+            var (app, welcome) = StartAtWelcome(programmer);
+            app.MainPage.Navigation.PushAsync(new PriteDor.Views.Create.BeginWithTemplatePage(BrilaTor.Enums.eDecoderModel.SolderaFunctionDecoder8_5_9));
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Create.BeginWithTemplatePage);
+            var templates = (PriteDor.Views.Create.BeginWithTemplatePage)AndroidScreen.CurrentPage;
+            ((IMenuItemController)templates.ToolbarCreateWithoutTemplate).Activate();
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Create.BeginWithEmptyPage);
+            var empty = (PriteDor.Views.Create.BeginWithEmptyPage)AndroidScreen.CurrentPage;
+            List<Entry> entries = Tree(empty).OfType<Entry>().ToList();
+            entries[0].Text = "Wagen";
+            entries[1].Text = "7";
+            ((IMenuItemController)empty.ToolbarItemGoToMainForm).Activate();
+            Run(() => AndroidScreen.CurrentPage is MainPage);
+            var main = Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
+            ((IMenuItemController)main.ToolbarItems.Single(t => t.Text == "toolbar.saveLoco")).Activate();
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CommandStation.WriteProjectToDecoderPage page && page.ViewModel.CanWriteToDecoder, 120);
+            var write = Assert.IsType<PriteDor.Views.CommandStation.WriteProjectToDecoderPage>(AndroidScreen.CurrentPage);
+
+            // "next", and the loss of the factory settings cancelled: nothing is written and the write ends as not
+            // written (it waited on the cancelled write for ever, and said nothing).
+            ((IMenuItemController)write.ToolbarItems.Single(t => t.Text == "toolbar.next")).Activate();
+            Assert.Equal("dialog.factorySettingsCannotStoreTitle", Dialog<AlertArguments>().Title);
+            Dialog<AlertArguments>().SetResult(false);
+            Assert.Equal("dialog.error", Dialog<AlertArguments>().Title);
+            Assert.DoesNotContain("> 010A03000107", programmer.Log);
+        }
+
         /// <summary>A new XP5.1 project file opened in expert mode (its main page offers "write to decoder"), and "write to
         /// decoder" pressed: the programmer connected and the write page reading the decoder.</summary>
         static void WriteNewXP51Project()
@@ -628,6 +661,41 @@ namespace PriteDor.Tests
             programmer.Expect("> 0214010A");
             Run(() => entries[2].Text == "42");
             Assert.Equal("42", entries[2].Text);
+        }
+
+        [Fact]
+        public void TheProgrammersSusiCvWrittenWithItsModuleOffShowsZero()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("xp51-sound.txt");
+            var (app, welcome) = StartAtWelcome(programmer);
+            welcome.ViewModel.TestDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Throttle.ThrottleLocomotivePage page && page.ViewModel.Functions.Length > 0, 120);
+            var throttle = (MasterPage)AndroidScreen.CurrentPage.Parent.Parent;
+            var last = DateTime.Now;
+            Run(() => { while (programmer.Log.TryTake(out string l)) if (!l.Contains("FE01")) last = DateTime.Now; return DateTime.Now - last > TimeSpan.FromSeconds(4); });
+            app.MainPage.Navigation.PopModalAsync();
+            app.MainPage.Navigation.PushAsync(new MainPage(throttle.ViewModel.CurrentObject));
+            Run(() => AndroidScreen.CurrentPage is MainPage);
+            Tree(AndroidScreen.CurrentPage).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.IsVisible && b.TranslationKey == "cv").Command.Execute(null);
+            Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage m && m.ViewModel.Menu == "cv");
+            var master = (MasterPage)app.MainPage.Navigation.ModalStack.Last();
+            Tree(master.Master).OfType<ListView>().Single(l => l.ItemsSource == master.ViewModel.LeftMenuItems).SelectedItem =
+                master.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.TranslationKey == "cvSusi");
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CV.SusiConfigurationVariablesPage);
+            var susi = (PriteDor.Views.CV.SusiConfigurationVariablesPage)AndroidScreen.CurrentPage;
+
+            // The SUSI power left off: the programmer refuses the write, and the page shows 0 as for a refused read (the
+            // write's failure ended the app).
+            List<Entry> entries = Tree(susi).OfType<Entry>().ToList();
+            entries[1].Text = "10";
+            entries[2].Text = "42";
+            ((IMenuItemController)susi.ToolbarItemWrite).Activate();
+            programmer.Expect("> 0215027C00");
+            Run(() => entries[2].Text == "0");
+            Assert.Equal("0", entries[2].Text);
         }
 
         [Fact]
