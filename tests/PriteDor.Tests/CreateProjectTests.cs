@@ -200,6 +200,26 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void TemplateListBeneathThePageItOpensTakesNoneOfThatPagesToolbar()
+        {
+            // Each app start registers its HUD handlers on the library's static events: one app a process, as on Android.
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(CreateProjectTests)))
+                return;
+            PriteDor.App app = OpenWelcome();
+            app.MainPage.Navigation.PushAsync(new BeginWithTemplatePage(eDecoderModel.SolderaFunctionDecoder8_5_9));
+            Dialog<AlertArguments>().SetResult(false);
+            BeginWithTemplatePage templates = Shown<BeginWithTemplatePage>();
+            Tap(templates.ToolbarCreateWithoutTemplate);
+
+            // The page for a project without template shows its "next"; the template list beneath it is hidden.
+            BeginWithEmptyPage empty = Shown<BeginWithEmptyPage>();
+            Run(() => empty.ToolbarItems.Contains(empty.ToolbarItemGoToMainForm));
+            Assert.DoesNotContain(empty.ToolbarItemGoToMainForm, templates.ToolbarItems);
+            app.MainPage.Navigation.PopToRootAsync();
+            Run(() => AndroidScreen.CurrentPage is WelcomeCompactPage);
+        }
+
+        [Fact]
         public void NameTypedForANewProjectIsTheProjectsNameInTheAppsLanguage()
         {
             // Each app start registers its HUD handlers on the library's static events: one app a process, as on Android.

@@ -26,6 +26,8 @@ namespace PriteDor.Views.Create {
         
         public PriteDor.ViewModels.Create.BeginWithTemplateViewModel ViewModel { get; private set; }
         
+        private System.Collections.Specialized.NotifyCollectionChangedEventHandler toolbarItemsChangedHandler;
+        
         /// <summary>
         /// Opened without a decoder model (the compact start page): the templates of every model.
         /// </summary>
@@ -60,9 +62,9 @@ namespace PriteDor.Views.Create {
             }
             
             // The toolbar list is a shared singleton, so every page subscribes; only the visible
-            // page mirrors changes into its own ToolbarItems. The handler is never removed, so it
-            // lives as long as the singleton.
-            toolbarItemsViewModel.ToolbarItems.CollectionChanged += (sender, e) => {
+            // page mirrors changes into its own ToolbarItems. The handler is removed in
+            // OnDisappearing and added again in OnAppearing.
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarItemsChangedHandler = (sender, e) => {
                 if(this.IsVisible) {
                     // Sync already existing ToolbarItems
                     this.ToolbarItems.Clear();
@@ -216,6 +218,8 @@ namespace PriteDor.Views.Create {
             base.OnAppearing();
             
             PriteDor.ViewModels.ToolbarItemsViewModel toolbarItemsViewModel = PriteDor.ViewModels.ToolbarItemsViewModel.GetInstance();
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged += toolbarItemsChangedHandler;
             // Refresh, no-template and the filters are added on every appearance and removed in
             // OnDisappearing, keeping the shared toolbar free of this page's items while another page shows.
             toolbarItemsViewModel.ToolbarItems.Add(this.ToolbarItemRefesh);
@@ -249,6 +253,7 @@ namespace PriteDor.Views.Create {
             toolbarItemsViewModel.ToolbarItems.Remove(this.ToolbarItemFilterSound);
             toolbarItemsViewModel.ToolbarItems.Remove(this.ToolbarItemFilterScale);
             toolbarItemsViewModel.ToolbarItems.Remove(this.ToolbarItemFilterScaleText);
+            toolbarItemsViewModel.ToolbarItems.CollectionChanged -= toolbarItemsChangedHandler;
             // Cleared before base.OnDisappearing so the view model sees the page as inactive
             // first.
             this.ViewModel.IsLoaded = false;
