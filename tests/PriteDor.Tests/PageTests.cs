@@ -129,7 +129,24 @@ namespace PriteDor.Tests
 
             text.ViewModel.TextValue = "2";
 
-            Assert.True(System.Threading.SpinWait.SpinUntil(() => text.Value == "22", 3000));
+            Android.Runtime.AndroidSystem.Loop(() => text.Value == "22", TimeSpan.FromSeconds(3));
+            Assert.Equal("22", text.Value);
+        }
+
+        [Fact]
+        public void TextControlWritesTypedTextOnTheMainThread()
+        {
+            if (!(Xamarin.Forms.Application.Current is PriteDor.App))
+                OpenApp();
+            var text = new PriteDor.Controls.PropertyTextControl();
+            System.Threading.Thread writtenOn = null;
+            text.PropertyChanged += (s, e) => { if (e.PropertyName == "Value") writtenOn = System.Threading.Thread.CurrentThread; };
+
+            text.ViewModel.TextValue = "2";
+
+            Android.Runtime.AndroidSystem.Loop(() => writtenOn != null, TimeSpan.FromSeconds(3));
+            Assert.Equal("2", text.Value);
+            Assert.Same(Android.Runtime.AndroidSystem.MainThread, writtenOn);
         }
     }
 }

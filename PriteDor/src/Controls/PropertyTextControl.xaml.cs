@@ -163,8 +163,8 @@ namespace PriteDor.Controls
                 {
                     this.value = value;
                     textValue = value;
-                    // Notifications are raised on the main thread because this can be reached from
-                    // the timer thread in TextValue.
+                    // Notifications are raised on the main thread, whichever thread set the bound
+                    // value.
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         OnPropertyChanged(nameof(Value));
@@ -212,9 +212,10 @@ namespace PriteDor.Controls
                                     }
                                     catch (Exception) { }
 
-                                    // Reads TextValue when it fires, not when the timer was made,
-                                    // so the latest typed text is committed.
-                                    Value = TextValue;
+                                    // Reads TextValue when it runs, not when the timer was made,
+                                    // so the latest typed text is committed, on the main thread
+                                    // as the bound Entry needs.
+                                    Device.BeginInvokeOnMainThread(() => Value = TextValue);
                                 }
                             }, automaticWriteTimerStatus, 300, 300);
                         }
