@@ -1867,10 +1867,17 @@ namespace PriteDor.Models.Implementions
                 }
                 set
                 {
+                    // One target: setting a stage clears the macro id, and setting a macro the stage id.
                     if (value.SoundslotPartType == eSoundslotPartType.Stage)
+                    {
                         Redirect.TargetStageId = value.Id;
+                        Redirect.TargetMacroId = 0;
+                    }
                     else if (value.SoundslotPartType == eSoundslotPartType.Macro)
+                    {
                         Redirect.TargetMacroId = value.Id;
+                        Redirect.TargetStageId = 0;
+                    }
                 }
             }
 
