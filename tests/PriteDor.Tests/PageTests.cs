@@ -134,19 +134,24 @@ namespace PriteDor.Tests
         }
 
         [Fact]
-        public void TextControlWritesTypedTextOnTheMainThread()
+        public void TextAndNumericControlsWriteTypedTextOnTheMainThread()
         {
             if (!(Xamarin.Forms.Application.Current is PriteDor.App))
                 OpenApp();
             var text = new PriteDor.Controls.PropertyTextControl();
-            System.Threading.Thread writtenOn = null;
+            var numeric = new PriteDor.Controls.PropertyNumericControl();
+            System.Threading.Thread writtenOn = null, numericWrittenOn = null;
             text.PropertyChanged += (s, e) => { if (e.PropertyName == "Value") writtenOn = System.Threading.Thread.CurrentThread; };
+            numeric.PropertyChanged += (s, e) => { if (e.PropertyName == "Value") numericWrittenOn = System.Threading.Thread.CurrentThread; };
 
             text.ViewModel.TextValue = "2";
+            numeric.ViewModel.TextValue = "7";
 
-            Android.Runtime.AndroidSystem.Loop(() => writtenOn != null, TimeSpan.FromSeconds(3));
+            Android.Runtime.AndroidSystem.Loop(() => writtenOn != null && numericWrittenOn != null, TimeSpan.FromSeconds(3));
             Assert.Equal("2", text.Value);
             Assert.Same(Android.Runtime.AndroidSystem.MainThread, writtenOn);
+            Assert.Equal(7, numeric.Value);
+            Assert.Same(Android.Runtime.AndroidSystem.MainThread, numericWrittenOn);
         }
     }
 }

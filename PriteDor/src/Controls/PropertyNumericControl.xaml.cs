@@ -340,8 +340,7 @@ namespace PriteDor.Controls
                             { "value", value.ToString() },
                         });
 
-                    // Value can be set from the timer callback on a thread-pool thread, so the
-                    // change notifications are sent on the main thread.
+                    // The change notifications are sent on the main thread.
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         EntryTextColor = (Color)Application.Current.Resources["TextActive"];
@@ -416,10 +415,11 @@ namespace PriteDor.Controls
                                         catch (Exception) { }
 
                                         // This re-reads TextValue when the timer fires rather than
-                                        // using val, so the text typed last is what gets written.
+                                        // using val, so the text typed last is what gets written,
+                                        // on the main thread as the bound Entry needs.
                                         if (int.TryParse(TextValue.Trim(), out int newValue))
                                         {
-                                            Value = newValue;
+                                            Device.BeginInvokeOnMainThread(() => Value = newValue);
                                         }
                                     }
                                 }), automaticWriteTimerStatus, 300, 300);
