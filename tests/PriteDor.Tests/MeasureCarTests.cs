@@ -229,5 +229,40 @@ namespace PriteDor.Tests
             Run(() => page.ViewModel.EditorLog.EndsWith("Abbruch\n"));
             Assert.Contains("Ist Geschwindigkeit: 78 \nCV 5: 47\n", page.ViewModel.EditorLog);
         }
+
+        [Fact]
+        public void TheCalibrationPageLeftHandlesNoCarFoundAfterIt()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(MeasureCarTests)))
+                return;
+            Environment.SetEnvironmentVariable("SMC_DISCOVER_ADDRESS", "127.0.0.1");
+            using var programmer = new StandIn("SmartProgrammer", Path.Combine(root, "stubs/SmartProgrammer/decoders/xp51-sound.txt"), "--firmware", "1.5");
+            string usb = programmer.Expect("ANDROID_USB_DEVICES=").Substring("ANDROID_USB_DEVICES=".Length);
+            PriteDor.App app = StartAtWelcome(usb);
+            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
+            ((WelcomeCompactPage)AndroidScreen.CurrentPage).ViewModel.ProgramDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => AndroidScreen.CurrentPage is MainPage, 120);
+            Tree(AndroidScreen.CurrentPage).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.TranslationKey == "engine").Command.Execute(null);
+            Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage);
+
+            // The calibration opened with no car about (its discovery runs), left for the speed settings and opened again.
+            WelcomePageTests.Touch("tap menu.calibrateSpeedWithMeasureCar", "title.calibrateSpeedWithMeasureCar");
+            var left = Assert.IsType<PriteDor.Views.Engine.CalibrateWithMeasureCarPage>(AndroidScreen.CurrentPage);
+            WelcomePageTests.Touch("tap menu.motorSpeed", "title.motorSpeed");
+            WelcomePageTests.Touch("tap menu.calibrateSpeedWithMeasureCar", "title.calibrateSpeedWithMeasureCar");
+            var page = Assert.IsType<PriteDor.Views.Engine.CalibrateWithMeasureCarPage>(AndroidScreen.CurrentPage);
+            Assert.NotSame(left, page);
+            int handled = 0;
+            left.ViewModel.PropertyChanged += (s, e) => { if (e.PropertyName == "HasSmartMeasureCars") handled++; };
+
+            // The car then found is listed on the page shown; the page left behind handles it no more.
+            using var car = new StandIn("MeasureCar");
+            car.Expect("SMC_DISCOVER_ADDRESS=");
+            var picker = Tree(page).OfType<Picker>().Single();
+            Run(() => picker.Items.Count == 2);
+            Assert.Equal(new[] { "Bitte wählen", "SmartMeasure" }, picker.Items);
+            Assert.Equal(0, handled);
+        }
     }
 }

@@ -84,8 +84,9 @@ namespace PriteDor.ViewModels.Engine
             // CurrentObject is set once here and only read afterwards.
             CurrentObject = currentObject;
 
-            // Register event of vehicle search
-            SmartMeasureCar.SmartMeasureCarFound += (s, e) =>
+            // Handler of the vehicle search; the page registers it while it shows and removes it
+            // when it leaves, so the view model of a page left behind handles no found car.
+            SmartMeasureCarFound = (s, e) =>
             {
                 // Both flags and the picker's list are raised together because they are computed
                 // from the same shared collection.
@@ -99,6 +100,11 @@ namespace PriteDor.ViewModels.Engine
 
             Title = Translation.GetTranslation("title.calibrateSpeedWithMeasureCar");
         }
+
+        /// <summary>
+        /// Handler of the vehicle search, for SmartMeasureCar.SmartMeasureCarFound
+        /// </summary>
+        public EventHandler<SmartMeasureCarFoundEventArgs> SmartMeasureCarFound { get; }
 
         /// <summary>
         /// Returns if no SmartMeasure car is connected.

@@ -80,6 +80,7 @@ namespace PriteDor.Views.Engine
             base.OnAppearing();
 
             ViewModel.IsLoaded = true;
+            SmartMeasureCar.SmartMeasureCarFound += ViewModel.SmartMeasureCarFound;
             if (!ViewModel.HasSmartMeasureCars)
             {
                 // The search button is shown, and discovery is started, only while no measuring
@@ -98,6 +99,7 @@ namespace PriteDor.Views.Engine
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemStart);
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemStop);
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemMeasureCarSearch);
+            SmartMeasureCar.SmartMeasureCarFound -= ViewModel.SmartMeasureCarFound;
 
             base.OnDisappearing();
         }
