@@ -102,18 +102,18 @@ namespace PriteDor.ViewModels.Create
             // Show the hud to initiate operation
             App.OnShowHud(this, new ShowHudEventArgs { HudType = ShowHudEventArgs.eHudType.Activity, Message = Translation.GetTranslation("process.solderaTemplateProcessing") });
 
-            // Wait while loading
-            DataStore.AutomaticScenario[] scenarios = await DataStore.AutomaticScenario.GetAutomaticScenarios();
-
-            //Check for updated scenarios if there are no loaded scenarios
-            if (scenarios.Length == 0) await DataStore.AutomaticScenario.CheckUpdateAvailable(new System.Threading.CancellationTokenSource());
-
-            // Only the clearing and adding below are guarded here; the finally block removes the
-            // HUD shown above once this block ends, whether it succeeded or raised an alert. Each
-            // add is posted to the main thread, so items may appear after the HUD is gone, while
-            // Clear runs on the calling thread.
+            // The loading, the update check and the clearing and adding below are guarded here;
+            // the finally block removes the HUD shown above once this block ends, whether it
+            // succeeded or raised an alert. Each add is posted to the main thread, so items may
+            // appear after the HUD is gone, while Clear runs on the calling thread.
             try
             {
+                // Wait while loading
+                DataStore.AutomaticScenario[] scenarios = await DataStore.AutomaticScenario.GetAutomaticScenarios();
+
+                //Check for updated scenarios if there are no loaded scenarios
+                if (scenarios.Length == 0) await DataStore.AutomaticScenario.CheckUpdateAvailable(new System.Threading.CancellationTokenSource());
+
                 // Clear the old scenarios
                 Scenarios.Clear();
 
