@@ -176,6 +176,20 @@ namespace PriteDor.Tests
             Assert.Contains("entry 2 [geheim88___]", AndroidScreen.Render());
         }
 
+        /// <summary>The app started on the programmer at USB, in expert mode, "program decoder": the decoder read, its
+        /// main page, and the engine menu open.</summary>
+        static PriteDor.App OpenEngineMenuOfTheReadDecoder(string usb)
+        {
+            PriteDor.App app = StartAtWelcome(usb);
+            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
+            ((WelcomeCompactPage)AndroidScreen.CurrentPage).ViewModel.ProgramDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => AndroidScreen.CurrentPage is MainPage, 120);
+            Tree(AndroidScreen.CurrentPage).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.TranslationKey == "engine").Command.Execute(null);
+            Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage);
+            return app;
+        }
+
         [Fact]
         public void CalibrateWithTheMeasuringCarSetsTheDecodersSpeedValues()
         {
@@ -187,15 +201,9 @@ namespace PriteDor.Tests
             car.Input("speed 250");
             using var programmer = new StandIn("SmartProgrammer", Path.Combine(root, "stubs/SmartProgrammer/decoders/xp51-sound.txt"), "--firmware", "1.5");
             string usb = programmer.Expect("ANDROID_USB_DEVICES=").Substring("ANDROID_USB_DEVICES=".Length);
-            PriteDor.App app = StartAtWelcome(usb);
-            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
 
-            // "program decoder": the decoder (address 3) read, its main page; the engine menu's calibration.
-            ((WelcomeCompactPage)AndroidScreen.CurrentPage).ViewModel.ProgramDecoderCommand.Execute(null);
-            Dialog<AlertArguments>().SetResult(false);
-            Run(() => AndroidScreen.CurrentPage is MainPage, 120);
-            Tree(AndroidScreen.CurrentPage).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.TranslationKey == "engine").Command.Execute(null);
-            Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage);
+            // "program decoder" in expert mode: the decoder (address 3) read, its main page; the engine menu's calibration.
+            PriteDor.App app = OpenEngineMenuOfTheReadDecoder(usb);
             var master = (MasterPage)app.MainPage.Navigation.ModalStack.Last();
             var menu = Tree(master.Master).OfType<ListView>().Single(l => l.ItemsSource == master.ViewModel.LeftMenuItems);
             menu.SelectedItem = master.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.TranslationKey == "calibrateSpeedWithMeasureCar");
@@ -238,13 +246,7 @@ namespace PriteDor.Tests
             Environment.SetEnvironmentVariable("SMC_DISCOVER_ADDRESS", "127.0.0.1");
             using var programmer = new StandIn("SmartProgrammer", Path.Combine(root, "stubs/SmartProgrammer/decoders/xp51-sound.txt"), "--firmware", "1.5");
             string usb = programmer.Expect("ANDROID_USB_DEVICES=").Substring("ANDROID_USB_DEVICES=".Length);
-            PriteDor.App app = StartAtWelcome(usb);
-            PriteDor.Models.Datastore.ApplicationUserInterfaceMode = PriteDor.Enums.eUserInterfaceMode.Expert;
-            ((WelcomeCompactPage)AndroidScreen.CurrentPage).ViewModel.ProgramDecoderCommand.Execute(null);
-            Dialog<AlertArguments>().SetResult(false);
-            Run(() => AndroidScreen.CurrentPage is MainPage, 120);
-            Tree(AndroidScreen.CurrentPage).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.TranslationKey == "engine").Command.Execute(null);
-            Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage);
+            PriteDor.App app = OpenEngineMenuOfTheReadDecoder(usb);
 
             // The calibration opened with no car about (its discovery runs), left for the speed settings and opened again.
             WelcomePageTests.Touch("tap menu.calibrateSpeedWithMeasureCar", "title.calibrateSpeedWithMeasureCar");

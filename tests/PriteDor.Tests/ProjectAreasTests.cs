@@ -306,19 +306,8 @@ namespace PriteDor.Tests
                 return;
             Start();
             MainPage main = OpenNew(eDecoderModel.Soldera4_1S, (int)eConnectorPlug.NMRA_PluX22);
-            var soundslot = ((PriteDor.Interfaces.Project.ISounds)((PriteDor.Models.Implementions.ProjectFile)main.ViewModel.CurrentObject).DecoderInternal).AddSoundslot(1);
-            var source = (PriteDor.Models.Implementions.DrateViaDecoder4_1Sound.SoundslotPart)soundslot.AddSoundslotPart(null, PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Stage);
-            var target = (PriteDor.Models.Implementions.DrateViaDecoder4_1Sound.SoundslotPart)soundslot.AddSoundslotPart(null, PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Stage);
-            var macro = soundslot.AddSoundslotPart(null, PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Macro);
-            var sourceStage = source.SoundslotStage;
-            var targetStage = target.SoundslotStage;
-            sourceStage.Transitions.Add(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.Transition(ref sourceStage, ref targetStage));
-            var transition = Assert.Single(source.GetRedirectConditions());
-
-            transition.Destination = macro;
-
-            Assert.Equal(PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Macro, transition.Destination.SoundslotPartType);
-            Assert.Equal(macro.Id, transition.Destination.Id);
+            ProjectFileTests.TransitionPointedAtAMacroReportsTheMacro((PriteDor.Models.Implementions.ProjectFile)main.ViewModel.CurrentObject,
+                part => ((PriteDor.Models.Implementions.DrateViaDecoder4_1Sound.SoundslotPart)part).SoundslotStage);
         }
 
         [Fact]

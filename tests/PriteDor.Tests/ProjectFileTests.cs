@@ -180,12 +180,19 @@ namespace PriteDor.Tests
         public void SoundModuleTransitionPointedAtAMacroReportsTheMacro()
         {
             var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaSoundModul_4_1));
+            TransitionPointedAtAMacroReportsTheMacro(project, part => ((SolderaSoundModul4_1.SoundslotPart)part).SoundslotStage);
+        }
+
+        /// <summary>A transition between two stages of a new sound slot, pointed at a macro, reads back the macro.</summary>
+        internal static void TransitionPointedAtAMacroReportsTheMacro(ProjectFile project,
+            Func<PriteDor.Interfaces.Project.Sound.ISoundslotPart, BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.Stage> stageOf)
+        {
             var soundslot = ((PriteDor.Interfaces.Project.ISounds)project.DecoderInternal).AddSoundslot(1);
-            var source = (SolderaSoundModul4_1.SoundslotPart)soundslot.AddSoundslotPart(null, PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Stage);
-            var target = (SolderaSoundModul4_1.SoundslotPart)soundslot.AddSoundslotPart(null, PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Stage);
+            var source = soundslot.AddSoundslotPart(null, PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Stage);
+            var target = soundslot.AddSoundslotPart(null, PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Stage);
             var macro = soundslot.AddSoundslotPart(null, PriteDor.Interfaces.Project.Sound.eSoundslotPartType.Macro);
-            var sourceStage = source.SoundslotStage;
-            var targetStage = target.SoundslotStage;
+            var sourceStage = stageOf(source);
+            var targetStage = stageOf(target);
             sourceStage.Transitions.Add(new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Soundslot.Transition(ref sourceStage, ref targetStage));
             var transition = Assert.Single(source.GetRedirectConditions());
 

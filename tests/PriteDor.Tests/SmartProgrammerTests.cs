@@ -357,15 +357,11 @@ namespace PriteDor.Tests
             Assert.NotSame(found, Assert.Single(settings.ViewModel.SmartProgrammers));
         }
 
-        [Fact]
-        public void WriteToDecoderWritesAProjectsCvsIntoTheDecoder()
+        /// <summary>A function-decoder project without template, at address 7, and its "write to decoder" pressed: the
+        /// programmer connected, the decoder on its track read and checked against the project.</summary>
+        static PriteDor.Views.CommandStation.WriteProjectToDecoderPage OpenWriteOfAFunctionDecoderProject(StandIn programmer)
         {
-            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
-                return;
-            using var programmer = new StandIn("function-decoder.txt");
             var (app, welcome) = StartAtWelcome(programmer);
-
-            // A function-decoder project without template, at address 7.
             app.MainPage.Navigation.PushAsync(new PriteDor.Views.Create.BeginWithTemplatePage(BrilaTor.Enums.eDecoderModel.SolderaFunctionDecoder8_5_9));
             Dialog<AlertArguments>().SetResult(false);
             Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Create.BeginWithTemplatePage);
@@ -379,12 +375,20 @@ namespace PriteDor.Tests
             ((IMenuItemController)empty.ToolbarItemGoToMainForm).Activate();
             Run(() => AndroidScreen.CurrentPage is MainPage);
             var main = Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
-
-            // "write to decoder": the programmer connected, the decoder on its track read and checked against the
-            // project, then "next" (the loss of its factory settings confirmed) writes the project's CVs, its address into CV1.
             ((IMenuItemController)main.ToolbarItems.Single(t => t.Text == "toolbar.saveLoco")).Activate();
             Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CommandStation.WriteProjectToDecoderPage page && page.ViewModel.CanWriteToDecoder, 120);
-            var write = Assert.IsType<PriteDor.Views.CommandStation.WriteProjectToDecoderPage>(AndroidScreen.CurrentPage);
+            return Assert.IsType<PriteDor.Views.CommandStation.WriteProjectToDecoderPage>(AndroidScreen.CurrentPage);
+        }
+
+        [Fact]
+        public void WriteToDecoderWritesAProjectsCvsIntoTheDecoder()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("function-decoder.txt");
+            var write = OpenWriteOfAFunctionDecoderProject(programmer);
+
+            // "next" (the loss of its factory settings confirmed) writes the project's CVs, its address into CV1.
             ((IMenuItemController)write.ToolbarItems.Single(t => t.Text == "toolbar.next")).Activate();
             Assert.Equal("dialog.factorySettingsCannotStoreTitle", Dialog<AlertArguments>().Title);
             Dialog<AlertArguments>().SetResult(true);
@@ -399,23 +403,7 @@ namespace PriteDor.Tests
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
                 return;
             using var programmer = new StandIn("function-decoder.txt");
-            var (app, welcome) = StartAtWelcome(programmer);
-            app.MainPage.Navigation.PushAsync(new PriteDor.Views.Create.BeginWithTemplatePage(BrilaTor.Enums.eDecoderModel.SolderaFunctionDecoder8_5_9));
-            Dialog<AlertArguments>().SetResult(false);
-            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Create.BeginWithTemplatePage);
-            var templates = (PriteDor.Views.Create.BeginWithTemplatePage)AndroidScreen.CurrentPage;
-            ((IMenuItemController)templates.ToolbarCreateWithoutTemplate).Activate();
-            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Create.BeginWithEmptyPage);
-            var empty = (PriteDor.Views.Create.BeginWithEmptyPage)AndroidScreen.CurrentPage;
-            List<Entry> entries = Tree(empty).OfType<Entry>().ToList();
-            entries[0].Text = "Wagen";
-            entries[1].Text = "7";
-            ((IMenuItemController)empty.ToolbarItemGoToMainForm).Activate();
-            Run(() => AndroidScreen.CurrentPage is MainPage);
-            var main = Assert.IsType<MainPage>(AndroidScreen.CurrentPage);
-            ((IMenuItemController)main.ToolbarItems.Single(t => t.Text == "toolbar.saveLoco")).Activate();
-            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CommandStation.WriteProjectToDecoderPage page && page.ViewModel.CanWriteToDecoder, 120);
-            var write = Assert.IsType<PriteDor.Views.CommandStation.WriteProjectToDecoderPage>(AndroidScreen.CurrentPage);
+            var write = OpenWriteOfAFunctionDecoderProject(programmer);
 
             // "next", and the loss of the factory settings cancelled: nothing is written and the write ends as not
             // written (it waited on the cancelled write for ever, and said nothing).
