@@ -163,6 +163,21 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void RailComRealSpeedFactorResetPutsBackTheFactorAndLeavesRailComPlus()
+        {
+            var project = Xp51Project();
+            project.IsRailcomPlusEnabled = false;
+            project.RailcomRealSpeedFactor = 77;
+
+            project.RailcomRealSpeedFactorFactoryReset();
+
+            // The file takes the decoder's default back, as the other resets read theirs back.
+            Assert.False(project.IsRailcomPlusEnabled);
+            Assert.NotEqual((byte)77, project.RailcomRealSpeedFactor);
+            Assert.Equal(((IRailcom)project.DecoderInternal).RailcomRealSpeedFactor, project.RailcomRealSpeedFactor);
+        }
+
+        [Fact]
         public void DcBrakeContrariwiseFactoryResetPutsBackItsOwnDefault()
         {
             var project = new ProjectFile(new LocomotiveProgrammingFile(eDecoderModel.SolderaXP5_1S));

@@ -542,10 +542,9 @@ namespace PriteDor.Models.Implementions
         /// <inheritdoc/>
         public void RailcomRealSpeedFactorFactoryReset()
         {
-            IsRailcomPlusEnabled = true;
-            // The decoder applies its own default for the real speed factor; the value stored in
-            // the file is not changed here.
-            if (DecoderInternal is IRailcom decoder) { decoder.RailcomRealSpeedFactorFactoryReset(); }
+            // The decoder applies its own default for the real speed factor, and that default is
+            // read back into the file.
+            if (DecoderInternal is IRailcom decoder) { decoder.RailcomRealSpeedFactorFactoryReset(); RailcomRealSpeedFactor = decoder.RailcomRealSpeedFactor; }
         }
 
         /// <inheritdoc/>
