@@ -134,6 +134,21 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void TextControlBoundToANullNameShowsItsSaveIcon()
+        {
+            if (!(Xamarin.Forms.Application.Current is PriteDor.App))
+                OpenApp();
+            var text = new PriteDor.Controls.PropertyTextControl { HasSaveButton = true };
+
+            text.SetBinding(PriteDor.Controls.PropertyTextControl.ValueProperty, new Binding("Name", source: new { Name = (string)null }));
+
+            Assert.Null(text.ViewModel.Value);
+            Assert.EndsWith("ic_save_black.png", text.ViewModel.SaveButtonIcon);
+            text.ViewModel.TextValue = "Sensor";
+            Assert.EndsWith("ic_save_red.png", text.ViewModel.SaveButtonIcon);
+        }
+
+        [Fact]
         public void TextAndNumericControlsWriteTypedTextOnTheMainThread()
         {
             if (!(Xamarin.Forms.Application.Current is PriteDor.App))

@@ -292,13 +292,13 @@ namespace PriteDor.Controls
             }
 
             /// <summary>
-            /// Red while the edited text differs from the committed Value, Dark once they match.
-            /// Value.Equals needs a non-null Value.
+            /// Red while the edited text differs from the committed Value, Dark once they match. A
+            /// null Value (a null bound source) matches only null text.
             /// </summary>
             public string SaveButtonIcon
             {
                 get => MaterialDesignIcon.GetMaterialDesignIconPath(MaterialDesignIcon.MaterialDesignIconCategory.content, "save",
-                    Value.Equals(TextValue) ? BrilaTor.Enums.eIconColor.black : BrilaTor.Enums.eIconColor.red);
+                    string.Equals(Value, TextValue) ? BrilaTor.Enums.eIconColor.black : BrilaTor.Enums.eIconColor.red);
             }
         }
         
