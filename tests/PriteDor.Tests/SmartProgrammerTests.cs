@@ -828,6 +828,22 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public async Task SusiResetAndStartTheModuleRefusesAreReportedAsErrors()
+        {
+            // The module refuses both with SUSI switched off (response code 0x08).
+            var link = new ScriptedLink { Replies = request => request.StartsWith("0202") || request.StartsWith("0203") ? new[] { request.Substring(0, 4) + "0108" } : new string[0] };
+            var programmer = Programmer(link);
+            var errors = new ConcurrentQueue<Exception>();
+            programmer.Error += (sender, e) => errors.Enqueue(e);
+
+            programmer.SusiFactoryReset();
+            programmer.SusiStartApplication();
+            for (int i = 0; i < 250 && errors.Count < 2; i++)
+                await Task.Delay(20);
+            Assert.Equal(2, errors.OfType<DrateViaProgrammer.DrateViaProgrammerException>().Count(e => e.ResponseCode == BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerResponseCodes.SusiDisable));
+        }
+
+        [Fact]
         public async Task AutoSendAskedOfTheProgrammerShowsItsTesterAndSusiTesterFlags()
         {
             // The programmer sends tester (0x10) and SUSI tester (0x40) data, the bits the set command uses.

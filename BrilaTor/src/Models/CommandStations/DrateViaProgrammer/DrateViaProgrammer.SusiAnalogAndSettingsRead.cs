@@ -44,15 +44,23 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
         /// </summary>
         public async void SusiFactoryReset()
         {
-            DrateViaProgrammerMessage[] messages = await ExecuteCommand(eDrateViaProgrammerCommands.SusiReset, new byte[0], true);
-            if (messages.Length > 0)
+            // Async void, so callers cannot await or catch; a refusal or no answer goes to OnError.
+            try
             {
-                if (messages[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
-                    return;
-                else
-                    throw new DrateViaProgrammerException(messages[0].ResponseCode.Value);
+                DrateViaProgrammerMessage[] messages = await ExecuteCommand(eDrateViaProgrammerCommands.SusiReset, new byte[0], true);
+                if (messages.Length > 0)
+                {
+                    if (messages[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
+                        return;
+                    else
+                        throw new DrateViaProgrammerException(messages[0].ResponseCode.Value);
+                }
+                throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.ResponseTimeout);
             }
-            throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.ResponseTimeout);
+            catch (Exception exception)
+            {
+                OnError(exception);
+            }
         }
 
         /// <summary>
@@ -60,15 +68,23 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
         /// </summary>
         public async void SusiStartApplication()
         {
-            DrateViaProgrammerMessage[] messages = await ExecuteCommand(eDrateViaProgrammerCommands.SusiStartApplication, new byte[0], true);
-            if (messages.Length > 0)
+            // Async void, so callers cannot await or catch; a refusal or no answer goes to OnError.
+            try
             {
-                if (messages[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
-                    return;
-                else
-                    throw new DrateViaProgrammerException(messages[0].ResponseCode.Value);
+                DrateViaProgrammerMessage[] messages = await ExecuteCommand(eDrateViaProgrammerCommands.SusiStartApplication, new byte[0], true);
+                if (messages.Length > 0)
+                {
+                    if (messages[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
+                        return;
+                    else
+                        throw new DrateViaProgrammerException(messages[0].ResponseCode.Value);
+                }
+                throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.ResponseTimeout);
             }
-            throw new DrateViaProgrammerException(eDrateViaProgrammerResponseCodes.ResponseTimeout);
+            catch (Exception exception)
+            {
+                OnError(exception);
+            }
         }
 
         /// <summary>
