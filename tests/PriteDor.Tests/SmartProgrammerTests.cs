@@ -844,6 +844,21 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public async Task SusiCvReadOfADecoderWithoutSusiOverPomOrModuleEndsAsFailed()
+        {
+            // A decoder with its own SUSI CVs that takes them neither over PoM nor through a SUSI module.
+            BrilaTor.Models.App.DatabaseConnect(new SQLite.SQLiteAsyncConnection(Path.Combine(Path.GetTempPath(), "pritedor-susi-" + Guid.NewGuid().ToString("N") + ".db3"))).Wait();
+            var programmer = Programmer(new ScriptedLink());
+            var locomotive = new BrilaTor.Models.Cars.Locomotive(programmer, "3");
+            var decoder = new BrilaTor.Models.Decoders.UnknowSusiDecoder(locomotive);
+            locomotive.Decoder = decoder;
+
+            var read = programmer.ReadSusiCV(locomotive, decoder.SusiConfigurationVariables.First());
+            Assert.Same(read, await Task.WhenAny(read, Task.Delay(10000)));
+            Assert.False(await read);
+        }
+
+        [Fact]
         public async Task AutoSendAskedOfTheProgrammerShowsItsTesterAndSusiTesterFlags()
         {
             // The programmer sends tester (0x10) and SUSI tester (0x40) data, the bits the set command uses.

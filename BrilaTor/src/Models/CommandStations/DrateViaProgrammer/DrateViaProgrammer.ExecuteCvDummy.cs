@@ -974,7 +974,10 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                     return false;
                 }
                 // Reached when there is no SUSI module and the decoder does not support SUSI over
-                // PoM. In that case nothing completes the two sources or raises Completed.
+                // PoM: there is no route for the read, so callers get null and false.
+                TaskCompletionValue.SetResult(null);
+                TaskCompletionCode.SetResult(false);
+                this.OnCompleted(new System.EventArgs());
                 return false;
             }
         }
