@@ -425,7 +425,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             public UInt16 Address { get; }
             public byte Flags { get; }
             public Speed Speed { get; }
-            private bool[] Functions { get; }
+            public bool[] Functions { get; }
 
             public DccGetLocomotiveResponse(UInt16 address, byte flags, byte speed, BitArray functions)
             {
