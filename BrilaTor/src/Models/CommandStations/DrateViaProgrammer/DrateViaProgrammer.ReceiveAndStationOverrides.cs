@@ -396,7 +396,17 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                         }, null, 3000, 3000);
                     }
                 }
-                catch(Exception exception) { }
+                catch(Exception exception)
+                {
+                    // A failed query leaves no watchdog: the link is closed and the programmer
+                    // reported as not connected, as Disconnect does.
+                    try
+                    {
+                        await Connection.Disconnect();
+                    }
+                    catch (Exception) { }
+                    IsConnected = false;
+                }
                 return response;
             });
         }
