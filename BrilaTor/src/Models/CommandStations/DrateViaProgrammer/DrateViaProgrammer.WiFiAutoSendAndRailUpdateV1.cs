@@ -300,23 +300,32 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
             if (isAutoSendTesterSusi)
                 _data |= 0x40;
 
-            // The second payload byte is always sent as 0x00.
-            DrateViaProgrammerMessage[] response = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingSetAutoSend, new byte[] { _data, 0x00 }, true);
-            if (response.Length > 0)
+            // Async void, so callers cannot await or catch; a refused setting is routed to OnError
+            // and the properties keep what the programmer holds.
+            try
             {
-                if (response[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
+                // The second payload byte is always sent as 0x00.
+                DrateViaProgrammerMessage[] response = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingSetAutoSend, new byte[] { _data, 0x00 }, true);
+                if (response.Length > 0)
                 {
-                    // The flags are taken from the device's reply, not from the arguments, so the
-                    // properties show what the programmer accepted. SetProperty raises change
-                    // notifications only for values that changed.
-                    this.SetProperty(ref this.isAutoSendVoltage, (response[0].Parameter[0] & 0x01) != 0, nameof(IsAutoSendVoltage));
-                    this.SetProperty(ref this.isAutoSendLed, (response[0].Parameter[0] & 0x02) != 0, nameof(IsAutoSendLed));
-                    this.SetProperty(ref this.isAutoSendLoco, (response[0].Parameter[0] & 0x04) != 0, nameof(IsAutoSendLoco));
-                    this.SetProperty(ref this.isAutoSendTester, (response[0].Parameter[0] & 0x10) != 0, nameof(IsAutoSendTester));
-                    this.SetProperty(ref this.isAutoSendTesterSusi, (response[0].Parameter[0] & 0x40) != 0, nameof(IsAutoSendTesterSusi));
+                    if (response[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
+                    {
+                        // The flags are taken from the device's reply, not from the arguments, so the
+                        // properties show what the programmer accepted. SetProperty raises change
+                        // notifications only for values that changed.
+                        this.SetProperty(ref this.isAutoSendVoltage, (response[0].Parameter[0] & 0x01) != 0, nameof(IsAutoSendVoltage));
+                        this.SetProperty(ref this.isAutoSendLed, (response[0].Parameter[0] & 0x02) != 0, nameof(IsAutoSendLed));
+                        this.SetProperty(ref this.isAutoSendLoco, (response[0].Parameter[0] & 0x04) != 0, nameof(IsAutoSendLoco));
+                        this.SetProperty(ref this.isAutoSendTester, (response[0].Parameter[0] & 0x10) != 0, nameof(IsAutoSendTester));
+                        this.SetProperty(ref this.isAutoSendTesterSusi, (response[0].Parameter[0] & 0x40) != 0, nameof(IsAutoSendTesterSusi));
+                    }
+                    else
+                        throw new DrateViaProgrammerException(response[0].ResponseCode.Value);
                 }
-                else
-                    throw new DrateViaProgrammerException(response[0].ResponseCode.Value);
+            }
+            catch (Exception exception)
+            {
+                OnError(exception);
             }
         }
 
@@ -326,22 +335,29 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
         public async void SettingGetAutoSend()
         {
             // This is async void. The properties update later, when the reply arrives, and not
-            // when the call returns.
-            DrateViaProgrammerMessage[] response = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingGetAutoSend, new byte[] { }, true);
-            if (response.Length > 0)
+            // when the call returns; a failure is routed to OnError.
+            try
             {
-                if (response[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
+                DrateViaProgrammerMessage[] response = await this.ExecuteCommand(eDrateViaProgrammerCommands.SettingGetAutoSend, new byte[] { }, true);
+                if (response.Length > 0)
                 {
-                    // These flags are decoded from the first reply parameter byte. A reply with no
-                    // parameters would make Parameter[0] throw.
-                    this.SetProperty(ref this.isAutoSendVoltage, (response[0].Parameter[0] & 0x01) != 0, nameof(IsAutoSendVoltage));
-                    this.SetProperty(ref this.isAutoSendLed, (response[0].Parameter[0] & 0x02) != 0, nameof(IsAutoSendLed));
-                    this.SetProperty(ref this.isAutoSendLoco, (response[0].Parameter[0] & 0x04) != 0, nameof(IsAutoSendLoco));
-                    this.SetProperty(ref this.isAutoSendTester, (response[0].Parameter[0] & 0x10) != 0, nameof(IsAutoSendTester));
-                    this.SetProperty(ref this.isAutoSendTesterSusi, (response[0].Parameter[0] & 0x40) != 0, nameof(IsAutoSendTesterSusi));
+                    if (response[0].ResponseCode == eDrateViaProgrammerResponseCodes.NoError)
+                    {
+                        // These flags are decoded from the first reply parameter byte. A reply with no
+                        // parameters would make Parameter[0] throw.
+                        this.SetProperty(ref this.isAutoSendVoltage, (response[0].Parameter[0] & 0x01) != 0, nameof(IsAutoSendVoltage));
+                        this.SetProperty(ref this.isAutoSendLed, (response[0].Parameter[0] & 0x02) != 0, nameof(IsAutoSendLed));
+                        this.SetProperty(ref this.isAutoSendLoco, (response[0].Parameter[0] & 0x04) != 0, nameof(IsAutoSendLoco));
+                        this.SetProperty(ref this.isAutoSendTester, (response[0].Parameter[0] & 0x10) != 0, nameof(IsAutoSendTester));
+                        this.SetProperty(ref this.isAutoSendTesterSusi, (response[0].Parameter[0] & 0x40) != 0, nameof(IsAutoSendTesterSusi));
+                    }
+                    else
+                        throw new DrateViaProgrammerException(response[0].ResponseCode.Value);
                 }
-                else
-                    throw new DrateViaProgrammerException(response[0].ResponseCode.Value);
+            }
+            catch (Exception exception)
+            {
+                OnError(exception);
             }
         }
 
@@ -472,9 +488,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 // If Completed does not arrive within 60000 ms, the wait ends anyway and
                 // _isFinished stays false, so the method returns false.
                 _railUpdateCancellationTokenSource.CancelAfter(60000);    // One Minute.
-                // WaitAny blocks the current thread synchronously until the token is cancelled by
+                // WaitAny blocks a pool thread, not the caller's, until the token is cancelled by
                 // Completed or by the timeout.
-                WaitHandle.WaitAny(new WaitHandle[] { _railUpdateCancellationTokenSource.Token.WaitHandle });
+                await Task.Run(() => WaitHandle.WaitAny(new WaitHandle[] { _railUpdateCancellationTokenSource.Token.WaitHandle }));
                 this.watchdogEnabled = true;
 
                 if (state != null)
