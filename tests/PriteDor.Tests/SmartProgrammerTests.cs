@@ -842,6 +842,73 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public async Task AutoSendSettingTheProgrammerRefusesIsReportedAsItsError()
+        {
+            // The programmer answers the set command with "wrong data length" (0x02).
+            var link = new ScriptedLink { Replies = request => request.StartsWith("0415") ? new[] { "04150102" } : new string[0] };
+            var programmer = Programmer(link);
+            Exception error = null;
+            programmer.Error += (sender, e) => error = e;
+
+            programmer.IsAutoSendLed = true;
+            for (int i = 0; i < 250 && error == null; i++)
+                await Task.Delay(20);
+            Assert.Equal(BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerResponseCodes.WrongDataLength,
+                Assert.IsType<BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer.DrateViaProgrammerException>(error).ResponseCode);
+            Assert.False(programmer.IsAutoSendLed);
+        }
+
+        [Fact]
+        public async Task LocomotivesOfTheProgrammersListGiveTheirFunctionStates()
+        {
+            // One locomotive, address 3, with F0 (bit 0) and F2 (bit 2) of its first function byte on.
+            var link = new ScriptedLink { Replies = request => request.StartsWith("0B02") ? new[] { "0B02020001", "0B010D00000300000500000000000000" } : new string[0] };
+            var programmer = Programmer(link);
+
+            var locomotive = (await programmer.DccGetLocomotives())[0];
+            Assert.Equal(3, locomotive.Address);
+            Assert.Equal(new[] { true, false, true, false }, locomotive.Functions.Take(4));
+        }
+
+        [Fact]
+        public void ConnectingToAProgrammerThatRefusesItsConfigurationFails()
+        {
+            // The programmer gives its firmware (1.5) and acknowledges each command, but answers its configuration (FE01)
+            // as an unknown command.
+            var link = new ScriptedLink
+            {
+                Replies = request => request.StartsWith("FE01") ? new[] { "FE0101FF" }
+                    : request.StartsWith("FEFE") ? new[] { "FEFE0C000105000000011801" + "0C0C00" } : new[] { request.Substring(0, 4) + "03000000" }
+            };
+            var programmer = new BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer(link, new BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer.DeviceInformation("SmartProgrammer", "1", "1.5", "1.0"));
+
+            programmer.Connect();
+            Assert.False(programmer.IsConnected);
+        }
+
+        [Fact]
+        public void DecoderFirmwareUpdateLeavesTheMainThreadFreeWhileTheDecoderFlashes()
+        {
+            // Each command acknowledged; the write is followed by the update's Completed state (0x03).
+            var link = new ScriptedLink { Replies = request => request.StartsWith("0515") ? new[] { "05150100", "050F06000300000000" } : new[] { request.Substring(0, 4) + "03000000" } };
+            var programmer = Programmer(link);
+            // When the decoder reports Completed, the main thread is asked to run something (2 s).
+            bool? mainThreadFree = null;
+            programmer.RailUpdateStateChanged += (sender, e) =>
+            {
+                using var ran = new System.Threading.ManualResetEventSlim();
+                AndroidSystem.Post(() => ran.Set());
+                mainThreadFree = ran.Wait(2000);
+            };
+
+            Task<bool> update = null;
+            AndroidSystem.Post(() => update = programmer.UpdateRailUpdateDecoderFirmwareV1(new byte[10]));
+            Run(() => update?.IsCompleted == true, 30);
+            Assert.True(update.Result);
+            Assert.True(mainThreadFree);
+        }
+
+        [Fact]
         public async Task WiFiClientSetOnALinkTheProgrammerDropsGivesTheClientsSettings()
         {
             // The programmer drops the link on the client's setting (no reply); asked again, it holds client and access point.
