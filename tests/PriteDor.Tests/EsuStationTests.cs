@@ -174,6 +174,21 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void AnAccessorysAddressChangedIsSentToTheStation()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
+                return;
+            using var station = Open("ecos2");
+            Touch("tap button.managedObjects", "menu.managedAccessories");
+            Touch("tap menu.managedAccessories", "Weiche 1");
+            Touch("tap Weiche 1", "eEsuAccessoryIcon.Ape");
+
+            Touch("type 1 5", "entry 1 [5___]");
+            Touch("back", "title.accessories");
+            station.Expect("> set(20000, addr[5]");
+        }
+
+        [Fact]
         public void TheCvTileReadsALocomotivesDecoder()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))

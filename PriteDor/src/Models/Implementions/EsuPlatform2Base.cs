@@ -1385,10 +1385,12 @@ namespace PriteDor.Models.Implementions
                 get => showSaveIcon;
                 set
                 {
-                    // As with cars, the flag is derived from the edits. Address is not included,
-                    // so an address-only edit does not show the save icon, and StoreChanges does
-                    // not send it either.
+                    // As with cars, the flag is derived from the edits.
                     value = false;
+                    if (this.IsAddressChanged)
+                    {
+                        value = true;
+                    }
                     if (this.IsName1Changed)
                     {
                         value = true;
@@ -1414,6 +1416,7 @@ namespace PriteDor.Models.Implementions
             /// </summary>
             public void DismissChanges()
             {
+                this.address = default;
                 this.name1 = string.Empty;
                 this.name2 = string.Empty;
                 this.name3 = string.Empty;
@@ -1426,14 +1429,24 @@ namespace PriteDor.Models.Implementions
             /// </summary>
             public void StoreChanges()
             {
+                if (this.IsAddressChanged == true)
+                {
+                    if (this.Accessory.CommandStation is Base)
+                    {
+                        (this.Accessory.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.set, this.Accessory.Id, "addr[" + this.Address + "]");
+                    }
+                    this.Accessory.Address = this.Address;
+                    this.addressOriginal = this.Address;
+                }
                 if (this.IsName1Changed == true)
                 {
                     if (this.Accessory.CommandStation is Base)
                     {
                         (this.Accessory.CommandStation as Base).SendCommand(BrilaTor.Enums.eEsuPlatform2Commands.set, this.Accessory.Id, "name1[\"" + this.Name1.Trim().Replace("\"", "\"\"") + "\"]");
                     }                    
-                    // Only Name1 is copied back to the accessory object. Name2 and Name3 are sent
-                    // to the station but leave the local accessory properties unchanged.
+                    // Of the names only Name1 is copied back to the accessory object. Name2 and
+                    // Name3 are sent to the station but leave the local accessory properties
+                    // unchanged.
                     this.Accessory.Name1 = this.Name1.Trim();
                     this.name1Original = this.Name1;
                 }
