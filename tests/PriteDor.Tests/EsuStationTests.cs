@@ -4,7 +4,13 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Android.Runtime;
+using BrilaTor.Models.CommandStations.Esu;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
 
@@ -248,6 +254,34 @@ namespace PriteDor.Tests
             Shows("dialog.connectionLostTitle");
             Touch("answer dialog.ok", "label.openProject");
             Assert.IsType<Views.WelcomePage>(AndroidScreen.CurrentPage);
+        }
+
+        [Fact]
+        public void AConnectTakingASecondConnects()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
+                return;
+            // A station whose accept queue (one place) is taken: the library's first SYN is dropped and its retry, a
+            // second later, gets through. It answers each command with an empty reply.
+            var listener = new TcpListener(IPAddress.Loopback, 15471);
+            listener.Start(0);
+            using var queued = new TcpClient("127.0.0.1", 15471);
+            Task.Run(async () =>
+            {
+                await Task.Delay(500);
+                listener.AcceptTcpClient().Dispose();
+                using var client = listener.AcceptTcpClient();
+                var stream = client.GetStream();
+                var buffer = new byte[2048];
+                for (int count; (count = stream.Read(buffer)) > 0;)
+                    foreach (Match command in Regex.Matches(Encoding.ASCII.GetString(buffer, 0, count), @"\w+\([^)]*\)"))
+                        stream.Write(Encoding.ASCII.GetBytes($"<REPLY {command.Value}>\n<END 0 (OK)>\n"));
+            });
+
+            var ecos2 = BrilaTor.Models.CommandStations.Esu.Platform2.Base.GetInstance<EsuECoS2>(IPAddress.Loopback, null);
+            ecos2.Connect();
+            Assert.True(ecos2.IsConnected);
+            listener.Stop();
         }
 
         [Fact]

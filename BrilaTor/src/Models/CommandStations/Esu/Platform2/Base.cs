@@ -188,9 +188,8 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
             networkReceiveThread = new Thread(new ThreadStart(NetworkClientReceive));
             networkReceiveThread.Start();
             // The receive thread sets IsConnected only after its TCP connect succeeds. SendCommand
-            // returns null until then, so InitConnection depends on this pause having been long
-            // enough.
-            Thread.Sleep(300);
+            // returns null until then, so this waits until the thread's connect attempt has ended.
+            while (isConnecting) Thread.Sleep(10);
 
             if (IsConnected)
                 InitConnection();
