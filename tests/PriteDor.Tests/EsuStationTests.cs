@@ -10,6 +10,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Android.Runtime;
+using BrilaTor.Enums;
 using BrilaTor.Models.CommandStations.Esu;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -282,6 +283,19 @@ namespace PriteDor.Tests
             ecos2.Connect();
             Assert.True(ecos2.IsConnected);
             listener.Stop();
+        }
+
+        [Fact]
+        public void EveryCommandSentGetsItsReply()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
+                return;
+            using var station = Open("ecos2");
+            var ecos2 = BrilaTor.Models.CommandStations.Esu.Platform2.Base.GetInstance<EsuECoS2>(IPAddress.Loopback, null);
+
+            // Sent one after the other while the receive thread takes the replies in.
+            var replies = Enumerable.Range(0, 5000).Select(n => ecos2.SendCommand(eEsuPlatform2Commands.get, "1", "status")).ToArray();
+            Assert.True(Task.WaitAll(replies, TimeSpan.FromSeconds(30)));
         }
 
         [Fact]

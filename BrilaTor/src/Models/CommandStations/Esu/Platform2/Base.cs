@@ -613,11 +613,14 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
                 if (match.Success)
                 {
                     var reference = match.Groups[1].Value;
-                    if (responseWaitingCommands.ContainsKey(reference))
+                    lock (responseWaitingCommands)
                     {
-                        responseWaitingCommands[reference].SetResult(responseMessage);
-                        responseWaitingCommands.Remove(reference);
-                        return;
+                        if (responseWaitingCommands.ContainsKey(reference))
+                        {
+                            responseWaitingCommands[reference].SetResult(responseMessage);
+                            responseWaitingCommands.Remove(reference);
+                            return;
+                        }
                     }
                 }
             }
@@ -708,7 +711,8 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
                 Byte[] data = Encoding.ASCII.GetBytes(commandString);
                 // The waiter is registered before the write so a fast reply cannot arrive
                 // unmatched.
-                responseWaitingCommands.Add(responseReference, response);
+                lock (responseWaitingCommands)
+                    responseWaitingCommands.Add(responseReference, response);
                 stream.Write(data, 0, data.Length);
                 // After 10 seconds without a reply, the task is cancelled, and awaiting it throws
                 // TaskCanceledException.
