@@ -188,9 +188,8 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
             networkReceiveThread = new Thread(new ThreadStart(NetworkClientReceive));
             networkReceiveThread.Start();
             // The receive thread sets IsConnected only after its TCP connect succeeds. SendCommand
-            // returns null until then, so InitConnection depends on this pause having been long
-            // enough.
-            Thread.Sleep(300);
+            // returns null until then, so this waits until the thread's connect attempt has ended.
+            while (isConnecting) Thread.Sleep(10);
 
             if (IsConnected)
                 InitConnection();
@@ -614,11 +613,14 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
                 if (match.Success)
                 {
                     var reference = match.Groups[1].Value;
-                    if (responseWaitingCommands.ContainsKey(reference))
+                    lock (responseWaitingCommands)
                     {
-                        responseWaitingCommands[reference].SetResult(responseMessage);
-                        responseWaitingCommands.Remove(reference);
-                        return;
+                        if (responseWaitingCommands.ContainsKey(reference))
+                        {
+                            responseWaitingCommands[reference].SetResult(responseMessage);
+                            responseWaitingCommands.Remove(reference);
+                            return;
+                        }
                     }
                 }
             }
@@ -709,7 +711,8 @@ namespace BrilaTor.Models.CommandStations.Esu.Platform2
                 Byte[] data = Encoding.ASCII.GetBytes(commandString);
                 // The waiter is registered before the write so a fast reply cannot arrive
                 // unmatched.
-                responseWaitingCommands.Add(responseReference, response);
+                lock (responseWaitingCommands)
+                    responseWaitingCommands.Add(responseReference, response);
                 stream.Write(data, 0, data.Length);
                 // After 10 seconds without a reply, the task is cancelled, and awaiting it throws
                 // TaskCanceledException.
