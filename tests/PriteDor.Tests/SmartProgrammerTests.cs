@@ -687,6 +687,48 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void TheProgrammersSusiCvEntryNotAByteShowsZeroAndWritesNothing()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("xp51-sound.txt");
+            var (app, welcome) = StartAtWelcome(programmer);
+            welcome.ViewModel.TestDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Throttle.ThrottleLocomotivePage page && page.ViewModel.Functions.Length > 0, 120);
+            var throttle = (MasterPage)AndroidScreen.CurrentPage.Parent.Parent;
+            var last = DateTime.Now;
+            Run(() => { while (programmer.Log.TryTake(out string l)) if (!l.Contains("FE01")) last = DateTime.Now; return DateTime.Now - last > TimeSpan.FromSeconds(4); });
+            app.MainPage.Navigation.PopModalAsync();
+            app.MainPage.Navigation.PushAsync(new MainPage(throttle.ViewModel.CurrentObject));
+            Run(() => AndroidScreen.CurrentPage is MainPage);
+            Tree(AndroidScreen.CurrentPage).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.IsVisible && b.TranslationKey == "cv").Command.Execute(null);
+            Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage m && m.ViewModel.Menu == "cv");
+            var master = (MasterPage)app.MainPage.Navigation.ModalStack.Last();
+            Tree(master.Master).OfType<ListView>().Single(l => l.ItemsSource == master.ViewModel.LeftMenuItems).SelectedItem =
+                master.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.TranslationKey == "cvSusi");
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CV.SusiConfigurationVariablesPage);
+            var susi = (PriteDor.Views.CV.SusiConfigurationVariablesPage)AndroidScreen.CurrentPage;
+            ((IMenuItemController)susi.ToolbarItemsSusiPowerState[BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerSusiPowerDevice.DrateViaProgrammer]).Activate();
+            Run(() => susi.ViewModel.IsSusiEnabled && susi.ViewModel.CurrentObject.IsSusiEnabled);
+
+            // CV 266 written as 42: no CV is written (its low byte, CV 10, was) and the page shows 0 as for a failed write.
+            List<Entry> entries = Tree(susi).OfType<Entry>().ToList();
+            entries[1].Text = "266";
+            entries[2].Text = "42";
+            ((IMenuItemController)susi.ToolbarItemWrite).Activate();
+            Run(() => entries[2].Text == "0", 10);
+            Assert.Equal("0", entries[2].Text);
+            // A CV index that is not a number read: 0 shown as for a failed read (it ended the app).
+            entries[1].Text = "x";
+            entries[2].Text = "42";
+            ((IMenuItemController)susi.ToolbarItemRead).Activate();
+            Run(() => entries[2].Text == "0", 10);
+            Assert.Equal("0", entries[2].Text);
+            Assert.DoesNotContain(programmer.Log, l => l.StartsWith("> 0215") || l.StartsWith("> 0214"));
+        }
+
+        [Fact]
         public void ProgrammerSettingsKeepTheProgrammersWiFiAccessPoint()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))

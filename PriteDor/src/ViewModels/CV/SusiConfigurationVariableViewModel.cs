@@ -55,15 +55,15 @@ namespace PriteDor.ViewModels.CV
         public ICommand ReadCvCommand { get; private set; }
         private async void ExecuteReadCvCommand()
         {
-            // The "0" prefix makes an empty entry parse as 0 instead of throwing; non-digit text
-            // still throws. The cast to byte keeps only the low 8 bits, so 300 becomes 44.
-            var cv = (byte)int.Parse("0" + Cv124Entry);
-            var cvIndex = (byte)int.Parse("0" + CvIndex);
-            // An index of 0 (also from an empty entry) is raised to 1, so reads always use an
-            // index of at least 1.
-            if (cvIndex == 0) cvIndex = 1;
+            // The "0" prefix makes an empty entry parse as 0; text that is not a number from 0 to
+            // 255 throws and shows 0, as a failed read does.
             try
             {
+                var cv = byte.Parse("0" + Cv124Entry);
+                var cvIndex = byte.Parse("0" + CvIndex);
+                // An index of 0 (also from an empty entry) is raised to 1, so reads always use an
+                // index of at least 1.
+                if (cvIndex == 0) cvIndex = 1;
                 CvValue = await CurrentObject.SusiConfigurationVariableRead(cv, cvIndex);
             }
             catch (Exception)
@@ -75,15 +75,16 @@ namespace PriteDor.ViewModels.CV
         public ICommand WriteCvCommand { get; private set; }
         private async void ExecuteWriteCvCommand()
         {
-            var cv = (byte)int.Parse("0" + Cv124Entry);
-            // Unlike the read, an index of 0 is passed through unchanged.
-            var cvIndex = (byte)int.Parse("0" + CvIndex);
-            // CvValue is already a byte; the round trip through text and int.Parse yields the same
-            // number, e.g. 0x2A gives "042" and then 42.
-            byte writeValue = (byte)int.Parse("0" + CvValue);
-            // The write result replaces the shown value; a failed write shows 0, as a failed read does.
+            // The write result replaces the shown value; a failed write, or an entry that is not a
+            // number from 0 to 255 (nothing is written then), shows 0, as a failed read does.
             try
             {
+                var cv = byte.Parse("0" + Cv124Entry);
+                // Unlike the read, an index of 0 is passed through unchanged.
+                var cvIndex = byte.Parse("0" + CvIndex);
+                // CvValue is already a byte; the round trip through text and int.Parse yields the same
+                // number, e.g. 0x2A gives "042" and then 42.
+                byte writeValue = (byte)int.Parse("0" + CvValue);
                 CvValue = await CurrentObject.SusiConfigurationVariableWrite(cv, cvIndex, writeValue);
             }
             catch (Exception)
