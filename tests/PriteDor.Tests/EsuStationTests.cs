@@ -188,6 +188,20 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void TheCvTilesEditWithNoLocomotivePickedLeavesTheDetails()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))
+                return;
+            using var station = Open("ecos2");
+            Touch("tap button.cv", "label.decoderDetailsCar");
+
+            // Edit with no locomotive picked edits none (it ended the app); the details still read.
+            Assert.Null(AndroidScreen.Touch("tap toolbar.edit"));
+            Assert.Null(AndroidScreen.Touch("pick 1 E 94"));
+            Touch("tap toolbar.read", "label.decoderDetailsManufacturerId\n  162\n");
+        }
+
+        [Fact]
         public void TrackPowerOffAndOn()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(EsuStationTests)))

@@ -377,7 +377,7 @@ namespace PriteDor.ViewModels.Throttle
                 if (SelectedManagedCar is IManagedCar)
                 {
                     // The managed car matching the selected id is looked up. If none matches,
-                    // locomotiv stays null and the awaited call below throws.
+                    // locomotiv stays null and nothing is edited.
                     foreach (iCar locomotive in (CurrentObject as BaseCommandStation).CommandStation.Cars)
                     {
                         if(locomotive.Id == ((SelectedManagedCar as IManagedCar).Id))
@@ -404,7 +404,7 @@ namespace PriteDor.ViewModels.Throttle
             else
             {
                 // On an unmanaged station, a blank address leaves locomotiv null, and so does any
-                // object that is not one of the two programmer types.
+                // object that is not one of the two programmer types; nothing is edited then.
                 if(!string.IsNullOrEmpty(CarAddress.Trim()))
                 {
                     if (CurrentObject is SolderaProgrammerBoard)
@@ -413,6 +413,9 @@ namespace PriteDor.ViewModels.Throttle
                         locomotiv = new Locomotive((CurrentObject as DrateViaProgrammer).CommandStation, CarAddress.Trim());
                 }
             }
+
+            if (locomotiv == null)
+                return;
 
             await locomotiv.DetectDecoder();
 
