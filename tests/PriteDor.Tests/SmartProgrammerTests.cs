@@ -729,6 +729,45 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void TheProgrammersInformationAfterItsDecoderWasEditedStaysOnTheProgrammer()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("xp51-sound.txt");
+            var (app, welcome) = StartAtWelcome(programmer);
+            welcome.ViewModel.TestDecoderCommand.Execute(null);
+            Dialog<AlertArguments>().SetResult(false);
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Throttle.ThrottleLocomotivePage page && page.ViewModel.Functions.Length > 0, 120);
+            var throttle = (MasterPage)AndroidScreen.CurrentPage.Parent.Parent;
+            var last = DateTime.Now;
+            Run(() => { while (programmer.Log.TryTake(out string l)) if (!l.Contains("FE01")) last = DateTime.Now; return DateTime.Now - last > TimeSpan.FromSeconds(4); });
+
+            // The programmer's main page as WelcomePage's SmartProgrammer tile opens it (a new wrapper of the connected
+            // programmer, with its managed cars), its CV tile, its decoder information.
+            app.MainPage.Navigation.PopModalAsync();
+            var connected = ((PriteDor.Models.Implementions.DrateViaProgrammer)throttle.ViewModel.CurrentObject).CommandStation;
+            app.MainPage.Navigation.PushAsync(new MainPage(new PriteDor.Models.Implementions.DrateViaProgrammer(connected)));
+            Run(() => AndroidScreen.CurrentPage is MainPage);
+            Tree(AndroidScreen.CurrentPage).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.IsVisible && b.TranslationKey == "cv").Command.Execute(null);
+            Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage m && m.ViewModel.Menu == "cv");
+            var master = (MasterPage)app.MainPage.Navigation.ModalStack.Last();
+            Tree(master.Master).OfType<ListView>().Single(l => l.ItemsSource == master.ViewModel.LeftMenuItems).SelectedItem =
+                master.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.TranslationKey == "decoderInformation");
+            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Throttle.DecoderdetailsPage);
+            var details = (PriteDor.Views.Throttle.DecoderdetailsPage)AndroidScreen.CurrentPage;
+
+            // The programming track's decoder edited, then back: the page is still the programmer's, with its read item (it
+            // held the decoder and its own read ended the app).
+            Tree(details).OfType<Picker>().Single().SelectedIndex = 0;
+            ((IMenuItemController)details.ToolbarItemEdit).Activate();
+            Run(() => AndroidScreen.CurrentPage is MainPage page && page.ViewModel.CurrentObject is PriteDor.Models.Implementions.BaseDecoder, 120);
+            AndroidScreen.CurrentPage.Navigation.PopAsync();
+            Run(() => AndroidScreen.CurrentPage == details);
+            Assert.True(details.ViewModel.IsCommandStationManaged);
+            Assert.Contains(details.ToolbarItemRead, PriteDor.ViewModels.ToolbarItemsViewModel.GetInstance().ToolbarItems);
+        }
+
+        [Fact]
         public void ProgrammerSettingsKeepTheProgrammersWiFiAccessPoint()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))

@@ -419,14 +419,14 @@ namespace PriteDor.ViewModels.Throttle
 
             await locomotiv.DetectDecoder();
 
-            // CurrentObject now holds the loaded decoder instead of the station, so the Is-managed
-            // checks change meaning if this view model is used again.
-            CurrentObject = BaseDecoder.Load(locomotiv.Decoder);
+            // The loaded decoder goes to the editor page; CurrentObject stays the station, so the
+            // page reads through it again when the user comes back.
+            var decoder = BaseDecoder.Load(locomotiv.Decoder);
             // Automatic CV read and write are turned on after loading, so the editor page works on
             // the live decoder.
             locomotiv.Decoder.AutomaticReadConfigurationVariable = true;
             locomotiv.Decoder.AutomaticWriteConfigurationVariable = true;
-            await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PushAsync(new MainPage(CurrentObject));
+            await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PushAsync(new MainPage(decoder));
         }
         #endregion
 
