@@ -553,13 +553,12 @@ namespace PriteDor.ViewModels.Throttle
             }
             else
             {
-                // With a blank address, the cast to BaseCommandStation is used, and with an
-                // address the cast to the smart programmer; a different CurrentObject type yields
-                // null here.
+                // A blank address uses address 3; either way the station's own command station
+                // (the smart programmer's or the programmer board's) drives the locomotive.
                 if(string.IsNullOrEmpty(CarAddress.Trim()))
                     locomotiv = new Locomotive((CurrentObject as BaseCommandStation).CommandStation, "3");
                 else
-                    locomotiv = new Locomotive((CurrentObject as DrateViaProgrammer).CommandStation, CarAddress.Trim());
+                    locomotiv = new Locomotive((CurrentObject as BaseCommandStation).CommandStation, CarAddress.Trim());
             }
 
             await locomotiv.DetectDecoder();
