@@ -377,7 +377,7 @@ namespace PriteDor.ViewModels.Throttle
                 if (SelectedManagedCar is IManagedCar)
                 {
                     // The managed car matching the selected id is looked up. If none matches,
-                    // locomotiv stays null and the awaited call below throws.
+                    // locomotiv stays null and nothing is edited.
                     foreach (iCar locomotive in (CurrentObject as BaseCommandStation).CommandStation.Cars)
                     {
                         if(locomotive.Id == ((SelectedManagedCar as IManagedCar).Id))
@@ -404,7 +404,7 @@ namespace PriteDor.ViewModels.Throttle
             else
             {
                 // On an unmanaged station, a blank address leaves locomotiv null, and so does any
-                // object that is not one of the two programmer types.
+                // object that is not one of the two programmer types; nothing is edited then.
                 if(!string.IsNullOrEmpty(CarAddress.Trim()))
                 {
                     if (CurrentObject is SolderaProgrammerBoard)
@@ -414,16 +414,19 @@ namespace PriteDor.ViewModels.Throttle
                 }
             }
 
+            if (locomotiv == null)
+                return;
+
             await locomotiv.DetectDecoder();
 
-            // CurrentObject now holds the loaded decoder instead of the station, so the Is-managed
-            // checks change meaning if this view model is used again.
-            CurrentObject = BaseDecoder.Load(locomotiv.Decoder);
+            // The loaded decoder goes to the editor page; CurrentObject stays the station, so the
+            // page reads through it again when the user comes back.
+            var decoder = BaseDecoder.Load(locomotiv.Decoder);
             // Automatic CV read and write are turned on after loading, so the editor page works on
             // the live decoder.
             locomotiv.Decoder.AutomaticReadConfigurationVariable = true;
             locomotiv.Decoder.AutomaticWriteConfigurationVariable = true;
-            await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PushAsync(new MainPage(CurrentObject));
+            await ((Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() as FlyoutPage)?.Detail ?? Application.Current.MainPage).Navigation.PushAsync(new MainPage(decoder));
         }
         #endregion
 
@@ -550,13 +553,12 @@ namespace PriteDor.ViewModels.Throttle
             }
             else
             {
-                // With a blank address, the cast to BaseCommandStation is used, and with an
-                // address the cast to the smart programmer; a different CurrentObject type yields
-                // null here.
+                // A blank address uses address 3; either way the station's own command station
+                // (the smart programmer's or the programmer board's) drives the locomotive.
                 if(string.IsNullOrEmpty(CarAddress.Trim()))
                     locomotiv = new Locomotive((CurrentObject as BaseCommandStation).CommandStation, "3");
                 else
-                    locomotiv = new Locomotive((CurrentObject as DrateViaProgrammer).CommandStation, CarAddress.Trim());
+                    locomotiv = new Locomotive((CurrentObject as BaseCommandStation).CommandStation, CarAddress.Trim());
             }
 
             await locomotiv.DetectDecoder();
