@@ -87,10 +87,10 @@ namespace PriteDor.Models.Implementions
                     foreach (KeyValuePair<ulong, byte> cv in cvs)
                     {
                         int errorCounter = 0;
+                        bool written = false;
 
-                        // Each variable gets up to four attempts. The loop has no break after a
-                        // successful write, so the body always runs four times and errorCounter
-                        // always ends at 4.
+                        // Each variable gets up to four attempts; a successful write leaves the
+                        // loop through break, a failure waits 300 ms and tries again.
                         while (errorCounter < 4)
                         {
                             errorCounter++;
@@ -122,17 +122,21 @@ namespace PriteDor.Models.Implementions
 
                                     await ((DecoderInternal.Car.CommandStation as BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer)).SusiConfigurationVariableWrite((byte)(cv_index - 897), cv.Value);
                                 }
+                                written = true;
+                                break;
                             }
                             catch (Exception)
                             {
                                 await Task.Delay(300);
                             }
                         }
-                        // errorCounter is 4 after every loop, so this condition holds for every
-                        // variable and cancels the token after the first one. That releases the
-                        // waiting caller early.
-                        if (errorCounter >= 3)
+                        // A variable that failed all its attempts sets error, which is kept to the
+                        // end, and releases the waiting caller.
+                        if (!written)
+                        {
+                            error = true;
                             cT.Cancel();
+                        }
                     }
                 }
                 else
@@ -195,9 +199,8 @@ namespace PriteDor.Models.Implementions
 
 
             await Task.Delay(300);
-            // This returns true even when the transfer failed. Failure is reported to the user
-            // only through the alert dialog.
-            return true;
+            // False when the transfer failed, which the alert above also reports to the user.
+            return !error;
         }
 
         #endregion
