@@ -855,5 +855,34 @@ namespace PriteDor.Tests
             var client = await programmer.SettingSetWiFiClient(true, "Club", "Geheim2024");
             Assert.Equal(("Club", "Geheim2024"), (client.ClientSSID, client.ClientPassword));
         }
+
+        /// <summary>A programmer that takes each power mode (0xFE02) and refuses the requests <paramref name="refused"/>
+        /// names as the stand-in refuses a write the decoder does not take (0x06); it answers nothing else.</summary>
+        static ScriptedLink SoundModuleLink(string refused = null) => new ScriptedLink
+        {
+            Replies = request => request.StartsWith("FE02") ? new[] { "FE020300" + request.Substring(6, 2) + "00" }
+                : refused != null && request.StartsWith(refused) ? new[] { refused + "0106" } : new string[0]
+        };
+
+        [Fact]
+        public void SoundModuleStoreOfAVariableTheModuleRefusesEndsAsFailed()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            CreateProjectTests.OpenWelcome();
+            // The sound module (its serial read) on the programmer, its SUSI CV 900 changed to 100; the module refuses each
+            // SUSI CV write.
+            var module = new BrilaTor.Models.Decoders.DecoderModels.SolderaSoundModul4_1(new BrilaTor.Models.Cars.Locomotive(Programmer(SoundModuleLink("0215")), "3"),
+                BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerSusiPowerDevice.SolderaSoundModul);
+            module.SetSerial(4711);
+            module.SaveConfigurationVariableStorage(0, 900, 100);
+
+            // Storing the changes ends as not stored, and says so (it said nothing and reported them stored).
+            var store = Task.Run(() => new PriteDor.Models.Implementions.SolderaSoundModul4_1(module).OnStoreChangesCommand());
+            Run(() => store.IsCompleted);
+            Assert.True(store.IsCompleted);
+            Assert.False(store.Result);
+            Assert.Equal("dialog.error", Dialog<AlertArguments>().Title);
+        }
     }
 }
