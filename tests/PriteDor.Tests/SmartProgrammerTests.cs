@@ -865,6 +865,21 @@ namespace PriteDor.Tests
         };
 
         [Fact]
+        public async Task SoundModuleSlotUpdateThatFailsRestoresTheProgrammersPowerMode()
+        {
+            BrilaTor.Models.App.DatabaseConnect(new SQLite.SQLiteAsyncConnection(Path.Combine(Path.GetTempPath(), "pritedor-soundmodule-" + Guid.NewGuid().ToString("N") + ".db3"))).Wait();
+            // The programmer on its programming track does not answer the SUSI update state (0x020C): it fails after 10 s.
+            var programmer = Programmer(SoundModuleLink());
+            programmer.Mode = BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.TrackDigitalProg;
+            var module = new BrilaTor.Models.Decoders.DecoderModels.SolderaSoundModul4_1(new BrilaTor.Models.Cars.Locomotive(programmer, "3"),
+                BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerSusiPowerDevice.SolderaSoundModul);
+
+            // The failure reaches the caller, and the programming track is back.
+            await Assert.ThrowsAsync<BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer.DrateViaProgrammerException>(() => module.UpdateSoundData());
+            Assert.Equal(BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.TrackDigitalProg, programmer.Mode);
+        }
+
+        [Fact]
         public void SoundModuleStoreOfAVariableTheModuleRefusesEndsAsFailed()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))

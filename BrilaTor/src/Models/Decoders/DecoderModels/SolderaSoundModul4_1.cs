@@ -792,11 +792,11 @@ namespace BrilaTor.Models.Decoders.DecoderModels
         }
 
         /// <summary>
-        /// As async void, this can't be awaited, and an exception it throws reaches the
-        /// synchronization context, not the caller. Power mode 2 is set only for the transfer, and
-        /// the previous mode is restored afterwards. Only the sound-slot block is sent.
+        /// An exception it throws reaches the caller through the returned task. Power mode 2 is set
+        /// only for the transfer, and the previous mode is restored afterwards, also when the
+        /// transfer throws. Only the sound-slot block is sent.
         /// </summary>
-        public async void UpdateSoundData(ProgressStateInfo progressStateInfo = null)
+        public async Task UpdateSoundData(ProgressStateInfo progressStateInfo = null)
         {
             if (Car.CommandStation is CommandStations.DrateViaProgrammer.DrateViaProgrammer)
             {
@@ -817,8 +817,14 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 
                 ushort oldPowerMode = tmpCommandStation.PowerMode;
                 tmpCommandStation.PowerMode = 2;
-                await tmpCommandStation.SusiUpdateState(data.DataSoundslots);
-                tmpCommandStation.PowerMode = oldPowerMode;
+                try
+                {
+                    await tmpCommandStation.SusiUpdateState(data.DataSoundslots);
+                }
+                finally
+                {
+                    tmpCommandStation.PowerMode = oldPowerMode;
+                }
             }
             else
             {
