@@ -1056,6 +1056,10 @@ namespace PriteDor.Tests
             // The failure reaches the caller, and the programming track is back.
             await Assert.ThrowsAsync<BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer.DrateViaProgrammerException>(() => module.UpdateSoundData());
             Assert.Equal(BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.TrackDigitalProg, programmer.Mode);
+            // The same for the 4.1 Sound decoder's slot update.
+            var decoder = new BrilaTor.Models.Decoders.DecoderModels.DrateViaDecoder4_1Sound(new BrilaTor.Models.Cars.Locomotive(programmer, "3"), null);
+            await Assert.ThrowsAsync<BrilaTor.Models.CommandStations.DrateViaProgrammer.DrateViaProgrammer.DrateViaProgrammerException>(() => decoder.UpdateSoundData());
+            Assert.Equal(BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerPowerMode.TrackDigitalProg, programmer.Mode);
         }
 
         [Fact]

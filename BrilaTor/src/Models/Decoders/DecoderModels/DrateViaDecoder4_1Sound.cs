@@ -415,10 +415,10 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 		}
 
 		/// <summary>
-		/// This is async void, so callers cannot await it or catch its exceptions, including the
-		/// one thrown when no SmartProgrammer is connected.
+		/// Its exceptions, including the one thrown when no SmartProgrammer is connected, reach the
+		/// caller through the returned task.
 		/// </summary>
-		public async void UpdateSoundData(ProgressStateInfo progressStateInfo = null)
+		public async Task UpdateSoundData(ProgressStateInfo progressStateInfo = null)
 		{
 			if (Car.CommandStation is DrateViaProgrammer)
             {
@@ -430,11 +430,17 @@ namespace BrilaTor.Models.Decoders.DecoderModels
 				if (progressStateInfo != null) { progressStateInfo.Message = Translation.Translation.GetTranslation("process.updating"); }
 
 				ushort oldPowerMode = tmpCommandStation.PowerMode;
-				// Power mode is set to 2 only for the slot transfer and then restored; an
-				// exception from the transfer skips the restore.
+				// Power mode is set to 2 only for the slot transfer and then restored, also when
+				// the transfer throws.
 				tmpCommandStation.PowerMode = 2;
-				await tmpCommandStation.SusiUpdateState(data.DataSoundslots);
-				tmpCommandStation.PowerMode = oldPowerMode;
+				try
+				{
+					await tmpCommandStation.SusiUpdateState(data.DataSoundslots);
+				}
+				finally
+				{
+					tmpCommandStation.PowerMode = oldPowerMode;
+				}
 
 			}
             else
