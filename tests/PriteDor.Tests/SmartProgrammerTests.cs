@@ -607,12 +607,10 @@ namespace PriteDor.Tests
         }
     
 
-        [Fact]
-        public void TheProgrammersCvTileReadsAndWritesItsSusiModulesCvs()
+        /// <summary>Check decoder on the programmer, then the connected programmer's main page (check decoder opens none:
+        /// pushed as WelcomePage's SmartProgrammer tile pushes it), its CV tile, the SUSI CVs.</summary>
+        static PriteDor.Views.CV.SusiConfigurationVariablesPage OpenTheProgrammersSusiCvs(StandIn programmer)
         {
-            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
-                return;
-            using var programmer = new StandIn("xp51-sound.txt");
             var (app, welcome) = StartAtWelcome(programmer);
             welcome.ViewModel.TestDecoderCommand.Execute(null);
             Dialog<AlertArguments>().SetResult(false);
@@ -620,9 +618,6 @@ namespace PriteDor.Tests
             var throttle = (MasterPage)AndroidScreen.CurrentPage.Parent.Parent;
             var last = DateTime.Now;
             Run(() => { while (programmer.Log.TryTake(out string l)) if (!l.Contains("FE01")) last = DateTime.Now; return DateTime.Now - last > TimeSpan.FromSeconds(4); });
-
-            // The connected programmer's main page (check decoder opens none: pushed as WelcomePage's SmartProgrammer tile
-            // pushes it), its CV tile, the SUSI CVs.
             app.MainPage.Navigation.PopModalAsync();
             app.MainPage.Navigation.PushAsync(new MainPage(throttle.ViewModel.CurrentObject));
             Run(() => AndroidScreen.CurrentPage is MainPage);
@@ -632,7 +627,16 @@ namespace PriteDor.Tests
             Tree(master.Master).OfType<ListView>().Single(l => l.ItemsSource == master.ViewModel.LeftMenuItems).SelectedItem =
                 master.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.TranslationKey == "cvSusi");
             Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CV.SusiConfigurationVariablesPage);
-            var susi = (PriteDor.Views.CV.SusiConfigurationVariablesPage)AndroidScreen.CurrentPage;
+            return (PriteDor.Views.CV.SusiConfigurationVariablesPage)AndroidScreen.CurrentPage;
+        }
+
+        [Fact]
+        public void TheProgrammersCvTileReadsAndWritesItsSusiModulesCvs()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
+                return;
+            using var programmer = new StandIn("xp51-sound.txt");
+            var susi = OpenTheProgrammersSusiCvs(programmer);
 
             // The page's items (on the navigation bar) run as the items run them: the programmer's SUSI power on, SUSI
             // CV 10 of bank 0 written as 42 (the bank in its register 124 first), then read back after the value was typed over.
@@ -657,23 +661,7 @@ namespace PriteDor.Tests
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
                 return;
             using var programmer = new StandIn("xp51-sound.txt");
-            var (app, welcome) = StartAtWelcome(programmer);
-            welcome.ViewModel.TestDecoderCommand.Execute(null);
-            Dialog<AlertArguments>().SetResult(false);
-            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Throttle.ThrottleLocomotivePage page && page.ViewModel.Functions.Length > 0, 120);
-            var throttle = (MasterPage)AndroidScreen.CurrentPage.Parent.Parent;
-            var last = DateTime.Now;
-            Run(() => { while (programmer.Log.TryTake(out string l)) if (!l.Contains("FE01")) last = DateTime.Now; return DateTime.Now - last > TimeSpan.FromSeconds(4); });
-            app.MainPage.Navigation.PopModalAsync();
-            app.MainPage.Navigation.PushAsync(new MainPage(throttle.ViewModel.CurrentObject));
-            Run(() => AndroidScreen.CurrentPage is MainPage);
-            Tree(AndroidScreen.CurrentPage).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.IsVisible && b.TranslationKey == "cv").Command.Execute(null);
-            Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage m && m.ViewModel.Menu == "cv");
-            var master = (MasterPage)app.MainPage.Navigation.ModalStack.Last();
-            Tree(master.Master).OfType<ListView>().Single(l => l.ItemsSource == master.ViewModel.LeftMenuItems).SelectedItem =
-                master.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.TranslationKey == "cvSusi");
-            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CV.SusiConfigurationVariablesPage);
-            var susi = (PriteDor.Views.CV.SusiConfigurationVariablesPage)AndroidScreen.CurrentPage;
+            var susi = OpenTheProgrammersSusiCvs(programmer);
 
             // The SUSI power left off: the programmer refuses the write, and the page shows 0 as for a refused read (the
             // write's failure ended the app).
@@ -692,23 +680,7 @@ namespace PriteDor.Tests
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(SmartProgrammerTests)))
                 return;
             using var programmer = new StandIn("xp51-sound.txt");
-            var (app, welcome) = StartAtWelcome(programmer);
-            welcome.ViewModel.TestDecoderCommand.Execute(null);
-            Dialog<AlertArguments>().SetResult(false);
-            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.Throttle.ThrottleLocomotivePage page && page.ViewModel.Functions.Length > 0, 120);
-            var throttle = (MasterPage)AndroidScreen.CurrentPage.Parent.Parent;
-            var last = DateTime.Now;
-            Run(() => { while (programmer.Log.TryTake(out string l)) if (!l.Contains("FE01")) last = DateTime.Now; return DateTime.Now - last > TimeSpan.FromSeconds(4); });
-            app.MainPage.Navigation.PopModalAsync();
-            app.MainPage.Navigation.PushAsync(new MainPage(throttle.ViewModel.CurrentObject));
-            Run(() => AndroidScreen.CurrentPage is MainPage);
-            Tree(AndroidScreen.CurrentPage).OfType<PriteDor.Controls.ButtonFrameControl>().Single(b => b.IsVisible && b.TranslationKey == "cv").Command.Execute(null);
-            Run(() => app.MainPage.Navigation.ModalStack.LastOrDefault() is MasterPage m && m.ViewModel.Menu == "cv");
-            var master = (MasterPage)app.MainPage.Navigation.ModalStack.Last();
-            Tree(master.Master).OfType<ListView>().Single(l => l.ItemsSource == master.ViewModel.LeftMenuItems).SelectedItem =
-                master.ViewModel.LeftMenuItems.OfType<PriteDor.Models.LeftMenuItem>().Single(i => i.TranslationKey == "cvSusi");
-            Run(() => AndroidScreen.CurrentPage is PriteDor.Views.CV.SusiConfigurationVariablesPage);
-            var susi = (PriteDor.Views.CV.SusiConfigurationVariablesPage)AndroidScreen.CurrentPage;
+            var susi = OpenTheProgrammersSusiCvs(programmer);
             ((IMenuItemController)susi.ToolbarItemsSusiPowerState[BrilaTor.Models.CommandStations.DrateViaProgrammer.Enums.eDrateViaProgrammerSusiPowerDevice.DrateViaProgrammer]).Activate();
             Run(() => susi.ViewModel.IsSusiEnabled && susi.ViewModel.CurrentObject.IsSusiEnabled);
 
