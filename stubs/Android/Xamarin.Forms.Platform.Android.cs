@@ -268,8 +268,17 @@ namespace Xamarin.Forms.Platform.Android
         static IEnumerable<Cell> Rows(ListView list)
         {
             var rows = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
-            return list.IsGroupingEnabled ? Enumerable.Range(0, rows.Count).SelectMany(g => rows.GetGroup(g)) : rows;
+            if (list.IsGroupingEnabled)
+                return Enumerable.Range(0, rows.Count).SelectMany(g => rows.GetGroup(g));
+            if (list.CachingStrategy != ListViewCachingStrategy.RecycleElement)
+                return rows;
+            // A recycling list makes a new cell each time a row is asked for; Android's list keeps the cell of a row
+            // while it shows, so each item keeps the cell it got first.
+            var cells = ShownCells.GetValue(list, _ => new Dictionary<object, Cell>());
+            return Enumerable.Range(0, rows.ListProxy.Count).Select(i => cells.TryGetValue(rows.ListProxy[i], out var cell) ? cell : cells[rows.ListProxy[i]] = rows[i]).ToList();
         }
+
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<ListView, Dictionary<object, Cell>> ShownCells = new System.Runtime.CompilerServices.ConditionalWeakTable<ListView, Dictionary<object, Cell>>();
 
         /// <summary>What the left menus of the flyout pages shown hold (opened from the toolbar's menu button).</summary>
         static IEnumerable<Element> Menus(List<Page> chain) => chain.OfType<FlyoutPage>().SelectMany(f => Descendants(f.Flyout));
