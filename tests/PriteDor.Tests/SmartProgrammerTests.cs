@@ -912,6 +912,33 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public async Task SusiCvReadOverPomOfAValueNotLoadedYetReadsItFromTheDecoder()
+        {
+            // A decoder that takes its SUSI CVs over PoM; the programmer takes each power mode, acknowledges each PoM write
+            // and reads 42 from the decoder.
+            BrilaTor.Models.App.DatabaseConnect(new SQLite.SQLiteAsyncConnection(Path.Combine(Path.GetTempPath(), "pritedor-susi-" + Guid.NewGuid().ToString("N") + ".db3"))).Wait();
+            var link = new ScriptedLink
+            {
+                Replies = request => request.StartsWith("FE02") ? new[] { "FE020300" + request.Substring(6, 2) + "00" }
+                    : request.StartsWith("010F") ? new[] { "010F0400" + request.Substring(10, 6) }
+                    : request.StartsWith("0110") ? new[] { "01100400" + request.Substring(10, 4) + "2A" } : new string[0]
+            };
+            var programmer = Programmer(link);
+            var locomotive = new BrilaTor.Models.Cars.Locomotive(programmer, "3");
+            var decoder = new BrilaTor.Models.Decoders.UnknowSusiDecoder(locomotive) { IsSupportingSusiOverPom = true };
+            locomotive.Decoder = decoder;
+            var cv = decoder.SusiConfigurationVariables.First();
+
+            // The read of SUSI CV 900 (0x0384) ends with the decoder's value, and nothing is written into it (it threw on the
+            // value not loaded and never ended; with one loaded it wrote that).
+            var read = programmer.ReadSusiCV(locomotive, cv);
+            Assert.Same(read, await Task.WhenAny(read, Task.Delay(10000)));
+            Assert.True(await read);
+            Assert.Equal((byte?)42, cv.Value);
+            Assert.DoesNotContain(link.Sent, r => r.StartsWith("010F") && r.Substring(10, 4) == "0384");
+        }
+
+        [Fact]
         public async Task AutoSendAskedOfTheProgrammerShowsItsTesterAndSusiTesterFlags()
         {
             // The programmer sends tester (0x10) and SUSI tester (0x40) data, the bits the set command uses.

@@ -837,7 +837,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                 var errorCounter = 0;
                 if (susiDevice == null)
                 {
-                    // pom/railcom CV write.
+                    // pom/railcom CV read.
                     if (this.Car.Decoder.IsSupportingSusiOverPom)
                     {
                         if (this.CommandStation.PowerMode != (byte)eDrateViaProgrammerPowerMode.PomMain)
@@ -880,10 +880,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                     await Task.Delay(250);
                                 }
 
-                                // The PoM route here sends SusiCv.Value through a write command
-                                // and reports the echoed byte. Value must therefore be set
-                                // beforehand, or .Value throws.
-                                var response = await this.CommandStation.DccConfigurationVariablePomModeWrite(this.Car.Decoder.Address, this.SusiCv.Index, this.SusiCv.Value.Value);
+                                var response = await this.CommandStation.DccConfigurationVariablePomModeRead(this.Car.Decoder.Address, this.SusiCv.Index);
 
                                 this.SusiCv.SetValueFromRead(response.Value);
                                 TaskCompletionValue.SetResult(response.Value);
