@@ -869,6 +869,21 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public async Task SusiFirmwareUpdateWhoseStreamFailsEndsAsFailed()
+        {
+            // The module is ready, but the progress shown (translated, so database and forms are up) fails once the first block is out.
+            BrilaTor.Models.App.DatabaseConnect(new SQLite.SQLiteAsyncConnection(Path.Combine(Path.GetTempPath(), "pritedor-susi-" + Guid.NewGuid().ToString("N") + ".db3"))).Wait();
+            Xamarin.Forms.Forms.Init(new FormsActivity(), null);
+            var link = new ScriptedLink { Replies = request => request.StartsWith("020A") ? new[] { "020A0100", "020C020004" } : new string[0] };
+            var programmer = Programmer(link);
+            var state = new BrilaTor.Models.ProgressStateInfo();
+            state.PropertyChanged += (sender, e) => { if (e.PropertyName == nameof(state.Current) && state.Current > 1) throw new InvalidOperationException(); };
+
+            Assert.False(await programmer.SusiUpdateFirmware(new byte[100], state));
+            Assert.Single(link.Sent.Where(r => r.StartsWith("020F")));
+        }
+
+        [Fact]
         public async Task SusiSoundUpdateTheModuleAbortsEndsAsFailed()
         {
             // The module takes the sound update command and reports the update aborted (0x020C state 0xFF).

@@ -172,7 +172,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
                 watchdogEnabled = true;
 
-                await Task.Run(() => {
+                bool streamed = await Task.Run(async () => {
                     try
                     {
                         DateTime lastScreenRefresh = DateTime.Now;
@@ -194,7 +194,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                     pointer++;
                                 }
                             }
-                            ExecuteCommand(eDrateViaProgrammerCommands.SusiUpdateStream, list.ToArray(), false);
+                            await ExecuteCommand(eDrateViaProgrammerCommands.SusiUpdateStream, list.ToArray(), false);
 
                             if (state != null)
                             {
@@ -219,9 +219,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
                 SusiUpdateStateChanged -= susiUpdateStateChanged;
 
-                // The result is true only if BootloaderUpdateFinished was seen; a wait that ended
-                // on the time limit returns false.
-                return finished;
+                // The result is true only if BootloaderUpdateFinished was seen and the stream
+                // ended without an exception; a wait that ended on the time limit returns false.
+                return finished && streamed;
             }
             catch(Exception ex)
             {
