@@ -130,6 +130,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
                             break;
                         case eDrateViaProgrammerSusiUpdateStates.UpdateAborted:
+                            // The receive path swallows the throw; finished false stops the
+                            // stream loop and fails the update.
+                            finished = false;
                             throw new Exception();
                         case eDrateViaProgrammerSusiUpdateStates.BootloaderUpdateFinished:
 
