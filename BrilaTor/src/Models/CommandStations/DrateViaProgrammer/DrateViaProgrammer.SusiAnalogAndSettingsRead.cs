@@ -130,6 +130,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
                             break;
                         case eDrateViaProgrammerSusiUpdateStates.UpdateAborted:
+                            // The receive path swallows the throw; finished false stops the
+                            // stream loop and fails the update.
+                            finished = false;
                             throw new Exception();
                         case eDrateViaProgrammerSusiUpdateStates.BootloaderUpdateFinished:
 
@@ -172,7 +175,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
                 watchdogEnabled = true;
 
-                await Task.Run(() => {
+                bool streamed = await Task.Run(async () => {
                     try
                     {
                         DateTime lastScreenRefresh = DateTime.Now;
@@ -194,7 +197,7 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
                                     pointer++;
                                 }
                             }
-                            ExecuteCommand(eDrateViaProgrammerCommands.SusiUpdateStream, list.ToArray(), false);
+                            await ExecuteCommand(eDrateViaProgrammerCommands.SusiUpdateStream, list.ToArray(), false);
 
                             if (state != null)
                             {
@@ -219,9 +222,9 @@ namespace BrilaTor.Models.CommandStations.DrateViaProgrammer
 
                 SusiUpdateStateChanged -= susiUpdateStateChanged;
 
-                // The result is true only if BootloaderUpdateFinished was seen; a wait that ended
-                // on the time limit returns false.
-                return finished;
+                // The result is true only if BootloaderUpdateFinished was seen and the stream
+                // ended without an exception; a wait that ended on the time limit returns false.
+                return finished && streamed;
             }
             catch(Exception ex)
             {
