@@ -239,6 +239,35 @@ namespace PriteDor.Tests
         }
 
         [Fact]
+        public void CalibrationLeftWhileItRunsStopsAsItsStopDoes()
+        {
+            if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(MeasureCarTests)))
+                return;
+            Environment.SetEnvironmentVariable("SMC_DISCOVER_ADDRESS", "127.0.0.1");
+            using var car = new StandIn("MeasureCar");
+            car.Expect("SMC_DISCOVER_ADDRESS=");
+            car.Input("speed 250");
+            using var programmer = new StandIn("SmartProgrammer", Path.Combine(root, "stubs/SmartProgrammer/decoders/xp51-sound.txt"), "--firmware", "1.5");
+            string usb = programmer.Expect("ANDROID_USB_DEVICES=").Substring("ANDROID_USB_DEVICES=".Length);
+            OpenEngineMenuOfTheReadDecoder(usb);
+            static void Touch(string touch, string shows) => WelcomePageTests.Touch(touch, shows);
+
+            // The calibration started with the car connected, then the speed settings opened from the menu while it runs.
+            Touch("tap menu.calibrateSpeedWithMeasureCar", "title.calibrateSpeedWithMeasureCar");
+            var page = (PriteDor.Views.Engine.CalibrateWithMeasureCarPage)AndroidScreen.CurrentPage;
+            Touch("pick 1 SmartMeasure", "toolbar.connect");
+            Touch("tap toolbar.connect", "78.3 km/h");
+            Touch("tap toolbar.start", "toolbar.stop");
+            Touch("tap menu.motorSpeed", "title.motorSpeed");
+
+            // The run ends after its step 1 as its Stop ends it, and the speed settings get no start item from the page left.
+            Run(() => page.ViewModel.EditorLog.EndsWith("Abbruch\n"), 60);
+            Assert.EndsWith("Abbruch\n", page.ViewModel.EditorLog);
+            AndroidSystem.RunPending(TimeSpan.FromSeconds(1));
+            Assert.DoesNotContain("toolbar.start", AndroidScreen.Render());
+        }
+
+        [Fact]
         public void TheCalibrationPageLeftHandlesNoCarFoundAfterIt()
         {
             if (ProjectFileFlowTests.RunInOwnProcess(testClass: typeof(MeasureCarTests)))

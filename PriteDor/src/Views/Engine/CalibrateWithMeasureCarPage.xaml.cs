@@ -89,6 +89,25 @@ namespace PriteDor.Views.Engine
 
                 SmartMeasureCar.Discover();
             }
+            // A run still going when the page shows again (after a pause or a page that covered it) gets its Stop back.
+            if (cancellationTokenSource?.IsCancellationRequested == false)
+            {
+                ViewModels.ToolbarItemsViewModel.GetInstance().ToolbarItems.Add(ToolbarItemStop);
+            }
+        }
+
+        /// <summary>
+        /// Whether the page is still on the app's navigation; a page taken off it (its navigation page replaced by the
+        /// menu, or its menu page closed) is gone for good.
+        /// </summary>
+        bool IsOnTheApp
+        {
+            get
+            {
+                Element root = this;
+                while (root.Parent != null) root = root.Parent;
+                return root is Application;
+            }
         }
 
         protected override void OnDisappearing()
@@ -100,6 +119,9 @@ namespace PriteDor.Views.Engine
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemStop);
             toolbarItemsViewModel.ToolbarItems.Remove(ToolbarItemMeasureCarSearch);
             SmartMeasureCar.SmartMeasureCarFound -= ViewModel.SmartMeasureCarFound;
+            // The page also disappears when the app pauses or a page covers it; a run is stopped, as Stop does, only once
+            // the navigation has taken the page off the app for good.
+            Device.BeginInvokeOnMainThread(() => { if (!IsOnTheApp) ToolbarItemStop_Clicked(this, System.EventArgs.Empty); });
 
             base.OnDisappearing();
         }
@@ -440,10 +462,11 @@ namespace PriteDor.Views.Engine
                     );
                 }
                 // Clearing the source makes a later Stop click a no-op. Start is added back on the
-                // UI thread because the toolbar list is bound to the UI.
+                // UI thread because the toolbar list is bound to the UI, and only while the page is on
+                // the app: the shared list would show a left page's Start on the page shown now.
                 cancellationTokenSource = null;
                 Device.BeginInvokeOnMainThread(
-                    () => toolbarItemsViewModel.ToolbarItems.Add(ToolbarItemStart)
+                    () => { if (IsOnTheApp) toolbarItemsViewModel.ToolbarItems.Add(ToolbarItemStart); }
                 );
             }).Start();
         }
